@@ -1,0 +1,126 @@
+using System;
+using System.Reflection;
+
+namespace Mahjong
+{
+    public class InputLoopScene
+    {
+        public void OnEnter()
+        {
+
+        }
+
+
+        public void RunInputLoop()
+        {
+            try
+            {
+
+            if (Game.viewController.IsSceneChanged())
+            {
+                Game.viewController.BeginScene();
+            }
+
+            bool endFlag = false;
+
+
+            while (Game.viewController.IsRunning() && !endFlag)
+            {
+                GameData.OpCode code = Game.viewController.GetCommand();
+                switch (code)
+                {
+                    case GameData.OpCode.Back:
+                        {
+                            //画面リセット
+                            Game.viewController.RequestExit(ExitCode.Reset);
+                            endFlag = true;
+                            break;
+                        }
+                    case GameData.OpCode.Decide:
+                        {
+                            Game.titleMenu.SelectedTeam = TileCodes.TeamId.Team1;
+                            Game.titleMenu.MemberOrder[0] = TileCodes.CardData.Card3;
+                            Game.titleMenu.MemberOrder[1] = TileCodes.CardData.Card5;
+                            Game.titleMenu.MemberOrder[2] = TileCodes.CardData.Card4;
+                            Game.titleMenu.MemberOrder[3] = TileCodes.CardData.Card2;
+                            Game.titleMenu.MemberOrder[4] = TileCodes.CardData.Card1;
+                            Game.viewController.SetTeam(Game.titleMenu.SelectedTeam, Game.titleMenu.MemberOrder);
+
+                            Game.viewController.loadRequested = false;
+                            Game.viewController.RequestExit(ExitCode.Menu);
+                            endFlag = true;
+                            break;
+                        }
+                    case GameData.OpCode.Load:
+                        {
+                            Game.viewController.loadRequested = false;
+                            code = Game.hud.ShowConfirmDialog();
+                            if (code == GameData.OpCode.Load)
+                            {
+                                Game.viewController.loadRequested = true;
+                                Game.viewController.RequestExit(ExitCode.Menu);
+                                endFlag = true;
+                            }
+                            break;
+                        }
+                    case GameData.OpCode.TeamSelect1:
+                        {
+                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team1);
+                            break;
+                        }
+                    case GameData.OpCode.TeamSelect2:
+                        {
+                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team2);
+                            break;
+                        }
+                    case GameData.OpCode.TeamSelect3:
+                        {
+                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team3);
+                            break;
+                        }
+                    case GameData.OpCode.TeamSelect4:
+                        {
+                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team4);
+                            break;
+                        }
+                    case GameData.OpCode.TeamSelect5:
+                        {
+                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team0);
+                            break;
+                        }
+                    case GameData.OpCode.MoveForward1:
+                        {
+                            Game.titleMenu.SwapMembers(1);
+                            break;
+                        }
+                    case GameData.OpCode.MoveForward2:
+                        {
+                            Game.titleMenu.SwapMembers(2);
+                            break;
+                        }
+                    case GameData.OpCode.MoveForward3:
+                        {
+                            Game.titleMenu.SwapMembers(3);
+                            break;
+                        }
+                    case GameData.OpCode.MoveForward4:
+                        {
+                            Game.titleMenu.SwapMembers(4);
+                            break;
+                        }
+                    case GameData.OpCode.Title:
+                        {
+                            break;
+                        }
+                }
+                FrameWait.WaitWithInput(10);
+            }
+        }
+        catch (Exception e)
+        {
+            ErrorLog.Write(ToString(), MethodBase.GetCurrentMethod().Name);
+            throw e;
+        }
+    }
+}
+}

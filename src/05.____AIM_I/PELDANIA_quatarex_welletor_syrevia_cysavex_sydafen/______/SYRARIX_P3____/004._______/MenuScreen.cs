@@ -1,0 +1,211 @@
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace Mahjong
+{
+    public class MenuScreen : Widget
+    {
+        enum MenuSlotKind
+        {
+            Slot0 = 0,
+            Slot1 = 1,
+            Slot2 = 2,
+            Slot3,
+
+            Slot4 = 4,
+            Slot5 = 5
+        }
+
+        public enum MenuAction
+        {
+            ActionNone = 0,
+            ActionOne = 1,
+            ActionTwo = 2,
+
+            ActionThree = 3,
+
+            ActionDisabled = 4,
+            ActionFive = 5,
+
+            ActionSix = 6,
+            ActionSeven = 7,
+            ActionEight = 8,
+            ActionNine = 9,
+            ActionTen = 10,
+            ActionEleven = 11
+        }
+        enum MenuLayout
+        {
+            Default = 0,
+        }
+        //メニューの素材
+        Button menuButton;
+        Button[] itemButtons;
+        MessageWindow loadingWindow;
+        public MenuScreen()
+        {
+            enabled = true;
+            toggleMode = true;
+            pictures.SetCapacity(5);
+            tooltips.SetCapacity(11);
+            labels.SetCapacity(0);
+        }
+        public override void OnLoad()
+        {
+            //初回だけ
+            if (menuButton == null)
+            {
+                int x = 2;
+                int y = 510;
+                //1項目
+                menuButton = new Button(2);
+                menuButton.Setup(GameData.OpCode.OpenMenu, Anchor.Small, Alignment.TopLeft, x, y);
+                menuButton.SetLabel(TextStyle.Normal, "メニュ", System.Drawing.Color.White, 0, 6);
+
+                x = 197;
+                y = 64;
+                int f = 0;
+                int h = 9;
+                itemButtons = new Button[5];
+                //色んなイメージを貼る
+                itemButtons[0] = new Button(6);
+                itemButtons[1] = new Button(7);
+                itemButtons[2] = new Button(8);
+                itemButtons[3] = new Button(9);
+                itemButtons[4] = new Button(10);
+
+                itemButtons[0].Setup(GameData.OpCode.MenuItem1, Anchor.Wide, Alignment.TopLeft, x, y);
+                itemButtons[1].Setup(GameData.OpCode.MenuItem2, Anchor.Wide, Alignment.TopLeft, x, y + 55);
+                itemButtons[2].Setup(GameData.OpCode.MenuItem3, Anchor.Wide, Alignment.TopLeft, x, y + 110);
+                itemButtons[3].Setup(GameData.OpCode.MenuItem4, Anchor.Wide, Alignment.TopLeft, x, y + 165);
+                itemButtons[4].Setup(GameData.OpCode.MenuItem5, Anchor.Wide, Alignment.TopLeft, x, y + 220);
+
+                itemButtons[0].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
+                itemButtons[1].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
+                itemButtons[2].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
+                itemButtons[3].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
+                itemButtons[4].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
+
+                loadingWindow = new MessageWindow(0);
+            }
+        }
+        //いわゆる初回も含むのだが、たびたびリセット
+        public override void Reset()
+        {
+            tooltips.Add(menuButton);
+            loadingWindow.Initialize();
+            string[] strs = new string[3];
+            strs[0] = null;
+            //ここが、文言
+            strs[1] = "ローディング中です";
+            strs[2] = null;
+            //プログレスに、文言を入れる作業
+            loadingWindow.SetSpeaker(strs[1]);
+            loadingWindow.SetLines(strs);
+            //次いで、描く
+            tooltips.Add(loadingWindow);
+        }
+        //隠す
+        public void ResetItemStates()
+        {
+            //5つ
+            for (int i = 0; i < 5; i++)
+            {
+                itemButtons[i].SetState(ButtonState.Hidden);
+            }
+        }
+        public void ApplyItemVisibility(bool visible)
+        {
+            if (visible)
+            {
+                //見える
+                for (int i = 0; i < 5; i++)
+                {
+                    if (itemButtons[i].GetState() != ButtonState.Hidden)
+                    {
+                        tooltips.Add(itemButtons[i]);
+                    }
+                }
+            }
+            else
+            {
+                //見えない
+                for (int i = 0; i < 5; i++)
+                {
+                    tooltips.Remove(itemButtons[i]);
+                }
+            }
+        }
+        //文言の入れ替え作業
+        public void SetItemLabel(int index, string file)
+        {
+            itemButtons[index].Setup(GameData.OpCode.MenuItem1 + index, file);
+            itemButtons[index].SetState(ButtonState.Enabled);
+        }
+        public void SetLoadingText(string file)
+        {
+            loadingWindow.SetSpeaker(file);
+
+        }
+        public void SetLoadingLines(string[] file)
+        {
+            loadingWindow.SetLines(file);
+        }
+
+        #region プログレスバー作業群
+        public void SetLoadingSpacing(int date)
+        {
+            if (date < 3)
+            {
+                date = 3;
+            }
+            if (date > 15)
+            {
+                date = 15;
+            }
+            loadingWindow.SetVisibleLines(date);
+        }
+        public int GetLoadingSpacing()
+        {
+            return loadingWindow.GetVisibleLines();
+        }
+        #endregion プログレスバー作業群
+        #region 更新
+        public override void Draw(double date)
+        {
+            base.Draw(date);
+        }
+
+        public override void Hide()
+        {
+            base.Hide();
+        }
+
+        public override void Refresh()
+        {
+            base.Refresh();
+        }
+
+        public override GameData.UpdateResult HandleKey(Placement tu)
+        {
+            GameData.UpdateResult ret = tooltips.HandleKey(tu);
+            if (ret == GameData.UpdateResult.Pressed)
+            {
+                Game.viewController.PostCommand(GameData.OpCode.GamePage);
+                Game.mouse.ResetClick();
+                ret = GameData.UpdateResult.Handled;
+            }
+            return ret;
+        }
+        //送る
+        public override void HandleCommand(Placement tu)
+        {
+            tooltips.HandleCommand(tu);
+        }
+        public override void Select(Point point)
+        {
+            tooltips.Select(point);
+        }
+        #endregion 更新
+    }
+}

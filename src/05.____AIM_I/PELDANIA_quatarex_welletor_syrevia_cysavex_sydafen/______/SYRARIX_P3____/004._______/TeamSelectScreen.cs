@@ -1,0 +1,450 @@
+using System.Drawing;
+
+namespace Mahjong
+{
+    public class TeamSelectScreen : Widget
+    {
+        enum SlotLayout
+        {
+            Row1 = 0,
+            Row2 = 1,
+            Row3 = 2,
+            Row4 = 7,
+            Row5 = 12,
+            Locked = 17,
+            Fallback = 22,
+            Button = 27,
+            Footer = 32
+        }
+        public enum TeamMember
+        {
+            Member0 = 0,
+            Member1,
+            Member2,
+            Member3,
+            Member4,
+            Member5,
+            Member6,
+            Member7,
+            Member8 = 8,
+            Member9,
+            Member10,
+            Member11,
+            Member12
+        }
+        enum TierLevel
+        {
+            Tier0 = 0,
+
+            Tier1,
+            Tier2,
+            Tier3,
+            Tier4,
+            Tier9 = 9
+        }
+
+        public TileCodes.TeamId SelectedTeam
+        {
+            get
+            {
+                return selectedTeam;
+            }
+            set
+            {
+                selectedTeam = value;
+            }
+        }
+        public TileCodes.CardData[] MemberOrder
+        {
+            get
+            {
+                return memberOrder;
+            }
+            set
+            {
+                memberOrder = value;
+            }
+        }
+
+        CharacterSprite background = new CharacterSprite(0);
+        CharacterSprite textBackground = new CharacterSprite(1);
+
+        StarEffect[] quark = new StarEffect[memberCount];
+        StarEffect[] street = new StarEffect[memberCount];
+        StarEffect[] bald = new StarEffect[memberCount];
+        StarEffect[] create = new StarEffect[memberCount];
+        StarEffect[] dies = new StarEffect[memberCount];
+        StarEffect[] hurt = new StarEffect[memberCount];
+        StarEffect[] color = new StarEffect[memberCount];
+
+        Button teamButton1 = new Button(0);
+        Button teamButton2 = new Button(1);
+        Button teamButton3 = new Button(2);
+        Button teamButton4 = new Button(3);
+        Button teamButton5 = new Button(4);
+
+        Button moveButton1 = new Button(5);
+        Button moveButton2 = new Button(6);
+        Button moveButton3 = new Button(7);
+        Button moveButton4 = new Button(8);
+        Button decideButton = new Button(9);
+        Button backButton = new Button(10);
+        Button loadButton = new Button(11);
+
+        MessageLabel schoolLabel = new MessageLabel(0);
+        MessageLabel orderLabel = new MessageLabel(1);
+        MessageLabel[] winLabels = new MessageLabel[memberCount];
+
+        TileCodes.TeamId selectedTeam = TileCodes.TeamId.Team1;
+
+        TileCodes.CardData[] memberOrder = new TileCodes.CardData[memberCount];
+        static int memberCount = 5;
+        public TeamSelectScreen()
+        {
+            enabled = true;
+            toggleMode = false;
+
+            for (int i = 0; i < memberCount; i++)
+            {
+                winLabels[i] = new MessageLabel(4 + i);
+            }
+
+
+            pictures.SetCapacity(32);
+            tooltips.SetCapacity(12);
+            labels.SetCapacity(9);
+        }
+        public override void OnLoad()
+        {
+            int x = 0;
+            int y = 0;
+            int NR_SIS = 0;
+            int zifukin = 0;
+
+
+            if (street[0] == null)
+            {
+                HighSchool school = Game.inputManager.GetSchool(TileCodes.TeamId.Team1);
+                for (int i = 0; i < memberCount; i++)
+                {
+                    quark[i] = new StarEffect(2 + i, school.GetMemberType(i));
+                }
+                x = 200;
+                y = 20;
+                NR_SIS = 80;
+                zifukin = 80;
+                quark[0].location.X = x;
+                quark[0].location.Y = y;
+                quark[1].location.X = x + NR_SIS;
+                quark[1].location.Y = y;
+                quark[2].location.X = x + (NR_SIS * 2);
+                quark[2].location.Y = y;
+                quark[3].location.X = x + (NR_SIS * 3);
+                quark[3].location.Y = y;
+                quark[4].location.X = x + (NR_SIS * 4);
+                quark[4].location.Y = y;
+
+                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team1);
+                for (int i = 0; i < memberCount; i++)
+                {
+                    street[i] = new StarEffect(7 + i, school.GetMemberType(i));
+                }
+                y = y + zifukin + 30;
+                street[0].location.X = x;
+                street[0].location.Y = y;
+                street[1].location.X = x + NR_SIS;
+                street[1].location.Y = y;
+                street[2].location.X = x + (NR_SIS * 2);
+                street[2].location.Y = y;
+                street[3].location.X = x + (NR_SIS * 3);
+                street[3].location.Y = y;
+                street[4].location.X = x + (NR_SIS * 4);
+                street[4].location.Y = y;
+
+                y += zifukin;
+                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team2);
+                for (int i = 0; i < memberCount; i++)
+                {
+                    bald[i] = new StarEffect(12 + i, school.GetMemberType(i));
+                }
+                bald[0].location.X = x;
+                bald[0].location.Y = y;
+                bald[1].location.X = x + NR_SIS;
+                bald[1].location.Y = y;
+                bald[2].location.X = x + (NR_SIS * 2);
+                bald[2].location.Y = y;
+                bald[3].location.X = x + (NR_SIS * 3);
+                bald[3].location.Y = y;
+                bald[4].location.X = x + (NR_SIS * 4);
+                bald[4].location.Y = y;
+
+                y += zifukin;
+                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team3);
+                for (int i = 0; i < memberCount; i++)
+                {
+                    create[i] = new StarEffect(17 + i, school.GetMemberType(i));
+                }
+                create[0].location.X = x;
+                create[0].location.Y = y;
+                create[1].location.X = x + NR_SIS;
+                create[1].location.Y = y;
+                create[2].location.X = x + (NR_SIS * 2);
+                create[2].location.Y = y;
+                create[3].location.X = x + (NR_SIS * 3);
+                create[3].location.Y = y;
+                create[4].location.X = x + (NR_SIS * 4);
+                create[4].location.Y = y;
+
+                y += zifukin;
+                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team4);
+                for (int i = 0; i < memberCount; i++)
+                {
+                    dies[i] = new StarEffect(22 + i, school.GetMemberType(i));
+                }
+                dies[0].location.X = x;
+                dies[0].location.Y = y;
+                dies[1].location.X = x + NR_SIS;
+                dies[1].location.Y = y;
+                dies[2].location.X = x + (NR_SIS * 2);
+                dies[2].location.Y = y;
+                dies[3].location.X = x + (NR_SIS * 3);
+                dies[3].location.Y = y;
+                dies[4].location.X = x + (NR_SIS * 4);
+                dies[4].location.Y = y;
+
+                y += zifukin;
+                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team0);
+                for (int i = 0; i < memberCount; i++)
+                {
+                    hurt[i] = new StarEffect(27 + i, school.GetMemberType(i));
+                }
+                hurt[0].location.X = x;
+                hurt[0].location.Y = y;
+                hurt[1].location.X = x + NR_SIS;
+                hurt[1].location.Y = y;
+                hurt[2].location.X = x + (NR_SIS * 2);
+                hurt[2].location.Y = y;
+                hurt[3].location.X = x + (NR_SIS * 3);
+                hurt[3].location.Y = y;
+                hurt[4].location.X = x + (NR_SIS * 4);
+                hurt[4].location.Y = y;
+
+                color[0] = new StarEffect(27, TileCodes.CardData.Hidden);
+                color[1] = new StarEffect(28, TileCodes.CardData.Hidden);
+                color[2] = new StarEffect(29, TileCodes.CardData.Hidden);
+                color[3] = new StarEffect(30, TileCodes.CardData.Hidden);
+                color[4] = new StarEffect(31, TileCodes.CardData.Hidden);
+                color[0].location.X = x;
+                color[0].location.Y = y;
+                color[1].location.X = x + NR_SIS;
+                color[1].location.Y = y;
+                color[2].location.X = x + (NR_SIS * 2);
+                color[2].location.Y = y;
+                color[3].location.X = x + (NR_SIS * 3);
+                color[3].location.Y = y;
+                color[4].location.X = x + (NR_SIS * 4);
+                color[4].location.Y = y;
+
+                //背景
+                ParameterSet parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\背景林道.jpg,幅=791,縦=542,横=791,縦=542,X=0,Y=0,");
+                background = new CharacterSprite(0, parameters);
+                parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\文字表示BG.png,幅=710,縦=520,横=750,縦=520,X=40,Y=10,");
+                textBackground = new CharacterSprite(1, parameters);
+                textBackground.SetTint(0xCFFFFFFFu);
+                schoolLabel.SetText(TextStyle.Large, "チャレンジ高校");
+                schoolLabel.SetBounds(55, 40, 200, 30);
+                orderLabel.SetText(TextStyle.Normal, "順番の入れ替え→\u3000\u3000 先鋒");
+                orderLabel.SetBounds(60, 100, 200, 30);
+
+                x = 70;
+                y = 135;
+                zifukin = 80;
+                teamButton1.Setup(GameData.OpCode.TeamSelect1, Anchor.Normal, Alignment.TopLeft, x, y);
+                teamButton2.Setup(GameData.OpCode.TeamSelect2, Anchor.Normal, Alignment.TopLeft, x, y + zifukin);
+                teamButton3.Setup(GameData.OpCode.TeamSelect3, Anchor.Normal, Alignment.TopLeft, x, y + zifukin * 2);
+                teamButton4.Setup(GameData.OpCode.TeamSelect4, Anchor.Normal, Alignment.TopLeft, x, y + zifukin * 3);
+                teamButton5.Setup(GameData.OpCode.TeamSelect5, Anchor.Normal, Alignment.TopLeft, x, y + zifukin * 4);
+
+                x = 286;
+                y = 92;
+                NR_SIS = 80;
+                moveButton1.Setup(GameData.OpCode.MoveForward1, Anchor.Narrow, Alignment.TopLeft, x, y);
+                moveButton2.Setup(GameData.OpCode.MoveForward2, Anchor.Narrow, Alignment.TopLeft, x + NR_SIS, y);
+                moveButton3.Setup(GameData.OpCode.MoveForward3, Anchor.Narrow, Alignment.TopLeft, x + NR_SIS * 2, y);
+                moveButton4.Setup(GameData.OpCode.MoveForward4, Anchor.Narrow, Alignment.TopLeft, x + NR_SIS * 3, y);
+                decideButton.Setup(GameData.OpCode.Decide, Anchor.Normal, Alignment.TopLeft, 620, 100);
+                loadButton.Setup(GameData.OpCode.Load, Anchor.Normal, Alignment.TopLeft, 620, 160);
+                backButton.Setup(GameData.OpCode.Back, Anchor.Normal, Alignment.TopLeft, 620, 220);
+
+                int labelX = 0;
+                int labelY = 6;
+                string schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team1);
+                teamButton1.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
+                schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team2);
+                teamButton2.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
+                schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team3);
+                teamButton3.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
+                schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team4);
+                teamButton4.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
+                schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team0);
+                teamButton5.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
+                moveButton1.SetLabel(TextStyle.Normal, "前へ", System.Drawing.Color.White, labelX, labelY);
+                moveButton2.SetLabel(TextStyle.Normal, "前へ", System.Drawing.Color.White, labelX, labelY);
+                moveButton3.SetLabel(TextStyle.Normal, "前へ", System.Drawing.Color.White, labelX, labelY);
+                moveButton4.SetLabel(TextStyle.Normal, "前へ", System.Drawing.Color.White, labelX, labelY);
+                decideButton.SetLabel(TextStyle.Normal, "決定", System.Drawing.Color.White, labelX, labelY);
+                loadButton.SetLabel(TextStyle.Normal, "ロード", System.Drawing.Color.White, labelX, labelY);
+                backButton.SetLabel(TextStyle.Normal, "戻る", System.Drawing.Color.White, labelX, labelY);
+            }
+            LoadMemberOrder(TileCodes.TeamId.Team1);
+        }
+        public override void Reset()
+        {
+            decideButton.SetState(ButtonState.Enabled);
+            backButton.SetState(ButtonState.Enabled);
+            loadButton.SetState(ButtonState.Enabled);
+
+            //背景
+            pictures.Add(background);
+            pictures.Add(textBackground);
+            labels.Add(schoolLabel);
+            labels.Add(orderLabel);
+            for (int i = 0; i < memberCount; i++)
+            {
+                pictures.Add(quark[i]);
+                pictures.Add(street[i]);
+                pictures.Add(bald[i]);
+                pictures.Add(create[i]);
+                pictures.Add(dies[i]);
+                pictures.Add(hurt[i]);
+                labels.Add(winLabels[i]);
+            }
+
+            tooltips.Add(teamButton1);
+            tooltips.Add(teamButton2);
+            tooltips.Add(teamButton3);
+            tooltips.Add(teamButton4);
+            tooltips.Add(teamButton5);
+            tooltips.Add(moveButton1);
+            tooltips.Add(moveButton2);
+            tooltips.Add(moveButton3);
+            tooltips.Add(moveButton4);
+            tooltips.Add(decideButton);
+            tooltips.Add(backButton);
+            tooltips.Add(loadButton);
+
+            loadButton.ChangeState(ButtonState.Disabled);
+
+            //優勝回数の集計
+            int totalWins = 0;
+            int winningTeams = 0;
+            for (int team = 0; team < 4; team++)
+            {
+                int wins = Game.gameRules.GetWinCount(team);
+                totalWins = totalWins + wins;
+                if (wins > 0)
+                {
+                    winningTeams++;
+                }
+            }
+
+            Game.viewController.hasWins = false;
+            if (totalWins > 0)
+            {
+                Game.viewController.hasWins = true;
+            }
+
+            Game.viewController.allTeamsWon = false;
+            if (winningTeams == 4)
+            {
+                Game.viewController.allTeamsWon = true;
+            }
+
+            for (int i = 0; i < memberCount; i++)
+            {
+                int wins = Game.gameRules.GetWinCount(i);
+                winLabels[i].SetText(TextStyle.Normal, "優勝回数\u3000" + wins.ToString() + "回");
+            }
+
+            for (int i = 0; i < memberCount; i++)
+            {
+                if (Game.viewController.hasWins)
+                {
+                    pictures.Add(hurt[i]);
+                }
+                else
+                {
+                    pictures.Add(color[i]);
+                }
+            }
+        }
+        public void SwapMembers(int index)
+        {
+            TileCodes.CardData member = memberOrder[index - 1];
+            memberOrder[index - 1] = memberOrder[index];
+            memberOrder[index] = member;
+        }
+        public void LoadMemberOrder(TileCodes.TeamId team)
+        {
+            selectedTeam = team;
+            if (team < TileCodes.TeamId.Team0 || team > TileCodes.TeamId.Team4)
+            {
+                return;
+            }
+            HighSchool school = Game.inputManager.GetSchool(team);
+            for (int i = 0; i < 5; i++)
+            {
+                memberOrder[i] = school.GetMemberType(i);
+            }
+        }
+        public override void Draw(double date)
+        {
+            base.Draw(date);
+            int x = 70;
+            int y = 175;
+            int step = 80;
+            winLabels[0].SetBounds(x, y, 200, 30);
+            winLabels[1].SetBounds(x, y + step, 200, 30);
+            winLabels[2].SetBounds(x, y + step * 2, 200, 30);
+            winLabels[3].SetBounds(x, y + step * 3, 200, 30);
+            winLabels[4].SetBounds(x, y + step * 4, 200, 30);
+
+            Character character = Game.config.GetCharacter(memberOrder[0]);
+            quark[0].SetSprite(character);
+            character = Game.config.GetCharacter(memberOrder[1]);
+            quark[1].SetSprite(character);
+            character = Game.config.GetCharacter(memberOrder[2]);
+            quark[2].SetSprite(character);
+            character = Game.config.GetCharacter(memberOrder[3]);
+            quark[3].SetSprite(character);
+            character = Game.config.GetCharacter(memberOrder[4]);
+            quark[4].SetSprite(character);
+
+            if (Game.viewController.allTeamsWon)
+            {
+                teamButton5.ChangeState(ButtonState.Enabled);
+            }
+            else
+            {
+                teamButton5.ChangeState(ButtonState.Disabled);
+            }
+        }
+        public override void Hide()
+        {
+            base.Hide();
+        }
+        public override GameData.UpdateResult HandleKey(Placement placement)
+        {
+            GameData.UpdateResult ret = tooltips.HandleKey(placement);
+            return ret;
+        }
+        public override void HandleCommand(Placement placement)
+        {
+            tooltips.HandleCommand(placement);
+        }
+        public override void Select(Point point)
+        {
+            tooltips.Select(point);
+        }
+    }
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace Mahjong
+{
+	/// <summary>
+	/// 設定の読込
+	/// </summary>
+	public class ConfigLoader
+	{
+		/// <summary>保存変数</summary>
+        public System.Collections.SortedList ConfigEntries = new System.Collections.SortedList(256);
+
+		/// <summary>
+		/// コンストラクタ
+		/// </summary>
+		public ConfigLoader()
+		{
+		}
+
+		/// <summary>
+		/// CFG取得
+		/// </summary>
+		public void Load()
+		{
+			try
+			{
+				if( Game.sceneManager.fkb != GamePhase.Loading )
+				{
+					return;
+				}
+
+				this.LoadBuiltIn();
+
+				if( Game.sceneManager.fkb != GamePhase.Loading )
+				{
+					return;
+				}
+
+				this.LoadFile();
+			}
+			catch(Exception ex)
+			{
+				ErrorLog.yt(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
+				throw ex;
+			}
+		}
+
+		/// <summary>
+		/// 内蔵データの読込
+		/// </summary>
+		private void LoadBuiltIn()
+		{
+			try
+			{
+				string wk="";
+
+				int i;
+				for(i=0 ; i < CharacterData.CharacterRecords.Length ; i++)
+				{
+					wk = CharacterData.CharacterRecords[i];
+					if( (wk.Length > 4) && ( wk[0] == '#' ) )
+					{
+						if( Game.renderer.fle == true )
+						{
+							return;
+						}
+
+						ParameterSet wk2 = new ParameterSet(wk);
+
+						ConfigEntries[ wk2.GetName() ] = wk2;
+					}
+				}
+			}
+			catch(Exception ex)
+			{
+				ErrorLog.yt(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
+				throw ex;
+			}
+		}
+
+		/// <summary>
+		/// 設定ファイルの読込
+		/// </summary>
+		private void LoadFile()
+		{
+            System.IO.StreamReader reader = null;
+			try
+			{
+                if( !File.Exists( Game.configPath) )
+                {
+                    Game.isDebug = false;
+                    return;
+                }
+
+                reader = new System.IO.StreamReader(Game.configPath, System.Text.Encoding.GetEncoding("Shift_JIS"));
+
+				string wk="";
+
+				while( (wk = reader.ReadLine()) != null )
+				{
+					if( (wk.Length > 4) && ( wk[0] == '#' ) )
+					{
+						if( Game.renderer.fle == true )
+						{
+							return;
+						}
+
+						ParameterSet wk2 = new ParameterSet(wk);
+						ConfigEntries[ wk2.GetName() ] = wk2;
+
+						ApplyEntry(wk2);
+					}
+				}
+			}
+			catch(Exception e)
+			{
+                Game.renderer.fld = "AI麻雀F設定.CFG ファイル読込でエラー発生";
+				ErrorLog.yt(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
+				throw e;
+			}
+            finally
+            {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+            }
+		}
+
+		/// <summary>
+		/// コンフィグの設定
+		/// </summary>
+		/// <param name="entry">設定行</param>
+		private void ApplyEntry(ParameterSet entry)
+		{
+			// 対象項目をみて対象だったら設定処理に入る
+			if(entry.GetString(ConfigField._01_固有ID)=="#麻雀log")
+			{
+				bool rc = ToBool( entry.GetInt(ConfigField._02_設定値1) );
+
+				Game.showFps = rc;
+				Game.fullScreen = rc;
+			}
+		}
+
+		/// <summary>
+		/// 値セット
+		/// </summary>
+		/// <param name="value">値</param>
+		/// <returns>セット値</returns>
+		private bool ToBool( int value)
+		{
+			if(value==0)
+			{
+				return false;
+			}
+
+			return true;
+		}
+
+		/// <summary>
+		/// マップ要素検索
+		/// </summary>
+		/// <param name="key">検索要素文字列</param>
+		/// <returns>マップ　＝　設定</returns>
+		public ParameterSet FindEntry(string key)
+		{
+			ParameterSet ne = (ParameterSet)ConfigEntries[ "#" + key ];
+
+			return ne;
+		}
+	}
+}

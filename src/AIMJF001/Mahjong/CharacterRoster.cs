@@ -1,0 +1,192 @@
+namespace Mahjong
+{
+    public class CharacterRoster 
+    {
+        /// <summary>
+        /// キャラクターの数
+        /// </summary>
+        const int CharacterCount = 82;
+
+        public CharacterRoster()
+        {
+            characters = new Character[CharacterCount];
+            orders = new int[CharacterCount];
+            ResetOrder(0);
+        }
+
+        /// <summary>
+        /// キャラクターを初期化する
+        /// </summary>
+        public void LoadAll()
+        {
+            for (int lp = 0; lp < CharacterCount; lp++)
+            {
+                if (Game.sceneManager.fkb != GamePhase.中回情報)
+                {
+                    return;
+                }
+
+                string strRes = "C" + lp.ToString("00");
+                characters[lp] = new Character();
+                characters[lp].Load((TileCodes.CardData)lp, strRes);
+            }
+
+        }
+
+        /// <summary>
+        /// 該当キャラを取得する
+        /// </summary>
+        /// <param name="strPlayer"></param>
+        /// <returns></returns>
+        public Character FindByName(string strPlayer)
+        {
+            for (int lp = 0; lp < CharacterCount; lp++)
+            {
+                if( (characters[lp] != null) &&
+                    (characters[lp].Name == strPlayer))
+                {
+                    return characters[lp];
+                }
+            }
+
+            ErrorLog.ys(strPlayer + "：キャラ名がありませんでした");
+            return null;
+        }
+
+        /// <summary>
+        /// 該当キャラを取得する
+        /// </summary>
+        /// <param name="cgNo"></param>
+        /// <returns></returns>
+        public Character GetById(TileCodes.CardData cgNo)
+        {
+            int no = (int)cgNo;
+
+            return characters[no];
+
+        }
+
+        public void ClearCounters()
+        {
+            for (int lp = 0; lp < 8; lp++)
+            {
+                counters[lp] = 0;
+            }
+        }
+
+        public void ResetOrder(int startValue)
+        {
+            pickCounter = 0;
+
+            for (int lp = 0; lp < CharacterCount; lp++)
+            {
+
+                orders[lp] = startValue;
+            }
+
+            orders[0] = 10000;
+            orders[CharacterCount - 1] = 10000;
+
+            //プレーヤーが出ていないときはＡＩを固定する
+            if (Game.gameRules.frn == 0)
+            {
+                orders[CharacterCount - 4] = 10000;
+            }
+            if (Game.gameRules.fro == 0)
+            {
+                orders[CharacterCount - 3] = 10000;
+            }
+            if (Game.gameRules.frp == 0)
+            {
+                orders[CharacterCount - 2] = 10000;
+            }
+
+
+        }
+
+        public void PrepareTurn(TileCodes.CardData canoNo)
+        {
+            ResetOrder(0);
+
+            for (int lp = 1; lp < CharacterCount - 1; lp++)
+            {
+                //ExtraBが30を超えるキャラは出にくくする
+                if (characters[lp].ExtraB > 30)
+                {
+                    orders[lp] = 10000;
+                }
+            }
+
+            orders[(int)canoNo] = 10000;
+        }
+
+        public void SetOrder(int nCG, int nLifeTime)
+        {
+            orders[nCG] = nLifeTime;
+        }
+
+
+        public int GetOrder(int nCG)
+        {
+            return orders[nCG];
+        }
+
+
+        public TileCodes.CardData PickNextCharacter()
+        {
+            //上の人物を選考から漏らす
+            int max = CharacterCount - 4;
+
+            if (Game.gameRules.frn != 0)
+            {
+                max++;
+            }
+            if (Game.gameRules.fro != 0)
+            {
+                max++;
+            }
+            if (Game.gameRules.frp != 0)
+            {
+                max++;
+            }
+
+
+            int bun = pickCounter - 12;
+            if (bun < 0)
+            { bun = 0; }
+
+            int rnd = Game.random.Next(1, max);
+
+            for (int lp = 0; lp < max; lp++)
+            {
+                if (orders[rnd] <= bun)
+                {
+                    pickCounter++;
+                    orders[rnd] = pickCounter;
+
+                    return (TileCodes.CardData)rnd;
+                }
+
+                if (rnd >= max)
+                {
+                    rnd = 1;
+                }
+                else
+                {
+                    rnd++;
+                }
+            }
+
+            return (TileCodes.CardData)rnd;
+        }
+
+        /// <summary>
+        /// キャラクタ
+        /// </summary>
+        Character[] characters;
+        int pickCounter;
+        int[] orders;
+
+        int[] counters = new int[8];
+    }
+}

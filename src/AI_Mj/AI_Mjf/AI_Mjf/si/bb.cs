@@ -1,0 +1,33 @@
+using System.Reflection;
+
+namespace Mahjong
+{
+	public class LoadFileCommand : SceneCommand
+	{
+		public LoadFileCommand(int i, string str)
+		{
+			sceneIndex = i;
+			fileName = str;
+		}
+
+		private string fileName;
+
+
+
+		override public CommandResult __n0ead086dacc1230ae6545be3()
+		{
+			Game.mainScene.fkt = sceneIndex;
+
+			Game.mainScene.aid(fileName );
+
+			return CommandResult.Continue;
+		}
+
+		public override string __n36a9e7f1c95b82ffb99743e0()
+		{
+			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
+			return s;
+		}
+
+	}
+}

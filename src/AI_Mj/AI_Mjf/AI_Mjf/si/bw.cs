@@ -1,0 +1,596 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+
+namespace Mahjong
+{
+	public partial class MainForm : Form
+	{
+		public GameState State
+		{
+			get
+			{
+				return state;
+			}
+			set
+			{
+				state = value;
+			}
+		}
+
+		public String ErrorMessage
+		{
+			get
+			{
+				return errorMessage;
+			}
+			set
+			{
+				errorMessage = value;
+			}
+		}
+
+		public bool ExitRequested
+		{
+			get
+			{
+				return exitRequested;
+			}
+			set
+			{
+				exitRequested = value;
+				if (value)
+				{
+					Game.viewController.aeo();
+					Game.sceneManager.tn();
+				}
+			}
+		}
+		public bool ScreenUpdating
+		{
+			get
+			{
+				return screenUpdating;
+			}
+			set
+			{
+				screenUpdating = value;
+			}
+		}
+
+
+
+		private delegate void SetTextHandler(string text);
+		public void SetStatusText(string text)
+		{
+			if (Game.renderer.InvokeRequired)
+			{
+				SetTextHandler handler = new SetTextHandler(SetStatusText);
+				this.Invoke(handler, new object[] { text });
+				return;
+			}
+			statusSuffix = "";
+			Game.renderer.Text = text + statusSuffix;
+	
+			return;
+		}
+
+		bool exitRequested = false;
+		private bool screenUpdating = true;
+		private String statusSuffix = "";
+		private static GameState state;
+		private static String errorMessage;
+
+		private string currentMusic = "";
+
+		private delegate void PlayMusicHandler( string fname,bool loop);
+		public void PlayMusic(string fileName ,bool loop)
+		{
+			if (Game.renderer.InvokeRequired)
+			{
+				PlayMusicHandler handler = new PlayMusicHandler(PlayMusic);
+				this.Invoke(handler, new object[] { fileName, loop });
+				return;
+			}
+
+			if(currentMusic != fileName) {
+				Game.audio.PlayFile(fileName,loop );
+				currentMusic = fileName;
+			}
+		}
+
+		private delegate void PlayWaveHandler(int wavno,bool loop);
+		public void PlayWave(int wavNo, bool loop)
+		{
+			if (Game.renderer.InvokeRequired)
+			{
+				PlayWaveHandler handler = new PlayWaveHandler(PlayWave);
+				this.Invoke(handler, new object[] { wavNo, loop });
+				return;
+			}
+
+			int soundNo = Game.saveData.auq(wavNo );
+			Game.resourceLoader.PlaySound(soundNo,loop);
+
+		}
+
+		private delegate void PlayWaveOneShotHandler(int wavno);
+		public void PlayWaveOneShot(int wavNo)
+		{
+			if (Game.renderer.InvokeRequired)
+			{
+				PlayWaveOneShotHandler handler = new PlayWaveOneShotHandler(PlayWaveOneShot);
+				this.Invoke(handler, new object[] { wavNo });
+				return;
+			}
+
+			int soundNo = Game.saveData.auq(wavNo );
+			Game.resourceLoader.StopSound(soundNo);
+		}
+
+		public MainForm()
+		{
+			InitializeComponent();
+		}
+
+		private void InitializeComponent()
+		{
+			this.SuspendLayout();
+			this.AutoScaleMode = AutoScaleMode.Inherit;
+			this.BackColor = System.Drawing.Color.Green;
+			this.ClientSize = new System.Drawing.Size(792, 541);
+			this.MaximizeBox = false;
+			this.MaximumSize = new System.Drawing.Size(800, 575);
+			this.MinimumSize = new System.Drawing.Size(800, 575);
+			this.Name = "AI麻雀FMainForm";
+			this.StartPosition = FormStartPosition.Manual;
+			this.Text = "AI麻雀F";
+			this.Deactivate += new EventHandler(MainForm_Deactivate);
+			this.MouseUp += new MouseEventHandler(MainForm_MouseUp);
+			this.Activated += new EventHandler(MainForm_Activated);
+			this.MouseDown += new MouseEventHandler(MainForm_MouseDown);
+			this.Closing += new System.ComponentModel.CancelEventHandler(MainForm_Closing);
+			this.MouseLeave += new EventHandler(MainForm_MouseLeave);
+			this.MouseMove += new MouseEventHandler(MainForm_MouseMove);
+			this.KeyDown += new KeyEventHandler(api);
+			this.ResumeLayout(false);
+		}
+
+		private void InitializeGame()
+		{
+			try
+			{
+				State = GameState.Initializing;
+
+				Game.Initialize();
+
+				Game.audio = new App.Audio.AudioPlayer(this);
+				Game.resourceLoader = new App.Audio.SoundPlayer(this);
+				Game.sceneManager.sv(this);
+			}
+			catch (Exception e)
+			{
+				ErrorLog.yt(this.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+
+
+		protected override void Dispose(bool disposing)
+		{
+			if (Game.viewController != null)
+			{
+				if (Game.viewController.aep())
+				{
+					Game.viewController.aeo();
+				}
+				while (Game.viewController.aeq() == false)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(10);
+				}
+			}
+			if (Game.sceneManager != null)
+			{
+				if (Game.sceneManager.to())
+				{
+					Game.sceneManager.tn();
+				}
+				while (Game.sceneManager.tp() == false)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(10);
+				}
+			}
+
+			base.Dispose(disposing);
+
+
+			if (Game.directDevice!=null)
+			{
+				Game.directDevice.cuw();
+			}
+
+			if (Game.audio != null)
+			{
+				Game.audio.ReleaseAudio();
+			}
+		}
+
+		private static void Main()
+		{
+			try
+			{
+
+				try
+				{
+
+					Game.renderer = new MainForm();
+				}
+				catch (FileNotFoundException e)
+				{
+					// Managed DX 関連のクラスがインスタンス化できなかった場合；
+					// FileNotFoundException が返される。
+					// ただし，DLL や lib などが一部がないだけの場合は、
+					// アプリケーションが応答停止したように見えるだけで
+					// 例外がスローされないこともある。
+					// (原因１)：
+					//   Managed DX の適切なバージョンがインストールされていない
+
+
+
+					string str = "ファイル {0} が見つかりませんでした\n適切なバージョンの Managed DirectX がインストールされていない可能性があります\n";
+
+
+					Regex regex = new Regex(@"^Microsoft\.DirectX\.*");
+					if (regex.Match(e.FileName).Success)
+					{
+						string mes = string.Format(str, e.FileName);
+						MessageBox.Show(mes, e.Source);
+					}
+					throw e	;	// e を再度キャッチーーフィナリで対応
+				}
+
+				Game.renderer.ErrorMessage = null;
+				Game.renderer.State = GameState.Initializing;
+
+				Game.renderer.InitializeGame();
+
+				Game.renderer.Show();
+
+
+
+				Game.gameRules.cwj();
+				FrameWait.ApplyFrameRate();
+
+				Game.sceneManager.sx();
+				Game.sceneManager.tl();
+		
+				for ( int i = 0 ; i < 1000 ; i++)
+				{
+					if(Game.renderer.ExitRequested)
+					{
+						return;
+					}
+
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(10);
+					if (Game.sceneManager.fkb == GamePhase.Ready )
+					{
+						System.Threading.Thread.Sleep(10);//コア待
+						break;
+					}
+				}
+
+				if(Game.renderer.ExitRequested)
+				{
+					return;
+				}
+
+				Game.renderer.PlayMusic("sound\\bgml046.mp3",true);//1曲目をループで
+
+				Game.saveData.aup();
+
+				Game.stats.adf ();
+
+				if(Game.renderer.ExitRequested)
+				{
+					return;
+				}
+
+				Game.replay.__n9d0e8aa2892a9f23fa7f8905();
+				Game.cursorPanel.__n9d0e8aa2892a9f23fa7f8905();
+
+
+				// コアにつないだ DLL の初期処理
+				Game.sceneManager.sw();
+			
+				// fssl コントロールの初期処理
+				Game.sceneManager.sy();
+
+				Game.resources.csl();
+
+				if(Game.renderer.ExitRequested)
+				{
+					return;
+				}
+
+				// テーブルファイル読み込み、テーブルサイズ変更不可
+				if (Game.soundOn == true)
+				{
+					// メモリ上のファイルを読み込む
+					Game.pool1 = Game.statistics;
+				}
+				else
+				{
+					Game.pool1 = new TileCounter();
+				}
+				Game.effects.bsl(".\\tlist.bf1");
+
+				if(Game.renderer.ExitRequested)
+				{
+					return;
+				}
+
+				Game.config.cam();
+
+				if(Game.renderer.ExitRequested)
+				{
+					return;
+				}
+
+				Game.inputManager.czj();
+
+				if(Game.renderer.ExitRequested)
+				{
+					return;
+				}
+
+
+
+				//form間通信用のクラス
+				if (Game.sceneManager.fkb == GamePhase.Ready )
+				{
+					Game.titleMenu.__n9d0e8aa2892a9f23fa7f8905(); 
+				}
+				if (Game.sceneManager.fkb == GamePhase.Ready )
+				{
+					Game.optionsMenu.__n9d0e8aa2892a9f23fa7f8905(); 
+				}
+				if (Game.sceneManager.fkb == GamePhase.Ready )
+				{
+					Game.gameOver.__n9d0e8aa2892a9f23fa7f8905(); 
+				}
+				if (Game.sceneManager.fkb == GamePhase.Ready )
+				{
+					Game.hud.__n9d0e8aa2892a9f23fa7f8905(); 
+				}
+				//思考用クラス
+				Game.tileTable.ctx();
+				Game.spawner.acr();
+				TileSprite.RegisterResources();
+		
+				// AIクラスの登録
+				Game.humanSeat.Enable();
+				Game.aiSeatEast.Enable();
+				Game.aiSeatSouth.Enable();
+				Game.aiSeatWest.Enable();
+				Game.pointsBank.Enable();
+		
+
+
+				Game.roundState.dfv();
+
+				Game.viewController.aeh();
+
+				DebugLog.DeleteLogFile();
+				DebugLog.AppendLogFile("--- AI麻雀F開始 --- " + DebugLog.Timestamp());
+
+
+				// アプリケーションを起動する
+				Game.renderer.State = GameState.Running;
+
+				while (Game.renderer.Created)
+				{
+					Application.DoEvents();
+					if (Game.sceneManager.tp() && Game.viewController.aeq())
+					{
+						break;
+					}
+					System.Threading.Thread.Sleep(1);
+				}
+				Game.renderer.State = GameState.Exiting;
+
+				Game.renderer.Dispose();
+			}
+			catch (Exception e)
+			{
+				string m = e.Message;
+				if (Game.renderer != null && Game.renderer.ErrorMessage != null)
+				{
+					string mes = @"ゲーム実行管理、" +
+						Game.renderer.ErrorMessage +
+						"　麻雀ゲームを終了します。" +
+						"\r\n";
+					mes +=  "\r\n";
+					mes +=  "　" + m;
+					mes +=  "\r\n";
+					mes +=  "\r\n";
+					mes +=  "　考えられる原因" + "\r\n";
+					mes +=  "\r\n";
+					mes +=  @"　　１、ファイルが壊れているか、アクセスできない状態です。" + "\r\n";
+					mes +=  @"　　　・セーブデータなら問題のファイルを削除して再度実行してください。" + "\r\n";
+					mes +=  @"　　　・それ以外のファイルならソフトの解凍からやり直してください。" + "\r\n";
+					mes +=  "\r\n";
+					mes +=  @"　　２，ハードの障害やシステムのトラブルで発生します。" + "\r\n";
+					mes +=  @"　　　　この場合は当ソフトの対処では不可能になります。" + "\r\n";
+					mes +=  "\r\n";
+					MessageBox.Show(mes);
+				}
+				else
+				{
+					ErrorLog.yv("Main()  で例外を検出しました、AI麻雀Fを終了します。");
+					ErrorLog.yx(e);
+				}
+				if (Game.renderer != null)
+				{
+					Game.renderer.Shutdown();
+				}
+			}
+			finally 
+			{
+				Game.logger.yk();
+			}
+		}
+
+		public void Shutdown()
+		{
+			Game.renderer.State = GameState.Exiting;
+			exitRequested = true;
+			base.Dispose();
+		}
+
+		private void MainForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			Shutdown();
+			e.Cancel = true;
+		}
+
+
+
+
+		private void LogInstalledProducts()
+		{
+			// ProgID で参照できるクラスの Type を取得
+			Type instH = Type.GetTypeFromProgID("WindowsInstaller.Installer");
+			// Installer オブジェクトを取得
+			object inst = Activator.CreateInstance(instH);
+			// インストールに関する情報
+			object ProductList = inst.GetType().InvokeMember(
+				"Products",
+				System.Reflection.BindingFlags.GetProperty,
+				null,
+				inst,
+				null
+				);
+			// ProductList  に含まれる製品の数（Installerコンポーネント経由で取れる）
+			int num = (int)ProductList.GetType().InvokeMember(
+				"Count",
+				System.Reflection.BindingFlags.GetProperty,
+				null,
+				ProductList,
+				null
+				);
+
+			for (int i = 0; i < num; i++)
+			{
+				// ProductCode
+				string pcd = (string)ProductList.GetType().InvokeMember(
+					"Item",
+					System.Reflection.BindingFlags.GetProperty,
+					null,
+					ProductList,
+					new object[] { i }
+					);
+
+				// ProductCode から guid を生成
+				Guid guid = new Guid(pcd);
+
+				// ProductName
+				string pnm = (string)inst.GetType().InvokeMember(
+					"ProductInfo",
+					System.Reflection.BindingFlags.GetProperty,
+					null,
+					inst,
+					new object[] { pcd, "ProductName" }
+					);
+
+				// DirectX or .NET Framework 関連だけを表示
+				bool f = false;
+				if (pnm.IndexOf("DirectX")>=0){ 
+					f = true;
+				}
+				if (pnm.IndexOf(" Framework")>=0){ 
+					f = true;
+				}
+
+				// ProductVersion  
+				string ver = (string)inst.GetType().InvokeMember(
+					"ProductInfo",
+					System.Reflection.BindingFlags.GetProperty,
+					null,
+					inst,
+					new object[] { pcd, "VersionString" }
+					);
+
+
+				if (f)
+				{
+					Game.logger.ym( pnm );
+					Game.logger.ym( " -> " + guid );
+					Game.logger.ym( " -> " + ver );
+				}
+
+			}
+		}
+
+		private void MainForm_MouseMove(object sender, MouseEventArgs e)
+		{
+			Game.mouse.agx(e.X, e.Y);
+		}
+
+		private void MainForm_MouseDown(object sender, MouseEventArgs e)
+		{
+			if(e.Button == MouseButtons.Right ) { 
+				Game.mouse.agv(e.X, e.Y, e.Button);
+				Game.sceneManager.tf();
+			}
+			else {
+				Game.mouse.agv(e.X, e.Y, e.Button);
+			}
+		}
+
+		private void MainForm_MouseUp(object sender, MouseEventArgs e)
+		{
+			Game.mouse.agw(e.X, e.Y, e.Button);
+		}
+
+		private void MainForm_MouseLeave(object sender, EventArgs e)
+		{
+			Game.mouse.agy();
+		}
+		private void MainForm_Activated(object sender, EventArgs e)
+		{
+			Game.audio.RestartPlayback();//音再開
+
+			screenUpdating = true;
+			statusSuffix = "";
+		}
+		private void MainForm_Deactivate(object sender, EventArgs e)
+		{
+			screenUpdating = false;
+			statusSuffix = "  画面更新停止中";
+
+			Game.audio.StopPlayback();//音停止
+		}
+
+		private static void RunShantenTests()
+		{
+			string[] files = { "p_test.txt", "p_normal_10000.txt", "p_tin_10000.txt", "p_hon_10000.txt", "p_koku_10000.txt" };
+			foreach (string file in files)
+			{
+				Game.logger.ym("test_向聴数計算(" + file + ")を試験開始");
+				if (Game.effects._(".\\test_data\\" + file))
+				{
+					Game.logger.ym("test_向聴数計算(" + file + ")でエラーが発生");
+				}
+			}
+		}
+	}
+
+
+
+
+
+}

@@ -1,0 +1,24 @@
+using System.Reflection;
+
+namespace Mahjong
+{
+	public class ExitCommand : SceneCommand
+	{
+		public ExitCommand(int i)
+		{
+			sceneIndex = i;
+		}
+		override public CommandResult __n0ead086dacc1230ae6545be3()
+		{
+			Game.renderer.ExitRequested = true;
+
+			return CommandResult.Continue;
+		}
+		public override string __n36a9e7f1c95b82ffb99743e0()
+		{
+			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
+			return s;
+		}
+
+	}
+}

@@ -1,0 +1,403 @@
+namespace Mahjong {
+	using System;
+	using System.Collections;
+	using System.Drawing;
+	using System.Runtime.CompilerServices;
+	
+	public class ActionScene: Widget {
+		private CharacterSprite scoreFrame;
+		private CharacterSprite titleFrame;
+		private ScorePanel[] scorePanels;
+		private Button[] buttons;
+		private TileSprite leftEffect;
+		private TileSprite rightEffect;
+		private MessageLabel abilityTitle = new MessageLabel(18);
+		private MessageLabel constantHeader = new MessageLabel(19);
+		private MessageLabel constantText1 = new MessageLabel(20);
+		private MessageLabel constantText2 = new MessageLabel(21);
+		private MessageLabel constantText3 = new MessageLabel(22);
+		private MessageLabel instantTitle = new MessageLabel(23);
+		private MessageLabel remainingLabel = new MessageLabel(24);
+		private ArrayList ranking;
+		private ArrayList previousRanking;
+		public ActionScene() {
+			enabled = true;
+			scorePanels = new ScorePanel[5];
+			buttons = new Button[10];
+			ranking = new ArrayList();
+			previousRanking = new ArrayList();
+			for (int seat = 0; seat < 4; seat++) {
+				ranking.Add(seat);
+				previousRanking.Add(seat);
+			}
+		}
+		public override void Reset() {
+			if (Game.sceneManager.Phase != GamePhase.InGame) {
+				return;
+			}
+			toggleMode = false;
+			pictures.Initialize(291);
+			labels.Initialize(25);
+			tooltips.Initialize(24);
+			Button button;
+			int top = 509;
+			int textTop = 6;
+			int textLeft = 0;
+			button = new Button(0);
+			button.Setup(GameData.OpCode.Ext0, Anchor.Bottom, Alignment.Left, 1, top);
+			button.SetLabel(TextStyle.Button, "メニュ", Color.White, textLeft, textTop);
+			tooltips.Add(button);
+			buttons[0] = button;
+			button = new Button(1);
+			button.Setup(GameData.OpCode.Ext1, Anchor.Bottom, Alignment.Left, 68, top);
+			button.SetLabel(TextStyle.Button, "\tチー", Color.White, textLeft, textTop);
+			tooltips.Add(button);
+			buttons[1] = button;
+			button = new Button(2);
+			button.Setup(GameData.OpCode.Ext2, Anchor.Bottom, Alignment.Left, 128, top);
+			button.SetLabel(TextStyle.Button, "ポン", Color.White, textLeft, textTop);
+			tooltips.Add(button);
+			buttons[2] = button;
+			button = new Button(3);
+			button.Setup(GameData.OpCode.Ext3, Anchor.Bottom, Alignment.Left, 188, top);
+			button.SetLabel(TextStyle.Button, "カン", Color.White, textLeft, textTop);
+			tooltips.Add(button);
+			buttons[3] = button;
+			button = new Button(4);
+			button.Setup(GameData.OpCode.Ext4, Anchor.Bottom, Alignment.Left, 248, top);
+			button.SetLabel(TextStyle.Button, "リーチ", Color.White, textLeft, textTop);
+			tooltips.Add(button);
+			buttons[4] = button;
+			button = new Button(5);
+			button.Setup(GameData.OpCode.Ext5, Anchor.Bottom, Alignment.Left, 308, top);
+			button.SetLabel(TextStyle.Button, "ツモ", Color.White, textLeft, textTop);
+			tooltips.Add(button);
+			buttons[5] = button;
+			button = new Button(6);
+			button.Setup(GameData.OpCode.Ext6, Anchor.Bottom, Alignment.Left, 368, top);
+			button.SetLabel(TextStyle.Button, "ロン", Color.White, textLeft, textTop);
+			tooltips.Add(button);
+			buttons[6] = button;
+			button = new Button(7);
+			button.Setup(GameData.OpCode.Ext7, Anchor.Bottom, Alignment.Left, 428, top);
+			button.SetLabel(TextStyle.Button, "次へ", Color.White, textLeft, textTop);
+			tooltips.Add(button);
+			buttons[7] = button;
+			button = new Button(8);
+			button.Setup(GameData.OpCode.Ext8, Anchor.BottomRight, Alignment.Center, 502, top + 1);
+			button.SetLabel(TextStyle.Medium, "鳴き無視", Color.White, textLeft + 10, textTop + 2);
+			tooltips.Add(button);
+			buttons[8] = button;
+			button = new Button(9);
+			button.Setup(GameData.OpCode.Ext9, Anchor.Default, Alignment.Left, 688, top - 8);
+			button.SetLabel(TextStyle.Button, "能力発動", Color.White, textLeft, textTop);
+			tooltips.Add(button);
+			buttons[9] = button;
+			leftEffect = new TileSprite(289);
+			rightEffect = new TileSprite(290);
+		}
+		public override void OnLoad() {
+			if (scoreFrame == null) {
+				ParameterSet parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\全体スコア枠.png,幅=187,縦=540,横=187,縦=527,X=605,Y=0,全体スコア枠");
+				scoreFrame = new CharacterSprite(287, parameters);
+				parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\タイトル枠.png,幅=178,縦=33,横=178,縦=33,X=609,Y=4,タイトル枠");
+				titleFrame = new CharacterSprite(288, parameters);
+				parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\個別スコア枠.png,幅=178,縦=67,横=178,縦=67,X=609,Y=41,個別スコア枠");
+				scorePanels[0] = new ScorePanel(19, parameters);
+				parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\個別スコア枠.png,幅=178,縦=67,横=178,縦=67,X=609,Y=111,個別スコア枠");
+				scorePanels[1] = new ScorePanel(20, parameters);
+				parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\個別スコア枠.png,幅=178,縦=67,横=178,縦=67,X=609,Y=181,個別スコア枠");
+				scorePanels[2] = new ScorePanel(21, parameters);
+				parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\個別スコア枠.png,幅=178,縦=67,横=178,縦=67,X=609,Y=251,個別スコア枠");
+				scorePanels[3] = new ScorePanel(22, parameters);
+				parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\個別スコア枠.png,幅=178,縦=67,横=178,縦=67,X=609,Y=321,個別スコア枠");
+				scorePanels[4] = new ScorePanel(23, parameters);
+				scorePanels[0].SetPlayer(null, -20000, -1, 0);
+				scorePanels[1].SetPlayer(null, -20000, -1, 0);
+				scorePanels[2].SetPlayer(null, -20000, -1, 0);
+				scorePanels[3].SetPlayer(null, -20000, -1, 0);
+				scorePanels[4].SetPlayer(null, -20000, -1, 0);
+			}
+		}
+		public void ShowAbilityPanel(String title) {
+			try {
+				abilityTitle.SetBounds(616, 8, 170, 60);
+				constantHeader.SetBounds(616, 396, 170, 60);
+				constantText1.SetBounds(616, 418, 180, 60);
+				constantText2.SetBounds(616, 438, 180, 60);
+				constantText3.SetBounds(616, 458, 180, 60);
+				instantTitle.SetBounds(616, 480, 170, 60);
+				remainingLabel.SetBounds(613, 507, 170, 60);
+				abilityTitle.SetText(TextStyle.Title, Color.Black, title);
+				constantHeader.SetText(TextStyle.Small, "[ 常時能力発動エリア ]");
+				constantText1.SetText(TextStyle.Small, "・常時発動中能力説明1");
+				constantText2.SetText(TextStyle.Small, "・常時発動中能力説明2");
+				constantText3.SetText(TextStyle.Small, "・常時発動中能力説明3");
+				instantTitle.SetText(TextStyle.Small, "[ 瞬発特殊能力の説明 ]");
+				remainingLabel.SetText(TextStyle.Small, "発動残り:0回");
+				Game.aiSeatWest.labels.Add(abilityTitle);
+				Game.aiSeatWest.labels.Add(constantHeader);
+				Game.aiSeatWest.labels.Add(constantText1);
+				Game.aiSeatWest.labels.Add(constantText2);
+				Game.aiSeatWest.labels.Add(instantTitle);
+				Game.aiSeatWest.labels.Add(remainingLabel);
+			} catch (Exception ex) {
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw ex;
+			}
+		}
+		public void SetRemainingUses(int remaining) {
+			remainingLabel.SetText("発動残り:" + remaining + "回");
+		}
+		public void SetConstantAbilityText1(String text) {
+			if (text != null) {
+				constantText1.SetText("・" + text);
+			} else  {
+				constantText1.SetText(null);
+			}
+		}
+		public void SetConstantAbilityText2(String text) {
+			if (text != null) {
+				constantText2.SetText("・" + text);
+			} else  {
+				constantText2.SetText(null);
+			}
+		}
+		public void SetConstantAbilityText3(String text) {
+			if (text != null) {
+				constantText3.SetText("・" + text);
+			} else  {
+				constantText3.SetText(null);
+			}
+		}
+		public void SetInstantAbilityTitle(String title) {
+			instantTitle.SetText("[ " + title + " ]");
+		}
+		public void ShowLeftEffect(int effect) {
+			if (effect != 0) {
+				leftEffect.SetTile(effect, DrawMode.Normal, titleFrame.location.X + 100, titleFrame.location.Y + 415);
+				pictures.Add(leftEffect);
+			} else  {
+				pictures.Remove(leftEffect);
+			}
+		}
+		public void ShowRightEffect(int effect) {
+			if (effect != 0) {
+				rightEffect.SetTile(effect, DrawMode.Normal, titleFrame.location.X + 135, titleFrame.location.Y + 415);
+				pictures.Add(rightEffect);
+			} else  {
+				pictures.Remove(rightEffect);
+			}
+		}
+		public override void OnUnload() {
+			try {
+				pictures.Clear();
+				tooltips.Clear();
+				labels.Clear();
+				labels.Add(abilityTitle);
+				labels.Add(constantHeader);
+				labels.Add(instantTitle);
+				labels.Add(constantText1);
+				labels.Add(constantText2);
+				labels.Add(constantText3);
+				labels.Add(remainingLabel);
+				pictures.Add(scoreFrame);
+				pictures.Add(titleFrame);
+				tooltips.Add(scorePanels[0]);
+				tooltips.Add(scorePanels[1]);
+				tooltips.Add(scorePanels[2]);
+				tooltips.Add(scorePanels[3]);
+				tooltips.Add(scorePanels[4]);
+				tooltips.Add(buttons[0]);
+				tooltips.Add(buttons[1]);
+				tooltips.Add(buttons[2]);
+				tooltips.Add(buttons[3]);
+				tooltips.Add(buttons[4]);
+				tooltips.Add(buttons[5]);
+				tooltips.Add(buttons[6]);
+				tooltips.Add(buttons[7]);
+				tooltips.Add(buttons[8]);
+				tooltips.Add(buttons[9]);
+				FogSource[] players = Game.dealer.GetPlayers();
+				if (Game.viewController.GetMode() == ExitCode.StoryMode) {
+					for (int seat = 0; seat < 4; seat++) {
+						int index = Game.dealer.GetSeat(seat);
+						scorePanels[seat + 1].SetPlayer(players[index].Name, players[seat].Bonus, players[seat].Rank, players[seat].Scores[0]);
+					}
+					scorePanels[0].SetPlayer("未定", 0, 1, -20000);
+				} else  {
+					for (int seat = 0; seat < 4; seat++) {
+						int index = Game.dealer.GetSeat(seat);
+						scorePanels[seat].SetPlayer(players[index].Name, -20000, -1, players[seat].Scores[0]);
+					}
+					scorePanels[4].SetPlayer(null, -20000, -1, 0);
+				}
+				RefreshRankings();
+			} catch (Exception ex) {
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw ex;
+			}
+		}
+		public void RefreshRankings() {
+			Game.dealer.GetPlayers();
+			for (int rank = 0; rank < 4; rank++) {
+				previousRanking[rank] = ranking[rank];
+			}
+			ranking.Sort(new HandComparer());
+			if (Game.viewController.GetMode() == ExitCode.StoryMode) {
+				Character character = Game.fortune.GetCharacter();
+				scorePanels[0].SetPlayer(character.Name, character.ExtraA, character.ExtraB, -20000);
+				tooltips.Add(scorePanels[0]);
+				for (int rank = 0; rank < 4; rank++) {
+					int index = (int) ranking[rank];
+					FogSource player = Game.dealer.GetPlayers()[index];
+					tooltips.Remove(scorePanels[rank + 1]);
+					String name = player.Name;
+					scorePanels[rank + 1].SetPlayer(name, player.Bonus, player.Rank, player.Scores[0]);
+					tooltips.Add(scorePanels[rank + 1]);
+				}
+			} else  {
+				if (Game.viewController.GetMode() == ExitCode.PointsMode) {
+					for (int rank = 0; rank < 4; rank++) {
+						int index = (int) ranking[rank];
+						FogSource player = Game.dealer.GetPlayers()[index];
+						tooltips.Remove(scorePanels[rank]);
+						String name = player.Name;
+						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
+							name = player.Nickname;
+						}
+						scorePanels[rank].SetPlayer(name, player.Points, rank + 1, player.Scores[0]);
+						tooltips.Add(scorePanels[rank]);
+					}
+				} else  {
+					for (int rank = 0; rank < 4; rank++) {
+						int index = (int) ranking[rank];
+						FogSource player = Game.dealer.GetPlayers()[index];
+						tooltips.Remove(scorePanels[rank]);
+						String name = player.Name;
+						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
+							name = player.Nickname;
+						}
+						scorePanels[rank].SetPlayer(name, -20000, rank + 1, player.Scores[0]);
+						tooltips.Add(scorePanels[rank]);
+					}
+				}
+			}
+		}
+		public ButtonState2 GetSelectedMenuItem() {
+			ButtonState2 state = buttons[8].GetToggleState();
+			return state;
+		}
+		public void RefreshAbilityPanel(String title) {
+			ShowAbilityPanel(title);
+		}
+		public TileCodes.TeamId GetSeatInfo(int rank) {
+			int index = (int) ranking[rank];
+			FogSource player = Game.dealer.GetPlayers()[index];
+			TileCodes.TeamId team = player.Team;
+			return team;
+		}
+		public String GetRankLabel(int rank) {
+			String label;
+			int index = (int) ranking[rank];
+			FogSource player = Game.dealer.GetPlayers()[index];
+			String name = player.Name;
+			if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
+				name = player.Nickname;
+			}
+			label = (rank + 1).ToString() + "位　" + name;
+			return label;
+		}
+		public int GetSeatScore(int rank) {
+			int index = (int) ranking[rank];
+			FogSource player = Game.dealer.GetPlayers()[index];
+			return player.Scores[0];
+		}
+		public int GetSeatIndex(int rank) {
+			int index = (int) ranking[rank];
+			return index;
+		}
+		public String GetPointsLabel(int rank) {
+			String label;
+			int index = (int) ranking[rank];
+			FogSource player = Game.dealer.GetPlayers()[index];
+			label = player.Points.ToString() + "点";
+			return label;
+		}
+		public String GetScoreLabel(int rank) {
+			String label;
+			int index = (int) ranking[rank];
+			FogSource player = Game.dealer.GetPlayers()[index];
+			label = player.Scores[0].ToString() + "点";
+			return label;
+		}
+		public int GetRankScore(int rank) {
+			int index = (int) ranking[rank];
+			FogSource player = Game.dealer.GetPlayers()[index];
+			int score = player.Scores[0];
+			return score;
+		}
+		public void AddSeatScore(int rank, int amount) {
+			int index = (int) ranking[rank];
+			FogSource player = Game.dealer.GetPlayers()[index];
+			player.Scores[0] += amount;
+		}
+		public void AddSeatPoints(int rank, int amount) {
+			int index = (int) ranking[rank];
+			FogSource player = Game.dealer.GetPlayers()[index];
+			player.Points += amount;
+		}
+		public void AddSeatBonus(int rank, int amount) {
+			int index = (int) ranking[rank];
+			FogSource player = Game.dealer.GetPlayers()[index];
+			player.Bonus += amount;
+		}
+		private static int[] buttonMasks = {1, 2, 4, 8, 16, 32, 64, 128, 256, 512};
+		public override void Draw(double elapsed) {
+			base.Draw(elapsed);
+			if (buttons[8].GetToggleState() == ButtonState2.On) {
+				buttons[1].SetState(ButtonState.Disabled);
+				buttons[2].SetState(ButtonState.Disabled);
+				buttons[3].SetState(ButtonState.Disabled);
+			} else  {
+				if ((int) buttons[1].GetAvailability() == 0) {
+					buttons[1].SetState(ButtonState.Enabled);
+				}
+				if ((int) buttons[2].GetAvailability() == 0) {
+					buttons[2].SetState(ButtonState.Enabled);
+				}
+				if ((int) buttons[3].GetAvailability() == 0) {
+					buttons[3].SetState(ButtonState.Enabled);
+				}
+			}
+			ButtonState abilityState = ButtonState.Enabled;
+			if (Game.messages.IsBusy) {
+				abilityState = ButtonState.Disabled;
+			}
+			buttons[9].SetState(abilityState);
+		}
+		public override GameData.UpdateResult HandleKey(Placement placement) {
+			GameData.UpdateResult result = tooltips.HandleKey(placement);
+			return result;
+		}
+		public override void HandleCommand(Placement placement) {
+			tooltips.HandleCommand(placement);
+		}
+		public override void Select(Point point) {
+			tooltips.Select(point);
+		}
+		public void SetAbilityFlags(int flags) {
+			Game.viewController.PostCommand(GameData.OpCode.ClearActions);
+			for (int index = 0; index <= 9; index++) {
+				if ((flags & buttonMasks[index]) != 0) {
+					buttons[index].SetAvailability(ButtonState.Enabled);
+				} else  {
+					buttons[index].SetAvailability(ButtonState.Disabled);
+				}
+			}
+		}
+		public void SetAbilityState(ButtonIndex button, ButtonState state) {
+			buttons[(int) button].SetAvailability(state);
+		}
+	}
+}

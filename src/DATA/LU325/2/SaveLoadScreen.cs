@@ -1,0 +1,746 @@
+using System;
+// using statement
+using System.Windows.Forms;
+using System.Drawing;
+
+namespace Mahjong
+{
+	// class extend
+	public class SaveLoadScreen : Mahjong.Widget
+	{
+		// constant
+		private const int SlotCount = 15;
+		// temporary
+		private int selectedSlot;
+		// メンバー画像
+		private CharacterSprite background;
+		private CharacterSprite textBackground;
+		private CharacterSprite[] slotFrames = new CharacterSprite[15];
+		private CharacterSprite[] slotHighlights = new CharacterSprite[15];
+
+		// メンバーメニュー
+		private Button saveButton = new Button(0);
+		private Button loadButton = new Button(1);
+		private Button backButton = new Button(2);
+
+		// メンバー文字列
+		private MessageLabel titleLabel = new MessageLabel(0);
+		private MessageLabel[] slotLabels = new MessageLabel[15];
+		private bool[] slotUsed = new bool[15];
+
+		// *******************************************************
+		// Procedure	: 初期化
+		// Argument	: None
+		// Return		: None
+		// *******************************************************
+		public SaveLoadScreen()
+		{
+			this.enabled = true;
+			this.toggleMode = false;
+			this.pictures.SetCapacity((int)SlotAction.Cancel);
+			this.tooltips.SetCapacity((int)Difficulty.Expert);
+			this.labels.SetCapacity((int)Stage.Final);
+		}
+
+		// *******************************************************
+		// Procedure	: 描画
+		// Argument	: None
+		// Return		: None
+		// *******************************************************
+		public override void OnLoad()
+		{
+			// 背景をロード
+			if (background==null)
+			{
+				int iX;
+				for (iX=0; iX<SaveLoadScreen.SlotCount; iX++){
+					slotFrames[iX] = new CharacterSprite(((int)SlotAction.Pressed)+iX);
+					slotHighlights[iX] = new CharacterSprite(((int)SlotAction.Pressed)+iX);
+					slotLabels[iX] = new MessageLabel(((int)Difficulty.Normal)+iX);
+				}
+				ParameterSet daWk;
+				daWk = new ParameterSet(@"#初期画像,0x0000FFFF,Image\背景林道.jpg,幅=791,縦=542,横=791,縦=542,X=0,Y=0,");
+				background = new CharacterSprite( (int)SlotAction.Default, daWk );
+				daWk = new ParameterSet(@"#初期画像,0x0000FFFF,Image\文字表示BG.png,幅=650,縦=520,横=750,縦=520,X=70,Y=10,");
+				textBackground = new CharacterSprite( (int)SlotAction.Selected, daWk );
+				textBackground.SetTint(0xCFFFFFFF);
+
+				int iLeft=145;
+				int iTop=45;
+				daWk = new ParameterSet(@"#初期画像,0x0000FFFF,Image\ロードセーブ枠.png,幅=500,縦=30,横=500,縦=30,X=100,Y=35,");
+				for (int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
+					slotFrames[iLop] = new CharacterSprite(((int)SlotAction.Pressed)+iLop, daWk);
+					slotFrames[iLop].SetSourceRect(0, 0, 500, 30);
+					slotFrames[iLop].SetOffset(iLeft, iTop+iLop*29);
+					slotHighlights[iLop] = new CharacterSprite(((int)SlotAction.Pressed)+iLop, daWk);
+					slotHighlights[iLop].SetSourceRect(0, 30, 500, 30);
+					slotHighlights[iLop].SetOffset(iLeft, iTop+iLop*29);
+				}
+
+				// メンバー文字
+				titleLabel.SetText( (TextStyle)5, "セーブ・ロード画面" );
+				titleLabel.SetBounds(iLeft, 15, 500, 30);
+
+				// メニュー
+				iLeft = 260;
+				iTop = 490;
+				int iWidth=180;
+				loadButton.Place( (GameData.OpCode)42, Anchor.Default, (Alignment)0, iLeft, iTop );
+				saveButton.Place( (GameData.OpCode)43, Anchor.Default, (Alignment)0, iLeft, iTop );
+				backButton.Place( (GameData.OpCode)37, Anchor.Default, (Alignment)0, iLeft+iWidth, iTop );
+
+				// ボタン文字
+				int iFontLeft=0;
+				int iFontTop=6;
+				loadButton.SetCaption((TextStyle)3, "ロード", Color.White, iFontLeft, iFontTop );
+				saveButton.SetCaption((TextStyle)3, "セーブ", Color.White, iFontLeft, iFontTop );
+				backButton.SetCaption((TextStyle)3, "戻る", Color.White, iFontLeft, iFontTop );
+
+			}
+		}
+
+		// *******************************************************
+		// Procedure	: 図形解放
+		// Argument	: None
+		// Return		: None
+		// *******************************************************
+		public override void Reset()
+		{
+		}
+
+		// *******************************************************
+		// Procedure	: 個人戦セーブ画面
+		// Argument	: None
+		// Return		: Enum
+		// *******************************************************
+		/// <summary>
+		/// 個人戦セーブ画面
+		/// </summary>
+		/// <returns></returns>
+		public GameData.OpCode RunSaveIndividual()	// Enum
+		{
+			try{
+				// local variable
+				GameData.OpCode abRt;
+				bool isLoopEnd;
+
+				// init
+				Game.sceneManager.Attach(this);
+				// リターン値
+				abRt = (GameData.OpCode)37;
+				// ループ制御フラグ
+				isLoopEnd = false;
+				// ボタン状態をデフォルトにする
+				ResetButtons();
+
+				// 無限ループ
+				while(Game.viewController.IsRunning() && !isLoopEnd){
+					// 画面を更新する
+					ShowFrame("個人戦　セーブ画面");
+					tooltips.Add(saveButton);
+					// チェンジャー初期化
+					selectedSlot=0;
+					ShowIndividualSlots();
+
+					// メニュー無限ループ
+					while(Game.viewController.IsRunning() && !isLoopEnd){
+						// 選択された項目によって処理分岐
+						abRt = Game.viewController.GetCommand();
+						if (abRt == (GameData.OpCode)43){
+							if (slotLabels[selectedSlot].GetText().Length<=5){
+								abRt = Game.replay.Confirm( (MessageLevel)0, @"データをセーブします。");
+							}else{
+								abRt = Game.replay.Confirm( (MessageLevel)0, @"データを上書きセーブ。");
+							}
+							if (abRt == (GameData.OpCode)38){
+								Game.discardPile.SaveSlot( selectedSlot + 1 );
+								isLoopEnd = true;
+								break;
+							}
+						} else if (abRt == (GameData.OpCode)37){
+							isLoopEnd = true;
+							break;
+						}
+						// シーン遅延
+						FrameWait.WaitWithInput(10);
+					}
+				}
+				// uninit
+				Game.sceneManager.Detach();
+				return( abRt );
+			}catch(Exception er){
+				ErrorLog.Write( ToString(), "RunSaveIndividual" );
+				throw er;
+			}
+		}
+
+		// *******************************************************
+		// Procedure	: 個人戦ロード画面
+		// Argument	: None
+		// Return		: Enum
+		// *******************************************************
+		/// <summary>
+		/// 個人戦ロード画面
+		/// </summary>
+		/// <returns></returns>
+		public GameData.OpCode RunLoadIndividual()	// Enum
+		{
+			try{
+				// local variable
+				GameData.OpCode abRt;
+				GameData.SlotKind doCpuEx;
+				bool isLoopEnd,witchLoop;
+
+				// init
+				Game.sceneManager.Attach(this);
+				// リターン値
+				abRt = (GameData.OpCode)37;
+				// ループ制御フラグ
+				isLoopEnd = false;
+				// ボタン状態をデフォルトにする
+				ResetButtons();
+
+				// 無限ループ
+				while(Game.viewController.IsRunning() && !isLoopEnd){
+					// 画面を更新する
+					ShowFrame("個人戦　ロード画面");
+					tooltips.Add(loadButton);
+					// チェンジャー初期化
+					selectedSlot=0;
+					ShowIndividualSlots();
+
+					// ロード可能でなければロードボタンは回避
+					if (!slotUsed[0]){
+						loadButton.SetState((ButtonState)0);
+					}
+
+					// メニュー無限ループ
+					while(Game.viewController.IsRunning() && !isLoopEnd){
+						// 選択された項目によって処理分岐
+						abRt = Game.viewController.GetCommand();
+						if (abRt == (GameData.OpCode)42){
+							// キャラ強さを切り替えるか
+							witchLoop=true;
+							doCpuEx = Game.discardPile.GetSlotDifficulty( selectedSlot + 1);
+							if (doCpuEx != Game.viewController.GetDifficulty()){
+								abRt = Game.replay.Confirm(((MessageLevel)0), @"選択強さが変化します" );
+								if (abRt != (GameData.OpCode)38){
+									// 切り替え確認が「YES」でなければ択選択しなおし
+									witchLoop=false;
+								}
+							}
+
+							if (witchLoop && Game.discardPile.LoadSlot( selectedSlot + 1 )==0){
+								// ロードできたら終了する
+								abRt = (GameData.OpCode)42;
+								isLoopEnd = true;
+								break;
+							}
+						}else if (abRt == (GameData.OpCode)37){
+							isLoopEnd = true;
+							break;
+						}
+						// シーン遅延
+						FrameWait.WaitWithInput(10);
+					}
+				}
+				// uninit
+				Game.sceneManager.Detach();
+				return( abRt );
+			}catch(Exception er){
+				ErrorLog.Write( ToString(), "RunLoadIndividual" );
+				throw er;
+			}
+		}
+
+		// *******************************************************
+		// Procedure	: 団体戦セーブ画面
+		// Argument	: None
+		// Return		: Enum
+		// *******************************************************
+		/// <summary>
+		/// 団体戦セーブ画面
+		/// </summary>
+		/// <returns></returns>
+		public GameData.OpCode RunSaveTeam()	// Enum
+		{
+			try{
+				// local variable
+				GameData.OpCode abRt;
+				bool isLoopEnd;
+
+				// init
+				Game.sceneManager.Attach(this);
+				// リターン値
+				abRt = (GameData.OpCode)37;
+				// ループ制御フラグ
+				isLoopEnd = false;
+				// ボタン状態をデフォルトにする
+				ResetButtons();
+
+				// 無限ループ
+				while(Game.viewController.IsRunning() && !isLoopEnd){
+					// 画面を更新する
+					ShowFrame("団体戦　セーブ画面");
+					tooltips.Add(saveButton);
+					// チェンジャー初期化
+					selectedSlot=0;
+					ShowTeamSlots();
+
+					// メニュー無限ループ
+					while(Game.viewController.IsRunning() && !isLoopEnd){
+						// 選択された項目によって処理分岐
+						abRt = Game.viewController.GetCommand();
+						if (abRt == (GameData.OpCode)43){
+							if (slotLabels[selectedSlot].GetText().Length<=5){
+								abRt = Game.replay.Confirm( (MessageLevel)0, @"データをセーブします。");
+							}else{
+								abRt = Game.replay.Confirm( (MessageLevel)0, @"データを上書きセーブ。");
+							}
+							if (abRt == (GameData.OpCode)38){
+								Game.tileWall.SaveSlot( selectedSlot + 1 );
+								isLoopEnd = true;
+								break;
+							}
+						} else if (abRt == (GameData.OpCode)37){
+							isLoopEnd = true;
+							break;
+						}
+						// シーン遅延
+						FrameWait.WaitWithInput(10);
+					}
+				}
+				// uninit
+				Game.sceneManager.Detach();
+				return( abRt );
+			}catch(Exception er){
+				ErrorLog.Write( ToString(), "RunSaveTeam" );
+				throw er;
+			}
+		}
+
+		// *******************************************************
+		// Procedure	: 団体戦ロード画面
+		// Argument	: None
+		// Return		: Enum
+		// *******************************************************
+		/// <summary>
+		/// 団体戦ロード画面
+		/// </summary>
+		/// <returns></returns>
+		public GameData.OpCode RunLoadTeam()	// Enum
+		{
+			try{
+				// local variable
+				GameData.OpCode abRt;
+				GameData.SlotKind doCpuEx;
+				bool isLoopEnd;
+				bool witchLoop;
+
+				// init
+				Game.sceneManager.Attach(this);
+				// リターン値
+				abRt = (GameData.OpCode)37;
+				// ループ制御フラグ
+				isLoopEnd = false;
+				// ボタン状態をデフォルトにする
+				ResetButtons();
+
+				// 無限ループ
+				while(Game.viewController.IsRunning() && !isLoopEnd){
+					// 画面を更新する
+					ShowFrame("団体戦　ロード画面");
+					tooltips.Add(loadButton);
+					// チェンジャー初期化
+					selectedSlot=0;
+					ShowTeamSlots();
+
+					pictures.Add(slotHighlights[selectedSlot]);
+
+					// ロード可能でなければロードボタンは回避
+					if (!slotUsed[0]){
+						loadButton.SetState((ButtonState)0);
+					}
+
+					// メニュー無限ループ
+					while(Game.viewController.IsRunning() && !isLoopEnd){
+						// 選択された項目によって処理分岐
+						abRt = Game.viewController.GetCommand();
+						if (abRt == (GameData.OpCode)42){
+							// キャラ強さを切り替えるか
+							witchLoop=true;
+							doCpuEx = Game.tileWall.GetSlotDifficulty( selectedSlot + 1);
+							if (doCpuEx != Game.viewController.GetDifficulty()){
+								abRt = Game.replay.Confirm(((MessageLevel)0), @"選択強さが変化します" );
+								if (abRt != (GameData.OpCode)38){
+									// 切り替え確認が「YES」でなければ択選択しなおし
+									witchLoop=false;
+								}
+							}
+
+							if (witchLoop && Game.tileWall.LoadSlot( selectedSlot + 1 )==0){
+								// ロードできたら終了する
+								abRt = (GameData.OpCode)42;
+								isLoopEnd = true;
+								break;
+							}
+						} else if (abRt == (GameData.OpCode)37){
+							isLoopEnd = true;
+							break;
+						}
+						// シーン遅延
+						FrameWait.WaitWithInput(10);
+					}
+				}
+				// uninit
+				Game.sceneManager.Detach();
+				return( abRt );
+			}catch(Exception er){
+				ErrorLog.Write( ToString(), "RunLoadTeam" );
+				throw er;
+			}
+		}
+
+		// *******************************************************
+		// Procedure	: 個人戦ロード・セーブチェンジャー
+		// Argument	: None
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// 個人戦ロード・セーブチェンジャー
+		/// </summary>
+		private void ShowIndividualSlots()
+		{
+			ShowSlots(0);
+		}
+
+		// *******************************************************
+		// Procedure	: 団体戦ロード・セーブチェンジャー
+		// Argument	: None
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// 団体戦ロード・セーブチェンジャー
+		/// </summary>
+		private void ShowTeamSlots()
+		{
+			ShowSlots(1);
+		}
+
+		// *******************************************************
+		// Procedure	: ロード・セーブチェンジャー
+		// Argument	: None
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// ロード・セーブチェンジャー
+		/// </summary>
+		/// <param name="aiKind"></param>
+		private void ShowSlots(int aiKind)
+		{
+			string sWk;
+			for (int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
+				if (aiKind==0){
+					sWk = Game.discardPile.GetSlotDate(iLop+1);
+				}else{ 
+					sWk = Game.tileWall.GetSlotDate(iLop+1);
+				}
+				if (sWk!=null){
+					// 日付が存在する
+					slotLabels[iLop].SetText( (TextStyle)9, (iLop+1).ToString("00")+" : "+sWk );
+					slotUsed[iLop]=true;
+				}else{
+					// 日付がない
+					slotLabels[iLop].SetText( (TextStyle)9, (iLop+1).ToString("00")+" : " );
+					slotUsed[iLop]=false;
+				}
+				slotLabels[iLop].SetTextFormat( Microsoft.DirectX.Direct3D.DrawTextFormat.Left );
+				slotLabels[iLop].SetBounds(155, 45+3+iLop*29+4, 540, 28);
+				labels.Add(slotLabels[iLop]);
+				pictures.Add( slotFrames[iLop]);
+			}
+			pictures.Add(slotHighlights[selectedSlot]);
+		}
+
+		// *******************************************************
+		// Procedure	: ボタンを初期化（セーブ・オーバーラップ・ロードで使用）
+		// Argument	: None
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// ボタンを初期化（セーブ・オーバーラップ・ロードで使用）
+		/// </summary>
+		private void ResetButtons()
+		{
+			// ボタン状態を戻す
+			saveButton.ResetState((ButtonState)1);
+			loadButton.ResetState((ButtonState)1);
+			backButton.ResetState((ButtonState)1);
+
+			tooltips.Remove(saveButton);
+			tooltips.Remove(loadButton);
+		}
+
+		// *******************************************************
+		// Procedure	: プレート
+		// Argument	: None
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// プレート
+		/// </summary>
+		private void ShowFrame(string asMsg)
+		{
+			titleLabel.SetText( (TextStyle)5, asMsg );
+			titleLabel.SetTextFormat( Microsoft.DirectX.Direct3D.DrawTextFormat.Center );
+			labels.Add( titleLabel );
+
+			pictures.Add(background);
+			pictures.Add(textBackground);
+			tooltips.Add(backButton);
+		}
+
+		// *******************************************************
+		// Procedure	: 描画
+		// Argument	: Microsoft.DirectX.Direct3D.Device
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// 描画
+		/// </summary>
+		/// <param name="dF"></param>
+		public override void Draw(double dF)
+		{
+			base.Draw(dF);
+			if (Game.mouse.isActive){
+				Point pt;
+				pt = Game.mouse.GetPosition();
+				if(pt.X>=155 && pt.X<=155+500 && pt.Y>=45 && pt.Y<=45+29*15){
+					int iWitch;
+					iWitch = (pt.Y-45) / 29;
+					for(int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
+						if (iLop==iWitch){
+							slotLabels[iLop].SetColor(Color.Yellow);
+						}else {
+							slotLabels[iLop].SetColor(Color.Wheat);
+						}
+					}
+				}else{
+					for(int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
+						slotLabels[iLop].SetColor(Color.Wheat);
+					}
+				}
+			}
+		}
+
+		// *******************************************************
+		// Procedure	: dispose
+		// Argument	: None
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// dispose
+		/// </summary>
+		public override void Hide()
+		{
+			try{
+					base.Hide();
+			}catch( Exception er ){
+				ErrorLog.Write(ToString(), "Hide");
+				throw er;
+			}
+		}
+		public override void Refresh()
+		{
+			try{
+					base.Refresh();
+			}catch( Exception er ){
+				ErrorLog.Write(ToString(), "Refresh");
+				throw er;
+			}
+		}
+
+		// *******************************************************
+		// Procedure	: マウスポインター入力チェック
+		// Argument	: Structure
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// マウスポインター入力チェック
+		/// </summary>
+		/// <param name="fM"></param>
+		/// <returns></returns>
+		public override GameData.UpdateResult HandleKey(Placement fM)
+		{
+			GameData.UpdateResult ctlRt;
+			ctlRt = this.tooltips.ProcessKey( fM );
+
+			if(fM.X >= 155 && fM.X <= 155+500 && fM.Y >= 45 && fM.Y <= 45+29*15){
+				int iLeft;
+				iLeft = (fM.Y-45) / 29;
+				for(int iLop=0; iLop<SlotCount; iLop++){
+					if (iLop==iLeft){
+						pictures.Add(slotHighlights[iLop]);
+						selectedSlot = iLeft;
+						if (slotUsed[selectedSlot]){
+							loadButton.SetState((ButtonState)1);
+						}else{
+							loadButton.SetState((ButtonState)0);
+						}
+					}else {
+						pictures.Add(slotFrames[iLop]);
+					}
+				}
+			}
+			return( ctlRt );
+		}
+
+		// *******************************************************
+		// Procedure	: クリックチェック
+		// Argument	: Structure
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// クリックチェック
+		/// </summary>
+		/// <param name="fM"></param>
+		public override void HandleCommand(Placement fM)
+		{
+			this.tooltips.ProcessCommand(fM);
+		}
+
+		// *******************************************************
+		// Procedure	: 位置情報取得
+		// Argument	: Structure
+		// Return		: None
+		// *******************************************************
+		/// <summary>
+		/// 位置情報取得
+		/// </summary>
+		/// <param name="fM"></param>
+		public override void Select(Point fM)
+		{
+			this.tooltips.ProcessSelect(fM);
+		}
+
+		private enum SlotAction : int
+		{
+			Default=0, Selected=1, Pressed=2, Cancel=17
+		}
+		public enum Difficulty : int
+		{
+			Easy=0, Normal=1, Hard=2, Expert=3
+		}
+		private enum Stage : int
+		{
+			Begin=0, Next=1, Final=16
+		}
+	}
+
+
+	public class FrameWait
+	{
+		/// <summary>
+		/// 描画待機
+		/// </summary>
+		public static void ApplyFrameRate()
+		{
+			if(Game.gameRules.speedMode==1){
+				// 高速判別
+				Game.defaultSpeed = 20;
+			}else if(Game.gameRules.speedMode==2){
+				// 最高速判別
+				Game.defaultSpeed = 10;
+			}else{
+				// 通常優先
+				Game.defaultSpeed = 45;
+			}
+		}
+
+		public static void WaitFrames(uint auMils)
+		{
+			uint uNowFrame; // この処理での反復回数
+
+			uNowFrame = auMils / Game.defaultSpeed;
+
+			int iWait=10; // 処理を切り分ける時間
+
+			if (uNowFrame<1){
+				uNowFrame=1;	// 一度だけ反復させる
+				if (Game.defaultSpeed>10){
+					iWait=1;
+				}else {
+					iWait=(int)auMils;
+				}
+			}
+
+			for( int iLoop=0; iLoop<uNowFrame; iLoop++ ){
+				GameData.OpCode abWk;
+				abWk = Game.viewController.PeekCommand();
+				if (abWk == ((GameData.OpCode)7340032)){
+					// WINDOWS CLOSE
+					return;
+				}
+				if (abWk == (GameData.OpCode)48 || abWk == (GameData.OpCode)7340039){
+					Game.viewController.GetCommand();
+					return;
+				}
+				if(Game.viewController.IsSceneAborted()){
+					// シーン強制終了
+					return;
+				}
+
+				// 処理を中断する
+				System.Threading.Thread.Sleep(Convert.ToInt32(iWait));
+			}
+
+		}
+
+
+		/// <summary>
+		/// 描画待機
+		/// </summary>
+		public static bool WaitWithInput(uint auMils)
+		{
+			uint auNomals;
+			int iWaitSpan;
+			auNomals = auMils / 10;
+			iWaitSpan = (int) (auMils % 10);
+			if (iWaitSpan<=0){iWaitSpan=10;}
+			
+			if(auNomals<=1){
+				// 描画時間（およそ）
+				GameData.OpCode abWk;
+				abWk = Game.viewController.PeekCommand();
+				if (abWk == ((GameData.OpCode)7340032)){
+					// WINDOWS CLOSE
+					return true;
+				}
+				System.Threading.Thread.Sleep(Convert.ToInt32(auMils));
+
+				return false;
+			}
+
+			for( int iLop=0; iLop<auNomals; iLop++ ){
+				GameData.OpCode abWk;
+				abWk = Game.viewController.PeekCommand();
+				if (abWk == ((GameData.OpCode)7340032)){
+					// WINDOWS CLOSE
+					return true;
+				}
+				if (iLop+1==auNomals){
+					System.Threading.Thread.Sleep(Convert.ToInt32(iWaitSpan));
+				}else{
+					System.Threading.Thread.Sleep(Convert.ToInt32(10));
+				}
+				if(Game.viewController.IsSceneAborted()){
+					// シーン強制終了
+					return true;
+				}
+			}
+
+			return false;
+		}
+
+	}
+}

@@ -1,0 +1,717 @@
+namespace Mahjong {
+	using System;
+	using System.Drawing;
+	using System.Threading;
+	using Microsoft.DirectX;
+	using Microsoft.DirectX.Direct3D;
+	using System.Windows.Forms;
+	using System.Reflection;
+
+	public class WindowLayout {//浮动象素算法，用于各种数据的精确定位。
+		//记录各类不同对话框内各个举重的定位基准点
+		private int[,,] anchors=new int[4,8,2];
+		private int[] bottomOrigin=new int[]{300,306};
+		private int[] rightOrigin=new int[]{405,254};
+		private int[] topOrigin=new int[]{300,202};
+		private int[] leftOrigin=new int[]{195,254};
+		private int[,] offsets=new int[,]{{-160,120},
+										{220,157},
+										{-99,15},
+										{-40,0},
+										{-225,120},
+										{-240,150},
+										{-240,160},
+										{-240,160}};
+
+		public WindowLayout(){
+			int delta_x=0,delta_y=0;
+
+			for(int i=0;i<8;i++){
+				this.anchors[0,i,0]=this.bottomOrigin[0]+this.offsets[i,0]+delta_x;
+				this.anchors[0,i,1]=this.bottomOrigin[1]+this.offsets[i,1]+delta_y;
+			}
+			this.anchors[0,4,0]-=10;this.anchors[0,4,1]+=0;
+
+			for(int i=0;i<8;i++){
+				this.anchors[1,i,0]=this.rightOrigin[0]+this.offsets[i,1]+delta_x;
+				this.anchors[1,i,1]=this.rightOrigin[1]-this.offsets[i,0]-0-24+delta_y;
+			}
+			this.anchors[1,4,0]+=0;this.anchors[1,4,1]-=35;
+			{
+			this.anchors[1,5,0]=this.anchors[1,4,0];this.anchors[1,5,1]=this.anchors[1,4,1]+35;
+			this.anchors[1,6,0]=this.anchors[1,4,0];this.anchors[1,6,1]=this.anchors[1,4,1]+35;
+			this.anchors[1,7,0]=this.anchors[1,4,0]+20;this.anchors[1,7,1]=this.anchors[1,4,1]+35;
+			}
+
+			for(int i=0;i<8;i++){
+				this.anchors[2,i,0]=this.topOrigin[0]-this.offsets[i,0]-0-24+delta_x;
+				this.anchors[2,i,1]=this.topOrigin[1]-this.offsets[i,1]-0-34+delta_y;
+			}
+			this.anchors[2,4,0]-=35;this.anchors[2,4,1]-=38;
+			{
+			this.anchors[2,5,0]=this.anchors[2,4,0];this.anchors[2,5,1]=this.anchors[2,4,1]+28;
+			this.anchors[2,6,0]=this.anchors[2,4,0];this.anchors[2,6,1]=this.anchors[2,4,1]+28;
+			this.anchors[2,7,0]=this.anchors[2,4,0]+10;this.anchors[2,7,1]=this.anchors[2,4,1]+28;
+			}
+
+			for(int i=0;i<8;i++){
+				this.anchors[3,i,0]=this.leftOrigin[0]-this.offsets[i,1]-0-32+delta_x;
+				this.anchors[3,i,1]=this.leftOrigin[1]+this.offsets[i,0]+delta_y;
+			}
+			this.anchors[3,4,0]-=33;this.anchors[3,4,1]-=8;
+			{
+			this.anchors[3,5,0]=this.anchors[3,4,0];this.anchors[3,5,1]=this.anchors[3,4,1]+28;
+			this.anchors[3,6,0]=this.anchors[3,4,0];this.anchors[3,6,1]=this.anchors[3,4,1]+28;
+			this.anchors[3,7,0]=this.anchors[3,4,0]+10;this.anchors[3,7,1]=this.anchors[3,4,1]+28;
+			}
+		}//end constructor
+
+		////////////////////////////////////////////////////////////
+		public void ArrangeHeader(DisplayBase display){
+			display.bounds.X=0;display.bounds.Y=0;
+			if(display.displayId==10||display.displayId==24){
+				display.bounds.Width=300;display.bounds.Height=330;
+				display.location.X=151;display.location.Y=92;
+				display.displayArea.X=display.location.X;display.displayArea.Y=display.location.Y;
+				display.displayArea.Width=display.bounds.Width;display.displayArea.Height=display.bounds.Height;
+				return ;
+			}
+			display.bounds.Width=120;display.bounds.Height=44;
+			if(display.displayId==25){
+				display.location.X=220;display.location.Y=455;
+			}else if(display.displayId==26){
+				display.location.X=480;display.location.Y=280;
+			}else if(display.displayId==27){
+				display.location.X=280;display.location.Y=10;
+			}else if(display.displayId==28){
+				display.location.X=5;display.location.Y=200;
+			}
+			display.displayArea.X=display.location.X;display.displayArea.Y=display.location.Y;
+			display.displayArea.Width=display.bounds.Width;display.displayArea.Height=display.bounds.Height;
+		}//end function ArrangeHeader
+		////////////////////////////////////////////////////////////
+		public void ArrangeLabel(DisplayBase display){
+			display.bounds.X=0;display.bounds.Y=0;
+			display.bounds.Width=80;display.bounds.Height=25;
+			if(display.displayId==11){
+				display.location.X=anchors[0,4,0]-5;display.location.Y=anchors[0,4,1];
+			}else if(display.displayId==12){
+				display.location.X=anchors[1,4,0]-5;display.location.Y=anchors[1,4,1];
+			}else if(display.displayId==13){
+				display.location.X=anchors[2,4,0]-5;display.location.Y=anchors[2,4,1];
+			}else if(display.displayId==14){
+				display.location.X=anchors[3,4,0]-5;display.location.Y=anchors[3,4,1];
+			}else if(display.displayId==15){
+				display.bounds.Width=155;display.bounds.Height=44;
+				display.location.X=anchors[0,4,0]-60;display.location.Y=anchors[0,4,1]+28;
+			}else if(display.displayId==16){
+				display.bounds.Width=155;display.bounds.Height=43;
+				display.location.X=anchors[1,4,0]-80;display.location.Y=anchors[1,4,1]+28;
+			}else if(display.displayId==17){
+				display.bounds.Width=155;display.bounds.Height=43;
+				display.location.X=anchors[2,4,0]-20;display.location.Y=anchors[2,4,1]+28;
+			}else if(display.displayId==18){
+				display.bounds.Width=155;display.bounds.Height=43;
+				display.location.X=anchors[3,4,0]-5;display.location.Y=anchors[3,4,1]+28;
+			}
+			display.displayArea.X=display.location.X;display.displayArea.Y=display.location.Y;
+			display.displayArea.Width=display.bounds.Width;display.displayArea.Height=display.bounds.Height;
+		}//end function ArrangeLabel
+		////////////////////////////////////////////////////////////
+		public void ArrangeTextBox(MessageLabel label){
+			if(label.displayId==1){
+				label.displayArea.X=345;label.displayArea.Width=60;
+				label.displayArea.Y=251;label.displayArea.Height=25;
+				return ;
+			}else if(label.displayId==5){
+				label.displayArea.X=314;label.displayArea.Width=30;
+				label.displayArea.Y=284;label.displayArea.Height=12;
+				return ;
+			}else if(label.displayId==6){
+				label.displayArea.X=314;label.displayArea.Width=30;
+				label.displayArea.Y=295;label.displayArea.Height=12;
+				return ;
+			}else if(label.displayId==8){
+				label.displayArea.X=anchors[0,4,0]-1;label.displayArea.Y=anchors[0,4,1]-17;
+				label.displayArea.Width=70;label.displayArea.Height=16;
+				return ;
+			}else if(label.displayId==9){
+				label.displayArea.X=anchors[1,4,0]-1;label.displayArea.Y=anchors[1,4,1]+70;
+				label.displayArea.Width=70;label.displayArea.Height=16;
+				return ;
+			}else if(label.displayId==10){
+				label.displayArea.X=anchors[2,4,0]+2;label.displayArea.Y=anchors[2,4,1]+70;
+				label.displayArea.Width=70;label.displayArea.Height=16;
+				return ;
+			}else if(label.displayId==11){
+				label.displayArea.X=anchors[3,4,0]-1;label.displayArea.Y=anchors[3,4,1]-17;
+				label.displayArea.Width=70;label.displayArea.Height=16;
+				return ;
+			}else if(label.displayId==12){
+				label.displayArea.X=anchors[0,4,0]+75;label.displayArea.Y=anchors[0,4,1]-37;
+				label.displayArea.Width=45;label.displayArea.Height=12;
+				return ;
+			}else if(label.displayId==13){
+				label.displayArea.X=anchors[1,4,0]-47;label.displayArea.Y=anchors[1,4,1]-39;
+				label.displayArea.Width=45;label.displayArea.Height=12;
+				return ;
+			}else if(label.displayId==14){
+				label.displayArea.X=anchors[2,4,0]-25;label.displayArea.Y=anchors[2,4,1]+91;
+				label.displayArea.Width=45;label.displayArea.Height=12;
+				return ;
+			}else if(label.displayId==15){
+				label.displayArea.X=anchors[3,4,0]+68;label.displayArea.Y=anchors[3,4,1]+93;
+				label.displayArea.Width=45;label.displayArea.Height=12;
+				return ;
+			}else if(label.displayId==2){
+				label.displayArea.X=200;label.displayArea.Y=200;
+				label.displayArea.Width=300;label.displayArea.Height=30;
+				return ;
+			}else if(label.displayId==3){
+				label.displayArea.X=230;label.displayArea.Y=230;
+				label.displayArea.Width=300;label.displayArea.Height=30;
+				return ;
+			}else if(label.displayId==4){
+				label.displayArea.X=230;label.displayArea.Y=230;
+				label.displayArea.Width=300;label.displayArea.Height=30;
+				return ;
+			}
+		}//end function ArrangeTextBox
+		////////////////////////////////////////////////////////////
+		public Point LocateMarker(SpriteEntry entry){
+			Point cbroot=new Point(0, 0);
+			if(entry.displayId==275){
+				cbroot=new Point(anchors[0,4,0]+75,anchors[0,4,1]-23);
+			}else if(entry.displayId==276){
+				cbroot=new Point(anchors[1,4,0]-25,anchors[1,4,1]-25);
+			}else if(entry.displayId==277){
+				cbroot=new Point(anchors[2,4,0]-25,anchors[2,4,1]+73);
+			}else if(entry.displayId==278){
+				cbroot=new Point(anchors[3,4,0]+68,anchors[3,4,1]+73);
+			}
+			return cbroot;
+		}//end function LocateMarker
+		////////////////////////////////////////////////////////////
+		public Point LocateCursor(Die die){
+			Point cbroot=new Point(0, 0);
+			if(die.displayId==10){
+				cbroot=new Point(200,286);return cbroot;
+			}else if(die.displayId==11){
+				cbroot=new Point(222, 286);return cbroot;
+			}
+			return cbroot;
+		}//end function LocateCursor
+		////////////////////////////////////////////////////////////
+		public Point LocateAnchor(AnimatedSprite sprite){
+			Point cbroot=new Point(0, 0);
+			if(sprite.displayId==1){
+				cbroot=new Point(340, 248);return cbroot;
+			}else if(sprite.displayId==2){
+				cbroot=new Point(345, 284);return cbroot;
+			}else if(sprite.displayId==3){
+				cbroot=new Point(366, 307);return cbroot;
+			}else if(sprite.displayId==4){
+				cbroot=new Point(386, 295);return cbroot;
+			}else if(sprite.displayId==5){
+				cbroot=new Point(366, 283);return cbroot;
+			}else if(sprite.displayId==6){
+				cbroot=new Point(347, 295);return cbroot;
+			}else if(sprite.displayId==12){
+				cbroot=new Point(250, 287);return cbroot;
+			}else if(sprite.displayId==13){
+				cbroot=new Point(250, 298);return cbroot;
+			}if(sprite.displayId==26){
+				cbroot=new Point(208, 199);return cbroot;
+			}else if(sprite.displayId==43){
+				cbroot=new Point(270, 311);return cbroot;
+			}else if(sprite.displayId==44){
+				cbroot=new Point(408, 220);return cbroot;
+			}else if(sprite.displayId==45){
+				cbroot=new Point(270, 188);return cbroot;
+			}else if(sprite.displayId==46){
+				cbroot=new Point(185, 220);return cbroot;
+			}
+			return cbroot;
+		}//end function LocateAnchor
+		////////////////////////////////////////////////////////////
+		public Point LocateCell(int side,Column column){
+			Point cbroot=new Point(anchors[side,(int)column,0], anchors[side,(int)column,1]);
+			return cbroot;
+		}//end function
+		////////////////////////////////////////////////////////////
+		public Point LocateSlot(TileSprite tile){
+			int fTieID= 0;
+			int fTyeID= 0;
+			if(tile.displayId>=14){
+				if(tile.displayId<27){
+					return new Point(200, 250);
+				}else if(tile.displayId<43){
+					return new Point(213, 203);
+				}else if(tile.displayId<61){
+					fTieID= 0;fTyeID= 0;
+				}else if(tile.displayId<75){
+					fTieID= 1;fTyeID= 0;
+				}else if(tile.displayId<89){
+					fTieID= 2;fTyeID= 0;
+				}else if(tile.displayId<103){
+					fTieID= 3;fTyeID= 0;
+				}else if(tile.displayId<119){
+					fTieID= 0;fTyeID= 1;
+				}else if(tile.displayId<135){
+					fTieID= 1;fTyeID= 1;
+				}else if(tile.displayId<151){
+					fTieID= 2;fTyeID= 1;
+				}else if(tile.displayId<167){
+					fTieID= 3;fTyeID= 1;
+				}else if(tile.displayId<194){
+					fTieID= 0;fTyeID= 2;
+				}else if(tile.displayId<221){
+					fTieID= 1;fTyeID= 2;
+				}else if(tile.displayId<248){
+					fTieID= 2;fTyeID= 2;
+				}else if(tile.displayId<275){
+					fTieID= 3;fTyeID= 2;
+				}
+			}
+			Point cbroot= new Point(anchors[fTieID, fTyeID, 0], anchors[fTieID, fTyeID, 1]);
+			if(fTyeID==2){
+				if(fTieID==1){
+					cbroot.X-=3;
+				}else if(fTieID==3){
+					cbroot.X+=3;
+				}
+			}
+			return cbroot;
+		}//end function
+		////////////////////////////////////////////////////////////
+	}//end class WindowLayout
+
+	public class ComponentList{
+		private int count;
+		private DisplayBase[] items;
+		private int[] order;
+		private Object syncRoot=new Object();
+		public ComponentList(){
+			this.count=0;
+			this.items=null;
+			this.order=null;
+		}//end constructor
+
+		public virtual void Allocate(int size){
+			if(this.count!=size){
+				this.items=new DisplayBase[size];
+				this.order=new int[size];
+				this.count=size;
+			}
+			for(int i=0;i<size;i++){
+				this.items[i]=null;
+				this.order[i]=i;
+			}
+		}//end function Allocate
+		public virtual void Update(double elapsed){
+			if(this.count <= 0){
+				return ;
+			}
+			try{
+				int i;
+				Monitor.Enter(this.syncRoot);try{
+					for(i=0; i<this.count; i++){
+						if(this.items[this.order[i]] != null){
+							this.items[this.order[i]].Update(elapsed);
+						}
+					}//end for
+				}finally{Monitor.Exit(this.syncRoot);}
+			}catch(Exception ex){
+				ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				throw ex;
+			}finally{}
+		}//end function Update
+		public virtual void Deactivate(){
+			if(this.count <= 0){
+				return ;
+			}
+			try{
+				int i;
+				Monitor.Enter(this.syncRoot);try{
+					for(i=0; i<this.count; i++){
+						if(this.items[this.order[i]] != null){
+							this.items[this.order[i]].OnLoad();
+						}
+					}//end for
+				}finally{Monitor.Exit(this.syncRoot);}
+			}catch(Exception ex){
+				ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				throw ex;
+			}finally{}
+		}//end function Deactivate
+		public virtual void Activate(){
+			if(this.count <= 0){
+				return ;
+			}
+			try{
+				int i;
+				Monitor.Enter(this.syncRoot);try{
+					for(i=0; i<this.count; i++){
+						if(this.items[this.order[i]] != null){
+							this.items[this.order[i]].OnUnload();
+						}
+					}//end for
+				}finally{Monitor.Exit(this.syncRoot);}
+			}catch(Exception ex){
+				ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				throw ex;
+			}finally{}
+		}//end function Activate
+		public virtual void SetOrder(int position,int index){
+			try{
+				Monitor.Enter(this.syncRoot);try{
+					this.order[position]=index;
+				}finally{Monitor.Exit(this.syncRoot);}
+			}catch(Exception ex){
+				ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				throw ex;
+			}finally{}
+		}//end function SetOrder
+		////////////////////////////////////////////////////////////////
+		public virtual bool Contains(DisplayBase display){
+			bool cbroot;
+			Monitor.Enter(this.syncRoot);
+			try{cbroot=!(this.items[display.displayId]==null);
+			}finally{
+				Monitor.Exit(this.syncRoot);
+			}
+			return cbroot;
+		}//end function Contains
+
+		public virtual void Add(DisplayBase display){
+			Monitor.Enter(this.syncRoot);
+			try{
+				if(this.items[display.displayId]==null){
+					this.items[display.displayId]=display;
+					display.Enable();
+				}else if(this.items[display.displayId]!=display){
+					DisplayBase oldItem=this.items[display.displayId];
+					oldItem.Reset();
+					oldItem.Suspend();
+
+					this.items[display.displayId]=display;
+					display.Enable();
+				}else{
+					display.Enable();
+				}
+			}finally{
+				Monitor.Exit(this.syncRoot);
+			}
+		}//end function Add
+		
+		public virtual void Remove(DisplayBase display) {
+			if(display == null){
+				return ;
+			}
+			Monitor.Enter(this.syncRoot);
+				try{     
+				if(display != this.items[display.displayId]){
+					return ;
+				}    
+				display.Reset();
+			   
+				if(this.items[display.displayId] != null){
+					this.items[display.displayId].Reset();
+					this.items[display.displayId].Suspend();
+					this.items[display.displayId]=null;
+				}
+			}finally{
+				Monitor.Exit(this.syncRoot);
+			}
+		}//end function Remove
+		
+		public virtual void RemoveAt(int index) {
+			Monitor.Enter(this.syncRoot);
+				try{     
+				if(this.items[index] != null){
+					this.items[index].Reset();
+					this.items[index].Suspend();
+					this.items[index]=null;
+				}
+			}finally{
+				Monitor.Exit(this.syncRoot);
+			}
+		}//end function RemoveAt
+		
+		public virtual void ClearAll() {
+			int num;
+			Monitor.Enter(this.syncRoot);
+			try{
+				for(num=0;num<this.count;num++){
+					if(this.items[num] != null){
+						this.items[num].Reset();
+						this.items[num].Suspend();
+						this.items[num]=null;
+					}
+				}
+			}finally{
+				Monitor.Exit(this.syncRoot);
+			}
+		}//end function ClearAll
+
+		public virtual GameData.UpdateResult HandleInput(Placement placement){
+			GameData.UpdateResult cbroot=GameData.UpdateResult.None;
+			if(this.count > 0){
+				try{
+					int i;
+					Monitor.Enter(this.syncRoot);try{
+						for(i=0; i<this.count; i++){
+							if(this.items[this.order[i]] != null){
+								cbroot=this.items[this.order[i]].__n0ead086dacc1230ae6545be3(placement);
+								if(cbroot==GameData.UpdateResult.Handled){
+									break;
+								}
+							}
+						}//end for
+					}finally{Monitor.Exit(this.syncRoot);}
+				}catch(Exception ex){
+					ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+					throw ex;
+				}finally{}
+			}
+			return cbroot;
+		}//end function HandleInput
+		public virtual GameData.UpdateResult ProcessUpdate(Placement placement){
+			GameData.UpdateResult cbroot=GameData.UpdateResult.None;
+			if(this.count > 0){
+				try{
+					int i;
+					Monitor.Enter(this.syncRoot);try{
+						for(i=0; i<this.count; i++){
+							if(this.items[this.order[i]] != null){
+								cbroot=this.items[this.order[i]].Process(placement);
+								if(cbroot==GameData.UpdateResult.Handled){
+									break;
+								}
+							}
+						}//end for
+					}finally{Monitor.Exit(this.syncRoot);}
+				}catch(Exception ex){
+					ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+					throw ex;
+				}finally{}
+			}
+			return cbroot;
+		}//end function ProcessUpdate
+		public virtual GameData.UpdateResult HandleClick(Point point){
+			GameData.UpdateResult cbroot=GameData.UpdateResult.None;
+			if(this.count > 0){
+				try{
+					int i;
+					Monitor.Enter(this.syncRoot);try{
+						for(i=0; i<this.count; i++){
+							if(this.items[this.order[i]] != null){
+								cbroot=this.items[this.order[i]].HandleClick(point);
+								if(cbroot==GameData.UpdateResult.Handled){
+									break;
+								}
+							}
+						}//end for
+					}finally{Monitor.Exit(this.syncRoot);}
+				}catch(Exception ex){
+					ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+					throw ex;
+				}finally{}
+			}
+			return cbroot;
+		}//end function HandleClick
+		
+		public virtual void DrawAll() {
+			for(int i=0;i<this.count;i++){
+				if(this.items[this.order[i]] != null){
+					this.items[this.order[i]].Describe();
+				}
+			}
+		}//end function DrawAll
+	}//end class ComponentList
+
+	public class ComponentGroup : ComponentList{
+		public ComponentGroup(){
+		}
+	}//end class ComponentGroup
+
+	public class Widget {
+		public dg pictures;
+		public ComponentGroup labels;
+		public WidgetList tooltips;
+		protected bool enabled;
+		protected bool toggleMode;
+		protected bool visible;
+
+		public virtual void SetEnabled(bool value){
+			this.enabled=value;
+		}//end function SetEnabled
+		
+		public virtual bool IsEnabled(){
+			return this.enabled;
+		}//end function IsEnabled
+		
+		public Widget(){
+			this.pictures=new dg();
+			this.labels=new ComponentGroup();
+			this.tooltips=new WidgetList();
+			this.enabled=false;
+			this.visible=true;
+		}//end constructor
+
+		public virtual void Reset(){
+		}//end function Reset
+
+		public virtual void OnLoad(){
+		}
+		public virtual void OnUnload(){
+		}
+
+		public virtual void Show() {
+			this.visible=true;
+		}//end function Show
+
+		public virtual void Toggle(){
+			if(this.toggleMode){
+				this.visible=!this.visible;
+			}else{
+				this.visible=true;
+			}
+		}
+		
+		public virtual void Draw(double elapsed){
+			if(this.enabled){
+				Placement placement=Game.mouse.agt();
+				if(placement != null){
+					if(placement.Owner==Board.Key){
+						this.HandleKey(placement);
+					}else if(placement.Owner==Board.Command){
+						this.HandleCommand(placement);
+					}else if(placement.Owner==Board.Cancel){
+						Game.viewController.aex(GameData.OpCode.Op48);
+					}
+				}
+				if(Game.mouse.fks){
+					this.Select(Game.mouse.ago());
+				}
+			}//end if
+			this.pictures.Update(elapsed);
+			this.tooltips.Update(elapsed);
+			this.labels.Update(elapsed);
+		}
+		
+		public virtual void Hide() {
+			if(!this.visible){
+				return ;
+			}
+			this.pictures.Deactivate();
+			this.tooltips.Deactivate();
+		}//end function Hide
+
+		public virtual void Refresh() {
+			if(!this.visible){
+				return ;
+			}
+			this.labels.Activate();
+			this.tooltips.Activate();
+		}//end function Refresh
+
+		public virtual GameData.UpdateResult HandleKey(Placement placement){
+			return GameData.UpdateResult.None;
+		}//end function HandleKey
+
+		public virtual void HandleCommand(Placement placement){
+		}//end function HandleCommand
+
+		public virtual void Select(Point point){
+		}
+	}//end class Widget
+
+public class WidgetList : ComponentList{
+	public WidgetList(){
+	}
+}//end class WidgetList
+
+public class CompositeWidget : Widget{
+	public Widget headerPart;
+	public Widget bodyPart;
+	public Widget footerPart;
+	public Widget mainPart;
+
+	public override void SetEnabled(bool value){
+		this.enabled=value;
+		this.mainPart.SetEnabled(value);
+	}//end function SetEnabled
+
+	public override bool IsEnabled(){
+		return this.enabled;
+	}//end function IsEnabled
+
+	public CompositeWidget(){
+		this.headerPart=(Game.gameScenes.flk)[0];
+		this.bodyPart=(Game.gameScenes.flk)[1];
+		this.footerPart=(Game.gameScenes.flk)[2];
+		this.mainPart=Game.gameScenes.fll;
+	}//end constructor
+
+	public override void Reset(){
+		if(Game.sceneManager.fkb != SceneState.Running){
+			return ;
+		}
+		this.headerPart.Reset();
+		this.bodyPart.Reset();
+		this.footerPart.Reset();
+		this.mainPart.Reset();
+		this.enabled = true;
+		this.toggleMode = true;
+	}//end function Reset
+
+	public override void OnLoad(){
+	}//end function OnLoad
+
+	public override void Draw(double elapsed){
+		if(!this.visible){
+			return ;
+		}
+		base.Draw(elapsed);
+
+		this.headerPart.Draw(elapsed);
+		this.bodyPart.Draw(elapsed);
+		this.footerPart.Draw(elapsed);
+		this.mainPart.Draw(elapsed);
+	}//end function Draw
+
+	public override void Hide() {
+		if(!this.visible){
+			return ;
+		}
+		this.headerPart.Hide();
+		this.bodyPart.Hide();
+		this.footerPart.Hide();
+		this.mainPart.Hide();
+	}//end function Hide
+
+	public override void Refresh() {
+		if(!this.visible){
+			return ;
+		}
+		this.headerPart.Refresh();
+		this.bodyPart.Refresh();
+		this.footerPart.Refresh();
+		this.mainPart.Refresh();
+	}//end function Refresh
+
+	public override GameData.UpdateResult HandleKey(Placement placement){
+		GameData.UpdateResult cbroot=this.mainPart.HandleKey(placement);
+		return cbroot;
+	}//end function HandleKey
+
+	public override void HandleCommand(Placement placement){
+		this.mainPart.HandleCommand(placement);
+	}
+
+	public override void Select(Point point){	
+		this.mainPart.Select(point);
+	}
+}//end class CompositeWidget
+}//end namespace Mahjong

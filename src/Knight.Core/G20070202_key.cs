@@ -1,0 +1,61 @@
+namespace App.Audio {
+	using System.Windows.Forms;
+	using Microsoft.DirectX;
+	using Microsoft.DirectX.DirectInput;
+	//////////////////////////////////////////////////////////////////////////
+public class KeyboardInput{
+	public const int PhaseNone=0;
+	public const int PhaseStart=1;
+	public const int PhaseRepeat=2;
+	public const int PhaseEnd=3;
+	//////////////////////////////////////////////////////////////////////////
+	private Control window;
+	private Device device;
+
+	public KeyboardInput(Control window){
+		this.window=window;
+		this.device=new Device(SystemGuid.Keyboard);
+		this.device.SetDataFormat(DeviceDataFormat.Keyboard);
+		this.device.SetCooperativeLevel(window, CooperativeLevelFlags.Foreground | CooperativeLevelFlags.NonExclusive);
+	}
+
+	public bool ReadKey(Key key,ref int phase){
+		KeyboardState keyboardState=null;
+		try{
+			keyboardState=this.device.GetCurrentKeyboardState();
+		}catch(InputException){
+			while(true){
+				Application.DoEvents();
+				try{
+					this.device.Acquire();
+					break;
+				}catch(InputLostException){
+					continue ;
+				}catch(OtherApplicationHasPriorityException){
+					continue ;
+				}
+			}
+		}
+		if(null==keyboardState){
+			return false;
+		}
+		bool flag;
+		if(keyboardState[key]){
+			if(phase==0){
+				phase=1;
+			} else{
+				phase=3;
+			}
+			flag=true;
+		}else{
+			if((phase==1)||(phase==3)){
+				phase=2;
+			}else{
+				phase=0;
+			}
+			flag=false;
+		}
+		return flag;
+	}
+}//end class KeyboardInput
+}//end namespace App.Audio

@@ -1,0 +1,1931 @@
+using System;
+
+
+namespace Mahjong
+{
+	public class FogSource
+	{
+		private GameTable table;
+		private MahjongCore.RoundState state;
+		private int dealIndex;
+		private HandAnalyzer hand;
+		private SafetyTracker safety;
+		private int seat;
+		private int order;
+		private ArrangeMode arrangeMode;
+		private bool bonusActive;
+		private bool flushBonus;
+		private bool concealedBonus;
+		private bool showDanger;
+		private bool showWaits;
+		private bool showTiles;
+		private bool showSafety;
+		private bool earlyBonus;
+		private bool midBonus;
+		private bool lateBonus;
+		private bool finalBonus;
+		private bool kanPending;
+		private bool readHands;
+		private int waitCount;
+		private int tileCount;
+		private int stopTurns;
+		private bool stopHeld;
+		private int penaltyLevel;
+		private bool hasBigWinds;
+		private TilePool pool;
+		private HighSchool school;
+		private Character character;
+		public StarEffect effect;
+		public ImageWidget image;
+		public MessageLabel nameLabel;
+		public SpriteEntry windSprite;
+		public MessageLabel scoreLabel;
+		public MessageBanner shantenBanner;
+		public HandDisplay waitDisplay;
+
+		////////////////////////////////////////////////////////////
+		// プロパティ
+		public SafetyTracker Safety { get { return safety; } set { this.safety = value; } }
+		public bool RedManUnseen { get { return redManUnseen; } }
+		public bool RedPinUnseen { get { return redPinUnseen; } }
+		public bool RedSouUnseen { get { return redSouUnseen; } }
+		public ArrangeMode Arrange { get { return arrangeMode; } set { this.arrangeMode = value; } }
+		public bool HasBigWinds { get { return hasBigWinds; } set { this.hasBigWinds = value; } }
+		public int PenaltyLevel { get { return penaltyLevel; } set { this.penaltyLevel = value; } }
+		public int StopTurns { get { return stopTurns; } }
+		public bool StopHeld { get { return stopHeld; } set { this.stopHeld = value; } }
+		public bool KanPending { get { return kanPending; } set { this.kanPending = value; } }
+		public bool BonusActive { get { return bonusActive; } set { this.bonusActive = value; } }
+		public bool FlushBonus { get { return flushBonus; } set { this.flushBonus = value; } }
+		public bool ConcealedBonus { get { return concealedBonus; } set { this.concealedBonus = value; } }
+		public bool ShowDanger { get { return showDanger; } set { this.showDanger = value; } }
+		public bool ShowWaits { get { return showWaits; } set { this.showWaits = value; } }
+		public bool ShowTiles { get { return showTiles; } set { this.showTiles = value; } }
+		public bool ShowSafety { get { return showSafety; } set { this.showSafety = value; } }
+		public bool EarlyBonus { get { return earlyBonus; } set { this.earlyBonus = value; } }
+		public bool MidBonus { get { return midBonus; } set { this.midBonus = value; } }
+		public bool LateBonus { get { return lateBonus; } set { this.lateBonus = value; } }
+		public bool FinalBonus { get { return finalBonus; } set { this.finalBonus = value; } }
+		public int SkillPower { get { return CurrentCharacter.AdjustedOffsetY; } }
+
+		////////////////////////////////////////////////////////////
+		// メンバ変数
+		private int[] discardCounts = new int[47];
+		private int[] remainingCounts = new int[47];
+		private bool redManUnseen = true;
+		private bool redPinUnseen = true;
+		private bool redSouUnseen = true;
+
+		public FogSource()
+		{
+			seat = 0;
+			table = null;
+			nameLabel = new MessageLabel(8);
+			windSprite = new SpriteEntry(275);
+			scoreLabel = new MessageLabel(12);
+			hand = new HandAnalyzer();
+			state = new MahjongCore.RoundState();
+			state.AllocateArrays();
+			safety = new SafetyTracker(this);
+		}
+
+		public void Setup(int seatIndex, GameTable gameTable)
+		{
+			seat = seatIndex;
+			order = 0;
+			table = gameTable;
+			nameLabel.displayId = 8 + seat;
+			windSprite.displayId = 275 + seat;
+			scoreLabel.displayId = 12 + seat;
+			state.Reset((MahjongCore.Wind2)seat);
+		}
+
+		public void SetScores(int score)
+		{
+			this.PlayerCounts[0] = score;
+			this.PlayerCounts[1] = score;
+			this.PlayerCounts[2] = score;
+			this.PlayerCounts[3] = score;
+		}
+
+		public void SetSeat(int seatIndex)
+		{
+			seat = seatIndex;
+		}
+
+		public void Idle()
+		{
+		}
+
+		public void Think()
+		{
+			try
+			{
+				pool.Think();
+			}
+			catch (System.Exception e)
+			{
+				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+
+		public void StartRound(int index)
+		{
+			try
+			{
+				hand.Clear();
+				dealIndex = index;
+				state.Reset(this.SeatWind);
+
+				pool.StartRound(this);
+
+				this.IsKan = false;
+				this.IsFirstTurn = true;
+				this.IsFinished = false;
+				hasBigWinds = false;
+
+				for (int i = 0; i < discardCounts.Length; i++)
+				{
+					discardCounts[i] = 0;
+				}
+
+				this.SetEffectStage(CallKind.None);
+
+				safety.Reset();
+
+				Game.messages.Register(this);
+
+				stopHeld = false;
+				kanPending = false;
+				penaltyLevel = 0;
+
+				stopTurns = 0;
+				character.ClearStop();
+
+				if (earlyBonus)
+				{
+					if (this.table.KyokuNumber < 4)
+					{
+						character.LogBonusChange(100, 0, 0, 0, 0);
+					}
+					else if (this.table.KyokuNumber < 8)
+					{
+						character.LogBonusChange(-100, 0, 0, 0, 0);
+					}
+				}
+
+				if (midBonus)
+				{
+					if (this.table.KyokuNumber > 3 && this.table.KyokuNumber < 8)
+					{
+						character.LogBonusChange(100, 10, 0, 0, 0);
+					}
+				}
+
+				if (this.bonusActive)
+				{
+					if (this.flushBonus)
+					{
+						character.LogBonusChange(10, 20, 0, 0, 0);
+						if (this.Seat == 0)
+						{
+							Game.messages.ShowBonus(this, "");
+						}
+					}
+					if (this.concealedBonus)
+					{
+						character.LogBonusChange(250, 60, 100, 100, 10);
+						if (this.Seat == 0)
+						{
+							Game.messages.ShowConcealed(this, "");
+						}
+					}
+
+					if (seat == 0 && character.AdjustedOffsetY > 0)
+					{
+						Game.messages.SkillActive = false;
+					}
+
+					this.bonusActive = false;
+				}
+
+				for (int i = 0; i < MahjongCore.TileData.AllTiles.Length; i++)
+				{
+					remainingCounts[MahjongCore.TileData.AllTiles[i]] = 4;
+				}
+			}
+			catch (System.Exception e)
+			{
+				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+		public void Deal(int[] tiles)
+		{
+			try
+			{
+				for (int i = 0; i < 13; i++)
+				{
+					this.MarkSeen(tiles[i]);
+				}
+				hand.SetTiles(tiles);
+				hand.Analyze(0);
+			}
+			catch (System.Exception e)
+			{
+				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+
+		}
+
+		public int GetSafety(int tile)
+		{
+			if (this.Outcome == MahjongCore.CallState2.None) return -1;
+
+			tile = MahjongCore.Rules.Normalize(tile);
+
+			return safety.GetSafety(tile);
+		}
+		public int GetDiscardCount(int tile)
+		{
+			int index = MahjongCore.Rules.Normalize(tile);
+
+			return discardCounts[index];
+		}
+		public int GetRemainingCount(int tile)
+		{
+			int index = MahjongCore.Rules.Normalize(tile);
+
+			if (this.arrangeMode == ArrangeMode.Estimated)
+			{
+				return remainingCounts[index];
+			}
+			else if (this.arrangeMode == ArrangeMode.Actual)
+			{
+				return Game.drawer.CountRemaining(index);
+			}
+			else
+			{
+				return 0;
+			}
+		}
+
+		public void RecountRemaining()
+		{
+			for (int i = 0; i < MahjongCore.TileData.AllTiles.Length; i++)
+			{
+				remainingCounts[MahjongCore.TileData.AllTiles[i]] = 4;
+			}
+
+			for (int i = 0; i < 14; i++)
+			{
+				if (this.Tiles[i] == 0) return; // 牌がなくなったら終了
+				this.MarkSeen(this.Tiles[i]);
+			}
+		}
+
+		public int Evaluate(int tile)
+		{
+			return 0;
+		}
+
+		public void MarkSeen(int tile)
+		{
+			if (Game.viewController.IsReplay() != true)
+			{
+				int index = tile % 64;
+				if (index == 50)
+				{
+					redManUnseen = false;
+				}
+				else if (index == 51)
+				{
+					redPinUnseen = false;
+				}
+				else if (index == 52)
+				{
+					redSouUnseen = false;
+				}
+
+				index = MahjongCore.TileData.IndexOf[index];
+				if (this.remainingCounts[index] > 0)
+				{
+					remainingCounts[index]--;
+				}
+				else
+				{
+					if (Game.showTutorial != false) Game.drawer.PlaySound(0);
+					bool fps = Game.showFps;
+					bool full = Game.fullScreen;
+					Game.showFps = true;
+					Game.fullScreen = true;
+					Game.drawer.Render(1);
+					Game.drawer.Render(0);
+					Game.showFps = fps;
+					Game.fullScreen = full;
+				}
+			}
+		}
+
+		public void DumpRemaining() // デバッグ用
+		{
+			string line = "自マンズ =";
+			for (int i = 1; i < 10; i++)
+			{
+				line = line + " " + remainingCounts[i];
+			}
+			DebugLog.AppendLogFile(line);
+
+			line = "自ピンズ =";
+			for (int i = 1; i < 10; i++)
+			{
+				line = line + " " + remainingCounts[i + 10];
+			}
+			DebugLog.AppendLogFile(line);
+
+			line = "自ソーズ =";
+			for (int i = 1; i < 10; i++)
+			{
+				line = line + " " + remainingCounts[i + 20];
+			}
+			DebugLog.AppendLogFile(line);
+
+			line = "自字牌 =";
+			for (int i = 0; i < MahjongCore.TileData.HonorTiles.Length; i++)
+			{
+				line = line + " " + remainingCounts[MahjongCore.TileData.HonorTiles[i]];
+			}
+			DebugLog.AppendLogFile(line);
+		}
+
+		public void ClearBonusFlags()
+		{
+			this.bonusActive = false;
+			this.flushBonus = false;
+			this.concealedBonus = false;
+		}
+
+		public void ResetFlags()
+		{
+			this.SetEffectStage(CallKind.None);
+
+			this.showDanger = false;
+			this.showWaits = false;
+			this.showTiles = false;
+			this.showSafety = false;
+			this.earlyBonus = false;
+			this.midBonus = false;
+			this.lateBonus = false;
+			this.finalBonus = false;
+			this.kanPending = false;
+			this.readHands = false;
+			this.waitCount = 0;
+			this.tileCount = 0;
+			this.stopTurns = 0;
+			this.stopHeld = false;
+			this.penaltyLevel = 0;
+			this.hasBigWinds = false;
+		}
+
+		public void ApplyCharacterSkill()
+		{
+			int i = 0;
+			int target = 0;
+			int j = 0;
+			int other = 0;
+
+			if (character.AdjustedOffsetY <= 0) return;
+			character.IncrementHits();
+			int skill = character.CurrentOffsetX;
+			switch (skill)
+			{
+				case 1:
+					flushBonus = true;
+					bonusActive = true;
+					break;
+
+				case 2:
+					bonusActive = true;
+					Game.humanSeat.ShowHeaven();
+					this.SetEffectStage(CallKind.Flash);
+					Game.dealer.ResetAfterAbort();
+					FrameWait.WaitWithInput(500);
+					this.SetEffectStage(CallKind.Settle);
+					break;
+
+				case 3:
+					character.AddBonus(10);
+					bonusActive = true;
+					this.SetEffectStage(CallKind.Flash);
+					Game.dealer.ResetAfterAbort();
+					FrameWait.WaitWithInput(500);
+					this.SetEffectStage(CallKind.Settle);
+					if (character.AdjustedOffsetY <= 0)
+					{
+						Game.messages.SkillActive = true;
+					}
+					break;
+
+				case 5:
+					bonusActive = true;
+					readHands = true;
+					if (this.CurrentCharacter.Kind == TileCodes.CardData.Special)
+					{
+						Game.humanSeat.ShowRed();
+						this.SetEffectStage(CallKind.Flash);
+					}
+					else
+					{
+						this.SetEffectStage(CallKind.Flash);
+					}
+					Game.dealer.ResetAfterAbort();
+					FrameWait.WaitWithInput(500);
+					this.SetEffectStage(CallKind.Settle);
+					break;
+				case 6:
+					waitCount = 0;
+					tileCount = 0;
+					Game.drawer.Reset();
+					Game.aiSeatWest.SetWaitCount(0);
+					Game.aiSeatWest.SetTileCount(0);
+					stopTurns = 5;
+					Game.messages.StopTurns = 5;
+					for (i = 1; i < 4; i++)
+					{
+						target = this.table.GetSeatAt(seat, i);
+						this.table.Players[target].CurrentCharacter.ApplyStop();
+					}
+					Game.humanSeat.ShowStop();
+					bonusActive = true;
+					this.SetEffectStage(CallKind.Flash);
+					Game.dealer.ResetAfterAbort();
+					FrameWait.WaitWithInput(500);
+					this.SetEffectStage(CallKind.Settle);
+					break;
+				case 8:
+					bonusActive = true;
+					this.SetEffectStage(CallKind.Flash);
+					Game.dealer.ResetAfterAbort();
+					FrameWait.WaitWithInput(500);
+					this.SetEffectStage(CallKind.Settle);
+					break;
+				case 9:
+					CurrentCharacter.AddBonus(15);
+					for (j = 1; j < 4; j++)
+					{
+						other = this.table.GetSeatAt(seat, j);
+						this.table.Players[other].CurrentCharacter.AddBonus(-5);
+					}
+					bonusActive = true;
+					this.SetEffectStage(CallKind.Flash);
+					Game.dealer.ResetAfterAbort();
+					FrameWait.WaitWithInput(500);
+					this.SetEffectStage(CallKind.Settle);
+					break;
+				case 11:
+					character.AddBonus(30);
+					bonusActive = true;
+					Game.renderer.SetVisible(14, false);
+					Game.humanSeat.ShowNine();
+					this.SetEffectStage(CallKind.Flash);
+					Game.dealer.ResetAfterAbort();
+					FrameWait.WaitWithInput(500);
+					this.SetEffectStage(CallKind.Settle);
+					if (character.AdjustedOffsetY <= 0)
+					{
+						Game.messages.SkillActive = true;
+					}
+					break;
+				case 4:
+				case 12:
+					hasBigWinds = true;
+					bonusActive = true;
+					this.SetEffectStage(CallKind.Flash);
+					Game.dealer.ResetAfterAbort();
+					FrameWait.WaitWithInput(500);
+					this.SetEffectStage(CallKind.Settle);
+					break;
+				case 13:
+					bonusActive = true;
+					penaltyLevel = 3;
+					Game.dealer.UpdateDisplayHands();
+					this.SetEffectStage(CallKind.Finish);
+					Game.messages.SkillActive = true;
+					break;
+				case 14:
+					bonusActive = true;
+					concealedBonus = true;
+					break;
+			}
+
+			if (seat == 0)
+			{
+				Game.aiSeatWest.SetBonus(character.AdjustedOffsetY);
+				switch (character.CurrentOffsetX)
+				{
+					case 1:
+						{
+							Game.messages.SkillActive = true;
+							Game.messages.ShowBonus(this, "");
+							break;
+						}
+					case 2:
+						{
+							Game.messages.SkillActive = true;
+							Game.messages.RevealHands = true;
+							Game.messages.ShowShanten = true;
+							Game.messages.ShowDetails = true;
+							this.showTiles = true;
+							Game.messages.ShowTiles(this, "");
+							Game.messages.ShowBonus(this, "");
+							int count = Game.drawer.CountTiles();
+							Game.aiSeatWest.SetTileCount(count);
+							Game.messages.RevealAll = true;
+							Game.dealer.RevealOpponentHands();
+							break;
+						}
+					case 3:
+						{
+							Game.messages.ShowBonus(this, "");
+							break;
+						}
+					case 5:
+						{
+							Game.messages.SkillActive = true;
+							Game.messages.ShowWaits = true;
+							Game.messages.ShowBonus(this, "");
+							Game.dealer.ResetAfterAbort();
+							break;
+						}
+					case 6:
+						{
+							Game.messages.SkillActive = true;
+							Game.messages.ShowBonus(this, "");
+							break;
+						}
+					case 8:
+						{
+							Game.messages.SkillActive = true;
+							Game.messages.RevealHands = true;
+							Game.messages.ShowShanten = true;
+							Game.messages.ShowBonus(this, "");
+							Game.messages.RevealAll = true;
+							Game.dealer.RevealOpponentHands();
+							break;
+						}
+					case 9:
+						{
+							Game.messages.ShowBonus(this, "");
+							break;
+						}
+
+					case 11:
+						Game.messages.ShowBonus(this, "");
+						break;
+
+					case 4:
+						Game.messages.SkillActive = true;
+						Game.messages.ShowBonus(this, "");
+						break;
+
+					case 12:
+						Game.messages.SkillActive = true;
+						Game.messages.ShowBonus(this, "");
+						break;
+
+					case 13:
+						Game.messages.ShowBonus(this, "");
+						break;
+
+					case 14:
+						Game.messages.SkillActive = true;
+						Game.messages.ShowBonus(this, "");
+						break;
+				}
+			}
+
+			this.pool.ApplySkill();
+
+			if (character.AdjustedOffsetY <= 0)
+			{
+				Game.messages.SkillActive = true;
+			}
+
+		}
+		public void ApplyCallBonus(MahjongCore.CallState call)
+		{
+			if ((CurrentCharacter.CurrentFlags & 16) > 0)
+			{
+				if ((call == MahjongCore.CallState.Chi) || (call == MahjongCore.CallState.Pon) || (call == MahjongCore.CallState.ClosedKan) || (call == MahjongCore.CallState.AddedKan))
+				{
+					CurrentCharacter.AddBonus(15);
+					for (int i = 1; i < 4; i++)
+					{
+						int other = this.table.GetSeatAt(seat, i);
+						this.table.Players[other].CurrentCharacter.AddBonus(-5);
+					}
+					this.SetEffectStage(CallKind.Flash);
+				}
+			}
+		}
+		public void Analyze()
+		{
+			hand.Analyze(0);
+		}
+
+
+
+		public MahjongCore.CallState Draw(int tile)
+		{
+			try
+			{
+				this.DoraCount = tile;
+
+				this.MarkSeen(tile);
+				hand.SetDrawn(tile);
+
+				if (this.stopTurns > 0)
+				{
+					Game.messages.StopTurns -= 1;
+					stopTurns--;
+
+					if (stopTurns <= 0)
+					{
+						for (int i = 1; i < 4; i++)
+						{
+							int other = this.table.GetSeatAt(seat, i);
+							this.table.Players[other].CurrentCharacter.ReleaseStop();
+						}
+						bonusActive = false;
+						if (character.AdjustedOffsetY > 0)
+						{
+							Game.messages.SkillActive = false;
+						}
+						if (stopHeld == false)
+						{
+							this.SetEffectStage(CallKind.None);
+						}
+					}
+				}
+
+				if (Game.messages.StopTurns <= 0)
+				{
+					if (seat == 0)
+					{
+						waitCount = 0;
+						if (this.showWaits == true)
+						{
+							waitCount = Game.drawer.CountWaits();
+							Game.aiSeatWest.SetWaitCount(waitCount);
+						}
+						tileCount = 0;
+						if (this.showTiles == true)
+						{
+							tileCount = Game.drawer.CountTiles();
+							Game.aiSeatWest.SetTileCount(tileCount);
+						}
+					}
+				}
+
+				hand.Update(tile);
+
+				this.RefreshDisplay();
+				this.RefreshHand();
+
+				this.CanDiscard = false;
+				MahjongCore.CallState call = this.pool.Decide(tile);
+
+
+				if (Game.viewController.IsReplay())
+				{
+					return MahjongCore.CallState.Abort;
+				}
+
+				if ((call != MahjongCore.CallState.ClosedKan) && (call != MahjongCore.CallState.AddedKan))
+				{
+					this.kanPending = false;
+				}
+
+				if ((call != MahjongCore.CallState.Tsumo) && (this.IsExhaustive == true))
+				{
+					this.IsExhaustive = false;
+					Game.messages.Exhaustive = false;
+				}
+
+				if ((call == MahjongCore.CallState.OpenRiichi) || (call == MahjongCore.CallState.Riichi))
+				{
+					hand.Lock(this.DrawCount);
+				}
+
+				this.RefreshHand();
+
+				return call;
+			}
+			catch (System.Exception e)
+			{
+				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+
+		public void Discard(int tile)
+		{
+			Game.renderer.SetVisible(12, false);
+
+			discardCounts[MahjongCore.Rules.Normalize(tile)]++;
+			this.SupplyCounts[this.Honba++] = tile;
+
+			this.DoraCount = 0;
+
+			safety.Recalculate();
+			safety.DumpSafety();
+			hand.Analyze(0);
+
+			this.RefreshDisplay();
+			this.RefreshHand();
+		}
+
+		public void MarkDiscard(MahjongCore.CallState call)
+		{
+			if (this.LastCall == MahjongCore.CallState.Riichi)
+			{
+				this.SetDiscardFlag(128);
+			}
+
+			switch (call)
+			{
+				case MahjongCore.CallState.Ron:
+					this.SetDiscardFlag(512);
+					break;
+
+				case MahjongCore.CallState.Chi:
+					this.SetDiscardFlag(256);
+					break;
+
+				case MahjongCore.CallState.Pon:
+					this.SetDiscardFlag(256);
+					break;
+
+				case MahjongCore.CallState.Kan:
+					this.SetDiscardFlag(256);
+					break;
+
+				default:
+					break;
+			}
+		}
+		public void SetDiscardFlag(int flag)
+		{
+			this.SupplyCounts[this.Honba - 1] |= flag;
+			this.RefreshHand();
+		}
+		public void ClearDiscardFlag(int flag)
+		{
+			this.SupplyCounts[this.Honba - 1] &= ~flag;
+			this.RefreshHand();
+		}
+
+		public MahjongCore.CallState DrawReplacement(int tile)
+		{
+			if (this.kanPending == true)
+			{
+				tile |= 262144;
+			}
+			this.MarkSeen(tile);
+			state.DoraCount = tile;
+			hand.SetDrawn(tile);
+			hand.Update(tile);
+			this.RefreshDisplay();
+			this.RefreshHand();
+
+			DebugLog.ReportWaitingTiles(this);
+			this.IsTsumoPending = true;
+			MahjongCore.CallState call = this.pool.Decide(tile);
+
+			if (Game.viewController.IsReplay())
+			{
+				return MahjongCore.CallState.Abort;
+			}
+
+			if (call != MahjongCore.CallState.Tsumo)
+			{
+				this.IsTsumoPending = false;
+			}
+
+			if (call == MahjongCore.CallState.Riichi) // リーチ宣言牌ならリーチ宣言
+			{
+				this.Outcome = MahjongCore.CallState2.Declared;
+				this.PlayerCounts[0] -= 1000;
+			}
+
+			this.RefreshHand();
+
+			return call;
+		}
+
+		public virtual MahjongCore.CallState CheckWin(FogSource from, int tile)
+		{
+			this.MarkSeen(tile);
+			hand.Update(0);
+			MahjongCore.CallState call = pool.DecideWin(from, tile);
+			if ((this.Outcome != MahjongCore.CallState2.None) && (call != MahjongCore.CallState.Ron))
+			{
+				safety.AddForcedSafe(tile);
+				this.UpdateFuriten(tile);
+			}
+			return call;
+		}
+
+		public virtual int ChooseDiscard()
+		{
+			hand.SetDrawn(0);
+			int tile = pool.ChooseDiscard();
+			return tile;
+		}
+
+		public void AcceptCall(FogSource from)
+		{
+			pool.ReadCall(from);
+			if (this.readHands == true)
+			{
+				safety.ReadOpponentHands();
+			}
+		}
+
+		public void MarkChow(int called, int first)
+		{
+			if (called != first)
+			{
+				this.MarkSeen(first);
+			}
+			if (called != (first + 1))
+			{
+				this.MarkSeen(first + 1);
+			}
+			if (called != (first + 2))
+			{
+				this.MarkSeen(first + 2);
+			}
+		}
+		public void MarkPair(int tile)
+		{
+			this.MarkSeen(tile);
+			this.MarkSeen(tile);
+		}
+		public void MarkPon(int tile)
+		{
+			this.MarkSeen(tile);
+			this.MarkSeen(tile);
+			this.MarkSeen(tile);
+		}
+
+		public MahjongCore.CallState DeclareKan(int tile)
+		{
+			this.MarkSeen(tile);
+			this.MarkSeen(tile);
+			this.MarkSeen(tile);
+			this.MarkSeen(tile);
+			MahjongCore.CallState call = this.pool.DecideKan(tile);
+			return call;
+		}
+		public MahjongCore.CallState CheckRobbingKan(int tile)
+		{
+			this.MarkSeen(tile);
+			this.IsRonPending = true;
+			MahjongCore.CallState call = this.pool.DecideRobbingKan(tile);
+			this.IsRonPending = false;
+			return call;
+		}
+		public bool CanRiichi()
+		{
+			// 山が４つ以上
+			if (Game.drawer.WallCount() < 4)
+			{
+				return false;
+			}
+
+			if (this.MeldCount != 0)
+			{
+				for (int i = 0; i < this.MeldCount; i++)
+				{
+					if (this.MeldKinds[i] != MahjongCore.MeldKind.ClosedKan)
+					{
+						return false;
+					}
+				}
+			}
+
+			if (this.PlayerCounts[0] < 1000)
+			{
+				return false;
+			}
+
+			if ((this.Shanten <= 0))
+			{
+				return true;
+			}
+
+			return false;
+		}
+		public bool CanDeclareRiichi()
+		{
+			// 山が４つ以上
+			if (Game.drawer.WallCount() < 4)
+			{
+				return false;
+			}
+
+			if (this.MeldCount != 0)
+			{
+				for (int i = 0; i < this.MeldCount; i++)
+				{
+					if (this.MeldKinds[i] != MahjongCore.MeldKind.ClosedKan)
+					{
+						return false;
+					}
+				}
+			}
+
+			// 持ち点  1000点以上
+			if (this.PlayerCounts[0] < 1000)
+			{
+				return false;
+			}
+
+			// 向聴数＝０
+			if ((this.Shanten == 0) && (this.IsWaitExhausted() == false))
+			{
+				return true;
+			}
+
+			return false;
+		}
+		public void UpdateFuriten(int tile)
+		{
+			tile = MahjongCore.Rules.Normalize(tile);
+			if (this.hand.IsWait(tile))
+			{
+				this.IsFinished = true;
+			}
+		}
+
+		public bool CanRon(int tile)
+		{
+			if (this.IsFinished == false)
+			{
+				tile = MahjongCore.Rules.Normalize(tile);
+
+
+				if (this.hand.IsWait(tile))
+				{
+					if ((this.Outcome != MahjongCore.CallState2.None || this.IsDoubleRiichi || this.IsRonPending || this.CanDiscard))
+					{
+						return true;
+					}
+					if (this.HasYaku(tile) == true)
+					{
+						return true;
+					}
+				}
+			}
+
+			return false;
+		}
+
+		public bool CanTsumo(int tile)
+		{
+			if (this.Shanten > 0)
+			{
+				return false;
+			}
+
+			tile = MahjongCore.Rules.Normalize(tile);
+
+			if (this.hand.IsWait(tile))
+			{
+				if ((this.Outcome != MahjongCore.CallState2.None || this.IsTsumoPending || this.IsChankan || this.IsKan))
+				{
+					return true;
+				}
+				if (this.MeldCount == 0)
+				{
+					return true;
+				}
+				if (this.HasYaku(tile) == true)
+				{
+					return true;
+				}
+			}
+
+			return false;
+
+		}
+
+		public int GetCallScore()
+		{
+			if (Game.drawer.WallCount() <= 1)
+			{
+				return 0;
+			}
+
+			return hand.CallScore;
+		}
+		public int GetDiscardScore()
+		{
+			if (Game.drawer.WallCount() <= 1)
+			{
+				return 0;
+			}
+
+			return hand.DiscardScore;
+		}
+		public bool CanPon(int tile)
+		{
+			if (Game.drawer.WallCount() <= 1)
+			{
+				return false;
+			}
+
+			tile = MahjongCore.Rules.Normalize(tile);
+
+			if (this.hand.TileCounts[tile] == 0)
+			{
+				return false;
+			}
+
+			if ((tile > 31) && (this.TileKinds[tile] == 3))
+			{
+				return true;
+			}
+
+			HandAnalyzer.Work.CopyFrom(this.hand);
+
+			tile = MahjongCore.Rules.Normalize(tile);
+			HandAnalyzer.Work.Add(tile);
+
+			int slot = HandAnalyzer.Work.MeldCount++;
+			HandAnalyzer.Work.MeldKinds[slot] = MahjongCore.MeldKind.ClosedKan;
+			HandAnalyzer.Work.MeldTiles[slot, 0] = tile;
+			HandAnalyzer.Work.MeldSources[slot] = 0;
+
+
+			for (int i = 0; i < 4; i++)
+			{
+				HandAnalyzer.Work.Remove(tile);
+			}
+
+			HandAnalyzer.Work.Recalculate();
+
+			for (int i = 0; i < 47; i++)
+			{
+				if (this.hand.WaitTiles[i] != HandAnalyzer.Work.WaitTiles[i])
+				{
+					return false;
+				}
+			}
+
+			return false;
+		}
+
+		public void CheckFuriten()
+		{
+			if (this.Shanten == 0)
+			{
+				for (int i = 0; i < this.Honba; i++)
+				{
+					if (this.hand.IsWait(MahjongCore.Rules.Normalize(this.SupplyCounts[i])))
+					{
+						this.IsFinished = true;
+						return;
+					}
+				}
+			}
+		}
+
+		public bool IsWaitExhausted()
+		{
+			for (int i = 0; i < MahjongCore.TileData.AllTiles.Length; i++)
+			{
+				int tile = MahjongCore.TileData.AllTiles[i];
+
+				if (this.hand.WaitTiles[tile] != 0)
+				{
+					if (this.GetRemainingCount(tile) > 0)
+					{
+						this.hand.WaitExhausted = false;
+						return false;
+					}
+				}
+			}
+
+			this.hand.WaitExhausted = true;
+			return true;
+		}
+
+		public virtual bool WantsWin()
+		{
+			return pool.WantsWin();
+		}
+
+		private bool HasYaku(int tile)
+		{
+			ScoreResult result = Game.fonts.Evaluate(this.table, this, tile);
+
+			if (result.Yaku.Count > 0)
+			{
+				return true;
+			}
+
+
+			return false;
+		}
+
+		public void Wait()
+		{
+		}
+
+
+		public void ResetAfterCall()
+		{
+			this.ClearBonusFlags();
+
+			pool.ResetAfterCall();
+		}
+
+		public void EndRound()
+		{
+			pool.EndRound();
+			if ((this.flushBonus == false) && (this.concealedBonus == false))
+			{
+				this.bonusActive = false;
+				if (this.seat == 0 && character.AdjustedOffsetY > 0)
+				{
+					Game.messages.SkillActive = false;
+				}
+				if (this.seat == 0)
+				{
+					Game.aiSeatWest.SetWaitCount(0);
+					Game.aiSeatWest.SetTileCount(0);
+				}
+			}
+			if (this.bonusActive == false)
+			{
+				this.flushBonus = false;
+				this.concealedBonus = false;
+			}
+			character.ResetBonuses();
+			this.readHands = false;
+		}
+
+
+		////////////////////////////////////////////////////////////
+
+		/* 次回ツモ */
+		public int NextDraw()
+		{
+			return MahjongCore.TileData.SeatOrder[(int)this.SeatWind];
+		}
+		public void AddTile(int tile)
+		{
+			hand.Add(tile);
+		}
+		public void RemoveTile(int tile)
+		{
+			hand.Remove(tile);
+		}
+
+		public TilePool GetPool()
+		{
+			return pool;
+		}
+
+		public MahjongCore.RoundState GetState()
+		{
+			return state;
+		}
+		/* 手牌 */
+		public HandAnalyzer GetHand() // 手牌
+		{
+			return hand;
+		}
+		public GameData.PlayMode GetPlayMode()
+		{
+			return pool.GetPlayMode();
+		}
+
+
+		public void SetEffectStage(CallKind stage)
+		{
+			effect.EffectStage = stage;
+		}
+
+		public void RefreshDisplay()
+		{
+			try
+			{
+				if (this.effect == null)
+				{
+					effect = new StarEffect(seat, this.character);
+					image = new ImageWidget(seat, this.character);
+				}
+				else
+				{
+					StarEffect star = this.effect;
+					star.Setup(seat, this.character);
+					ImageWidget picture = this.image;
+					picture.Initialize(seat, character);
+				}
+
+				Game.humanSeat.pictures.Add(this.effect);
+				Game.aiSeatEast.pictures.Add(this.image);
+
+				this.nameLabel.displayId = 8 + this.seat;
+				string name = this.character.Name;
+				if (Game.viewController.GetSlot() == GameData.SlotKind.Tournament)
+				{
+					name = this.school.Name.Substring(0, 2) + "-" + name;
+				}
+				this.nameLabel.SetText(TextStyle.Large, name);
+				Game.humanSeat.labels.Add(this.nameLabel);
+
+				this.windSprite.displayId = 275 + seat;
+
+				bool isActive = false;
+				if (this.table.ActiveSeat == this.Seat)
+				{
+					isActive = true;
+				}
+				this.windSprite.Load(this.SeatWind, isActive);
+				Game.humanSeat.pictures.Add(this.windSprite);
+
+				this.scoreLabel.displayId = 12 + this.seat;
+				this.scoreLabel.SetText(TextStyle.Normal, this.FormatScore(this.state.PlayerCounts[0]));
+				Game.humanSeat.labels.Add(this.scoreLabel);
+			}
+			catch (System.Exception e)
+			{
+				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+
+		private string FormatScore(int score)
+		{
+			string text = score.ToString();
+			return text.PadLeft(6, ' ');
+		}
+
+		public void RefreshHand()
+		{
+			try
+			{
+				if (this.seat == 0)
+				{
+					Game.roundState.DrawOwnHand(this.Tiles, this.DoraCount);
+				}
+				else if (this.seat == 1)
+				{
+					Game.roundState.DrawRightHand(this.HiddenTiles, this.DrawnTile);
+				}
+				else if (this.seat == 2)
+				{
+					Game.roundState.DrawOppositeHand(this.HiddenTiles, this.DrawnTile);
+				}
+				else if (this.seat == 3)
+				{
+					Game.roundState.DrawLeftHand(this.HiddenTiles, this.DrawnTile);
+				}
+
+				if ((this.Outcome != MahjongCore.CallState2.None))
+				{
+					if (this.seat == 0)
+					{
+						Game.roundState.DrawOwnRiichi();
+					}
+					else if (this.seat == 1)
+					{
+						Game.roundState.DrawRightRiichi();
+					}
+					else if (this.seat == 2)
+					{
+						Game.roundState.DrawOppositeRiichi();
+					}
+					else if (this.seat == 3)
+					{
+						Game.roundState.DrawLeftRiichi();
+					}
+				}
+
+				if ((this.MeldKinds[0] != 0))
+				{
+					if (this.seat == 0)
+					{
+						Game.roundState.DrawOwnMelds();
+					}
+					else if (this.seat == 1)
+					{
+						Game.roundState.DrawRightMelds();
+					}
+					else if (this.seat == 2)
+					{
+						Game.roundState.DrawOppositeMelds();
+					}
+					else if (this.seat == 3)
+					{
+						Game.roundState.DrawLeftMelds();
+					}
+				}
+
+				if (this.Honba != 0)
+				{
+					if (this.seat == 0)
+					{
+						Game.roundState.DrawOwnDiscards(this.SupplyCounts);
+					}
+					else if (this.seat == 1)
+					{
+						Game.roundState.DrawRightDiscards(this.SupplyCounts);
+					}
+					else if (this.seat == 2)
+					{
+						Game.roundState.DrawOppositeDiscards(this.SupplyCounts);
+					}
+					else if (this.seat == 3)
+					{
+						Game.roundState.DrawLeftDiscards(this.SupplyCounts);
+					}
+				}
+
+				if (this.shantenBanner == null)
+				{
+					this.shantenBanner = new MessageBanner(11 + this.seat);
+					this.waitDisplay = new HandDisplay(15 + this.seat);
+				}
+				else
+				{
+					this.shantenBanner.displayId = 11 + this.seat;
+					this.waitDisplay.displayId = 15 + this.seat;
+				}
+				this.RefreshInfo();
+			}
+			catch (System.Exception e)
+			{
+				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+
+		public void RefreshInfo()
+		{
+			try
+			{
+				if (Game.messages.ShowShanten == true)
+				{
+					string text;
+					if (this.Shanten > 0)
+					{
+						text = "向聴数 = " + this.Shanten;
+					}
+					else if (this.Shanten == 0)
+					{
+						text = "テンパイ";
+					}
+					else if (this.Shanten == -1)
+					{
+						text = "あがり";
+					}
+					else
+					{
+						text = "向聴数エラー";
+					}
+					this.shantenBanner.displayId = 11 + this.seat;
+					this.shantenBanner.Show(text);
+					Game.aiSeatEast.tooltips.Add(this.shantenBanner);
+				}
+
+				if (Game.messages.ShowWaits == true)
+				{
+					if (this.Shanten > 0)
+					{
+						Game.aiSeatEast.tooltips.Remove(this.waitDisplay);
+					}
+					else
+					{
+						this.waitDisplay.ShowHand(this.hand.Waits);
+						Game.aiSeatEast.tooltips.Add(this.waitDisplay);
+					}
+				}
+			}
+			catch (System.Exception e)
+			{
+				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+
+		public int DealIndex
+		{
+			get
+			{
+				return dealIndex;
+			}
+		}
+
+		public int Seat
+		{
+			get
+			{
+				return seat;
+			}
+			set
+			{
+				seat = value;
+			}
+		}
+
+		public int Order
+		{
+			get
+			{
+				return order;
+			}
+			set
+			{
+				order = value;
+			}
+		}
+
+		public HandAnalyzer Hand
+		{
+			get
+			{
+				return hand;
+			}
+		}
+
+		public int DrawnTile
+		{
+			get
+			{
+				return hand.DrawnTile;
+			}
+		}
+
+		public int[] Tiles
+		{
+			get
+			{
+				return hand.Tiles;
+			}
+		}
+
+		public int[] HiddenTiles
+		{
+			get
+			{
+				return hand.HiddenTiles;
+			}
+		}
+
+		public int[] TileKinds
+		{
+			get
+			{
+				return hand.TileKinds;
+			}
+		}
+
+		public int Shanten
+		{
+			get
+			{
+				return hand.Shanten;
+			}
+		}
+
+		public MahjongCore.Wind HandWind
+		{
+			get
+			{
+				return hand.Wind;
+			}
+		}
+
+		public int MeldCount
+		{
+			get
+			{
+				return hand.MeldCount;
+			}
+			set
+			{
+				hand.MeldCount = value;
+			}
+		}
+
+		public MahjongCore.MeldKind[] MeldKinds
+		{
+			get
+			{
+				return hand.MeldKinds;
+			}
+		}
+
+		public int[,] MeldTiles
+		{
+			get
+			{
+				return hand.MeldTiles;
+			}
+		}
+
+		public int[] MeldSources
+		{
+			get
+			{
+				return hand.MeldSources;
+			}
+		}
+
+		public uint GetCharacterFlags()
+		{
+			return character.CurrentFlags;
+		}
+		public int GetCharacterOffset()
+		{
+			return character.CurrentOffsetX;
+		}
+
+		public TileCodes.TeamId Team
+		{
+			get
+			{
+				return school.School;
+			}
+		}
+
+		public string SchoolDisplayName
+		{
+			get
+			{
+				return school.DisplayName;
+			}
+		}
+
+		public Character CurrentCharacter
+		{
+			get
+			{
+				return character;
+			}
+			set
+			{
+				character = value;
+			}
+		}
+
+		public string CharacterName
+		{
+			get
+			{
+				return character.Name;
+			}
+		}
+
+		public int ExtraA
+		{
+			get
+			{
+				return character.ExtraA;
+			}
+			set
+			{
+				character.ExtraA = value;
+			}
+		}
+
+		public int ExtraB
+		{
+			get
+			{
+				return character.ExtraB;
+			}
+			set
+			{
+				character.ExtraB = value;
+			}
+		}
+
+		public int ExtraC
+		{
+			get
+			{
+				return character.ExtraC;
+			}
+			set
+			{
+				character.ExtraC = value;
+			}
+		}
+
+		////////////////////////////////////////////////////////////
+		// プログラム側の状態
+		public MahjongCore.GamePhase Phase
+		{
+			get
+			{
+				return state.Phase;
+			}
+			set
+			{
+				state.Phase = value;
+			}
+		}
+
+		public int RoundNumber
+		{
+			get
+			{
+				return state.RoundNumber;
+			}
+			set
+			{
+				state.RoundNumber = value;
+			}
+		}
+
+		public int[] PlayerCounts
+		{
+			get
+			{
+				return state.PlayerCounts;
+			}
+			set
+			{
+				state.PlayerCounts = value;
+			}
+		}
+
+		public MahjongCore.Wind2 SeatWind
+		{
+			get
+			{
+				return state.SeatWind;
+			}
+			set
+			{
+				state.SeatWind = value;
+			}
+		}
+
+		public int SeatWindTile
+		{
+			get
+			{
+				return MahjongCore.TileData.HonorTiles[(int)state.SeatWind];
+			}
+		}
+
+		public int TurnCount
+		{
+			get
+			{
+				return state.TurnCount;
+			}
+			set
+			{
+				state.TurnCount = value;
+			}
+		}
+
+		public bool IsRiichi
+		{
+			get
+			{
+				return state.IsRiichi;
+			}
+			set
+			{
+				state.IsRiichi = value;
+			}
+		}
+
+		public bool IsFinished
+		{
+			get
+			{
+				return state.IsFinished;
+			}
+			set
+			{
+				state.IsFinished = value;
+			}
+		}
+
+		public bool IsKan
+		{
+			get
+			{
+				return state.IsKan;
+			}
+			set
+			{
+				state.IsKan = value;
+			}
+		}
+
+		public bool CanDiscard
+		{
+			get
+			{
+				return state.CanDiscard;
+			}
+			set
+			{
+				state.CanDiscard = value;
+			}
+		}
+
+		public bool IsRonPending
+		{
+			get
+			{
+				return state.IsRonPending;
+			}
+			set
+			{
+				state.IsRonPending = value;
+			}
+		}
+
+		public bool IsTsumoPending
+		{
+			get
+			{
+				return state.IsTsumoPending;
+			}
+			set
+			{
+				state.IsTsumoPending = value;
+			}
+		}
+
+		public bool IsChankan
+		{
+			get
+			{
+				return state.IsChankan;
+			}
+			set
+			{
+				state.IsChankan = value;
+			}
+		}
+
+		public bool IsDoubleRiichi
+		{
+			get
+			{
+				return state.IsDoubleRiichi;
+			}
+			set
+			{
+				state.IsDoubleRiichi = value;
+			}
+		}
+
+		public bool IsFirstTurn
+		{
+			get
+			{
+				return state.IsFirstTurn;
+			}
+			set
+			{
+				state.IsFirstTurn = value;
+			}
+		}
+
+		public MahjongCore.CallState2 Outcome
+		{
+			get
+			{
+				return state.Outcome;
+			}
+			set
+			{
+				state.Outcome = value;
+			}
+		}
+
+		public bool IsExhaustive
+		{
+			get
+			{
+				return state.IsExhaustive;
+			}
+			set
+			{
+				state.IsExhaustive = value;
+			}
+		}
+
+		public MahjongCore.CallState LastCall
+		{
+			get
+			{
+				return state.CallState;
+			}
+			set
+			{
+				state.CallState = value;
+			}
+		}
+		public int DrawCount
+		{
+			get
+			{
+				return state.DrawCount;
+			}
+			set
+			{
+				state.DrawCount = value;
+			}
+		}
+		public int AllMelds
+		{
+			set
+			{
+				state.Melds[0] = value;
+				state.Melds[1] = value;
+				state.Melds[2] = value;
+				state.Melds[3] = value;
+			}
+		}
+		public int[] Melds
+		{
+			get
+			{
+				return state.Melds;
+			}
+			set
+			{
+				state.Melds = value;
+			}
+		}
+		public int DoraCount
+		{
+			get
+			{
+				return state.DoraCount;
+			}
+			set
+			{
+				state.DoraCount = value;
+			}
+		}
+
+		public int WaitCount
+		{
+			get
+			{
+				return waitCount;
+			}
+		}
+
+		public int TileCount
+		{
+			get
+			{
+				return tileCount;
+			}
+		}
+
+		public int Honba
+		{
+			get
+			{
+				return state.Honba;
+			}
+			set
+			{
+				state.Honba = value;
+			}
+		}
+
+		public int[] SupplyCounts
+		{
+			get
+			{
+				return state.SupplyCounts;
+			}
+			set
+			{
+				state.SupplyCounts = value;
+			}
+		}
+
+	}
+}

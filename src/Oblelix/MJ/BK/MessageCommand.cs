@@ -1,0 +1,29 @@
+namespace Mahjong
+{
+    using System.Windows.Forms;
+    using System.Reflection;
+
+    public class MessageCommand : SceneCommand
+    {
+        private string scriptName;
+
+        public MessageCommand(int index, string script)
+        {
+            this.sceneIndex = index;
+            this.scriptName = script;
+        }
+
+        public override CommandResult Execute()
+        {
+            Game.mainScene.LineNumber = this.sceneIndex;
+            Game.mainScene.LoadScript(this.scriptName);
+            return CommandResult.Next;
+        }
+
+        public override string GetTypeName()
+        {
+            string fullName = MethodBase.GetCurrentMethod().ReflectedType.FullName;
+            return fullName;
+        }
+    }
+}

@@ -1,0 +1,128 @@
+namespace Mahjong
+{
+    using System;
+    using System.Windows.Forms;
+
+    public class StringVariable : Variable
+    {
+        public string text;
+
+        public StringVariable(string variableName)
+        {
+            this.name = variableName;
+            this.text = "";
+        }
+
+        public override void Assign(Variable other)
+        {
+            this.text = other.GetString();
+        }
+
+        public override void Assign(int value)
+        {
+            this.text = value.ToString();
+        }
+
+        public override void Assign(string value)
+        {
+            this.text = value;
+        }
+
+        public override int GetInt()
+        {
+            int num = DebugLog.ParseNumber(this.text);
+            return num;
+        }
+
+        public override string GetString()
+        {
+            return this.text;
+        }
+
+        public override ValueKind GetKind()
+        {
+            return ValueKind.String;
+        }
+
+        public override void Add(Variable other)
+        {
+            this.text += other.GetString();
+        }
+
+        public override void Add(int value)
+        {
+            this.text += value.ToString();
+        }
+
+        public override void Add(string value)
+        {
+            this.text += value;
+        }
+
+        public override void Subtract(Variable other)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Subtract(int value)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Subtract(string value)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Multiply(Variable other)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Multiply(int value)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Multiply(string value)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Divide(Variable other)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Divide(int value)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Divide(string value)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Modulo(Variable other)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Modulo(int value)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override void Modulo(string value)
+        {
+            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+        }
+
+        public override string GetDisplayText()
+        {
+            string str = this.name + ":\"" + this.text + "\"";
+            return str;
+        }
+    }
+}

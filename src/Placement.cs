@@ -1,0 +1,41 @@
+using System.Drawing;
+using System.Windows.Forms;
+using Microsoft.DirectX;
+using Microsoft.DirectX.Direct3D;
+using Mahjong;
+
+namespace Mahjong
+{
+    public class Placement
+    {
+        //【初期化処理】
+        public Placement(Board owner, int x, int y)
+        {
+            this.owner = owner;
+            this.point.X = x;
+            this.point.Y = y;
+        }
+
+        public Placement(Placement other)
+        {
+            this.owner = other.Owner;
+            this.point.X = other.X;
+            this.point.Y = other.Y;
+        }
+
+        public Board Owner { get { return this.owner; } }
+
+        //プロパティ: 座標.X
+        public int X { get { return this.point.X; } set { this.point.X = value; } }
+
+        //プロパティ: 座標.Y
+        public int Y { get { return this.point.Y; } }
+
+        public Point Point { get { return this.point; } }
+
+        //【クラス変数定義】
+        private Point point;
+
+        private Board owner;
+    }
+}

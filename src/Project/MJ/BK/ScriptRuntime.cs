@@ -1,0 +1,63 @@
+namespace Mahjong
+{
+    public class ScriptRuntime
+    {
+        private BannerPanelScreen[] slots;
+        private MenuScreen mainSlot;
+
+        public ScriptRuntime()
+        {
+            this.slots = new BannerPanelScreen[3];
+            for (int i = 0; i < 3; i++)
+            {
+                this.slots[i] = new BannerPanelScreen();
+            }
+            this.mainSlot = new MenuScreen();
+        }
+
+        public void ResetAll()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                this.slots[i].OnLoad();
+            }
+            this.mainSlot.OnLoad();
+        }
+
+        public void SendText(string text)
+        {
+            this.mainSlot.SetLoadingText(text);
+        }
+
+        public void SendLines(string[] lines)
+        {
+            this.mainSlot.SetLoadingLines(lines);
+        }
+
+        public void SendNumber(int number)
+        {
+            this.mainSlot.SetLoadingSpacing(number);
+        }
+
+        public int TakeResult()
+        {
+            return this.mainSlot.GetLoadingSpacing();
+        }
+
+        public BannerPanelScreen[] Slots
+        {
+            get
+            {
+                return this.slots;
+            }
+        }
+
+        public MenuScreen MainSlot
+        {
+            get
+            {
+                return this.mainSlot;
+            }
+        }
+    }
+}

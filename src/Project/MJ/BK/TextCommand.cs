@@ -1,0 +1,75 @@
+namespace Mahjong
+{
+    using System.Windows.Forms;
+    using System.Reflection;
+
+    public class TextCommand : SceneCommand
+    {
+        public static int MaxSegments = 10;
+        private int count;
+        private ValueKind[] kinds = new ValueKind[MaxSegments];
+        private string[] texts = new string[MaxSegments];
+        private int[] numbers = new int[MaxSegments];
+
+        public TextCommand(int index)
+        {
+            this.sceneIndex = index;
+            this.count = 0;
+        }
+
+        public void AddNumber(string text)
+        {
+            this.kinds[this.count] = ValueKind.Number;
+            int num = DebugLog.ParseNumber(text);
+            this.numbers[this.count++] = num;
+        }
+
+        public void AddText(string text)
+        {
+            this.kinds[this.count] = ValueKind.Text;
+            this.texts[this.count++] = text;
+        }
+
+        public void AddVariable(string variableName)
+        {
+            this.kinds[this.count] = ValueKind.Variable;
+            this.texts[this.count++] = variableName;
+        }
+
+        public override CommandResult Execute()
+        {
+            Game.mainScene.LineNumber = this.sceneIndex;
+            string text = "";
+            for (int i = 0; i < this.count; i++)
+            {
+                Variable variable;
+                if (this.kinds[i] == ValueKind.Variable)
+                {
+                    if ((variable = SceneCommand.script.FindVariable(this.texts[i])) == null)
+                    {
+                        text = text + this.texts[i] + "変数がない";
+                    }
+                    else
+                    {
+                        text = text + variable.GetDisplayText();
+                    }
+                }
+                else if (this.kinds[i] == ValueKind.Number)
+                {
+                    text = text + " " + this.numbers[i].ToString() + " ";
+                }
+                else
+                {
+                    text += this.texts[i];
+                }
+            }
+            return CommandResult.Next;
+        }
+
+        public override string GetTypeName()
+        {
+            string fullName = MethodBase.GetCurrentMethod().ReflectedType.FullName;
+            return fullName;
+        }
+    }
+}

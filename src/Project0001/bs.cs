@@ -1,0 +1,1279 @@
+using System;
+using Microsoft.DirectX.Direct3D;
+namespace Mahjong
+{
+	#region -- クラス TileWall 山牌 ----
+
+	/// <summary>
+	/// 牌管理のスーパークラス
+	/// </summary>
+	public partial class TileWall
+	{
+		/// <summary>牌バッファ</summary>
+		protected TileBuffer tileBuffer = new TileBuffer();
+		/// <summary>現在の山種別</summary>
+		protected TileWall.WallMode mode = TileWall.WallMode.Standard;
+		/// <summary>マーク数</summary>
+		protected int markCount = 0;
+		/// <summary>マーク位置</summary>
+		protected int[] markPositions = new int[10];
+		/// <summary>マーク牌</summary>
+		protected int[] markValues = new int[10];
+		/// <summary>山牌長さ</summary>
+		protected int totalTiles;
+		/// <summary>ドラ表示基準位置</summary>
+		protected int doraBase;
+		/// <summary>山牌開始位置</summary>
+		protected int startIndex = 0;
+		/// <summary>山牌終了位置</summary>
+		protected int endIndex;
+		/// <summary>嶺上牌位置</summary>
+		protected int rinshanIndex;
+		/// <summary>山牌</summary>
+		protected int[] tiles = new int[147];
+		/// <summary>ツモカウンタ</summary>
+		protected int drawnCount = 0;
+		/// <summary>槓ツモ補正</summary>
+		protected int kanDrawOffset = 0;
+		/// <summary>ドラ枚数</summary>
+		protected int doraCount = 0;
+		/// <summary>ドラ牌</summary>
+		protected int[] doraTiles = new int[4];
+		/// <summary>裏ドラ牌</summary>
+		protected int[] uraDoraTiles = new int[4];
+		/// <summary>牌ごとの残り枚数</summary>
+		protected int[] tileCounts = new int[47];
+		/// <summary>赤マンズ有無</summary>
+		protected bool hasRedManzu = false;
+		/// <summary>赤ピンズ有無</summary>
+		protected bool hasRedPinzu = false;
+		/// <summary>赤ソーズ有無</summary>
+		protected bool hasRedSouzu = false;
+		/// <summary>槓候補バッファ</summary>
+		private int[] candidateBuffer = new int[54];
+		/// <summary>確認用牌枚数</summary>
+		private int[] verifyCounts = new int[47];
+		/// <summary>赤マンズ枚数</summary>
+		private int redManzuCount = 0;
+		/// <summary>赤ピンズ枚数</summary>
+		private int redPinzuCount = 0;
+		/// <summary>赤ソーズ枚数</summary>
+		private int redSouzuCount = 0;
+		/// <summary>宣言フラグ</summary>
+		protected bool isDeclared = false;
+		/// <summary>席ごとの宣言フラグ</summary>
+		protected bool[] declaredFlags = new bool[4];
+		/// <summary>宣言牌</summary>
+		protected int[][] meldTiles = new int[4][];
+		#region プロパティ
+
+		/// <summary>宣言フラグ</summary>
+		public bool IsDeclared
+		{
+			get { return isDeclared; }
+		}
+		/// <summary>ツモカウンタ</summary>
+		public int DrawnCount
+		{
+			get { return drawnCount; }
+			set { drawnCount = value; }
+		}
+		/// <summary>槓ツモ補正</summary>
+		public int KanDrawOffset
+		{
+			get { return kanDrawOffset; }
+			set { kanDrawOffset = value; }
+		}
+		/// <summary>山牌開始位置</summary>
+		public int StartIndex
+		{
+			get { return startIndex; }
+			set { startIndex = value; }
+		}
+		/// <summary>山牌終了位置</summary>
+		public int EndIndex
+		{
+			get { return endIndex; }
+			set { endIndex = value; }
+		}
+		/// <summary>嶺上牌位置</summary>
+		public int RinshanIndex
+		{
+			get { return rinshanIndex; }
+			set { rinshanIndex = value; }
+		}
+		/// <summary>山牌</summary>
+		public int[] Tiles
+		{
+			get { return tiles; }
+			set { tiles = value; }
+		}
+		/// <summary>赤マンズ有無</summary>
+		public bool HasRedManzu
+		{
+			get { return hasRedManzu; }
+		}
+		/// <summary>赤ピンズ有無</summary>
+		public bool HasRedPinzu
+		{
+			get { return hasRedPinzu; }
+		}
+		/// <summary>赤ソーズ有無</summary>
+		public bool HasRedSouzu
+		{
+			get { return hasRedSouzu; }
+		}
+		/// <summary>ドラ枚数</summary>
+		public int DoraCount
+		{
+			get { return doraCount; }
+			set { doraCount = value; }
+		}
+		/// <summary>ドラ牌</summary>
+		public int[] DoraTiles
+		{
+			get { return doraTiles; }
+			set { doraTiles = value; }
+		}
+		/// <summary>裏ドラ牌</summary>
+		public int[] UraDoraTiles
+		{
+			get { return uraDoraTiles; }
+			set { uraDoraTiles = value; }
+		}
+		#endregion
+
+		#region メソッド
+		/// <summary>
+		/// コンストラクタ
+		/// </summary>
+		public TileWall()
+		{
+			mode = TileWall.WallMode.Standard;
+			for(int i = 0; i < 4; i++)
+			{
+				meldTiles[i] = new int[15];
+			}
+		}
+		/// <summary>
+		/// 宣言を解除する
+		/// </summary>
+		public void Reset()
+		{
+			isDeclared = false;
+			for(int i = 0; i < 4; i++)
+			{
+				declaredFlags[i] = false;
+				for(int j = 0; j < 15; j++)
+				{
+					meldTiles[i][j] = 0;
+				}
+			}
+			startIndex = 0;
+		}
+		/// <summary>
+		/// 状態を更新する
+		/// </summary>
+		public void UpdateState()
+		{
+			RecountTiles();
+			if(declaredFlags[0]) isDeclared = true;
+		}
+		/// <summary>
+		/// 宣言牌を設定する
+		/// </summary>
+		public void SetDeclaredTiles(int uk, int[] ei)
+		{
+			declaredFlags[uk] = true;
+			for(int i = 0; i < 14; i++)
+			{
+				int p = ei[i];
+				if(p == 0) return;
+				meldTiles[uk][i] = p;
+				RemoveFromWall(p);
+			}
+		}
+		/// <summary>
+		/// 手牌を配る
+		/// </summary>
+		public void CopyTiles(int lk, int[] ei, int wn)
+		{
+			for(int i = 0; i < wn; i++)
+			{
+				tiles[lk + i] = ei[i];
+			}
+		}
+		/// <summary>
+		/// 配牌の時に牌を入れ替える
+		/// </summary>
+		public void SwapTileIn(int lk, int ei)
+		{
+			SwapTileWithinRange(lk, endIndex + 1, lk, ei);
+		}
+		/// <summary>
+		/// 配牌の時の手牌をランダムしない時の対策
+		/// </summary>
+		public void ReplaceHand(int lk, int[] ei)
+		{
+			for(int i = 13; i >= 0; i--)
+			{
+				SwapTileWithinRange(startIndex, totalTiles - (13 - i), lk + i, ei[i]);
+			}
+			if(Game.showScore)
+			{
+				LogWall(1);
+				LogWall(0);
+			}
+		}
+		/// <summary>
+		/// 配牌の時の手牌を配る
+		/// </summary>
+		public void SetTilesDirect(int lk, int[] ei)
+		{
+			for(int i = 13; i >= 0; i--)
+			{
+				tiles[lk + i] = ei[i];
+			}
+		}
+		/// <summary>
+		/// 山牌交換
+		/// </summary>
+		protected int ExchangeHandTile(int lk, int ei)
+		{
+			try
+			{
+				if(Game.isRon || Game.canChi)
+				{
+					string em = "#chg_山牌 交換山牌=" + lk + " 交換手牌=" + ei;
+					DebugLog.AppendLogFile(em);
+				}
+				int oi = 0;
+				for(int i = startIndex; i <= endIndex; i++)
+				{
+					int v = tiles[i] % 64;
+					if(TileTables.TileUtil.Normalize(v) == lk)
+					{
+						oi = v;
+						tiles[i] = ei;
+						break;
+					}
+				}
+				return oi;
+			}
+			catch(Exception e)
+			{
+				ErrorLog.WriteWithNote(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name, "手牌分配");
+				throw e;
+			}
+		}
+		/// <summary>
+		/// 配牌の時の手牌の交換
+		/// </summary>
+		/// <param name="lk">取りだしてない山牌開始位置</param>
+		/// <param name="ep">取りだしてない山牌終了位置</param>
+		/// <param name="cx">交換操作対象手牌の山牌位置</param>
+		/// <param name="ei">交換操作対象手牌の牌</param>
+		protected bool SwapTileWithinRange(int lk, int ep, int cx, int ei)
+		{
+			int n;
+			for(n = lk; n < ep; n++)
+			{
+				int v = tiles[n];
+				if(v == ei)
+				{
+					int m = tiles[cx];
+					tiles[cx] = tiles[n];
+					tiles[n] = m;
+					break;
+				}
+			}
+			if(n >= ep) return false;
+			return true;
+		}
+		/// <summary>
+		/// 配牌の時の手牌の交換
+		/// </summary>
+		protected bool TrySwapTile(int lk, int ep, int cx, int ei)
+		{
+			ei = TileTables.TileUtil.Normalize(ei);
+			int n;
+			for(n = lk; n < ep; n++)
+			{
+				int oh;
+				for(oh = 0; oh < markCount; oh++)
+				{
+					if(n == markPositions[oh]) break;
+				}
+				if(oh >= markCount)
+				{
+					int m = TileTables.TileUtil.Normalize(tiles[n]);
+					if(((m & 0x30000) == 0) && (m == ei))
+					{
+						int cx2 = tiles[cx];
+						tiles[cx] = tiles[n];
+						tiles[n] = cx2 % 64;
+						if(Game.showDora == false) break;
+						string em;
+						em = "chg_山牌2 " + startIndex + "-" + cx + " " + TileTables.TileSets.Names[TileTables.TileUtil.Normalize(ei)];
+						DebugLog.AppendLogFile(em);
+						break;
+					}
+				}
+			}
+
+			if(n >= ep)
+			{
+				DebugLog.AppendLogFile("Err 山牌2の入れ替え牌がありません。" + ei + "----------------");
+				return false;
+			}
+			return true;
+		}
+		/// <summary>
+		/// 山牌から取り除く
+		/// </summary>
+		private void RemoveFromWall(int lk)
+		{
+			int n;
+			for(n = startIndex; n < totalTiles; n++)
+			{
+				int v = tiles[n];
+				if(v == lk)
+				{
+					tiles[n] = tiles[startIndex];
+					tiles[startIndex] = 0;
+					break;
+				}
+			}
+			if(n >= totalTiles) return;
+			startIndex++;
+		}
+		/// <summary>
+		/// 山牌からツモる
+		/// </summary>
+		public virtual int DrawTile(FogSource lk)
+		{
+			try
+			{
+				int bbu;
+				if(isDeclared)
+				{
+					bbu = tiles[startIndex];
+					tiles[startIndex] = 0;
+					startIndex++;
+					drawnCount++;
+				}
+				else
+				{
+					bbu = tiles[startIndex];
+					tiles[startIndex] = 0;
+					startIndex++;
+					drawnCount++;
+				}
+				DecrementTileCount(bbu);
+				Game.dealer.RefreshWall();
+				bbu = bbu % 64;
+				DebugLog.LogDrawnTile(bbu);
+
+				if(startIndex - 1 == endIndex)
+				{
+					bbu = -bbu;
+				}
+
+				if(Game.showTutorial)
+				{
+					Game.drawer.VerifyWall(bbu);
+				}
+
+				return bbu;
+			}
+			catch(Exception e)
+			{
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+		/// <summary>
+		/// 4枚先の山牌を見る
+		/// </summary>
+		public virtual int PeekFourth()
+		{
+			int bbu = 0;
+			if(EndIndex - StartIndex >= 3)
+			{
+				bbu = tiles[startIndex + 3];
+				SetMark(startIndex + 3, bbu);
+			}
+			return bbu;
+		}
+		/// <summary>
+		/// 8枚目の山牌を見る
+		/// </summary>
+		public virtual int PeekSeventh()
+		{
+			int bbu = 0;
+			if(EndIndex - StartIndex >= 7)
+			{
+				bbu = tiles[startIndex + 7];
+				SetMark(startIndex + 7, bbu);
+			}
+			return bbu;
+		}
+		/// <summary>
+		/// 表示牌の取り除き
+		/// </summary>
+		protected bool RemoveMark()
+		{
+			if(markCount > 0)
+			{
+				for(int i = 0; i < markCount; i++)
+				{
+					if(markPositions[i] == startIndex)
+					{
+						for(int j = 1; j < markCount; j++)
+						{
+							markPositions[j - 1] = markPositions[j];
+							markValues[j - 1] = markValues[j];
+						}
+						markCount--;
+						markPositions[markCount] = 0;
+						markValues[markCount] = 0;
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+		/// <summary>
+		/// 槓摸で横倒しに表示されている牌を正常にする
+		/// </summary>
+		public void ClearMarks()
+		{
+			for(int i = 0; i < markCount; i++)
+			{
+				int d = markValues[i];
+				if((d & 0x20000) != 0)
+				{
+					for(int j = i; j < markCount; j++)
+					{
+						if(j == markCount + 1) break;
+						markValues[j] = markValues[j + 1];
+						markPositions[j] = markPositions[j + 1];
+					}
+					markCount--;
+					markValues[markCount] = 0;
+					markPositions[markCount] = 0;
+				}
+			}
+		}
+		/// <summary>
+		/// 牌の位置にマークする(既にマークがあれば牌を置き換える)
+		/// </summary>
+		private void SetMark(int lk, int ei)
+		{
+			ei = ei % 64;
+
+			if(markCount > 0)
+			{
+				for(int i = 0; i < markCount; i++)
+				{
+					if(markPositions[i] == lk)
+					{
+						markValues[i] = ei;
+						return;
+					}
+				}
+			}
+
+			markValues[markCount] = ei;
+			markPositions[markCount] = lk;
+			markCount++;
+		}
+		/// <summary>
+		/// 嶺上牌摸
+		/// </summary>
+		public virtual int DrawFromTail(FogSource lk)
+		{
+			try
+			{
+				int bbu;
+				if(isDeclared)
+				{
+					bbu = tiles[rinshanIndex];
+					tiles[rinshanIndex] = 0;
+					endIndex--;
+					rinshanIndex--;
+				}
+				else
+				{
+					bbu = tiles[rinshanIndex];
+					tiles[rinshanIndex] = 0;
+					endIndex--;
+					rinshanIndex--;
+				}
+				RecountTiles();
+				Game.dealer.RefreshWall();
+				bbu = bbu % 64;
+				DebugLog.LogRinshanTile(bbu);
+
+				return bbu;
+			}
+			catch(Exception e)
+			{
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+		/// <summary>
+		/// 槓カン牌候補を取得
+		/// </summary>
+		private int PickKanCandidate(FogSource lk)
+		{
+			int bbu = 0;
+			int wn = 0;
+			for(int n = startIndex; n <= endIndex; n++)
+			{
+				bbu = tiles[n];
+				if((bbu & 0x30000) == 0)
+				{
+					int oh;
+					for(oh = 0; oh < markCount; oh++)
+					{
+						if(bbu == markValues[oh]) break;
+					}
+					bbu = TileTables.TileUtil.Normalize(bbu);
+					if(lk.Hand.TileCounts[bbu] != 0)
+					{
+						candidateBuffer[wn++] = bbu;
+					}
+				}
+			}
+
+			if(wn <= 0) return -1;
+			if(wn == 1)
+			{
+				bbu = candidateBuffer[0];
+			}
+			else
+			{
+				int rq = Game.random.Next(0, wn);
+				bbu = candidateBuffer[rq];
+			}
+			return bbu;
+		}
+		/// <summary>
+		/// 加槓Ａ
+		/// </summary>
+		public bool TryKanOnHead(FogSource lk)
+		{
+			if(lk.ReachState != 0) return false;
+			if(endIndex - startIndex + 1 < 4) return false;
+
+			int bbu = TileTables.TileUtil.Normalize(tiles[startIndex + 3]);
+			if(lk.Hand.TileCounts[bbu] != 0)
+			{
+				tiles[startIndex + 3] |= 0x10000;
+				Game.dealer.PrepareKan();
+				return true;
+			}
+
+			bbu = PickKanCandidate(lk);
+			if(bbu <= 0) return false;
+
+			if(TrySwapTile(startIndex, endIndex + 1, startIndex + 3, bbu))
+			{
+				tiles[startIndex + 3] |= 0x10000;
+				Game.dealer.PrepareKan();
+				return true;
+			}
+			return false;
+		}
+		/// <summary>
+		/// 加槓Ｂ
+		/// </summary>
+		public bool TryKanOnTail(FogSource lk)
+		{
+			if(lk.ReachState != 0) return false;
+			if(endIndex - startIndex + 1 < 4) return false;
+
+			int bbu = TileTables.TileUtil.Normalize(tiles[rinshanIndex]);
+			if(lk.Hand.TileCounts[bbu] != 0)
+			{
+				tiles[rinshanIndex] |= 0x10000;
+				Game.dealer.PrepareKan();
+				return true;
+			}
+
+			bbu = PickKanCandidate(lk);
+			if(bbu <= 0) return false;
+
+			if(TrySwapTile(startIndex, endIndex + 1, rinshanIndex, bbu))
+			{
+				tiles[rinshanIndex] |= 0x10000;
+				RecountTiles();
+				Game.dealer.PrepareKan();
+				return true;
+			}
+			return false;
+		}
+		/// <summary>
+		/// 加槓Ｃ
+		/// </summary>
+		public void NormalizeRinshanTile()
+		{
+			int bbu = tiles[rinshanIndex] % 64;
+			tiles[rinshanIndex] = bbu;
+		}
+		/// <summary>
+		/// 加槓Ｄ
+		/// </summary>
+		public bool TryKanOnLast(FogSource lk)
+		{
+			if(lk.ReachState != 0) return false;
+			if(endIndex - startIndex + 1 < 4) return false;
+
+			int bbu = TileTables.TileUtil.Normalize(tiles[EndIndex]);
+			if(lk.Hand.TileCounts[bbu] != 0)
+			{
+				tiles[EndIndex] |= 0x10000;
+				lk.SetCall(CallKind.Kan);
+				lk.KanPending = true;
+				Game.dealer.PrepareKan();
+				return true;
+			}
+
+			bbu = PickKanCandidate(lk);
+			if(bbu <= 0) return false;
+
+			if(TrySwapTile(startIndex, endIndex + 1, EndIndex, bbu))
+			{
+				tiles[EndIndex] |= 0x10000;
+				lk.SetCall(CallKind.Kan);
+				lk.KanPending = true;
+				Game.dealer.PrepareKan();
+				return true;
+			}
+			return false;
+		}
+		/// <summary>
+		/// 牌管理の初期化
+		/// </summary>
+		public void ResetKnownTiles()
+		{
+			for(int i = 0; i < TileTables.TileSets.AllTiles.Length; i++)
+			{
+				int n = TileTables.TileSets.AllTiles[i];
+				tileCounts[n] = 4;
+			}
+		}
+		/// <summary>
+		/// 牌の残り枚数を減らす
+		/// </summary>
+		public void DecrementTileCount(int lk)
+		{
+			if(Game.viewController.IsReplay() == false)
+			{
+				int bbu = TileTables.TileUtil.Normalize(lk);
+				if(tileCounts[bbu] > 0) tileCounts[bbu]--;
+			}
+		}
+		public virtual void OnTileEvent(int lk, int ei) {}
+		/// <summary>
+		/// ドラを表示する。
+		/// </summary>
+		public void RegisterDoraIndicator()
+		{
+			try
+			{
+				if(doraCount >= 4) return;
+				int bbu = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2 + 1]);
+				Game.dealer.Players[0].AddDora(bbu);
+				Game.dealer.Players[1].AddDora(bbu);
+				Game.dealer.Players[2].AddDora(bbu);
+				Game.dealer.Players[3].AddDora(bbu);
+				Game.dealer.AddDoraIndicator(bbu);
+				int lk = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2]);
+				doraTiles[doraCount] = TileTables.TileSets.DoraOf[bbu];
+				uraDoraTiles[doraCount] = TileTables.TileSets.DoraOf[lk];
+				doraCount++;
+			}
+			catch(Exception e)
+			{
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+		/// <summary>
+		/// 山牌終了位置より後ろの牌を返す(範囲外は0)
+		/// </summary>
+		public int PeekAfterWall(int lk)
+		{
+			int bbu;
+			int ei = endIndex + 3 + lk + kanDrawOffset;
+			if(ei >= totalTiles)
+			{
+				bbu = 0;
+			}
+			else
+			{
+				bbu = tiles[ei];
+			}
+			return bbu;
+		}
+		public virtual void OnWallUpdated() {}
+		/// <summary>
+		/// 牌の残りを返す
+		/// </summary>
+		public int GetTileCount(int lk)
+		{
+			return tileCounts[lk];
+		}
+		/// <summary>
+		/// 山牌の残り枚数
+		/// </summary>
+		public int GetRemainingCount()
+		{
+			int bbu = endIndex - startIndex + 1;
+			if(bbu < 0) bbu = 0;
+			return bbu;
+		}
+		/// <summary>
+		/// 山牌の枚数を数え直す
+		/// </summary>
+		public void RecountTiles()
+		{
+			try
+			{
+				for(int i = 0; i < 47; i++)
+				{
+					tileCounts[i] = 0;
+				}
+				hasRedManzu = false;
+				hasRedPinzu = false;
+				hasRedSouzu = false;
+
+				for(int i = StartIndex; i < RinshanIndex; i++)
+				{
+					if(i > EndIndex) break;
+					int bbu = tiles[i] % 64;
+					if(bbu == 50)
+					{
+						hasRedManzu = true;
+					}
+					else if(bbu == 51)
+					{
+						hasRedPinzu = true;
+					}
+					else if(bbu == 52)
+					{
+						hasRedSouzu = true;
+					}
+					bbu = TileTables.TileSets.BaseTile[bbu];
+					tileCounts[bbu]++;
+				}
+			}
+			catch(Exception e)
+			{
+				ErrorLog.WriteWithNote(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name, "手牌分配");
+				throw e;
+			}
+		}
+		/// <summary>
+		/// 山牌の枚数をログに出す
+		/// </summary>
+		public void DumpCounts()
+		{
+			string str = "山マンズ =";
+			for(int i = 1; i < 10; i++)
+			{
+				str += " " + tileCounts[i];
+			}
+			DebugLog.AppendLogFile(str);
+			str = "山ピンズ =";
+			for(int i = 1; i < 10; i++)
+			{
+				str += " " + tileCounts[i + 10];
+			}
+			DebugLog.AppendLogFile(str);
+			str = "山ソーズ =";
+			for(int i = 1; i < 10; i++)
+			{
+				str += " " + tileCounts[i + 20];
+			}
+			DebugLog.AppendLogFile(str);
+			str = "山字牌 =";
+			for(int i = 0; i < TileTables.TileSets.HonorTiles.Length; i++)
+			{
+				str += " " + tileCounts[TileTables.TileSets.HonorTiles[i]];
+			}
+			DebugLog.AppendLogFile(str);
+		}
+		/// <summary>
+		/// 山牌をログに出す
+		/// </summary>
+		/// <param name="lk">1 = 山牌 それ以外 = 嶺上牌とドラ</param>
+		public void LogWall(int lk)
+		{
+			try
+			{
+				if((Game.showFps) && (Game.fullScreen))
+				{
+					if(lk == 1)
+					{
+						string em = "#山1 = ";
+						int wn = 0;
+						int wa = 1;
+						for(int i = 0; i <= endIndex; i++)
+						{
+							int bbu = TileTables.TileUtil.Normalize(tiles[i]);
+							em += TileTables.TileSets.Names[bbu];
+							wn++;
+							if(wn >= 20)
+							{
+								DebugLog.AppendLogFile(em);
+								wa++;
+								em = "#山" + wa + " = ";
+								wn = 0;
+							}
+							else if(wn == 10)
+							{
+								em += "  ";
+							}
+						}
+						if(wn > 0) DebugLog.AppendLogFile(em);
+					}
+					else
+					{
+						string em = "#山9 = ";
+						for(int i = Game.drawer.EndIndex + 1; i <= Game.drawer.RinshanIndex; i++)
+						{
+							int bbu = TileTables.TileUtil.Normalize(tiles[i]);
+							em += TileTables.TileSets.Names[bbu];
+						}
+						em = em + " ドラ数=" + Game.drawer.DoraCount;
+						em += " 表=";
+						for(int i = 0; i < Game.drawer.DoraCount; i++)
+						{
+							if(Game.drawer.DoraTiles[i] != 0)
+							{
+								int bbu = TileTables.TileUtil.Normalize(Game.drawer.DoraTiles[i]);
+								em += TileTables.TileSets.Names[bbu];
+							}
+						}
+						em += " 裏=";
+						for(int i = 0; i < Game.drawer.DoraCount; i++)
+						{
+							if(Game.drawer.UraDoraTiles[i] != 0)
+							{
+								int bbu = TileTables.TileUtil.Normalize(Game.drawer.UraDoraTiles[i]);
+								em += TileTables.TileSets.Names[bbu];
+							}
+						}
+						DebugLog.AppendLogFile(em + "\n");
+					}
+				}
+			}
+			catch(Exception e)
+			{
+				ErrorLog.WriteWithNote(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name, "手牌分配");
+				throw e;
+			}
+		}
+		/// <summary>
+		/// 山牌確認
+		/// </summary>
+		public void VerifyWall(int lk)
+		{
+			try
+			{
+				int n;
+				for(n = 0; n < 47; n++)
+				{
+					verifyCounts[n] = 0;
+				}
+				redManzuCount = 0;
+				redPinzuCount = 0;
+				redSouzuCount = 0;
+
+				if(lk != 0)
+				{
+					if(lk < 0) lk = -lk;
+					CountTile(lk);
+				}
+
+				for(int i = startIndex; i <= rinshanIndex; i++)
+				{
+					int bbu = tiles[i];
+					CountTile(bbu);
+				}
+
+				for(int cf = 0; cf < 4; cf++)
+				{
+					FogSource fvc = Game.dealer.Players[cf];
+					HandAnalyzer ffc = fvc.Hand;
+					for(int i = 0; i < fvc.DiscardCount; i++)
+					{
+						int bbu = fvc.Discards[i];
+						if(bbu == 0) break;
+						if((bbu & 0x100) == 0)
+						{
+							CountTile(bbu);
+						}
+					}
+
+					for(int i = 0; i < 14; i++)
+					{
+						int bbu = ffc.Tiles[i];
+						if(bbu == 0) break;
+						CountTile(bbu);
+					}
+
+					for(int i = 0; i < ffc.MeldCount; i++)
+					{
+						MahjongCore.MeldKind be = ffc.MeldKinds[i];
+						if(be == MahjongCore.MeldKind.Pon)
+						{
+							for(n = 0; n < 3; n++)
+							{
+								int bbu = ffc.MeldTiles[i, n];
+								CountTile(bbu);
+							}
+						}
+						else if(be == MahjongCore.MeldKind.Chi)
+						{
+							for(n = 0; n < 3; n++)
+							{
+								int bbu = ffc.MeldTiles[i, n];
+								CountTile(bbu);
+							}
+						}
+						else if(be == MahjongCore.MeldKind.OpenKan || be == MahjongCore.MeldKind.AddedKan || be == MahjongCore.MeldKind.ClosedKan)
+						{
+							for(n = 0; n < 4; n++)
+							{
+								int bbu = ffc.MeldTiles[i, n];
+								CountTile(bbu);
+							}
+						}
+					}
+				}
+
+				bool haveError = false;
+				for(int i = 0; i < TileTables.TileSets.AllTiles.Length; i++)
+				{
+					int bbu = TileTables.TileSets.AllTiles[i];
+					if(verifyCounts[bbu] != 4)
+					{
+						string em;
+						em = "#### 牌枚数が間違っています　hno=" + bbu + " 数=" + verifyCounts[bbu];
+						DebugLog.AppendLogFile(em);
+						haveError = true;
+					}
+				}
+
+				if(redManzuCount != 1)
+				{
+					string em = "#### 赤マンズ牌枚数が間違っています　数=" + redManzuCount;
+					DebugLog.AppendLogFile(em);
+					haveError = true;
+				}
+				if(redPinzuCount != 1)
+				{
+					string em = "#### 赤ピンズ牌枚数が間違っています　数=" + redPinzuCount;
+					DebugLog.AppendLogFile(em);
+					haveError = true;
+				}
+				if(redSouzuCount != 1)
+				{
+					string em = "#### 赤ソーズ牌枚数が間違っています　数=" + redSouzuCount;
+					DebugLog.AppendLogFile(em);
+					haveError = true;
+				}
+
+				if(haveError)
+				{
+					string em;
+					em = "#山開始 = " + startIndex + " 山終了 = " + endIndex + " 山嶺 = " + rinshanIndex;
+					DebugLog.AppendLogFile(em);
+					bool attack = Game.showFps;
+					bool defence = Game.fullScreen;
+					Game.showFps = true;
+					Game.fullScreen = true;
+					Game.dealer.Players[0].Hand.DumpHand(Game.dealer.Players[0].Name, lk, 0);
+					Game.dealer.Players[1].Hand.DumpHand(Game.dealer.Players[1].Name, lk, 0);
+					Game.dealer.Players[2].Hand.DumpHand(Game.dealer.Players[2].Name, lk, 0);
+					Game.dealer.Players[3].Hand.DumpHand(Game.dealer.Players[3].Name, lk, 0);
+					LogWall(1);
+					LogWall(0);
+					Game.showFps = attack;
+					Game.fullScreen = defence;
+				}
+			}
+			catch(Exception e)
+			{
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+		/// <summary>
+		/// 赤牌枚数を数える
+		/// </summary>
+		private void CountRedTile(int lk)
+		{
+			lk = lk % 64;
+			if(lk >= 50)
+			{
+				if(lk == 50)
+				{
+					redManzuCount++;
+				}
+				else if(lk == 51)
+				{
+					redPinzuCount++;
+				}
+				else if(lk == 52)
+				{
+					redSouzuCount++;
+				}
+			}
+		}
+		#endregion
+
+		#region 列挙型
+
+		/// <summary>
+		/// 山牌区分
+		/// </summary>
+		public enum WallMode
+		{
+			/// <summary>通常</summary>
+			Standard,
+			/// <summary>海底以降</summary>
+			Extended
+		}
+
+		#endregion
+	}
+
+	#endregion
+	#region -- クラス StarEffect 星のエフェクト表示 ----
+
+	/// <summary>
+	/// 星や電撃のエフェクト付きでキャラクターを表示する
+	/// </summary>
+	public class StarEffect : DisplayBase
+	{
+		/// <summary>キャラクター</summary>
+		private Character character;
+		/// <summary>点滅タイマー</summary>
+		private int blinkTimer = 0;
+		/// <summary>エフェクトタイマー</summary>
+		private int effectTimer = 0;
+		/// <summary>次の点滅</summary>
+		private int nextFlash = 0;
+		/// <summary>エフェクト段階</summary>
+		private CallKind stage;
+		/// <summary>表示中の段階</summary>
+		private CallKind activeStage = CallKind.None;
+		/// <summary>小さい星</summary>
+		private CharacterSprite smallStar;
+		/// <summary>大きい星</summary>
+		private CharacterSprite largeStar;
+		/// <summary>電撃</summary>
+		private CharacterSprite lightning;
+		#region プロパティ
+
+		/// <summary>
+		/// エフェクト段階を設定する
+		/// </summary>
+		public CallKind EffectStage
+		{
+			set
+			{
+				stage = value;
+				blinkTimer = 0;
+				effectTimer = 0;
+				nextFlash = 0;
+			}
+		}
+		#endregion
+		#region メソッド
+		/// <summary>
+		/// <para>コンストラクタ</para>
+		/// </summary>
+		/// <param name="hi">表示番号</param>
+		/// <param name="wx">キャラクター種別</param>
+		public StarEffect(int hi, TileCodes.CardData wx)
+		{
+			Character vv = Game.config.CreateCharacter(wx);
+			Setup(hi, vv);
+		}
+		/// <summary>
+		/// <para>コンストラクタ</para>
+		/// </summary>
+		/// <param name="hi">表示番号</param>
+		/// <param name="vv">キャラクター</param>
+		public StarEffect(int hi, Character vv)
+		{
+			Setup(hi, vv);
+		}
+		/// <summary>
+		/// <para>初期設定</para>
+		/// </summary>
+		/// <param name="hi">表示番号</param>
+		/// <param name="vv">キャラクター</param>
+		public void Setup(int hi, Character vv)
+		{
+			try
+			{
+				StopMove();//基底メソッドを呼ぶ
+				displayId = hi;
+				character = vv;
+				texture = vv.MainTexture;
+				bounds = vv.MainRect;
+				displayArea = vv.MainRectCopy;
+
+				location.X = 0;
+				location.Y = 0;
+				if(Game.viewController.UseFixedLayout() == true)
+				{
+					location = Game.rules.GetPosition(hi, Column.Fifth);
+					displayId = 279 + hi;
+				}
+
+				string rx = "#画像,0x0000FFFF,Image\\星-50.png,幅=27,縦=50,横=27,縦=50,X=0,Y=0";
+				ParameterSet dz = new ParameterSet(rx);
+				smallStar = new CharacterSprite(0, dz);
+				smallStar.location.X = location.X + vv.FaceOffset.X - smallStar.displayArea.Width / 2;
+				smallStar.location.Y = location.Y + vv.FaceOffset.Y - smallStar.displayArea.Height / 2;
+
+				rx = "#画像,0x0000FFFF,Image\\星-100.png,幅=53,縦=100,横=53,縦=100,X=0,Y=0";
+				dz = new ParameterSet(rx);
+				largeStar = new CharacterSprite(0, dz);
+				largeStar.location.X = location.X + vv.FaceOffset.X - largeStar.displayArea.Width / 2;
+				largeStar.location.Y = location.Y + vv.FaceOffset.Y - largeStar.displayArea.Height / 2;
+
+				rx = "#画像,0x0000FFFF,Image\\目から電撃002.png,幅=1000,縦=1000,横=1000,縦=1000,X=0,Y=0";
+				dz = new ParameterSet(rx);
+				lightning = new CharacterSprite(0, dz);
+				lightning.SetTint(0x80FFFFFF);
+				lightning.location.X = location.X + vv.FaceOffset.X - lightning.displayArea.Width / 2;
+				lightning.location.Y = location.Y + vv.FaceOffset.Y - lightning.displayArea.Width / 2 - 10;
+
+				blinkTimer = 0;
+			}
+			catch(Exception e)
+			{
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+		/// <summary>
+		/// 表示する画像や画像ファイルを変更する
+		/// </summary>
+		/// <param name="vv">画像や画像ファイル</param>
+		public void SetSprite(Character vv)
+		{
+			character = vv;
+			texture = vv.MainTexture;
+			bounds = vv.MainRect;
+			displayArea = vv.MainRectCopy;
+		}
+		/// <summary>
+		/// 基底メソッドを呼ぶなど
+		/// </summary>
+		public override void Suspend()
+		{
+			base.Suspend();//基底メソッドを呼ぶ
+		}
+		/// <summary>
+		/// 表示の処理を行う
+		/// </summary>
+		/// <param name="bg">経過時間</param>
+		public override void Update(double bg)
+		{
+			base.Update(bg);//基底メソッドを呼ぶ
+			const uint mv = 0x0FFFFFFF;
+			uint mw = (uint)(blinkTimer % 30);
+			uint mx = mv;
+			if(mw < 15)
+			{
+				mx += (uint)((mw + 1) << 28);
+			}
+			else
+			{
+				mx += (uint)((15 - (mw - 15)) << 28);
+			}
+
+			tint = uint.MaxValue;
+			if(stage == CallKind.Reach)
+			{
+				activeStage = CallKind.Reach;
+				smallStar.SetTint(mx);
+			}
+			else if(stage == CallKind.Kan)
+			{
+				activeStage = CallKind.Kan;
+				largeStar.SetTint(mx);
+			}
+			else if(stage == CallKind.Special)
+			{
+				activeStage = CallKind.Special;
+				mx = uint.MaxValue;
+				if(effectTimer > this.nextFlash)
+				{
+					mx = 0xFFFFFF;
+					this.nextFlash += Game.random.Next(3, 10);
+				}
+				lightning.SetTint(mx);
+				if(effectTimer > 60)
+				{
+					stage = CallKind.Kan;
+					activeStage = CallKind.None;
+				}
+			}
+			else if(stage == CallKind.Faded)
+			{
+				tint = 0x70FFFFFF;
+			}
+			else
+			{
+				activeStage = CallKind.None;
+			}
+			effectTimer++;
+			blinkTimer++;
+			if(blinkTimer >= 60) blinkTimer = 0;
+		}
+		/// <summary>
+		/// 画面に表示する
+		/// </summary>
+		public override void OnLoad()
+		{
+			try
+			{
+				if(texture != null)
+				{
+					Game.sceneManager.Sprite.Draw(texture, bounds, new Microsoft.DirectX.Vector3(0f, 0f, 0f), new Microsoft.DirectX.Vector3(location.X, location.Y, 0f), (int)tint);
+				}
+				if(activeStage == CallKind.Reach)
+				{
+					smallStar.OnLoad();
+				}
+				else if(activeStage == CallKind.Kan)
+				{
+					largeStar.OnLoad();
+				}
+				else if(activeStage == CallKind.Special)
+				{
+					lightning.OnLoad();
+				}
+			}
+			catch(Exception e)
+			{
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				throw e;
+			}
+		}
+		#endregion
+	} // クラス終了
+	#endregion
+} // 名前空間終了

@@ -1,0 +1,711 @@
+using System;
+using System.Windows.Forms;
+using Microsoft.DirectX.Direct3D;
+namespace Mahjong
+{
+    public class TableInputScene : Widget
+    {
+        public TileLayer tileLayer;
+        public TileInfoLabel tileInfoLabel;
+        private bool abilityActive;
+        private CharacterSprite abilitySprite;
+        private bool fukuchiActive;
+        private int fukuchiTimer;
+        private CharacterSprite fukuchiSprite;
+        private bool nyaActive;
+        private int nyaTimer;
+        private CharacterSprite nyaSprite;
+        private bool awakeningActive;
+        private int awakeningTimer;
+        private CharacterSprite awakeningSprite;
+        private int[] riverOrder12;
+        private int[] riverOrder16;
+        private int[,] handOrder14;
+        private int[,] handOrder16;
+        private int[,] wallOrder27;
+        private int[,] hitAreas;
+        public TableInputScene()
+        {
+            riverOrder12 = new int[]
+            {
+                0,
+                2,
+                4,
+                6,
+                8,
+                10,
+                1,
+                3,
+                5,
+                7,
+                9,
+                11
+            };
+            riverOrder16 = new int[]
+            {
+                0,
+                2,
+                4,
+                6,
+                8,
+                10,
+                12,
+                14,
+                1,
+                3,
+                5,
+                7,
+                9,
+                11,
+                13,
+                15
+            };
+            handOrder14 = new int[,]
+            {
+                {
+                    0,
+                    1,
+                    2,
+                    3,
+                    4,
+                    5,
+                    6,
+                    7,
+                    8,
+                    9,
+                    10,
+                    11,
+                    12,
+                    13
+                },
+                {
+                    13,
+                    12,
+                    11,
+                    10,
+                    9,
+                    8,
+                    7,
+                    6,
+                    5,
+                    4,
+                    3,
+                    2,
+                    1,
+                    0
+                },
+                {
+                    13,
+                    12,
+                    11,
+                    10,
+                    9,
+                    8,
+                    7,
+                    6,
+                    5,
+                    4,
+                    3,
+                    2,
+                    1,
+                    0
+                },
+                {
+                    0,
+                    1,
+                    2,
+                    3,
+                    4,
+                    5,
+                    6,
+                    7,
+                    8,
+                    9,
+                    10,
+                    11,
+                    12,
+                    13
+                }
+            };
+            handOrder16 = new int[,]
+            {
+                {
+                    0,
+                    1,
+                    2,
+                    3,
+                    4,
+                    5,
+                    6,
+                    7,
+                    8,
+                    9,
+                    10,
+                    11,
+                    12,
+                    13,
+                    14,
+                    15
+                },
+                {
+                    15,
+                    14,
+                    13,
+                    12,
+                    11,
+                    10,
+                    9,
+                    8,
+                    7,
+                    6,
+                    5,
+                    4,
+                    3,
+                    2,
+                    1,
+                    0
+                },
+                {
+                    15,
+                    14,
+                    13,
+                    12,
+                    11,
+                    10,
+                    9,
+                    8,
+                    7,
+                    6,
+                    5,
+                    4,
+                    3,
+                    2,
+                    1,
+                    0
+                },
+                {
+                    0,
+                    1,
+                    2,
+                    3,
+                    4,
+                    5,
+                    6,
+                    7,
+                    8,
+                    9,
+                    10,
+                    11,
+                    12,
+                    13,
+                    14,
+                    15
+                }
+            };
+            wallOrder27 = new int[,]
+            {
+                {
+                    0,
+                    1,
+                    2,
+                    3,
+                    4,
+                    5,
+                    6,
+                    7,
+                    8,
+                    9,
+                    10,
+                    11,
+                    12,
+                    13,
+                    14,
+                    15,
+                    16,
+                    17,
+                    18,
+                    19,
+                    20,
+                    21,
+                    22,
+                    23,
+                    24,
+                    25,
+                    26
+                },
+                {
+                    8,
+                    7,
+                    6,
+                    5,
+                    4,
+                    3,
+                    2,
+                    1,
+                    0,
+                    17,
+                    16,
+                    15,
+                    14,
+                    13,
+                    12,
+                    11,
+                    10,
+                    9,
+                    26,
+                    25,
+                    24,
+                    23,
+                    22,
+                    21,
+                    20,
+                    19,
+                    18
+                },
+                {
+                    26,
+                    25,
+                    24,
+                    23,
+                    22,
+                    21,
+                    20,
+                    19,
+                    18,
+                    17,
+                    16,
+                    15,
+                    14,
+                    13,
+                    12,
+                    11,
+                    10,
+                    9,
+                    8,
+                    7,
+                    6,
+                    5,
+                    4,
+                    3,
+                    2,
+                    1,
+                    0
+                },
+                {
+                    18,
+                    19,
+                    20,
+                    21,
+                    22,
+                    23,
+                    24,
+                    25,
+                    26,
+                    9,
+                    10,
+                    11,
+                    12,
+                    13,
+                    14,
+                    15,
+                    16,
+                    17,
+                    0,
+                    1,
+                    2,
+                    3,
+                    4,
+                    5,
+                    6,
+                    7,
+                    8
+                }
+            };
+            hitAreas = new int[,]
+            {
+                {
+                    140,
+                    426,
+                    460,
+                    458
+                },
+                {
+                    521,
+                    130,
+                    551,
+                    403
+                },
+                {
+                    169,
+                    40,
+                    453,
+                    71
+                },
+                {
+                    39,
+                    87,
+                    68,
+                    359
+                },
+                {
+                    193,
+                    239,
+                    326,
+                    274
+                },
+                {
+                    209,
+                    194,
+                    386,
+                    227
+                }
+            };
+            this.enabled = true;
+        }
+        public override void Reset()
+        {
+            if (Game.sceneManager.phase != GamePhase.Playing)
+            {
+                return;
+            }
+            this.toggleMode = false;
+            this.pictures.SetCapacity(291);
+            this.labels.SetCapacity(25);
+            this.tooltips.SetCapacity(24);
+            int num = 0;
+            this.pictures.SetOrder(num++, 0);
+            this.pictures.SetOrder(num++, 285);
+            this.pictures.SetOrder(num++, 283);
+            this.pictures.SetOrder(num++, 1);
+            this.pictures.SetOrder(num++, 2);
+            this.pictures.SetOrder(num++, 3);
+            this.pictures.SetOrder(num++, 4);
+            this.pictures.SetOrder(num++, 5);
+            this.pictures.SetOrder(num++, 6);
+            this.pictures.SetOrder(num++, 7);
+            this.pictures.SetOrder(num++, 8);
+            this.pictures.SetOrder(num++, 9);
+            this.pictures.SetOrder(num++, 10);
+            this.pictures.SetOrder(num++, 11);
+            this.pictures.SetOrder(num++, 12);
+            this.pictures.SetOrder(num++, 13);
+            this.pictures.SetOrder(num++, 26);
+            for (int i = 0; i < 12; i++)
+            {
+                this.pictures.SetOrder(num++, this.riverOrder12[i] + 14);
+            }
+            for (int j = 0; j < 16; j++)
+            {
+                this.pictures.SetOrder(num++, this.riverOrder16[j] + 27);
+            }
+            for (int k = 0; k < 4; k++)
+            {
+                this.pictures.SetOrder(num++, k + 43);
+            }
+            for (int l = 0; l < 4; l++)
+            {
+                this.pictures.SetOrder(num++, l + 275);
+            }
+            for (int m = 0; m < 14; m++)
+            {
+                this.pictures.SetOrder(num++, this.handOrder14[0, m] + 47);
+            }
+            for (int n = 0; n < 14; n++)
+            {
+                this.pictures.SetOrder(num++, this.handOrder14[1, n] + 61);
+            }
+            for (int num2 = 0; num2 < 14; num2++)
+            {
+                this.pictures.SetOrder(num++, this.handOrder14[2, num2] + 75);
+            }
+            for (int num3 = 0; num3 < 14; num3++)
+            {
+                this.pictures.SetOrder(num++, this.handOrder14[3, num3] + 89);
+            }
+            for (int num4 = 0; num4 < 16; num4++)
+            {
+                this.pictures.SetOrder(num++, this.handOrder16[0, num4] + 103);
+            }
+            for (int num5 = 0; num5 < 16; num5++)
+            {
+                this.pictures.SetOrder(num++, this.handOrder16[1, num5] + 119);
+            }
+            for (int num6 = 0; num6 < 16; num6++)
+            {
+                this.pictures.SetOrder(num++, this.handOrder16[2, num6] + 135);
+            }
+            for (int num7 = 0; num7 < 16; num7++)
+            {
+                this.pictures.SetOrder(num++, this.handOrder16[3, num7] + 151);
+            }
+            for (int num8 = 0; num8 < 27; num8++)
+            {
+                this.pictures.SetOrder(num++, this.wallOrder27[0, num8] + 167);
+            }
+            for (int num9 = 0; num9 < 27; num9++)
+            {
+                this.pictures.SetOrder(num++, this.wallOrder27[1, num9] + 194);
+            }
+            for (int num10 = 0; num10 < 27; num10++)
+            {
+                this.pictures.SetOrder(num++, this.wallOrder27[2, num10] + 221);
+            }
+            for (int num11 = 0; num11 < 27; num11++)
+            {
+                this.pictures.SetOrder(num++, this.wallOrder27[3, num11] + 248);
+            }
+            this.pictures.SetOrder(num++, 286);
+            for (int num12 = 0; num12 < 4; num12++)
+            {
+                this.pictures.SetOrder(num++, num12 + 279);
+            }
+            this.pictures.SetOrder(num++, 284);
+        }
+        public override void OnLoad()
+        {
+            if (this.tileLayer == null)
+            {
+                this.tileLayer = new TileLayer(16);
+                this.tileInfoLabel = new TileInfoLabel(17);
+                ParameterSet parameters = new ParameterSet("#画像,0x0000FFFF,Image\\能力EF衣.png,幅=610,縦=533,横=610,縦=533,X=0,Y=10");
+                this.abilitySprite = new CharacterSprite(283, parameters);
+                parameters = new ParameterSet("#画像,0x0000FFFF,Image\\能力EF福地01.png,幅=610,縦=530,横=610,縦=530,X=0,Y=0");
+                this.fukuchiSprite = new CharacterSprite(285, parameters);
+                parameters = new ParameterSet("#画像,0x0000FFFF,Image\\能力EFにゃー.png,幅=610,縦=530,横=610,縦=530,X=0,Y=0");
+                this.nyaSprite = new CharacterSprite(284, parameters);
+                parameters = new ParameterSet("#画像,0x0000FFFF,Image\\覚醒のどち03.png,幅=605,縦=515,横=605,縦=515,X=0,Y=0");
+                this.awakeningSprite = new CharacterSprite(286, parameters);
+            }
+        }
+        public override void OnUnload()
+        {
+            try
+            {
+                this.pictures.Clear();
+                this.tooltips.Clear();
+                this.labels.Clear();
+                Game.roundState.ClearHands();
+                Game.roundState.ClearWalls();
+                Game.dealer.Prepare();
+                this.tooltips.Add(this.tileLayer);
+                this.tooltips.Add(this.tileInfoLabel);
+                this.abilityActive = false;
+                this.fukuchiActive = false;
+                this.nyaActive = false;
+                this.awakeningActive = false;
+            }
+            catch (Exception ex)
+            {
+                ErrorLog.Record(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                throw ex;
+            }
+        }
+        public void StartAbilityEffect()
+        {
+            this.abilityActive = true;
+            this.abilitySprite.location.Y = 400;
+            this.pictures.Add(this.abilitySprite);
+        }
+        public void StartFukuchiEffect()
+        {
+            this.fukuchiActive = true;
+            this.fukuchiTimer = 60;
+            this.fukuchiSprite.SetTint(uint.MaxValue);
+            this.fukuchiSprite.displayId = 285;
+            this.pictures.Add(this.fukuchiSprite);
+        }
+        public void StartNyaEffect()
+        {
+            this.nyaActive = true;
+            this.nyaTimer = 60;
+            this.nyaSprite.displayId = 284;
+            this.pictures.Add(this.nyaSprite);
+        }
+        public void StartAwakeningEffect()
+        {
+            this.awakeningActive = true;
+            this.awakeningTimer = 60;
+            this.awakeningSprite.displayId = 286;
+            this.pictures.Add(this.awakeningSprite);
+        }
+        public override void Draw(double i)
+        {
+            base.Draw(i);
+            System.Drawing.Point point = Game.mouse.GetPosition();
+            if (this.hitAreas[0, 0] > point.X || this.hitAreas[0, 2] < point.X || this.hitAreas[0, 1] > point.Y || this.hitAreas[0, 3] < point.Y)
+            {
+                Game.humanSeat.tileLayer.Highlight(0);
+                Game.humanSeat.tileInfoLabel.SetTile(0);
+            }
+            if (this.abilityActive)            {
+                int step = Game.messages.remaining;
+                this.abilitySprite.location.Y = TableInputScene.abilityOffsets[step];
+                if (step <= 0)
+                {
+                    this.abilityActive = false;
+                    this.pictures.Remove(this.abilitySprite);
+                }
+            }
+            if (this.fukuchiActive)
+            {
+                if (this.fukuchiTimer > 0)
+                {
+                    this.fukuchiTimer--;
+                }
+                else
+                {
+                    this.fukuchiActive = false;
+                    this.pictures.Remove(this.fukuchiSprite);
+                }
+            }
+            if (this.nyaActive)
+            {
+                if (this.nyaTimer > 0)
+                {
+                    this.nyaTimer--;
+                }
+                else
+                {
+                    this.nyaActive = false;
+                    this.pictures.Remove(this.nyaSprite);
+                }
+            }
+            if (this.awakeningActive)
+            {
+                if (this.awakeningTimer > 0)
+                {
+                    this.awakeningTimer--;
+                }
+                else
+                {
+                    this.awakeningActive = false;
+                    this.pictures.Remove(this.awakeningSprite);
+                }
+            }
+        }
+        public override GameData.UpdateResult HandleKey(Placement placement)
+        {
+            GameData.UpdateResult result = GameData.UpdateResult.None;
+            this.tooltips.HandleInput(placement);
+            if (placement.Owner == Board.Down)
+            {
+                if (placement.X <= this.hitAreas[0, 2] && placement.X >= this.hitAreas[0, 0] && placement.Y <= this.hitAreas[0, 3] && placement.Y >= this.hitAreas[0, 1])
+                {
+                    int num = Game.roundState.HitTestTile(placement.X, placement.Y);
+                    if (num != 0)
+                    {
+                        Game.viewController.PostTile(num);
+                    }
+                    else
+                    {
+                        Game.viewController.PostOp(GameData.OpCode.Op47);
+                    }
+                    Game.mouse.ClearClick();
+                    result = GameData.UpdateResult.Handled;
+                }
+                else if (Game.ended)
+                {
+                    if (placement.X <= this.hitAreas[1, 2] && placement.X >= this.hitAreas[1, 0] && placement.Y <= this.hitAreas[1, 3] && placement.Y >= this.hitAreas[1, 1])
+                    {
+                        Game.logger.LogDetail("右手牌 Down X=" + placement.X + " Y=" + placement.Y);
+                        if (Game.roundState.handDrawModes[1] == DrawMode.Open)
+                        {
+                            Game.roundState.handDrawModes[1] = DrawMode.Normal;
+                        }
+                        else
+                        {
+                            Game.roundState.handDrawModes[1] = DrawMode.Open;
+                        }
+                        int[] ma = new int[15];
+                        Game.roundState.ShowRightHand(ma, 0);
+                        Game.mouse.ClearClick();
+                    }
+                    else if (placement.X <= this.hitAreas[2, 2] && placement.X >= this.hitAreas[2, 0] && placement.Y <= this.hitAreas[2, 3] && placement.Y >= this.hitAreas[2, 1])
+                    {
+                        Game.logger.LogDetail("上手牌 Down X=" + placement.X + " Y=" + placement.Y);
+                        if (Game.roundState.handDrawModes[2] == DrawMode.Open)
+                        {
+                            Game.roundState.handDrawModes[2] = DrawMode.Normal;
+                        }
+                        else
+                        {
+                            Game.roundState.handDrawModes[2] = DrawMode.Open;
+                        }
+                        int[] mb = new int[15];
+                        Game.roundState.ShowTopHand(mb, 0);
+                        Game.mouse.ClearClick();
+                    }
+                    else if (placement.X <= this.hitAreas[3, 2] && placement.X >= this.hitAreas[3, 0] && placement.Y <= this.hitAreas[3, 3] && placement.Y >= this.hitAreas[3, 1])
+                    {
+                        Game.logger.LogDetail("左手牌 Down X=" + placement.X + " Y=" + placement.Y);
+                        if (Game.roundState.handDrawModes[3] == DrawMode.Open)
+                        {
+                            Game.roundState.handDrawModes[3] = DrawMode.Normal;
+                        }
+                        else
+                        {
+                            Game.roundState.handDrawModes[3] = DrawMode.Open;
+                        }
+                        int[] mc = new int[15];
+                        Game.roundState.ShowLeftHand(mc, 0);
+                        Game.mouse.ClearClick();
+                    }
+                    else if (placement.X <= this.hitAreas[4, 2] && placement.X >= this.hitAreas[4, 0] && placement.Y <= this.hitAreas[4, 3] && placement.Y >= this.hitAreas[4, 1])
+                    {
+                        Game.logger.LogDetail("ドラ山 Down X=" + placement.X + " Y=" + placement.Y);
+                        if (Game.roundState.doraWallMode == DrawMode.OpenWall)
+                        {
+                            Game.roundState.doraWallMode = DrawMode.Normal;
+                        }
+                        else
+                        {
+                            Game.roundState.doraWallMode = DrawMode.OpenWall;
+                        }
+                        int[] md = new int[18];
+                        Game.roundState.ShowDoraWall(0, md);
+                        Game.mouse.ClearClick();
+                    }
+                    else if (placement.X <= this.hitAreas[5, 2] && placement.X >= this.hitAreas[5, 0] && placement.Y <= this.hitAreas[5, 3] && placement.Y >= this.hitAreas[5, 1])
+                    {
+                        Game.logger.LogDetail("AI_山牌 Down X=" + placement.X + " Y=" + placement.Y);
+                        if (Game.roundState.wallMode == DrawMode.OpenWall)
+                        {
+                            Game.roundState.wallMode = DrawMode.Normal;
+                        }
+                        else
+                        {
+                            Game.roundState.wallMode = DrawMode.OpenWall;
+                        }
+                        int[] me = new int[18];
+                        Game.roundState.ShowWall(false, me);
+                        Game.mouse.ClearClick();
+                    }
+                    else
+                    {
+                        Game.viewController.PostOp(GameData.OpCode.Op47);
+                        Game.mouse.ClearClick();
+                        result = GameData.UpdateResult.Handled;
+                    }
+                }
+                else
+                {
+                    Game.viewController.PostOp(GameData.OpCode.Op47);
+                    Game.mouse.ClearClick();
+                    result = GameData.UpdateResult.Handled;
+                }
+            }
+            return result;
+        }
+        private static int[] abilityOffsets = new int[]
+        {
+            10,
+            10,
+            110,
+            210,
+            310,
+            410,
+            510,
+            10
+        };
+    }
+}

@@ -1,0 +1,347 @@
+using GameData;
+using TileCodes;
+using MahjongCore;
+
+namespace Mahjong
+{
+    /// <summary>純粋に特殊能力のデータだけ入れるクラス</summary>
+    public class AbilityPanel
+    {
+        private FogSource target;
+        public bool NextDrawPredicted;
+        public bool NextNextDrawPredicted;
+        public bool ReadsOpponentShanten;
+        public bool ReadsOpponentWaits;
+        public bool CanSeeHands;
+        public bool CanSeeDiscards;
+        public bool CanSeeDraws;
+        public bool CanSeeWaits;
+        public bool HasSpecialAbility;
+        private int luckBonus;
+        public bool HasAbility;
+		private bool instantAbility;
+		private bool suddenBonus;
+
+		//------------------------------------------------------------
+		//プロパティ
+		//------------------------------------------------------------
+
+		public bool IsWaitReadable{get{return this.CanSeeWaits;}set{this.CanSeeWaits = value;}}
+
+		public int LuckBonus{get{return this.luckBonus;}set{this.luckBonus = value;}}
+        
+		public bool InstantAbility{get{return this.instantAbility;}set{this.instantAbility = value;}}
+        
+		public bool SuddenBonus{get{return this.suddenBonus;}set{this.suddenBonus = value;}}
+
+		//------------------------------------------------------------
+		//機能
+		//------------------------------------------------------------
+
+        /// <summary>能力説明を表示する</summary>
+        /// <param name="player">キャラ</param>
+        /// <param name="name">能力名</param>
+        public void SetAbilityLine1(FogSource player, string name)
+        {
+            if (player.fnk == 0)
+            {
+                // 自分が対象なら
+                Game.aiSeatWest.cex(name);
+            }
+        }
+
+        /// <summary>能力説明を表示する</summary>
+        /// <param name="player">キャラ</param>
+        /// <param name="name">能力名</param>
+        public void SetAbilityLine2(FogSource player, string name)
+        {
+            if (player.fnk == 0)
+            {
+                // 自分が対象なら
+                Game.aiSeatWest.cey(name);
+            }
+        }
+
+        /// <summary>能力説明を表示する</summary>
+        /// <param name="player">キャラ</param>
+        /// <param name="name">能力名</param>
+        public void SetAbilityLine3(FogSource player, string name)
+        {
+            if (player.fnk == 0)
+            {
+                // 自分が対象なら
+                Game.aiSeatWest.cez(name);
+            }
+        }
+
+        /// <summary>リセットする</summary>
+        public void ResetAbilities()
+        {
+            this.luckBonus = 0;
+            this.HasAbility = false;
+            this.instantAbility = false;
+            this.suddenBonus = false;
+
+            this.NextDrawPredicted = false;
+            this.NextNextDrawPredicted = false;
+            this.ReadsOpponentShanten = false;
+            this.ReadsOpponentWaits = false;
+            this.CanSeeHands = false;
+            this.CanSeeDiscards = false;
+            this.CanSeeDraws = false;
+			this.CanSeeWaits = false;
+			this.HasSpecialAbility = false;
+            Game.aiSeatWest.cex("常時発動中能力説明1");
+            Game.aiSeatWest.cey("常時発動中能力説明2");
+            Game.aiSeatWest.cez("常時発動中能力説明3");
+            Game.aiSeatWest.cfa("瞬発特殊能力の説明");
+            Game.aiSeatWest.cew(0);
+        }
+
+        /// <summary>能力を適用する</summary>
+        /// <param name="player">キャラ</param>
+        public void ApplyAbilities(FogSource player)
+        {
+            this.target = player;
+            this.luckBonus = 0;
+            this.HasAbility = false;
+            if (player.fnk == 0 && player.fnz.AdjustedOffsetY > 0)
+            {
+                // 自分が対象なら
+                this.instantAbility = false;
+            }
+            this.suddenBonus = false;
+            uint flags = player.bpm();
+			player.fnb = false;
+			player.fnc = false;
+			player.fnd = false;
+			player.fne = false;
+			player.fnf = false;
+			player.fng = false;
+			player.fnh = false;
+			player.c_ = false;
+            for (int i = 0; i < AbilityPanel.AbilityMasks.Length; i++)
+            {
+                uint bit = flags & AbilityPanel.AbilityMasks[i];
+                switch (bit)
+                {
+                case 0x1:
+					player.fnb = true;
+                    break;
+                case 0x4:
+					player.fnc = true;
+                    break;
+                case 0x8:
+					player.fnc = true;
+					player.fnd = true;
+                    break;
+                case 0x10:
+					player.fne = true;
+                    break;
+                case 0x20:
+					player.fnf = true;
+                    break;
+                case 0x40:
+					player.fng = true;
+                    break;
+                case 0x80:
+					player.fnh = true;
+                    break;
+                case 0x200:
+					player.c_ = true;
+                    break;
+                }
+            }
+            if (player.fnk == 0)
+            {
+                this.luckBonus = 0;
+                this.HasAbility = false;
+                this.instantAbility = false;
+                this.suddenBonus = false;
+                this.NextDrawPredicted = false;
+                this.NextNextDrawPredicted = false;
+                this.ReadsOpponentShanten = false;
+                this.ReadsOpponentWaits = false;
+                this.CanSeeHands = false;
+                this.CanSeeDiscards = false;
+                this.CanSeeDraws = false;
+				this.CanSeeWaits = false;
+				this.HasSpecialAbility = false;
+                Game.aiSeatWest.cex(null);
+                Game.aiSeatWest.cey(null);
+                Game.aiSeatWest.cez(null);
+                for (int j = 0; j < AbilityPanel.AbilityMasks.Length; j++)
+                {
+                    uint bit = flags & AbilityPanel.AbilityMasks[j];
+                    switch (bit)
+                    {
+                    case 0x80:
+                        break;
+                    case 0x1:
+                        Game.aiSeatWest.cex("テンパイすると嶺上開花でツモ");
+                        Game.aiSeatWest.cey("配牌時4枚そろう可能性が高い");
+                        break;
+                    case 0x4:
+                        this.NextDrawPredicted = true;
+                        Game.aiSeatWest.cex("次ツモ予測 →");
+                        break;
+                    case 0x8:
+                        this.NextDrawPredicted = true;
+                        this.NextNextDrawPredicted = true;
+                        Game.aiSeatWest.cex("次ツモ予測 →");
+                        Game.aiSeatWest.cey("その次ツモ予測");
+                        break;
+                    case 0x10:
+                        Game.aiSeatWest.cex("鳴くと他人の運を吸収する");
+                        break;
+                    case 0x20:
+                        Game.aiSeatWest.cex("東場運UP 南場運DOWN");
+                        break;
+                    case 0x40:
+                        Game.aiSeatWest.cex("南場運UP");
+                        break;
+                    default:
+                        switch (bit)
+                        {
+                        case 0x100:
+                            Game.aiSeatWest.cex("初心者のバカツキ状態");
+                            break;
+                        case 0x200:
+                            Game.aiSeatWest.cex("テンパイで海底にあがり牌");
+                            break;
+                        case 0x400:
+                            this.CanSeeHands = true;
+                            this.CanSeeDiscards = true;
+                            this.CanSeeDraws = true;
+							this.CanSeeWaits = true;
+							this.HasSpecialAbility = true;
+                            Game.aiSeatWest.cex("コンピュータサポート");
+                            break;
+                        default:
+                            switch (bit)
+                            {
+                            case 0x10000:
+                                Game.aiSeatWest.cex("他家の向聴数を読みます");
+                                this.ReadsOpponentShanten = true;
+                                break;
+                            case 0x20000:
+                                Game.aiSeatWest.cex("テンパイ時の待ち牌を読みます");
+                                this.ReadsOpponentWaits = true;
+                                break;
+                            case 0x40000:
+                                this.CanSeeHands = true;
+                                break;
+                            case 0x80000:
+                                this.CanSeeDiscards = true;
+                                break;
+                            case 0x100000:
+                                this.CanSeeDraws = true;
+								break;
+							case 0x200000:
+								this.CanSeeWaits = true;
+                                break;
+                            case 0x400000:
+								this.HasSpecialAbility = true;
+                                break;
+                            }
+                            break;
+                        }
+                        break;
+                    }
+                }
+                int instantKind = player.bpn();
+                switch (instantKind)
+                {
+                case 0:
+                    this.instantAbility = true;
+                    Game.aiSeatWest.cfa("瞬発特殊能力を持っていません");
+                    break;
+                case 1:
+                    Game.aiSeatWest.cfa("次局、西４枚+運UP");
+                    break;
+                case 2:
+                    Game.aiSeatWest.cfa("のどっち覚醒モードになる");
+                    break;
+                case 3:
+                    Game.aiSeatWest.cfa("タコスを食べて運UP");
+                    break;
+                case 4:
+                    Game.aiSeatWest.cfa("有効リーチで一発ツモ");
+                    break;
+                case 5:
+                    Game.aiSeatWest.cfa("他家のあがり牌を読む");
+                    break;
+                case 6:
+                    Game.aiSeatWest.cfa("他家ツモの手進みを5巡止める");
+                    break;
+                case 8:
+                    Game.aiSeatWest.cfa("一巡の間、他家の手牌を読む");
+                    break;
+                case 9:
+                    Game.aiSeatWest.cfa("他家の運を吸収する");
+                    break;
+                case 11:
+                    Game.aiSeatWest.cfa("ニャー鳴、運大幅にUP");
+                    break;
+                case 12:
+                    Game.aiSeatWest.cfa("有効リーチで一発ツモ");
+                    break;
+                case 13:
+                    Game.aiSeatWest.cfa("ステルス発動、3巡誰も鳴けない");
+                    break;
+                case 14:
+                    Game.aiSeatWest.cfa("次局に、初心者のバカツキ");
+                    break;
+                }
+                if (Game.viewController.afk() == SlotKind.Slot13)
+                {
+					this.CanSeeHands = true;
+					this.CanSeeDiscards = true;
+					this.CanSeeDraws = true;
+					this.CanSeeWaits = true;
+					this.HasSpecialAbility = true;
+                }
+                if (Game.wideScreen)
+                {
+					this.ReadsOpponentShanten = true;
+					this.ReadsOpponentWaits = true;
+					this.CanSeeHands = true;
+					this.CanSeeDiscards = true;
+					this.CanSeeDraws = true;
+					this.CanSeeWaits = true;
+					this.HasSpecialAbility = true;
+                }
+            }
+        }
+
+        /// <summary>能力を簡易適用する</summary>
+        /// <param name="player">キャラ</param>
+        public void ApplySimpleAbility(FogSource player)
+        {
+            this.target = player;
+            player.bnh();
+        }
+
+        /// <summary>能力ビットのテーブル</summary>
+        private static uint[] AbilityMasks = new uint[]
+		{
+            1u,
+            4u,
+            8u,
+            16u,
+            32u,
+            64u,
+            128u,
+            256u,
+            512u,
+            1024u,
+            65536u,
+            131072u,
+            262144u,
+            524288u,
+            1048576u,
+            2097152u,
+            4194304u
+        };
+    }
+}

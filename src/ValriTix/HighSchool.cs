@@ -1,0 +1,114 @@
+using System;
+using System.Reflection;
+
+using TileCodes;
+using MahjongCore;
+
+namespace Mahjong
+{
+    /// <summary>
+    /// 高校のクラス
+    /// </summary>
+    public class HighSchool
+    {
+        private TeamId school;
+        private string name;
+        private bool loaded;
+        private Character[] members;
+
+        //------------------------------------------------------------
+        //プロパティ
+        //------------------------------------------------------------
+
+        /// <summary>校ID</summary>
+        public TeamId School{ get { return school; } set { school = value; } }
+        
+        /// <summary>校名</summary>
+        public string Name{ get { return name; } }
+        
+        /// <summary>校名</summary>
+        public string DisplayName{ get { return name+"高校"; } set { name = value; } }
+        
+        public bool IsLoaded{ get { return loaded; } set { loaded = value; } }
+        
+        /// <summary>キャラ配列</summary>
+        public Character[] Members{ get { return members; } set { members = value; } }
+        
+        //------------------------------------------------------------
+        //------------------------------------------------------------
+
+        /// <summary>コンストラクタ</summary>
+        public HighSchool()
+        {
+            this.loaded = false;
+            this.members = new Character[5];
+        }
+
+        public TeamId GetSchool()
+        {
+            return this.school;
+        }
+
+        public CardData GetMemberType( int index )
+        {
+            return this.members[index].Kind;
+        }
+
+        public Character GetMember( int index )
+        {
+            return this.members[index];
+        }
+
+        /// <summary>データマネーから値をセットする</summary>
+        /// <param name="school">校ID</param>
+        /// <param name="key" >キー文字列</param>
+        public void Load( TeamId school, string key )
+        {
+            try
+            {
+                Game.config.cao();
+                ParameterSet data = Game.resources.csq( key );
+                if( data != null ){
+                    this.school = school;
+                    this.name = data.GetString(Align.Name);
+
+                    string memberName = data.GetString(Align.Member1);
+                    if (memberName == null){
+                        this.members[0] = Game.config.cap();
+                    }else{
+                        this.members[0] = Game.config.can( memberName );
+                    }
+                    memberName = data.GetString(Align.Member2);
+                    if (memberName == null){
+                        this.members[1] = Game.config.cap();
+                    }else{
+                        this.members[1] = Game.config.can( memberName );
+                    }
+                    memberName = data.GetString(Align.Member3);
+                    if (memberName == null){
+                        this.members[2] = Game.config.cap();
+                    }else{
+                        this.members[2] = Game.config.can( memberName );
+                    }
+                    memberName = data.GetString(Align.Member4);
+                    if (memberName == null){
+                        this.members[3] = Game.config.cap();
+                    }else{
+                        this.members[3] = Game.config.can( memberName );
+                    }
+                    memberName = data.GetString(Align.Member5);
+                    if (memberName == null){
+                        this.members[4] = Game.config.cap();
+                    }else{
+                        this.members[4] = Game.config.can( memberName );
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+                throw ex;
+            }
+        }
+    }
+}

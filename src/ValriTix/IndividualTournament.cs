@@ -1,0 +1,534 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+using GameData;
+using TileCodes;
+using MahjongCore;
+
+namespace Mahjong
+{
+	/// <summary>試合のほうのクラス</summary>
+	public class IndividualTournament : jd
+	{
+		private const int PrelimLastRound = 20;
+		private const int RoundsPerStage = 10;
+		private const int FinalLastRound = 30;
+		private const int SeatCount = 4;
+		private const int CharacterCount = 82;
+		private int round;
+		private List<Character> characters;
+		private string titleText;
+		private int stage;
+		private int stageRound;
+		int[] scoreDeltas;
+		private CardData[] seatKinds;
+		private Character[] seatCharacters;
+
+		/// <summary>コンストラクタ</summary>
+		public IndividualTournament()
+		{
+			this.seatKinds = new CardData[4];
+			this.seatCharacters = new Character[4];
+			this.scoreDeltas = new int[4];
+			this.characters = new List<Character>();
+		}
+
+		/// <summary>大会を初期化する</summary>
+		private void InitTournament()
+		{
+			try
+			{
+				if (this.characters.Count == 0)
+				{
+					for (int i = 0; i < 82; i++)
+					{
+						Character character = Game.config.can((CardData)i);
+						this.characters.Add(character);
+					}
+				}
+				if (Game.viewController.fkl == false)
+				{
+					Game.config.caq(0);
+					Game.config._((int)Game.viewController.fkn, 10000);
+					this.round = 1;
+					this.seatKinds[0] = Game.viewController.fkn;
+					this.seatCharacters[0] = Game.config.can(this.seatKinds[0]);
+					this.ResetSamplePoints();
+				}
+				else
+				{
+					this.CopyMainData();
+					Game.config._((int)Game.viewController.fkn, 10000);
+				}
+			}
+			catch (Exception ex)
+			{
+				ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+				throw ex;
+			}
+		}
+
+		/// <summary>サンプル点を決める</summary>
+		private void ResetSamplePoints()
+		{
+			for (int i = 0; i < 82; i++)
+			{
+				Character character = this.characters[i];
+				character.ExtraA = 0;
+				if (character.Kind == CardData.None || character.Kind == CardData.Chara81)
+				{
+					character.ExtraA = -1000;
+				}
+				else if (this.stage == 1 && character.ExtraB > 30)
+				{
+					character.ExtraA = -1000;
+				}
+				if (character.Kind == CardData.Chara78 && Game.gameRules.frn == 0)
+				{
+					character.ExtraA = -1000;
+				}
+				if (character.Kind == CardData.Chara79 && Game.gameRules.fro == 0)
+				{
+					character.ExtraA = -1000;
+				}
+				if (character.Kind == CardData.Chara80 && Game.gameRules.frp == 0)
+				{
+					character.ExtraA = -1000;
+				}
+			}
+			this.characters.Sort(new Comparison<Character>(this.CompareScore));
+		}
+
+		/// <summary>MAINのデータを自分にコピーする</summary>
+		private void CopyMainData()
+		{
+			SlotKind slot = Game.discardPile.ftn;
+			Game.viewController.afi(slot);
+			this.round = Game.discardPile.fto;
+			Game.viewController.fkn = Game.discardPile.epa(0);
+			for (int i = 0; i < 4; i++)
+			{
+				this.seatKinds[i] = Game.discardPile.epa(i);
+				this.seatCharacters[i] = Game.discardPile.epb(i);
+			}
+			for (int j = 0; j < 82; j++)
+			{
+				int score = Game.discardPile._(j);
+				Character character = Game.config.can((CardData)j);
+				character.ExtraA = score;
+				this.characters[j] = character;
+			}
+			this.characters.Sort(new Comparison<Character>(this.CompareScore));
+			for (int k = 0; k < 82; k++)
+			{
+				Character ranked = this.characters[k];
+				ranked.ExtraB = k + 1;
+			}
+		}
+
+		/// <summary>ソート用の比較関数</summary>
+		/// <param name="chara1">比較する要素</param>
+		/// <param name="chara2">比較する要素</param>
+		/// <returns>比較結果</returns>
+		private int CompareScore(Character chara1, Character chara2)
+		{
+			return chara2.ExtraA - chara1.ExtraA;
+		}
+
+		/// <summary>試合を行う</summary>
+		public override void RunTournament()
+		{
+			try
+			{
+				if (Game.viewController.aek())
+				{
+					Game.renderer.aoz("sound\\bgml013.mp3", true);
+					Game.viewController.ael();
+				}
+				Game.viewController.fke = false;
+				Game.dealer.cgl();
+				this.InitTournament();
+				bool quit = false;
+				while (this.round <= 30)
+				{
+					if (Game.viewController.aer())
+					{
+						break;
+					}
+					if (this.round < 19)
+					{
+						this.round = 19;
+					}
+					this.seatKinds[0] = CardData.Chara02;
+					this.seatKinds[1] = CardData.Chara06;
+					this.seatKinds[2] = CardData.Chara11;
+					this.seatKinds[3] = CardData.Chara17;
+					for (int i = 0; i < 4; i++)
+					{
+						this.seatCharacters[i] = Game.config.can(this.seatKinds[i]);
+					}
+					Game.discardPile.fto = this.round;
+					Game.viewController.fkm = this.round;
+					this.stage = 0;
+					this.stageRound = this.round - 1;
+					if (this.round >= 21)
+					{
+						this.stage = 1;
+						this.stageRound = this.round - 21;
+						Game.config.car(Game.viewController.fkn);
+					}
+					Game.dealer.chc(null, this.seatCharacters[0], Game.pool1, 0);
+					Game.dealer.chc(null, this.seatCharacters[1], Game.pool2, 1);
+					Game.dealer.chc(null, this.seatCharacters[2], Game.pool3, 2);
+					Game.dealer.chc(null, this.seatCharacters[3], Game.pool4, 3);
+					for (int j = 0; j < 4; j++)
+					{
+						Game.dealer.cgm(j, 25000);
+					}
+					Game.dealer.f_ = 0;
+					Game.humanSeat.__n44136fa355b3678a1146ad16();
+					Game.aiSeatEast.__n44136fa355b3678a1146ad16();
+					Game.aiSeatSouth.__n44136fa355b3678a1146ad16();
+					Game.aiSeatWest.__n44136fa355b3678a1146ad16();
+					if (this.round == 1 || this.round == 21)
+					{
+						this.ResetSamplePoints();
+						Game.aiSeatWest.cfp(129);
+						this.eum();
+					}
+					this.eun();
+					Game.dealer.cgz();
+					OpCode roundResult = this.PlayRound();
+					if (Game.viewController.aer())
+					{
+						Game.dealer.chz();
+						break;
+					}
+					if (roundResult != OpCode.Cancel && roundResult != OpCode.Skip)
+					{
+						if (roundResult == OpCode.Load)
+						{
+							this.CopyMainData();
+							this.round -= 1;
+						}
+						else if (roundResult != OpCode.Save)
+						{
+							if (roundResult == OpCode.Quit)
+							{
+								quit = true;
+							}
+							else if (roundResult == OpCode.Retry)
+							{
+								this.round -= 1;
+							}
+						}
+					}
+					Game.dealer.chz();
+					if (quit)
+					{
+						break;
+					}
+					if (this.round > 20)
+					{
+						break;
+					}
+					this.round += 1;
+				}
+				if (!quit)
+				{
+					if (this.round >= 31)
+					{
+						Game.gameRules.cwf(this.seatKinds[0]);
+						Game.gameRules.cwi();
+						Game.viewController.aei(ExitCode.Champion);
+					}
+					else
+					{
+						Game.viewController.aei(ExitCode.Menu);
+					}
+				}
+				else
+				{
+					Game.viewController.aei(ExitCode.Menu);
+				}
+			}
+			catch (Exception ex)
+			{
+				ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+				throw ex;
+			}
+		}
+
+		/// <summary>メインの戦闘処理</summary>
+		private OpCode PlayRound()
+		{
+			OpCode result;
+			try
+			{
+				Game.dealer.cha();
+				result = OpCode.None;
+				this.titleText = "【　個人戦　";
+				string label = "個人";
+				string stageName;
+				if (this.stage == 0)
+				{
+					stageName = "予選";
+				}
+				else
+				{
+					stageName = "本線";
+				}
+				this.titleText = string.Concat(new object[]
+				{
+					this.titleText,
+					stageName,
+					" ",
+					this.stageRound + 1,
+					" 回戦目 "
+				});
+				label = string.Concat(new object[]
+				{
+					label,
+					stageName,
+					this.stageRound + 1,
+					"回戦"
+				});
+				Game.aiSeatSouth.ddp(this.titleText);
+				Game.aiSeatWest.cff(label);
+				result = Game.aiSeatSouth.ddq("開始　】");
+				if (result == OpCode.Cancel)
+				{
+					return result;
+				}
+				Game.dealer.fqw = true;
+				while (Game.dealer.fqw && !Game.viewController.aer())
+				{
+					Game.humanSeat.__n44136fa355b3678a1146ad16();
+					Game.aiSeatEast.__n44136fa355b3678a1146ad16();
+					Game.aiSeatSouth.__n44136fa355b3678a1146ad16();
+					Game.aiSeatWest.__n44136fa355b3678a1146ad16();
+					if (this.stage == 0)
+					{
+						Game.viewController.a_ = 4;
+						Game.dealer.cgo(EndRule.EastRound);
+					}
+					else
+					{
+						Game.viewController.a_ = 8;
+						Game.dealer.cgo(EndRule.HalfGame);
+					}
+					if (Game.viewController.aer())
+					{
+						break;
+					}
+				}
+				if (!Game.viewController.aer())
+				{
+					Game.discardPile.fto = this.round;
+					Game.discardPile.ftn = Game.viewController.afk();
+					for (int i = 0; i < 4; i++)
+					{
+						Game.discardPile.eoz(i, this.seatCharacters[i].Kind);
+					}
+					this.AdjustSamplePoints();
+					for (int j = 0; j < 82; j++)
+					{
+						Character character = Game.config.can((CardData)j);
+						int score = character.ExtraA;
+						Game.discardPile.epc(j, score);
+					}
+					Game.aiSeatWest.cfd();
+					Game.aiSeatSouth.ddp(this.titleText);
+					result = Game.aiSeatSouth.dds("", this.round);
+					if (result == OpCode.Cancel)
+					{
+						Game.dealer.fqw = true;
+						result = OpCode.Quit;
+					}
+					else if (result == OpCode.Skip)
+					{
+						Game.dealer.fqw = true;
+					}
+					else if (result == OpCode.Load)
+					{
+						Game.dealer.fqw = true;
+					}
+					else if (result == OpCode.Save)
+					{
+						Game.dealer.fqw = true;
+					}
+					else if (result == OpCode.Retry)
+					{
+						Game.dealer.fqw = true;
+					}
+					if (result != OpCode.Quit && result != OpCode.Retry)
+					{
+						OpCode newsResult = OpCode.None;
+						if (this.round == 20)
+						{
+							if (this.seatCharacters[0].ExtraB > 30)
+							{
+								this.ShowNews("個人戦予選敗退");
+								Game.viewController.aei(ExitCode.Menu);
+								return OpCode.Quit;
+							}
+							newsResult = this.ShowNews("個人戦予選勝利");
+						}
+						else if (this.round == 30 && this.seatCharacters[0].ExtraB != 1)
+						{
+							this.ShowNews("個人戦本戦敗退");
+							Game.viewController.aei(ExitCode.Menu);
+							return OpCode.Quit;
+						}
+						if (newsResult == OpCode.ReturnToTitle || newsResult == OpCode.Exit)
+						{
+							result = OpCode.Quit;
+						}
+					}
+				}
+				Game.dealer.cia();
+			}
+			catch (Exception ex)
+			{
+				ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+				throw ex;
+			}
+			return result;
+		}
+
+		/// <summary>特優賞獲得者を得る</summary>
+		/// <returns>特優賞獲得者</returns>
+		public Character GetLeader()
+		{
+			return this.characters[0];
+		}
+
+		/// <summary>順位表示文字列を得る</summary>
+		/// <param name="index">降順</param>
+		/// <returns>順位表示文字列</returns>
+		public string FormatRankLine(int index)
+		{
+			string result;
+			if (index < 0)
+			{
+				result = this.seatCharacters[0].ExtraB.ToString().PadLeft(2) + "位　" + this.seatCharacters[0].Name;
+			}
+			else
+			{
+				result = this.characters[index].ExtraB.ToString().PadLeft(2) + "位　" + this.characters[index].Name;
+			}
+			return result;
+		}
+
+		/// <summary>獲得点数表示文字列を得る</summary>
+		/// <param name="index">降順</param>
+		/// <returns>獲得点数表示文字列</returns>
+		public string FormatScoreLine(int index)
+		{
+			string result;
+			if (index < 0)
+			{
+				result = this.seatCharacters[0].ExtraA.ToString() + "点";
+			}
+			else
+			{
+				result = this.characters[index].ExtraA.ToString() + "点";
+			}
+			return result;
+		}
+
+		/// <summary>サンプル点を調整する</summary>
+		private void AdjustSamplePoints()
+		{
+			for (int i = 0; i < 82; i++)
+			{
+				Character character = this.characters[i];
+				CardData kind = character.Kind;
+				if (kind != this.seatKinds[0] && kind != this.seatKinds[1] && kind != this.seatKinds[2] && kind != this.seatKinds[3])
+				{
+					int delta = Game.random.Next(0, 30);
+					int bonus = character.CritValue;
+					if (this.stage == 1)
+					{
+						bonus = character.DodgeValue;
+					}
+					delta = delta - 14 + bonus;
+					character.ExtraA += delta;
+				}
+			}
+			for (int j = 1; j < 4; j++)
+			{
+				int seatScore = Game.aiSeatWest._(j);
+				this.scoreDeltas[j] = this.CalcScoreDelta(seatScore);
+				Game.aiSeatWest.cfo(j, this.scoreDeltas[j]);
+			}
+			this.scoreDeltas[0] = -(this.scoreDeltas[1] + this.scoreDeltas[2] + this.scoreDeltas[3]);
+			Game.aiSeatWest.cfo(0, this.scoreDeltas[0]);
+			this.characters.Sort(new Comparison<Character>(this.CompareScore));
+			for (int k = 0; k < 82; k++)
+			{
+				Character ranked = this.characters[k];
+				ranked.ExtraB = k + 1;
+			}
+		}
+
+		/// <summary>結果から：点を計算</summary>
+		/// <param name="score">結果点</param>
+		/// <returns>加減点</returns>
+		private int CalcScoreDelta(int score)
+		{
+			if (score < 0)
+			{
+				score = 0;
+			}
+			int result = 0;
+			int thousands = score / 1000;
+			result = thousands - 30;
+			if (score % 1000 >= 600)
+			{
+				result++;
+			}
+			return result;
+		}
+
+		/// <summary>ニュース処理</summary>
+		/// <param name="title">ニュースの題名</param>
+		/// <returns>操作結果</returns>
+		private OpCode ShowNews(string title)
+		{
+			OpCode result;
+			try
+			{
+				Game.sceneManager.rv = Game.pointsBank;
+				Game.sceneManager.rr.__n0ead086dacc1230ae6545be3(false);
+				Game.sceneManager.ru.__n0ead086dacc1230ae6545be3(false);
+				Game.aiSeatWest.cfp(0);
+				Game.mouse.agt();
+				Game.pointsBank.__n2ccf157df06c4fe0474dbe25();
+				Game.pointsBank.__n9f54817e14d6652840d6a853();
+				OpCode newsResult = Game.dora.evo("", title, true);
+				if (newsResult != OpCode.Exit && newsResult != OpCode.ReturnToTitle)
+				{
+					Game.pointsBank.__n3973e022e93220f9212c18d0();
+					if (Game.sceneManager.rr != null)
+					{
+						Game.sceneManager.rr.__n0ead086dacc1230ae6545be3(true);
+					}
+					if (Game.sceneManager.ru != null)
+					{
+						Game.sceneManager.ru.__n0ead086dacc1230ae6545be3(true);
+						Game.aiSeatWest.cfp(769);
+					}
+				}
+				result = newsResult;
+			}
+			catch (Exception ex)
+			{
+				ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+				throw ex;
+			}
+			return result;
+		}
+	}
+}

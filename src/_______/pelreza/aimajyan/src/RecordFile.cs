@@ -1,0 +1,148 @@
+namespace Mahjong {
+	using System.Runtime.InteropServices;
+	
+	public class RecordFile {
+
+		private const uint HeaderMagic = 2146369518U;
+
+		private const uint FooterMagic = 2130702079U;
+
+		private const uint TypeMagic = 1960483902U;
+
+		private const string FileName = "data\\kdata";
+
+		private const int FieldCount = 117;
+
+		[StructLayout(LayoutKind.Explicit)]
+		private struct RecordBuffer {
+			[FieldOffset(0)]
+			public int[] IntView;
+
+			[FieldOffset(0)]
+			public uint[] UIntView;
+
+			[FieldOffset(0)]
+			public ushort[] UShortView;
+
+			[FieldOffset(0)]
+			public byte[] ByteView;
+		}
+
+		private RecordBuffer data;
+
+		private RecordBuffer fileData;
+		public GameData.SlotKind CurrentStage {
+			get {
+				return (GameData.SlotKind)data.IntView[RecordFieldIndex.FieldStage26];
+			}
+			set {
+				data.IntView[RecordFieldIndex.FieldStage26] = (int)value;
+			}
+		}
+
+		public int SelectedIndex {
+			get {
+				return data.IntView[RecordFieldIndex.FieldIndex27];
+			}
+			set {
+				data.IntView[RecordFieldIndex.FieldIndex27] = value;
+			}
+		}
+
+		public RecordFile() {
+			data.UIntView = new uint[(RecordFieldIndex.FieldLast117)];
+			data.UIntView[RecordFieldIndex.FieldStart0] = HeaderMagic;
+			data.UIntView[RecordFieldIndex.FieldEnd114] = TypeMagic;
+			data.UIntView[RecordFieldIndex.Field115] = FooterMagic;
+			data.UIntView[RecordFieldIndex.Field116] = 0;
+			fileData.ByteView = new byte[(RecordFieldIndex.FieldLast117 * 4)];
+		}
+
+		public void SetStatus(int index, TileCodes.CardData status) {
+			data.IntView[RecordFieldIndex.FieldStatus28 + index] = (int)status;
+		}
+
+		public TileCodes.CardData GetStatus(int index) {
+			TileCodes.CardData status = (TileCodes.CardData)data.IntView[RecordFieldIndex.FieldStatus28 + index];
+			return status;
+		}
+
+		public Character GetStatusInfo(int index) {
+			TileCodes.CardData status = (TileCodes.CardData)data.IntView[RecordFieldIndex.FieldStatus28 + index];
+			Character character = Game.config.GetCharacter(status);
+			return character;
+		}
+
+		public void SetCount(int index, int count) {
+			data.IntView[RecordFieldIndex.FieldCount32 + index] = count;
+		}
+
+		public int GetCount(int index) {
+			int count = data.IntView[RecordFieldIndex.FieldCount32 + index];
+			return count;
+		}
+
+		// ====ファイルで使用=======
+		public GameData.SlotKind GetStage(int fileIndex) {
+			this.ReadFile(fileIndex);
+			return (GameData.SlotKind)((int)fileData.UIntView[RecordFieldIndex.FieldStage26]);
+		}
+
+		public void ResetSlot(int fileIndex) {
+
+		}
+
+		public string ReadName(int fileIndex) {
+			if (this.ReadFile(fileIndex) < 0) {
+				return null;
+			}
+			string name = "";
+			for (int i = 2; i < 49 + 2; ++i) {
+				if (fileData.UShortView[i] == 0) {
+					break;
+				}
+				name += (char)fileData.UShortView[i];
+			}
+			return name;
+		}
+
+		public int ReadAmount(int fileIndex) {
+			return 0;
+		}
+
+		private int ReadFile(int fileIndex) {
+			return 0;
+		}
+
+		// 削除
+		private void DeleteFile(int fileIndex) {
+			string path = fileIndex.ToString("00") + ".svd";
+			System.IO.File.Delete(path);
+			Game.replay.Show(MessageLevel.Warning, path + "が異常のため削除");
+		}
+
+		public class RecordFieldIndex {
+			public const int FieldStart0 = 0;
+
+			public const int FieldStart2 = 2;
+
+			public const int FieldStage26 = 26;
+
+			public const int FieldIndex27 = 27;
+
+			public const int FieldStatus28 = 28;
+
+			public const int FieldCount32 = 32;
+
+			public const int FieldEnd114 = 114;
+
+			public const int Field114 = 114;
+
+			public const int Field115 = 115;
+
+			public const int Field116 = 116;
+
+			public const int FieldLast117 = 117;
+		}
+	}
+}

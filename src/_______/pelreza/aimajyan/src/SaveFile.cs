@@ -1,0 +1,188 @@
+namespace Mahjong {
+	using System.Runtime.InteropServices;
+
+	public class SaveFile
+	{
+		private const uint HeaderMagic = 2146369518u;
+
+		private const uint FooterMagic = 2130702079u;
+
+		private const uint TypeMagic = 1996376781u;
+
+		private const int SlotCount = 15;
+
+		private const string FileName = "data\\ddata";
+
+		private const int FieldCount = 57;
+
+		[StructLayout(LayoutKind.Explicit)]
+		private struct SaveBuffer
+		{
+
+			[FieldOffset(0)] public int[] IntView;
+
+			[FieldOffset(0)] public uint[] UIntView;
+
+			[FieldOffset(0)] public ushort[] UShortView;
+
+			[FieldOffset(0)] public byte[] ByteView;
+		}
+
+		private SaveBuffer data;
+
+		private SaveBuffer fileData;
+
+		public GameData.SlotKind CurrentStage
+		{
+			get
+			{
+				return (GameData.SlotKind)data.IntView[SaveFieldIndex.FieldStage];
+			}
+			set
+			{
+				data.IntView[SaveFieldIndex.FieldStage] = (int)value;
+			}
+		}
+
+		public int SelectedIndex
+		{
+			get
+			{
+				return data.IntView[SaveFieldIndex.Field31];
+			}
+			set
+			{
+				data.IntView[SaveFieldIndex.Field31] = value;
+			}
+		}
+
+		public SaveFile() {
+			data.UIntView = new uint[(SaveFieldIndex.FieldLast57)];
+			data.UIntView[SaveFieldIndex.FieldStart0] = HeaderMagic;
+			data.UIntView[SaveFieldIndex.FieldEnd54] = TypeMagic;
+			data.UIntView[SaveFieldIndex.Field55] = FooterMagic;
+			data.UIntView[SaveFieldIndex.Field56] = 0;
+			fileData.ByteView = new byte[(SaveFieldIndex.FieldLast57 * 4)];
+		}
+
+		public void SetSlot(int stage, int slot, TileCodes.TeamId team) {
+			int index = slot;
+			if (stage >= 1 && stage <= 5) {
+				data.IntView[SaveFieldIndex.Field38 + index] = (int)team;
+			} else if (stage >= 6 && stage <= 10) {
+				data.IntView[SaveFieldIndex.Field42 + index] = (int)team;
+			} else if (stage >= 11 && stage <= 15) {
+				data.IntView[SaveFieldIndex.Field46 + index] = (int)team;
+			}
+		}
+		
+		public TileCodes.TeamId GetSlot(int stage, int slot) {
+			int index = slot;
+			TileCodes.TeamId team = TileCodes.TeamId.Default;
+			if (stage >= 1 && stage <= 5) {
+				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field38 + index];
+			} else if (stage >= 6 && stage <= 10) {
+				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field42 + index];
+			} else if (stage >= 11 && stage <= 15) {
+				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field46 + index];
+			}
+			return team;
+		}
+
+		public HighSchool GetSlotInfo(int stage, int slot) {
+			TileCodes.TeamId team = this.GetSlot(stage, slot);
+			HighSchool school = Game.inputManager.GetSchool(team);
+			return school;
+		}
+
+		public void SetStatus(int index, TileCodes.CardData status) {
+			data.IntView[SaveFieldIndex.Field33 + index] = (int)status;
+		}
+
+		public TileCodes.CardData GetStatus(int index) {
+			TileCodes.CardData status = (TileCodes.CardData)data.IntView[SaveFieldIndex.Field33 + index];
+			return status;
+		}
+
+		public Character GetStatusInfo(int index) {
+			TileCodes.CardData status = (TileCodes.CardData)data.IntView[SaveFieldIndex.Field33 + index];
+			Character character = Game.config.GetCharacter(status);
+			return character;
+		}
+
+		public void SetCount(int index, int count) {
+			data.IntView[SaveFieldIndex.Field50 + index] = count;
+		}
+
+		public int GetCount(int index) {
+			int count = data.IntView[SaveFieldIndex.Field50 + index];
+			return count;
+		}
+
+		// ====ファイルで使用=======
+		public GameData.SlotKind GetStage(int fileIndex) {
+			this.ReadFile(fileIndex);
+			return (GameData.SlotKind)((int)fileData.UIntView[SaveFieldIndex.FieldStage]);
+		}
+
+		public string ReadName(int fileIndex) {
+			if (this.ReadFile(fileIndex) < 0) {
+				return null;
+			}
+			string name = "";
+			for (int i = 2; i < 50; ++i) {
+				if (fileData.UShortView[i] == 0) {
+					break;
+				}
+				name += (char)fileData.UShortView[i];
+			}
+			return name;
+		}
+
+		public int ReadAmount(int fileIndex) {
+			return 0;
+		}
+
+		private int ReadFile(int fileIndex) {
+			return 0;
+		}
+
+		// 削除
+		private void DeleteFile(int fileIndex) {
+			string path = fileIndex.ToString("00") + ".svd";
+			System.IO.File.Delete(path);
+			Game.replay.Show(MessageLevel.Warning, path + "が異常のため削除");
+		}
+
+		public class SaveFieldIndex
+		{
+			public const int FieldStart0 = 0;
+
+			public const int FieldStart2 = 2;
+
+			public const int Field31 = 31;
+
+			public const int FieldStage = 32;
+
+			public const int Field33 = 33;
+
+			public const int Field38 = 38;
+
+			public const int Field42 = 42;
+
+			public const int Field46 = 46;
+
+			public const int Field50 = 50;
+
+			public const int Field54 = 54;
+
+			public const int FieldEnd54 = 54;
+
+			public const int Field55 = 55;
+
+			public const int Field56 = 56;
+
+			public const int FieldLast57 = 57;
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+
+using Microsoft.DirectX ;
+using Microsoft.DirectX.Direct3D ;
+using Microsoft.DirectX.DirectInput ;
+using Microsoft.DirectX.DirectSound ;
+using Microsoft.DirectX.AudioVideoPlayback ;
+
+namespace Mahjong {
+    public class ShowTextCommand : SceneCommand {
+        private int savedLayout ;
+        private string[] messageLines = new string[3] ;
+        private string[] choiceLabels = new string[5] ;
+        private string[] choiceTargets = new string[5] ;
+
+        public ShowTextCommand ( int index, string text ) {
+            this.sceneIndex = index ;
+            messageLines[0] = text ;
+            messageLines[1] = null ;
+            messageLines[2] = null ;
+        }
+        public void SetEntry ( int index, string label, string target ) {
+            choiceLabels[index] = label ;
+            choiceTargets[index] = target ;
+        }
+        public override CommandResult Execute () {
+            Game.mainScene.LineNumber = this.sceneIndex ;
+            savedLayout = Game.gameScenes.GetLayout() ;
+            Game.gameScenes.SetLayout( 3 ) ;
+
+            Game.gameScenes.ChoiceBox.Clear() ;
+            for ( int i = 0; i < 5; i++ ) {
+                if ( choiceLabels[i] != null ) {
+                    Game.gameScenes.ChoiceBox.SetItem( i, choiceLabels[i] ) ;
+                }
+            }
+            Game.mainScene.SetMenu( this ) ;
+
+            Game.gameScenes.SetMessage( messageLines ) ;
+            Game.gameScenes.ChoiceBox.SetVisible( true ) ;
+            return CommandResult.Wait ;
+        }
+        public void PlaySound ( int index ) {
+            Game.gameScenes.SetLayout( savedLayout ) ;
+            SceneCommand.currentBlock.JumpToLabel(choiceTargets[index]) ;
+        }
+        public string GetTypeName () {
+            String typeName = System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.FullName ;
+            return typeName ;
+        }
+    }
+}
