@@ -1,0 +1,14 @@
+using Mahjong;
+using Xunit;
+
+namespace AIMJF.Tests
+{
+    public class GameDataTests
+    {
+        [Fact]
+        public void Placeholder()
+        {
+            Assert.True(true);
+        }
+    }
+}
