@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-using GameData;
+using static Mahjong.GameData;
 using TileCodes;
 using MahjongCore;
 

@@ -1,4 +1,4 @@
-using GameData;
+using static Mahjong.GameData;
 using TileCodes;
 using MahjongCore;
 

@@ -84,6 +84,12 @@ namespace Mahjong
             return value;
         }
 
+        //Windows 形式（\ 区切り）のファイル名を、この環境の区切り文字に直す
+        public static string LocalPath(string fileName)
+        {
+            return fileName.Replace('\\', Path.DirectorySeparatorChar);
+        }
+
         public static void DeleteLogFile()
         {
             if (File.Exists(LogFileName))

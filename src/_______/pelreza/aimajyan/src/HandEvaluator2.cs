@@ -1,5 +1,5 @@
 namespace Mahjong {
-	using Model;
+	using MahjongCore;
 
 	
 	public class HandEvaluator2 {

@@ -1,4 +1,4 @@
-namespace Model {
+namespace MahjongCore {
 	
 	public struct RoundState {
 

@@ -1,5 +1,5 @@
 namespace Mahjong {
-	using Model;
+	using MahjongCore;
 	
 	// status デバッグ
 	class TileFormatter {

@@ -1,5 +1,5 @@
 namespace Mahjong {
-	using Model;
+	using MahjongCore;
 	using Microsoft.DirectX.Direct3D;
 	using System.Drawing;
 
