@@ -66,10 +66,10 @@ namespace Mahjong
         }
         public void RecordTile(int pai)
         {
-            if (!Game.viewController.IsReplaying())
+            if (!Game.viewController.IsReplay())
             {
                 int pai2 = pai % 64;
-                pai2 = TileTables.TileSets.TypeIndex[pai2];
+                pai2 = TileTables.TileSets.BaseTile[pai2];
                 if (this.seenTiles[pai2] < 5)
                 {
                     this.seenTiles[pai2]++;
@@ -78,58 +78,58 @@ namespace Mahjong
         }
         public int GetTileCount(int pai)
         {
-            pai = TileTables.TileUtil.ToType(pai);
+            pai = TileTables.TileUtil.Normalize(pai);
             return this.seenTiles[pai];
         }
         public void SelectTile(int no)
         {
             this.tileIndex = no;
             this.currentTile = this.handTiles[no];
-            this.currentWait = this.handTiles[no].GetWaits();
+            this.currentWait = this.handTiles[no].GetPool();
         }
         public void SubmitHandState()
         {
             try
             {
-                Game.roundState.SetRound(this.Round, this.Bonus);
+                Game.roundState.ShowXMarkers(this.Round, this.Bonus);
                 int i;
                 int[] array = new int[18];
                 i = 0;
                 while (i < 12)
                 {
-                    array[i] = Game.drawer.GetHandTile(i);
+                    array[i] = Game.drawer.PeekAfterWall(i);
                     i++;
                 }
-                Game.roundState.SetHands(Game.drawer.Dealer, array);
+                Game.roundState.ArrangeHandRow(Game.drawer.DoraCount, array);
                 int i2;
                 int num = Game.drawer.DiceTotal % 6;
                 if (num == 0)
                 {
-                    i2 = Game.drawer.DrawPosition / 2 * 2 + 15;
+                    i2 = Game.drawer.StartIndex / 2 * 2 + 15;
                 }
                 else if (num == 1)
                 {
-                    i2 = Game.drawer.DrawPosition / 2 * 2 + 15;
+                    i2 = Game.drawer.StartIndex / 2 * 2 + 15;
                 }
                 else if (num == 2)
                 {
-                    i2 = Game.drawer.DrawPosition / 2 * 2 + 13;
+                    i2 = Game.drawer.StartIndex / 2 * 2 + 13;
                 }
                 else if (num == 3)
                 {
-                    i2 = Game.drawer.DrawPosition / 2 * 2 + 13;
+                    i2 = Game.drawer.StartIndex / 2 * 2 + 13;
                 }
                 else if (num == 4)
                 {
-                    i2 = Game.drawer.DrawPosition / 2 * 2 + 11;
+                    i2 = Game.drawer.StartIndex / 2 * 2 + 11;
                 }
                 else
                 {
-                    i2 = Game.drawer.DrawPosition / 2 * 2 + 11;
+                    i2 = Game.drawer.StartIndex / 2 * 2 + 11;
                 }
-                if (i2 >= Game.drawer.LastIndex)
+                if (i2 >= Game.drawer.EndIndex)
                 {
-                    i2 = Game.drawer.LastIndex;
+                    i2 = Game.drawer.EndIndex;
                 }
                 i = 0;
                 if (i2 % 2 == 0)
@@ -139,9 +139,9 @@ namespace Mahjong
                 }
                 while (i < 16)
                 {
-                    if (i2 - i <= Game.drawer.LastIndex)
+                    if (i2 - i <= Game.drawer.EndIndex)
                     {
-                        array[i] = Game.drawer.Wall[i2 - i];
+                        array[i] = Game.drawer.Tiles[i2 - i];
                     }
                     else
                     {
@@ -149,7 +149,7 @@ namespace Mahjong
                     }
                     i++;
                 }
-                Game.roundState.SetWall(true, array);
+                Game.roundState.ArrangeDiscardRow(true, array);
             }
             catch (System.Exception exception)
             {
@@ -301,15 +301,15 @@ namespace Mahjong
             this.hand = tu;
             this.stage = gi;
             this.role = SeatRole.NonDealer;
-            if ((int)this.hand.Role == 0)
+            if ((int)this.hand.SeatWind == 0)
             {
                 this.role = SeatRole.Dealer;
             }
-            this.points = tu.Scores[0];
+            this.points = tu.PlayerCounts[0];
             this.threshold = toukei;
-            this.rank = tu.Rank;
-            this.seatScore = Game.tileDrawer.Scores[this.rank];
-            this.seatLimit = Game.tileDrawer.Limits[this.rank];
+            this.rank = tu.DealIndex;
+            this.seatScore = Game.tileDrawer.gaps[this.rank];
+            this.seatLimit = Game.tileDrawer.gapRowA[this.rank];
         }
         /**
          * 鳴いた牌をクリア
@@ -326,7 +326,7 @@ namespace Mahjong
             int limit = FoldDecider.foldLimits[(int)this.stage, this.rank, (int)this.role];
             if (this.rank > 0)
             {
-                int rankLimit = Game.tileDrawer.Limits[this.rank];
+                int rankLimit = Game.tileDrawer.gapRowA[this.rank];
                 if (this.stage != DealStage.Last)
                 {
                     if (rankLimit > limit)
@@ -350,7 +350,7 @@ namespace Mahjong
             bool flag = false;
             if (Game.dealer.PendingDeposits > 0)
             {
-                int num = Game.drawer.GetRemaining();
+                int num = Game.drawer.GetRemainingCount();
                 if (this.rank == 0 && this.points >= this.threshold)
                 {
                     if (Game.isTsumo)
@@ -403,7 +403,7 @@ namespace Mahjong
                         }
                         flag = true;
                     }
-                    if (this.rank == 0 && RIP >= 3900 && Game.tileDrawer.Scores[1] <= 2000)
+                    if (this.rank == 0 && RIP >= 3900 && Game.tileDrawer.gaps[1] <= 2000)
                     {
                         flag = false;
                     }
@@ -562,7 +562,7 @@ namespace Mahjong
                 this.StopMove();
                 this.font = Game.stats.GetFont(fontNo);
                 this.text = msg;
-                Game.rules.Place(this);
+                Game.rules.ArrangeTextBox(this);
                 this.location.X = this.displayArea.X;
                 this.location.Y = this.displayArea.Y;
                 this.color = System.Drawing.Color.Beige;
@@ -581,7 +581,7 @@ namespace Mahjong
             {
                 this.font = Game.stats.GetFont(fontNo);
                 this.text = msg;
-                Game.rules.Place(this);
+                Game.rules.ArrangeTextBox(this);
                 this.location.X = this.displayArea.X;
                 this.location.Y = this.displayArea.Y;
                 this.color = color;
@@ -638,7 +638,7 @@ namespace Mahjong
             try
             {
                 string text = "----文字列 msg:" + this.text;
-                Game.logger.Write(text);
+                Game.logger.LogStatus(text);
                 base.Describe();
             }
             catch (System.Exception exception)
@@ -674,16 +674,16 @@ namespace Mahjong
         {
             FogSource tu = Game.dealer.GetPlayers()[(int)a];
             FogSource tu2 = Game.dealer.GetPlayers()[(int)b];
-            if (tu.Scores[0] < tu2.Scores[0])
+            if (tu.PlayerCounts[0] < tu2.PlayerCounts[0])
             {
                 return 1;
             }
-            if (tu.Scores[0] > tu2.Scores[0])
+            if (tu.PlayerCounts[0] > tu2.PlayerCounts[0])
             {
                 return -1;
             }
-            int tNum = tu.SeatNo;
-            int tNum2 = tu2.SeatNo;
+            int tNum = tu.Seat;
+            int tNum2 = tu2.Seat;
             int tTurn = Game.dealer.GetDealerSeatOffset(tNum);
             int tTurn2 = Game.dealer.GetDealerSeatOffset(tNum2);
             if (tTurn > tTurn2)
@@ -837,7 +837,7 @@ namespace Mahjong
             try
             {
                 string text = "----文字列 msg:" + this.title;
-                Game.logger.Write(text);
+                Game.logger.LogStatus(text);
                 base.Describe();
             }
             catch (System.Exception exception)
@@ -864,7 +864,7 @@ namespace Mahjong
         private Character pendingCharacter;
         public TitleBadge(int drawOrder, TileCodes.CardData draw, GameData.OpCode pay, int x, int y)
         {
-            Character oo = Game.config.CreateCharacter(draw);
+            Character oo = Game.config.GetById(draw);
             this.action = pay;
             this.Setup(drawOrder, oo, x, y);
         }
@@ -884,10 +884,10 @@ namespace Mahjong
                 this.displayArea = play.MainRectCopy;
                 this.location.X = x;
                 this.location.Y = y;
-                if (Game.viewController.IsDemoMode())
+                if (Game.viewController.UseFixedLayout())
                 {
                     // デモ再生
-                    this.location = Game.rules.Place(drawOrder, Column.Demo);
+                    this.location = Game.rules.LocateCell(drawOrder, Column.Demo);
                     this.displayId = 279 + drawOrder;
                 }
             }
@@ -987,8 +987,8 @@ namespace Mahjong
                 System.Drawing.Point point = Game.mouse.GetPosition();
                 if (point.X >= this.location.X && point.X <= this.location.X + this.displayArea.Width && point.Y >= this.location.Y && point.Y <= this.location.Y + this.displayArea.Height)
                 {
-                    Game.viewController.ExecuteAction(this.action);
-                    Game.mouse.Clear();
+                    Game.viewController.PushCommand(this.action);
+                    Game.mouse.ClearClick();
                     return GameData.UpdateResult.Handled;
                 }
             }

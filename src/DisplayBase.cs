@@ -151,7 +151,7 @@ namespace Mahjong {
 				Mahjong.Game.logger.LogStatus(text);
 			
 			} catch (System.Exception ex) {
-				ErrorLog.WriteError(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 			return ;

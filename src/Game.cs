@@ -313,7 +313,7 @@ namespace Mahjong
             }
             catch (Exception ex)
             {
-                ErrorLog.WriteError("AI麻雀F広域データ", System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write("AI麻雀F広域データ", System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw ex;
             }
         }

@@ -14,7 +14,11 @@ namespace Mahjong
         public enum UpdateResult
         {
             Continue,
-            Finish
+            None = Continue,		// 何も処理しなかった
+            NotHandled = Continue,
+            Pressed = Continue,
+            Finish,
+            Handled = Finish		// 処理した
         }
 
         public enum PlayMode
@@ -58,6 +62,7 @@ namespace Mahjong
             Slot1,
             Slot2,
             Slot3,
+            Tournament = Slot3,		// 団体戦
             Slot4,
             Slot5,
             Slot6,
@@ -68,6 +73,7 @@ namespace Mahjong
             Slot11,
             Slot12,
             Slot13,
+            CRの_5巡目場ツモ禁止 = Slot13,		// 弱い
             Slot14,
             Slot15
         }
@@ -106,34 +112,84 @@ namespace Mahjong
             Op29,
             Op30,
             Op31,
+            None = Op31,		// 操作なし
+            Empty = Op31,
             Op32,
             Op33,
             Op34,
             Op35,
+            Decide = Op35,		// 決定
             Op36,
             Op37,
+            Back = Op37,		// 戻る
             Op38,
+            Yes = Op38,		// はい
             Op39,
+            No = Op39,		// いいえ
             Op40,
+            Ok = Op40,		// OK
             Op41,
             Op42,
+            Load = Op42,		// ロード
             Op43,
+            Save = Op43,		// セーブ
             Op44,
+            Quit = Op44,		// 終了
             Op45,
+            Retry = Op45,		// リトライ
             Op46,
             Op47,
             Op48,
+            Cancel = Op48,		// 右クリック
             Op49,
+            TeamSelect1 = 50,		// 高校選択
+            TeamSelect2,
+            TeamSelect3,
+            TeamSelect4,
+            TeamSelect5,
+            MoveForward1,		// 順番を前へ
+            MoveForward2,
+            MoveForward3,
+            MoveForward4,
+            Title,
+            ClearSlot0,		// 自由対戦の席クリア
+            ClearSlot1,
+            ClearSlot2,
+            ClearSlot3,
+            ClearActions,
+            OpenMenu,		// シナリオのメニュ
+            GamePage,		// 次のページ
+            MenuItem1,		// 選択肢
+            MenuItem2,
+            MenuItem3,
+            MenuItem4,
+            MenuItem5,
+            Skip,
+            Exit,
+            ReturnToTitle,
+            TeamBattle,		// メインメニュー：団体戦
+            Individual,		// 個人戦
+            FreeBattle,		// 自由対戦
             Ext0 = 7340032,
+            Menu = Ext0,		// メニュ
             Ext1,
+            Chi = Ext1,		// チー
             Ext2,
+            Pon = Ext2,		// ポン
             Ext3,
+            Kan = Ext3,		// カン
             Ext4,
+            Riichi = Ext4,		// リーチ
             Ext5,
+            Tsumo = Ext5,		// ツモ
             Ext6,
+            Ron = Ext6,		// ロン
             Ext7,
+            Next = Ext7,		// 次へ
+            Pass = Ext7,
             Ext8,
             Ext9,
+            Status = Ext9,		// 能力発動
             Ext10,
             Ext11,
             Ext12,

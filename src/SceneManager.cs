@@ -127,7 +127,7 @@ namespace Mahjong
                 this.keyboard = new KeyboardInput(Game.renderer);
                 sprite = new Sprite(Game.directDevice.Device);
             } catch (System.Exception ex) {
-                ErrorLog.WriteError(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw ex;
             }
         }
@@ -534,8 +534,34 @@ namespace Mahjong
                 this.state = GamePhase.Running;
                 this.thread.Start();
             } catch (System.Exception ex) {
-                ErrorLog.WriteError(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw ex;
+            }
+        }
+
+        //描画スレッド：終了要求まで毎フレーム描画する
+        private void RunLoop()
+        {
+            try {
+                while (state == GamePhase.Running) {
+                    this.stopwatch.Reset();
+                    this.stopwatch.Start();
+                    this.timer.Tick();
+                    this.frameTime = this.timer.deltaTime * this.speed;
+                    if (Game.renderer.ScreenUpdating) {
+                        Render();
+                        this.ready = true;
+                    }
+                    //1フレームの時間（Game.defaultSpeed ミリ秒）まで待つ
+                    int rest = (int)Game.defaultSpeed - (int)this.stopwatch.ElapsedMilliseconds;
+                    Thread.Sleep(rest > 1 ? rest : 1);
+                }
+            } catch (System.Exception ex) {
+                ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(ex);
+                Game.renderer.ExitRequested = true;
+            } finally {
+                state = GamePhase.Idle;
             }
         }
 
@@ -644,7 +670,7 @@ namespace Mahjong
 
                 Game.directDevice.EndFrame();
             } catch (System.Exception ex) {
-                ErrorLog.WriteError(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw ex;
             }
         }

@@ -51,7 +51,7 @@ namespace Mahjong
                 switchTimer = 0.0f;
                 elapsedTime = 0.0f;
                 Game.tileTable.UpdateBounds( this );
-                location = Game.rules.GetLocation( this );
+                location = Game.rules.LocateCursor( this );
             }
             catch( Exception e )
             {
@@ -91,7 +91,7 @@ namespace Mahjong
                 switchTimer = 0.0f;
                 elapsedTime = 0.0f;
                 Game.tileTable.UpdateBounds( this );
-                location = Game.rules.GetLocation( this );
+                location = Game.rules.LocateCursor( this );
             }
             catch( Exception e )
             {
@@ -113,7 +113,7 @@ namespace Mahjong
                 {
                     //持続時間の間、目を切り替える
 
-                    switchTimer += Game.sceneManager.clock.deltaSeconds;
+                    switchTimer += Game.sceneManager.timer.deltaTime;
 
                     //0.1秒ごとに描画を切り替える
                     if( switchTimer > 0.1f )
@@ -174,7 +174,7 @@ namespace Mahjong
         //----------------------------------------------------
         private void ResolveTarget()       //参照先データの取得設定
         {
-            if( target == null ) { target = Game.mainScene.FindVariable( targetName ); }
+            if( target == null ) { target = Game.mainScene.GetGlobalVariable( targetName ); }
         }
 
         //----------------------------------------------------

@@ -29,14 +29,14 @@ namespace Mahjong
 		{
 			try
 			{
-				if( Game.sceneManager.fkb != GamePhase.Loading )
+				if( Game.sceneManager.State != GamePhase.Running )
 				{
 					return;
 				}
 
 				this.LoadBuiltIn();
 
-				if( Game.sceneManager.fkb != GamePhase.Loading )
+				if( Game.sceneManager.State != GamePhase.Running )
 				{
 					return;
 				}
@@ -45,7 +45,7 @@ namespace Mahjong
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -65,7 +65,7 @@ namespace Mahjong
 					wk = CharacterData.CharacterRecords[i];
 					if( (wk.Length > 4) && ( wk[0] == '#' ) )
 					{
-						if( Game.renderer.fle == true )
+						if( Game.renderer.ExitRequested == true )
 						{
 							return;
 						}
@@ -78,7 +78,7 @@ namespace Mahjong
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -105,7 +105,7 @@ namespace Mahjong
 				{
 					if( (wk.Length > 4) && ( wk[0] == '#' ) )
 					{
-						if( Game.renderer.fle == true )
+						if( Game.renderer.ExitRequested == true )
 						{
 							return;
 						}
@@ -119,8 +119,8 @@ namespace Mahjong
 			}
 			catch(Exception e)
 			{
-                Game.renderer.fld = "AI麻雀F設定.CFG ファイル読込でエラー発生";
-				ErrorLog.yt(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
+                Game.renderer.ErrorMessage = "AI麻雀F設定.CFG ファイル読込でエラー発生";
+				ErrorLog.Write(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
 				throw e;
 			}
             finally

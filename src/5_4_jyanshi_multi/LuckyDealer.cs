@@ -64,9 +64,9 @@ namespace Mahjong
 			// 初期対象設定
 			for(i=0;i<4;i++)
 			{
-				players[i] = Game.dealer.fra[i];
+				players[i] = Game.dealer.Players[i];
 
-				characters[i] = players[i].fnz;
+				characters[i] = players[i].CurrentCharacter;
 				luck[i] = 0;
 			}
 
@@ -93,7 +93,7 @@ namespace Mahjong
 
 			q = 10;
 			// Gルール
-			if( Game.viewController.afk() == GameData.SlotKind.CRの_5巡目場ツモ禁止 )
+			if( Game.viewController.GetDifficulty() == GameData.SlotKind.CRの_5巡目場ツモ禁止 )
 			{
 				characters[0].SelectClampedRow(0,		0 - (Game.random.Next(0, tsumo) - tsumo/2),
 									-10 - (Game.random.Next(0, sute) - sute/2),
@@ -103,7 +103,7 @@ namespace Mahjong
 						);
 			}
 			// Fルール
-			else if( Game.viewController.afk() == GameData.SlotKind.Slot15 )
+			else if( Game.viewController.GetDifficulty() == GameData.SlotKind.Slot15 )
 			{
 				characters[0].SelectClampedRow(0,
 						(60 - Game.random.Next(0, tsumo)) + tsumo/2,
@@ -175,7 +175,7 @@ namespace Mahjong
 		/// </summary>
 		/// <param name="player"></param>
 		/// <returns>牌番号</returns>
-		public override int DecideDiscard(FogSource player)
+		public override int DrawTile(FogSource player)
 		{
 			try
 			{
@@ -184,11 +184,11 @@ namespace Mahjong
 				// 割込中は処理無し
 				if( RemoveMark() )
 				{
-					ret = base.DecideDiscard(player);
+					ret = base.DrawTile(player);
 
 					if( (Game.showTutorial==true) )
 					{
-						Game.drawer.bux(ret);
+						Game.drawer.VerifyWall(ret);
 					}
 
 					return ret;
@@ -197,17 +197,17 @@ namespace Mahjong
 				// 局終了 / リーチ中もしくは残り牌数８以下は処理無し
 				if( (isDeclared==true) || (this.GetRemainingCount() < 8) )
 				{
-					ret = base.DecideDiscard(player);
+					ret = base.DrawTile(player);
 
 					if( (Game.showTutorial==true) )
 					{
-						Game.drawer.bux(ret);
+						Game.drawer.VerifyWall(ret);
 					}
 
 					return ret;
 				}
 
-				int n = player.fnz.StatB;
+				int n = player.CurrentCharacter.StatB;
 				int r;
 				int t=0;
 				int i;
@@ -224,18 +224,18 @@ namespace Mahjong
 				if(n > 0 )
 				{
 					// 現在シャンテン数
-					i = player.fnr;
+					i = player.Shanten;
 
 					// シャンテンUP牌
 					ret = tiles[this.startIndex];
 
 					// シャンテン数セット
-					player.fnm.bid(ret);
+					player.Hand.Analyze(ret);
 
-					if( i <= player.fnr )
+					if( i <= player.Shanten )
 					{
 						// シャンテン数が０以下の場合は運を３分の１にする
-						if( player.fnr <= 0 )
+						if( player.Shanten <= 0 )
 						{
 							n = n / 3;
 						}
@@ -304,7 +304,7 @@ namespace Mahjong
 						ret = 0;
 
 						// 現在シャンテン数
-						i = player.fnr;
+						i = player.Shanten;
 
 						// 山牌の先頭から捜索し
 						for(q=this.startIndex ; q<=this.endIndex; q++)
@@ -327,8 +327,8 @@ namespace Mahjong
 								if( (r & 196608) == 0 )
 								{
 									// そのカードをツモった場合にシャンテンが進まなかったらもらう
-									player.fnm.bie(r);
-									if( i <= player.fnr )
+									player.Hand.Update(r);
+									if( i <= player.Shanten )
 									{
 										ret = r;
 										break;
@@ -358,7 +358,7 @@ namespace Mahjong
 					}
 				}
 
-				ret = base.DecideDiscard(player);
+				ret = base.DrawTile(player);
 
 				if( (Game.showScore==true) )
 				{
@@ -369,14 +369,14 @@ namespace Mahjong
 
 				if( (Game.showTutorial==true) )
 				{
-					Game.drawer.bux(ret);
+					Game.drawer.VerifyWall(ret);
 				}
 
 				return ret;
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -394,9 +394,9 @@ namespace Mahjong
 			bool jihai;
 
 			// 面子は要らない牌
-			for(i=0;i<TileTables.TileSets.bjj.Length;i++)
+			for(i=0;i<TileTables.TileSets.AllTiles.Length;i++)
 			{
-				freeHai = TileTables.TileSets.bjj[i];
+				freeHai = TileTables.TileSets.AllTiles[i];
 
 				// 字牌に対しての処理
 				jihai = (freeHai>=31);
@@ -404,7 +404,7 @@ namespace Mahjong
 				if( jihai==true )
 				{
 					// 字牌で１～２枚持ち（山に残り有り）
-					if( (player.fnq[freeHai] >= 1) && (player.fnq[freeHai] <= 2) && (this.tileCounts[freeHai] > 0) )
+					if( (player.TileKinds[freeHai] >= 1) && (player.TileKinds[freeHai] <= 2) && (this.tileCounts[freeHai] > 0) )
 					{
 						this.CandidateTiles[retc++] = freeHai;
 					}
@@ -413,13 +413,13 @@ namespace Mahjong
 				else
 				{
 					// １～２枚持ち（山に残り有り）
-					if( (player.fnq[freeHai] >= 1) && (player.fnq[freeHai] <= 2) && (this.tileCounts[freeHai] > 0) )
+					if( (player.TileKinds[freeHai] >= 1) && (player.TileKinds[freeHai] <= 2) && (this.tileCounts[freeHai] > 0) )
 					{
 						this.CandidateTiles[retc++] = freeHai;
 					}
 
 					// 連が右端の場合は左の牌しか検査出来ない
-					if( ( (freeHai%10)==1 ) && (player.fnq[freeHai] == 1) && (player.fnq[freeHai+1]==0) )
+					if( ( (freeHai%10)==1 ) && (player.TileKinds[freeHai] == 1) && (player.TileKinds[freeHai+1]==0) )
 					{
 						if( (this.tileCounts[freeHai+1] > 0) )
 						{
@@ -427,7 +427,7 @@ namespace Mahjong
 						}
 					}
 					// 連が左端の場合は右の牌しか検査出来ない
-					else if( ( (freeHai%10)==9 ) && (player.fnq[freeHai] == 1) && (player.fnq[freeHai-1]==0) )
+					else if( ( (freeHai%10)==9 ) && (player.TileKinds[freeHai] == 1) && (player.TileKinds[freeHai-1]==0) )
 					{
 						if( (this.tileCounts[freeHai-1] > 0) )
 						{
@@ -437,11 +437,11 @@ namespace Mahjong
 					// その他は右と左を検査する
 					else
 					{
-						if( (player.fnq[freeHai] == 1) && (player.fnq[freeHai+1]==0) && (this.tileCounts[freeHai+1] > 0) )
+						if( (player.TileKinds[freeHai] == 1) && (player.TileKinds[freeHai+1]==0) && (this.tileCounts[freeHai+1] > 0) )
 						{
 							this.CandidateTiles[retc++] = freeHai + 1;
 						}
-						if( (player.fnq[freeHai] == 1) && (player.fnq[freeHai-1]==0) && (this.tileCounts[freeHai-1] > 0) )
+						if( (player.TileKinds[freeHai] == 1) && (player.TileKinds[freeHai-1]==0) && (this.tileCounts[freeHai-1] > 0) )
 						{
 							this.CandidateTiles[retc++] = freeHai - 1;
 						}
@@ -455,7 +455,7 @@ namespace Mahjong
 			// 処理結果にセット
 			int ret=0;
 
-			int fnr=player.fnr;
+			int fnr=player.Shanten;
 
 			// 保存した対象牌数から対象牌の決現
 			if( retc > 0 )
@@ -465,8 +465,8 @@ namespace Mahjong
 					// １つしか無かったらシャンテン数が縮んでいたら対象牌役
 					int r = this.CandidateTiles[0];
 
-					player.fnm.bie(r);
-					if( fnr > player.fnr )
+					player.Hand.Update(r);
+					if( fnr > player.Shanten )
 					{
 						ret = r;
 					}
@@ -484,8 +484,8 @@ namespace Mahjong
 						r = this.CandidateTiles[j];
 
 						// シャンテン数が縮んでいたら対象牌役
-						player.fnm.bie(r);
-						if( fnr > player.fnr )
+						player.Hand.Update(r);
+						if( fnr > player.Shanten )
 						{
 							ret = r;
 							break;
@@ -509,19 +509,19 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.dealer.fra[0].fnm.bfy();
-				Game.dealer.fra[1].fnm.bfy();
-				Game.dealer.fra[2].fnm.bfy();
-				Game.dealer.fra[3].fnm.bfy();
+				Game.dealer.Players[0].Hand.Clear();
+				Game.dealer.Players[1].Hand.Clear();
+				Game.dealer.Players[2].Hand.Clear();
+				Game.dealer.Players[3].Hand.Clear();
 
 				// 強制配牌
 				if( this.declaredFlags[0] == true)
 				{
 					this.RegisterDoraIndicator();
-					Game.dealer.fra[0].bmx(this.meldTiles[0]);
-					Game.dealer.fra[1].bmx(this.meldTiles[1]);
-					Game.dealer.fra[2].bmx(this.meldTiles[2]);
-					Game.dealer.fra[3].bmx(this.meldTiles[3]);
+					Game.dealer.Players[0].Deal(this.meldTiles[0]);
+					Game.dealer.Players[1].Deal(this.meldTiles[1]);
+					Game.dealer.Players[2].Deal(this.meldTiles[2]);
+					Game.dealer.Players[3].Deal(this.meldTiles[3]);
 
 					this.LogWall(1);
 
@@ -651,8 +651,8 @@ namespace Mahjong
 					}
 
 					// 手牌セット
-					player.fnm.bfz(no);
-					player.bnb();
+					player.Hand.SetTiles(no);
+					player.RecountRemaining();
 
 					if( (Game.showTutorial==true) )
 					{
@@ -660,7 +660,7 @@ namespace Mahjong
 					}
 
 					// 山牌シャンテン値送付ＯＦＦ
-					player.fnm.bid(0);
+					player.Hand.Analyze(0);
 
 					// 向聴数計算
 					this.RecountTiles();
@@ -702,7 +702,7 @@ namespace Mahjong
 								s = "#配牌運 " + pcその3_運 + " no1=" + no1 + " no2=" + no2 + " 乱数=" + nn;
 								DebugLog.AppendLogFile(s);
 
-								player.fnm.bhn(true,player,0,0);
+								player.Hand.LogHand(true,player,0,0);
 								this.ImproveHand(player,no,no1);
 							}
 							else
@@ -733,7 +733,7 @@ namespace Mahjong
 								s = "#配牌運 " + pcその3_運 + " no1=" + no1 + " no2=" + no2 + " 乱数=" + nn;
 								DebugLog.AppendLogFile(s);
 
-								player.fnm.bhn(true,player,0,0);
+								player.Hand.LogHand(true,player,0,0);
 								this.WorsenHand(player,no,no1);
 							}
 							else
@@ -743,7 +743,7 @@ namespace Mahjong
 						}
 					}
 
-					player.bnb();
+					player.RecountRemaining();
 
 					if( (Game.showTutorial==true) )
 					{
@@ -752,7 +752,7 @@ namespace Mahjong
 
 					if( (Game.showScore==true) )
 					{
-						player.bne();
+						player.DumpRemaining();
 						this.DumpCounts();
 					}
 				}
@@ -766,7 +766,7 @@ namespace Mahjong
 			}
 			catch( Exception ex )
 			{
-				ErrorLog.yu(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name , "手牌分配");
+				ErrorLog.LogExceptionMessage(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name , "手牌分配");
 				throw ex;
 			}
 		}
@@ -779,8 +779,8 @@ namespace Mahjong
 		{
 			for(int no=0;no<4;no++)
 			{
-				Game.dealer.fra[no].fnm.bfz(hands[no]);
-				Game.dealer.fra[no].bnb();
+				Game.dealer.Players[no].Hand.SetTiles(hands[no]);
+				Game.dealer.Players[no].RecountRemaining();
 			}
 		}
 		/// <summary>
@@ -826,7 +826,7 @@ namespace Mahjong
 				// 山牌出したカードをもらう
 				n = this.tiles[i];
 
-				if( ret == TileTables.TileUtil.bjl(n) )
+				if( ret == TileTables.TileUtil.Normalize(n) )
 				{
 					// 山牌の奥にツモ牌を差込
 					this.tiles[i] = drawn;
@@ -854,7 +854,7 @@ namespace Mahjong
 				// 山牌出したカードをもらう
 				n = this.tiles[i];
 
-				if( ret == TileTables.TileUtil.bjl(n) )
+				if( ret == TileTables.TileUtil.Normalize(n) )
 				{
 					// 山牌の奥にツモ牌を差込
 					this.tiles[i] = drawn;
@@ -908,21 +908,21 @@ namespace Mahjong
 		{
 			try
 			{
-				if(player.fnm.bhp() < 6)
+				if(player.Hand.GetTileCount() < 6)
 				{
 					return;
 				}
 
 				// 向聴数再計算
-				player.fnm.bid(0);
+				player.Hand.Analyze(0);
 
 				// 風ロンの足止めで向聴数無視
-				if( (player.fns == TileTables.SeatStatus._1巡目)||(player.fns == TileTables.SeatStatus._2巡目) )
+				if( (player.HandWind == TileTables.SeatStatus._1巡目)||(player.HandWind == TileTables.SeatStatus._2巡目) )
 				{
 					return;
 				}
 
-				int fnr = player.fnr;
+				int fnr = player.Shanten;
 				if( fnr <= 1 )
 				{
 					return;
@@ -938,7 +938,7 @@ namespace Mahjong
 				// 制御スルー
 				if( (Game.isRon==true)  )
 				{
-					player.fnm.bhq("aaaa",0,0);
+					player.Hand.DumpHand("aaaa",0,0);
 				}
 
 				this.Calculator.Initialize(player,ArrangeMode.本流保持,false);
@@ -960,14 +960,14 @@ namespace Mahjong
 
 					// 数牌の１がありかつ２が無し
 					if(
-						(j==1) && (player.fnq[i]==1) && (player.fnq[i+1]==0)
+						(j==1) && (player.TileKinds[i]==1) && (player.TileKinds[i+1]==0)
 					)
 					{
 						this.CandidateTiles[n++] = i+1;
 					}
 					// 数牌の９がありかつ８が無し
 					else if(
-								(j==9) && (player.fnq[i]==1) && (player.fnq[i-1]==0)
+								(j==9) && (player.TileKinds[i]==1) && (player.TileKinds[i-1]==0)
 							)
 					{
 						this.CandidateTiles[n++] = i-1;
@@ -977,14 +977,14 @@ namespace Mahjong
 					{
 						// 該当牌がありかつ右が無し
 						if(
-							(player.fnq[i]==1) && (player.fnq[i+1]==0)
+							(player.TileKinds[i]==1) && (player.TileKinds[i+1]==0)
 							)
 						{
 							this.CandidateTiles[n++] = i+1;
 						}
 						// 該当牌がありかつ左が無し
 						if(
-							(player.fnq[i]==1) && (player.fnq[i-1]==0)
+							(player.TileKinds[i]==1) && (player.TileKinds[i-1]==0)
 							)
 						{
 							this.CandidateTiles[n++] = i-1;
@@ -997,7 +997,7 @@ namespace Mahjong
 				for(i=0 ; i<31 ; i++)
 				{
 					// 対象牌使用数が２以下の牌
-					if(player.fnq[i] <= 2)
+					if(player.TileKinds[i] <= 2)
 					{
 						this.SafeTiles[m++] = i;
 					}
@@ -1008,7 +1008,7 @@ namespace Mahjong
 				for(t=0 ; t<10 ; t++)
 				{
 					// 目標の向聴数に達したら終了
-					if(fnr >= player.fnr)
+					if(fnr >= player.Shanten)
 					{
 						break;
 					}
@@ -1045,7 +1045,7 @@ namespace Mahjong
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yu(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name , "手牌分配");
+				ErrorLog.LogExceptionMessage(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name , "手牌分配");
 				throw ex;
 			}
 		}
@@ -1065,7 +1065,7 @@ namespace Mahjong
 			int shanten;
 			DiscardCandidate best;
 
-			if(player.fnm.bhp() < 6)
+			if(player.Hand.GetTileCount() < 6)
 			{
 				return false;
 			}
@@ -1078,20 +1078,20 @@ namespace Mahjong
 			if( GetTileCount(tile) > 0 )
 			{
 				// シャンテン数再計算
-				shanten = player.fnr;
+				shanten = player.Shanten;
 
 				// 山牌から対象牌抜いた牌の中で一番いいやつ
-				Calculator.clg(tile,TileTables.TileFlag.None,0,0);
+				Calculator.Analyze(tile,TileTables.TileFlag.None,0,0);
 				best = Calculator.PickBestCandidate();
 
 				// 抜く前と抜いた後で処理効率良・で該当手牌集取得
 				if(shanten > best.Shanten+1)
 				{
-					player.fnm.bhf(best.SeatWind);
-					player.fnm.bhe(tile);
+					player.Hand.Remove(best.SeatWind);
+					player.Hand.Add(tile);
 
 					// 手牌シャンテン値送付ＯＦＦ
-					player.fnm.bid(0);
+					player.Hand.Analyze(0);
 
 					// 採用牌入替１
 					swapped = ExchangeHandTile(tile,best.SeatWind);
@@ -1101,14 +1101,14 @@ namespace Mahjong
 					{
 						if(tile != swapped)
 						{
-							player.fnm.bhf(tile);
-							player.fnm.bhe(swapped);
+							player.Hand.Remove(tile);
+							player.Hand.Add(swapped);
 						}
 					}
 					else
 					{
-						player.fnm.bhf(tile);
-						player.fnm.bhe(best.SeatWind);
+						player.Hand.Remove(tile);
+						player.Hand.Add(best.SeatWind);
 						return false;
 					}
 
@@ -1131,21 +1131,21 @@ namespace Mahjong
 		{
 			try
 			{
-				if(player.fnm.bhp() < 6)
+				if(player.Hand.GetTileCount() < 6)
 				{
 					return;
 				}
 
 				// 向聴数再計算
-				player.fnm.bid(0);
+				player.Hand.Analyze(0);
 
 				// 風ロンの足止めで向聴数無視
-				if( (player.fns == TileTables.SeatStatus._1巡目)||(player.fns == TileTables.SeatStatus._2巡目) )
+				if( (player.HandWind == TileTables.SeatStatus._1巡目)||(player.HandWind == TileTables.SeatStatus._2巡目) )
 				{
 					return;
 				}
 
-				int start = player.fnr;
+				int start = player.Shanten;
 				if( start >= 6 )
 				{
 					return;
@@ -1161,7 +1161,7 @@ namespace Mahjong
 				// 制御スルー
 				if( Game.canChi  )
 				{
-					player.fnm.bhq("aaaa",0,0);
+					player.Hand.DumpHand("aaaa",0,0);
 				}
 
 				Calculator.Initialize(player,ArrangeMode.本流保持,false);
@@ -1176,7 +1176,7 @@ namespace Mahjong
 				int hno1,hno2;
 				int no,no2;
 				int swapped;
-				int fnr=player.fnr;
+				int fnr=player.Shanten;
 				int t;
 				int j;
 				string s;
@@ -1184,11 +1184,11 @@ namespace Mahjong
 				for(t=0 ; t<50 ; t++)
 				{
 					// 指定回数受け取りに成功したら終了
-					if(max <= player.fnr)
+					if(max <= player.Shanten)
 					{
 						if( Game.canChi )
 						{
-							s="ok向聴数 = " + max + " - " + player.fnr;
+							s="ok向聴数 = " + max + " - " + player.Shanten;
 							DebugLog.AppendLogFile(s);
 						}
 						break;
@@ -1204,14 +1204,14 @@ namespace Mahjong
 					// 山牌にある場合だけ処理する
 					if( GetTileCount(no2) > 0)
 					{
-						player.fnm.bhf(no);
-						player.fnm.bhe(no2);
-						player.fnm.bid(0);
+						player.Hand.Remove(no);
+						player.Hand.Add(no2);
+						player.Hand.Analyze(0);
 
 						// 向聴数が上がった場合は山牌と入替
-						if( fnr < player.fnr )
+						if( fnr < player.Shanten )
 						{
-							fnr = player.fnr;
+							fnr = player.Shanten;
 
 							// 取った牌と山牌交換
 							swapped = ExchangeHandTile(no2,no);
@@ -1221,14 +1221,14 @@ namespace Mahjong
 								// 交換処理を行う
 								if( no2 != swapped )
 								{
-									player.fnm.bhf(no2);
-									player.fnm.bhe(swapped);
+									player.Hand.Remove(no2);
+									player.Hand.Add(swapped);
 								}
 							}
 							else
 							{
-								player.fnm.bhf(no2);
-								player.fnm.bhe(no);
+								player.Hand.Remove(no2);
+								player.Hand.Add(no);
 							}
 
 							// 向聴数再キープ
@@ -1237,14 +1237,14 @@ namespace Mahjong
 						}
 						else // 上がらなかったら元に戻す
 						{
-							player.fnm.bhf(no2);
-							player.fnm.bhe(no);
+							player.Hand.Remove(no2);
+							player.Hand.Add(no);
 						}
 					}
 
 					if( Game.canChi )
 					{
-						s="向聴数 = " + max + " - " + player.fnr + " hno1 = " + no + " hno2 = " + no2;
+						s="向聴数 = " + max + " - " + player.Shanten + " hno1 = " + no + " hno2 = " + no2;
 						DebugLog.AppendLogFile(s);
 					}
 				}
@@ -1252,7 +1252,7 @@ namespace Mahjong
 				// 向聴数処理失敗時
 				if( t >= 50 )
 				{
-					if( start < player.fnr )
+					if( start < player.Shanten )
 					{
 						return;
 					}
@@ -1264,11 +1264,11 @@ namespace Mahjong
 					for(j=0 ; j<5; j++)
 					{
 						// 指定回数受け取りに成功したら終了
-						if(max <= player.fnr)
+						if(max <= player.Shanten)
 						{
 							if( Game.canChi )
 							{
-								s="ok向聴数 = " + max + " - " + player.fnr;
+								s="ok向聴数 = " + max + " - " + player.Shanten;
 								DebugLog.AppendLogFile(s);
 							}
 							break;
@@ -1284,11 +1284,11 @@ namespace Mahjong
 						// 捨てる対象牌
 						int mhno2 = SafeTiles[ hno2 ];
 
-						player.fnm.bhf(mhno1);
-						player.fnm.bhe(mhno2);
+						player.Hand.Remove(mhno1);
+						player.Hand.Add(mhno2);
 
 						// 山シャンテン数リセット
-						player.fnm.bid(0);
+						player.Hand.Analyze(0);
 
 						int nor = ExchangeHandTile(mhno2,mhno1);
 
@@ -1297,22 +1297,22 @@ namespace Mahjong
 							// 交換処理
 							if(mhno2 != nor)
 							{
-								player.fnm.bhf(mhno2);
-								player.fnm.bhe(nor);
+								player.Hand.Remove(mhno2);
+								player.Hand.Add(nor);
 							}
 						}
 						else
 						{
 							// 元に戻す
-							player.fnm.bhf(mhno2);
-							player.fnm.bhe(mhno1);
+							player.Hand.Remove(mhno2);
+							player.Hand.Add(mhno1);
 
 							continue;
 						}
 
 						if( Game.canChi )
 						{
-							s = "向聴数 = " + max + " - " + player.fnr + " mhno1 = " + mhno1 + " mhno2 = " + mhno2;
+							s = "向聴数 = " + max + " - " + player.Shanten + " mhno1 = " + mhno1 + " mhno2 = " + mhno2;
 							DebugLog.AppendLogFile(s);
 						}
 
@@ -1323,11 +1323,11 @@ namespace Mahjong
 						for(t=0 ; t<10 ; t++)
 						{
 							// 向聴数のレベルが来てたら終了
-							if(max <= player.fnr)
+							if(max <= player.Shanten)
 							{
 								if( Game.canChi )
 								{
-									s="ok向聴数 = " + max + " - " + player.fnr + " mhno1 = " + mhno1 + " mhno2 = " + mhno2;
+									s="ok向聴数 = " + max + " - " + player.Shanten + " mhno1 = " + mhno1 + " mhno2 = " + mhno2;
 									DebugLog.AppendLogFile(s);
 								}
 								break;
@@ -1340,14 +1340,14 @@ namespace Mahjong
 
 							if( GetTileCount(no2) > 0)
 							{
-								player.fnm.bhf(no);
-								player.fnm.bhe(no2);
+								player.Hand.Remove(no);
+								player.Hand.Add(no2);
 
 								// 山牌聴数リセット
-								player.fnm.bid(0);
+								player.Hand.Analyze(0);
 
 								// 向聴数が上がった場合
-								if(fnr < player.fnr)
+								if(fnr < player.Shanten)
 								{
 									swapped = ExchangeHandTile(no2,no);
 
@@ -1356,31 +1356,31 @@ namespace Mahjong
 										// 交換処理
 										if(no2 != swapped)
 										{
-											player.fnm.bhf(no2);
-											player.fnm.bhe(swapped);
+											player.Hand.Remove(no2);
+											player.Hand.Add(swapped);
 										}
 
-										fnr = player.fnr;
+										fnr = player.Shanten;
 										BuildCandidates(player);
 										RecountTiles();
 									}
 									else
 									{
 										// 元に戻す
-										player.fnm.bhf(no2);
-										player.fnm.bhe(no);
+										player.Hand.Remove(no2);
+										player.Hand.Add(no);
 									}
 								}
 								else // 上がらない場合は元に戻す
 								{
-									player.fnm.bhf(no2);
-									player.fnm.bhe(no);
+									player.Hand.Remove(no2);
+									player.Hand.Add(no);
 								}
 							}
 
 							if( Game.canChi )
 							{
-								s = "#ツモ運- hno1=" + no + " hno2=" + no2 + " 向聴数 = " + max + " - " + player.fnr;
+								s = "#ツモ運- hno1=" + no + " hno2=" + no2 + " 向聴数 = " + max + " - " + player.Shanten;
 								DebugLog.AppendLogFile(s);
 							}
 						}
@@ -1395,7 +1395,7 @@ namespace Mahjong
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yu(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name , "向聴数down");
+				ErrorLog.LogExceptionMessage(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name , "向聴数down");
 				throw ex;
 			}
 		}
@@ -1415,7 +1415,7 @@ namespace Mahjong
 
 				for(i=0 ; i < 14 ; i++)
 				{
-					no = player.fno[i];
+					no = player.Tiles[i];
 
 					// 手牌の無い所は終了
 					if( no  <= 0 )
@@ -1432,12 +1432,12 @@ namespace Mahjong
 				int fg;
 				int pui;
 				SafeCount=0;
-				for(pui=0 ; pui < TileTables.TileSets.bjj.Length ; pui++)
+				for(pui=0 ; pui < TileTables.TileSets.AllTiles.Length ; pui++)
 				{
-					no = TileTables.TileSets.bjj[pui];
+					no = TileTables.TileSets.AllTiles[pui];
 
 					// ３枚使ってるときは対象
-					if(player.fnq[no] == 3)
+					if(player.TileKinds[no] == 3)
 					{
 						AddSafeTile(no);
 					}
@@ -1448,25 +1448,25 @@ namespace Mahjong
 						fg = no % 10;
 
 						// 数牌の１かつ２が無し
-						if((fg == 1) && (player.fnq[no] == 0 ) && (player.fnq[no+1] == 0) )
+						if((fg == 1) && (player.TileKinds[no] == 0 ) && (player.TileKinds[no+1] == 0) )
 						{
 							AddSafeTile(no);
 						}
 						// 数牌の９かつ８が無し
-						else if( ( fg == 9) && (player.fnq[no] == 0 ) && (player.fnq[no-1] == 0) )
+						else if( ( fg == 9) && (player.TileKinds[no] == 0 ) && (player.TileKinds[no-1] == 0) )
 						{
 							AddSafeTile(no);
 						}
 
 						// 数牌かつ右　中　左が無し
-						else if( (player.fnq[no-1]==0) && (player.fnq[no]==0) && (player.fnq[no+1]==0) )
+						else if( (player.TileKinds[no-1]==0) && (player.TileKinds[no]==0) && (player.TileKinds[no+1]==0) )
 						{
 							AddSafeTile(no);
 						}
 					}
 					else	// 字牌だったら
 					{
-						if(player.fnq[no] == 0)
+						if(player.TileKinds[no] == 0)
 						{
 							AddSafeTile(no);
 						}
@@ -1477,7 +1477,7 @@ namespace Mahjong
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yu(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name , "例外発生");
+				ErrorLog.LogExceptionMessage(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name , "例外発生");
 				throw ex;
 			}
 		}
@@ -1493,7 +1493,7 @@ namespace Mahjong
 
 			for(i=this.startIndex ; i<=this.endIndex; i++)
 			{
-				t = TileTables.TileUtil.bjl(this.tiles[i]);
+				t = TileTables.TileUtil.Normalize(this.tiles[i]);
 
 				if(t==tile)
 				{
@@ -1516,11 +1516,11 @@ namespace Mahjong
 				no[i] = 0;
 			}
 
-			if(pc.fmz == true)
+			if(pc.FlushBonus == true)
 			{
 				int max=35;
 				this.PutTiles(no,max);
-				if(pc.fnb==true)
+				if(pc.ShowDanger==true)
 				{
 					int r = Game.random.Next(0,100);
 					if( r <= 10 )
@@ -1532,7 +1532,7 @@ namespace Mahjong
 			else
 			{
 				// 表示用４枚目以上の牌を探す
-				if(pc.fnb==true)
+				if(pc.ShowDanger==true)
 				{
 					// 表示確率は約1/3
 					int r = Game.random.Next(0,100);
@@ -1620,7 +1620,7 @@ namespace Mahjong
 				for(i=this.startIndex ; i<=this.endIndex ; i++)
 				{
 					// 山牌調査
-					n = TileTables.TileUtil.bjl(this.tiles[i]);
+					n = TileTables.TileUtil.Normalize(this.tiles[i]);
 
 					non[n]++;
 				}
@@ -1629,9 +1629,9 @@ namespace Mahjong
 
 				// 対象牌に対して
 				int t;
-				for(i=0 ; i < TileTables.TileSets.bjj.Length ; i++)
+				for(i=0 ; i < TileTables.TileSets.AllTiles.Length ; i++)
 				{
-					t = TileTables.TileSets.bjj[i];
+					t = TileTables.TileSets.AllTiles[i];
 
 					if( this.tileCounts[t] != non[t])
 					{
@@ -1647,7 +1647,7 @@ namespace Mahjong
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
 				throw ex;
 			}
 

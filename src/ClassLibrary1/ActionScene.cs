@@ -32,13 +32,13 @@ namespace Mahjong {
 			}
 		}
 		public override void Reset() {
-			if (Game.sceneManager.Phase != GamePhase.InGame) {
+			if (Game.sceneManager.State != GamePhase.Running) {
 				return;
 			}
 			toggleMode = false;
-			pictures.Initialize(291);
-			labels.Initialize(25);
-			tooltips.Initialize(24);
+			pictures.Allocate(291);
+			labels.Allocate(25);
+			tooltips.Allocate(24);
 			Button button;
 			int top = 509;
 			int textTop = 6;
@@ -191,9 +191,9 @@ namespace Mahjong {
 		}
 		public override void OnUnload() {
 			try {
-				pictures.Clear();
-				tooltips.Clear();
-				labels.Clear();
+				pictures.ClearAll();
+				tooltips.ClearAll();
+				labels.ClearAll();
 				labels.Add(abilityTitle);
 				labels.Add(constantHeader);
 				labels.Add(instantTitle);
@@ -221,14 +221,14 @@ namespace Mahjong {
 				FogSource[] players = Game.dealer.GetPlayers();
 				if (Game.viewController.GetMode() == ExitCode.StoryMode) {
 					for (int seat = 0; seat < 4; seat++) {
-						int index = Game.dealer.GetSeat(seat);
-						scorePanels[seat + 1].SetPlayer(players[index].Name, players[seat].Bonus, players[seat].Rank, players[seat].Scores[0]);
+						int index = Game.dealer.GetSeatFromFirst(seat);
+						scorePanels[seat + 1].SetPlayer(players[index].CharacterName, players[seat].ExtraA, players[seat].ExtraB, players[seat].PlayerCounts[0]);
 					}
 					scorePanels[0].SetPlayer("未定", 0, 1, -20000);
 				} else  {
 					for (int seat = 0; seat < 4; seat++) {
-						int index = Game.dealer.GetSeat(seat);
-						scorePanels[seat].SetPlayer(players[index].Name, -20000, -1, players[seat].Scores[0]);
+						int index = Game.dealer.GetSeatFromFirst(seat);
+						scorePanels[seat].SetPlayer(players[index].CharacterName, -20000, -1, players[seat].PlayerCounts[0]);
 					}
 					scorePanels[4].SetPlayer(null, -20000, -1, 0);
 				}
@@ -245,15 +245,15 @@ namespace Mahjong {
 			}
 			ranking.Sort(new HandComparer());
 			if (Game.viewController.GetMode() == ExitCode.StoryMode) {
-				Character character = Game.fortune.GetCharacter();
+				Character character = Game.fortune.GetLeader();
 				scorePanels[0].SetPlayer(character.Name, character.ExtraA, character.ExtraB, -20000);
 				tooltips.Add(scorePanels[0]);
 				for (int rank = 0; rank < 4; rank++) {
 					int index = (int) ranking[rank];
 					FogSource player = Game.dealer.GetPlayers()[index];
 					tooltips.Remove(scorePanels[rank + 1]);
-					String name = player.Name;
-					scorePanels[rank + 1].SetPlayer(name, player.Bonus, player.Rank, player.Scores[0]);
+					String name = player.CharacterName;
+					scorePanels[rank + 1].SetPlayer(name, player.ExtraA, player.ExtraB, player.PlayerCounts[0]);
 					tooltips.Add(scorePanels[rank + 1]);
 				}
 			} else  {
@@ -262,11 +262,11 @@ namespace Mahjong {
 						int index = (int) ranking[rank];
 						FogSource player = Game.dealer.GetPlayers()[index];
 						tooltips.Remove(scorePanels[rank]);
-						String name = player.Name;
+						String name = player.CharacterName;
 						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
-							name = player.Nickname;
+							name = player.SchoolDisplayName;
 						}
-						scorePanels[rank].SetPlayer(name, player.Points, rank + 1, player.Scores[0]);
+						scorePanels[rank].SetPlayer(name, player.ExtraC, rank + 1, player.PlayerCounts[0]);
 						tooltips.Add(scorePanels[rank]);
 					}
 				} else  {
@@ -274,18 +274,18 @@ namespace Mahjong {
 						int index = (int) ranking[rank];
 						FogSource player = Game.dealer.GetPlayers()[index];
 						tooltips.Remove(scorePanels[rank]);
-						String name = player.Name;
+						String name = player.CharacterName;
 						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
-							name = player.Nickname;
+							name = player.SchoolDisplayName;
 						}
-						scorePanels[rank].SetPlayer(name, -20000, rank + 1, player.Scores[0]);
+						scorePanels[rank].SetPlayer(name, -20000, rank + 1, player.PlayerCounts[0]);
 						tooltips.Add(scorePanels[rank]);
 					}
 				}
 			}
 		}
 		public ButtonState2 GetSelectedMenuItem() {
-			ButtonState2 state = buttons[8].GetToggleState();
+			ButtonState2 state = buttons[8].GetToggle();
 			return state;
 		}
 		public void RefreshAbilityPanel(String title) {
@@ -301,9 +301,9 @@ namespace Mahjong {
 			String label;
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			String name = player.Name;
+			String name = player.CharacterName;
 			if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
-				name = player.Nickname;
+				name = player.SchoolDisplayName;
 			}
 			label = (rank + 1).ToString() + "位　" + name;
 			return label;
@@ -311,7 +311,7 @@ namespace Mahjong {
 		public int GetSeatScore(int rank) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			return player.Scores[0];
+			return player.PlayerCounts[0];
 		}
 		public int GetSeatIndex(int rank) {
 			int index = (int) ranking[rank];
@@ -321,41 +321,41 @@ namespace Mahjong {
 			String label;
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			label = player.Points.ToString() + "点";
+			label = player.ExtraC.ToString() + "点";
 			return label;
 		}
 		public String GetScoreLabel(int rank) {
 			String label;
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			label = player.Scores[0].ToString() + "点";
+			label = player.PlayerCounts[0].ToString() + "点";
 			return label;
 		}
 		public int GetRankScore(int rank) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			int score = player.Scores[0];
+			int score = player.PlayerCounts[0];
 			return score;
 		}
 		public void AddSeatScore(int rank, int amount) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			player.Scores[0] += amount;
+			player.PlayerCounts[0] += amount;
 		}
 		public void AddSeatPoints(int rank, int amount) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			player.Points += amount;
+			player.ExtraC += amount;
 		}
 		public void AddSeatBonus(int rank, int amount) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			player.Bonus += amount;
+			player.ExtraA += amount;
 		}
 		private static int[] buttonMasks = {1, 2, 4, 8, 16, 32, 64, 128, 256, 512};
 		public override void Draw(double elapsed) {
 			base.Draw(elapsed);
-			if (buttons[8].GetToggleState() == ButtonState2.On) {
+			if (buttons[8].GetToggle() == ButtonState2.On) {
 				buttons[1].SetState(ButtonState.Disabled);
 				buttons[2].SetState(ButtonState.Disabled);
 				buttons[3].SetState(ButtonState.Disabled);
@@ -371,23 +371,23 @@ namespace Mahjong {
 				}
 			}
 			ButtonState abilityState = ButtonState.Enabled;
-			if (Game.messages.IsBusy) {
+			if (Game.messages.InstantAbility) {
 				abilityState = ButtonState.Disabled;
 			}
 			buttons[9].SetState(abilityState);
 		}
 		public override GameData.UpdateResult HandleKey(Placement placement) {
-			GameData.UpdateResult result = tooltips.HandleKey(placement);
+			GameData.UpdateResult result = tooltips.HandleInput(placement);
 			return result;
 		}
 		public override void HandleCommand(Placement placement) {
-			tooltips.HandleCommand(placement);
+			tooltips.ProcessUpdate(placement);
 		}
 		public override void Select(Point point) {
-			tooltips.Select(point);
+			tooltips.HandleClick(point);
 		}
 		public void SetAbilityFlags(int flags) {
-			Game.viewController.PostCommand(GameData.OpCode.ClearActions);
+			Game.viewController.PushCommand(GameData.OpCode.ClearActions);
 			for (int index = 0; index <= 9; index++) {
 				if ((flags & buttonMasks[index]) != 0) {
 					buttons[index].SetAvailability(ButtonState.Enabled);

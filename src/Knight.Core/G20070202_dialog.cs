@@ -322,7 +322,7 @@ namespace Mahjong {
 					}//end for
 				}finally{Monitor.Exit(this.syncRoot);}
 			}catch(Exception ex){
-				ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
 				throw ex;
 			}finally{}
 		}//end function Update
@@ -340,7 +340,7 @@ namespace Mahjong {
 					}//end for
 				}finally{Monitor.Exit(this.syncRoot);}
 			}catch(Exception ex){
-				ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
 				throw ex;
 			}finally{}
 		}//end function Deactivate
@@ -358,7 +358,7 @@ namespace Mahjong {
 					}//end for
 				}finally{Monitor.Exit(this.syncRoot);}
 			}catch(Exception ex){
-				ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
 				throw ex;
 			}finally{}
 		}//end function Activate
@@ -368,7 +368,7 @@ namespace Mahjong {
 					this.order[position]=index;
 				}finally{Monitor.Exit(this.syncRoot);}
 			}catch(Exception ex){
-				ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
 				throw ex;
 			}finally{}
 		}//end function SetOrder
@@ -462,7 +462,7 @@ namespace Mahjong {
 					Monitor.Enter(this.syncRoot);try{
 						for(i=0; i<this.count; i++){
 							if(this.items[this.order[i]] != null){
-								cbroot=this.items[this.order[i]].__n0ead086dacc1230ae6545be3(placement);
+								cbroot=this.items[this.order[i]].Evaluate(placement);
 								if(cbroot==GameData.UpdateResult.Handled){
 									break;
 								}
@@ -470,7 +470,7 @@ namespace Mahjong {
 						}//end for
 					}finally{Monitor.Exit(this.syncRoot);}
 				}catch(Exception ex){
-					ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+					ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
 					throw ex;
 				}finally{}
 			}
@@ -492,7 +492,7 @@ namespace Mahjong {
 						}//end for
 					}finally{Monitor.Exit(this.syncRoot);}
 				}catch(Exception ex){
-					ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+					ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
 					throw ex;
 				}finally{}
 			}
@@ -514,7 +514,7 @@ namespace Mahjong {
 						}//end for
 					}finally{Monitor.Exit(this.syncRoot);}
 				}catch(Exception ex){
-					ErrorLog.yt(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+					ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
 					throw ex;
 				}finally{}
 			}
@@ -581,18 +581,18 @@ namespace Mahjong {
 		
 		public virtual void Draw(double elapsed){
 			if(this.enabled){
-				Placement placement=Game.mouse.agt();
+				Placement placement=Game.mouse.GetPlacement();
 				if(placement != null){
 					if(placement.Owner==Board.Key){
 						this.HandleKey(placement);
 					}else if(placement.Owner==Board.Command){
 						this.HandleCommand(placement);
 					}else if(placement.Owner==Board.Cancel){
-						Game.viewController.aex(GameData.OpCode.Op48);
+						Game.viewController.PushCommand(GameData.OpCode.Op48);
 					}
 				}
-				if(Game.mouse.fks){
-					this.Select(Game.mouse.ago());
+				if(Game.mouse.moved){
+					this.Select(Game.mouse.GetPosition());
 				}
 			}//end if
 			this.pictures.Update(elapsed);
@@ -648,14 +648,14 @@ public class CompositeWidget : Widget{
 	}//end function IsEnabled
 
 	public CompositeWidget(){
-		this.headerPart=(Game.gameScenes.flk)[0];
-		this.bodyPart=(Game.gameScenes.flk)[1];
-		this.footerPart=(Game.gameScenes.flk)[2];
-		this.mainPart=Game.gameScenes.fll;
+		this.headerPart=(Game.gameScenes.Slots)[0];
+		this.bodyPart=(Game.gameScenes.Slots)[1];
+		this.footerPart=(Game.gameScenes.Slots)[2];
+		this.mainPart=Game.gameScenes.MainSlot;
 	}//end constructor
 
 	public override void Reset(){
-		if(Game.sceneManager.fkb != SceneState.Running){
+		if(Game.sceneManager.State != GamePhase.Running){
 			return ;
 		}
 		this.headerPart.Reset();

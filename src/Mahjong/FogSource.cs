@@ -154,7 +154,7 @@ namespace Mahjong
 
 				safety.Reset();
 
-				Game.messages.Register(this);
+				Game.messages.ApplyAbilities(this);
 
 				stopHeld = false;
 				kanPending = false;
@@ -190,7 +190,7 @@ namespace Mahjong
 						character.LogBonusChange(10, 20, 0, 0, 0);
 						if (this.Seat == 0)
 						{
-							Game.messages.ShowBonus(this, "");
+							Game.messages.SetAbilityLine3(this, "");
 						}
 					}
 					if (this.concealedBonus)
@@ -198,13 +198,13 @@ namespace Mahjong
 						character.LogBonusChange(250, 60, 100, 100, 10);
 						if (this.Seat == 0)
 						{
-							Game.messages.ShowConcealed(this, "");
+							Game.messages.SetAbilityLine2(this, "");
 						}
 					}
 
 					if (seat == 0 && character.AdjustedOffsetY > 0)
 					{
-						Game.messages.SkillActive = false;
+						Game.messages.InstantAbility = false;
 					}
 
 					this.bonusActive = false;
@@ -220,6 +220,13 @@ namespace Mahjong
 				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw e;
 			}
+		}
+		public void SetPlayer(HighSchool playerSchool, Character playerCharacter, TilePool playerPool, int seatIndex)
+		{
+			school = playerSchool;
+			character = playerCharacter;
+			pool = playerPool;
+			seat = seatIndex;
 		}
 		public void Deal(int[] tiles)
 		{
@@ -264,7 +271,7 @@ namespace Mahjong
 			}
 			else if (this.arrangeMode == ArrangeMode.Actual)
 			{
-				return Game.drawer.CountRemaining(index);
+				return Game.drawer.GetTileCount(index);
 			}
 			else
 			{
@@ -316,13 +323,13 @@ namespace Mahjong
 				}
 				else
 				{
-					if (Game.showTutorial != false) Game.drawer.PlaySound(0);
+					if (Game.showTutorial != false) Game.drawer.VerifyWall(0);
 					bool fps = Game.showFps;
 					bool full = Game.fullScreen;
 					Game.showFps = true;
 					Game.fullScreen = true;
-					Game.drawer.Render(1);
-					Game.drawer.Render(0);
+					Game.drawer.LogWall(1);
+					Game.drawer.LogWall(0);
 					Game.showFps = fps;
 					Game.fullScreen = full;
 				}
@@ -408,7 +415,7 @@ namespace Mahjong
 
 				case 2:
 					bonusActive = true;
-					Game.humanSeat.ShowHeaven();
+					Game.humanSeat.StartAwakeningEffect();
 					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
@@ -424,7 +431,7 @@ namespace Mahjong
 					this.SetEffectStage(CallKind.Settle);
 					if (character.AdjustedOffsetY <= 0)
 					{
-						Game.messages.SkillActive = true;
+						Game.messages.InstantAbility = true;
 					}
 					break;
 
@@ -433,7 +440,7 @@ namespace Mahjong
 					readHands = true;
 					if (this.CurrentCharacter.Kind == TileCodes.CardData.Special)
 					{
-						Game.humanSeat.ShowRed();
+						Game.humanSeat.StartFukuchiEffect();
 						this.SetEffectStage(CallKind.Flash);
 					}
 					else
@@ -447,17 +454,17 @@ namespace Mahjong
 				case 6:
 					waitCount = 0;
 					tileCount = 0;
-					Game.drawer.Reset();
-					Game.aiSeatWest.SetWaitCount(0);
-					Game.aiSeatWest.SetTileCount(0);
+					Game.drawer.ClearMarks();
+					Game.aiSeatWest.ShowLeftEffect(0);
+					Game.aiSeatWest.ShowRightEffect(0);
 					stopTurns = 5;
-					Game.messages.StopTurns = 5;
+					Game.messages.LuckBonus = 5;
 					for (i = 1; i < 4; i++)
 					{
 						target = this.table.GetSeatAt(seat, i);
 						this.table.Players[target].CurrentCharacter.ApplyStop();
 					}
-					Game.humanSeat.ShowStop();
+					Game.humanSeat.StartAbilityEffect();
 					bonusActive = true;
 					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
@@ -487,15 +494,15 @@ namespace Mahjong
 				case 11:
 					character.AddBonus(30);
 					bonusActive = true;
-					Game.renderer.SetVisible(14, false);
-					Game.humanSeat.ShowNine();
+					Game.renderer.PlayWave(14, false);
+					Game.humanSeat.StartNyaEffect();
 					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
 					this.SetEffectStage(CallKind.Settle);
 					if (character.AdjustedOffsetY <= 0)
 					{
-						Game.messages.SkillActive = true;
+						Game.messages.InstantAbility = true;
 					}
 					break;
 				case 4:
@@ -512,7 +519,7 @@ namespace Mahjong
 					penaltyLevel = 3;
 					Game.dealer.UpdateDisplayHands();
 					this.SetEffectStage(CallKind.Finish);
-					Game.messages.SkillActive = true;
+					Game.messages.InstantAbility = true;
 					break;
 				case 14:
 					bonusActive = true;
@@ -522,86 +529,86 @@ namespace Mahjong
 
 			if (seat == 0)
 			{
-				Game.aiSeatWest.SetBonus(character.AdjustedOffsetY);
+				Game.aiSeatWest.SetRemainingUses(character.AdjustedOffsetY);
 				switch (character.CurrentOffsetX)
 				{
 					case 1:
 						{
-							Game.messages.SkillActive = true;
-							Game.messages.ShowBonus(this, "");
+							Game.messages.InstantAbility = true;
+							Game.messages.SetAbilityLine3(this, "");
 							break;
 						}
 					case 2:
 						{
-							Game.messages.SkillActive = true;
-							Game.messages.RevealHands = true;
-							Game.messages.ShowShanten = true;
-							Game.messages.ShowDetails = true;
+							Game.messages.InstantAbility = true;
+							Game.messages.CanSeeHands = true;
+							Game.messages.ReadsOpponentShanten = true;
+							Game.messages.CanSeeWaits = true;
 							this.showTiles = true;
-							Game.messages.ShowTiles(this, "");
-							Game.messages.ShowBonus(this, "");
-							int count = Game.drawer.CountTiles();
-							Game.aiSeatWest.SetTileCount(count);
-							Game.messages.RevealAll = true;
+							Game.messages.SetAbilityLine1(this, "");
+							Game.messages.SetAbilityLine3(this, "");
+							int count = Game.drawer.PeekSeventh();
+							Game.aiSeatWest.ShowRightEffect(count);
+							Game.messages.CanSeeDraws = true;
 							Game.dealer.RevealOpponentHands();
 							break;
 						}
 					case 3:
 						{
-							Game.messages.ShowBonus(this, "");
+							Game.messages.SetAbilityLine3(this, "");
 							break;
 						}
 					case 5:
 						{
-							Game.messages.SkillActive = true;
-							Game.messages.ShowWaits = true;
-							Game.messages.ShowBonus(this, "");
+							Game.messages.InstantAbility = true;
+							Game.messages.ReadsOpponentWaits = true;
+							Game.messages.SetAbilityLine3(this, "");
 							Game.dealer.ResetAfterAbort();
 							break;
 						}
 					case 6:
 						{
-							Game.messages.SkillActive = true;
-							Game.messages.ShowBonus(this, "");
+							Game.messages.InstantAbility = true;
+							Game.messages.SetAbilityLine3(this, "");
 							break;
 						}
 					case 8:
 						{
-							Game.messages.SkillActive = true;
-							Game.messages.RevealHands = true;
-							Game.messages.ShowShanten = true;
-							Game.messages.ShowBonus(this, "");
-							Game.messages.RevealAll = true;
+							Game.messages.InstantAbility = true;
+							Game.messages.CanSeeHands = true;
+							Game.messages.ReadsOpponentShanten = true;
+							Game.messages.SetAbilityLine3(this, "");
+							Game.messages.CanSeeDraws = true;
 							Game.dealer.RevealOpponentHands();
 							break;
 						}
 					case 9:
 						{
-							Game.messages.ShowBonus(this, "");
+							Game.messages.SetAbilityLine3(this, "");
 							break;
 						}
 
 					case 11:
-						Game.messages.ShowBonus(this, "");
+						Game.messages.SetAbilityLine3(this, "");
 						break;
 
 					case 4:
-						Game.messages.SkillActive = true;
-						Game.messages.ShowBonus(this, "");
+						Game.messages.InstantAbility = true;
+						Game.messages.SetAbilityLine3(this, "");
 						break;
 
 					case 12:
-						Game.messages.SkillActive = true;
-						Game.messages.ShowBonus(this, "");
+						Game.messages.InstantAbility = true;
+						Game.messages.SetAbilityLine3(this, "");
 						break;
 
 					case 13:
-						Game.messages.ShowBonus(this, "");
+						Game.messages.SetAbilityLine3(this, "");
 						break;
 
 					case 14:
-						Game.messages.SkillActive = true;
-						Game.messages.ShowBonus(this, "");
+						Game.messages.InstantAbility = true;
+						Game.messages.SetAbilityLine3(this, "");
 						break;
 				}
 			}
@@ -610,7 +617,7 @@ namespace Mahjong
 
 			if (character.AdjustedOffsetY <= 0)
 			{
-				Game.messages.SkillActive = true;
+				Game.messages.InstantAbility = true;
 			}
 
 		}
@@ -648,7 +655,7 @@ namespace Mahjong
 
 				if (this.stopTurns > 0)
 				{
-					Game.messages.StopTurns -= 1;
+					Game.messages.LuckBonus -= 1;
 					stopTurns--;
 
 					if (stopTurns <= 0)
@@ -661,7 +668,7 @@ namespace Mahjong
 						bonusActive = false;
 						if (character.AdjustedOffsetY > 0)
 						{
-							Game.messages.SkillActive = false;
+							Game.messages.InstantAbility = false;
 						}
 						if (stopHeld == false)
 						{
@@ -670,21 +677,21 @@ namespace Mahjong
 					}
 				}
 
-				if (Game.messages.StopTurns <= 0)
+				if (Game.messages.LuckBonus <= 0)
 				{
 					if (seat == 0)
 					{
 						waitCount = 0;
 						if (this.showWaits == true)
 						{
-							waitCount = Game.drawer.CountWaits();
-							Game.aiSeatWest.SetWaitCount(waitCount);
+							waitCount = Game.drawer.PeekFourth();
+							Game.aiSeatWest.ShowLeftEffect(waitCount);
 						}
 						tileCount = 0;
 						if (this.showTiles == true)
 						{
-							tileCount = Game.drawer.CountTiles();
-							Game.aiSeatWest.SetTileCount(tileCount);
+							tileCount = Game.drawer.PeekSeventh();
+							Game.aiSeatWest.ShowRightEffect(tileCount);
 						}
 					}
 				}
@@ -711,7 +718,7 @@ namespace Mahjong
 				if ((call != MahjongCore.CallState.Tsumo) && (this.IsExhaustive == true))
 				{
 					this.IsExhaustive = false;
-					Game.messages.Exhaustive = false;
+					Game.messages.SuddenBonus = false;
 				}
 
 				if ((call == MahjongCore.CallState.OpenRiichi) || (call == MahjongCore.CallState.Riichi))
@@ -732,7 +739,7 @@ namespace Mahjong
 
 		public void Discard(int tile)
 		{
-			Game.renderer.SetVisible(12, false);
+			Game.renderer.PlayWave(12, false);
 
 			discardCounts[MahjongCore.Rules.Normalize(tile)]++;
 			this.SupplyCounts[this.Honba++] = tile;
@@ -768,7 +775,7 @@ namespace Mahjong
 					this.SetDiscardFlag(256);
 					break;
 
-				case MahjongCore.CallState.Kan:
+				case MahjongCore.CallState.OpenKan:
 					this.SetDiscardFlag(256);
 					break;
 
@@ -816,7 +823,7 @@ namespace Mahjong
 
 			if (call == MahjongCore.CallState.Riichi) // リーチ宣言牌ならリーチ宣言
 			{
-				this.Outcome = MahjongCore.CallState2.Declared;
+				this.Outcome = MahjongCore.CallState2.Riichi;
 				this.PlayerCounts[0] -= 1000;
 			}
 
@@ -901,7 +908,7 @@ namespace Mahjong
 		public bool CanRiichi()
 		{
 			// 山が４つ以上
-			if (Game.drawer.WallCount() < 4)
+			if (Game.drawer.GetRemainingCount() < 4)
 			{
 				return false;
 			}
@@ -932,7 +939,7 @@ namespace Mahjong
 		public bool CanDeclareRiichi()
 		{
 			// 山が４つ以上
-			if (Game.drawer.WallCount() < 4)
+			if (Game.drawer.GetRemainingCount() < 4)
 			{
 				return false;
 			}
@@ -1023,9 +1030,27 @@ namespace Mahjong
 
 		}
 
+		public int GetClosedKanCount()
+		{
+			int count = 0;
+			for (int i = 0; i < 47; i++)
+			{
+				if (hand.closedKanTiles[i] != 0) count++;
+			}
+			return count;
+		}
+		public int GetAddedKanCount()
+		{
+			int count = 0;
+			for (int i = 0; i < 47; i++)
+			{
+				if (hand.addedKanTiles[i] != 0) count++;
+			}
+			return count;
+		}
 		public int GetCallScore()
 		{
-			if (Game.drawer.WallCount() <= 1)
+			if (Game.drawer.GetRemainingCount() <= 1)
 			{
 				return 0;
 			}
@@ -1034,7 +1059,7 @@ namespace Mahjong
 		}
 		public int GetDiscardScore()
 		{
-			if (Game.drawer.WallCount() <= 1)
+			if (Game.drawer.GetRemainingCount() <= 1)
 			{
 				return 0;
 			}
@@ -1043,7 +1068,7 @@ namespace Mahjong
 		}
 		public bool CanPon(int tile)
 		{
-			if (Game.drawer.WallCount() <= 1)
+			if (Game.drawer.GetRemainingCount() <= 1)
 			{
 				return false;
 			}
@@ -1076,7 +1101,7 @@ namespace Mahjong
 				HandAnalyzer.Work.Remove(tile);
 			}
 
-			HandAnalyzer.Work.Recalculate();
+			HandAnalyzer.Work.Analyze(0);
 
 			for (int i = 0; i < 47; i++)
 			{
@@ -1086,7 +1111,7 @@ namespace Mahjong
 				}
 			}
 
-			return false;
+			return true;
 		}
 
 		public void CheckFuriten()
@@ -1162,12 +1187,12 @@ namespace Mahjong
 				this.bonusActive = false;
 				if (this.seat == 0 && character.AdjustedOffsetY > 0)
 				{
-					Game.messages.SkillActive = false;
+					Game.messages.InstantAbility = false;
 				}
 				if (this.seat == 0)
 				{
-					Game.aiSeatWest.SetWaitCount(0);
-					Game.aiSeatWest.SetTileCount(0);
+					Game.aiSeatWest.ShowLeftEffect(0);
+					Game.aiSeatWest.ShowRightEffect(0);
 				}
 			}
 			if (this.bonusActive == false)
@@ -1271,6 +1296,20 @@ namespace Mahjong
 			}
 		}
 
+		/* 和了時に手牌を倒して見せる／戻す */
+		public void SetOpen(bool open)
+		{
+			if (open)
+			{
+				Game.roundState.SeatTileModes[this.seat] = DrawMode.FaceUp;
+			}
+			else
+			{
+				Game.roundState.SeatTileModes[this.seat] = DrawMode.Standing;
+			}
+			this.RefreshHand();
+		}
+
 		private string FormatScore(int score)
 		{
 			string text = score.ToString();
@@ -1283,38 +1322,38 @@ namespace Mahjong
 			{
 				if (this.seat == 0)
 				{
-					Game.roundState.DrawOwnHand(this.Tiles, this.DoraCount);
+					Game.roundState.ShowTopScores(this.Tiles, this.DoraCount);
 				}
 				else if (this.seat == 1)
 				{
-					Game.roundState.DrawRightHand(this.HiddenTiles, this.DrawnTile);
+					Game.roundState.ShowRightScores(this.HiddenTiles, this.DrawnTile);
 				}
 				else if (this.seat == 2)
 				{
-					Game.roundState.DrawOppositeHand(this.HiddenTiles, this.DrawnTile);
+					Game.roundState.ShowBottomScores(this.HiddenTiles, this.DrawnTile);
 				}
 				else if (this.seat == 3)
 				{
-					Game.roundState.DrawLeftHand(this.HiddenTiles, this.DrawnTile);
+					Game.roundState.ShowLeftScores(this.HiddenTiles, this.DrawnTile);
 				}
 
 				if ((this.Outcome != MahjongCore.CallState2.None))
 				{
 					if (this.seat == 0)
 					{
-						Game.roundState.DrawOwnRiichi();
+						Game.roundState.ShowMarkerOne();
 					}
 					else if (this.seat == 1)
 					{
-						Game.roundState.DrawRightRiichi();
+						Game.roundState.ShowMarkerTwo();
 					}
 					else if (this.seat == 2)
 					{
-						Game.roundState.DrawOppositeRiichi();
+						Game.roundState.ShowMarkerThree();
 					}
 					else if (this.seat == 3)
 					{
-						Game.roundState.DrawLeftRiichi();
+						Game.roundState.ShowMarkerFour();
 					}
 				}
 
@@ -1322,19 +1361,19 @@ namespace Mahjong
 				{
 					if (this.seat == 0)
 					{
-						Game.roundState.DrawOwnMelds();
+						Game.roundState.LayoutSeat0Tiles();
 					}
 					else if (this.seat == 1)
 					{
-						Game.roundState.DrawRightMelds();
+						Game.roundState.LayoutSeat1Tiles();
 					}
 					else if (this.seat == 2)
 					{
-						Game.roundState.DrawOppositeMelds();
+						Game.roundState.LayoutSeat2Tiles();
 					}
 					else if (this.seat == 3)
 					{
-						Game.roundState.DrawLeftMelds();
+						Game.roundState.LayoutSeat3Tiles();
 					}
 				}
 
@@ -1342,19 +1381,19 @@ namespace Mahjong
 				{
 					if (this.seat == 0)
 					{
-						Game.roundState.DrawOwnDiscards(this.SupplyCounts);
+						Game.roundState.ShowSeat0Discards(this.SupplyCounts);
 					}
 					else if (this.seat == 1)
 					{
-						Game.roundState.DrawRightDiscards(this.SupplyCounts);
+						Game.roundState.ShowSeat1Discards(this.SupplyCounts);
 					}
 					else if (this.seat == 2)
 					{
-						Game.roundState.DrawOppositeDiscards(this.SupplyCounts);
+						Game.roundState.ShowSeat2Discards(this.SupplyCounts);
 					}
 					else if (this.seat == 3)
 					{
-						Game.roundState.DrawLeftDiscards(this.SupplyCounts);
+						Game.roundState.ShowSeat3Discards(this.SupplyCounts);
 					}
 				}
 
@@ -1381,7 +1420,7 @@ namespace Mahjong
 		{
 			try
 			{
-				if (Game.messages.ShowShanten == true)
+				if (Game.messages.ReadsOpponentShanten == true)
 				{
 					string text;
 					if (this.Shanten > 0)
@@ -1405,7 +1444,7 @@ namespace Mahjong
 					Game.aiSeatEast.tooltips.Add(this.shantenBanner);
 				}
 
-				if (Game.messages.ShowWaits == true)
+				if (Game.messages.ReadsOpponentWaits == true)
 				{
 					if (this.Shanten > 0)
 					{
@@ -1413,7 +1452,7 @@ namespace Mahjong
 					}
 					else
 					{
-						this.waitDisplay.ShowHand(this.hand.Waits);
+						this.waitDisplay.ShowHand(this.hand.WaitTiles);
 						Game.aiSeatEast.tooltips.Add(this.waitDisplay);
 					}
 				}
@@ -1485,7 +1524,7 @@ namespace Mahjong
 		{
 			get
 			{
-				return hand.HiddenTiles;
+				return hand.Tiles;
 			}
 		}
 
@@ -1493,7 +1532,7 @@ namespace Mahjong
 		{
 			get
 			{
-				return hand.TileKinds;
+				return hand.TileCounts;
 			}
 		}
 
@@ -1505,7 +1544,7 @@ namespace Mahjong
 			}
 		}
 
-		public MahjongCore.Wind HandWind
+		public TileTables.SeatStatus HandWind
 		{
 			get
 			{
@@ -1522,6 +1561,18 @@ namespace Mahjong
 			set
 			{
 				hand.MeldCount = value;
+			}
+		}
+
+		public bool IsConcealed
+		{
+			get
+			{
+				for (int i = 0; i < hand.MeldCount; i++)
+				{
+					if (hand.MeldKinds[i] != MahjongCore.MeldKind.ClosedKan) return false;
+				}
+				return true;
 			}
 		}
 
@@ -1632,7 +1683,7 @@ namespace Mahjong
 
 		////////////////////////////////////////////////////////////
 		// プログラム側の状態
-		public MahjongCore.GamePhase Phase
+		public MahjongCore.Phase Phase
 		{
 			get
 			{

@@ -170,9 +170,9 @@ namespace Mahjong
         {
             base.enabled = true;
             base.toggleMode = false;
-            base.pictures.SetCapacity(3);
-            base.tooltips.SetCapacity(45);
-            base.labels.SetCapacity(4);
+            base.pictures.Allocate(3);
+            base.tooltips.Allocate(45);
+            base.labels.Allocate(4);
             this.clearButtons[0] = new Button(7);
             this.clearButtons[1] = new Button(8);
             this.clearButtons[2] = new Button(9);
@@ -297,10 +297,10 @@ namespace Mahjong
                 this.clearButtons[3].Setup(GameData.OpCode.ClearSlot3, Anchor.Square, Alignment.Left, x, (y + (stepY * 3)));
                 captionX = 0;
                 captionY = 6;
-                this.clearButtons[0].SetCaption(TextStyle.Normal, "クリア", System.Drawing.Color.White, captionX, captionY);
-                this.clearButtons[1].SetCaption(TextStyle.Normal, "クリア", System.Drawing.Color.White, captionX, captionY);
-                this.clearButtons[2].SetCaption(TextStyle.Normal, "クリア", System.Drawing.Color.White, captionX, captionY);
-                this.clearButtons[3].SetCaption(TextStyle.Normal, "クリア", System.Drawing.Color.White, captionX, captionY);
+                this.clearButtons[0].SetLabel(TextStyle.Normal, "クリア", System.Drawing.Color.White, captionX, captionY);
+                this.clearButtons[1].SetLabel(TextStyle.Normal, "クリア", System.Drawing.Color.White, captionX, captionY);
+                this.clearButtons[2].SetLabel(TextStyle.Normal, "クリア", System.Drawing.Color.White, captionX, captionY);
+                this.clearButtons[3].SetLabel(TextStyle.Normal, "クリア", System.Drawing.Color.White, captionX, captionY);
                 ParameterSet parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\背景林道.jpg,幅=791,縦=542,横=791,縦=542,X=0,Y=0,");
                 this.background = new CharacterSprite(0, parameters);
                 parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\文字表示BG.png,幅=730,縦=520,横=750,縦=520,X=30,Y=10,");
@@ -320,9 +320,9 @@ namespace Mahjong
                 this.decideButton.Setup(GameData.OpCode.Op35, Anchor.Standard, Alignment.Left, x, y);
                 this.backButton.Setup(GameData.OpCode.Op36, Anchor.Standard, Alignment.Left, x, (y + stepY));
                 this.scoreButton.Setup(GameData.OpCode.Op36, Anchor.Toggle, Alignment.Center, (x + 130), (y + stepY));
-                this.decideButton.SetCaption(TextStyle.Normal, "決定", System.Drawing.Color.White, captionX, captionY);
-                this.backButton.SetCaption(TextStyle.Normal, "戻る", System.Drawing.Color.White, captionX, captionY);
-                this.scoreButton.SetCaption(TextStyle.Normal, "スコアー", System.Drawing.Color.White, captionX, captionY);
+                this.decideButton.SetLabel(TextStyle.Normal, "決定", System.Drawing.Color.White, captionX, captionY);
+                this.backButton.SetLabel(TextStyle.Normal, "戻る", System.Drawing.Color.White, captionX, captionY);
+                this.scoreButton.SetLabel(TextStyle.Normal, "スコアー", System.Drawing.Color.White, captionX, captionY);
             }
             return;
         }
@@ -342,7 +342,7 @@ namespace Mahjong
                 {
                     if ((index == 31))
                     {
-                        if ((Game.gameRules.Bonus1 == 0))
+                        if ((Game.gameRules.extraUnlocked1 == 0))
                         {
                             base.tooltips.Remove(this.badges[31]);
                             base.tooltips.Add(this.badges[42]);
@@ -358,7 +358,7 @@ namespace Mahjong
                     {
                         if ((index == 32))
                         {
-                            if ((Game.gameRules.Bonus2 == 0))
+                            if ((Game.gameRules.extraUnlocked2 == 0))
                             {
                                 base.tooltips.Remove(this.badges[32]);
                                 base.tooltips.Add(this.badges[43]);
@@ -374,7 +374,7 @@ namespace Mahjong
                         {
                             if ((index == 33))
                             {
-                                if ((Game.gameRules.Bonus3 == 0))
+                                if ((Game.gameRules.extraUnlocked3 == 0))
                                 {
                                     base.tooltips.Remove(this.badges[33]);
                                     base.tooltips.Add(this.badges[44]);
@@ -473,6 +473,62 @@ namespace Mahjong
             return;
         }
         
+        /// <summary>
+        /// 自由対戦のキャラ選択の入力ループ
+        /// </summary>
+        public void RunInputLoop()
+        {
+            try
+            {
+                bool isLoopEnd = false;
+                while ((Game.viewController.IsRunning() && !isLoopEnd))
+                {
+                    GameData.OpCode code = Game.viewController.ReadCommand();
+                    if (((code >= GameData.OpCode.Op0) 
+                                && (code <= GameData.OpCode.Op30)))
+                    {
+                        // キャラを席に加える
+                        this.AddTile(code);
+                    }
+                    else
+                    {
+                        if (((code >= GameData.OpCode.ClearSlot0) 
+                                    && (code <= GameData.OpCode.ClearSlot3)))
+                        {
+                            this.RemoveTile(code);
+                        }
+                        else
+                        {
+                            if ((code == GameData.OpCode.Op35))
+                            {
+                                // 対戦者を決めます
+                                for (int slot = 0; (slot < SlotCount); slot = (slot + 1))
+                                {
+                                    Game.viewController.players[slot] = this.slots[slot];
+                                }
+                                Game.viewController.RequestExit(ExitCode.FreeMatch);
+                                isLoopEnd = true;
+                            }
+                            else
+                            {
+                                if ((code == GameData.OpCode.Op36))
+                                {
+                                    Game.viewController.RequestExit(ExitCode.MainMenu);
+                                    isLoopEnd = true;
+                                }
+                            }
+                        }
+                    }
+                    FrameWait.WaitWithInput(10);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                ErrorLog.Write(this.ToString(), "RunInputLoop");
+                throw ex;
+            }
+        }
+        
         public override void Draw(double elapsed)
         {
             base.Draw(elapsed);
@@ -481,7 +537,7 @@ namespace Mahjong
             {
                 if ((this.shownSlots[index] != this.slots[index]))
                 {
-                    Character character = Game.config.GetCharacter(this.slots[index]);
+                    Character character = Game.config.GetById(this.slots[index]);
                     this.badges[(3 + index)].SetPendingInfo(character);
                     this.shownSlots[index] = this.slots[index];
                 }
@@ -557,19 +613,19 @@ namespace Mahjong
         
         public override GameData.UpdateResult HandleKey(Placement placement)
         {
-            GameData.UpdateResult result = base.tooltips.DispatchKey(placement);
+            GameData.UpdateResult result = base.tooltips.HandleInput(placement);
             return result;
         }
         
         public override void HandleCommand(Placement placement)
         {
-            base.tooltips.DispatchCommand(placement);
+            base.tooltips.ProcessUpdate(placement);
             return;
         }
         
         public override void Select(System.Drawing.Point point)
         {
-            base.tooltips.DispatchSelect(point);
+            base.tooltips.HandleClick(point);
             return;
         }
     }

@@ -136,7 +136,7 @@ namespace Mahjong
             block.SavedPosition = this.position;
             foreach (Variable variable in this.variables.Values)
             {
-                if ((variable.GetKind() == ValueKind.Integer))
+                if ((variable.GetKind() == ValueKind.Int))
                 {
                     IntVariable intVariable = new IntVariable(variable.Name);
                     intVariable.Assign(variable.GetInt());
@@ -211,6 +211,17 @@ namespace Mahjong
                 int target = this.labels[label];
                 this.position = target;
             }
+        }
+        
+        // ラベルを記録する（次に格納するコマンドの位置）
+        public void AddLabel(string label)
+        {
+            if ((this.labels.IndexOfKey(label) >= 0))
+            {
+                Game.mainScene.ReportError("ラベルが重複");
+                return;
+            }
+            this.labels[label] = this.commands.Count;
         }
         
         // 変数を格納する

@@ -161,6 +161,22 @@ namespace Mahjong
         public void ApplyMenuChoice(int num)
         {
             this.currentMenu.PlaySound(num);
+            this.currentMenu = null;
+        }
+        
+        // 選択待ちのmenuがあるか
+        public bool IsMenuOpen
+        {
+            get
+            {
+                return (this.currentMenu != null);
+            }
+        }
+        
+        // blockが有るか
+        public bool HasBlock(string name)
+        {
+            return (this.blocks.IndexOfKey(name) >= 0);
         }
         
         // グローバル変数を追加する
@@ -251,13 +267,13 @@ namespace Mahjong
             }
             try
             {
-                if ((File.Exists(file) == false))
+                if ((File.Exists(DebugLog.LocalPath(file)) == false))
                 {
-                    Game.ErrorDialog.Show(MessageLevel.Error, (file + " Fileが見つかりません"));
+                    Game.replay.WaitForChoice(MessageLevel.Error, (file + " Fileが見つかりません"));
                     return;
                 }
                 // ファイルを開く
-                reader = new StreamReader(file, Encoding.GetEncoding("Shift_JIS"));
+                reader = new StreamReader(DebugLog.LocalPath(file), Encoding.GetEncoding("Shift_JIS"));
                 this.parseMode = ParseMode.Top;
                 this.messageCount = 0;
                 for (int i = 0; i < (MessageWindow.MaxLines + 1); i = (i + 1))
@@ -345,7 +361,7 @@ namespace Mahjong
             }
             catch (Exception ex)
             {
-                Game.renderer.ErrorText = "スクリプトファイル読込でエラー発生";
+                Game.renderer.ErrorMessage = "スクリプトファイル読込でエラー発生";
                 ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
                 throw ex;
             }
@@ -582,11 +598,11 @@ namespace Mahjong
                 case TokenKind.ImageState:
                     if (((this.commandLine.Count < 4) 
                                 || ((this.tokenKinds[2] != TokenKind.Number) 
-                                || (this.tokenKinds[2] != TokenKind.Number))))
+                                || (this.tokenKinds[3] != TokenKind.Number))))
                     {
                         this.ReportError("画像表示エラー");
                     }
-                    SetSpriteStateCommand stateCommand = new SetSpriteStateCommand(this.lineNumber, this.tokenTexts[2], this.tokenTexts[2]);
+                    SetSpriteStateCommand stateCommand = new SetSpriteStateCommand(this.lineNumber, this.tokenTexts[2], this.tokenTexts[3]);
                     this.definingBlock.AddCommand(stateCommand);
                     this.SkipToNextStatement();
                     return;

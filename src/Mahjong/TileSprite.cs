@@ -89,7 +89,7 @@ namespace Mahjong
                 this.flags = tileFlags;
                 this.kind = mode;
                 Game.tileTable.Attach(this);
-                this.location = Game.rules.GetPosition(this);
+                this.location = Game.rules.LocateSlot(this);
                 if ((this.glowSprite == null))
                 {
                     ParameterSet parameters = new ParameterSet("#画像,0x0000FFFF,Image\\牌輝き002.png,幅=46,縦=60,横=46,縦=60,X=0,Y=0");
@@ -220,8 +220,8 @@ namespace Mahjong
                     {
                         hovered = true;
                         position.Y = (position.Y - 10);
-                        Game.humanSeat.handView.ShowTile(this.flags);
-                        Game.humanSeat.waitView.ShowTile(this.flags);
+                        Game.humanSeat.tileLayer.Highlight(this.flags);
+                        Game.humanSeat.tileInfoLabel.SetTile(this.flags);
                     }
                 }
                 if (((this.flags & 512) 
@@ -303,7 +303,7 @@ namespace Mahjong
                     }
                     if (hovered)
                     {
-                        int tile = TileTables.TileUtil.GetTileIndex(this.Flags);
+                        int tile = TileTables.TileUtil.Normalize(this.Flags);
                         if (((this.flags & 8192) 
                                     != 0))
                         {

@@ -65,6 +65,8 @@ namespace Mahjong
 		protected bool[] declaredFlags = new bool[4];
 		/// <summary>宣言牌</summary>
 		protected int[][] meldTiles = new int[4][];
+		/// <summary>サイコロの合計</summary>
+		protected int diceTotal = 0;
 		#region プロパティ
 
 		/// <summary>宣言フラグ</summary>
@@ -141,6 +143,11 @@ namespace Mahjong
 			get { return uraDoraTiles; }
 			set { uraDoraTiles = value; }
 		}
+		/// <summary>サイコロの合計</summary>
+		public int DiceTotal
+		{
+			get { return diceTotal; }
+		}
 		#endregion
 
 		#region メソッド
@@ -154,6 +161,28 @@ namespace Mahjong
 			{
 				meldTiles[i] = new int[15];
 			}
+		}
+		/// <summary>
+		/// 牌リセット（山牌を作って混ぜる）
+		/// </summary>
+		public virtual void Initialize()
+		{
+			Reset();
+			totalTiles = tileBuffer.Shuffle(tiles);
+			// 0～121 が山牌、122～135 が王牌（135 から嶺上牌、131/130 が最初のドラ表示牌/裏ドラ表示牌）
+			endIndex = totalTiles - 15;
+			rinshanIndex = totalTiles - 1;
+			doraBase = totalTiles - 6;
+			drawnCount = 0;
+			kanDrawOffset = 0;
+			doraCount = 0;
+			markCount = 0;
+			for(int i = 0; i < 4; i++)
+			{
+				doraTiles[i] = 0;
+				uraDoraTiles[i] = 0;
+			}
+			RecountTiles();
 		}
 		/// <summary>
 		/// 宣言を解除する
@@ -262,7 +291,7 @@ namespace Mahjong
 			}
 			catch(Exception e)
 			{
-				ErrorLog.WriteWithNote(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name, "手牌分配");
+				ErrorLog.LogExceptionMessage(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name, "手牌分配");
 				throw e;
 			}
 		}
@@ -370,7 +399,7 @@ namespace Mahjong
 					drawnCount++;
 				}
 				DecrementTileCount(bbu);
-				Game.dealer.RefreshWall();
+				Game.dealer.RefreshAllViews();
 				bbu = bbu % 64;
 				DebugLog.LogDrawnTile(bbu);
 
@@ -511,7 +540,7 @@ namespace Mahjong
 					rinshanIndex--;
 				}
 				RecountTiles();
-				Game.dealer.RefreshWall();
+				Game.dealer.RefreshAllViews();
 				bbu = bbu % 64;
 				DebugLog.LogRinshanTile(bbu);
 
@@ -565,14 +594,14 @@ namespace Mahjong
 		/// </summary>
 		public bool TryKanOnHead(FogSource lk)
 		{
-			if(lk.ReachState != 0) return false;
+			if(lk.Outcome != MahjongCore.CallState2.None) return false;
 			if(endIndex - startIndex + 1 < 4) return false;
 
 			int bbu = TileTables.TileUtil.Normalize(tiles[startIndex + 3]);
 			if(lk.Hand.TileCounts[bbu] != 0)
 			{
 				tiles[startIndex + 3] |= 0x10000;
-				Game.dealer.PrepareKan();
+				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 
@@ -582,7 +611,7 @@ namespace Mahjong
 			if(TrySwapTile(startIndex, endIndex + 1, startIndex + 3, bbu))
 			{
 				tiles[startIndex + 3] |= 0x10000;
-				Game.dealer.PrepareKan();
+				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 			return false;
@@ -592,14 +621,14 @@ namespace Mahjong
 		/// </summary>
 		public bool TryKanOnTail(FogSource lk)
 		{
-			if(lk.ReachState != 0) return false;
+			if(lk.Outcome != MahjongCore.CallState2.None) return false;
 			if(endIndex - startIndex + 1 < 4) return false;
 
 			int bbu = TileTables.TileUtil.Normalize(tiles[rinshanIndex]);
 			if(lk.Hand.TileCounts[bbu] != 0)
 			{
 				tiles[rinshanIndex] |= 0x10000;
-				Game.dealer.PrepareKan();
+				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 
@@ -610,7 +639,7 @@ namespace Mahjong
 			{
 				tiles[rinshanIndex] |= 0x10000;
 				RecountTiles();
-				Game.dealer.PrepareKan();
+				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 			return false;
@@ -628,16 +657,16 @@ namespace Mahjong
 		/// </summary>
 		public bool TryKanOnLast(FogSource lk)
 		{
-			if(lk.ReachState != 0) return false;
+			if(lk.Outcome != MahjongCore.CallState2.None) return false;
 			if(endIndex - startIndex + 1 < 4) return false;
 
 			int bbu = TileTables.TileUtil.Normalize(tiles[EndIndex]);
 			if(lk.Hand.TileCounts[bbu] != 0)
 			{
 				tiles[EndIndex] |= 0x10000;
-				lk.SetCall(CallKind.Kan);
+				lk.SetEffectStage(CallKind.Kan);
 				lk.KanPending = true;
-				Game.dealer.PrepareKan();
+				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 
@@ -647,9 +676,9 @@ namespace Mahjong
 			if(TrySwapTile(startIndex, endIndex + 1, EndIndex, bbu))
 			{
 				tiles[EndIndex] |= 0x10000;
-				lk.SetCall(CallKind.Kan);
+				lk.SetEffectStage(CallKind.Kan);
 				lk.KanPending = true;
-				Game.dealer.PrepareKan();
+				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 			return false;
@@ -676,7 +705,13 @@ namespace Mahjong
 				if(tileCounts[bbu] > 0) tileCounts[bbu]--;
 			}
 		}
-		public virtual void OnTileEvent(int lk, int ei) {}
+		/// <summary>
+		/// サイコロで山を割る（割れ目の位置をサイコロの合計で決める）
+		/// </summary>
+		public virtual void OnTileEvent(int lk, int ei)
+		{
+			diceTotal = lk + ei;
+		}
 		/// <summary>
 		/// ドラを表示する。
 		/// </summary>
@@ -686,11 +721,11 @@ namespace Mahjong
 			{
 				if(doraCount >= 4) return;
 				int bbu = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2 + 1]);
-				Game.dealer.Players[0].AddDora(bbu);
-				Game.dealer.Players[1].AddDora(bbu);
-				Game.dealer.Players[2].AddDora(bbu);
-				Game.dealer.Players[3].AddDora(bbu);
-				Game.dealer.AddDoraIndicator(bbu);
+				Game.dealer.Players[0].MarkSeen(bbu);
+				Game.dealer.Players[1].MarkSeen(bbu);
+				Game.dealer.Players[2].MarkSeen(bbu);
+				Game.dealer.Players[3].MarkSeen(bbu);
+				Game.dealer.NotifyRoundState(bbu);
 				int lk = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2]);
 				doraTiles[doraCount] = TileTables.TileSets.DoraOf[bbu];
 				uraDoraTiles[doraCount] = TileTables.TileSets.DoraOf[lk];
@@ -773,7 +808,7 @@ namespace Mahjong
 			}
 			catch(Exception e)
 			{
-				ErrorLog.WriteWithNote(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name, "手牌分配");
+				ErrorLog.LogExceptionMessage(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name, "手牌分配");
 				throw e;
 			}
 		}
@@ -874,7 +909,7 @@ namespace Mahjong
 			}
 			catch(Exception e)
 			{
-				ErrorLog.WriteWithNote(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name, "手牌分配");
+				ErrorLog.LogExceptionMessage(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name, "手牌分配");
 				throw e;
 			}
 		}
@@ -910,9 +945,9 @@ namespace Mahjong
 				{
 					FogSource fvc = Game.dealer.Players[cf];
 					HandAnalyzer ffc = fvc.Hand;
-					for(int i = 0; i < fvc.DiscardCount; i++)
+					for(int i = 0; i < fvc.Honba; i++)
 					{
-						int bbu = fvc.Discards[i];
+						int bbu = fvc.SupplyCounts[i];
 						if(bbu == 0) break;
 						if((bbu & 0x100) == 0)
 						{
@@ -998,10 +1033,10 @@ namespace Mahjong
 					bool defence = Game.fullScreen;
 					Game.showFps = true;
 					Game.fullScreen = true;
-					Game.dealer.Players[0].Hand.DumpHand(Game.dealer.Players[0].Name, lk, 0);
-					Game.dealer.Players[1].Hand.DumpHand(Game.dealer.Players[1].Name, lk, 0);
-					Game.dealer.Players[2].Hand.DumpHand(Game.dealer.Players[2].Name, lk, 0);
-					Game.dealer.Players[3].Hand.DumpHand(Game.dealer.Players[3].Name, lk, 0);
+					Game.dealer.Players[0].Hand.DumpHand(Game.dealer.Players[0].CharacterName, lk, 0);
+					Game.dealer.Players[1].Hand.DumpHand(Game.dealer.Players[1].CharacterName, lk, 0);
+					Game.dealer.Players[2].Hand.DumpHand(Game.dealer.Players[2].CharacterName, lk, 0);
+					Game.dealer.Players[3].Hand.DumpHand(Game.dealer.Players[3].CharacterName, lk, 0);
 					LogWall(1);
 					LogWall(0);
 					Game.showFps = attack;
@@ -1013,6 +1048,14 @@ namespace Mahjong
 				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw e;
 			}
+		}
+		/// <summary>
+		/// 確認用に牌枚数を数える
+		/// </summary>
+		private void CountTile(int lk)
+		{
+			verifyCounts[TileTables.TileUtil.Normalize(lk)]++;
+			CountRedTile(lk);
 		}
 		/// <summary>
 		/// 赤牌枚数を数える
@@ -1047,6 +1090,8 @@ namespace Mahjong
 		{
 			/// <summary>通常</summary>
 			Standard,
+			/// <summary>運の調整あり</summary>
+			LuckyDealer,
 			/// <summary>海底以降</summary>
 			Extended
 		}
@@ -1104,7 +1149,7 @@ namespace Mahjong
 		/// <param name="wx">キャラクター種別</param>
 		public StarEffect(int hi, TileCodes.CardData wx)
 		{
-			Character vv = Game.config.CreateCharacter(wx);
+			Character vv = Game.config.GetById(wx);
 			Setup(hi, vv);
 		}
 		/// <summary>
@@ -1136,7 +1181,7 @@ namespace Mahjong
 				location.Y = 0;
 				if(Game.viewController.UseFixedLayout() == true)
 				{
-					location = Game.rules.GetPosition(hi, Column.Fifth);
+					location = Game.rules.LocateCell(hi, Column.Fifth);
 					displayId = 279 + hi;
 				}
 
@@ -1252,7 +1297,7 @@ namespace Mahjong
 			{
 				if(texture != null)
 				{
-					Game.sceneManager.Sprite.Draw(texture, bounds, new Microsoft.DirectX.Vector3(0f, 0f, 0f), new Microsoft.DirectX.Vector3(location.X, location.Y, 0f), (int)tint);
+					Game.sceneManager.sprite.Draw(texture, bounds, new Microsoft.DirectX.Vector3(0f, 0f, 0f), new Microsoft.DirectX.Vector3(location.X, location.Y, 0f), (int)tint);
 				}
 				if(activeStage == CallKind.Reach)
 				{

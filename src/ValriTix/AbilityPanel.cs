@@ -43,10 +43,10 @@ namespace Mahjong
         /// <param name="name">能力名</param>
         public void SetAbilityLine1(FogSource player, string name)
         {
-            if (player.fnk == 0)
+            if (player.Seat == 0)
             {
                 // 自分が対象なら
-                Game.aiSeatWest.cex(name);
+                Game.aiSeatWest.SetConstantAbilityText1(name);
             }
         }
 
@@ -55,10 +55,10 @@ namespace Mahjong
         /// <param name="name">能力名</param>
         public void SetAbilityLine2(FogSource player, string name)
         {
-            if (player.fnk == 0)
+            if (player.Seat == 0)
             {
                 // 自分が対象なら
-                Game.aiSeatWest.cey(name);
+                Game.aiSeatWest.SetConstantAbilityText2(name);
             }
         }
 
@@ -67,10 +67,10 @@ namespace Mahjong
         /// <param name="name">能力名</param>
         public void SetAbilityLine3(FogSource player, string name)
         {
-            if (player.fnk == 0)
+            if (player.Seat == 0)
             {
                 // 自分が対象なら
-                Game.aiSeatWest.cez(name);
+                Game.aiSeatWest.SetConstantAbilityText3(name);
             }
         }
 
@@ -91,11 +91,11 @@ namespace Mahjong
             this.CanSeeDraws = false;
 			this.CanSeeWaits = false;
 			this.HasSpecialAbility = false;
-            Game.aiSeatWest.cex("常時発動中能力説明1");
-            Game.aiSeatWest.cey("常時発動中能力説明2");
-            Game.aiSeatWest.cez("常時発動中能力説明3");
-            Game.aiSeatWest.cfa("瞬発特殊能力の説明");
-            Game.aiSeatWest.cew(0);
+            Game.aiSeatWest.SetConstantAbilityText1("常時発動中能力説明1");
+            Game.aiSeatWest.SetConstantAbilityText2("常時発動中能力説明2");
+            Game.aiSeatWest.SetConstantAbilityText3("常時発動中能力説明3");
+            Game.aiSeatWest.SetInstantAbilityTitle("瞬発特殊能力の説明");
+            Game.aiSeatWest.SetRemainingUses(0);
         }
 
         /// <summary>能力を適用する</summary>
@@ -105,54 +105,54 @@ namespace Mahjong
             this.target = player;
             this.luckBonus = 0;
             this.HasAbility = false;
-            if (player.fnk == 0 && player.fnz.AdjustedOffsetY > 0)
+            if (player.Seat == 0 && player.CurrentCharacter.AdjustedOffsetY > 0)
             {
                 // 自分が対象なら
                 this.instantAbility = false;
             }
             this.suddenBonus = false;
-            uint flags = player.bpm();
-			player.fnb = false;
-			player.fnc = false;
-			player.fnd = false;
-			player.fne = false;
-			player.fnf = false;
-			player.fng = false;
-			player.fnh = false;
-			player.c_ = false;
+            uint flags = player.GetCharacterFlags();
+			player.ShowDanger = false;
+			player.ShowWaits = false;
+			player.ShowTiles = false;
+			player.ShowSafety = false;
+			player.EarlyBonus = false;
+			player.MidBonus = false;
+			player.LateBonus = false;
+			player.FinalBonus = false;
             for (int i = 0; i < AbilityPanel.AbilityMasks.Length; i++)
             {
                 uint bit = flags & AbilityPanel.AbilityMasks[i];
                 switch (bit)
                 {
                 case 0x1:
-					player.fnb = true;
+					player.ShowDanger = true;
                     break;
                 case 0x4:
-					player.fnc = true;
+					player.ShowWaits = true;
                     break;
                 case 0x8:
-					player.fnc = true;
-					player.fnd = true;
+					player.ShowWaits = true;
+					player.ShowTiles = true;
                     break;
                 case 0x10:
-					player.fne = true;
+					player.ShowSafety = true;
                     break;
                 case 0x20:
-					player.fnf = true;
+					player.EarlyBonus = true;
                     break;
                 case 0x40:
-					player.fng = true;
+					player.MidBonus = true;
                     break;
                 case 0x80:
-					player.fnh = true;
+					player.LateBonus = true;
                     break;
                 case 0x200:
-					player.c_ = true;
+					player.FinalBonus = true;
                     break;
                 }
             }
-            if (player.fnk == 0)
+            if (player.Seat == 0)
             {
                 this.luckBonus = 0;
                 this.HasAbility = false;
@@ -167,9 +167,9 @@ namespace Mahjong
                 this.CanSeeDraws = false;
 				this.CanSeeWaits = false;
 				this.HasSpecialAbility = false;
-                Game.aiSeatWest.cex(null);
-                Game.aiSeatWest.cey(null);
-                Game.aiSeatWest.cez(null);
+                Game.aiSeatWest.SetConstantAbilityText1(null);
+                Game.aiSeatWest.SetConstantAbilityText2(null);
+                Game.aiSeatWest.SetConstantAbilityText3(null);
                 for (int j = 0; j < AbilityPanel.AbilityMasks.Length; j++)
                 {
                     uint bit = flags & AbilityPanel.AbilityMasks[j];
@@ -178,36 +178,36 @@ namespace Mahjong
                     case 0x80:
                         break;
                     case 0x1:
-                        Game.aiSeatWest.cex("テンパイすると嶺上開花でツモ");
-                        Game.aiSeatWest.cey("配牌時4枚そろう可能性が高い");
+                        Game.aiSeatWest.SetConstantAbilityText1("テンパイすると嶺上開花でツモ");
+                        Game.aiSeatWest.SetConstantAbilityText2("配牌時4枚そろう可能性が高い");
                         break;
                     case 0x4:
                         this.NextDrawPredicted = true;
-                        Game.aiSeatWest.cex("次ツモ予測 →");
+                        Game.aiSeatWest.SetConstantAbilityText1("次ツモ予測 →");
                         break;
                     case 0x8:
                         this.NextDrawPredicted = true;
                         this.NextNextDrawPredicted = true;
-                        Game.aiSeatWest.cex("次ツモ予測 →");
-                        Game.aiSeatWest.cey("その次ツモ予測");
+                        Game.aiSeatWest.SetConstantAbilityText1("次ツモ予測 →");
+                        Game.aiSeatWest.SetConstantAbilityText2("その次ツモ予測");
                         break;
                     case 0x10:
-                        Game.aiSeatWest.cex("鳴くと他人の運を吸収する");
+                        Game.aiSeatWest.SetConstantAbilityText1("鳴くと他人の運を吸収する");
                         break;
                     case 0x20:
-                        Game.aiSeatWest.cex("東場運UP 南場運DOWN");
+                        Game.aiSeatWest.SetConstantAbilityText1("東場運UP 南場運DOWN");
                         break;
                     case 0x40:
-                        Game.aiSeatWest.cex("南場運UP");
+                        Game.aiSeatWest.SetConstantAbilityText1("南場運UP");
                         break;
                     default:
                         switch (bit)
                         {
                         case 0x100:
-                            Game.aiSeatWest.cex("初心者のバカツキ状態");
+                            Game.aiSeatWest.SetConstantAbilityText1("初心者のバカツキ状態");
                             break;
                         case 0x200:
-                            Game.aiSeatWest.cex("テンパイで海底にあがり牌");
+                            Game.aiSeatWest.SetConstantAbilityText1("テンパイで海底にあがり牌");
                             break;
                         case 0x400:
                             this.CanSeeHands = true;
@@ -215,17 +215,17 @@ namespace Mahjong
                             this.CanSeeDraws = true;
 							this.CanSeeWaits = true;
 							this.HasSpecialAbility = true;
-                            Game.aiSeatWest.cex("コンピュータサポート");
+                            Game.aiSeatWest.SetConstantAbilityText1("コンピュータサポート");
                             break;
                         default:
                             switch (bit)
                             {
                             case 0x10000:
-                                Game.aiSeatWest.cex("他家の向聴数を読みます");
+                                Game.aiSeatWest.SetConstantAbilityText1("他家の向聴数を読みます");
                                 this.ReadsOpponentShanten = true;
                                 break;
                             case 0x20000:
-                                Game.aiSeatWest.cex("テンパイ時の待ち牌を読みます");
+                                Game.aiSeatWest.SetConstantAbilityText1("テンパイ時の待ち牌を読みます");
                                 this.ReadsOpponentWaits = true;
                                 break;
                             case 0x40000:
@@ -249,51 +249,51 @@ namespace Mahjong
                         break;
                     }
                 }
-                int instantKind = player.bpn();
+                int instantKind = player.GetCharacterOffset();
                 switch (instantKind)
                 {
                 case 0:
                     this.instantAbility = true;
-                    Game.aiSeatWest.cfa("瞬発特殊能力を持っていません");
+                    Game.aiSeatWest.SetInstantAbilityTitle("瞬発特殊能力を持っていません");
                     break;
                 case 1:
-                    Game.aiSeatWest.cfa("次局、西４枚+運UP");
+                    Game.aiSeatWest.SetInstantAbilityTitle("次局、西４枚+運UP");
                     break;
                 case 2:
-                    Game.aiSeatWest.cfa("のどっち覚醒モードになる");
+                    Game.aiSeatWest.SetInstantAbilityTitle("のどっち覚醒モードになる");
                     break;
                 case 3:
-                    Game.aiSeatWest.cfa("タコスを食べて運UP");
+                    Game.aiSeatWest.SetInstantAbilityTitle("タコスを食べて運UP");
                     break;
                 case 4:
-                    Game.aiSeatWest.cfa("有効リーチで一発ツモ");
+                    Game.aiSeatWest.SetInstantAbilityTitle("有効リーチで一発ツモ");
                     break;
                 case 5:
-                    Game.aiSeatWest.cfa("他家のあがり牌を読む");
+                    Game.aiSeatWest.SetInstantAbilityTitle("他家のあがり牌を読む");
                     break;
                 case 6:
-                    Game.aiSeatWest.cfa("他家ツモの手進みを5巡止める");
+                    Game.aiSeatWest.SetInstantAbilityTitle("他家ツモの手進みを5巡止める");
                     break;
                 case 8:
-                    Game.aiSeatWest.cfa("一巡の間、他家の手牌を読む");
+                    Game.aiSeatWest.SetInstantAbilityTitle("一巡の間、他家の手牌を読む");
                     break;
                 case 9:
-                    Game.aiSeatWest.cfa("他家の運を吸収する");
+                    Game.aiSeatWest.SetInstantAbilityTitle("他家の運を吸収する");
                     break;
                 case 11:
-                    Game.aiSeatWest.cfa("ニャー鳴、運大幅にUP");
+                    Game.aiSeatWest.SetInstantAbilityTitle("ニャー鳴、運大幅にUP");
                     break;
                 case 12:
-                    Game.aiSeatWest.cfa("有効リーチで一発ツモ");
+                    Game.aiSeatWest.SetInstantAbilityTitle("有効リーチで一発ツモ");
                     break;
                 case 13:
-                    Game.aiSeatWest.cfa("ステルス発動、3巡誰も鳴けない");
+                    Game.aiSeatWest.SetInstantAbilityTitle("ステルス発動、3巡誰も鳴けない");
                     break;
                 case 14:
-                    Game.aiSeatWest.cfa("次局に、初心者のバカツキ");
+                    Game.aiSeatWest.SetInstantAbilityTitle("次局に、初心者のバカツキ");
                     break;
                 }
-                if (Game.viewController.afk() == SlotKind.Slot13)
+                if (Game.viewController.GetDifficulty() == SlotKind.Slot13)
                 {
 					this.CanSeeHands = true;
 					this.CanSeeDiscards = true;
@@ -319,7 +319,7 @@ namespace Mahjong
         public void ApplySimpleAbility(FogSource player)
         {
             this.target = player;
-            player.bnh();
+            player.ApplyCharacterSkill();
         }
 
         /// <summary>能力ビットのテーブル</summary>

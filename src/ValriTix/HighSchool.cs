@@ -66,47 +66,47 @@ namespace Mahjong
         {
             try
             {
-                Game.config.cao();
-                ParameterSet data = Game.resources.csq( key );
+                Game.config.ClearCounters();
+                ParameterSet data = Game.resources.FindEntry( key );
                 if( data != null ){
                     this.school = school;
-                    this.name = data.GetString(Align.Name);
+                    this.name = data.GetString(ConfigField.Name);
 
-                    string memberName = data.GetString(Align.Member1);
+                    string memberName = data.GetString(ConfigField.Member1);
                     if (memberName == null){
-                        this.members[0] = Game.config.cap();
+                        this.members[0] = Game.config.PickCharacter();
                     }else{
-                        this.members[0] = Game.config.can( memberName );
+                        this.members[0] = Game.config.FindByName( memberName );
                     }
-                    memberName = data.GetString(Align.Member2);
+                    memberName = data.GetString(ConfigField.Member2);
                     if (memberName == null){
-                        this.members[1] = Game.config.cap();
+                        this.members[1] = Game.config.PickCharacter();
                     }else{
-                        this.members[1] = Game.config.can( memberName );
+                        this.members[1] = Game.config.FindByName( memberName );
                     }
-                    memberName = data.GetString(Align.Member3);
+                    memberName = data.GetString(ConfigField.Member3);
                     if (memberName == null){
-                        this.members[2] = Game.config.cap();
+                        this.members[2] = Game.config.PickCharacter();
                     }else{
-                        this.members[2] = Game.config.can( memberName );
+                        this.members[2] = Game.config.FindByName( memberName );
                     }
-                    memberName = data.GetString(Align.Member4);
+                    memberName = data.GetString(ConfigField.Member4);
                     if (memberName == null){
-                        this.members[3] = Game.config.cap();
+                        this.members[3] = Game.config.PickCharacter();
                     }else{
-                        this.members[3] = Game.config.can( memberName );
+                        this.members[3] = Game.config.FindByName( memberName );
                     }
-                    memberName = data.GetString(Align.Member5);
+                    memberName = data.GetString(ConfigField.Member5);
                     if (memberName == null){
-                        this.members[4] = Game.config.cap();
+                        this.members[4] = Game.config.PickCharacter();
                     }else{
-                        this.members[4] = Game.config.can( memberName );
+                        this.members[4] = Game.config.FindByName( memberName );
                     }
                 }
             }
             catch (Exception ex)
             {
-                ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+                ErrorLog.Write(this.ToString(), MethodInfo.GetCurrentMethod().Name);
                 throw ex;
             }
         }

@@ -43,28 +43,28 @@ namespace Mahjong
 				{
 					for (int i = 0; i < 82; i++)
 					{
-						Character character = Game.config.can((CardData)i);
+						Character character = Game.config.GetById((CardData)i);
 						this.characters.Add(character);
 					}
 				}
-				if (Game.viewController.fkl == false)
+				if (Game.viewController.loadedGame == false)
 				{
-					Game.config.caq(0);
-					Game.config._((int)Game.viewController.fkn, 10000);
+					Game.config.ResetOrder(0);
+					Game.config.SetOrder((int)Game.viewController.player, 10000);
 					this.round = 1;
-					this.seatKinds[0] = Game.viewController.fkn;
-					this.seatCharacters[0] = Game.config.can(this.seatKinds[0]);
+					this.seatKinds[0] = Game.viewController.player;
+					this.seatCharacters[0] = Game.config.GetById(this.seatKinds[0]);
 					this.ResetSamplePoints();
 				}
 				else
 				{
 					this.CopyMainData();
-					Game.config._((int)Game.viewController.fkn, 10000);
+					Game.config.SetOrder((int)Game.viewController.player, 10000);
 				}
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodInfo.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -84,15 +84,15 @@ namespace Mahjong
 				{
 					character.ExtraA = -1000;
 				}
-				if (character.Kind == CardData.Chara78 && Game.gameRules.frn == 0)
+				if (character.Kind == CardData.Chara78 && Game.gameRules.extraUnlocked1 == 0)
 				{
 					character.ExtraA = -1000;
 				}
-				if (character.Kind == CardData.Chara79 && Game.gameRules.fro == 0)
+				if (character.Kind == CardData.Chara79 && Game.gameRules.extraUnlocked2 == 0)
 				{
 					character.ExtraA = -1000;
 				}
-				if (character.Kind == CardData.Chara80 && Game.gameRules.frp == 0)
+				if (character.Kind == CardData.Chara80 && Game.gameRules.extraUnlocked3 == 0)
 				{
 					character.ExtraA = -1000;
 				}
@@ -103,19 +103,19 @@ namespace Mahjong
 		/// <summary>MAINのデータを自分にコピーする</summary>
 		private void CopyMainData()
 		{
-			SlotKind slot = Game.discardPile.ftn;
-			Game.viewController.afi(slot);
-			this.round = Game.discardPile.fto;
-			Game.viewController.fkn = Game.discardPile.epa(0);
+			SlotKind slot = Game.discardPile.CurrentStage;
+			Game.viewController.SetDifficulty(slot);
+			this.round = Game.discardPile.SelectedIndex;
+			Game.viewController.player = Game.discardPile.GetStatus(0);
 			for (int i = 0; i < 4; i++)
 			{
-				this.seatKinds[i] = Game.discardPile.epa(i);
-				this.seatCharacters[i] = Game.discardPile.epb(i);
+				this.seatKinds[i] = Game.discardPile.GetStatus(i);
+				this.seatCharacters[i] = Game.discardPile.GetStatusInfo(i);
 			}
 			for (int j = 0; j < 82; j++)
 			{
-				int score = Game.discardPile._(j);
-				Character character = Game.config.can((CardData)j);
+				int score = Game.discardPile.GetCount(j);
+				Character character = Game.config.GetById((CardData)j);
 				character.ExtraA = score;
 				this.characters[j] = character;
 			}
@@ -137,22 +137,22 @@ namespace Mahjong
 		}
 
 		/// <summary>試合を行う</summary>
-		public override void RunTournament()
+		public override void Execute()
 		{
 			try
 			{
-				if (Game.viewController.aek())
+				if (Game.viewController.IsBgmRequested())
 				{
-					Game.renderer.aoz("sound\\bgml013.mp3", true);
-					Game.viewController.ael();
+					Game.renderer.PlayMusic("sound\\bgml013.mp3", true);
+					Game.viewController.ClearBgmRequest();
 				}
-				Game.viewController.fke = false;
-				Game.dealer.cgl();
+				Game.viewController.HideTable = false;
+				Game.dealer.InitializePlayers();
 				this.InitTournament();
 				bool quit = false;
 				while (this.round <= 30)
 				{
-					if (Game.viewController.aer())
+					if (Game.viewController.IsClosing())
 					{
 						break;
 					}
@@ -166,43 +166,43 @@ namespace Mahjong
 					this.seatKinds[3] = CardData.Chara17;
 					for (int i = 0; i < 4; i++)
 					{
-						this.seatCharacters[i] = Game.config.can(this.seatKinds[i]);
+						this.seatCharacters[i] = Game.config.GetById(this.seatKinds[i]);
 					}
-					Game.discardPile.fto = this.round;
-					Game.viewController.fkm = this.round;
+					Game.discardPile.SelectedIndex = this.round;
+					Game.viewController.round = this.round;
 					this.stage = 0;
 					this.stageRound = this.round - 1;
 					if (this.round >= 21)
 					{
 						this.stage = 1;
 						this.stageRound = this.round - 21;
-						Game.config.car(Game.viewController.fkn);
+						Game.config.PrepareTurn(Game.viewController.player);
 					}
-					Game.dealer.chc(null, this.seatCharacters[0], Game.pool1, 0);
-					Game.dealer.chc(null, this.seatCharacters[1], Game.pool2, 1);
-					Game.dealer.chc(null, this.seatCharacters[2], Game.pool3, 2);
-					Game.dealer.chc(null, this.seatCharacters[3], Game.pool4, 3);
+					Game.dealer.ApplyPlayerAction(null, this.seatCharacters[0], Game.pool1, 0);
+					Game.dealer.ApplyPlayerAction(null, this.seatCharacters[1], Game.pool2, 1);
+					Game.dealer.ApplyPlayerAction(null, this.seatCharacters[2], Game.pool3, 2);
+					Game.dealer.ApplyPlayerAction(null, this.seatCharacters[3], Game.pool4, 3);
 					for (int j = 0; j < 4; j++)
 					{
-						Game.dealer.cgm(j, 25000);
+						Game.dealer.SetPlayerSeatValue(j, 25000);
 					}
-					Game.dealer.f_ = 0;
-					Game.humanSeat.__n44136fa355b3678a1146ad16();
-					Game.aiSeatEast.__n44136fa355b3678a1146ad16();
-					Game.aiSeatSouth.__n44136fa355b3678a1146ad16();
-					Game.aiSeatWest.__n44136fa355b3678a1146ad16();
+					Game.dealer.FirstSeat = 0;
+					Game.humanSeat.OnUnload();
+					Game.aiSeatEast.OnUnload();
+					Game.aiSeatSouth.OnUnload();
+					Game.aiSeatWest.OnUnload();
 					if (this.round == 1 || this.round == 21)
 					{
 						this.ResetSamplePoints();
-						Game.aiSeatWest.cfp(129);
-						this.eum();
+						Game.aiSeatWest.SetAbilityFlags(129);
+						this.DecideSeats();
 					}
-					this.eun();
-					Game.dealer.cgz();
+					this.DecideDealer();
+					Game.dealer.ResetCounters();
 					OpCode roundResult = this.PlayRound();
-					if (Game.viewController.aer())
+					if (Game.viewController.IsClosing())
 					{
-						Game.dealer.chz();
+						Game.dealer.ResetHandViews();
 						break;
 					}
 					if (roundResult != OpCode.Cancel && roundResult != OpCode.Skip)
@@ -224,7 +224,7 @@ namespace Mahjong
 							}
 						}
 					}
-					Game.dealer.chz();
+					Game.dealer.ResetHandViews();
 					if (quit)
 					{
 						break;
@@ -239,23 +239,23 @@ namespace Mahjong
 				{
 					if (this.round >= 31)
 					{
-						Game.gameRules.cwf(this.seatKinds[0]);
-						Game.gameRules.cwi();
-						Game.viewController.aei(ExitCode.Champion);
+						Game.gameRules.AddStar(this.seatKinds[0]);
+						Game.gameRules.Save();
+						Game.viewController.RequestExit(ExitCode.Champion);
 					}
 					else
 					{
-						Game.viewController.aei(ExitCode.Menu);
+						Game.viewController.RequestExit(ExitCode.Menu);
 					}
 				}
 				else
 				{
-					Game.viewController.aei(ExitCode.Menu);
+					Game.viewController.RequestExit(ExitCode.Menu);
 				}
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodInfo.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -266,7 +266,7 @@ namespace Mahjong
 			OpCode result;
 			try
 			{
-				Game.dealer.cha();
+				Game.dealer.ResetForNewGame();
 				result = OpCode.None;
 				this.titleText = "【　個人戦　";
 				string label = "個人";
@@ -294,73 +294,73 @@ namespace Mahjong
 					this.stageRound + 1,
 					"回戦"
 				});
-				Game.aiSeatSouth.ddp(this.titleText);
-				Game.aiSeatWest.cff(label);
-				result = Game.aiSeatSouth.ddq("開始　】");
+				Game.aiSeatSouth.SetPrefix(this.titleText);
+				Game.aiSeatWest.RefreshAbilityPanel(label);
+				result = Game.aiSeatSouth.ShowMessage("開始　】");
 				if (result == OpCode.Cancel)
 				{
 					return result;
 				}
-				Game.dealer.fqw = true;
-				while (Game.dealer.fqw && !Game.viewController.aer())
+				Game.dealer.IsTestPending = true;
+				while (Game.dealer.IsTestPending && !Game.viewController.IsClosing())
 				{
-					Game.humanSeat.__n44136fa355b3678a1146ad16();
-					Game.aiSeatEast.__n44136fa355b3678a1146ad16();
-					Game.aiSeatSouth.__n44136fa355b3678a1146ad16();
-					Game.aiSeatWest.__n44136fa355b3678a1146ad16();
+					Game.humanSeat.OnUnload();
+					Game.aiSeatEast.OnUnload();
+					Game.aiSeatSouth.OnUnload();
+					Game.aiSeatWest.OnUnload();
 					if (this.stage == 0)
 					{
-						Game.viewController.a_ = 4;
-						Game.dealer.cgo(EndRule.EastRound);
+						Game.viewController.roundLength = 4;
+						Game.dealer.RunRound(EndRule.EastRound);
 					}
 					else
 					{
-						Game.viewController.a_ = 8;
-						Game.dealer.cgo(EndRule.HalfGame);
+						Game.viewController.roundLength = 8;
+						Game.dealer.RunRound(EndRule.HalfGame);
 					}
-					if (Game.viewController.aer())
+					if (Game.viewController.IsClosing())
 					{
 						break;
 					}
 				}
-				if (!Game.viewController.aer())
+				if (!Game.viewController.IsClosing())
 				{
-					Game.discardPile.fto = this.round;
-					Game.discardPile.ftn = Game.viewController.afk();
+					Game.discardPile.SelectedIndex = this.round;
+					Game.discardPile.CurrentStage = Game.viewController.GetDifficulty();
 					for (int i = 0; i < 4; i++)
 					{
-						Game.discardPile.eoz(i, this.seatCharacters[i].Kind);
+						Game.discardPile.SetStatus(i, this.seatCharacters[i].Kind);
 					}
 					this.AdjustSamplePoints();
 					for (int j = 0; j < 82; j++)
 					{
-						Character character = Game.config.can((CardData)j);
+						Character character = Game.config.GetById((CardData)j);
 						int score = character.ExtraA;
-						Game.discardPile.epc(j, score);
+						Game.discardPile.SetCount(j, score);
 					}
-					Game.aiSeatWest.cfd();
-					Game.aiSeatSouth.ddp(this.titleText);
-					result = Game.aiSeatSouth.dds("", this.round);
+					Game.aiSeatWest.RefreshRankings();
+					Game.aiSeatSouth.SetPrefix(this.titleText);
+					result = Game.aiSeatSouth.ShowItemChoiceWide("", this.round);
 					if (result == OpCode.Cancel)
 					{
-						Game.dealer.fqw = true;
+						Game.dealer.IsTestPending = true;
 						result = OpCode.Quit;
 					}
 					else if (result == OpCode.Skip)
 					{
-						Game.dealer.fqw = true;
+						Game.dealer.IsTestPending = true;
 					}
 					else if (result == OpCode.Load)
 					{
-						Game.dealer.fqw = true;
+						Game.dealer.IsTestPending = true;
 					}
 					else if (result == OpCode.Save)
 					{
-						Game.dealer.fqw = true;
+						Game.dealer.IsTestPending = true;
 					}
 					else if (result == OpCode.Retry)
 					{
-						Game.dealer.fqw = true;
+						Game.dealer.IsTestPending = true;
 					}
 					if (result != OpCode.Quit && result != OpCode.Retry)
 					{
@@ -370,7 +370,7 @@ namespace Mahjong
 							if (this.seatCharacters[0].ExtraB > 30)
 							{
 								this.ShowNews("個人戦予選敗退");
-								Game.viewController.aei(ExitCode.Menu);
+								Game.viewController.RequestExit(ExitCode.Menu);
 								return OpCode.Quit;
 							}
 							newsResult = this.ShowNews("個人戦予選勝利");
@@ -378,7 +378,7 @@ namespace Mahjong
 						else if (this.round == 30 && this.seatCharacters[0].ExtraB != 1)
 						{
 							this.ShowNews("個人戦本戦敗退");
-							Game.viewController.aei(ExitCode.Menu);
+							Game.viewController.RequestExit(ExitCode.Menu);
 							return OpCode.Quit;
 						}
 						if (newsResult == OpCode.ReturnToTitle || newsResult == OpCode.Exit)
@@ -387,11 +387,11 @@ namespace Mahjong
 						}
 					}
 				}
-				Game.dealer.cia();
+				Game.dealer.AccumulateRiichiAndCount();
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodInfo.GetCurrentMethod().Name);
 				throw ex;
 			}
 			return result;
@@ -459,12 +459,12 @@ namespace Mahjong
 			}
 			for (int j = 1; j < 4; j++)
 			{
-				int seatScore = Game.aiSeatWest._(j);
+				int seatScore = Game.aiSeatWest.GetRankScore(j);
 				this.scoreDeltas[j] = this.CalcScoreDelta(seatScore);
-				Game.aiSeatWest.cfo(j, this.scoreDeltas[j]);
+				Game.aiSeatWest.AddSeatBonus(j, this.scoreDeltas[j]);
 			}
 			this.scoreDeltas[0] = -(this.scoreDeltas[1] + this.scoreDeltas[2] + this.scoreDeltas[3]);
-			Game.aiSeatWest.cfo(0, this.scoreDeltas[0]);
+			Game.aiSeatWest.AddSeatBonus(0, this.scoreDeltas[0]);
 			this.characters.Sort(new Comparison<Character>(this.CompareScore));
 			for (int k = 0; k < 82; k++)
 			{
@@ -500,32 +500,32 @@ namespace Mahjong
 			OpCode result;
 			try
 			{
-				Game.sceneManager.rv = Game.pointsBank;
-				Game.sceneManager.rr.__n0ead086dacc1230ae6545be3(false);
-				Game.sceneManager.ru.__n0ead086dacc1230ae6545be3(false);
-				Game.aiSeatWest.cfp(0);
-				Game.mouse.agt();
-				Game.pointsBank.__n2ccf157df06c4fe0474dbe25();
-				Game.pointsBank.__n9f54817e14d6652840d6a853();
-				OpCode newsResult = Game.dora.evo("", title, true);
+				Game.sceneManager.quinary = Game.pointsBank;
+				Game.sceneManager.primary.SetEnabled(false);
+				Game.sceneManager.quaternary.SetEnabled(false);
+				Game.aiSeatWest.SetAbilityFlags(0);
+				Game.mouse.GetPlacement();
+				Game.pointsBank.Reset();
+				Game.pointsBank.Show();
+				OpCode newsResult = Game.dora.PlayScenario("", title, true);
 				if (newsResult != OpCode.Exit && newsResult != OpCode.ReturnToTitle)
 				{
-					Game.pointsBank.__n3973e022e93220f9212c18d0();
-					if (Game.sceneManager.rr != null)
+					Game.pointsBank.Toggle();
+					if (Game.sceneManager.primary != null)
 					{
-						Game.sceneManager.rr.__n0ead086dacc1230ae6545be3(true);
+						Game.sceneManager.primary.SetEnabled(true);
 					}
-					if (Game.sceneManager.ru != null)
+					if (Game.sceneManager.quaternary != null)
 					{
-						Game.sceneManager.ru.__n0ead086dacc1230ae6545be3(true);
-						Game.aiSeatWest.cfp(769);
+						Game.sceneManager.quaternary.SetEnabled(true);
+						Game.aiSeatWest.SetAbilityFlags(769);
 					}
 				}
 				result = newsResult;
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodInfo.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodInfo.GetCurrentMethod().Name);
 				throw ex;
 			}
 			return result;

@@ -47,7 +47,7 @@ namespace Mahjong
 		/// <returns>牌安全率</returns>
 		public int GetSafety(int pai)
 		{
-			pai = TileTables.TileUtil.bjl(pai);
+			pai = TileTables.TileUtil.Normalize(pai);
 			int result = this.safety[pai];
 			return result;
 		}
@@ -56,7 +56,7 @@ namespace Mahjong
 		/// <param name="pai">牌番号。ダミーでも可</param>
 		public void MarkSafe(int pai)
 		{
-			pai = TileTables.TileUtil.bjl(pai);
+			pai = TileTables.TileUtil.Normalize(pai);
 			this.SetSafety(pai, 8100);
 		}
 
@@ -65,11 +65,11 @@ namespace Mahjong
 		{
 			for (int i = 1; i < 4; i++)
 			{
-				int seat = Game.dealer.cht(this.owner.fnk, i);
-				FogSource opponent = Game.dealer.cif()[seat];
-				if (opponent.fou != zg.None)
+				int seat = Game.dealer.GetSeatAt(this.owner.Seat, i);
+				FogSource opponent = Game.dealer.GetPlayers()[seat];
+				if (opponent.Outcome != CallState2.None)
 				{
-					int[] waits = opponent.fnm.fmi;
+					int[] waits = opponent.Hand.WaitTiles;
 					for (int j = 0; j < 47; j++)
 					{
 						if (waits[j] != 0)
@@ -86,7 +86,7 @@ namespace Mahjong
 		/// <returns>当たり牌なら真</returns>
 		public bool IsHeldByOpponent(int pai)
 		{
-			pai = TileTables.TileUtil.bjl(pai);
+			pai = TileTables.TileUtil.Normalize(pai);
 			bool result;
 			if (this.opponentWaits[pai] != 0)
 			{
@@ -101,7 +101,7 @@ namespace Mahjong
 		/// <param name="pai">牌番号</param>
 		public void AddForcedSafe(int pai)
 		{
-			pai = TileTables.TileUtil.bjl(pai);
+			pai = TileTables.TileUtil.Normalize(pai);
 			int[] array = this.discards;
 			int index = this.discardCount;
 			this.discardCount = index + 1;
@@ -122,9 +122,9 @@ namespace Mahjong
 			}
 			for (int j = 0; j < 4; j++)
 			{
-				int tile = TileTables.TileSets.bjd[j];
-				int count = Game.dealer.cij(tile);
-				if (tile == this.owner.foi || tile == Game.dealer.frg)
+				int tile = TileTables.TileSets.HonorTiles[j];
+				int count = Game.dealer.GetRoundValue(tile);
+				if (tile == this.owner.SeatWindTile || tile == Game.dealer.WindValue)
 				{
 					if (count >= 2)
 					{
@@ -150,8 +150,8 @@ namespace Mahjong
 			}
 			for (int k = 4; k < 7; k++)
 			{
-				int tile = TileTables.TileSets.bjd[k];
-				int count = Game.dealer.cij(tile);
+				int tile = TileTables.TileSets.HonorTiles[k];
+				int count = Game.dealer.GetRoundValue(tile);
 				if (count >= 2)
 				{
 					this.SetSafety(tile, 7300 + count);
@@ -168,12 +168,12 @@ namespace Mahjong
 			this.CalcSuitSafety(0);
 			this.CalcSuitSafety(10);
 			this.CalcSuitSafety(20);
-			for (int l = 0; l < Game.drawer.fpo; l++)
+			for (int l = 0; l < Game.drawer.DoraCount; l++)
 			{
-				int drawn = Game.drawer.fpp[l];
-				if (drawn >= 41 || drawn == this.owner.foi || drawn == Game.dealer.frg)
+				int drawn = Game.drawer.DoraTiles[l];
+				if (drawn >= 41 || drawn == this.owner.SeatWindTile || drawn == Game.dealer.WindValue)
 				{
-					int count = Game.dealer.cij(drawn);
+					int count = Game.dealer.GetRoundValue(drawn);
 					this.safety[drawn] = 3100 + count;
 				}
 				else
@@ -185,9 +185,9 @@ namespace Mahjong
 					}
 				}
 			}
-			for (int m = 0; m < this.owner.fpd; m++)
+			for (int m = 0; m < this.owner.Honba; m++)
 			{
-				int tile = TileTables.TileUtil.bjl(this.owner.fpe[m]);
+				int tile = TileTables.TileUtil.Normalize(this.owner.SupplyCounts[m]);
 				this.safety[tile] = 8100;
 			}
 			for (int n = 0; n < this.discardCount; n++)
@@ -201,15 +201,15 @@ namespace Mahjong
 		/// <param name="basepai">1萬や、1索の添え字</param>
 		private void CalcSuitSafety(int basepai)
 		{
-			int n1 = Game.dealer.cij(basepai + 1);
-			int n2 = Game.dealer.cij(basepai + 2);
-			int n3 = Game.dealer.cij(basepai + 3);
-			int n4 = Game.dealer.cij(basepai + 4);
-			int n5 = Game.dealer.cij(basepai + 5);
-			int n6 = Game.dealer.cij(basepai + 6);
-			int n7 = Game.dealer.cij(basepai + 7);
-			int n8 = Game.dealer.cij(basepai + 8);
-			int n9 = Game.dealer.cij(basepai + 9);
+			int n1 = Game.dealer.GetRoundValue(basepai + 1);
+			int n2 = Game.dealer.GetRoundValue(basepai + 2);
+			int n3 = Game.dealer.GetRoundValue(basepai + 3);
+			int n4 = Game.dealer.GetRoundValue(basepai + 4);
+			int n5 = Game.dealer.GetRoundValue(basepai + 5);
+			int n6 = Game.dealer.GetRoundValue(basepai + 6);
+			int n7 = Game.dealer.GetRoundValue(basepai + 7);
+			int n8 = Game.dealer.GetRoundValue(basepai + 8);
+			int n9 = Game.dealer.GetRoundValue(basepai + 9);
 			this.SetSafety(basepai + 1, 3300 + n1 + n2 + n3);
 			this.SetSafety(basepai + 2, 2200 + n1 + n2 + n3 * 2 + n4);
 			this.SetSafety(basepai + 3, 2100 + n1 + n2 * 2 + n3 + n4 * 2 + n5);
@@ -219,60 +219,60 @@ namespace Mahjong
 			this.SetSafety(basepai + 7, 2100 + n5 + n6 * 2 + n7 + n8 * 2 + n9);
 			this.SetSafety(basepai + 8, 2200 + n6 + n7 * 2 + n8 + n9);
 			this.SetSafety(basepai + 9, 3300 + n7 + n8 + n9);
-			if (this.owner.bmz(basepai + 1) != 0)
+			if (this.owner.GetDiscardCount(basepai + 1) != 0)
 			{
 				this.SetSafety(basepai + 4, 3200 + n3 + n4 + n5 * 2 + n6);
 			}
-			if (this.owner.bmz(basepai + 7) != 0)
+			if (this.owner.GetDiscardCount(basepai + 7) != 0)
 			{
 				this.SetSafety(basepai + 4, 3200 + n2 + n3 * 2 + n4 + n5);
 			}
-			if (this.owner.bmz(basepai + 2) != 0)
+			if (this.owner.GetDiscardCount(basepai + 2) != 0)
 			{
 				this.SetSafety(basepai + 5, 3200 + n4 + n5 + n6 * 2 + n7);
 			}
-			if (this.owner.bmz(basepai + 8) != 0)
+			if (this.owner.GetDiscardCount(basepai + 8) != 0)
 			{
 				this.SetSafety(basepai + 5, 3200 + n3 + n4 * 2 + n5 + n6);
 			}
-			if (this.owner.bmz(basepai + 3) != 0)
+			if (this.owner.GetDiscardCount(basepai + 3) != 0)
 			{
 				this.SetSafety(basepai + 6, 3200 + n5 + n6 + n7 * 2 + n8);
 			}
-			if (this.owner.bmz(basepai + 9) != 0)
+			if (this.owner.GetDiscardCount(basepai + 9) != 0)
 			{
 				this.SetSafety(basepai + 6, 3200 + n4 + n5 * 2 + n6 + n7);
 			}
-			if (this.owner.bmz(basepai + 4) != 0)
+			if (this.owner.GetDiscardCount(basepai + 4) != 0)
 			{
 				this.SetSafety(basepai + 1, 7100 + n1);
 			}
-			if (this.owner.bmz(basepai + 6) != 0)
+			if (this.owner.GetDiscardCount(basepai + 6) != 0)
 			{
 				this.SetSafety(basepai + 9, 7100 + n9);
 			}
-			if (this.owner.bmz(basepai + 1) != 0 && this.owner.bmz(basepai + 7) != 0)
+			if (this.owner.GetDiscardCount(basepai + 1) != 0 && this.owner.GetDiscardCount(basepai + 7) != 0)
 			{
 				this.SetSafety(basepai + 4, 6100 + n4);
 			}
-			if (this.owner.bmz(basepai + 2) != 0 && this.owner.bmz(basepai + 8) != 0)
+			if (this.owner.GetDiscardCount(basepai + 2) != 0 && this.owner.GetDiscardCount(basepai + 8) != 0)
 			{
 				this.SetSafety(basepai + 5, 6100 + n5);
 			}
-			if (this.owner.bmz(basepai + 3) != 0 && this.owner.bmz(basepai + 9) != 0)
+			if (this.owner.GetDiscardCount(basepai + 3) != 0 && this.owner.GetDiscardCount(basepai + 9) != 0)
 			{
 				this.SetSafety(basepai + 6, 6100 + n6);
 			}
-			if (this.owner.bmz(basepai + 5) != 0)
+			if (this.owner.GetDiscardCount(basepai + 5) != 0)
 			{
 				this.SetSafety(basepai + 2, 5200 + n1 + n2 + n3);
 				this.SetSafety(basepai + 8, 5200 + n7 + n8 + n9);
 			}
-			if (this.owner.bmz(basepai + 6) != 0)
+			if (this.owner.GetDiscardCount(basepai + 6) != 0)
 			{
 				this.SetSafety(basepai + 3, 5300 + n1 + n2 + n3);
 			}
-			if (this.owner.bmz(basepai + 4) != 0)
+			if (this.owner.GetDiscardCount(basepai + 4) != 0)
 			{
 				this.SetSafety(basepai + 7, 5300 + n7 + n8 + n9);
 			}
@@ -304,7 +304,7 @@ namespace Mahjong
 		{
 			if (Game.showHands && DebugLog.IsWinningTileCandidate(this.owner))
 			{
-				string str = "### 牌安全率dump " + this.owner.foa + "-----------------";
+				string str = "### 牌安全率dump " + this.owner.CharacterName + "-----------------";
 				DebugLog.WriteLog(str);
 				str = "マンズ  ";
 				for (int i = 1; i < 10; i++)
@@ -325,9 +325,9 @@ namespace Mahjong
 				}
 				DebugLog.WriteLog(str);
 				str = "字牌   ";
-				for (int l = 0; l < TileTables.TileSets.bjd.Length; l++)
+				for (int l = 0; l < TileTables.TileSets.HonorTiles.Length; l++)
 				{
-					str = str + this.FormatSafety(TileTables.TileSets.bjd[l]) + "  ";
+					str = str + this.FormatSafety(TileTables.TileSets.HonorTiles[l]) + "  ";
 				}
 				DebugLog.WriteLog(str);
 				str = "";
@@ -335,7 +335,7 @@ namespace Mahjong
 				{
 					if (this.opponentWaits[m] != 0)
 					{
-						str = str + TileTables.TileSets._[m] + " ";
+						str = str + TileTables.TileSets.Names[m] + " ";
 					}
 				}
 				if (!(str == ""))

@@ -64,9 +64,9 @@ namespace Mahjong {
 		public void Initialize(FogSource f, ArrangeMode mode, bool useFirstDanger) {
 			table = Game.dealer;
 			Hand = f;
-			Hand.fmt = mode;
+			Hand.Arrange = mode;
 			useFirstDangerBonus = useFirstDanger;
-			tileTables.fcs(f);
+			tileTables.SetPlayer(f);
 			for (int i = 0; i < 53; i ++) {
 				candidates [i].Reset ();
 			}
@@ -80,13 +80,13 @@ namespace Mahjong {
 			DiscardCandidate ai_out = candidates [i];
 
 			string text = "";
-			if (Game.messages.dqo) {
+			if (Game.messages.NextDrawPredicted) {
 					text += "向聴数:" +(ai_out.Shanten +1) +"\u3000";
 			}
-			if (Game.messages.dqp) {
+			if (Game.messages.NextNextDrawPredicted) {
 					text += "牌効率:" + ai_out.TileEfficiency +"\u3000";
 			}
-			if (Game.messages.dqq) {
+			if (Game.messages.ReadsOpponentShanten) {
 				if ( flag != default(TileTables.TileFlag) ) {
 						text += "予測ツモ:" + ai_out.UraTsumoValue;
 						text += " ロン:" + ai_out.UraRonValue;
@@ -127,7 +127,7 @@ namespace Mahjong {
 			if (c != 0) { tt = GetMinShanten(id); }
 
 			for (int i = 0; i < 14 ; i++) {
-				int c1 = Hand.fno[i] % 64;
+				int c1 = Hand.Tiles[i] % 64;
 				if (c1 == 0) { break; }
 
 				int t1 = GetMinShanten(c1);
@@ -147,8 +147,8 @@ namespace Mahjong {
 			int ans = 8200;
 			FogSource[] pl = Game.dealer.GetPlayers();
 			for (int i = 1; i < 4; i ++) { 
-				int no = Game.dealer.GetSeatAt (Hand.fnk, i);
-				int id = pl[no].bmy(c1);
+				int no = Game.dealer.GetSeatAt (Hand.Seat, i);
+				int id = pl[no].GetSafety(c1);
 				if ((0 <= id) && (ans > id)) {
 					ans = id;
 				}
@@ -156,6 +156,107 @@ namespace Mahjong {
 			return ans; 
 		}
 
+
+		/// <summary>
+		/// 手牌に牌を加えた形から、打牌候補ごとの向聴数と評価値を計算します
+		/// </summary>
+		/// <param name="tile">加える牌（0 なら加えない）</param>
+		/// <param name="mode">評価の種類</param>
+		/// <param name="excludeTile">打牌しない牌（喰い替え、0 はなし）</param>
+		/// <param name="index">GetCandidate で返す順位</param>
+		public void Analyze(int tile, TileTables.TileFlag mode, int excludeTile, int index) {
+			flag = mode;
+			targetIndex = index;
+			InitBonusTables();
+
+			int[] work = new int[14];
+			int n = 0;
+			for (int i = 0; i < 14; i++) {
+				if (Hand.Tiles[i] == 0) { break; }
+				work[n++] = Hand.Tiles[i] % 64;
+			}
+			if ((tile % 64 != 0) && (n < 14)) { work[n++] = tile % 64; }
+
+			for (int i = 0; i < 47; i++) { tileCounts[i] = 0; }
+			for (int i = 0; i < n; i++) { tileCounts[TileTables.TileUtil.Normalize(work[i])]++; }
+			for (int i = 0; i < 47; i++) {
+				if (tileCounts[i] != 0) { AddHandBonus(i); }
+			}
+
+			int exclude = TileTables.TileUtil.Normalize(excludeTile);
+			candidateCount = 0;
+			for (int pass = 0; (pass < 2) && (candidateCount == 0); pass++) {
+				for (int i = 0; i < 53; i++) { candidates[i].Reset(); }
+				for (int i = 0; i < n; i++) {
+					int c = work[i];
+					DiscardCandidate ai_out = candidates[c];
+					if (ai_out.Shanten != 14) { continue; }					//同じ牌は一度だけ
+					if ((pass == 0) && (exclude != 0) && (TileTables.TileUtil.Normalize(c) == exclude)) { continue; }
+
+					ai_out.SeatWind = c;
+					ai_out.SetHand(Hand, work);
+					ai_out.isRiichi = (mode != TileTables.TileFlag.None);
+
+					//打牌後の向聴数
+					analyzer.CopyFrom(Hand.Hand);
+					analyzer.Add(tile);
+					analyzer.Remove(c);
+					analyzer.Update(0);
+					ai_out.ShantenBase = analyzer.Shanten;
+					ai_out.Shanten = analyzer.Shanten - 1;
+					ai_out.tileWind = analyzer.Wind;
+
+					//残す価値
+					targetTile = TileTables.TileUtil.Normalize(c);
+					ai_out.BaseScore = CalcEvaluation();
+
+					//有効牌
+					lastDiscard = c;
+					CountEffectiveTiles();
+					if (Hand.MeldCount > 0) { AddCallBonus(); }
+					if (CheckKokushi(ai_out.Shanten)) { AddFreshTileBonus(); }
+					int eff = 0;
+					for (int k = 0; k < TileTables.TileSets.AllTiles.Length; k++) {
+						int t = TileTables.TileSets.AllTiles[k];
+						if (effectiveTiles[t] > 0) { eff += effectiveTiles[t] * Hand.GetRemainingCount(t); }
+					}
+					ai_out.TileEfficiency = eff;
+
+					ai_out.redDoraCount = 0;
+					for (int k = 0; k < n; k++) {
+						if ((work[k] >= 50) && (work[k] <= 52)) { ai_out.redDoraCount++; }
+					}
+					if ((c >= 50) && (c <= 52)) { ai_out.redDoraCount--; }
+
+					ai_out.Evaluation = eff * 10 - ai_out.BaseScore;
+					ai_out.EvaluationDetail = defenseWeights[targetTile];
+					ai_out.SafetyScore = GetMinShanten(c);
+					ai_out.DangerScore = 8200 - ai_out.SafetyScore;
+					ai_out.RonValue = eff;
+					ai_out.TsumoValue = ai_out.Evaluation;
+					ai_out.UraRonValue = eff;
+					ai_out.UraTsumoValue = ai_out.Evaluation + ai_out.SafetyScore / 100;
+
+					//評価順に並べる
+					int j = candidateCount++;
+					while ((j > 0) && (CompareCandidates(rankedCandidates[j - 1], ai_out) > 0)) {
+						rankedCandidates[j] = rankedCandidates[j - 1];
+						j--;
+					}
+					rankedCandidates[j] = ai_out;
+				}
+			}
+			bestIndex = 0;
+		}
+
+		/// <summary>
+		/// 牌を加えた手牌を評価し、指定の順位の打牌候補を返します
+		/// </summary>
+		public DiscardCandidate GetCandidate(int tile, int rank) {
+			Analyze(tile, TileTables.TileFlag.None, 0, rank);
+			if (targetIndex >= candidateCount) { return workCandidate; }
+			return rankedCandidates[targetIndex];
+		}
 
 		//*********************************************************
 		//ここから内部計算用関数、配列初期化
@@ -175,17 +276,17 @@ namespace Mahjong {
 			for (int i = 0; i < 47; i++) {
 			    attackWeights[i] = baseWeightTable[i] * 10; defenseWeights[i] = midWeightTable[i] * 10; edgeWeights[i] = edgeWeightTable[i] * 10;
 			}
-			handTurn = Hand.fnt;
-			for (int i=0 ; i<Game.drawer.fpo ; i++) {
-				attackWeights[Game.drawer.fpp[i]] += handBonus;
-				defenseWeights[Game.drawer.fpp[i]] += handBonus;
+			handTurn = Hand.MeldCount;
+			for (int i=0 ; i<Game.drawer.DoraCount ; i++) {
+				attackWeights[Game.drawer.DoraTiles[i]] += handBonus;
+				defenseWeights[Game.drawer.DoraTiles[i]] += handBonus;
 				if ( useFirstDangerBonus == true) {
-					attackWeights[Game.drawer.fpq[i]] += firstDangerBonus;
-					defenseWeights[Game.drawer.fpq[i]] += firstDangerBonus;
+					attackWeights[Game.drawer.UraDoraTiles[i]] += firstDangerBonus;
+					defenseWeights[Game.drawer.UraDoraTiles[i]] += firstDangerBonus;
 				}
 			}
-			attackWeights[TileTables.TileSets.bjd[(int)table.WindOfRound]] += windBonus;
-			attackWeights[TileTables.TileSets.bjd[(int)Hand.foh]] += windBonus;
+			attackWeights[TileTables.TileSets.HonorTiles[(int)table.WindOfRound]] += windBonus;
+			attackWeights[TileTables.TileSets.HonorTiles[(int)Hand.SeatWind]] += windBonus;
 		}
 
 		/// <summary>
@@ -209,7 +310,7 @@ namespace Mahjong {
 			attackWeights[c] += handBonus;
 			defenseWeights[c] += handBonus;
 
-			if ((Hand.bna(c) > 0) && (c < 31)) {
+			if ((Hand.GetRemainingCount(c) > 0) && (c < 31)) {
 				int id = c % 10;
 				if (id == 1) {
 					attackWeights[c + 1] += ryanmenBonus;
@@ -230,8 +331,8 @@ namespace Mahjong {
 		/// 鳴きボーナス(calc_evalper専用)
 		/// </summary>
 		private void AddCallBonus() {
-			for (int i = 0; i < global::TileTables.fbz.Length; i++) {
-				effectiveTiles [global::TileTables.fbz[i]] = 1;
+			for (int i = 0; i < TileTables.YakuhaiTiles.Length; i++) {
+				effectiveTiles [TileTables.YakuhaiTiles[i]] = 1;
 			}
 		}
 
@@ -239,8 +340,8 @@ namespace Mahjong {
 		/// なま牌の役満ボーナス(calc_evalper専用)
 		/// </summary>
 		private void AddFreshTileBonus() {
-			for (int i = 0; i < TileTables.TileSets.bjj.Length; i++) {
-				int c = TileTables.TileSets.bjj[i];
+			for (int i = 0; i < TileTables.TileSets.AllTiles.Length; i++) {
+				int c = TileTables.TileSets.AllTiles[i];
 				if (tileCounts[c] <= 1) { effectiveTiles [c] = 1; }
 			}
 		}
@@ -267,15 +368,15 @@ namespace Mahjong {
 				int mai_2;
 				int mod = targetTile % 10;
 				if (mod == 1) { //先頭
-					mai_2 = Hand.bna(targetTile + 1);
+					mai_2 = Hand.GetRemainingCount(targetTile + 1);
 					ans += attackWeights[targetTile + 1] * mai_2/4;
 				} else if (mod == 9) {//ラスト
-					mai_2 = Hand.bna(targetTile - 1);
+					mai_2 = Hand.GetRemainingCount(targetTile - 1);
 					ans += attackWeights[targetTile - 1] * mai_2/4;
 				} else {	//その他
-					mai_2 = Hand.bna(targetTile + 1);
+					mai_2 = Hand.GetRemainingCount(targetTile + 1);
 					ans += attackWeights[targetTile + 1] * mai_2/4;
-					mai_2 = Hand.bna(targetTile - 1);
+					mai_2 = Hand.GetRemainingCount(targetTile - 1);
 					ans += attackWeights[targetTile - 1] * mai_2/4;
 				}
 			}
@@ -286,13 +387,13 @@ namespace Mahjong {
 		/// 有効牌カウント用関数
 		/// </summary>
 		private void CountEffectiveTiles() {
-			for (int i = 0; i < TileTables.TileSets.bjj.Length; i ++) {
-				effectiveTiles[TileTables.TileSets.bjj[i]] = 0;
+			for (int i = 0; i < TileTables.TileSets.AllTiles.Length; i ++) {
+				effectiveTiles[TileTables.TileSets.AllTiles[i]] = 0;
 			}
 
-			int t = TileTables.TileUtil.bjl(lastDiscard);
-			for (int i = 0; i < global::TileTables.fby.Length; i ++) { 
-				int c = global::TileTables.fby[i];
+			int t = TileTables.TileUtil.Normalize(lastDiscard);
+			for (int i = 0; i < TileTables.TileSets.HonorTiles.Length; i ++) { 
+				int c = TileTables.TileSets.HonorTiles[i];
 				if ((c != t) && (tileCounts[c] != 0)) {
 					effectiveTiles[c] = 1;
 				}
@@ -478,14 +579,14 @@ namespace Mahjong {
 				string text;
 				text  = "#=" + r  + " --AI_捨て牌分析data  S=" +
 							Shanten + " " + tileWind + " o[" +
-							TileTables.TileSets._[SeatWind] + "] 1[" +
-							TileTables.TileSets._[hand.fpb] + "] 2[" +
-							TileTables.TileSets._[hand.fpc] + "]";
+							TileTables.TileSets.Names[SeatWind] + "] 1[" +
+							TileTables.TileSets.Names[hand.WaitCount] + "] 2[" +
+							TileTables.TileSets.Names[hand.TileCount] + "]";
 				DebugLog.WriteLog(text);
 				text = " 手牌 = ";
 				for (int i = 0; i < 14; i++) {
 					if (handSnapshot[i] != 0) {
-						text += TileTables.TileSets._[handSnapshot[i]];
+						text += TileTables.TileSets.Names[handSnapshot[i]];
 					}
 				}
 				DebugLog.WriteLog(text);

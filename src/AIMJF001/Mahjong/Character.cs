@@ -36,7 +36,7 @@ namespace Mahjong
                 for (int lp1 = 0; lp1 < 2; lp1++)
                 {
                     //一位獲得数のウインドウ色
-                    if (Game.viewController.afl() == 0)
+                    if (Game.viewController.GetDifficultyIndex() == 0)
                     {
                         flagTable[lp, lp1] = 0x7c0000;
                     }
@@ -177,7 +177,7 @@ namespace Mahjong
 
                 if (unknownTexture == null)
                 {
-                    params_ = Game.resources.csq("不明人");
+                    params_ = Game.resources.FindEntry("不明人");
                     //画像名
                     unknownTexture = TextureCache.LoadTexture(params_.GetString((ConfigField)1), 0x0f0f0f);
                     //肩書の場所
@@ -188,7 +188,7 @@ namespace Mahjong
                     unknownRectCopy = unknownRect;
                 }
                 kind = cgNo;
-                params_ = Game.resources.csq(strRes + "01");
+                params_ = Game.resources.FindEntry(strRes + "01");
                 if (params_ != null)
                 {
                     //画像名
@@ -211,7 +211,7 @@ namespace Mahjong
 
                 }
 
-                params_ = Game.resources.csq(strRes + "02");
+                params_ = Game.resources.FindEntry(strRes + "02");
                 if (params_ != null)
                 {
                
@@ -228,7 +228,7 @@ namespace Mahjong
                 }
 
                 //その下の一位獲得数ウインドウ
-                params_ = Game.resources.csq(strRes + "03");
+                params_ = Game.resources.FindEntry(strRes + "03");
                 if (params_ != null)
                 {
                 
@@ -254,7 +254,7 @@ namespace Mahjong
                 }
 
                 //期待値ゲージ
-                params_ = Game.resources.csq(strRes + "04");
+                params_ = Game.resources.FindEntry(strRes + "04");
                 if (params_ != null)
                 {
             
@@ -263,7 +263,7 @@ namespace Mahjong
                 }
                 for (int lp = 0; lp < 2; lp++)
                 {
-                    params_ = Game.resources.csq(strRes + "2" + lp);
+                    params_ = Game.resources.FindEntry(strRes + "2" + lp);
                     if (params_ != null)
                     {
                         for (int ck = 0; ck < 3; ck++)
@@ -304,7 +304,7 @@ namespace Mahjong
             }
             catch (Exception e)
             {
-                ErrorLog.yt(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw e;
 
             }
@@ -360,7 +360,7 @@ namespace Mahjong
   
         public void SelectRow(int nType2, int unMatch, int unMove, int unLeft, int unLast, int unStart)
         {
-            int ku = Game.viewController.afl();
+            int ku = Game.viewController.GetDifficultyIndex();
             critValue = critTable[ku, rowIndex];
             dodgeValue = dodgeTable[ku, rowIndex];
             if (nType2 == 0)
@@ -381,7 +381,7 @@ namespace Mahjong
 
         public void SelectClampedRow(int nType2, int unMatch, int unMove, int unLeft, int unLast, int unStart)
         {
-            int ku = Game.viewController.afl();
+            int ku = Game.viewController.GetDifficultyIndex();
             critValue = critTable[ku, rowIndex];
             dodgeValue = dodgeTable[ku, rowIndex];
             if (nType2 == 0)
@@ -468,7 +468,7 @@ namespace Mahjong
         /// </summary>
         public global::Game Team
         {
-            get { return global::Game.nf1; }
+            get { return global::Game.Current; }
         }
 
         /// <summary>

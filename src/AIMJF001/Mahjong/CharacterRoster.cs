@@ -21,7 +21,7 @@ namespace Mahjong
         {
             for (int lp = 0; lp < CharacterCount; lp++)
             {
-                if (Game.sceneManager.fkb != GamePhase.中回情報)
+                if (Game.sceneManager.State != GamePhase.Running)
                 {
                     return;
                 }
@@ -49,7 +49,7 @@ namespace Mahjong
                 }
             }
 
-            ErrorLog.ys(strPlayer + "：キャラ名がありませんでした");
+            ErrorLog.Write(strPlayer + "：キャラ名がありませんでした");
             return null;
         }
 
@@ -74,6 +74,15 @@ namespace Mahjong
             }
         }
 
+        /// <summary>
+        /// 抽選でキャラを取得する
+        /// </summary>
+        /// <returns>キャラ</returns>
+        public Character PickCharacter()
+        {
+            return GetById(PickNextCharacter());
+        }
+
         public void ResetOrder(int startValue)
         {
             pickCounter = 0;
@@ -88,15 +97,15 @@ namespace Mahjong
             orders[CharacterCount - 1] = 10000;
 
             //プレーヤーが出ていないときはＡＩを固定する
-            if (Game.gameRules.frn == 0)
+            if (Game.gameRules.extraUnlocked1 == 0)
             {
                 orders[CharacterCount - 4] = 10000;
             }
-            if (Game.gameRules.fro == 0)
+            if (Game.gameRules.extraUnlocked2 == 0)
             {
                 orders[CharacterCount - 3] = 10000;
             }
-            if (Game.gameRules.frp == 0)
+            if (Game.gameRules.extraUnlocked3 == 0)
             {
                 orders[CharacterCount - 2] = 10000;
             }
@@ -137,15 +146,15 @@ namespace Mahjong
             //上の人物を選考から漏らす
             int max = CharacterCount - 4;
 
-            if (Game.gameRules.frn != 0)
+            if (Game.gameRules.extraUnlocked1 != 0)
             {
                 max++;
             }
-            if (Game.gameRules.fro != 0)
+            if (Game.gameRules.extraUnlocked2 != 0)
             {
                 max++;
             }
-            if (Game.gameRules.frp != 0)
+            if (Game.gameRules.extraUnlocked3 != 0)
             {
                 max++;
             }

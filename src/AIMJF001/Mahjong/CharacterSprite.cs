@@ -54,7 +54,7 @@ namespace Mahjong
         {
             try
             {
-                if (Game.sceneManager.fkb != GamePhase.中回情報)
+                if (Game.sceneManager.State != GamePhase.Running)
                 {
                     return;
                 }
@@ -71,7 +71,7 @@ namespace Mahjong
             }
             catch (Exception e)
             {
-                ErrorLog.yt(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw e;
             }
         }
@@ -119,14 +119,14 @@ namespace Mahjong
             {
                 if (texture != null)
                 {
-                    Game.sceneManager.sf.Draw(texture, bounds,
+                    Game.sceneManager.sprite.Draw(texture, bounds,
                         new Microsoft.DirectX.Vector3((float)0, (float)0, (float)0),
                         new Microsoft.DirectX.Vector3((float)location.X, (float)location.Y, (float)0), (int)tint);
                 }
             }
             catch (Exception e)
             {
-                ErrorLog.yt(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw e;
             }
         }

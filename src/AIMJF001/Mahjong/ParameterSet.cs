@@ -38,6 +38,43 @@ namespace Mahjong
         uint[] uints;
 
         /// <summary>
+        /// 設定の一行（"#キー,値,名前=値,…"）を読む
+        /// </summary>
+        /// <param name="line">設定行</param>
+        public ParameterSet(string line)
+        {
+            strings = new string[MaxParameters];
+            floats = new float[MaxParameters];
+            ints = new int[MaxParameters];
+            uints = new uint[MaxParameters];
+
+            string[] items = line.Split(',');
+            int count = Math.Min(items.Length, MaxParameters);
+            for (int i = 0; i < MaxParameters; i++)
+            {
+                strings[i] = "";
+            }
+            for (int i = 0; i < count; i++)
+            {
+                // "幅=792" の様に名前が付いていれば値は = の後
+                string item = items[i].Trim();
+                int eq = item.IndexOf('=');
+                if (eq >= 0)
+                {
+                    item = item.Substring(eq + 1).Trim();
+                }
+                strings[i] = item;
+
+                // 数値（0x で始まれば１６進、数値でなければ０）
+                ints[i] = DebugLog.ParseNumber(item);
+                uints[i] = unchecked((uint)ints[i]);
+                floats[i] = ints[i];
+            }
+            parameterCount = (ConfigField)count;
+            dataName = strings[0];
+        }
+
+        /// <summary>
         /// 文字列型のデータ取得（パラメータ番号は０番目）
         /// </summary>
         /// <returns>当該パラメータ</returns>
@@ -78,7 +115,7 @@ namespace Mahjong
                 _e[1] = _f;
                 _e[2] = " prmNo=";
                 _e[3] = parameterCount;
-                ErrorLog.ys(String.Concat(_e));
+                ErrorLog.Write(String.Concat(_e));
             }
             return uints[(int)_f];
         }
@@ -97,7 +134,7 @@ namespace Mahjong
                 _e[1] = _f;
                 _e[2] = " prmNo=";
                 _e[3] = parameterCount;
-                ErrorLog.ys(String.Concat(_e));
+                ErrorLog.Write(String.Concat(_e));
             }
             return ints[(int)_f];
         }
@@ -130,7 +167,7 @@ namespace Mahjong
                 _e[1] = _f;
                 _e[2] = " prmNo=";
                 _e[3] = parameterCount;
-                ErrorLog.ys(String.Concat(_e));
+                ErrorLog.Write(String.Concat(_e));
             }
             return floats[(int)_f];
         }
@@ -190,12 +227,12 @@ namespace Mahjong
             {
                 string str;
                 str = "-----パラメータ:" + dataName;
-                Game.logger.ym(str);
+                Game.logger.LogStatus(str);
 
             }
             catch (Exception e)
             {
-                ErrorLog.yt(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw e;
             }
         }

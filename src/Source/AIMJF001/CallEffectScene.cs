@@ -23,13 +23,13 @@ namespace Mahjong
         }
         public override void Reset()
         {
-            if (Game.sceneManager.phase != GamePhase.Playing)
+            if (Game.sceneManager.State != GamePhase.Running)
             {
                 return;
             }
-            this.pictures.SetCapacity(11);
-            this.labels.SetCapacity(0);
-            this.tooltips.SetCapacity(24);
+            this.pictures.Allocate(11);
+            this.labels.Allocate(0);
+            this.tooltips.Allocate(24);
             this.currentCall = CallKind2.None;
             this.toggleMode = true;
         }
@@ -55,9 +55,9 @@ namespace Mahjong
         {
             try
             {
-                this.pictures.Clear();
-                this.tooltips.Clear();
-                this.labels.Clear();
+                this.pictures.ClearAll();
+                this.tooltips.ClearAll();
+                this.labels.ClearAll();
                 if (this.resultPanel == null)
                 {
                     this.resultPanel = new RoundResultPanel(10);
@@ -65,13 +65,13 @@ namespace Mahjong
             }
             catch (Exception ex)
             {
-                ErrorLog.Record(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw ex;
             }
         }
         public override void Toggle()
         {
-            if (Game.sceneManager.canToggle)
+            if (Game.sceneManager.Paused)
             {
                 if (this.toggleMode)
                 {
@@ -91,8 +91,8 @@ namespace Mahjong
             base.Draw(i);
             if (this.currentCall != CallKind2.None)
             {
-                GameData.OpCode op = Game.viewController.GetCurrentOp();
-                if (op == GameData.OpCode.Op7340039 || op == GameData.OpCode.Op7340032 || op == GameData.OpCode.Op47 || op == GameData.OpCode.Op48)
+                GameData.OpCode op = Game.viewController.PeekCommand();
+                if (op == GameData.OpCode.Ext7 || op == GameData.OpCode.Ext0 || op == GameData.OpCode.Op47 || op == GameData.OpCode.Op48)
                 {
                     this.elapsed = 1000.0;
                 }
@@ -121,13 +121,13 @@ namespace Mahjong
                     }
                     else if (this.currentCall == CallKind2.Tsumo)
                     {
-                        Game.dealer.seats[this.callerSeat].handView.SetOpen(true);
+                        Game.dealer.Players[this.callerSeat].SetOpen(true);
                         this.tsumoSprite.location = start;
                         this.pictures.Add(this.tsumoSprite);
                     }
                     else if (this.currentCall == CallKind2.Ron)
                     {
-                        Game.dealer.seats[this.callerSeat].handView.SetOpen(true);
+                        Game.dealer.Players[this.callerSeat].SetOpen(true);
                         this.ronSprite.location = start;
                         this.pictures.Add(this.ronSprite);
                     }
@@ -143,7 +143,7 @@ namespace Mahjong
                 }
                 else if (this.elapsed >= this.duration)
                 {
-                    Game.dealer.seats[this.callerSeat].handView.SetOpen(false);
+                    Game.dealer.Players[this.callerSeat].SetOpen(false);
                     this.HideCallSprites();
                     this.currentCall = CallKind2.None;
                 }
@@ -217,6 +217,35 @@ namespace Mahjong
         public override void Hide()
         {
             base.Hide();
+        }
+        // 鳴き・リーチ・和了の文字を、その席から中央へ動かして見せる
+        public void ShowCallEffect(int seat, CallKind2 call)
+        {
+            this.callerSeat = seat;
+            this.elapsed = 0.0;
+            this.duration = 1.5;
+            this.currentCall = call;
+        }
+        // 和了の結果（役、符と翻、点数）を見せる
+        public void ShowWinPanel(RoundPhase phase, bool dealer, ScoreResult result, string[] lines, int[] scores)
+        {
+            int n = 2;
+            for (int i = 0; i < result.Yaku.Count && n < 11; i++)
+            {
+                lines[n++] = result.Yaku[i] + "　" + (result.YakuHan[i] >= 13 ? "役満" : result.YakuHan[i] + "翻");
+            }
+            if (result.Dora > 0)
+            {
+                lines[n++] = "ドラ　" + result.Dora + "翻";
+            }
+            string limit = result.Fu + "符" + result.Han + "翻";
+            if (result.Han >= 13) limit = "役満";
+            else if (result.Han >= 11) limit = "三倍満";
+            else if (result.Han >= 8) limit = "倍満";
+            else if (result.Han >= 6) limit = "跳満";
+            else if (result.Han == 5 || (result.Fu << (result.Han + 2)) >= 2000) limit = "満貫";
+            lines[1] = (dealer ? "親　" : "子　") + limit + "　" + result.Points + "点";
+            this.ShowCallPanel(phase, lines, scores);
         }
         public void ShowCallPanel(RoundPhase phase, string[] names, int[] scores)
         {

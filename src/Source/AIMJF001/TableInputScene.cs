@@ -364,14 +364,14 @@ namespace Mahjong
         }
         public override void Reset()
         {
-            if (Game.sceneManager.phase != GamePhase.Playing)
+            if (Game.sceneManager.State != GamePhase.Running)
             {
                 return;
             }
             this.toggleMode = false;
-            this.pictures.SetCapacity(291);
-            this.labels.SetCapacity(25);
-            this.tooltips.SetCapacity(24);
+            this.pictures.Allocate(291);
+            this.labels.Allocate(25);
+            this.tooltips.Allocate(24);
             int num = 0;
             this.pictures.SetOrder(num++, 0);
             this.pictures.SetOrder(num++, 285);
@@ -481,12 +481,12 @@ namespace Mahjong
         {
             try
             {
-                this.pictures.Clear();
-                this.tooltips.Clear();
-                this.labels.Clear();
-                Game.roundState.ClearHands();
-                Game.roundState.ClearWalls();
-                Game.dealer.Prepare();
+                this.pictures.ClearAll();
+                this.tooltips.ClearAll();
+                this.labels.ClearAll();
+                Game.roundState.ResetAllTiles();
+                Game.roundState.ResetSideModes();
+                Game.dealer.ResetPlayerTurns();
                 this.tooltips.Add(this.tileLayer);
                 this.tooltips.Add(this.tileInfoLabel);
                 this.abilityActive = false;
@@ -496,7 +496,7 @@ namespace Mahjong
             }
             catch (Exception ex)
             {
-                ErrorLog.Record(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(base.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw ex;
             }
         }
@@ -538,7 +538,7 @@ namespace Mahjong
                 Game.humanSeat.tileInfoLabel.SetTile(0);
             }
             if (this.abilityActive)            {
-                int step = Game.messages.remaining;
+                int step = Game.messages.LuckBonus;
                 this.abilitySprite.location.Y = TableInputScene.abilityOffsets[step];
                 if (step <= 0)
                 {
@@ -587,18 +587,18 @@ namespace Mahjong
         {
             GameData.UpdateResult result = GameData.UpdateResult.None;
             this.tooltips.HandleInput(placement);
-            if (placement.Owner == Board.Down)
+            if (placement.Owner == Board.Key)
             {
                 if (placement.X <= this.hitAreas[0, 2] && placement.X >= this.hitAreas[0, 0] && placement.Y <= this.hitAreas[0, 3] && placement.Y >= this.hitAreas[0, 1])
                 {
-                    int num = Game.roundState.HitTestTile(placement.X, placement.Y);
+                    int num = Game.roundState.GetTileValueAt(placement.X, placement.Y);
                     if (num != 0)
                     {
                         Game.viewController.PostTile(num);
                     }
                     else
                     {
-                        Game.viewController.PostOp(GameData.OpCode.Op47);
+                        Game.viewController.PushCommand(GameData.OpCode.Op47);
                     }
                     Game.mouse.ClearClick();
                     result = GameData.UpdateResult.Handled;
@@ -608,88 +608,88 @@ namespace Mahjong
                     if (placement.X <= this.hitAreas[1, 2] && placement.X >= this.hitAreas[1, 0] && placement.Y <= this.hitAreas[1, 3] && placement.Y >= this.hitAreas[1, 1])
                     {
                         Game.logger.LogDetail("右手牌 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.handDrawModes[1] == DrawMode.Open)
+                        if (Game.roundState.SeatTileModes[1] == DrawMode.FaceUp)
                         {
-                            Game.roundState.handDrawModes[1] = DrawMode.Normal;
+                            Game.roundState.SeatTileModes[1] = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.handDrawModes[1] = DrawMode.Open;
+                            Game.roundState.SeatTileModes[1] = DrawMode.FaceUp;
                         }
                         int[] ma = new int[15];
-                        Game.roundState.ShowRightHand(ma, 0);
+                        Game.roundState.ShowRightScores(ma, 0);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[2, 2] && placement.X >= this.hitAreas[2, 0] && placement.Y <= this.hitAreas[2, 3] && placement.Y >= this.hitAreas[2, 1])
                     {
                         Game.logger.LogDetail("上手牌 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.handDrawModes[2] == DrawMode.Open)
+                        if (Game.roundState.SeatTileModes[2] == DrawMode.FaceUp)
                         {
-                            Game.roundState.handDrawModes[2] = DrawMode.Normal;
+                            Game.roundState.SeatTileModes[2] = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.handDrawModes[2] = DrawMode.Open;
+                            Game.roundState.SeatTileModes[2] = DrawMode.FaceUp;
                         }
                         int[] mb = new int[15];
-                        Game.roundState.ShowTopHand(mb, 0);
+                        Game.roundState.ShowBottomScores(mb, 0);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[3, 2] && placement.X >= this.hitAreas[3, 0] && placement.Y <= this.hitAreas[3, 3] && placement.Y >= this.hitAreas[3, 1])
                     {
                         Game.logger.LogDetail("左手牌 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.handDrawModes[3] == DrawMode.Open)
+                        if (Game.roundState.SeatTileModes[3] == DrawMode.FaceUp)
                         {
-                            Game.roundState.handDrawModes[3] = DrawMode.Normal;
+                            Game.roundState.SeatTileModes[3] = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.handDrawModes[3] = DrawMode.Open;
+                            Game.roundState.SeatTileModes[3] = DrawMode.FaceUp;
                         }
                         int[] mc = new int[15];
-                        Game.roundState.ShowLeftHand(mc, 0);
+                        Game.roundState.ShowLeftScores(mc, 0);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[4, 2] && placement.X >= this.hitAreas[4, 0] && placement.Y <= this.hitAreas[4, 3] && placement.Y >= this.hitAreas[4, 1])
                     {
                         Game.logger.LogDetail("ドラ山 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.doraWallMode == DrawMode.OpenWall)
+                        if (Game.roundState.MainTileMode == DrawMode.FaceUp)
                         {
-                            Game.roundState.doraWallMode = DrawMode.Normal;
+                            Game.roundState.MainTileMode = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.doraWallMode = DrawMode.OpenWall;
+                            Game.roundState.MainTileMode = DrawMode.FaceUp;
                         }
                         int[] md = new int[18];
-                        Game.roundState.ShowDoraWall(0, md);
+                        Game.roundState.ArrangeHandRow(0, md);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[5, 2] && placement.X >= this.hitAreas[5, 0] && placement.Y <= this.hitAreas[5, 3] && placement.Y >= this.hitAreas[5, 1])
                     {
                         Game.logger.LogDetail("AI_山牌 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.wallMode == DrawMode.OpenWall)
+                        if (Game.roundState.SideTileMode == DrawMode.FaceUp)
                         {
-                            Game.roundState.wallMode = DrawMode.Normal;
+                            Game.roundState.SideTileMode = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.wallMode = DrawMode.OpenWall;
+                            Game.roundState.SideTileMode = DrawMode.FaceUp;
                         }
                         int[] me = new int[18];
-                        Game.roundState.ShowWall(false, me);
+                        Game.roundState.ArrangeDiscardRow(false, me);
                         Game.mouse.ClearClick();
                     }
                     else
                     {
-                        Game.viewController.PostOp(GameData.OpCode.Op47);
+                        Game.viewController.PushCommand(GameData.OpCode.Op47);
                         Game.mouse.ClearClick();
                         result = GameData.UpdateResult.Handled;
                     }
                 }
                 else
                 {
-                    Game.viewController.PostOp(GameData.OpCode.Op47);
+                    Game.viewController.PushCommand(GameData.OpCode.Op47);
                     Game.mouse.ClearClick();
                     result = GameData.UpdateResult.Handled;
                 }

@@ -38,6 +38,14 @@ namespace App.Audio
 		}
 
 		/// <summary>
+		/// ２点の差から角度を度の値として返す
+		/// </summary>
+		public static float DirectionAngle(Microsoft.DirectX.Vector3 dmXY, Microsoft.DirectX.Vector3 dmWk)
+		{
+			return (float)(SlopeAngle(dmXY, dmWk) * 180 / Math.PI);
+		}
+
+		/// <summary>
 		/// ２点間の角度を９０度単位に丸めて返す
 		/// </summary>
 		/// <param name="dmXY"></param>

@@ -47,10 +47,10 @@ namespace Mahjong
 			// ＤＸオブジェクトを使用するかどうか
 			this.toggleMode = false;
 			// 描画画像数
-			this.pictures.SetCapacity(3);
+			this.pictures.Allocate(3);
 
-			this.tooltips.SetCapacity(38);
-			this.labels.SetCapacity(5);
+			this.tooltips.Allocate(38);
+			this.labels.Allocate(5);
 		}
 
 		/// <summary>
@@ -160,16 +160,16 @@ namespace Mahjong
 				iTop = 170;
 				iSpan = 50;
 
-				decideButton.Place( (GameData.OpCode)35, Anchor.Default, (Alignment)0, iLeft, iTop );
-				loadButton.Place( (GameData.OpCode)42, Anchor.Default, (Alignment)0, iLeft, iTop+iSpan );
-				backButton.Place( (GameData.OpCode)37, Anchor.Default, (Alignment)0, iLeft, iTop+iSpan*2 );
+				decideButton.Setup( (GameData.OpCode)35, Anchor.Default, (Alignment)0, iLeft, iTop );
+				loadButton.Setup( (GameData.OpCode)42, Anchor.Default, (Alignment)0, iLeft, iTop+iSpan );
+				backButton.Setup( (GameData.OpCode)37, Anchor.Default, (Alignment)0, iLeft, iTop+iSpan*2 );
 
 				// ボタン文字
 				int iFontLeft=0;
 				int iFontTop=6;
-				decideButton.SetCaption((TextStyle)3, "決定", Color.White, iFontLeft, iFontTop );
-				loadButton.SetCaption((TextStyle)3, "ロード", Color.White, iFontLeft, iFontTop );
-				backButton.SetCaption((TextStyle)3, "戻る", Color.White, iFontLeft, iFontTop );
+				decideButton.SetLabel((TextStyle)3, "決定", Color.White, iFontLeft, iFontTop );
+				loadButton.SetLabel((TextStyle)3, "ロード", Color.White, iFontLeft, iFontTop );
+				backButton.SetLabel((TextStyle)3, "戻る", Color.White, iFontLeft, iFontTop );
 			}
 		}
 
@@ -308,7 +308,7 @@ namespace Mahjong
 
 			if (shownCharacter != currentCharacter ){
 				Character cwOW;
-				cwOW = Game.config.GetCharacter( currentCharacter );
+				cwOW = Game.config.GetById( currentCharacter );
 				badges[3].SetPendingInfo( cwOW );
 				// 表示中のキャラを更新
 				shownCharacter = currentCharacter;
@@ -331,7 +331,7 @@ namespace Mahjong
 		public override GameData.UpdateResult HandleKey(Placement fM)
 		{
 			GameData.UpdateResult ctlRt;
-			ctlRt = this.tooltips.ProcessKey( fM );
+			ctlRt = this.tooltips.HandleInput( fM );
 			return (ctlRt);
 		}
 
@@ -341,7 +341,7 @@ namespace Mahjong
 		/// <param name="fM"></param>
 		public override void HandleCommand(Placement fM)
 		{
-			this.tooltips.ProcessCommand(fM);
+			this.tooltips.ProcessUpdate(fM);
 		}
 
 		/// <summary>
@@ -350,7 +350,7 @@ namespace Mahjong
 		/// <param name="fM"></param>
 		public override void Select(Point fM)
 		{
-			this.tooltips.ProcessSelect(fM);
+			this.tooltips.HandleClick(fM);
 		}
 		/// <summary>
 		/// Indexer属性

@@ -22,7 +22,7 @@ namespace Mahjong
 				isLoopEnd = false;
 				while(Game.viewController.IsRunning() && !isLoopEnd){
 
-					abControl = Game.viewController.GetCommand();
+					abControl = Game.viewController.ReadCommand();
 					if (abControl >= (GameData.OpCode)0 && abControl <= (GameData.OpCode)30)
 					{
 						// チェンジャーを操作する
@@ -32,16 +32,16 @@ namespace Mahjong
 						Game.viewController.AddPlayer( Game.optionsMenu.SelectedCharacter );
 						Game.viewController.AddPlayer( (TileCodes.CardData)2 );
 						Game.viewController.loadedGame = false;
-						Game.viewController.SetScene( (ExitCode)11 );
+						Game.viewController.RequestExit( (ExitCode)11 );
 						isLoopEnd = true;
 					}else if (abControl == (GameData.OpCode)37){
-						Game.viewController.SetScene( (ExitCode)3 );
+						Game.viewController.RequestExit( (ExitCode)3 );
 						isLoopEnd = true;
 					}else if (abControl == (GameData.OpCode)42){
 						Game.viewController.loadedGame = false;
 						abControl = Game.hud.RunLoadIndividual();
 						if (abControl == (GameData.OpCode)42 ){
-							Game.viewController.SetScene( (ExitCode)11 );
+							Game.viewController.RequestExit( (ExitCode)11 );
 							Game.viewController.loadedGame = true;
 							isLoopEnd = true;
 						}

@@ -37,9 +37,9 @@ namespace Mahjong
 		{
 			this.enabled = true;
 			this.toggleMode = false;
-			this.pictures.SetCapacity((int)SlotAction.Cancel);
-			this.tooltips.SetCapacity((int)Difficulty.Expert);
-			this.labels.SetCapacity((int)Stage.Final);
+			this.pictures.Allocate((int)SlotAction.Cancel);
+			this.tooltips.Allocate((int)Difficulty.Expert);
+			this.labels.Allocate((int)Stage.Final);
 		}
 
 		// *******************************************************
@@ -85,16 +85,16 @@ namespace Mahjong
 				iLeft = 260;
 				iTop = 490;
 				int iWidth=180;
-				loadButton.Place( (GameData.OpCode)42, Anchor.Default, (Alignment)0, iLeft, iTop );
-				saveButton.Place( (GameData.OpCode)43, Anchor.Default, (Alignment)0, iLeft, iTop );
-				backButton.Place( (GameData.OpCode)37, Anchor.Default, (Alignment)0, iLeft+iWidth, iTop );
+				loadButton.Setup( (GameData.OpCode)42, Anchor.Default, (Alignment)0, iLeft, iTop );
+				saveButton.Setup( (GameData.OpCode)43, Anchor.Default, (Alignment)0, iLeft, iTop );
+				backButton.Setup( (GameData.OpCode)37, Anchor.Default, (Alignment)0, iLeft+iWidth, iTop );
 
 				// ボタン文字
 				int iFontLeft=0;
 				int iFontTop=6;
-				loadButton.SetCaption((TextStyle)3, "ロード", Color.White, iFontLeft, iFontTop );
-				saveButton.SetCaption((TextStyle)3, "セーブ", Color.White, iFontLeft, iFontTop );
-				backButton.SetCaption((TextStyle)3, "戻る", Color.White, iFontLeft, iFontTop );
+				loadButton.SetLabel((TextStyle)3, "ロード", Color.White, iFontLeft, iFontTop );
+				saveButton.SetLabel((TextStyle)3, "セーブ", Color.White, iFontLeft, iFontTop );
+				backButton.SetLabel((TextStyle)3, "戻る", Color.White, iFontLeft, iFontTop );
 
 			}
 		}
@@ -125,7 +125,7 @@ namespace Mahjong
 				bool isLoopEnd;
 
 				// init
-				Game.sceneManager.Attach(this);
+				Game.sceneManager.PushScene(this);
 				// リターン値
 				abRt = (GameData.OpCode)37;
 				// ループ制御フラグ
@@ -145,12 +145,12 @@ namespace Mahjong
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
-						abRt = Game.viewController.GetCommand();
+						abRt = Game.viewController.ReadCommand();
 						if (abRt == (GameData.OpCode)43){
 							if (slotLabels[selectedSlot].GetText().Length<=5){
-								abRt = Game.replay.Confirm( (MessageLevel)0, @"データをセーブします。");
+								abRt = Game.replay.WaitForChoice( (MessageLevel)0, @"データをセーブします。");
 							}else{
-								abRt = Game.replay.Confirm( (MessageLevel)0, @"データを上書きセーブ。");
+								abRt = Game.replay.WaitForChoice( (MessageLevel)0, @"データを上書きセーブ。");
 							}
 							if (abRt == (GameData.OpCode)38){
 								Game.discardPile.SaveSlot( selectedSlot + 1 );
@@ -166,7 +166,7 @@ namespace Mahjong
 					}
 				}
 				// uninit
-				Game.sceneManager.Detach();
+				Game.sceneManager.PopScene();
 				return( abRt );
 			}catch(Exception er){
 				ErrorLog.Write( ToString(), "RunSaveIndividual" );
@@ -192,7 +192,7 @@ namespace Mahjong
 				bool isLoopEnd,witchLoop;
 
 				// init
-				Game.sceneManager.Attach(this);
+				Game.sceneManager.PushScene(this);
 				// リターン値
 				abRt = (GameData.OpCode)37;
 				// ループ制御フラグ
@@ -217,13 +217,13 @@ namespace Mahjong
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
-						abRt = Game.viewController.GetCommand();
+						abRt = Game.viewController.ReadCommand();
 						if (abRt == (GameData.OpCode)42){
 							// キャラ強さを切り替えるか
 							witchLoop=true;
-							doCpuEx = Game.discardPile.GetSlotDifficulty( selectedSlot + 1);
+							doCpuEx = Game.discardPile.GetStage( selectedSlot + 1);
 							if (doCpuEx != Game.viewController.GetDifficulty()){
-								abRt = Game.replay.Confirm(((MessageLevel)0), @"選択強さが変化します" );
+								abRt = Game.replay.WaitForChoice(((MessageLevel)0), @"選択強さが変化します" );
 								if (abRt != (GameData.OpCode)38){
 									// 切り替え確認が「YES」でなければ択選択しなおし
 									witchLoop=false;
@@ -245,7 +245,7 @@ namespace Mahjong
 					}
 				}
 				// uninit
-				Game.sceneManager.Detach();
+				Game.sceneManager.PopScene();
 				return( abRt );
 			}catch(Exception er){
 				ErrorLog.Write( ToString(), "RunLoadIndividual" );
@@ -270,7 +270,7 @@ namespace Mahjong
 				bool isLoopEnd;
 
 				// init
-				Game.sceneManager.Attach(this);
+				Game.sceneManager.PushScene(this);
 				// リターン値
 				abRt = (GameData.OpCode)37;
 				// ループ制御フラグ
@@ -290,12 +290,12 @@ namespace Mahjong
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
-						abRt = Game.viewController.GetCommand();
+						abRt = Game.viewController.ReadCommand();
 						if (abRt == (GameData.OpCode)43){
 							if (slotLabels[selectedSlot].GetText().Length<=5){
-								abRt = Game.replay.Confirm( (MessageLevel)0, @"データをセーブします。");
+								abRt = Game.replay.WaitForChoice( (MessageLevel)0, @"データをセーブします。");
 							}else{
-								abRt = Game.replay.Confirm( (MessageLevel)0, @"データを上書きセーブ。");
+								abRt = Game.replay.WaitForChoice( (MessageLevel)0, @"データを上書きセーブ。");
 							}
 							if (abRt == (GameData.OpCode)38){
 								Game.tileWall.SaveSlot( selectedSlot + 1 );
@@ -311,7 +311,7 @@ namespace Mahjong
 					}
 				}
 				// uninit
-				Game.sceneManager.Detach();
+				Game.sceneManager.PopScene();
 				return( abRt );
 			}catch(Exception er){
 				ErrorLog.Write( ToString(), "RunSaveTeam" );
@@ -338,7 +338,7 @@ namespace Mahjong
 				bool witchLoop;
 
 				// init
-				Game.sceneManager.Attach(this);
+				Game.sceneManager.PushScene(this);
 				// リターン値
 				abRt = (GameData.OpCode)37;
 				// ループ制御フラグ
@@ -365,13 +365,13 @@ namespace Mahjong
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
-						abRt = Game.viewController.GetCommand();
+						abRt = Game.viewController.ReadCommand();
 						if (abRt == (GameData.OpCode)42){
 							// キャラ強さを切り替えるか
 							witchLoop=true;
-							doCpuEx = Game.tileWall.GetSlotDifficulty( selectedSlot + 1);
+							doCpuEx = Game.tileWall.GetStage( selectedSlot + 1);
 							if (doCpuEx != Game.viewController.GetDifficulty()){
-								abRt = Game.replay.Confirm(((MessageLevel)0), @"選択強さが変化します" );
+								abRt = Game.replay.WaitForChoice(((MessageLevel)0), @"選択強さが変化します" );
 								if (abRt != (GameData.OpCode)38){
 									// 切り替え確認が「YES」でなければ択選択しなおし
 									witchLoop=false;
@@ -393,7 +393,7 @@ namespace Mahjong
 					}
 				}
 				// uninit
-				Game.sceneManager.Detach();
+				Game.sceneManager.PopScene();
 				return( abRt );
 			}catch(Exception er){
 				ErrorLog.Write( ToString(), "RunLoadTeam" );
@@ -441,9 +441,9 @@ namespace Mahjong
 			string sWk;
 			for (int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
 				if (aiKind==0){
-					sWk = Game.discardPile.GetSlotDate(iLop+1);
+					sWk = Game.discardPile.ReadName(iLop+1);
 				}else{ 
-					sWk = Game.tileWall.GetSlotDate(iLop+1);
+					sWk = Game.tileWall.ReadName(iLop+1);
 				}
 				if (sWk!=null){
 					// 日付が存在する
@@ -473,9 +473,9 @@ namespace Mahjong
 		private void ResetButtons()
 		{
 			// ボタン状態を戻す
-			saveButton.ResetState((ButtonState)1);
-			loadButton.ResetState((ButtonState)1);
-			backButton.ResetState((ButtonState)1);
+			saveButton.SetAvailability((ButtonState)1);
+			loadButton.SetAvailability((ButtonState)1);
+			backButton.SetAvailability((ButtonState)1);
 
 			tooltips.Remove(saveButton);
 			tooltips.Remove(loadButton);
@@ -573,7 +573,7 @@ namespace Mahjong
 		public override GameData.UpdateResult HandleKey(Placement fM)
 		{
 			GameData.UpdateResult ctlRt;
-			ctlRt = this.tooltips.ProcessKey( fM );
+			ctlRt = this.tooltips.HandleInput( fM );
 
 			if(fM.X >= 155 && fM.X <= 155+500 && fM.Y >= 45 && fM.Y <= 45+29*15){
 				int iLeft;
@@ -606,7 +606,7 @@ namespace Mahjong
 		/// <param name="fM"></param>
 		public override void HandleCommand(Placement fM)
 		{
-			this.tooltips.ProcessCommand(fM);
+			this.tooltips.ProcessUpdate(fM);
 		}
 
 		// *******************************************************
@@ -620,7 +620,7 @@ namespace Mahjong
 		/// <param name="fM"></param>
 		public override void Select(Point fM)
 		{
-			this.tooltips.ProcessSelect(fM);
+			this.tooltips.HandleClick(fM);
 		}
 
 		private enum SlotAction : int
@@ -682,10 +682,10 @@ namespace Mahjong
 					return;
 				}
 				if (abWk == (GameData.OpCode)48 || abWk == (GameData.OpCode)7340039){
-					Game.viewController.GetCommand();
+					Game.viewController.ReadCommand();
 					return;
 				}
-				if(Game.viewController.IsSceneAborted()){
+				if(Game.viewController.IsClosing()){
 					// シーン強制終了
 					return;
 				}
@@ -733,7 +733,7 @@ namespace Mahjong
 				}else{
 					System.Threading.Thread.Sleep(Convert.ToInt32(10));
 				}
-				if(Game.viewController.IsSceneAborted()){
+				if(Game.viewController.IsClosing()){
 					// シーン強制終了
 					return true;
 				}

@@ -109,14 +109,14 @@ namespace Mahjong
 		
 		public override void Reset ()
 		{
-			if( Game.sceneManager.phase != GamePhase.Running )
+			if( Game.sceneManager.State != GamePhase.Running )
 				return;
 			
 			toggleMode = false;
 			
-			pictures.SetCapacity(3);
-			labels.SetCapacity(9);
-			tooltips.SetCapacity(6);
+			pictures.Allocate(3);
+			labels.Allocate(9);
+			tooltips.Allocate(6);
 			
 			mode = 0;
 			elapsed = 0.0;
@@ -215,17 +215,17 @@ namespace Mahjong
 			elapsed = 0.0;
 			timeout = 3.0;	// 一定時間で強制解除
 			
-			Game.aiSeatWest.PlayCue(129);
+			Game.aiSeatWest.SetAbilityFlags(129);
 			
 			if( ! Game.sortEnabled )
 			{
-				while( ! Game.viewController.IsQuitting() )
+				while( ! Game.viewController.IsClosing() )
 				{
 					if( Game.viewController.PeekCommand() != GameData.OpCode.None )
 					{
-						result = Game.viewController.PopCommand();
+						result = Game.viewController.ReadCommand();
 						if( result == GameData.OpCode.Cancel )
-						{	Game.viewController.Escape();	}
+						{	Game.viewController.ProcessPending();	}
 						else if( (result == GameData.OpCode.Next) ||
 						         (result == GameData.OpCode.Yes) ||
 						         (result == GameData.OpCode.No) )
@@ -261,7 +261,7 @@ namespace Mahjong
 			GameData.OpCode result = GameData.OpCode.None;
 			bool done = false;
 			
-			while( !(Game.viewController.IsQuitting()) && (done == false) )
+			while( !(Game.viewController.IsClosing()) && (done == false) )
 			{
 				background.SetSourceRect(0, titleY - 50, 605, 100 + 200);
 				background.SetOffset(windowX, titleY + 6);					// 灰色背景
@@ -272,10 +272,10 @@ namespace Mahjong
 				messageLabel.SetText(TextStyle.Message, prefix + message);
 				messageLabel.SetTextFormat(DrawTextFormat.Center);
 				
-				optionLabel1.SetText(TextStyle.Option, Game.aiSeatWest.GetOptionText(0));						// コンフィグ,選択肢1のテキスト
-				optionLabel2.SetText(TextStyle.Option, Game.aiSeatWest.GetOptionText(1));						// コンフィグ,選択肢2のテキスト
-				optionLabel3.SetText(TextStyle.Option, Game.aiSeatWest.GetOptionText(2));						// コンフィグ,選択肢3のテキスト
-				optionLabel4.SetText(TextStyle.Option, Game.aiSeatWest.GetOptionText(3));						// コンフィグ,選択肢4のテキスト
+				optionLabel1.SetText(TextStyle.Option, Game.aiSeatWest.GetRankLabel(0));						// コンフィグ,選択肢1のテキスト
+				optionLabel2.SetText(TextStyle.Option, Game.aiSeatWest.GetRankLabel(1));						// コンフィグ,選択肢2のテキスト
+				optionLabel3.SetText(TextStyle.Option, Game.aiSeatWest.GetRankLabel(2));						// コンフィグ,選択肢3のテキスト
+				optionLabel4.SetText(TextStyle.Option, Game.aiSeatWest.GetRankLabel(3));						// コンフィグ,選択肢4のテキスト
 				
 				int x = 70;
 				optionLabel1.SetBounds(x, titleY + (rowSpacing * 2), 600, 60);				// コンフィグ,選択肢1のテキストを表示
@@ -283,10 +283,10 @@ namespace Mahjong
 				optionLabel3.SetBounds(x, titleY + (rowSpacing * 4), 600, 60);				// コンフィグ,選択肢3のテキストを表示
 				optionLabel4.SetBounds(x, titleY + (rowSpacing * 5), 600, 60);				// コンフィグ,選択肢4のテキストを表示
 				
-				descriptionLabel1.SetText(TextStyle.Option, Game.aiSeatWest.GetOptionDescription(0));						// コンフィグ,選択肢1の説明のテキスト
-				descriptionLabel2.SetText(TextStyle.Option, Game.aiSeatWest.GetOptionDescription(1));						// コンフィグ,選択肢2の説明のテキスト
-				descriptionLabel3.SetText(TextStyle.Option, Game.aiSeatWest.GetOptionDescription(2));						// コンフィグ,選択肢3の説明のテキスト
-				descriptionLabel4.SetText(TextStyle.Option, Game.aiSeatWest.GetOptionDescription(3));						// コンフィグ,選択肢4の説明のテキスト
+				descriptionLabel1.SetText(TextStyle.Option, Game.aiSeatWest.GetScoreLabel(0));						// コンフィグ,選択肢1の説明のテキスト
+				descriptionLabel2.SetText(TextStyle.Option, Game.aiSeatWest.GetScoreLabel(1));						// コンフィグ,選択肢2の説明のテキスト
+				descriptionLabel3.SetText(TextStyle.Option, Game.aiSeatWest.GetScoreLabel(2));						// コンフィグ,選択肢3の説明のテキスト
+				descriptionLabel4.SetText(TextStyle.Option, Game.aiSeatWest.GetScoreLabel(3));						// コンフィグ,選択肢4の説明のテキスト
 				
 				descriptionLabel1.SetTextFormat(DrawTextFormat.Right);
 				descriptionLabel2.SetTextFormat(DrawTextFormat.Right);
@@ -332,27 +332,27 @@ namespace Mahjong
 				
 				
 				if( cancelId == 15 )
-				{ saveButton.SetInitialState(ButtonState.None);	}
+				{ saveButton.SetAvailability(ButtonState.None);	}
 				
 				
 				mode = 2;
 				elapsed = 0.0;
 				timeout = 3.0;	// 一定時間で強制解除
 				
-				Game.aiSeatWest.PlayCue(129);
+				Game.aiSeatWest.SetAbilityFlags(129);
 				
 				
-				while( !(Game.viewController.IsQuitting()) && (done == false) )
+				while( !(Game.viewController.IsClosing()) && (done == false) )
 				{
 					if( Game.dropEnabled )
 					{ Game.viewController.PushCommand(GameData.OpCode.Next);	}
 					
 					if( Game.viewController.PeekCommand() != GameData.OpCode.None )
 					{
-						result = Game.viewController.PopCommand();
+						result = Game.viewController.ReadCommand();
 						
 						if( result == GameData.OpCode.Cancel )
-						{	Game.viewController.Escape();	}
+						{	Game.viewController.ProcessPending();	}
 						else if( result == GameData.OpCode.Next )
 						{	done = true;	break;	}
 						else if( result == GameData.OpCode.No )
@@ -363,7 +363,7 @@ namespace Mahjong
 						{
 							Game.viewController.itemDialogEnabled = false;
 							
-							result = Game.hud.ConfirmItemLoad();
+							result = Game.hud.RunLoadTeam();
 							
 							if( result != GameData.OpCode.Load )
 							{	break;	}
@@ -379,7 +379,7 @@ namespace Mahjong
 						{
 							Game.viewController.itemDialogEnabled = false;
 							
-							result = Game.hud.ConfirmItemSave();
+							result = Game.hud.RunSaveTeam();
 							
 							if( result != GameData.OpCode.Save )
 							{	break;	}
@@ -416,7 +416,7 @@ namespace Mahjong
 			GameData.OpCode result = GameData.OpCode.None;
 			bool done = false;
 			
-			while( !(Game.viewController.IsQuitting()) && (done == false) )
+			while( !(Game.viewController.IsClosing()) && (done == false) )
 			{
 				background.SetSourceRect(0, titleY - 50, 605, 100 + 200);
 				background.SetOffset(windowX, titleY + 6);					// 灰色背景
@@ -428,11 +428,11 @@ namespace Mahjong
 				messageLabel.SetTextFormat(DrawTextFormat.Center);
 				
 				
-				optionLabel1.SetText(TextStyle.Option, Game.fortune.GetChoiceText(0));						// ロードセーブコンフィグ,選択肢1のテキスト
-				optionLabel2.SetText(TextStyle.Option, Game.fortune.GetChoiceText(1));						// ロードセーブコンフィグ,選択肢2のテキスト
-				optionLabel3.SetText(TextStyle.Option, Game.fortune.GetChoiceText(2));						// ロードセーブコンフィグ,選択肢3のテキスト
+				optionLabel1.SetText(TextStyle.Option, Game.fortune.FormatRankLine(0));						// ロードセーブコンフィグ,選択肢1のテキスト
+				optionLabel2.SetText(TextStyle.Option, Game.fortune.FormatRankLine(1));						// ロードセーブコンフィグ,選択肢2のテキスト
+				optionLabel3.SetText(TextStyle.Option, Game.fortune.FormatRankLine(2));						// ロードセーブコンフィグ,選択肢3のテキスト
 				
-				optionLabel4.SetText(TextStyle.Option, Game.fortune.GetChoiceText(-1));						// ロードセーブコンフィグ,選択肢4のテキスト
+				optionLabel4.SetText(TextStyle.Option, Game.fortune.FormatRankLine(-1));						// ロードセーブコンフィグ,選択肢4のテキスト
 				
 				int x = 70;
 				optionLabel1.SetBounds(x, titleY + (rowSpacing * 2), 600, 60);				// ロードセーブコンフィグ,選択肢1のテキストを表示
@@ -441,11 +441,11 @@ namespace Mahjong
 				
 				optionLabel4.SetBounds(x, titleY + (rowSpacing * 5) + 10, 600, 60);				// ロードセーブコンフィグ,選択肢4のテキストを表示
 				
-				descriptionLabel1.SetText(TextStyle.Option, Game.fortune.GetChoiceDescription(0));						// ロードセーブコンフィグ,選択肢1の説明のテキスト
-				descriptionLabel2.SetText(TextStyle.Option, Game.fortune.GetChoiceDescription(1));						// ロードセーブコンフィグ,選択肢2の説明のテキスト
-				descriptionLabel3.SetText(TextStyle.Option, Game.fortune.GetChoiceDescription(2));						// ロードセーブコンフィグ,選択肢3の説明のテキスト
+				descriptionLabel1.SetText(TextStyle.Option, Game.fortune.FormatScoreLine(0));						// ロードセーブコンフィグ,選択肢1の説明のテキスト
+				descriptionLabel2.SetText(TextStyle.Option, Game.fortune.FormatScoreLine(1));						// ロードセーブコンフィグ,選択肢2の説明のテキスト
+				descriptionLabel3.SetText(TextStyle.Option, Game.fortune.FormatScoreLine(2));						// ロードセーブコンフィグ,選択肢3の説明のテキスト
 				
-				descriptionLabel4.SetText(TextStyle.Option, Game.fortune.GetChoiceDescription(-1));						// ロードセーブコンフィグ,選択肢4の説明のテキスト
+				descriptionLabel4.SetText(TextStyle.Option, Game.fortune.FormatScoreLine(-1));						// ロードセーブコンフィグ,選択肢4の説明のテキスト
 				
 				descriptionLabel1.SetTextFormat(DrawTextFormat.Right);
 				descriptionLabel2.SetTextFormat(DrawTextFormat.Right);
@@ -491,27 +491,27 @@ namespace Mahjong
 				
 				
 				if( cancelId == 30 )
-				{ saveButton.SetInitialState(ButtonState.None);	}
+				{ saveButton.SetAvailability(ButtonState.None);	}
 				
 				
 				mode = 2;
 				elapsed = 0.0;
 				timeout = 3.0;	// 一定時間で強制解除
 				
-				Game.aiSeatWest.PlayCue(129);
+				Game.aiSeatWest.SetAbilityFlags(129);
 				
 				
-				while( !(Game.viewController.IsQuitting()) && (done == false) )
+				while( !(Game.viewController.IsClosing()) && (done == false) )
 				{
 					if( Game.dropEnabled )
 					{ Game.viewController.PushCommand(GameData.OpCode.Next);	}
 					
 					if( Game.viewController.PeekCommand() != GameData.OpCode.None )
 					{
-						result = Game.viewController.PopCommand();
+						result = Game.viewController.ReadCommand();
 						
 						if( result == GameData.OpCode.Cancel )
-						{	Game.viewController.Escape();	}
+						{	Game.viewController.ProcessPending();	}
 						else if( result == GameData.OpCode.Next )
 						{	done = true;	break;	}
 						else if( result == GameData.OpCode.No )
@@ -522,7 +522,7 @@ namespace Mahjong
 						{
 							Game.viewController.wideDialogEnabled = false;
 							
-							result = Game.hud.ConfirmWideLoad();
+							result = Game.hud.RunLoadIndividual();
 							
 							if( result != GameData.OpCode.Load )
 							{	break;	}
@@ -538,7 +538,7 @@ namespace Mahjong
 						{
 							Game.viewController.wideDialogEnabled = false;
 							
-							result = Game.hud.ConfirmWideSave();
+							result = Game.hud.RunSaveIndividual();
 							
 							if( result != GameData.OpCode.Save )
 							{	break;	}
@@ -575,7 +575,7 @@ namespace Mahjong
 			GameData.OpCode result = GameData.OpCode.None;
 			bool done = false;
 			
-			while( !(Game.viewController.IsQuitting()) && (done == false) )
+			while( !(Game.viewController.IsClosing()) && (done == false) )
 			{
 				background.SetSourceRect(0, titleY - 50, 605, 100 + 200);
 				background.SetOffset(windowX, titleY + 6);					// 灰色背景
@@ -587,10 +587,10 @@ namespace Mahjong
 				messageLabel.SetTextFormat(DrawTextFormat.Center);
 				
 				
-				optionLabel1.SetText(TextStyle.Option, Game.round.GetStatusText(0));						// システムコンフィグ,選択肢1のテキスト
-				optionLabel2.SetText(TextStyle.Option, Game.round.GetStatusText(1));						// システムコンフィグ,選択肢2のテキスト
-				optionLabel3.SetText(TextStyle.Option, Game.round.GetStatusText(2));						// システムコンフィグ,選択肢3のテキスト
-				optionLabel4.SetText(TextStyle.Option, Game.round.GetStatusText(3));						// システムコンフィグ,選択肢4のテキスト
+				optionLabel1.SetText(TextStyle.Option, Game.round.GetPlayerName(0));						// システムコンフィグ,選択肢1のテキスト
+				optionLabel2.SetText(TextStyle.Option, Game.round.GetPlayerName(1));						// システムコンフィグ,選択肢2のテキスト
+				optionLabel3.SetText(TextStyle.Option, Game.round.GetPlayerName(2));						// システムコンフィグ,選択肢3のテキスト
+				optionLabel4.SetText(TextStyle.Option, Game.round.GetPlayerName(3));						// システムコンフィグ,選択肢4のテキスト
 				
 				int x = 70;
 				optionLabel1.SetBounds(x, titleY + (rowSpacing * 2), 600, 60);				// システムコンフィグ,選択肢1のテキストを表示
@@ -598,10 +598,10 @@ namespace Mahjong
 				optionLabel3.SetBounds(x, titleY + (rowSpacing * 4), 600, 60);				// システムコンフィグ,選択肢3のテキストを表示
 				optionLabel4.SetBounds(x, titleY + (rowSpacing * 5), 600, 60);				// システムコンフィグ,選択肢4のテキストを表示
 				
-				descriptionLabel1.SetText(TextStyle.Option, Game.round.GetStatusDescription(0));						// システムコンフィグ,選択肢1の説明のテキスト
-				descriptionLabel2.SetText(TextStyle.Option, Game.round.GetStatusDescription(1));						// システムコンフィグ,選択肢2の説明のテキスト
-				descriptionLabel3.SetText(TextStyle.Option, Game.round.GetStatusDescription(2));						// システムコンフィグ,選択肢3の説明のテキスト
-				descriptionLabel4.SetText(TextStyle.Option, Game.round.GetStatusDescription(3));						// システムコンフィグ,選択肢4の説明のテキスト
+				descriptionLabel1.SetText(TextStyle.Option, Game.round.GetPlayerScoreText(0));						// システムコンフィグ,選択肢1の説明のテキスト
+				descriptionLabel2.SetText(TextStyle.Option, Game.round.GetPlayerScoreText(1));						// システムコンフィグ,選択肢2の説明のテキスト
+				descriptionLabel3.SetText(TextStyle.Option, Game.round.GetPlayerScoreText(2));						// システムコンフィグ,選択肢3の説明のテキスト
+				descriptionLabel4.SetText(TextStyle.Option, Game.round.GetPlayerScoreText(3));						// システムコンフィグ,選択肢4の説明のテキスト
 				
 				descriptionLabel1.SetTextFormat(DrawTextFormat.Right);
 				descriptionLabel2.SetTextFormat(DrawTextFormat.Right);
@@ -644,31 +644,31 @@ namespace Mahjong
 				tooltips.Add(retryButton);				// リトライ
 				tooltips.Add(nextButton);				// 次へ
 				
-				if( Game.viewController.GetSlotKind() != GameData.SlotKind.Slot13 )
+				if( Game.viewController.GetDifficulty() != GameData.SlotKind.Slot13 )
 				{ retryButton.SetState(ButtonState.None); }				// 特定の状態以外ではリトライは禁止
 				
 				if( cancelId == 30 )
-				{ saveButton.SetInitialState(ButtonState.None);	}
+				{ saveButton.SetAvailability(ButtonState.None);	}
 				
 				
 				mode = 2;
 				elapsed = 0.0;
 				timeout = 3.0;	// 一定時間で強制解除
 				
-				Game.aiSeatWest.PlayCue(129);
+				Game.aiSeatWest.SetAbilityFlags(129);
 				
 				
-				while( !(Game.viewController.IsQuitting()) && (done == false) )
+				while( !(Game.viewController.IsClosing()) && (done == false) )
 				{
 					if( Game.dropEnabled )
 					{ Game.viewController.PushCommand(GameData.OpCode.Next);	}
 					
 					if( Game.viewController.PeekCommand() != GameData.OpCode.None )
 					{
-						result = Game.viewController.PopCommand();
+						result = Game.viewController.ReadCommand();
 						
 						if( result == GameData.OpCode.Cancel )
-						{	Game.viewController.Escape();	}
+						{	Game.viewController.ProcessPending();	}
 						else if( result == GameData.OpCode.Next )
 						{	done = true;	break;	}
 						else if( result == GameData.OpCode.No )
@@ -679,14 +679,14 @@ namespace Mahjong
 						{
 							// システム設定ウィンドウで終了を選んだら
 							
-							Game.renderer.quitRequested = true;
+							Game.renderer.ExitRequested = true;
 							
 							done = true;
 							break;
 						}
 						else if( result == GameData.OpCode.Menu )
 						{
-							Game.viewController.Escape();// ×はエスケープ扱い
+							Game.viewController.ProcessPending();// ×はエスケープ扱い
 						}
 						else if( result == GameData.OpCode.Retry )
 						{
@@ -773,12 +773,14 @@ namespace Mahjong
 			tooltips.Remove((DisplayBase)saveButton);
 			tooltips.Remove((DisplayBase)retryButton);
 			tooltips.Remove((DisplayBase)nextButton);
+			tooltips.Remove((DisplayBase)quitButton);
+			tooltips.Remove((DisplayBase)menuButton);
 		}
 		
 		
 		public override GameData.UpdateResult HandleKey (Placement placement)
 		{
-			tooltips.HandleKey(placement);
+			tooltips.HandleInput(placement);
 			
 			if( mode == 1 )
 			{
@@ -791,12 +793,12 @@ namespace Mahjong
 		
 		public override void HandleCommand (Placement placement)
 		{
-			tooltips.HandleCommand(placement);
+			tooltips.ProcessUpdate(placement);
 		}
 		
 		public override void Select (Point point)
 		{
-			tooltips.Select(point);
+			tooltips.HandleClick(point);
 		}
 	}
 }

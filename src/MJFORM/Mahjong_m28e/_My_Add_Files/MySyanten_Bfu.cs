@@ -47,7 +47,7 @@ namespace Mahjong
             catch (Exception e)
             {
                 Game.renderer.ErrorMessage = "tlist.bf1ファイル読込でエラー発生";
-                ErrorLog.LogException(this.ToString(), MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
                 throw e;
             }
         }
@@ -649,7 +649,7 @@ namespace Mahjong
             catch (Exception e)
             {
                 Game.renderer.ErrorMessage = "向聴数テストデータ読込でエラー発生";
-                ErrorLog.LogException(this.ToString(), MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
                 throw e;
             }
 
@@ -771,7 +771,7 @@ namespace Mahjong
                 int j = hand[i];
                 if (j != 0)
                 {
-                    int k = TileTables.TileSets.CountIndex[j];
+                    int k = TileTables.TileSets.BaseTile[j];
                     if (k != 0)
                     {
                         this.TileCounts[k]++;

@@ -15,12 +15,12 @@ namespace Mahjong
 
         public static void ReportWaitingTiles(FogSource source)
         {
-            HandAnalyzer analyzer = source.handAnalyzer;
-            if (analyzer.shanten > 0)
+            HandAnalyzer analyzer = source.Hand;
+            if (analyzer.Shanten > 0)
             {
                 for (int tile = 0; tile < 47; tile++)
                 {
-                    if (analyzer.waitCounts[tile] != 0)
+                    if (analyzer.WaitTiles[tile] != 0)
                     {
                         AppendLogFile("### テンパイでないのに形式あがり待牌が有る" + tile);
                     }
@@ -36,22 +36,22 @@ namespace Mahjong
         public static void LogDrawnTile(int tile)
         {
             int drawn = tile % 64;
-            int first = Game.dealer.wall.firstIndicator % 64;
-            int second = Game.dealer.wall.secondIndicator % 64;
-            AppendLogFile("#ツモ牌 = " + TileTables.TileSets.TileNames[drawn] + "  " + TileTables.TileSets.TileNames[first] + "  " + TileTables.TileSets.TileNames[second]);
+            int first = Game.drawer.Tiles[Game.drawer.StartIndex] % 64;
+            int second = Game.drawer.Tiles[Game.drawer.StartIndex + 1] % 64;
+            AppendLogFile("#ツモ牌 = " + TileTables.TileSets.Names[drawn] + "  " + TileTables.TileSets.Names[first] + "  " + TileTables.TileSets.Names[second]);
         }
 
         public static void LogRinshanTile(int tile)
         {
             int drawn = tile % 64;
-            AppendLogFile("#嶺上ツモ牌 = " + TileTables.TileSets.TileNames[drawn]);
+            AppendLogFile("#嶺上ツモ牌 = " + TileTables.TileSets.Names[drawn]);
         }
 
         public static void LogDebugBreak(int seat, int breakSeat, int tile, int breakTile)
         {
             if (seat == breakSeat && tile == breakTile)
             {
-                AppendLogFile("### デバック停止 席NO=" + seat + " 牌=" + TileTables.TileSets.TileNames[tile]);
+                AppendLogFile("### デバック停止 席NO=" + seat + " 牌=" + TileTables.TileSets.Names[tile]);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Mahjong
 
         public static string GetWindLabel()
         {
-            int round = Game.dealer.roundIndex;
+            int round = Game.dealer.KyokuNumber;
             if (round > 15)
             {
                 round = round % 4 + 12;
@@ -88,6 +88,16 @@ namespace Mahjong
         public static string LocalPath(string fileName)
         {
             return fileName.Replace('\\', Path.DirectorySeparatorChar);
+        }
+
+        //int 配列の各要素のバイト順を入れ替える（ビッグエンディアンのファイルを読んだとき）
+        public static void SwapByteOrder(int[] values, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                uint v = (uint)values[i];
+                values[i] = (int)((v >> 24) | ((v >> 8) & 0xFF00u) | ((v << 8) & 0xFF0000u) | (v << 24));
+            }
         }
 
         public static void DeleteLogFile()
@@ -171,23 +181,23 @@ namespace Mahjong
             }
             catch (Exception)
             {
-                ErrorLog.Record("広域関数.", MethodBase.GetCurrentMethod().Name);
+                ErrorLog.Write("広域関数.", MethodBase.GetCurrentMethod().Name);
                 throw;
             }
         }
 
         public static bool IsWinningTileCandidate(FogSource source)
         {
-            if (source.step > Game.selectedIndex)
+            if (source.Honba > Game.selectedIndex)
             {
                 return false;
             }
-            int number = source.number;
+            int number = source.Seat;
             if (number == Game.hoverIndex || number == Game.pressedIndex || number == Game.targetIndex || number == Game.lastIndex)
             {
                 return true;
             }
-            int code = source.tile.code;
+            TileCodes.CardData code = source.CurrentCharacter.Kind;
             return code == Game.tileA || code == Game.tileB || code == Game.tileC || code == Game.tileD;
         }
 

@@ -146,7 +146,7 @@ namespace Mahjong
                         flag = this.leftNumber > this.rightNumber;
                         break;
 
-                    case TokenKind.GreaterEqual:
+                    case TokenKind.GreaterOrEqual:
                         flag = this.leftNumber >= this.rightNumber;
                         break;
 
@@ -154,7 +154,7 @@ namespace Mahjong
                         flag = this.leftNumber < this.rightNumber;
                         break;
 
-                    case TokenKind.LessEqual:
+                    case TokenKind.LessOrEqual:
                         flag = this.leftNumber <= this.rightNumber;
                         break;
                 }
@@ -180,12 +180,26 @@ namespace Mahjong
             {
                 if (this.trueLabel != null)
                 {
-                    SceneCommand.script.JumpTo(this.trueLabel);
+                    if (this.trueJumpKind == TokenKind.Call)
+                    {
+                        Game.mainScene.Call(this.trueLabel);
+                    }
+                    else
+                    {
+                        SceneCommand.script.JumpToLabel(this.trueLabel);
+                    }
                 }
             }
             else if (this.falseLabel != null)
             {
-                SceneCommand.script.JumpTo(this.falseLabel);
+                if (this.falseJumpKind == TokenKind.Call)
+                {
+                    Game.mainScene.Call(this.falseLabel);
+                }
+                else
+                {
+                    SceneCommand.script.JumpToLabel(this.falseLabel);
+                }
             }
             return CommandResult.Next;
         }

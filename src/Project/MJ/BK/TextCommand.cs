@@ -63,6 +63,7 @@ namespace Mahjong
                     text += this.texts[i];
                 }
             }
+            DebugLog.AppendLogFile(text);
             return CommandResult.Next;
         }
 

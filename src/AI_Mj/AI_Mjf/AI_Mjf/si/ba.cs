@@ -13,16 +13,16 @@ namespace Mahjong
 		private string script;
 
 
-		override public CommandResult __n0ead086dacc1230ae6545be3()
+		override public CommandResult Execute()
 		{
-			Game.mainScene.fkt = sceneIndex;
+			Game.mainScene.LineNumber = sceneIndex;
 
-			any.ake(script);
+			SceneCommand.script.JumpToLabel(script);
 
 			return CommandResult.Continue;
 		}
 
-		public override string __n36a9e7f1c95b82ffb99743e0()
+		public override string GetTypeName()
 		{
 			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 			return s;

@@ -19,22 +19,22 @@ namespace Mahjong
 
 
 
-		override public CommandResult __n0ead086dacc1230ae6545be3()
+		override public CommandResult Execute()
 		{
-			Game.mainScene.fkt = sceneIndex;
+			Game.mainScene.LineNumber = sceneIndex;
 
-			BannerData banner = Game.mainScene.ahr.ala(bannerName);
+			BannerData banner = Game.mainScene.textSettings.GetDisplay(bannerName);
 			
 			if (banner!=null )
 			{
-				Game.gameScenes.flk[spriteNo].atw(groupNo, banner);
+				Game.gameScenes.Slots[spriteNo].ShowBanner(groupNo, banner);
 			}
 
 			return CommandResult.Continue;
 		}
 		
 
-		public override string __n36a9e7f1c95b82ffb99743e0()
+		public override string GetTypeName()
 		{
 			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 			return s;

@@ -15,16 +15,16 @@ namespace Mahjong
 		private int stateNo;
 
 
-		override public CommandResult __n0ead086dacc1230ae6545be3()
+		override public CommandResult Execute()
 		{
-			Game.mainScene.fkt = sceneIndex;
+			Game.mainScene.LineNumber = sceneIndex;
 
-			Game.gameScenes.flk[spriteNo].atx(stateNo);
+			Game.gameScenes.Slots[spriteNo].HideBanner(stateNo);
 
 			return CommandResult.Continue;
 		}
 
-		public override string __n36a9e7f1c95b82ffb99743e0()
+		public override string GetTypeName()
 		{
 			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 			return s;

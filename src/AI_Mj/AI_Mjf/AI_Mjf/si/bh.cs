@@ -8,9 +8,9 @@ namespace Mahjong
 		{
 			sceneIndex = i;
 
-			if (!System.IO.File.Exists(s))
+			if (!System.IO.File.Exists(DebugLog.LocalPath(s)))
 			{
-				Game.replay.aoh(MessageLevel.Warning, s + " Fileが見つかりません");
+				Game.replay.WaitForChoice(MessageLevel.Warning, s + " Fileが見つかりません");
 
 				fileName = null;
 				return ;
@@ -34,9 +34,9 @@ namespace Mahjong
 		private bool loop;
 
 
-		override public CommandResult __n0ead086dacc1230ae6545be3()
+		override public CommandResult Execute()
 		{
-			Game.mainScene.fkt = sceneIndex;
+			Game.mainScene.LineNumber = sceneIndex;
 
 			if (fileName != null)
 			{
@@ -46,7 +46,7 @@ namespace Mahjong
 			return CommandResult.Continue;
 		}
 
-		public override string __n36a9e7f1c95b82ffb99743e0()
+		public override string GetTypeName()
 		{
 			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 			return s;

@@ -6,9 +6,9 @@ namespace Mahjong
 		{
 			sceneIndex = i;
 		}
-		override public CommandResult __n0ead086dacc1230ae6545be3()
+		override public CommandResult Execute()
 		{
-			Game.mainScene.fkt = sceneIndex;
+			Game.mainScene.LineNumber = sceneIndex;
 			Game.audio.StopPlayback();
 			
 			return CommandResult.Continue;

@@ -8,7 +8,7 @@ namespace Mahjong
 		{
 			sceneIndex = i;
 
-			waveNo = Game.saveData.aur((GameData.CommandKind)(-1), fileName);
+			waveNo = Game.saveData.Register((GameData.CommandKind)(-1), fileName);
 			if (waveNo > 0)
 			{
 				loop = true;
@@ -22,7 +22,7 @@ namespace Mahjong
 			}
 			else
 			{
-				Game.replay.aoh(MessageLevel.Warning, fileName + " のwavFileを読めません");
+				Game.replay.WaitForChoice(MessageLevel.Warning, fileName + " のwavFileを読めません");
 			}
 
 
@@ -34,12 +34,12 @@ namespace Mahjong
 
 		//-------------------
 
-		override public CommandResult __n0ead086dacc1230ae6545be3()
+		override public CommandResult Execute()
 		{
 
 			if (waveNo >= 0)
 			{
-				Game.mainScene.fkt = sceneIndex;
+				Game.mainScene.LineNumber = sceneIndex;
 
 				Game.renderer.PlayWave(waveNo , loop );
 			}
@@ -47,7 +47,7 @@ namespace Mahjong
 			return CommandResult.Continue;
 		}
 
-		public override string __n36a9e7f1c95b82ffb99743e0()
+		public override string GetTypeName()
 		{
 			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 			return s;

@@ -8,7 +8,7 @@ namespace Mahjong
 		{
 			sceneIndex = i;
 
-			waveNo = Game.saveData.aur((GameData.CommandKind)(-1), fileName);
+			waveNo = Game.saveData.Register((GameData.CommandKind)(-1), fileName);
 		}
 
 		private int waveNo;
@@ -16,12 +16,12 @@ namespace Mahjong
 
 		//-------------------
 
-		override public CommandResult __n0ead086dacc1230ae6545be3()
+		override public CommandResult Execute()
 		{
 
 			if (waveNo >= 0)
 			{
-				Game.mainScene.fkt = sceneIndex;
+				Game.mainScene.LineNumber = sceneIndex;
 
 				Game.renderer.PlayWaveOneShot(waveNo);
 			}
@@ -29,7 +29,7 @@ namespace Mahjong
 			return CommandResult.Continue;
 		}
 
-		public override string __n36a9e7f1c95b82ffb99743e0()
+		public override string GetTypeName()
 		{
 			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 			return s;

@@ -42,8 +42,8 @@ namespace Mahjong
 				exitRequested = value;
 				if (value)
 				{
-					Game.viewController.aeo();
-					Game.sceneManager.tn();
+					Game.viewController.Stop();
+					Game.sceneManager.Suspend();
 				}
 			}
 		}
@@ -110,7 +110,7 @@ namespace Mahjong
 				return;
 			}
 
-			int soundNo = Game.saveData.auq(wavNo );
+			int soundNo = Game.saveData.GetSoundNo(wavNo );
 			Game.resourceLoader.PlaySound(soundNo,loop);
 
 		}
@@ -125,7 +125,7 @@ namespace Mahjong
 				return;
 			}
 
-			int soundNo = Game.saveData.auq(wavNo );
+			int soundNo = Game.saveData.GetSoundNo(wavNo );
 			Game.resourceLoader.StopSound(soundNo);
 		}
 
@@ -153,7 +153,7 @@ namespace Mahjong
 			this.Closing += new System.ComponentModel.CancelEventHandler(MainForm_Closing);
 			this.MouseLeave += new EventHandler(MainForm_MouseLeave);
 			this.MouseMove += new MouseEventHandler(MainForm_MouseMove);
-			this.KeyDown += new KeyEventHandler(api);
+			this.KeyDown += new KeyEventHandler(MainForm_KeyDown);
 			this.ResumeLayout(false);
 		}
 
@@ -167,11 +167,11 @@ namespace Mahjong
 
 				Game.audio = new App.Audio.AudioPlayer(this);
 				Game.resourceLoader = new App.Audio.SoundPlayer(this);
-				Game.sceneManager.sv(this);
+				Game.sceneManager.Create(this);
 			}
 			catch (Exception e)
 			{
-				ErrorLog.yt(this.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
 				throw e;
 			}
 		}
@@ -181,11 +181,11 @@ namespace Mahjong
 		{
 			if (Game.viewController != null)
 			{
-				if (Game.viewController.aep())
+				if (Game.viewController.IsAlive())
 				{
-					Game.viewController.aeo();
+					Game.viewController.Stop();
 				}
-				while (Game.viewController.aeq() == false)
+				while (Game.viewController.IsStopped() == false)
 				{
 					Application.DoEvents();
 					System.Threading.Thread.Sleep(10);
@@ -193,11 +193,11 @@ namespace Mahjong
 			}
 			if (Game.sceneManager != null)
 			{
-				if (Game.sceneManager.to())
+				if (Game.sceneManager.IsLoading())
 				{
-					Game.sceneManager.tn();
+					Game.sceneManager.Suspend();
 				}
-				while (Game.sceneManager.tp() == false)
+				while (Game.sceneManager.IsIdle() == false)
 				{
 					Application.DoEvents();
 					System.Threading.Thread.Sleep(10);
@@ -209,7 +209,7 @@ namespace Mahjong
 
 			if (Game.directDevice!=null)
 			{
-				Game.directDevice.cuw();
+				Game.directDevice.Release();
 			}
 
 			if (Game.audio != null)
@@ -261,11 +261,11 @@ namespace Mahjong
 
 
 
-				Game.gameRules.cwj();
+				Game.gameRules.Load();
 				FrameWait.ApplyFrameRate();
 
-				Game.sceneManager.sx();
-				Game.sceneManager.tl();
+				Game.sceneManager.InitScenes();
+				Game.sceneManager.Start();
 		
 				for ( int i = 0 ; i < 1000 ; i++)
 				{
@@ -276,7 +276,7 @@ namespace Mahjong
 
 					Application.DoEvents();
 					System.Threading.Thread.Sleep(10);
-					if (Game.sceneManager.fkb == GamePhase.Ready )
+					if (Game.sceneManager.State == GamePhase.Running )
 					{
 						System.Threading.Thread.Sleep(10);//コア待
 						break;
@@ -290,26 +290,26 @@ namespace Mahjong
 
 				Game.renderer.PlayMusic("sound\\bgml046.mp3",true);//1曲目をループで
 
-				Game.saveData.aup();
+				Game.saveData.Initialize();
 
-				Game.stats.adf ();
+				Game.stats.CreateFonts();
 
 				if(Game.renderer.ExitRequested)
 				{
 					return;
 				}
 
-				Game.replay.__n9d0e8aa2892a9f23fa7f8905();
-				Game.cursorPanel.__n9d0e8aa2892a9f23fa7f8905();
+				Game.replay.OnLoad();
+				Game.cursorPanel.OnLoad();
 
 
 				// コアにつないだ DLL の初期処理
-				Game.sceneManager.sw();
+				Game.sceneManager.ReleaseAll();
 			
 				// fssl コントロールの初期処理
-				Game.sceneManager.sy();
+				Game.sceneManager.ResetScenes();
 
-				Game.resources.csl();
+				Game.resources.Load();
 
 				if(Game.renderer.ExitRequested)
 				{
@@ -326,21 +326,21 @@ namespace Mahjong
 				{
 					Game.pool1 = new TileCounter();
 				}
-				Game.effects.bsl(".\\tlist.bf1");
+				Game.effects.LoadTable(".\\tlist.bf1");
 
 				if(Game.renderer.ExitRequested)
 				{
 					return;
 				}
 
-				Game.config.cam();
+				Game.config.LoadAll();
 
 				if(Game.renderer.ExitRequested)
 				{
 					return;
 				}
 
-				Game.inputManager.czj();
+				Game.inputManager.Load();
 
 				if(Game.renderer.ExitRequested)
 				{
@@ -350,39 +350,39 @@ namespace Mahjong
 
 
 				//form間通信用のクラス
-				if (Game.sceneManager.fkb == GamePhase.Ready )
+				if (Game.sceneManager.State == GamePhase.Running )
 				{
-					Game.titleMenu.__n9d0e8aa2892a9f23fa7f8905(); 
+					Game.titleMenu.OnLoad(); 
 				}
-				if (Game.sceneManager.fkb == GamePhase.Ready )
+				if (Game.sceneManager.State == GamePhase.Running )
 				{
-					Game.optionsMenu.__n9d0e8aa2892a9f23fa7f8905(); 
+					Game.optionsMenu.OnLoad(); 
 				}
-				if (Game.sceneManager.fkb == GamePhase.Ready )
+				if (Game.sceneManager.State == GamePhase.Running )
 				{
-					Game.gameOver.__n9d0e8aa2892a9f23fa7f8905(); 
+					Game.gameOver.OnLoad(); 
 				}
-				if (Game.sceneManager.fkb == GamePhase.Ready )
+				if (Game.sceneManager.State == GamePhase.Running )
 				{
-					Game.hud.__n9d0e8aa2892a9f23fa7f8905(); 
+					Game.hud.OnLoad(); 
 				}
 				//思考用クラス
-				Game.tileTable.ctx();
-				Game.spawner.acr();
+				Game.tileTable.LoadImages();
+				Game.spawner.Initialize();
 				TileSprite.RegisterResources();
 		
 				// AIクラスの登録
-				Game.humanSeat.Enable();
-				Game.aiSeatEast.Enable();
-				Game.aiSeatSouth.Enable();
-				Game.aiSeatWest.Enable();
-				Game.pointsBank.Enable();
+				Game.humanSeat.Reset();
+				Game.aiSeatEast.Reset();
+				Game.aiSeatSouth.Reset();
+				Game.aiSeatWest.Reset();
+				Game.pointsBank.Reset();
 		
 
 
-				Game.roundState.dfv();
+				Game.roundState.ResetTileStates();
 
-				Game.viewController.aeh();
+				Game.viewController.Start();
 
 				DebugLog.DeleteLogFile();
 				DebugLog.AppendLogFile("--- AI麻雀F開始 --- " + DebugLog.Timestamp());
@@ -394,7 +394,7 @@ namespace Mahjong
 				while (Game.renderer.Created)
 				{
 					Application.DoEvents();
-					if (Game.sceneManager.tp() && Game.viewController.aeq())
+					if (Game.sceneManager.IsIdle() && Game.viewController.IsStopped())
 					{
 						break;
 					}
@@ -430,8 +430,8 @@ namespace Mahjong
 				}
 				else
 				{
-					ErrorLog.yv("Main()  で例外を検出しました、AI麻雀Fを終了します。");
-					ErrorLog.yx(e);
+					ErrorLog.Write("Main()  で例外を検出しました、AI麻雀Fを終了します。");
+					ErrorLog.Write(e);
 				}
 				if (Game.renderer != null)
 				{
@@ -440,7 +440,7 @@ namespace Mahjong
 			}
 			finally 
 			{
-				Game.logger.yk();
+				Game.logger.Close();
 			}
 		}
 
@@ -527,9 +527,9 @@ namespace Mahjong
 
 				if (f)
 				{
-					Game.logger.ym( pnm );
-					Game.logger.ym( " -> " + guid );
-					Game.logger.ym( " -> " + ver );
+					Game.logger.LogStatus( pnm );
+					Game.logger.LogStatus( " -> " + guid );
+					Game.logger.LogStatus( " -> " + ver );
 				}
 
 			}
@@ -537,28 +537,28 @@ namespace Mahjong
 
 		private void MainForm_MouseMove(object sender, MouseEventArgs e)
 		{
-			Game.mouse.agx(e.X, e.Y);
+			Game.mouse.Move(e.X, e.Y);
 		}
 
 		private void MainForm_MouseDown(object sender, MouseEventArgs e)
 		{
 			if(e.Button == MouseButtons.Right ) { 
-				Game.mouse.agv(e.X, e.Y, e.Button);
-				Game.sceneManager.tf();
+				Game.mouse.Press(e.X, e.Y, e.Button);
+				Game.sceneManager.Poll();
 			}
 			else {
-				Game.mouse.agv(e.X, e.Y, e.Button);
+				Game.mouse.Press(e.X, e.Y, e.Button);
 			}
 		}
 
 		private void MainForm_MouseUp(object sender, MouseEventArgs e)
 		{
-			Game.mouse.agw(e.X, e.Y, e.Button);
+			Game.mouse.Release(e.X, e.Y, e.Button);
 		}
 
 		private void MainForm_MouseLeave(object sender, EventArgs e)
 		{
-			Game.mouse.agy();
+			Game.mouse.Leave();
 		}
 		private void MainForm_Activated(object sender, EventArgs e)
 		{
@@ -574,16 +574,25 @@ namespace Mahjong
 
 			Game.audio.StopPlayback();//音停止
 		}
+		private void MainForm_KeyDown(object sender, KeyEventArgs e)
+		{
+			if(e.KeyCode == Keys.Escape) {
+				Game.viewController.PushCommand(GameData.OpCode.Cancel);//右クリックと同じ
+			}
+			else if(e.KeyCode == Keys.Enter) {
+				Game.viewController.PushCommand(GameData.OpCode.Next);//次へ
+			}
+		}
 
 		private static void RunShantenTests()
 		{
 			string[] files = { "p_test.txt", "p_normal_10000.txt", "p_tin_10000.txt", "p_hon_10000.txt", "p_koku_10000.txt" };
 			foreach (string file in files)
 			{
-				Game.logger.ym("test_向聴数計算(" + file + ")を試験開始");
-				if (Game.effects._(".\\test_data\\" + file))
+				Game.logger.LogStatus("test_向聴数計算(" + file + ")を試験開始");
+				if (Game.effects.RunTestFile(".\\test_data\\" + file))
 				{
-					Game.logger.ym("test_向聴数計算(" + file + ")でエラーが発生");
+					Game.logger.LogStatus("test_向聴数計算(" + file + ")でエラーが発生");
 				}
 			}
 		}

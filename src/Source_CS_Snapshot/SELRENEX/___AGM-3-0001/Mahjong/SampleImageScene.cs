@@ -20,9 +20,9 @@ namespace Mahjong
 			this.enabled				= false;
 			this.toggleMode				= false;
 
-			this.pictures.SetCount( 3 );
-			this.tooltips.SetCount( 0 );
-			this.labels.SetCount( 0 );
+			this.pictures.Allocate( 3 );
+			this.tooltips.Allocate( 0 );
+			this.labels.Allocate( 0 );
 		}
 		public override void OnLoad()
 		{
@@ -47,6 +47,25 @@ namespace Mahjong
 		}
 		public override void Reset()
 		{
+		}
+		/// <summary>
+		/// 選択画面に合わせたサンプル画像を表示する
+		/// </summary>
+		public void SetSeat( Seat seat )
+		{
+			this.pictures.ClearAll();
+			switch ( seat )
+			{
+				case Seat.East:
+					this.pictures.Add( this.firstSample );
+					break;
+				case Seat.South:
+					this.pictures.Add( this.secondSample );
+					break;
+				case Seat.West:
+					this.pictures.Add( this.thirdSample );
+					break;
+			}
 		}
 	}
 }

@@ -15,9 +15,9 @@ namespace Mahjong
 			this.workTiles			= new int[ 14 ];
 		}
 
-		public override string GetTileName( int tile )
+		public override string GetName( int tile )
 		{
-			return advisor.GetTileName( tile );
+			return advisor.FormatTileInfo( tile );
 		}
 		public override string GetTileSafetyText( int tile )
 		{
@@ -26,11 +26,11 @@ namespace Mahjong
 			text = null;
 			if(( this.table.PendingDeposits > 0 ))
 			{
-				if(( Game.messages.showTileSafety ))
+				if(( Game.messages.CanSeeDiscards ))
 				{
 					int			safety;
 
-					safety = advisor.GetSafetyValue( tile );
+					safety = advisor.GetMinShanten( tile );
 					text = ( "牌安全値 = " + safety );
 				}
 
@@ -52,7 +52,7 @@ namespace Mahjong
 			base.OnEnter( gameTable, seatPlayer );
 
 
-			advisor.Arrange( seatPlayer, ArrangeMode.Default, false );
+			advisor.Initialize( seatPlayer, ArrangeMode.Default, false );
 
 
 		}
@@ -60,12 +60,12 @@ namespace Mahjong
 		{
 			base.OnExit( seatPlayer );
 			
-			Game.aiSeatWest.ShowButtons( 769 );
-			Game.aiSeatWest.SetButtons( settings.idleButtons );
+			Game.aiSeatWest.SetAbilityFlags( 769 );
+			Game.aiSeatWest.SetRemainingUses( settings.AdjustedOffsetY );
 			return;
 		}
 
-		public override MahjongCore.CallState ResolveDiscard( int tile )
+		public override MahjongCore.CallState Decide( int tile )
 		{
 			try
 			{
@@ -76,8 +76,8 @@ namespace Mahjong
 
 				this.SetRiichiState( tile, this.riichiState );
 
-				this.player.arrangeMode = ArrangeMode.Default;
-				int index = turnCounter.GetIndex();
+				this.player.Arrange = ArrangeMode.Default;
+				int index = this.drawnTile;
 
 				DiscardCandidate candidate = advisor.GetCandidate( index, 0 );
 
@@ -87,13 +87,13 @@ namespace Mahjong
 				int seatWindTile = 0;
 				if(( this.hand.mode >= 0 ))
 				{
-					if(( Game.messages.highlightSeatWind ))
+					if(( Game.messages.HasSpecialAbility ))
 					{
 						seatWindTile = candidate.SeatWind;
 					}
 				}
 
-				this.player.kanReady = false;
+				this.player.KanPending = false;
 
 				if(( this.riichiState != MahjongCore.CallState2.None ))
 				{
@@ -107,7 +107,7 @@ namespace Mahjong
 						shown = true;
 						canWin = true;
 					}
-					else if(( this.player.CanRiichiKan( tileKind ) ))
+					else if(( this.player.CanPon( tileKind ) ))
 					{
 						buttons = buttons + 8;
 						shown = true;
@@ -115,13 +115,13 @@ namespace Mahjong
 					}
 
 					this.hand.CopyTiles( this.handTiles );
-					Game.roundState.ShowHand( this.handTiles, this.drawnTile + 2048 );
+					Game.roundState.ShowTopScores( this.handTiles, this.drawnTile + 2048 );
 
-					Game.aiSeatWest.ShowButtons( buttons );
+					Game.aiSeatWest.SetAbilityFlags( buttons );
 
 					if(( shown ))
 					{
-						Game.aiSeatWest.ShowButtons( buttons );
+						Game.aiSeatWest.SetAbilityFlags( buttons );
 						Game.viewController.SetWaitKey( GameData.OpCode.Empty );
 						while(( !Game.viewController.IsClosing() ))
 						{
@@ -134,7 +134,7 @@ namespace Mahjong
 								}
 								else if(( command == GameData.OpCode.Status ))
 								{
-									Game.messages.ShowStatus( this.player );
+									Game.messages.ApplySimpleAbility( this.player );
 								}
 								else if(( command == GameData.OpCode.Kan ))
 								{
@@ -145,11 +145,11 @@ namespace Mahjong
 										this.resultTile = tile;
 										this.resultExtra = 0;
 									}
-									if(( !this.player.kanReady ))
+									if(( !this.player.KanPending ))
 									{
 										break;
 									}
-									this.player.SetCallKind( CallKind.Confirmed );
+									this.player.SetEffectStage( CallKind.Confirmed );
 									break;
 								}
 								else if(( command == GameData.OpCode.Tsumo ))
@@ -169,14 +169,14 @@ namespace Mahjong
 								int clicked = Game.viewController.ReadSelectedTile();
 								if(( clicked > 0 ))
 								{
-									this.player.action = MahjongCore.CallState.Discard;
-									this.player.actionTile = clicked;
-									this.player.actionExtra = 0;
+									this.player.LastCall = MahjongCore.CallState.Discard;
+									this.player.DrawCount = clicked;
+									this.player.AllMelds = 0;
 									if(( !canWin ))
 									{
 										break;
 									}
-									this.player.missedWin = true;
+									this.player.IsFinished = true;
 									break;
 								}
 							}
@@ -185,9 +185,9 @@ namespace Mahjong
 					}
 					else
 					{
-						this.player.action = MahjongCore.CallState.Discard;
-						this.player.actionTile = this.drawnTile;
-						this.player.actionExtra = 0;
+						this.player.LastCall = MahjongCore.CallState.Discard;
+						this.player.DrawCount = this.drawnTile;
+						this.player.AllMelds = 0;
 					}
 				}
 				else
@@ -222,9 +222,9 @@ namespace Mahjong
 
 						}
 
-						if(( this.player.callCount <= 0 && !this.player.callPending && !this.player.callQueued ))
+						if(( this.player.StopTurns <= 0 && !this.player.StopHeld && !this.player.KanPending ))
 						{
-							this.player.SetCallKind( CallKind.None );
+							this.player.SetEffectStage( CallKind.None );
 						}
 
 						if(( kanCount == 1 ))
@@ -232,7 +232,7 @@ namespace Mahjong
 							this.TryPrepareKan( kanKind, tile );
 						}
 
-						Game.aiSeatWest.ShowButtons( buttons );
+						Game.aiSeatWest.SetAbilityFlags( buttons );
 						Game.viewController.SetWaitKey( GameData.OpCode.Empty );
 						this.hand.CopyTiles( this.handTiles );
 						for( int i = 0; i < 14; i++ )
@@ -254,7 +254,7 @@ namespace Mahjong
 						{
 							drawnCode |= 16384;
 						}
-						Game.roundState.ShowHand( this.handTiles, drawnCode );
+						Game.roundState.ShowTopScores( this.handTiles, drawnCode );
 
 						while(( !Game.viewController.IsClosing() ))
 						{
@@ -269,13 +269,13 @@ namespace Mahjong
 								}
 								else if(( command == GameData.OpCode.Status ))
 								{
-									Game.messages.ShowStatus( this.player );
+									Game.messages.ApplySimpleAbility( this.player );
 								}
 								else if(( command == GameData.OpCode.Riichi ))
 								{
 									this.resultKind = MahjongCore.CallState.Riichi;
 									this.resultExtra = 0;
-									if(( this.player.canDoubleRiichi ))
+									if(( this.player.IsFirstTurn ))
 									{
 										this.SetRiichiState( tile, MahjongCore.CallState2.DoubleRiichi );
 									}
@@ -310,11 +310,11 @@ namespace Mahjong
 									done = true;
 
 
-									if(( !this.player.kanReady ))
+									if(( !this.player.KanPending ))
 									{
 										break;
 									}
-									this.player.SetCallKind( CallKind.Confirmed );
+									this.player.SetEffectStage( CallKind.Confirmed );
 									break;
 								}
 								else if(( command == GameData.OpCode.Tsumo ))
@@ -341,12 +341,12 @@ namespace Mahjong
 									this.resultTile = clicked;
 									this.resultExtra = 0;
 									done = true;
-									if(( !this.player.kanReady ))
+									if(( !this.player.KanPending ))
 									{
 										break;
 									}
-									this.player.kanReady = false;
-									Game.drawer.CancelKan();
+									this.player.KanPending = false;
+									Game.drawer.NormalizeRinshanTile();
 									this.hand.RevertKan();
 									this.hand.ResetCalls( 0 );
 									break;
@@ -358,9 +358,9 @@ namespace Mahjong
 					}
 				}
 
-				Game.aiSeatWest.ShowButtons( 769 );
+				Game.aiSeatWest.SetAbilityFlags( 769 );
 
-				result = this.player.action;
+				result = this.player.LastCall;
 
 				return result;
 			}
@@ -374,7 +374,7 @@ namespace Mahjong
 		private void TryPrepareKan( int kind, int tile )
 		{
 
-			if(( (this.settings.optionFlags & 1u) != 0u ))
+			if(( (this.settings.CurrentFlags & 1u) != 0u ))
 			{
 				if(( ( this.hand.mode == 0 && tile != 0 ) || ( this.hand.mode == 1 && tile == 0 ) ))
 				{
@@ -409,20 +409,20 @@ namespace Mahjong
 					{
 						if(( tile != 0 ))
 						{
-							this.hand.AddTile( tile );
+							this.hand.Add( tile );
 						}
-						this.hand.RemoveTile( kanTile );
+						this.hand.Remove( kanTile );
 						this.hand.Sort();
-						this.hand.AddTile( kanTile );
+						this.hand.Add( kanTile );
 						if(( tile != 0 ))
 						{
-							this.hand.RemoveTile( tile );
+							this.hand.Remove( tile );
 						}
 
-						this.player.kanReady = Game.drawer.PrepareKan( this.player );
-						if(( this.player.kanReady ))
+						this.player.KanPending = Game.drawer.TryKanOnTail( this.player );
+						if(( this.player.KanPending ))
 						{
-							this.player.SetCallKind( CallKind.Prepared );
+							this.player.SetEffectStage( CallKind.Prepared );
 							this.table.RefreshAllViews();
 						}
 					}
@@ -470,8 +470,8 @@ namespace Mahjong
 						}
 					}
 
-					Game.aiSeatWest.ShowButtons( 769 );
-					Game.roundState.ShowHand( this.handTiles, this.handTiles[13] );
+					Game.aiSeatWest.SetAbilityFlags( 769 );
+					Game.roundState.ShowTopScores( this.handTiles, this.handTiles[13] );
 					while(( !Game.viewController.IsClosing() ))
 					{
 						GameData.OpCode command = Game.viewController.ReadCommand();
@@ -483,7 +483,7 @@ namespace Mahjong
 							}
 							else if(( command == GameData.OpCode.Status ))
 							{
-								Game.messages.ShowStatus( this.player );
+								Game.messages.ApplySimpleAbility( this.player );
 							}
 							else if(( command == GameData.OpCode.Cancel ))
 							{
@@ -509,7 +509,7 @@ namespace Mahjong
 			}
 			else
 			{
-				this.player.actionTile = 0;
+				this.player.DrawCount = 0;
 				int			search;
 
               if(( kind == 1 ))
@@ -543,7 +543,7 @@ namespace Mahjong
 					this.callTiles[1] = this.hand.GetMeldTile( 2, selected );
 					this.callTiles[2] = this.hand.GetMeldTile( 3, selected );
 					this.callTiles[3] = this.hand.GetMeldTile( 4, selected );
-					this.player.action = MahjongCore.CallState.ClosedKan;
+					this.player.LastCall = MahjongCore.CallState.ClosedKan;
 					return 0;
 				}
 				else if(( kind == 2 ))
@@ -552,16 +552,16 @@ namespace Mahjong
 					this.callTiles[1] = 0;
 					this.callTiles[2] = 0;
 					this.callTiles[3] = this.hand.GetMeldTile( 4, selected );
-					this.player.action = MahjongCore.CallState.AddedKan;
+					this.player.LastCall = MahjongCore.CallState.AddedKan;
 					return 0;
 				}
 			}
 
-			this.player.actionTile = tile;
-			this.player.action = MahjongCore.CallState.KanFailed;
+			this.player.DrawCount = tile;
+			this.player.LastCall = MahjongCore.CallState.KanFailed;
 			return -1;
 		}
-		public override MahjongCore.CallState ResolveCall( FogSource discarder, int tile )
+		public override MahjongCore.CallState DecideWin( FogSource discarder, int tile )
 		{
 
 
@@ -572,8 +572,8 @@ namespace Mahjong
 				Game.viewController.SetWaitKey( GameData.OpCode.Empty );
 				Game.viewController.ReadSelectedTile();
 				MahjongCore.CallState		result = MahjongCore.CallState.Pass;
-				this.player.action = result;
-				if(( Game.aiSeatWest.GetState() == ButtonState2.Auto ))
+				this.player.LastCall = result;
+				if(( Game.aiSeatWest.GetSelectedMenuItem() == ButtonState2.Auto ))
 				{
 					return result;
 				}
@@ -592,8 +592,8 @@ namespace Mahjong
 
 					if(( shown ))
 					{
-						Game.aiSeatWest.ShowButtons( buttons );
-						discarder.SetFlag( 512 );
+						Game.aiSeatWest.SetAbilityFlags( buttons );
+						discarder.SetDiscardFlag( 512 );
 						while(( !Game.viewController.IsClosing() ))
 						{
 							GameData.OpCode command = Game.viewController.ReadCommand();
@@ -605,25 +605,25 @@ namespace Mahjong
 								}
 								else if(( command == GameData.OpCode.Status ))
 								{
-									Game.messages.ShowStatus( this.player );
+									Game.messages.ApplySimpleAbility( this.player );
 								}
 								else if(( ( command == GameData.OpCode.Cancel ) || ( command == GameData.OpCode.Pass ) ))
 								{
-									this.player.action = MahjongCore.CallState.Pass;
-									this.player.actionTile = 0;
-									this.player.actionExtra = 0;
+									this.player.LastCall = MahjongCore.CallState.Pass;
+									this.player.DrawCount = 0;
+									this.player.AllMelds = 0;
 									if(( !canWin ))
 									{
 										break;
 									}
-									this.player.missedWin = true;
+									this.player.IsFinished = true;
 									break;
 								}
 								else if(( command == GameData.OpCode.Ron ))
 								{
-									this.player.action = MahjongCore.CallState.Ron;
-									this.player.actionTile = 0;
-									this.player.actionExtra = 0;
+									this.player.LastCall = MahjongCore.CallState.Ron;
+									this.player.DrawCount = 0;
+									this.player.AllMelds = 0;
 									break;
 								}
 
@@ -631,7 +631,7 @@ namespace Mahjong
 
 							FrameWait.WaitWithInput( 20 );
 						}
-						discarder.ClearFlag( 512 );
+						discarder.ClearDiscardFlag( 512 );
 					}
 
 				}
@@ -659,7 +659,7 @@ namespace Mahjong
 							buttons |= 4;
 							shown = true;
 						}
-						if(( discarder.seatNumber == this.table.GetSeatAt( this.seat, 3 ) ))
+						if(( discarder.Seat == this.table.GetSeatAt( this.seat, 3 ) ))
 						{
 							if(( this.MarkChiTiles( tileKind ) ))
 							{
@@ -669,9 +669,9 @@ namespace Mahjong
 						}
 						if(( shown ))
 						{
-							Game.aiSeatWest.ShowButtons( buttons );
+							Game.aiSeatWest.SetAbilityFlags( buttons );
 							Game.viewController.SetWaitKey( GameData.OpCode.Empty );
-							discarder.SetFlag( 512 );
+							discarder.SetDiscardFlag( 512 );
 
 							while(( !Game.viewController.IsClosing() ))
 							{
@@ -684,7 +684,7 @@ namespace Mahjong
 									}
 									else if(( command == GameData.OpCode.Status ))
 									{
-										Game.messages.ShowStatus( this.player );
+										Game.messages.ApplySimpleAbility( this.player );
 									}
 									else if(( command == GameData.OpCode.Cancel ))
 									{
@@ -749,8 +749,8 @@ namespace Mahjong
 								FrameWait.WaitWithInput( 20 );
 							}
 
-							discarder.ClearFlag( 512 );
-							this.player.ClearCall();
+							discarder.ClearDiscardFlag( 512 );
+							this.player.RefreshHand();
 						}
 						else
 						{
@@ -759,7 +759,7 @@ namespace Mahjong
 					}
 				}
 
-				result = this.player.action;
+				result = this.player.LastCall;
 
 				return result;
 			}
@@ -780,8 +780,8 @@ namespace Mahjong
 				this.resultTile = 0;
 				this.resultExtra = 0;
 
-				Game.aiSeatWest.ShowButtons( 1 );
-				Game.roundState.ShowHand( this.handTiles, 0 );
+				Game.aiSeatWest.SetAbilityFlags( 1 );
+				Game.roundState.ShowTopScores( this.handTiles, 0 );
 				while(( !Game.viewController.IsClosing() ))
 				{
 					GameData.OpCode command = Game.viewController.ReadCommand();
@@ -791,8 +791,8 @@ namespace Mahjong
 					}
 					else if(( command == GameData.OpCode.Cancel ))
 					{
-						Game.aiSeatWest.ShowButtons( 1 );
-						Game.roundState.ShowHand( this.handTiles, 0 );
+						Game.aiSeatWest.SetAbilityFlags( 1 );
+						Game.roundState.ShowTopScores( this.handTiles, 0 );
 						outcome = 2;
 						done = true;
 						break;
@@ -841,7 +841,7 @@ namespace Mahjong
 									this.workTiles[i] = this.workTiles[i] + 3072;
 								}
 							}
-							Game.roundState.ShowHand( this.workTiles, 0 );
+							Game.roundState.ShowTopScores( this.workTiles, 0 );
 							while(( !Game.viewController.IsClosing() ))
 							{
 								clicked = Game.viewController.ReadSelectedTile();
@@ -883,23 +883,23 @@ namespace Mahjong
 
 			return outcome;
 		}
-		public override MahjongCore.CallState CancelSelection( int tile )
+		public override MahjongCore.CallState DecideKan( int tile )
 		{
-			this.player.action = MahjongCore.CallState.Pass;
+			this.player.LastCall = MahjongCore.CallState.Pass;
 
 			MahjongCore.CallState		result;
 
-			result = this.player.action;
+			result = this.player.LastCall;
 
 			return result;
 		}
-		public override MahjongCore.CallState PassTurn( int tile )
+		public override MahjongCore.CallState DecideRobbingKan( int tile )
 		{
-			this.player.action = MahjongCore.CallState.Pass;
+			this.player.LastCall = MahjongCore.CallState.Pass;
 
 			MahjongCore.CallState		result;
 
-			result = this.player.action;
+			result = this.player.LastCall;
 
 			return result;
 		}
@@ -920,9 +920,9 @@ namespace Mahjong
 				}
 			}
 
-			Game.roundState.ShowHand( this.handTiles, this.handTiles[13] );
+			Game.roundState.ShowTopScores( this.handTiles, this.handTiles[13] );
 
-			Game.aiSeatWest.ShowButtons( 769 );
+			Game.aiSeatWest.SetAbilityFlags( 769 );
 
 			while(( !Game.viewController.IsClosing() ))
 			{
@@ -943,14 +943,14 @@ namespace Mahjong
 				}
 				else if(( command == GameData.OpCode.Status ))
 				{
-					Game.messages.ShowStatus( this.player );
+					Game.messages.ApplySimpleAbility( this.player );
 				}
 			}
 
 			return selected;
 		}
 
-		public override int PickNextTile()
+		public override int ChooseDiscard()
 		{
 			int			buttons = 769;
 
@@ -973,7 +973,7 @@ namespace Mahjong
 
 			}
 
-			this.player.SetCallKind( CallKind.None );
+			this.player.SetEffectStage( CallKind.None );
 
 			if(( kanCount == 1 ))
 			{
@@ -991,9 +991,9 @@ namespace Mahjong
 				}
 			}
 
-			Game.roundState.ShowHand( this.handTiles, 0 );
+			Game.roundState.ShowTopScores( this.handTiles, 0 );
 
-			Game.aiSeatWest.ShowButtons( buttons );
+			Game.aiSeatWest.SetAbilityFlags( buttons );
 
 			while(( !Game.viewController.IsClosing() ))
 			{
@@ -1006,17 +1006,17 @@ namespace Mahjong
 					}
 					else if(( command == GameData.OpCode.Status ))
 					{
-						Game.messages.ShowStatus( this.player );
+						Game.messages.ApplySimpleAbility( this.player );
 					}
 					else if(( command == GameData.OpCode.Kan ))
 					{
 						this.SelectKan( kanKind, 
 							kanCount, 0 );
-						if(( !this.player.kanReady ))
+						if(( !this.player.KanPending ))
 						{
 							break;
 						}
-						this.player.SetCallKind( CallKind.Confirmed );
+						this.player.SetEffectStage( CallKind.Confirmed );
 						break;
 					}
 				}

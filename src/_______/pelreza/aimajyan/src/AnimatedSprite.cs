@@ -26,8 +26,8 @@ namespace Mahjong {
 				progress = delay;
 				origin.X = offsetX;
 				origin.Y = offsetY;
-				Game.tileTable.Add(this);
-				location = Game.rules.Register(this);
+				Game.tileTable.Register(this);
+				location = Game.rules.LocateAnchor(this);
 			} catch (Exception ex) {
 				ErrorLog.Write(ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
@@ -46,7 +46,7 @@ namespace Mahjong {
 		public override void Describe() {
 			try {
 				string text = "----アイテム";
-				Game.logger.Write(text);
+				Game.logger.LogStatus(text);
 				base.Describe();
 			} catch (Exception ex) {
 				ErrorLog.Write(ToString(), MethodBase.GetCurrentMethod().Name);

@@ -23,7 +23,7 @@ namespace Mahjong {
 			} else {
 				this.caption = "【　" + text + "　】";
 			}
-			this.font = Game.stats.CreateFont(TextStyle.Caption);
+			this.font = Game.stats.GetFont(TextStyle.Caption);
 			this.location.X = this.displayArea.X = 20;
 			this.location.Y = this.displayArea.Y = 370;
 			this.displayArea.Width = 700 + 80;

@@ -23,11 +23,11 @@ namespace Mahjong {
 
 		public void ShowHand(int[] counts) {
 			tileCount = 0;
-			Game.rules.Register(this);
+			Game.rules.ArrangeLabel(this);
 			background.SetLayout(bounds, location, 1879048191u);
 			for (int tile = 0; tile < 47; ++tile) {
 				if (counts[tile] != 0) {
-					tiles[tileCount].ShowTile(tile, DrawMode.Normal, displayArea.X + tileCount * 30 + 5, displayArea.Y + 5);
+					tiles[tileCount].SetTile(tile, DrawMode.Normal, displayArea.X + tileCount * 30 + 5, displayArea.Y + 5);
 					++tileCount;
 					if (tileCount >= 5) {
 						return;

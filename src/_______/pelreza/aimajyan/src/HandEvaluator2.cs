@@ -23,15 +23,19 @@ namespace Mahjong {
 		}
 
 		public ScoreResult Evaluate(GameTable table, FogSource player, int tile) {
-			analyzer = player.Analyze();
+			analyzer = player.GetHand();
 			isDone = !player.IsConcealed;
 			roundWind = table.WindOfRound;
 			seatWind = player.SeatWind;
-			callState = player.CallState;
+			callState = player.Outcome;
 			includeBonus = true;
 			BuildState(tile);
-			bool riichi = player.IsRiichi | player.IsDoubleRiichi;
-			this.scorer.Calculate(state, state.IsDone, riichi, player.IsIppatsu, player.IsTsumo);
+			state.Haitei = player.IsChankan | player.IsDoubleRiichi;
+			state.Rinshan = player.IsTsumoPending;
+			state.Chankan = player.IsRonPending;
+			state.FirstTurn = player.IsKan | player.CanDiscard;
+			bool riichi = player.Outcome != CallState2.None;
+			this.scorer.Calculate(state, state.IsDone, riichi, player.IsExhaustive, player.IsRiichi);
 			return this.scorer.GetResult();
 		}
 
@@ -52,35 +56,43 @@ namespace Mahjong {
 			state.IsOpen = true;
 			int i = 0;
 			for (; i < analyzer.MeldCount; ++i) {
-				if (analyzer.MeldKinds[i] != MeldKind.AddedKan) {
+				if (analyzer.MeldKinds[i] != MeldKind.ClosedKan) {
 					state.IsOpen = false;
 				}
 			}
 			state.IsDone = isDone;
 			state.Wind = seatWind;
+			state.RoundWind = roundWind;
 			int count = 0;
 			for (i = 0; i < 47; ++i) {
 				for (int n = 0; n < analyzer.TileCounts[i]; ++n) {
 					state.Hand[count++] = ScoreCalculator.TileIndex[i];
 				}
 			}
-			state.Hand[13] = ScoreCalculator.TileIndex[TileData.TileOrder[tile % 64]];
+			state.Hand[13] = ScoreCalculator.TileIndex[TileData.IndexOf[tile % 64]];
 			state.Honba = count;
 			state.Reaction = callState;
+			state.RedCount = (tile % 64 >= 50) ? 1 : 0;
+			for (i = 0; i < 14; ++i) {
+				if (analyzer.Tiles[i] % 64 >= 50) ++state.RedCount;
+			}
+			for (i = 0; i < analyzer.MeldCount * 4; ++i) {
+				if (analyzer.MeldTiles[i / 4, i % 4] % 64 >= 50) ++state.RedCount;
+			}
 			for (i = 0; i < analyzer.MeldCount; ++i) {
 				switch (analyzer.MeldKinds[i]) {
-				case MeldKind.Sequence:
-					state.AddPon(ScoreCalculator.TileIndex[analyzer.Melds[i, 0]]);
+				case MeldKind.Chi:
+					state.AddPon(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
 					break;
-				case MeldKind.Triplet:
-					state.AddKan(ScoreCalculator.TileIndex[analyzer.Melds[i, 0]]);
+				case MeldKind.Pon:
+					state.AddKan(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
 					break;
 				case MeldKind.OpenKan:
-				case MeldKind.ClosedKan:
-					state.AddRon(ScoreCalculator.TileIndex[analyzer.Melds[i, 0]]);
-					break;
 				case MeldKind.AddedKan:
-					state.AddChi(ScoreCalculator.TileIndex[analyzer.Melds[i, 0]]);
+					state.AddRon(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
+					break;
+				case MeldKind.ClosedKan:
+					state.AddChi(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
 					break;
 				}
 			}

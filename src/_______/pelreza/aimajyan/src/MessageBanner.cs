@@ -23,9 +23,9 @@ namespace Mahjong {
 
 		public void Show(string text) {
 			lock (syncRoot) {
-				font = Game.stats.CreateFont(TextStyle.Message);
+				font = Game.stats.GetFont(TextStyle.Message);
 				message = text;
-				Game.rules.Register(this);
+				Game.rules.ArrangeLabel(this);
 				background.SetLayout(bounds, location, 2415919103u);
 			}
 		}

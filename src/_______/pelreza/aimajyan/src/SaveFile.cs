@@ -106,7 +106,7 @@ namespace Mahjong {
 
 		public Character GetStatusInfo(int index) {
 			TileCodes.CardData status = (TileCodes.CardData)data.IntView[SaveFieldIndex.Field33 + index];
-			Character character = Game.config.GetCharacter(status);
+			Character character = Game.config.GetById(status);
 			return character;
 		}
 
@@ -144,14 +144,51 @@ namespace Mahjong {
 		}
 
 		private int ReadFile(int fileIndex) {
+			string path = this.GetPath(fileIndex);
+			if (!System.IO.File.Exists(path)) {
+				return -1;
+			}
+			byte[] bytes = System.IO.File.ReadAllBytes(path);
+			if (bytes.Length == FieldCount * 4) {
+				System.Buffer.BlockCopy(bytes, 0, fileData.ByteView, 0, bytes.Length);
+				if (fileData.UIntView[SaveFieldIndex.FieldStart0] == HeaderMagic && fileData.UIntView[SaveFieldIndex.FieldEnd54] == TypeMagic && fileData.UIntView[SaveFieldIndex.Field55] == FooterMagic) {
+					return 0;
+				}
+			}
+			this.DeleteFile(fileIndex);
+			return -1;
+		}
+
+		// 保存（名前は日付）
+		public void SaveSlot(int fileIndex) {
+			string name = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm");
+			for (int i = 2; i < 50; ++i) {
+				data.UShortView[i] = (i - 2 < name.Length) ? name[i - 2] : (ushort)0;
+			}
+			byte[] bytes = new byte[FieldCount * 4];
+			System.Buffer.BlockCopy(data.UIntView, 0, bytes, 0, bytes.Length);
+			System.IO.File.WriteAllBytes(this.GetPath(fileIndex), bytes);
+		}
+
+		// 読込（0:成功）
+		public int LoadSlot(int fileIndex) {
+			if (this.ReadFile(fileIndex) < 0) {
+				return -1;
+			}
+			System.Buffer.BlockCopy(fileData.ByteView, 0, data.UIntView, 0, FieldCount * 4);
 			return 0;
+		}
+
+		// ファイル名（例 data\ddata01.svd）
+		private string GetPath(int fileIndex) {
+			return DebugLog.LocalPath(FileName + fileIndex.ToString("00") + ".svd");
 		}
 
 		// 削除
 		private void DeleteFile(int fileIndex) {
-			string path = fileIndex.ToString("00") + ".svd";
+			string path = this.GetPath(fileIndex);
 			System.IO.File.Delete(path);
-			Game.replay.Show(MessageLevel.Warning, path + "が異常のため削除");
+			Game.replay.WaitForChoice(MessageLevel.Warning, path + "が異常のため削除");
 		}
 
 		public class SaveFieldIndex

@@ -7,34 +7,34 @@ namespace Mahjong {
 		public static void LogHand(Wind2 roundWind, FogSource player) {
 			string text = "手:" + WindPrefix(roundWind, player);
 			for (int i = 0; i < 14; ++i) {
-				text += TileName(player.Hand[i]);
+				text += TileName(player.Tiles[i]);
 			}
 			text += " " + TileName(player.DrawnTile);
-			text += " [" + TileName(player.LastTile) + "]";
-			Game.logger.Write(text);
+			text += " [" + TileName(player.DoraCount) + "]";
+			Game.logger.LogStatus(text);
 		}
 
 		// 牌表示
 		public static void LogDiscard(Wind2 roundWind, FogSource player, int tile, int value1, int value2) {
 			string text;
 			text = BuildHandText(roundWind, player, tile) + " " + value1 + " " + value2;
-			Game.logger.Write(text);
+			Game.logger.LogStatus(text);
 		}
 		public static void LogDiscard(Wind2 roundWind, FogSource player, int tile) {
 			string text = BuildHandText(roundWind, player, tile);
-			Game.logger.Write(text);
+			Game.logger.LogStatus(text);
 		}
 		public static string BuildHandText(Wind2 roundWind, FogSource player, int tile) {
 			string text = "HS:" + WindPrefix(roundWind, player);
 			for (int kind = 0; kind < 47; ++kind) {
-				if (player.TileCounts[kind] != 0) {
-					for (int n = 0; n < player.TileCounts[kind]; ++n) {
+				if (player.TileKinds[kind] != 0) {
+					for (int n = 0; n < player.TileKinds[kind]; ++n) {
 						text += TileName(kind);
 					}
 				}
 			}
 			text += " " + TileName(player.DrawnTile);
-			text += " [" + TileName(player.LastTile) + "]";
+			text += " [" + TileName(player.DoraCount) + "]";
 			text += " [" + TileName(tile) + "]";
 			return text;
 		}
@@ -47,7 +47,7 @@ namespace Mahjong {
 			}
 			text += " " + TileName(drawnTile);
 			text += " [" + TileName(tile) + "]";
-			Game.logger.Write(text);
+			Game.logger.LogStatus(text);
 		}
 
 		// 牌表示用
@@ -62,7 +62,7 @@ namespace Mahjong {
 			}
 			text += " " + TileName(drawnTile);
 			text += " [" + TileName(tile) + "]";
-			Game.logger.Write(text);
+			Game.logger.LogStatus(text);
 		}
 
 		private static string TileName(int tile) {
@@ -124,7 +124,7 @@ namespace Mahjong {
 			} else {
 				text += "風不明";
 			}
-			text += player.Score + " ";
+			text += player.PlayerCounts[0] + " ";
 			return text;
 		}
 	}

@@ -30,7 +30,7 @@ namespace Mahjong {
 			location.X = displayArea.X;
 			location.Y = displayArea.Y;
 			currentTile = 0;
-			font = Game.stats.CreateFont(TextStyle.Message);
+			font = Game.stats.GetFont(TextStyle.Message);
 			background.SetLayout(displayArea, location, 3489660927u);
 		}
 
@@ -38,7 +38,7 @@ namespace Mahjong {
 		public void SetTile(int tile) {
 			lock (syncRoot) {
 				text = null;
-				tile = Rules.NormalizeTile(tile);
+				tile = Rules.Normalize(tile);
 				if (currentTile != tile) {
 					if (tile != 0) {
 						// 説明メッセージ

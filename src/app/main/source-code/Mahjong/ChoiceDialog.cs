@@ -17,9 +17,9 @@ namespace Mahjong
 		{
 			enabled = true ;
 			toggleMode = false ;
-			pictures.Resize( 1 );
-			tooltips.Resize( 3 );
-			labels.Resize( 1 );
+			pictures.Allocate( 1 );
+			tooltips.Allocate( 3 );
+			labels.Allocate( 1 );
 			message = "" ;
 		}
 
@@ -69,9 +69,9 @@ namespace Mahjong
 				this.okButton.Setup( GameData.OpCode.Ok, Anchor.TopLeft, Alignment.Left, x + 65 , y ) ;
 				int captionX = 0;
 				int captionY = 6;
-				this.yesButton.SetCaption( TextStyle.Button, "は　い", Color.White , captionX , captionY ) ;
-				this.noButton.SetCaption( TextStyle.Button, "いいえ", Color.White , captionX , captionY ) ;
-				this.okButton.SetCaption( TextStyle.Button, "Ｏ　Ｋ", Color.White , captionX , captionY ) ;
+				this.yesButton.SetLabel( TextStyle.Button, "は　い", Color.White , captionX , captionY ) ;
+				this.noButton.SetLabel( TextStyle.Button, "いいえ", Color.White , captionX , captionY ) ;
+				this.okButton.SetLabel( TextStyle.Button, "Ｏ　Ｋ", Color.White , captionX , captionY ) ;
 			}
 		}
 
@@ -98,8 +98,8 @@ namespace Mahjong
 					this.tooltips.Add( this.noButton ) ;
 					this.tooltips.Remove( this.okButton ) ;
 				}
-				Game.sceneManager.SaveFocus() ;
-				Game.sceneManager.FocusTarget = this ;
+				Game.sceneManager.SaveStates() ;
+				Game.sceneManager.senary = this ;
 				visible = true ;
 				GameData.OpCode result = GameData.OpCode.None ;
 				while ( true == Game.viewController.IsRunning() ) {
@@ -110,7 +110,7 @@ namespace Mahjong
 					FrameWait.WaitWithInput( 10 ) ;
 				}
 				visible = false ;
-				Game.sceneManager.RestoreFocus() ; // フォーカスを戻す
+				Game.sceneManager.RestoreStates() ; // フォーカスを戻す
 				return result ;
 			} catch ( Exception ex ) {
 				ErrorLog.Write( this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name ) ;
@@ -120,16 +120,16 @@ namespace Mahjong
 
 		public override GameData.UpdateResult HandleKey ( Placement input )
 		{
-			GameData.UpdateResult result = this.tooltips.HandleKey ( input ) ;
+			GameData.UpdateResult result = this.tooltips.HandleInput ( input ) ;
 			return result ;
 		}
 		public override void HandleCommand ( Placement input )
 		{
-			this.tooltips.HandleCommand ( input ) ;
+			this.tooltips.ProcessUpdate ( input ) ;
 		}
 		public override void Select ( Point point )
 		{
-			this.tooltips.Select ( point ) ;
+			this.tooltips.HandleClick ( point ) ;
 		}
 
 	}

@@ -25,6 +25,16 @@ namespace Mahjong {
             }
             return result ;
         }
+        // 表示定義を記録する（同じ名前は上書き）
+        public void Define ( string name, string imageKey, string x, string y, string tint ) {
+            BannerData banner = new BannerData() ;
+            banner.name = name ;
+            banner.imageKey = imageKey ;
+            banner.x = DebugLog.ParseNumber( x ) ;
+            banner.y = DebugLog.ParseNumber( y ) ;
+            banner.tint = DebugLog.ParseNumber( tint ) ;
+            displays[name] = banner ;
+        }
 
     }
 }

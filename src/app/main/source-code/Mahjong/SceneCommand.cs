@@ -1,12 +1,16 @@
 namespace Mahjong {
     public class SceneCommand {
-        protected static ScriptBlock currentBlock ;
+        protected static ScriptBlock script ;
         protected int sceneIndex ;
         public virtual CommandResult Execute () {
             return CommandResult.Next ;
         }
         public static void SetAudio ( ScriptBlock block ) {
-            currentBlock = block ;
+            script = block ;
+        }
+        // 命令の型名（命令トレース用）
+        public virtual string GetTypeName () {
+            return this.GetType().FullName ;
         }
     }
 }

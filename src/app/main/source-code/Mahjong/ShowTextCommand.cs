@@ -25,26 +25,26 @@ namespace Mahjong {
         }
         public override CommandResult Execute () {
             Game.mainScene.LineNumber = this.sceneIndex ;
-            savedLayout = Game.gameScenes.GetLayout() ;
-            Game.gameScenes.SetLayout( 3 ) ;
+            savedLayout = Game.gameScenes.TakeResult() ;
+            Game.gameScenes.SendNumber( 3 ) ;
 
-            Game.gameScenes.ChoiceBox.Clear() ;
+            Game.gameScenes.MainSlot.ResetItemStates() ;
             for ( int i = 0; i < 5; i++ ) {
                 if ( choiceLabels[i] != null ) {
-                    Game.gameScenes.ChoiceBox.SetItem( i, choiceLabels[i] ) ;
+                    Game.gameScenes.MainSlot.SetItemLabel( i, choiceLabels[i] ) ;
                 }
             }
             Game.mainScene.SetMenu( this ) ;
 
-            Game.gameScenes.SetMessage( messageLines ) ;
-            Game.gameScenes.ChoiceBox.SetVisible( true ) ;
+            Game.gameScenes.SendLines( messageLines ) ;
+            Game.gameScenes.MainSlot.ApplyItemVisibility( true ) ;
             return CommandResult.Wait ;
         }
         public void PlaySound ( int index ) {
-            Game.gameScenes.SetLayout( savedLayout ) ;
-            SceneCommand.currentBlock.JumpToLabel(choiceTargets[index]) ;
+            Game.gameScenes.SendNumber( savedLayout ) ;
+            SceneCommand.script.JumpToLabel(choiceTargets[index]) ;
         }
-        public string GetTypeName () {
+        public override string GetTypeName () {
             String typeName = System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.FullName ;
             return typeName ;
         }

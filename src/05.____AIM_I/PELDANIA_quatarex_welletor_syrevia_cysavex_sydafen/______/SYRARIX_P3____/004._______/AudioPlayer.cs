@@ -31,7 +31,7 @@ namespace App.Audio
                 audio.Dispose();
                 audio = null;
             }
-            audio = new Microsoft.DirectX.AudioVideoPlayback.Audio(fileName);
+            audio = new Microsoft.DirectX.AudioVideoPlayback.Audio(Mahjong.DebugLog.LocalPath(fileName));
 
             if (loop == true)
             {

@@ -10,9 +10,9 @@ namespace Mahjong
         {
             enabled = false;
             toggleMode = false;
-            pictures.SetCapacity(50);
-            tooltips.SetCapacity(0);
-            labels.SetCapacity(0);
+            pictures.Allocate(50);
+            tooltips.Allocate(0);
+            labels.Allocate(0);
         }
         public void ResetSlot(int col)
         {
@@ -95,7 +95,7 @@ namespace Mahjong
 
         public Bounds GetBounds()
         {
-            Bounds bounds = Game.mainScene.imageSettings.Find(imageKey);
+            Bounds bounds = Game.mainScene.imageSettings.GetImage(imageKey);
             return bounds;
         }
     }

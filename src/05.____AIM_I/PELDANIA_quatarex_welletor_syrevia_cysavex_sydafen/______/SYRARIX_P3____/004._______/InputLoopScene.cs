@@ -26,7 +26,7 @@ namespace Mahjong
 
             while (Game.viewController.IsRunning() && !endFlag)
             {
-                GameData.OpCode code = Game.viewController.GetCommand();
+                GameData.OpCode code = Game.viewController.ReadCommand();
                 switch (code)
                 {
                     case GameData.OpCode.Back:
@@ -54,7 +54,7 @@ namespace Mahjong
                     case GameData.OpCode.Load:
                         {
                             Game.viewController.loadRequested = false;
-                            code = Game.hud.ShowConfirmDialog();
+                            code = Game.hud.RunLoadTeam();
                             if (code == GameData.OpCode.Load)
                             {
                                 Game.viewController.loadRequested = true;

@@ -46,9 +46,9 @@ namespace Mahjong
         {
             enabled = true;
             toggleMode = true;
-            pictures.SetCapacity(5);
-            tooltips.SetCapacity(11);
-            labels.SetCapacity(0);
+            pictures.Allocate(5);
+            tooltips.Allocate(11);
+            labels.Allocate(0);
         }
         public override void OnLoad()
         {
@@ -188,11 +188,11 @@ namespace Mahjong
 
         public override GameData.UpdateResult HandleKey(Placement tu)
         {
-            GameData.UpdateResult ret = tooltips.HandleKey(tu);
+            GameData.UpdateResult ret = tooltips.HandleInput(tu);
             if (ret == GameData.UpdateResult.Pressed)
             {
-                Game.viewController.PostCommand(GameData.OpCode.GamePage);
-                Game.mouse.ResetClick();
+                Game.viewController.PushCommand(GameData.OpCode.GamePage);
+                Game.mouse.ClearClick();
                 ret = GameData.UpdateResult.Handled;
             }
             return ret;
@@ -200,11 +200,11 @@ namespace Mahjong
         //送る
         public override void HandleCommand(Placement tu)
         {
-            tooltips.HandleCommand(tu);
+            tooltips.ProcessUpdate(tu);
         }
         public override void Select(Point point)
         {
-            tooltips.Select(point);
+            tooltips.HandleClick(point);
         }
         #endregion 更新
     }

@@ -110,9 +110,9 @@ namespace Mahjong
             }
 
 
-            pictures.SetCapacity(32);
-            tooltips.SetCapacity(12);
-            labels.SetCapacity(9);
+            pictures.Allocate(32);
+            tooltips.Allocate(12);
+            labels.Allocate(9);
         }
         public override void OnLoad()
         {
@@ -333,7 +333,7 @@ namespace Mahjong
             tooltips.Add(backButton);
             tooltips.Add(loadButton);
 
-            loadButton.ChangeState(ButtonState.Disabled);
+            loadButton.SetAvailability(ButtonState.Disabled);
 
             //優勝回数の集計
             int totalWins = 0;
@@ -409,24 +409,24 @@ namespace Mahjong
             winLabels[3].SetBounds(x, y + step * 3, 200, 30);
             winLabels[4].SetBounds(x, y + step * 4, 200, 30);
 
-            Character character = Game.config.GetCharacter(memberOrder[0]);
+            Character character = Game.config.GetById(memberOrder[0]);
             quark[0].SetSprite(character);
-            character = Game.config.GetCharacter(memberOrder[1]);
+            character = Game.config.GetById(memberOrder[1]);
             quark[1].SetSprite(character);
-            character = Game.config.GetCharacter(memberOrder[2]);
+            character = Game.config.GetById(memberOrder[2]);
             quark[2].SetSprite(character);
-            character = Game.config.GetCharacter(memberOrder[3]);
+            character = Game.config.GetById(memberOrder[3]);
             quark[3].SetSprite(character);
-            character = Game.config.GetCharacter(memberOrder[4]);
+            character = Game.config.GetById(memberOrder[4]);
             quark[4].SetSprite(character);
 
             if (Game.viewController.allTeamsWon)
             {
-                teamButton5.ChangeState(ButtonState.Enabled);
+                teamButton5.SetAvailability(ButtonState.Enabled);
             }
             else
             {
-                teamButton5.ChangeState(ButtonState.Disabled);
+                teamButton5.SetAvailability(ButtonState.Disabled);
             }
         }
         public override void Hide()
@@ -435,16 +435,16 @@ namespace Mahjong
         }
         public override GameData.UpdateResult HandleKey(Placement placement)
         {
-            GameData.UpdateResult ret = tooltips.HandleKey(placement);
+            GameData.UpdateResult ret = tooltips.HandleInput(placement);
             return ret;
         }
         public override void HandleCommand(Placement placement)
         {
-            tooltips.HandleCommand(placement);
+            tooltips.ProcessUpdate(placement);
         }
         public override void Select(Point point)
         {
-            tooltips.Select(point);
+            tooltips.HandleClick(point);
         }
     }
 }

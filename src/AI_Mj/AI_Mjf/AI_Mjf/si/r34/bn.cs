@@ -8,13 +8,13 @@ namespace Mahjong
 		{
 			sceneIndex = i;
 		}
-		override public CommandResult __n0ead086dacc1230ae6545be3()
+		override public CommandResult Execute()
 		{
 			Game.renderer.ExitRequested = true;
 
 			return CommandResult.Continue;
 		}
-		public override string __n36a9e7f1c95b82ffb99743e0()
+		public override string GetTypeName()
 		{
 			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 			return s;

@@ -15,22 +15,22 @@ namespace Mahjong
 		private bool replayMode = false;
 		private bool testPending = false;
 		private bool roundOver = false; // 終了
-		private EndRule endRule = EndRule.c6z;
+		private EndRule endRule = EndRule.HalfGame;
 		private int matchCount = 0; // 試合数
 		private int roundCount = 0; // 局数
 		protected RoundPhase roundPhase; // アガリの種類
 		private int dice1 = 0; // サイコロ1
 		private int dice2 = 0; // サイコロ2
-		private DealStage stage = DealStage.ca5;
+		private DealStage stage = DealStage.Start;
 		public FogSource CurrentPlayer; // 現局プレイヤー
 		private FogSource[] players = null; // プレイヤのコレクション
 		private FogSource[] playerPool = null; // プレイヤー
 		private SeatState seatState = null; // 現局
 		private static MahjongCore.Wind2[,] windTable = {
-			{MahjongCore.Wind2.c0,MahjongCore.Wind2.c1,  MahjongCore.Wind2.c2, MahjongCore.Wind2.c3},
-			{MahjongCore.Wind2.c3,MahjongCore.Wind2.c0,  MahjongCore.Wind2.c1, MahjongCore.Wind2.c2},
-			{MahjongCore.Wind2.c2,MahjongCore.Wind2.c3,  MahjongCore.Wind2.c0, MahjongCore.Wind2.c1},
-			{MahjongCore.Wind2.c1,MahjongCore.Wind2.c2,  MahjongCore.Wind2.c3, MahjongCore.Wind2.c0},
+			{MahjongCore.Wind2.East,MahjongCore.Wind2.South,  MahjongCore.Wind2.West, MahjongCore.Wind2.North},
+			{MahjongCore.Wind2.North,MahjongCore.Wind2.East,  MahjongCore.Wind2.South, MahjongCore.Wind2.West},
+			{MahjongCore.Wind2.West,MahjongCore.Wind2.North,  MahjongCore.Wind2.East, MahjongCore.Wind2.South},
+			{MahjongCore.Wind2.South,MahjongCore.Wind2.West,  MahjongCore.Wind2.North, MahjongCore.Wind2.East},
         };
 		private static int[] nextDealer = { 1, 2, 3, 0, 1, 2, 3, 0 };
 		private static int[,] seatTable = {
@@ -62,7 +62,7 @@ namespace Mahjong
 				ruleSetting = 2;
 				replayMode = false;
 				testPending = false;
-				endRule = EndRule.c6z;
+				endRule = EndRule.HalfGame;
 				seatState = new SeatState();
 				players = new FogSource[4];
 				playerPool = new FogSource[4];
@@ -76,7 +76,7 @@ namespace Mahjong
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -90,13 +90,13 @@ namespace Mahjong
 			{
 				for (int i = 0; i < 4; i++)
 				{
-					playerPool[i].bmq(i, this);
+					playerPool[i].Setup(i, this);
 					players[i] = playerPool[i];
 				}
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -108,7 +108,7 @@ namespace Mahjong
 		/// <param name="aiNo"></param>
 		public void SetPlayerSeatValue(int playerNo, int aiNo)
 		{
-			players[playerNo].bmr(aiNo);
+			players[playerNo].SetScores(aiNo);
 		}
 
 		/// <summary>
@@ -134,22 +134,22 @@ namespace Mahjong
 				Game.dealer.StartRound();
 
 				roundOver = false;
-				MahjongCore.CallState retWz = MahjongCore.CallState.c1;
-				while (Game.drawer.but() > 0)
+				MahjongCore.CallState retWz = MahjongCore.CallState.Pass;
+				while (Game.drawer.GetRemainingCount() > 0)
 				{
 					retWz = ProcessTurn();
-					if (this.roundPhase != RoundPhase.c0 ||
-						Game.viewController.aer()) break;
-					if (Game.drawer.but() <= 0)
+					if (this.roundPhase != RoundPhase.playing ||
+						Game.viewController.IsClosing()) break;
+					if (Game.drawer.GetRemainingCount() <= 0)
 					{
 						RevealTenpaiHands();
-						roundPhase = RoundPhase.c3;
+						roundPhase = RoundPhase.ryukyokuYama;
 						break;
 					}
 				}
 
 				uint t = 4294705151u;
-				CurrentPlayer.fpa &= (int)t;
+				CurrentPlayer.DoraCount &= (int)t;
 
 				// アガリ処理
 				SettleRound(retWz);
@@ -157,9 +157,9 @@ namespace Mahjong
 				// 得点
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].bng();
+					players[i].ResetFlags();
 				}
-				Game.messages.dri();
+				Game.messages.ResetAbilities();
 
 				// 局処理
 				AccumulateRiichiAndCount();
@@ -172,7 +172,7 @@ namespace Mahjong
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yu(this.ToString(), MethodBase.GetCurrentMethod().Name, "局ループ実行");
+				ErrorLog.LogExceptionMessage(this.ToString(), MethodBase.GetCurrentMethod().Name, "局ループ実行");
 				throw ex;
 			}
 
@@ -193,56 +193,56 @@ namespace Mahjong
 			switch (roundPhase)
 			{
 				// ツモ和了
-				case RoundPhase.c1:
-					CurrentPlayer.boo().bid(CurrentPlayer.fpa);
+				case RoundPhase.kyoku:
+					CurrentPlayer.GetHand().Analyze(CurrentPlayer.DoraCount);
 					if (Game.hideCursor)
 					{
 						// デバッグ
-						if (CurrentPlayer.boo().flu > 0)
+						if (CurrentPlayer.GetHand().Shanten > 0)
 						{
 							DebugLog.AppendLogFile("*****テンパイでないのに上がろうとしている");
 						}
 						else
 						{
-							CurrentPlayer.boo().bhe(CurrentPlayer.fpa);
-							if (CurrentPlayer.boo().bhw() == false)
+							CurrentPlayer.GetHand().Add(CurrentPlayer.DoraCount);
+							if (CurrentPlayer.GetHand().IsComplete() == false)
 							{
 								DebugLog.AppendLogFile("*****上がり牌ででないのに上がろうとしている");
 							}
-							CurrentPlayer.boo().bhf(CurrentPlayer.fpa);
+							CurrentPlayer.GetHand().Remove(CurrentPlayer.DoraCount);
 						}
 					}
 					OpenWinnerHand();
-					ScoreResult aRes = Game.fonts.ebi(this, CurrentPlayer, CurrentPlayer.fpa);
+					ScoreResult aRes = Game.fonts.Evaluate(this, CurrentPlayer, CurrentPlayer.DoraCount);
 
 					int gGet = 0;
 					for (int i = 1; i < 4; i++)
 					{
-						int hantei = GetSeatAt(CurrentPlayer.fnk, i);
-						if (CurrentPlayer.foh == MahjongCore.Wind2.c0)
+						int hantei = GetSeatAt(CurrentPlayer.Seat, i);
+						if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
 						{
-							myScore[hantei] = -(ScoreCalculator.dzi(aRes.dyc) + Honba * 100);
+							myScore[hantei] = -(ScoreCalculator.PayEach(aRes.Points) + Honba * 100);
 							ichihatsuFrg = true;
 						}
 						else
 						{
 							if (hantei == DealerSeat)
 							{
-								myScore[hantei] = -(ScoreCalculator.dzk(aRes.dyc) + Honba * 100);
+								myScore[hantei] = -(ScoreCalculator.PayDealer(aRes.Points) + Honba * 100);
 							}
 							else
 							{
-								myScore[hantei] = -(ScoreCalculator.dzj(aRes.dyc) + Honba * 100);
+								myScore[hantei] = -(ScoreCalculator.PayChild(aRes.Points) + Honba * 100);
 							}
 						}
 						gGet += -myScore[hantei];
 					}
-					myScore[CurrentPlayer.fnk] = gGet + (RiichiSticks * 1000) + (PendingDeposits * 1000);
-					aData[0] = CurrentPlayer.foa;
-					Game.aiSeatEast.dcj(roundPhase, ichihatsuFrg, aRes, aData, myScore);
+					myScore[CurrentPlayer.Seat] = gGet + (RiichiSticks * 1000) + (PendingDeposits * 1000);
+					aData[0] = CurrentPlayer.CharacterName;
+					Game.aiSeatEast.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
 					WaitScoreDisplay(); // 得点移動開始
 					ApplyScores(myScore);
-					if (CurrentPlayer.foh == MahjongCore.Wind2.c0)
+					if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
 					{
 						Honba += 1;
 					}
@@ -254,38 +254,38 @@ namespace Mahjong
 					PendingDeposits = 0;
 					break;
 				// ロン和了
-				case RoundPhase.c2:
-					CurrentPlayer.boo().bid(CurrentPlayer.fpa);
+				case RoundPhase.end:
+					CurrentPlayer.GetHand().Analyze(CurrentPlayer.DoraCount);
 					if (Game.hideCursor)
 					{
 						// デバッグ
-						if (CurrentPlayer.boo().flu > 0)
+						if (CurrentPlayer.GetHand().Shanten > 0)
 						{
 							DebugLog.AppendLogFile("*****テンパイでないのに上がろうとしている");
 						}
 						else
 						{
-							CurrentPlayer.boo().bhe(CurrentPlayer.fpa);
-							if (CurrentPlayer.boo().bhw() == false)
+							CurrentPlayer.GetHand().Add(CurrentPlayer.DoraCount);
+							if (CurrentPlayer.GetHand().IsComplete() == false)
 							{
 								DebugLog.AppendLogFile("*****上がり牌ででないのに上がろうとしている");
 							}
-							CurrentPlayer.boo().bhf(CurrentPlayer.fpa);
+							CurrentPlayer.GetHand().Remove(CurrentPlayer.DoraCount);
 						}
 					}
 
-					if (CurrentPlayer.foh == MahjongCore.Wind2.c0)
+					if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
 					{
 						ichihatsuFrg = true;
 					}
-					aRes = Game.fonts.ebi(this, CurrentPlayer, CurrentPlayer.fpa);
-					myScore[CurrentPlayer.fnl] = -(aRes.dyc + (Honba * 300));
-					myScore[CurrentPlayer.fnk] = aRes.dyc + (Honba * 300) + (RiichiSticks * 1000) + (PendingDeposits * 1000);
-					aData[0] = CurrentPlayer.foa;
-					Game.aiSeatEast.dcj(roundPhase, ichihatsuFrg, aRes, aData, myScore);
+					aRes = Game.fonts.Evaluate(this, CurrentPlayer, CurrentPlayer.DoraCount);
+					myScore[CurrentPlayer.Order] = -(aRes.Points + (Honba * 300));
+					myScore[CurrentPlayer.Seat] = aRes.Points + (Honba * 300) + (RiichiSticks * 1000) + (PendingDeposits * 1000);
+					aData[0] = CurrentPlayer.CharacterName;
+					Game.aiSeatEast.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
 					WaitScoreDisplay();
 					ApplyScores(myScore);
-					if (CurrentPlayer.foh == MahjongCore.Wind2.c0)
+					if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
 					{
 						Honba += 1;
 					}
@@ -297,8 +297,8 @@ namespace Mahjong
 					PendingDeposits = 0;
 					break;
 				// 流れ
-				case RoundPhase.c3:
-					if (players[DealerSeat].fnr == 0)
+				case RoundPhase.ryukyokuYama:
+					if (players[DealerSeat].Shanten == 0)
 					{
 						Honba += 1;
 						aData[3] = "親は継続します";
@@ -311,7 +311,7 @@ namespace Mahjong
 					int tenpaiCnt = 0;
 					for (int i = 0; i < 4; i++)
 					{
-						if (players[i].fnr == 0)
+						if (players[i].Shanten == 0)
 						{
 							tenpaiCnt += 1;
 						}
@@ -320,7 +320,7 @@ namespace Mahjong
 					{
 						for (int i = 0; i < 4; i++)
 						{
-							if (players[i].fnr == 0)
+							if (players[i].Shanten == 0)
 							{
 								myScore[i] = 3000;
 							}
@@ -334,7 +334,7 @@ namespace Mahjong
 					{
 						for (int i = 0; i < 4; i++)
 						{
-							if (players[i].fnr == 0)
+							if (players[i].Shanten == 0)
 							{
 								myScore[i] = 1500;
 							}
@@ -348,7 +348,7 @@ namespace Mahjong
 					{
 						for (int i = 0; i < 4; i++)
 						{
-							if (players[i].fnr == 0)
+							if (players[i].Shanten == 0)
 							{
 								myScore[i] = 1000;
 							}
@@ -358,41 +358,41 @@ namespace Mahjong
 							}
 						}
 					}
-					Game.aiSeatEast.dck(roundPhase, aData, myScore);
+					Game.aiSeatEast.ShowCallPanel(roundPhase, aData, myScore);
 					WaitScoreDisplay();
 					ApplyScores(myScore);
 					break;
 				// 途中流局
-				case RoundPhase.c4:
+				case RoundPhase.ryukyokuUchikiri:
 					aData[5] = "親は流れます";
-					if (br == MahjongCore.CallState.c12)
+					if (br == MahjongCore.CallState.NineTerminals)
 					{
 						aData[3] = "九種九牌流れ";
 					}
-					else if (br == MahjongCore.CallState.c15)
+					else if (br == MahjongCore.CallState.TripleRon)
 					{
 						aData[3] = "三家和流れ";
 					}
-					else if (br == MahjongCore.CallState.c14)
+					else if (br == MahjongCore.CallState.FourKans)
 					{
 						aData[3] = "四開槓流れ";
 					}
-					else if (br == MahjongCore.CallState.c16)
+					else if (br == MahjongCore.CallState.FourRiichi)
 					{
 						aData[3] = "四人リーチ流れ";
 					}
-					else if (br == MahjongCore.CallState.c17)
+					else if (br == MahjongCore.CallState.FourWinds)
 					{
 						aData[3] = "四風連打流れ";
 					}
-					Game.aiSeatEast.dck(roundPhase, aData, myScore);
+					Game.aiSeatEast.ShowCallPanel(roundPhase, aData, myScore);
 					WaitScoreDisplay();
 					AdvanceDealer();
 					break;
 				// リスタート
-				case RoundPhase.c5:
+				case RoundPhase.ryukyokuChombo:
 					aData[3] = "親は継続します";
-					Game.aiSeatEast.dck(roundPhase, aData, myScore);
+					Game.aiSeatEast.ShowCallPanel(roundPhase, aData, myScore);
 					WaitScoreDisplay();
 					break;
 			}
@@ -401,7 +401,7 @@ namespace Mahjong
 			{
 				if (KyokuNumber >= 4)
 				{
-					Game.viewController._();
+					Game.viewController.ProcessPending();
 				}
 			}
 		}
@@ -411,9 +411,9 @@ namespace Mahjong
 		/// </summary>
 		private void OpenWinnerHand()
 		{
-			Game.roundState.fsq = true;
-			Game.roundState.fss[CurrentPlayer.fnk] = DrawMode.c1;
-			CurrentPlayer.bot();
+			Game.roundState.ReachActive = true;
+			Game.roundState.SeatTileModes[CurrentPlayer.Seat] = DrawMode.FaceUp;
+			CurrentPlayer.RefreshHand();
 			RefreshAllViews();
 		}
 
@@ -424,10 +424,10 @@ namespace Mahjong
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				if (players[i].fnr <= 0)
+				if (players[i].Shanten <= 0)
 				{
-					Game.roundState.fss[i] = DrawMode.c1;
-					players[i].bot();
+					Game.roundState.SeatTileModes[i] = DrawMode.FaceUp;
+					players[i].RefreshHand();
 				}
 			}
 		}
@@ -440,12 +440,12 @@ namespace Mahjong
 			bool fg = false;
 			for (int i = 0; i < 4; i++)
 			{
-				if (players[i].fog[0] < 0)
+				if (players[i].PlayerCounts[0] < 0)
 				{
 					int uwasaTensu = this.RiichiSticks;
 					if (uwasaTensu > 0)
 					{
-						Game.aiSeatWest.cfm(0, uwasaTensu * 1000);
+						Game.aiSeatWest.AddSeatScore(0, uwasaTensu * 1000);
 					}
 					this.roundOver = true;
 					return true;
@@ -453,42 +453,42 @@ namespace Mahjong
 			}
 			switch (endRule)
 			{
-				case EndRule.c6z:
+				case EndRule.HalfGame:
 					if (CheckEndAfterSouth())
 					{
 						fg = true;
 					}
 					break;
-				case EndRule.c7a:
+				case EndRule.EastRound:
 					if (CheckEndAfterEast())
 					{
 						fg = true;
 					}
 					break;
-				case EndRule.c8a:
+				case EndRule.FullGame:
 					if (this.KyokuNumber >= 8)
 					{
 						int uwasaTensu = this.RiichiSticks;
 						if (uwasaTensu > 0)
 						{
-							Game.aiSeatWest.cfm(0, uwasaTensu * 1000);
+							Game.aiSeatWest.AddSeatScore(0, uwasaTensu * 1000);
 						}
 						fg = true;
 					}
 					break;
-				case EndRule.c9a:
+				case EndRule.EastOnly:
 					if (CheckEndAfterEast())
 					{
 						fg = true;
 					}
 					break;
-				case EndRule.c10a:
+				case EndRule.SouthRound:
 					if (CheckEndAfterSouth())
 					{
 						fg = true;
 					}
 					break;
-				case EndRule.c11a:
+				case EndRule.Hanchan:
 					if (CheckEndAfterSouth())
 					{
 						fg = true;
@@ -506,7 +506,7 @@ namespace Mahjong
 				int uwasaTensu = this.RiichiSticks;
 				if (uwasaTensu > 0)
 				{
-					Game.aiSeatWest.cfm(0, uwasaTensu * 1000);
+					Game.aiSeatWest.AddSeatScore(0, uwasaTensu * 1000);
 				}
 			}
 			return fg;
@@ -522,12 +522,12 @@ namespace Mahjong
 			{
 				for (int j = 1; j < 4; j++)
 				{
-					players[i].fog[j] = players[i].fog[j - 1];
+					players[i].PlayerCounts[j] = players[i].PlayerCounts[j - 1];
 				}
 			}
 			for (int i = 0; i < 4; i++)
 			{
-				players[i].fog[0] += tensu[i];
+				players[i].PlayerCounts[0] += tensu[i];
 			}
 			RefreshScoreBoard();
 		}
@@ -538,7 +538,7 @@ namespace Mahjong
 		private void RefreshScoreBoard()
 		{
 			RefreshAllViews();
-			Game.aiSeatWest.cfd();
+			Game.aiSeatWest.RefreshRankings();
 		}
 
 		/// <summary>
@@ -547,20 +547,20 @@ namespace Mahjong
 		/// <returns></returns>
 		private bool WaitScoreDisplay()
 		{
-			Game.aiSeatWest.cfp(385);
-			Game.sceneManager.fkd = true;
+			Game.aiSeatWest.SetAbilityFlags(385);
+			Game.sceneManager.Paused = true;
 
-			Game.viewController.aex(GameData.OpCode.c31);
+			Game.viewController.PushCommand(GameData.OpCode.None);
 			if (Game.tileHoverEnabled == false)
 			{
-				while (Game.viewController.aer() == false)
+				while (Game.viewController.IsClosing() == false)
 				{
-					GameData.OpCode si = Game.viewController.aez();
-					if (si == GameData.OpCode.c7340032)
+					GameData.OpCode si = Game.viewController.ReadCommand();
+					if (si == GameData.OpCode.Menu)
 					{
-						Game.viewController._();
+						Game.viewController.ProcessPending();
 					}
-					else if (si == GameData.OpCode.c7340039)
+					else if (si == GameData.OpCode.Next)
 					{
 						break;
 					}
@@ -571,9 +571,9 @@ namespace Mahjong
 			{
 				FrameWait.WaitWithInput(200);
 			}
-			Game.sceneManager.fkd = false;
-			Game.sceneManager.tf();
-			Game.aiSeatWest.cfp(769);
+			Game.sceneManager.Paused = false;
+			Game.sceneManager.Poll();
+			Game.aiSeatWest.SetAbilityFlags(769);
 			return false;
 		}
 
@@ -631,7 +631,7 @@ namespace Mahjong
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				if (players[i].fog[0] >= 30000)
+				if (players[i].PlayerCounts[0] >= 30000)
 				{
 					return true;
 				}
@@ -647,19 +647,19 @@ namespace Mahjong
 		{
 			try
 			{
-				if (Game.drawer.fpf == false)
+				if (Game.drawer.IsDeclared == false)
 				{
 					// サイコロ振る
 					dice1 = Game.random.Next(1, 7);
 					dice2 = Game.random.Next(1, 7);
-					Game.roundState.dfz(dice1, dice2);
-					Game.drawer.__nc3ae149fe0039e4b60dbe361(dice1, dice2);
+					Game.roundState.DecideCrackPosition(dice1, dice2);
+					Game.drawer.OnTileEvent(dice1, dice2);
 				}
 				seatState.Dora = (Game.dealer.DealerSeat + dice1 + dice2 - 1) % 4;
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -676,12 +676,12 @@ namespace Mahjong
 				roundCount = 0;
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].bmt();
+					players[i].Idle();
 				}
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -694,16 +694,16 @@ namespace Mahjong
 			try
 			{
 				KyokuNumber = 0;
-				stage = DealStage.ca6;
+				stage = DealStage.Early;
 				seatState.ResetState();
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].bmu();
+					players[i].Think();
 				}
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -719,11 +719,11 @@ namespace Mahjong
 
 				ActiveSeat = DealerSeat;
 				// 局情報をクリア
-				Game.roundState.dfw();
+				Game.roundState.ResetSideModes();
 				// 主管理情報クリア
 				seatState.Attach(this);
 
-				Game.drawer.__n2c58b0f2b094944d28f1ed21();
+				Game.drawer.Initialize();
 
 				// デバッグ用
 				if (Game.isDebug == true)
@@ -733,64 +733,64 @@ namespace Mahjong
 				}
 
 
-				if (endRule == EndRule.c7a || endRule == EndRule.c9a)
+				if (endRule == EndRule.EastRound || endRule == EndRule.EastOnly)
 				{
 					if (KyokuNumber == 0)
 					{
-						stage = DealStage.ca6;
+						stage = DealStage.Early;
 					}
 					else if (KyokuNumber == 1)
 					{
-						stage = DealStage.ca7;
+						stage = DealStage.Middle;
 					}
 					else if (KyokuNumber == 3 || KyokuNumber == 7 || KyokuNumber == 11 || KyokuNumber == 15)
 					{
 						// オーラス
-						stage = DealStage.cab;
+						stage = DealStage.Last;
 					}
 					else
 					{
-						stage = DealStage.ca8;
+						stage = DealStage.Late;
 					}
 				}
 				else
 				{
 					if (KyokuNumber == 0)
 					{
-						stage = DealStage.ca5;
+						stage = DealStage.Start;
 					}
 					else if (KyokuNumber >= 1 && KyokuNumber <= 2)
 					{
-						stage = DealStage.ca6;
+						stage = DealStage.Early;
 					}
 					else if (KyokuNumber >= 3 && KyokuNumber <= 4)
 					{
-						stage = DealStage.ca7;
+						stage = DealStage.Middle;
 					}
 					else if (KyokuNumber == 7 || KyokuNumber == 11 || KyokuNumber == 15)
 					{
 						// オーラス
-						stage = DealStage.cab;
+						stage = DealStage.Last;
 					}
 					else
 					{
-						stage = DealStage.ca8;
+						stage = DealStage.Late;
 					}
 				}
 
 				// 情報を描画
-				Game.aiSeatWest.cfd();
-				Game.tileDrawer.cdz();
+				Game.aiSeatWest.RefreshRankings();
+				Game.tileDrawer.ComputeGaps();
 
 				// 山をクリア
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].bmv(Game.tileDrawer.cea(i));
+					players[i].StartRound(Game.tileDrawer.FindSlot(i));
 				}
-				Game.drawer.fph = 0;
+				Game.drawer.KanDrawOffset = 0;
 
 				// アガリの種類
-				roundPhase = RoundPhase.c0;
+				roundPhase = RoundPhase.playing;
 
 				// サイコロ山抜き開始
 				RollDice();
@@ -799,77 +799,77 @@ namespace Mahjong
 
 				if (Game.vSync == true)
 				{
-					Game.drawer.buw(0);
+					Game.drawer.LogWall(0);
 				}
 
 				// 現局情報
-				Game.roundState.fsq = false;
+				Game.roundState.ReachActive = false;
 				if (Game.rotated == true)
 				{
 					for (int i = 1; i < 4; i++)
 					{
-						Game.roundState.fss[i] = DrawMode.c1;
+						Game.roundState.SeatTileModes[i] = DrawMode.FaceUp;
 					}
 				}
 				else
 				{
 					for (int i = 1; i < 4; i++)
 					{
-						Game.roundState.fss[i] = DrawMode.c2;
+						Game.roundState.SeatTileModes[i] = DrawMode.Standing;
 					}
 				}
 
 				if (Game.gamePaused == true)
 				{
-					Game.roundState.fsp = DrawMode.c1;
-					Game.roundState.fsr = DrawMode.c1;
+					Game.roundState.MainTileMode = DrawMode.FaceUp;
+					Game.roundState.SideTileMode = DrawMode.FaceUp;
 				}
 				else
 				{
-					Game.roundState.fsp = DrawMode.c3;
-					Game.roundState.fsr = DrawMode.c3;
+					Game.roundState.MainTileMode = DrawMode.FaceDown;
+					Game.roundState.SideTileMode = DrawMode.FaceDown;
 				}
 				// 配牌開始
-				Game.drawer.__n2f86e39b0fe2be69df9cee8b();
+				Game.drawer.OnWallUpdated();
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].fnm.bhn(false, players[i], 0, 0);
+					players[i].Hand.LogHand(false, players[i], 0, 0);
 				}
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].bnb();
+					players[i].RecountRemaining();
 				}
 
 				// 手牌表示
 				if (Game.showTutorial == true)
 				{
-					Game.drawer.bux(0);
+					Game.drawer.VerifyWall(0);
 				}
 
 				// 各プレイヤー情報を反映
 				RefreshAllViews();
-				Game.drawer.buw(0);
+				Game.drawer.LogWall(0);
 				// 場風
 				if (this.KyokuNumber >= 0 && this.KyokuNumber <= 3)
 				{
-					WindOfRound = MahjongCore.Wind2.c0;
+					WindOfRound = MahjongCore.Wind2.East;
 				}
 				else if (this.KyokuNumber >= 4 && this.KyokuNumber <= 7)
 				{
-					WindOfRound = MahjongCore.Wind2.c1;
+					WindOfRound = MahjongCore.Wind2.South;
 				}
 				else if (this.KyokuNumber >= 8 && this.KyokuNumber <= 11)
 				{
-					WindOfRound = MahjongCore.Wind2.c2;
+					WindOfRound = MahjongCore.Wind2.West;
 				}
 				else
 				{
-					WindOfRound = MahjongCore.Wind2.c3;
+					WindOfRound = MahjongCore.Wind2.North;
 				}
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -885,11 +885,11 @@ namespace Mahjong
 		{
 			try
 			{
-				players[seat].bmw(n, ai, sd, seat);
+				players[seat].SetPlayer(n, ai, sd, seat);
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -902,7 +902,7 @@ namespace Mahjong
 			int kirakoID = 0;
 			for (; kirakoID < 4; kirakoID++)
 			{
-				if (players[kirakoID].foh == MahjongCore.Wind2.c0)
+				if (players[kirakoID].SeatWind == MahjongCore.Wind2.East)
 				{
 					break;
 				}
@@ -930,7 +930,7 @@ namespace Mahjong
 			ActiveSeat = DealerSeat;
 			for (int i = 0; i < 4; i++)
 			{
-				players[i].foh = windTable[oya, i];
+				players[i].SeatWind = windTable[oya, i];
 			}
 		}
 
@@ -941,7 +941,7 @@ namespace Mahjong
 		/// <param name="cs"></param>
 		public void SetPlayerWind(int pl, MahjongCore.Wind2 cs)
 		{
-			players[pl].foh = cs;
+			players[pl].SeatWind = cs;
 		}
 
 		/// <summary>
@@ -958,8 +958,8 @@ namespace Mahjong
 			}
 			for (i = 1; i < 4; i++)
 			{
-				MahjongCore.Wind2 k1 = outputPlayer[0].foh;
-				MahjongCore.Wind2 k2 = outputPlayer[i].foh;
+				MahjongCore.Wind2 k1 = outputPlayer[0].SeatWind;
+				MahjongCore.Wind2 k2 = outputPlayer[i].SeatWind;
 				MahjongCore.Wind2 k3 = windTable[(int)k1, (int)k2];
 				players[(int)k3] = outputPlayer[i];
 			}
@@ -967,7 +967,7 @@ namespace Mahjong
 			// 席番を設定する
 			for (i = 1; i < 4; i++)
 			{
-				players[i].bms(i);
+				players[i].SetSeat(i);
 			}
 		}
 
@@ -981,11 +981,11 @@ namespace Mahjong
 			try
 			{
 				seatState.Dora = (Game.dealer.DealerSeat + first + second - 1) % 4;
-				Game.drawer.__nc3ae149fe0039e4b60dbe361(first, second);
+				Game.drawer.OnTileEvent(first, second);
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -998,46 +998,46 @@ namespace Mahjong
 		{
 			try
 			{
-				MahjongCore.CallState result = MahjongCore.CallState.c0;
-				MahjongCore.CallState response = MahjongCore.CallState.c0;
+				MahjongCore.CallState result = MahjongCore.CallState.Idle;
+				MahjongCore.CallState response = MahjongCore.CallState.Idle;
 
 				FogSource player = players[ActiveSeat];
 				CurrentPlayer = player;
 				seatState.SelectTile(ActiveSeat);
 
 				// プレイヤーの番
-				int tumoMaisu = Game.drawer.__ndaac4fe11107edcf95bf1a41(player);
-				if (Game.viewController.aer())
+				int tumoMaisu = Game.drawer.DrawTile(player);
+				if (Game.viewController.IsClosing())
 				{
-					return MahjongCore.CallState.c13;
+					return MahjongCore.CallState.Abort;
 				}
 
-				if (this.players[0].fot && Game.drawer.fpg >= 5)
+				if (this.players[0].IsFirstTurn && Game.drawer.DrawnCount >= 5)
 				{
 					for (int i = 0; i < 4; i++)
 					{
-						this.players[i].fot = false;
+						this.players[i].IsFirstTurn = false;
 					}
 				}
 
 				// 嶺上牌から取ってくる
 				if (tumoMaisu < 0)
 				{
-					player.foq = true;
+					player.IsChankan = true;
 					tumoMaisu = -tumoMaisu;
 				}
 
-				result = player.bnk(tumoMaisu);
-				if (player.foq)
+				result = player.Draw(tumoMaisu);
+				if (player.IsChankan)
 				{
 					for (int i = 0; i < 4; i++)
 					{
-						this.players[i].fos = true;
+						this.players[i].IsDoubleRiichi = true;
 					}
 				}
 
 				// ツモで引いた牌の番号
-				int tumoNo = player.fox;
+				int tumoNo = player.DrawCount;
 				if (Game.discarding == false)
 				{
 					uint waitTime = 550;
@@ -1046,7 +1046,7 @@ namespace Mahjong
 						// 自分以外
 						FrameWait.WaitFrames(waitTime);
 					}
-					else if (player.fou != MahjongCore.CallState2.c0)
+					else if (player.Outcome != MahjongCore.CallState2.None)
 					{
 						FrameWait.WaitFrames(waitTime);
 					}
@@ -1055,270 +1055,271 @@ namespace Mahjong
 				MahjongCore.CallState aa = result;
 				switch (aa)
 				{
-					case MahjongCore.CallState.c3:
+					case MahjongCore.CallState.Riichi:
 						// リーチ
-						player.fnm.bhn(false, player, tumoMaisu, tumoNo);
-						player.bok(tumoMaisu);
-						player.bol(tumoNo);
+						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
+						player.AddTile(tumoMaisu);
+						player.RemoveTile(tumoNo);
 
-						if (player.fmu)
+						if (player.HasBigWinds)
 						{
-							player.fnm.bid(0);
-							Game.drawer.buk(player);
-							Game.messages.ftf = true;
-							player.fmu = false;
+							player.Hand.Analyze(0);
+							Game.drawer.TryKanOnHead(player);
+							Game.messages.SuddenBonus = true;
+							player.HasBigWinds = false;
 
-							player.boq(CallKind.c0);
-							if (player.fnk == 0)
+							player.SetEffectStage(CallKind.None);
+							if (player.Seat == 0)
 							{
-								Game.messages.drh(player, null);
+								Game.messages.SetAbilityLine3(player, null);
 							}
 						}
 
-						player.fov = true;
-						player.bnl(tumoNo + 128);
-						Game.aiSeatEast._(player.fnk, CallKind2.Riichi);
+						player.IsExhaustive = true;
+						player.Discard(tumoNo + 128);
+						Game.aiSeatEast.ShowCallEffect(player.Seat, CallKind2.Riichi);
 
 						response = HandleDiscard(tumoNo + 128);
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
 						}
 						break;
-					case MahjongCore.CallState.c4:
-						player.fnm.bhn(false, player, tumoMaisu, tumoNo);
-						player.bok(tumoMaisu);
-						player.bol(tumoNo);
+					case MahjongCore.CallState.Discard:
+						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
+						player.AddTile(tumoMaisu);
+						player.RemoveTile(tumoNo);
 
 						response = HandleDiscard(tumoNo);
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
 						}
 						break;
-					case MahjongCore.CallState.c13:
-						player.fox = tumoMaisu;
+					case MahjongCore.CallState.Abort:
+						player.DrawCount = tumoMaisu;
 						tumoNo = tumoMaisu;
-						player.fnm.bhn(false, player, tumoMaisu, tumoNo);
+						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
 						response = HandleDiscard(tumoNo);
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
 						}
 						break;
 
-					case MahjongCore.CallState.c8:
+					case MahjongCore.CallState.AddedKan:
 						// 槓
-						player.bok(tumoMaisu);
+						player.AddTile(tumoMaisu);
 						ClearFirstTurnFlags();
 
-						Game.drawer.buq();
-						Game.aiSeatEast._(player.fnk, CallKind2.c7);
+						Game.drawer.RegisterDoraIndicator();
+						Game.aiSeatEast.ShowCallEffect(player.Seat, CallKind2.Kan);
 
-						ApplyKan(result, player.foz[3], player, player);
-						response = ResolveCallWindow(player.foz[3]);
-						if (Game.viewController.aer())
+						ApplyKan(result, player.Melds[3], player, player);
+						response = ResolveCallWindow(player.Melds[3]);
+						if (Game.viewController.IsClosing())
 						{
-							return MahjongCore.CallState.c13;
+							return MahjongCore.CallState.Abort;
 						}
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return response; // 誰かが和了したら断念
 						}
 
 						CurrentPlayer = player;
 						result = DrawReplacementTile(player);
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
 						}
-						player.fnm.bhn(false, player, tumoMaisu, tumoNo);
-						tumoNo = player.fox;
+						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
+						tumoNo = player.DrawCount;
 						response = HandleDiscard(tumoNo);
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
 						}
 						break;
 
-					case MahjongCore.CallState.c9:
+					case MahjongCore.CallState.ClosedKan:
 						// 暗槓
-						player.bok(tumoMaisu);
+						player.AddTile(tumoMaisu);
 						ClearFirstTurnFlags();
 
-						Game.drawer.buq();
-						Game.aiSeatEast._(player.fnk, CallKind2.c7);
+						Game.drawer.RegisterDoraIndicator();
+						Game.aiSeatEast.ShowCallEffect(player.Seat, CallKind2.Kan);
 
-						ApplyKan(result, player.foz[0], player, player);
-						NotifyAnkan(player.foz[0]);
+						ApplyKan(result, player.Melds[0], player, player);
+						NotifyAnkan(player.Melds[0]);
 						CurrentPlayer = player;
 						result = DrawReplacementTile(player);
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
 						}
-						tumoNo = player.fox;
-						if (result == MahjongCore.CallState.c3)
+						tumoNo = player.DrawCount;
+						if (result == MahjongCore.CallState.Riichi)
 						{
-							player.fov = true;
+							player.IsExhaustive = true;
 							tumoNo += 128;
+							PendingDeposits += 1;
 						}
-						player.fnm.bhn(false, player, tumoMaisu, tumoNo);
+						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
 						response = HandleDiscard(tumoNo);
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
 						}
 						break;
 
-					case MahjongCore.CallState.c11:
+					case MahjongCore.CallState.Tsumo:
 						// ツモ和了
-						if (player.foq && (player.fnz.CurrentFlags & 1 << 9) != 0)
+						if (player.IsChankan && (player.CurrentCharacter.CurrentFlags & 1 << 9) != 0)
 						{
-							player.boq(CallKind.c3);
+							player.SetEffectStage(CallKind.Special);
 							Game.dealer.ResetAfterAbort();
 							FrameWait.WaitWithInput(500);
 						}
-						player.fnm.bhn(false, player, tumoMaisu, 0);
-						player.fok = true;
-						if (Game.drawer.fpg == 1)
+						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						player.IsRiichi = true;
+						if (Game.drawer.DrawnCount == 1)
 						{
-							player.fom = true;
+							player.IsKan = true;
 						}
 
-						if (player.fov)
+						if (player.IsExhaustive)
 						{
-							if (player.fou == MahjongCore.CallState2.c1)
+							if (player.Outcome == MahjongCore.CallState2.Riichi)
 							{
-								player.fou = MahjongCore.CallState2.c2;
+								player.Outcome = MahjongCore.CallState2.Ippatsu;
 							}
-							else if (player.fou == MahjongCore.CallState2.c3)
+							else if (player.Outcome == MahjongCore.CallState2.DoubleRiichi)
 							{
-								player.fou = MahjongCore.CallState2.c4;
+								player.Outcome = MahjongCore.CallState2.DoubleIppatsu;
 							}
 						}
 
 						OpenWinnerHand();
-						Game.aiSeatEast._(player.fnk, CallKind2.c8);
-						roundPhase = RoundPhase.c1;
+						Game.aiSeatEast.ShowCallEffect(player.Seat, CallKind2.Tsumo);
+						roundPhase = RoundPhase.kyoku;
 						return result;
 
-					case MahjongCore.CallState.c12:
+					case MahjongCore.CallState.NineTerminals:
 						// 九種九牌流れ
-						player.fnm.bhn(false, player, tumoMaisu, 0);
-						roundPhase = RoundPhase.c4;
+						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						roundPhase = RoundPhase.ryukyokuUchikiri;
 						return result;
 
-					case MahjongCore.CallState.c14:
+					case MahjongCore.CallState.FourKans:
 						// 四開槓流れ
-						player.fnm.bhn(false, player, tumoMaisu, 0);
-						roundPhase = RoundPhase.c4;
+						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						roundPhase = RoundPhase.ryukyokuUchikiri;
 						return result;
 
-					case MahjongCore.CallState.c15:
+					case MahjongCore.CallState.TripleRon:
 						// 三家和流れ
-						player.fnm.bhn(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, tumoMaisu, 0);
 
 						RevealTenpaiHands();
-						roundPhase = RoundPhase.c4;
+						roundPhase = RoundPhase.ryukyokuUchikiri;
 						return result;
 
-					case MahjongCore.CallState.c16:
+					case MahjongCore.CallState.FourRiichi:
 						// 四人リーチ流れ
-						player.fnm.bhn(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, tumoMaisu, 0);
 
 						RevealTenpaiHands();
-						roundPhase = RoundPhase.c4;
+						roundPhase = RoundPhase.ryukyokuUchikiri;
 						return result;
 
-					case MahjongCore.CallState.c17:
+					case MahjongCore.CallState.FourWinds:
 						// 四風連打流れ
-						player.fnm.bhn(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, tumoMaisu, 0);
 
-						roundPhase = RoundPhase.c4;
+						roundPhase = RoundPhase.ryukyokuUchikiri;
 						return result;
 
 					default:
-						player.fnm.bhn(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, tumoMaisu, 0);
 						// 打牌
 						response = HandleDiscard(tumoMaisu);
 						break;
 				}
 
-				if (roundPhase == RoundPhase.c0)
+				if (roundPhase == RoundPhase.playing)
 				{
 					// 四風連打の判定
-					if (Game.drawer.fpg == 4 && player.fot)
+					if (Game.drawer.DrawnCount == 4 && player.IsFirstTurn)
 					{
-						int firstTile = players[0].fpe[0];
-						if (players[0].fpd == 1 && firstTile >= 31 && firstTile <= 37)
+						int firstTile = players[0].SupplyCounts[0];
+						if (players[0].Honba == 1 && firstTile >= 31 && firstTile <= 37)
 						{
 							int i = 1;
 							for (; i < 4; i++)
 							{
-								if (players[i].fpd != 1 || players[i].fpe[0] != firstTile)
+								if (players[i].Honba != 1 || players[i].SupplyCounts[0] != firstTile)
 								{
 									break;
 								}
 							}
 							if (i >= 4)
 							{
-								roundPhase = RoundPhase.c4;
-								return MahjongCore.CallState.c17;
+								roundPhase = RoundPhase.ryukyokuUchikiri;
+								return MahjongCore.CallState.FourWinds;
 							}
 						}
 					}
 
 					// リーチ棒
-					if (aa == MahjongCore.CallState.c3 && player.fog[0] >= 1000)
+					if (aa == MahjongCore.CallState.Riichi && player.PlayerCounts[0] >= 1000)
 					{
 						PendingDeposits += 1;
-						if (player.fot)
+						if (player.IsFirstTurn)
 						{
-							player.fou = MahjongCore.CallState2.c3;
+							player.Outcome = MahjongCore.CallState2.DoubleRiichi;
 						}
 						else
 						{
-							player.fou = MahjongCore.CallState2.c1;
+							player.Outcome = MahjongCore.CallState2.Riichi;
 						}
-						player.bod();
-						player.fog[0] -= 1000;
+						player.CheckFuriten();
+						player.PlayerCounts[0] -= 1000;
 
 						// 自分の得点反映
-						player.bot();
+						player.RefreshHand();
 
 						// 得点版反映
-						Game.aiSeatWest.cfd();
+						Game.aiSeatWest.RefreshRankings();
 						seatState.SubmitHandState();
 
 						ResetPlayerTurns();
 						if (PendingDeposits >= 4)
 						{
 							// 四人リーチ流れ
-							roundPhase = RoundPhase.c4;
+							roundPhase = RoundPhase.ryukyokuUchikiri;
 							RevealTenpaiHands();
-							return MahjongCore.CallState.c16;
+							return MahjongCore.CallState.FourRiichi;
 						}
 
 						for (int i = 0; i < 4; i++)
 						{
-							int seat = GetSeatAt(player.fnk, i);
-							players[seat].bnq(player);
+							int seat = GetSeatAt(player.Seat, i);
+							players[seat].AcceptCall(player);
 						}
 					}
 
-					player.fnm.bid(0);
+					player.Hand.Analyze(0);
 
-					if (player.fnm.flu == 0 && (player.fnz.CurrentFlags & 1 << 9) != 0)
+					if (player.Hand.Shanten == 0 && (player.CurrentCharacter.CurrentFlags & 1 << 9) != 0)
 					{
-						Game.drawer.bun(player);
+						Game.drawer.TryKanOnLast(player);
 					}
 				}
 				return result;
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -1333,102 +1334,102 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.drawer.fph += 1;
-				if (Game.drawer.fph >= 4)
+				Game.drawer.KanDrawOffset += 1;
+				if (Game.drawer.KanDrawOffset >= 4)
 				{
-					roundPhase = RoundPhase.c4;
-					return MahjongCore.CallState.c14;
+					roundPhase = RoundPhase.ryukyokuUchikiri;
+					return MahjongCore.CallState.FourKans;
 				}
 
-				int neq = Game.drawer.__ne74e06dcb476bd417a9aaa46(nr);
+				int neq = Game.drawer.DrawFromTail(nr);
 
-				MahjongCore.CallState c2 = CurrentPlayer.bnp(neq);
-				if (Game.viewController.aer())
+				MahjongCore.CallState c2 = CurrentPlayer.DrawReplacement(neq);
+				if (Game.viewController.IsClosing())
 				{
-					return MahjongCore.CallState.c13;
+					return MahjongCore.CallState.Abort;
 				}
 
-				int dt = nr.fox;
+				int dt = nr.DrawCount;
 				switch (c2)
 				{
-					case MahjongCore.CallState.c3:
+					case MahjongCore.CallState.Riichi:
 						// リーチ
-						nr.bok(neq);
-						nr.bol(dt);
+						nr.AddTile(neq);
+						nr.RemoveTile(dt);
 
-						nr.bnl(dt + 128);
-						Game.aiSeatEast._(nr.fnk, CallKind2.Riichi);
+						nr.Discard(dt + 128);
+						Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Riichi);
 						return c2;
-					case MahjongCore.CallState.c4:
-						nr.bok(neq);
-						nr.bol(dt);
+					case MahjongCore.CallState.Discard:
+						nr.AddTile(neq);
+						nr.RemoveTile(dt);
 						return c2;
-					case MahjongCore.CallState.c8:
+					case MahjongCore.CallState.AddedKan:
 						// 槓
-						nr.bok(neq);
+						nr.AddTile(neq);
 						ClearFirstTurnFlags();
 
-						Game.drawer.buq();
-						Game.aiSeatEast._(nr.fnk, CallKind2.c7);
+						Game.drawer.RegisterDoraIndicator();
+						Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Kan);
 
-						ApplyKan(c2, nr.foz[0], nr, nr);
-						c2 = ResolveCallWindow(nr.foz[3]);
+						ApplyKan(c2, nr.Melds[3], nr, nr);
+						c2 = ResolveCallWindow(nr.Melds[3]);
 
-						if (Game.viewController.aer())
+						if (Game.viewController.IsClosing())
 						{
-							return MahjongCore.CallState.c13;
+							return MahjongCore.CallState.Abort;
 						}
 
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return c2;
 						}
 
 						CurrentPlayer = nr;
 						c2 = DrawReplacementTile(nr);
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return c2; // 誰かが和了したら断念
 						}
 						break;
-					case MahjongCore.CallState.c9:
+					case MahjongCore.CallState.ClosedKan:
 						// 暗槓
-						nr.bok(neq);
+						nr.AddTile(neq);
 						ClearFirstTurnFlags();
 
-						Game.drawer.buq();
-						Game.aiSeatEast._(nr.fnk, CallKind2.c7);
+						Game.drawer.RegisterDoraIndicator();
+						Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Kan);
 
-						ApplyKan(c2, nr.foz[0], nr, nr);
-						NotifyAnkan(nr.foz[0]);
+						ApplyKan(c2, nr.Melds[0], nr, nr);
+						NotifyAnkan(nr.Melds[0]);
 						CurrentPlayer = nr;
 						c2 = DrawReplacementTile(nr);
-						if (roundPhase != RoundPhase.c0)
+						if (roundPhase != RoundPhase.playing)
 						{
 							return c2;
 						}
 						break;
 
-					case MahjongCore.CallState.c11:
+					case MahjongCore.CallState.Tsumo:
 						// ツモ和了
 						OpenWinnerHand();
-						Game.aiSeatEast._(CurrentPlayer.fnk, CallKind2.c8);
+						Game.aiSeatEast.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Tsumo);
 
-						nr.fok = true;
-						roundPhase = RoundPhase.c1;
+						nr.IsRiichi = true;
+						roundPhase = RoundPhase.kyoku;
 						return c2;
-					case MahjongCore.CallState.c14:
+					case MahjongCore.CallState.FourKans:
 						// 四開槓流れ
 						return c2;
 					default:
-						return MahjongCore.CallState.c13;
+						return MahjongCore.CallState.Abort;
 				}
 				return c2;
 
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -1442,8 +1443,8 @@ namespace Mahjong
 		{
 			for (int e = 1; e < 4; e++)
 			{
-				int c = GetSeatAt(CurrentPlayer.fnk, e);
-				players[c].bnr(maisu, dt);
+				int c = GetSeatAt(CurrentPlayer.Seat, e);
+				players[c].MarkChow(maisu, dt);
 			}
 
 			if (maisu != dt)
@@ -1468,8 +1469,8 @@ namespace Mahjong
 		{
 			for (int e = 1; e < 4; e++)
 			{
-				int c = GetSeatAt(CurrentPlayer.fnk, e);
-				players[c].bns(dt);
+				int c = GetSeatAt(CurrentPlayer.Seat, e);
+				players[c].MarkPair(dt);
 			}
 			seatState.RecordTile(dt);
 			seatState.RecordTile(dt);
@@ -1483,8 +1484,8 @@ namespace Mahjong
 		{
 			for (int e = 1; e < 4; e++)
 			{
-				int c = GetSeatAt(CurrentPlayer.fnk, e);
-				players[c].bnt(dt);
+				int c = GetSeatAt(CurrentPlayer.Seat, e);
+				players[c].MarkPon(dt);
 			}
 			seatState.RecordTile(dt);
 			seatState.RecordTile(dt);
@@ -1499,8 +1500,8 @@ namespace Mahjong
 		{
 			for (int e = 1; e < 4; e++)
 			{
-				int c = GetSeatAt(CurrentPlayer.fnk, e);
-				players[c].bnu(dt);
+				int c = GetSeatAt(CurrentPlayer.Seat, e);
+				players[c].DeclareKan(dt);
 			}
 			seatState.RecordTile(dt);
 			seatState.RecordTile(dt);
@@ -1513,12 +1514,13 @@ namespace Mahjong
 		/// <param name="dt"></param>
 		public MahjongCore.CallState ResolveCallWindow(int dt)
 		{
-			MahjongCore.CallState retValue = MahjongCore.CallState.c1;
+			MahjongCore.CallState retValue = MahjongCore.CallState.Pass;
+			FogSource kanPlayer = CurrentPlayer;
 			for (int e = 1; e < 4; e++)
 			{
-				int c = GetSeatAt(CurrentPlayer.fnk, e);
-				MahjongCore.CallState hant = players[c].bnv(dt);
-				if (retValue == MahjongCore.CallState.c1 && hant == MahjongCore.CallState.Ron)
+				int c = GetSeatAt(CurrentPlayer.Seat, e);
+				MahjongCore.CallState hant = players[c].CheckRobbingKan(dt);
+				if (retValue == MahjongCore.CallState.Pass && hant == MahjongCore.CallState.Ron)
 				{
 					CurrentPlayer = players[c];
 					retValue = MahjongCore.CallState.Ron;
@@ -1527,7 +1529,250 @@ namespace Mahjong
 			// 捨て牌に記録
 			seatState.RecordTile(dt);
 
+			if (retValue == MahjongCore.CallState.Ron)
+			{
+				// 槍槓
+				CurrentPlayer.Order = kanPlayer.Seat;
+				CurrentPlayer.DoraCount = dt % 64;
+				OpenWinnerHand();
+				Game.aiSeatEast.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Ron);
+				roundPhase = RoundPhase.end;
+			}
+
 			return retValue;
+		}
+
+		/// <summary>
+		/// 打牌処理（他家のロン・鳴きを判定し、手番を次に回す）
+		/// </summary>
+		/// <param name="dt">捨て牌（リーチ宣言牌は +128）</param>
+		/// <returns>他家の応答</returns>
+		private MahjongCore.CallState HandleDiscard(int dt)
+		{
+			FogSource player = CurrentPlayer;
+			int tile = dt % 64;
+
+			// 捨て牌に記録（リーチ宣言牌は記録済み）
+			if (player.DoraCount != 0)
+			{
+				player.Discard(dt);
+			}
+			seatState.RecordTile(tile);
+
+			// フリテン（リーチ前は自分の打牌で見直す）
+			if (player.Outcome == MahjongCore.CallState2.None)
+			{
+				player.IsFinished = false;
+			}
+			player.CheckFuriten();
+
+			// 他家の応答
+			MahjongCore.CallState[] hant = new MahjongCore.CallState[4];
+			FogSource winner = null;
+			int ronCount = 0;
+			for (int e = 1; e < 4; e++)
+			{
+				int c = GetSeatAt(player.Seat, e);
+				hant[c] = players[c].CheckWin(player, tile);
+				if (Game.viewController.IsClosing())
+				{
+					return MahjongCore.CallState.Abort;
+				}
+				if (hant[c] == MahjongCore.CallState.Ron)
+				{
+					ronCount += 1;
+					if (winner == null)
+					{
+						winner = players[c];
+					}
+				}
+			}
+
+			if (ronCount >= 3)
+			{
+				// 三家和流れ
+				RevealTenpaiHands();
+				roundPhase = RoundPhase.ryukyokuUchikiri;
+				return MahjongCore.CallState.TripleRon;
+			}
+
+			if (winner != null)
+			{
+				// ロン和了（頭ハネ）
+				player.MarkDiscard(MahjongCore.CallState.Ron);
+				winner.DoraCount = tile;
+				winner.Order = player.Seat;
+				if (winner.IsExhaustive)
+				{
+					if (winner.Outcome == MahjongCore.CallState2.Riichi)
+					{
+						winner.Outcome = MahjongCore.CallState2.Ippatsu;
+					}
+					else if (winner.Outcome == MahjongCore.CallState2.DoubleRiichi)
+					{
+						winner.Outcome = MahjongCore.CallState2.DoubleIppatsu;
+					}
+				}
+				CurrentPlayer = winner;
+				OpenWinnerHand();
+				Game.aiSeatEast.ShowCallEffect(winner.Seat, CallKind2.Ron);
+				roundPhase = RoundPhase.end;
+				return MahjongCore.CallState.Ron;
+			}
+
+			// 鳴き（ポン・大明槓を優先、チーは下家のみ。海底牌は鳴けない）
+			FogSource nr = null;
+			MahjongCore.CallState call = MahjongCore.CallState.Pass;
+			for (int e = 1; e < 4 && Game.drawer.GetRemainingCount() > 0; e++)
+			{
+				int c = GetSeatAt(player.Seat, e);
+				if (hant[c] == MahjongCore.CallState.Pon || hant[c] == MahjongCore.CallState.OpenKan ||
+					(e == 1 && hant[c] == MahjongCore.CallState.Chi))
+				{
+					if (nr == null || call == MahjongCore.CallState.Chi)
+					{
+						nr = players[c];
+						call = hant[c];
+					}
+				}
+			}
+
+			if (nr == null)
+			{
+				// 次の手番
+				ActiveSeat = GetSeatAt(player.Seat, 1);
+				return MahjongCore.CallState.Pass;
+			}
+
+			player.MarkDiscard(call);
+			ClearFirstTurnFlags();
+			CurrentPlayer = nr;
+			ActiveSeat = nr.Seat;
+			int kind = TileTables.TileUtil.Normalize(tile);
+
+			if (call == MahjongCore.CallState.OpenKan)
+			{
+				// 大明槓
+				Game.drawer.RegisterDoraIndicator();
+				Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Kan);
+				ApplyKan(call, tile, nr, player);
+				NotifyDaiminkan(kind);
+				MahjongCore.CallState c2 = DrawReplacementTile(nr);
+				if (roundPhase != RoundPhase.playing || c2 == MahjongCore.CallState.Abort)
+				{
+					return c2;
+				}
+				return HandleDiscard(nr.DrawCount);
+			}
+
+			HandAnalyzer hand = nr.Hand;
+			int n = hand.MeldCount;
+			if (call == MahjongCore.CallState.Pon)
+			{
+				// ポン（鳴いた牌は出した人の方向に横にする：0 下家、1 対面、2 上家）
+				hand.MeldKinds[n] = MahjongCore.MeldKind.Pon;
+				hand.MeldSources[n] = GetSeatAt(player.Seat, (4 - nr.Seat) % 4) - 1;
+				for (int i = 0; i < 3; i++)
+				{
+					int m = tile;
+					if (2 - i != hand.MeldSources[n])
+					{
+						m = hand.GetMeldTile(1, kind);
+						hand.Remove(m);
+					}
+					hand.MeldTiles[n, i] = m;
+				}
+				Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Pon);
+				NotifyPon(kind);
+			}
+			else
+			{
+				// チー（面子の牌は打牌者の選んだもの）
+				hand.MeldKinds[n] = MahjongCore.MeldKind.Chi;
+				for (int i = 0; i < 3; i++)
+				{
+					int m = nr.Melds[i] % 64;
+					if (TileTables.TileUtil.Normalize(m) == kind)
+					{
+						m = tile;
+						hand.MeldSources[n] = i;
+					}
+					else
+					{
+						hand.Remove(m);
+					}
+					hand.MeldTiles[n, i] = m;
+				}
+				Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Chi);
+				NotifyDiscardOutcome(kind, TileTables.TileUtil.Normalize(hand.MeldTiles[n, 0]));
+			}
+			hand.MeldCount += 1;
+			hand.Analyze(0);
+			nr.RefreshHand();
+
+			// 鳴いた人の打牌
+			int sute = nr.ChooseDiscard();
+			if (Game.viewController.IsClosing())
+			{
+				return MahjongCore.CallState.Abort;
+			}
+			nr.RemoveTile(sute);
+			nr.Discard(sute);
+			return HandleDiscard(sute);
+		}
+
+		/// <summary>
+		/// 槓の面子を手牌に登録する
+		/// </summary>
+		/// <param name="kind">暗槓・加槓・大明槓</param>
+		/// <param name="dt">槓の牌</param>
+		/// <param name="nr">槓をしたプレイヤー</param>
+		/// <param name="from">牌を出したプレイヤー（大明槓）</param>
+		private void ApplyKan(MahjongCore.CallState kind, int dt, FogSource nr, FogSource from)
+		{
+			HandAnalyzer hand = nr.Hand;
+			int hai = TileTables.TileUtil.Normalize(dt);
+			int n = hand.MeldCount;
+			if (kind == MahjongCore.CallState.AddedKan)
+			{
+				// ポンの面子に１枚加える
+				for (n = 0; n < hand.MeldCount; n++)
+				{
+					if (hand.MeldKinds[n] == MahjongCore.MeldKind.Pon && TileTables.TileUtil.Normalize(hand.MeldTiles[n, 0]) == hai)
+					{
+						hand.MeldKinds[n] = MahjongCore.MeldKind.AddedKan;
+						hand.MeldTiles[n, 3] = hand.GetMeldTile(1, hai);
+						hand.Remove(hand.MeldTiles[n, 3]);
+						break;
+					}
+				}
+			}
+			else
+			{
+				// 暗槓は手牌の４枚、大明槓は手牌の３枚と捨て牌
+				hand.MeldKinds[n] = MahjongCore.MeldKind.ClosedKan;
+				hand.MeldSources[n] = 0;
+				int called = -1;
+				if (kind == MahjongCore.CallState.OpenKan)
+				{
+					hand.MeldKinds[n] = MahjongCore.MeldKind.OpenKan;
+					hand.MeldSources[n] = GetSeatAt(from.Seat, (4 - nr.Seat) % 4) - 1;
+					called = 3 - hand.MeldSources[n];
+				}
+				for (int i = 0; i < 4; i++)
+				{
+					int m = dt % 64;
+					if (i != called)
+					{
+						m = hand.GetMeldTile(1, hai);
+						hand.Remove(m);
+					}
+					hand.MeldTiles[n, i] = m;
+				}
+				hand.MeldCount += 1;
+			}
+			hand.Analyze(0);
+			nr.RefreshHand();
 		}
 
 		/// <summary>
@@ -1603,9 +1848,9 @@ namespace Mahjong
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				this.players[i].fov = false;
-				this.players[i].fon = false;
-				this.players[i].fot = false;
+				this.players[i].IsExhaustive = false;
+				this.players[i].CanDiscard = false;
+				this.players[i].IsFirstTurn = false;
 			}
 		}
 
@@ -1618,12 +1863,12 @@ namespace Mahjong
 			{
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].bog();
+					players[i].Wait();
 				}
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -1637,24 +1882,24 @@ namespace Mahjong
 			{
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].boh();
+					players[i].ResetAfterCall();
 				}
 				this.matchCount += 1;
-				Game.humanSeat.cce.__n2e38e77b22c314a449e91faf();
-				Game.humanSeat.ccf.__n2e38e77b22c314a449e91faf();
-				Game.humanSeat.ccg.__n2e38e77b22c314a449e91faf();
-				Game.aiSeatEast.cce.__n2e38e77b22c314a449e91faf();
-				Game.aiSeatEast.ccf.__n2e38e77b22c314a449e91faf();
-				Game.aiSeatEast.ccg.__n2e38e77b22c314a449e91faf();
-				Game.aiSeatSouth.cce.__n2e38e77b22c314a449e91faf();
-				Game.aiSeatSouth.ccf.__n2e38e77b22c314a449e91faf();
-				Game.aiSeatSouth.ccg.__n2e38e77b22c314a449e91faf();
-				Game.aiSeatWest.ccf.__n2e38e77b22c314a449e91faf();
-				Game.aiSeatWest.ccg.__n2e38e77b22c314a449e91faf();
+				Game.humanSeat.pictures.ClearAll();
+				Game.humanSeat.labels.ClearAll();
+				Game.humanSeat.tooltips.ClearAll();
+				Game.aiSeatEast.pictures.ClearAll();
+				Game.aiSeatEast.labels.ClearAll();
+				Game.aiSeatEast.tooltips.ClearAll();
+				Game.aiSeatSouth.pictures.ClearAll();
+				Game.aiSeatSouth.labels.ClearAll();
+				Game.aiSeatSouth.tooltips.ClearAll();
+				Game.aiSeatWest.labels.ClearAll();
+				Game.aiSeatWest.tooltips.ClearAll();
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -1669,13 +1914,13 @@ namespace Mahjong
 				this.RiichiSticks += this.PendingDeposits;
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].boi();
+					players[i].EndRound();
 				}
 				this.roundCount += 1;
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -1693,7 +1938,7 @@ namespace Mahjong
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -1737,7 +1982,7 @@ namespace Mahjong
 
 		public int GetWindScore()
 		{
-			return MahjongCore.TileData.bjc[(int)WindOfRound];
+			return MahjongCore.TileData.HonorTiles[(int)WindOfRound];
 		}
 
 		public int GetRoundValue(int ddHaiCnt)
@@ -1903,7 +2148,7 @@ namespace Mahjong
 		{
 			get
 			{
-				return MahjongCore.TileData.bjd[(int)seatState.Wind];
+				return MahjongCore.TileData.HonorTiles[(int)seatState.Wind];
 			}
 		}
 
@@ -1950,27 +2195,27 @@ namespace Mahjong
 		{
 			try
 			{
-				DrawMode a = DrawMode.c2;
-				if (Game.messages.dqu == true)
+				DrawMode a = DrawMode.Standing;
+				if (Game.messages.CanSeeDraws == true)
 				{
-					a = DrawMode.c1;
+					a = DrawMode.FaceUp;
 				}
 				else
 				{
-					a = DrawMode.c2;
+					a = DrawMode.Standing;
 				}
 
 				for (int i = 1; i < 4; i++)
 				{
-					Game.roundState.fss[i] = a;
+					Game.roundState.SeatTileModes[i] = a;
 				}
-				players[1].bot();
-				players[2].bot();
-				players[3].bot();
+				players[1].RefreshHand();
+				players[2].RefreshHand();
+				players[3].RefreshHand();
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -1983,17 +2228,17 @@ namespace Mahjong
 			try
 			{
 				ResetPlayerTurns();
-				Game.roundState.dga();
-				Game.roundState.dgb(dice1, dice2, 0f);
+				Game.roundState.ShowCenterPanel();
+				Game.roundState.ShowDiceRolls(dice1, dice2, 0f);
 				seatState.SubmitHandState();
-				players[0].bou();
-				players[1].bou();
-				players[2].bou();
-				players[3].bou();
+				players[0].RefreshInfo();
+				players[1].RefreshInfo();
+				players[2].RefreshInfo();
+				players[3].RefreshInfo();
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -2005,14 +2250,14 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.roundState.dgr(players[0].fpe);
-				Game.roundState.dgs(players[1].fpe);
-				Game.roundState.dgt(players[2].fpe);
-				Game.roundState.dgu(players[3].fpe);
+				Game.roundState.ShowSeat0Discards(players[0].SupplyCounts);
+				Game.roundState.ShowSeat1Discards(players[1].SupplyCounts);
+				Game.roundState.ShowSeat2Discards(players[2].SupplyCounts);
+				Game.roundState.ShowSeat3Discards(players[3].SupplyCounts);
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -2025,17 +2270,17 @@ namespace Mahjong
 			try
 			{
 				ResetPlayerTurns();
-				Game.roundState.dga();
-				Game.roundState.dgb(dice1, dice2, 0f);
+				Game.roundState.ShowCenterPanel();
+				Game.roundState.ShowDiceRolls(dice1, dice2, 0f);
 				seatState.SubmitHandState();
-				players[0].bot();
-				players[1].bot();
-				players[2].bot();
-				players[3].bot();
+				players[0].RefreshHand();
+				players[1].RefreshHand();
+				players[2].RefreshHand();
+				players[3].RefreshHand();
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -2046,12 +2291,12 @@ namespace Mahjong
 			{
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].bor();
+					players[i].RefreshDisplay();
 				}
 			}
 			catch (Exception ex)
 			{
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -2063,38 +2308,38 @@ namespace Mahjong
 		{
 			if (Game.showFps == true)
 			{
-				GameData.SlotKind mode = Game.viewController.afj();
-				GameData.SlotKind dc = Game.viewController.afk();
+				GameData.SlotKind mode = Game.viewController.GetSlot();
+				GameData.SlotKind dc = Game.viewController.GetDifficulty();
 
 				// 出力用文字列作成
 				string vOut = "###局開始 " + mode + " " + dc + " 試合数=" + this.matchCount + " 局数=" + this.roundCount + " " + DebugLog.Timestamp();
 				DebugLog.AppendLogFile(vOut);
 
-				if (mode == GameData.SlotKind.c3)
+				if (mode == GameData.SlotKind.Slot3)
 				{
 					// 団体戦
-					vOut = "#団体戦 st=" + Game.viewController.fkj + " ";
-					vOut = vOut + Game.viewController.fki + " ";
+					vOut = "#団体戦 st=" + Game.viewController.teamStage + " ";
+					vOut = vOut + Game.viewController.team + " ";
 					for (int i = 0; i < 5; i++)
 					{
-						vOut = vOut + DescribeCharacter(Game.viewController.fkk[i]);
+						vOut = vOut + DescribeCharacter(Game.viewController.members[i]);
 					}
 					DebugLog.AppendLogFile(vOut);
 				}
-				else if (mode == GameData.SlotKind.c4)
+				else if (mode == GameData.SlotKind.Slot4)
 				{
 					// 個人戦
-					vOut = "#個人戦 st=" + Game.viewController.fkm + " ";
-					vOut = vOut + DescribeCharacter(Game.viewController.fkn);
+					vOut = "#個人戦 st=" + Game.viewController.round + " ";
+					vOut = vOut + DescribeCharacter(Game.viewController.player);
 					DebugLog.AppendLogFile(vOut);
 				}
-				else if (mode == GameData.SlotKind.c5)
+				else if (mode == GameData.SlotKind.Slot5)
 				{
 					// 自由対戦
 					vOut = "#自由対戦 ";
 					for (int i = 0; i < 4; i++)
 					{
-						vOut = vOut + DescribeCharacter(Game.viewController.fko[i]);
+						vOut = vOut + DescribeCharacter(Game.viewController.players[i]);
 					}
 					DebugLog.AppendLogFile(vOut);
 				}
@@ -2108,7 +2353,7 @@ namespace Mahjong
 		/// <returns></returns>
 		private string DescribeCharacter(TileCodes.CardData cg)
 		{
-			Character ai = Game.config.can(cg);
+			Character ai = Game.config.GetById(cg);
 			int id = (int)cg;
 			string ret = id + " " + ai.Name + " ";
 			return ret;
@@ -2126,7 +2371,7 @@ namespace Mahjong
 				int i = 0;
 				for (; i < 4; i++)
 				{
-					vOut = vOut + players[i].foa + " ";
+					vOut = vOut + players[i].CharacterName + " ";
 				}
 				vOut = vOut + " 起家 " + this.FirstSeat + " 親 " + this.DealerSeat + " s1 " + this.dice1 + " s2 " + this.dice2;
 				DebugLog.AppendLogFile(vOut);
@@ -2135,18 +2380,18 @@ namespace Mahjong
 				vOut = "#基本2 = " + KyokuNumber + " ";
 				for (i = 0; i < 4; i++)
 				{
-					vOut = vOut + players[i].fog[0] + " ";
+					vOut = vOut + players[i].PlayerCounts[0] + " ";
 				}
 				DebugLog.AppendLogFile(vOut);
 
 				// 2)キャラクター情報
-				vOut = "#基本3 = " + players[0].fnz.BuildStatusText(0);
+				vOut = "#基本3 = " + players[0].CurrentCharacter.BuildStatusText(0);
 				DebugLog.AppendLogFile(vOut);
-				vOut = "#基本4 = " + players[1].fnz.BuildStatusText(1);
+				vOut = "#基本4 = " + players[1].CurrentCharacter.BuildStatusText(1);
 				DebugLog.AppendLogFile(vOut);
-				vOut = "#基本5 = " + players[2].fnz.BuildStatusText(2);
+				vOut = "#基本5 = " + players[2].CurrentCharacter.BuildStatusText(2);
 				DebugLog.AppendLogFile(vOut);
-				vOut = "#基本6 = " + players[3].fnz.BuildStatusText(3);
+				vOut = "#基本6 = " + players[3].CurrentCharacter.BuildStatusText(3);
 				DebugLog.AppendLogFile(vOut);
 				DebugLog.AppendLogFile("");
 			}
@@ -2159,7 +2404,7 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.drawer.btx();
+				Game.drawer.Reset();
 
 				string fileNa = "test_data.txt";
 				if (File.Exists(fileNa) == false)
@@ -2197,29 +2442,29 @@ namespace Mahjong
 						// 試合情報格納
 						if (sprdt[1] == "E_団体戦")
 						{
-							Game.viewController.afh(GameData.SlotKind.c3);
+							Game.viewController.SetSlot(GameData.SlotKind.Slot3);
 						}
 						else if (sprdt[1] == "E_個人戦")
 						{
-							Game.viewController.afh(GameData.SlotKind.c4);
+							Game.viewController.SetSlot(GameData.SlotKind.Slot4);
 						}
 						else
 						{
-							Game.viewController.afh(GameData.SlotKind.c5);
+							Game.viewController.SetSlot(GameData.SlotKind.Slot5);
 						}
 
 						if (sprdt[1] == "E_弱い")
 						{
-							Game.viewController.afi(GameData.SlotKind.c13);
+							Game.viewController.SetDifficulty(GameData.SlotKind.Slot13);
 						}
 						else if (sprdt[1] == "E_強い")
 						{
-							Game.viewController.afi(GameData.SlotKind.Slot15);
+							Game.viewController.SetDifficulty(GameData.SlotKind.Slot15);
 						}
 						else
 						{
 							// 相手の強さ
-							Game.viewController.afi(GameData.SlotKind.c14);
+							Game.viewController.SetDifficulty(GameData.SlotKind.Slot14);
 						}
 
 
@@ -2233,10 +2478,10 @@ namespace Mahjong
 							hhh = sprdt[i + 2];
 							for (int j = 0; j < 4; j++)
 							{
-								players[i].fnz = Game.config.can(hhh);
-								players[i].fnz.ResetHits();
-								players[i].fnk = i;
-								players[i].bkx = new ImageWidget(i, players[i].fnz);
+								players[i].CurrentCharacter = Game.config.FindByName(hhh);
+								players[i].CurrentCharacter.ResetHits();
+								players[i].Seat = i;
+								players[i].image = new ImageWidget(i, players[i].CurrentCharacter);
 							}
 						}
 
@@ -2260,7 +2505,7 @@ namespace Mahjong
 						for (l = 0; l < 4; l++)
 						{
 							kazu = int.Parse(sprdt[l + 3]);
-							players[l].fog[0] = kazu;
+							players[l].PlayerCounts[0] = kazu;
 						}
 					}
 					else if (sprdt[0] == "#基本3")
@@ -2271,7 +2516,7 @@ namespace Mahjong
 						l = int.Parse(sprdt[5]);
 						wasure = int.Parse(sprdt[6]);
 						int k = int.Parse(sprdt[7]);
-						players[0].fnz.SelectRow(mae, ato, e, l, wasure, k);
+						players[0].CurrentCharacter.SelectRow(mae, ato, e, l, wasure, k);
 					}
 					else if (sprdt[0] == "#基本4")
 					{
@@ -2281,7 +2526,7 @@ namespace Mahjong
 						l = int.Parse(sprdt[5]);
 						wasure = int.Parse(sprdt[6]);
 						int k = int.Parse(sprdt[7]);
-						players[1].fnz.SelectRow(mae, ato, e, l, wasure, k);
+						players[1].CurrentCharacter.SelectRow(mae, ato, e, l, wasure, k);
 					}
 					else if (sprdt[0] == "#基本5")
 					{
@@ -2291,7 +2536,7 @@ namespace Mahjong
 						l = int.Parse(sprdt[5]);
 						wasure = int.Parse(sprdt[6]);
 						int k = int.Parse(sprdt[7]);
-						players[2].fnz.SelectRow(mae, ato, e, l, wasure, k);
+						players[2].CurrentCharacter.SelectRow(mae, ato, e, l, wasure, k);
 					}
 					else if (sprdt[0] == "#基本6")
 					{
@@ -2301,7 +2546,7 @@ namespace Mahjong
 						l = int.Parse(sprdt[5]);
 						wasure = int.Parse(sprdt[6]);
 						int k = int.Parse(sprdt[7]);
-						players[3].fnz.SelectRow(mae, ato, e, l, wasure, k);
+						players[3].CurrentCharacter.SelectRow(mae, ato, e, l, wasure, k);
 					}
 					else if (sprdt[0] == "#山1")
 					{
@@ -2364,11 +2609,11 @@ namespace Mahjong
 						ParseTiles(sprdt[2], hairet);
 						if (bMake == false)
 						{
-							Game.drawer.buc(122, hairet);
+							Game.drawer.ReplaceHand(122, hairet);
 						}
 						else
 						{
-							Game.drawer.bud(122, hairet);
+							Game.drawer.SetTilesDirect(122, hairet);
 						}
 					}
 					else if (sprdt[0] == "#手牌")
@@ -2377,12 +2622,12 @@ namespace Mahjong
 						if (bMakeCnt < 4)
 						{
 							ParseTiles(sprdt[4], hairet);
-							Game.drawer.btz(bMakeCnt, hairet);
+							Game.drawer.SetDeclaredTiles(bMakeCnt, hairet);
 						}
 						else
 						{
 							ParseTiles(sprdt[5], hairet);
-							Game.drawer.bub(bYamaNo, hairet[0]);
+							Game.drawer.SwapTileIn(bYamaNo, hairet[0]);
 							bYamaNo += 1;
 						}
 						bMakeCnt++;
@@ -2390,12 +2635,12 @@ namespace Mahjong
 				}
 
 				sr.Close();
-				Game.drawer.bty();
+				Game.drawer.UpdateState();
 			}
 			catch (Exception ex)
 			{
-				Game.renderer.fld = "test_dataファイル読込でエラー発生";
-				ErrorLog.yt(this.ToString(), MethodBase.GetCurrentMethod().Name);
+				Game.renderer.ErrorMessage = "test_dataファイル読込でエラー発生";
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -2412,7 +2657,7 @@ namespace Mahjong
 			int m = ParseTiles(a, dt);
 			if (m > 0)
 			{
-				Game.drawer.bua(mv, dt, m);
+				Game.drawer.CopyTiles(mv, dt, m);
 			}
 			return dt[0];
 		}

@@ -20,19 +20,19 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.config.caq(0);
+				Game.config.ResetOrder(0);
 				gameCount = 1;
 				for(int i = 0; i < PlayerCount; i++)
 				{
-					players[i] = Game.viewController.fko[i];
-					characters[i] = Game.config.can(players[i]);
+					players[i] = Game.viewController.players[i];
+					characters[i] = Game.config.GetById(players[i]);
 					scores[i] = 0;
 					characters[i].ExtraC = 0;
 				}
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -41,47 +41,47 @@ namespace Mahjong
 			try
 			{
 				// 音楽起動
-				if(Game.viewController.aek())
+				if(Game.viewController.IsBgmRequested())
 				{
-					Game.renderer.aoz("sound\\bgml013.mp3", true);
-					Game.viewController.ael();
+					Game.renderer.PlayMusic("sound\\bgml013.mp3", true);
+					Game.viewController.ClearBgmRequest();
 				}
-				Game.viewController.fke = false;
-				Game.dealer.cgl();
+				Game.viewController.HideTable = false;
+				Game.dealer.InitializePlayers();
 				InitializePlayers();
-				Game.dealer.chc(null, characters[0], Game.pool1, 0);
-				Game.dealer.chc(null, characters[1], Game.pool2, 1);
-				Game.dealer.chc(null, characters[2], Game.pool3, 2);
-				Game.dealer.chc(null, characters[3], Game.pool4, 3);
+				Game.dealer.ApplyPlayerAction(null, characters[0], Game.pool1, 0);
+				Game.dealer.ApplyPlayerAction(null, characters[1], Game.pool2, 1);
+				Game.dealer.ApplyPlayerAction(null, characters[2], Game.pool3, 2);
+				Game.dealer.ApplyPlayerAction(null, characters[3], Game.pool4, 3);
 				// 終了
-				if(!Game.viewController.aer())
+				if(!Game.viewController.IsClosing())
 				{
 					// 初期化
-					Game.discardPile.fto = gameCount;
-					Game.viewController.fkm = gameCount;
+					Game.discardPile.SelectedIndex = gameCount;
+					Game.viewController.round = gameCount;
 					roundIndex = gameCount - 1;
 					int seat;
 					for(seat = 0; seat < PlayerCount; seat++)
 					{
-						Game.dealer.cgm(seat, 25000);
+						Game.dealer.SetPlayerSeatValue(seat, 25000);
 						scores[seat] = 0;
 						characters[seat].ExtraC = 0;
 					}
-					Game.dealer.f_ = 0;					
-					Game.humanSeat.__n44136fa355b3678a1146ad16();
-					Game.aiSeatEast.__n44136fa355b3678a1146ad16();
-					Game.aiSeatSouth.__n44136fa355b3678a1146ad16();
-					Game.aiSeatWest.__n44136fa355b3678a1146ad16();
-					Game.aiSeatWest.cfp(0x81);
+					Game.dealer.FirstSeat = 0;					
+					Game.humanSeat.OnUnload();
+					Game.aiSeatEast.OnUnload();
+					Game.aiSeatSouth.OnUnload();
+					Game.aiSeatWest.OnUnload();
+					Game.aiSeatWest.SetAbilityFlags(0x81);
 					if(gameCount % 2 == 1)
 					{
-						eum();
+						DecideSeats();
 					}
-					eun();
-					Game.dealer.cgz();
+					DecideDealer();
+					Game.dealer.ResetCounters();
 					GameData.OpCode result = PlayMatch();
 					// 終了
-					if(!Game.viewController.aer())
+					if(!Game.viewController.IsClosing())
 					{
 						switch (result)
 						{
@@ -93,13 +93,13 @@ namespace Mahjong
 								break;
 						}
 					}
-					Game.dealer.chz();
+					Game.dealer.ResetHandViews();
 				}
-				Game.viewController.aei(ExitCode.Win);
+				Game.viewController.RequestExit(ExitCode.Win);
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -111,77 +111,77 @@ namespace Mahjong
 			GameData.OpCode result;
 			try
 			{
-				Game.dealer.cha();
+				Game.dealer.ResetForNewGame();
 				command = GameData.OpCode.None;
 				titleText = "【　自由対戦　";
 				caption = "自由対戦 " + (roundIndex + 1) + "回戦";
 				titleText += " " + (roundIndex + 1).ToString() + " 回戦目 ";
-				Game.aiSeatSouth.ddp(titleText);
-				Game.aiSeatWest.cff(caption);
+				Game.aiSeatSouth.SetPrefix(titleText);
+				Game.aiSeatWest.RefreshAbilityPanel(caption);
 				// ポップアップ画面
-				command = Game.aiSeatSouth.ddq("開始　】");
+				command = Game.aiSeatSouth.ShowMessage("開始　】");
 				//　終了
 				if(GameData.OpCode.Quit == command)
 				{
 					return command;
 				}
-				Game.dealer.fqw = true;
-				while(Game.dealer.fqw)
+				Game.dealer.IsTestPending = true;
+				while(Game.dealer.IsTestPending)
 				{
 					// 終了
-					if(Game.viewController.aer()){break;}
-					Game.humanSeat.__n44136fa355b3678a1146ad16();
-					Game.aiSeatEast.__n44136fa355b3678a1146ad16();
-					Game.aiSeatSouth.__n44136fa355b3678a1146ad16();
-					Game.aiSeatWest.__n44136fa355b3678a1146ad16();
+					if(Game.viewController.IsClosing()){break;}
+					Game.humanSeat.OnUnload();
+					Game.aiSeatEast.OnUnload();
+					Game.aiSeatSouth.OnUnload();
+					Game.aiSeatWest.OnUnload();
 					// 対戦実行
-					Game.dealer.cgo(EndRule.FullGame);
+					Game.dealer.RunRound(EndRule.FullGame);
 					// 終了
-					if(Game.viewController.aer()){break;}
+					if(Game.viewController.IsClosing()){break;}
 				}
 				// 終了
-				if(!Game.viewController.aer())
+				if(!Game.viewController.IsClosing())
 				{
 					SettleScores();
 					// 勝敗
-					Game.gameRules.cwh(players[0], characters[0].ExtraC);
+					Game.gameRules.AddScore(players[0], characters[0].ExtraC);
 					// 終局演出
-					Game.gameRules.cwi();
-					Game.aiSeatWest.cfd();
-					Game.aiSeatSouth.ddp(titleText);
+					Game.gameRules.Save();
+					Game.aiSeatWest.RefreshRankings();
+					Game.aiSeatSouth.SetPrefix(titleText);
 					// ポップアップ画面
-					command = Game.aiSeatSouth.ddt("", gameCount);
+					command = Game.aiSeatSouth.ShowStatusChoice("", gameCount);
 					if(GameData.OpCode.Quit == command)
 					{
-						Game.dealer.fqw = true;
+						Game.dealer.IsTestPending = true;
 					}
 					else if(GameData.OpCode.Next == command)
 					{
-						Game.dealer.fqw = true;
+						Game.dealer.IsTestPending = true;
 					}
 					else if(GameData.OpCode.Retry == command)
 					{
-						Game.dealer.fqw = true;
+						Game.dealer.IsTestPending = true;
 					}
 				}
-				Game.dealer.cia();
+				Game.dealer.AccumulateRiichiAndCount();
 				result = command;
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 			return(result);
 		}
 		public string GetPlayerName(int seat)
 		{
-			string name = Game.aiSeatWest.cfh(seat);
+			string name = Game.aiSeatWest.GetRankLabel(seat);
 			return(name);
 		}
 		public string GetPlayerScoreText(int seat)
 		{
-			string text = Game.aiSeatWest.cfk(seat);
+			string text = Game.aiSeatWest.GetPointsLabel(seat);
 			return(text);
 		}
 		// 勝敗点数
@@ -190,12 +190,12 @@ namespace Mahjong
 			int points;
 			for(int seat = 1; seat < PlayerCount; seat++)
 			{
-				points = Game.aiSeatWest._(seat);
+				points = Game.aiSeatWest.GetRankScore(seat);
 				scores[seat] = ToScorePoints(points);
-				Game.aiSeatWest.cfn(seat, scores[seat]); 
+				Game.aiSeatWest.AddSeatPoints(seat, scores[seat]); 
 			}
 			scores[0] = -(scores[1] + scores[2] + scores[3]);
-			Game.aiSeatWest.cfn(0, scores[0]); 
+			Game.aiSeatWest.AddSeatPoints(0, scores[0]); 
 		}
 		private int ToScorePoints(int points)
 		{

@@ -12,7 +12,7 @@ namespace Mahjong
 		///////////////////////////////////////////////////////////////////////////////
 		public ImageWidget(int id, TileCodes.CardData card)
 		{
-			Character character = Game.config.can(card);
+			Character character = Game.config.GetById(card);
 			Initialize(id, character);
 			isVisible = false;
 		}
@@ -40,7 +40,7 @@ namespace Mahjong
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -62,13 +62,13 @@ namespace Mahjong
 				if(isVisible)
 				{
 					// 直接座標を渡して合成高速化
-					Game.sceneManager.sf.Draw(texture, bounds, new Microsoft.DirectX.Vector3(0f, 0f, 0f),
+					Game.sceneManager.sprite.Draw(texture, bounds, new Microsoft.DirectX.Vector3(0f, 0f, 0f),
 						new Microsoft.DirectX.Vector3(location.X, location.Y, 0f), (int)tint);
 				}
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}

@@ -28,12 +28,12 @@ namespace Mahjong
 			ParameterSet parameters = new ParameterSet("#BG,0x0000FFFF,Image\\文字表示BG.png,幅=400,縦=450,横=400,縦=450,X=0,Y=0,文字表示BG");
 			background = new CharacterSprite(24, parameters);
 			yakuLines = new string[20];
-			Game.rules.cbq(this);
-			Game.rules.cbq(background);
+			Game.rules.ArrangeHeader(this);
+			Game.rules.ArrangeHeader(background);
 			background.SetTint(0xCFFFFFFF);
 			textColor = Color.White;
-			titleFont = Game.stats.adg(TextStyle.Large);
-			bodyFont = Game.stats.adg(TextStyle.Normal);
+			titleFont = Game.stats.GetFont(TextStyle.Large);
+			bodyFont = Game.stats.GetFont(TextStyle.Normal);
 			yakuLines = new string[20];
 			for(int i = 0; i < 20; i++)
 			{
@@ -41,13 +41,13 @@ namespace Mahjong
 			}
 			scorePanels = new CharacterSprite[4];
 			scoreTexts = new string[4];
-			scoreFont = Game.stats.adg(TextStyle.Normal);
+			scoreFont = Game.stats.GetFont(TextStyle.Normal);
 			ParameterSet scoreParameters = new ParameterSet("#BG,0x0000FFFF,Image\\文字表示BG.png,幅=400,縦=450,横=400,縦=450,X=0,Y=0,文字表示BG");
 			for(int seat = 0; seat < 4; seat++)
 			{
 				scorePanels[seat] = new CharacterSprite(25 + seat, scoreParameters);
 				scorePanels[seat].SetTint(0x9FFFFFFF);
-				Game.rules.cbq(scorePanels[seat]);
+				Game.rules.ArrangeHeader(scorePanels[seat]);
 				scoreTexts[seat] = "32000点";
 			}
 		}

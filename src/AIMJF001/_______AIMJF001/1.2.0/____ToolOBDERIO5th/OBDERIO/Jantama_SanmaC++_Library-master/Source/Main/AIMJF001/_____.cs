@@ -5,7 +5,7 @@ using System.Drawing;
 namespace Mahjong
 {
 	// 各画面のボタン
-	public class MenuButton : DisplayBase
+	public class Button : DisplayBase
 	{
 		public Anchor Style;
 		public ButtonState DefaultState;
@@ -18,9 +18,12 @@ namespace Mahjong
 		private Color textColor;
 		private Rectangle textRect;
 		private string text;
+		// ボタンの画像（Image\ボタン.png、Anchor の順に 50 ドットずつの段）の大きさ
+		private static int[,] sizes = { {120, 40}, {100, 36}, {60, 28}, {400, 45}, {60, 24}, {120, 40},
+			{58, 30}, {80, 30}, {50, 40}, {120, 40}, {120, 40}, {100, 32} };
 		///////////////////////////////////////////////////////////////////////////////
 		// ボタン(BG)登録
-		public MenuButton(int id)
+		public Button(int id)
 		{
 			Style = Anchor.Normal;
 			DefaultState = ButtonState.Normal;
@@ -31,11 +34,13 @@ namespace Mahjong
 			text = null;
 		}
 		// (Btn_)登録
-		public void ConfigureButton(GameData.OpCode command, Anchor style, Alignment type, int x, int y)
+		public void Setup(GameData.OpCode command, Anchor style, Alignment type, int x, int y)
 		{
 			StopMove();
 			this.command = command;
 			Style = style;
+			bounds = new Rectangle(0, (int)style * 50, sizes[(int)style, 0], sizes[(int)style, 1]);
+			texture = TextureCache.LoadTexture("Image\\ボタン.png", 0x0000FFFF);
 			CurrentState = ButtonState.Normal;
 			buttonType = type;
 			toggleState = ButtonState2.Off;
@@ -44,15 +49,15 @@ namespace Mahjong
 			hitRect.Width = bounds.Width - 4;
 			hitRect.Height = bounds.Height - 3;
 		}
-		public void ConfigureButton(GameData.OpCode command, string label)
+		public void Setup(GameData.OpCode command, string label)
 		{
 			this.command = command;
 			text = label;
 		}
-		public void ConfigureText(TextStyle style, string label, Color color, int offsetX, int offsetY)
+		public void SetLabel(TextStyle style, string label, Color color, int offsetX, int offsetY)
 		{
 			StopMove();
-			font = Game.stats.adg(style);
+			font = Game.stats.GetFont(style);
 			text = label;
 			textColor = color;
 			textRect.X = location.X + offsetX;
@@ -66,7 +71,7 @@ namespace Mahjong
 				textRect.Width -= 10;
 			}
 		}
-		public void SetDefaultState(ButtonState state)
+		public void SetAvailability(ButtonState state)
 		{
 			DefaultState = state;
 			if(ButtonState.Disabled == CurrentState)
@@ -74,13 +79,13 @@ namespace Mahjong
 				CurrentState = state;
 			}
 		}
-		public void SetActiveState(ButtonState state)
+		public void SetState(ButtonState state)
 		{
 			CurrentState = state;
 			toggleState = ButtonState2.Off;
 		}
 		// (Btn_)登録 ラジオボタン
-		public void SetToggleMode(ButtonState2 state)
+		public void SetToggle(ButtonState2 state)
 		{
 			toggleState = state;
 			if(state == ButtonState2.On)
@@ -92,9 +97,13 @@ namespace Mahjong
 				CurrentState = ButtonState.Normal;
 			}
 		}
-		public ButtonState2 GetToggleMode()
+		public ButtonState2 GetToggle()
 		{
 			return(toggleState);
+		}
+		public ButtonState GetAvailability()
+		{
+			return(DefaultState);
 		}
 		///////////////////////////////////////////////////////////////////////////////
 		///////////////////////////////////////////////////////////////////////////////
@@ -113,12 +122,12 @@ namespace Mahjong
 					CurrentState = DefaultState;
 				}
 				// 直接座標を渡して合成高速化
-				Game.sceneManager.sf.Draw(texture, bounds, new Microsoft.DirectX.Vector3(0f, 0f, 0f),
+				Game.sceneManager.sprite.Draw(texture, bounds, new Microsoft.DirectX.Vector3(0f, 0f, 0f),
 					new Microsoft.DirectX.Vector3(location.X, location.Y, 0f), (int)tint);
 			}
 			catch(Exception ex)
 			{
-				ErrorLog.yt(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
@@ -157,7 +166,7 @@ namespace Mahjong
 				}
 			}
 		}
-		public override GameData.UpdateResult __n0ead086dacc1230ae6545be3(Placement position)
+		public override GameData.UpdateResult Evaluate(Placement position)
 		{
 			// 返戻値
 			GameData.UpdateResult result;
@@ -190,9 +199,9 @@ namespace Mahjong
 					else
 					{
 						CurrentState = ButtonState.Pressed;
-						Game.viewController.aex(command);
+						Game.viewController.PushCommand(command);
 					}
-					Game.mouse.agu();
+					Game.mouse.ClearClick();
 					result = GameData.UpdateResult.Handled;
 				}
 			}
@@ -216,7 +225,7 @@ namespace Mahjong
 					{
 						CurrentState = ButtonState.Normal;
 					}
-					Game.mouse.agu();
+					Game.mouse.ClearClick();
 					result = GameData.UpdateResult.Handled;
 				}
 			}
@@ -240,7 +249,7 @@ namespace Mahjong
 					{
 						CurrentState = ButtonState.MouseOver;
 					}
-					Game.mouse.fks = false;
+					Game.mouse.moved = false;
 				}
 				// 通常ボタン
 				else if(Alignment.Push == buttonType)

@@ -1,0 +1,29 @@
+namespace Mahjong
+{
+	/// <summary>
+	/// キャラクターのエフェクト段階（StarEffect）
+	/// </summary>
+	public enum CallKind
+	{
+		/// <summary>なし</summary>
+		None = 0,
+		/// <summary>小さい星</summary>
+		Reach = 1,
+		/// <summary>大きい星</summary>
+		Kan = 2,
+		/// <summary>電撃（しばらくすると大きい星に戻る）</summary>
+		Special = 3,
+		/// <summary>半透明</summary>
+		Faded = 4,
+		/// <summary>槓の準備（小さい星）</summary>
+		Prepared = Reach,
+		/// <summary>能力の持続（大きい星）</summary>
+		Settle = Kan,
+		/// <summary>能力の発動（電撃）</summary>
+		Flash = Special,
+		/// <summary>槓の決定（電撃）</summary>
+		Confirmed = Special,
+		/// <summary>能力の終了（半透明）</summary>
+		Finish = Faded,
+	}
+}

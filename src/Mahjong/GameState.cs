@@ -1,0 +1,10 @@
+namespace Mahjong
+{
+    // アプリケーション(MainForm)の状態
+    public enum GameState
+    {
+        Initializing,
+        Running,
+        Exiting
+    }
+}

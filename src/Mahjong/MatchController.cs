@@ -1,0 +1,74 @@
+namespace Mahjong
+{
+    // シナリオの再生（個人戦のニュースなど）：スクリプトのblockを最後まで実行する
+    public class MatchController
+    {
+        // ファイル名を省いた時のスクリプト
+        public const string ScenarioFile = "script\\ニュース.txt";
+
+        // fileName のスクリプト（"" なら ScenarioFile）の blockName を実行する。load ならファイルを先に読む
+        // 戻り値：メニュで終了を選んだら ReturnToTitle、アプリ終了なら Exit、ほかは None
+        public GameData.OpCode PlayScenario(string fileName, string blockName, bool load)
+        {
+            if (fileName == "")
+            {
+                fileName = ScenarioFile;
+            }
+            if (load)
+            {
+                Game.mainScene.LoadScript(fileName);
+            }
+            if (!Game.mainScene.HasBlock(blockName))
+            {
+                Game.mainScene.ReportError(blockName + "のブロックはありません");
+                return GameData.OpCode.None;
+            }
+            Game.mainScene.Jump(blockName);
+            while (Game.viewController.IsRunning())
+            {
+                CommandResult result = Game.mainScene.Step();
+                if (result == CommandResult.Finished || result == CommandResult.BlockEnd)
+                {
+                    return GameData.OpCode.None;
+                }
+                if (result == CommandResult.Wait)
+                {
+                    GameData.OpCode op = this.WaitForClick();
+                    if (op != GameData.OpCode.None)
+                    {
+                        return op;
+                    }
+                }
+            }
+            return GameData.OpCode.Exit;
+        }
+
+        // 文章のクリック、または menu の選択を待つ
+        private GameData.OpCode WaitForClick()
+        {
+            while (Game.viewController.IsRunning())
+            {
+                GameData.OpCode op = Game.viewController.ReadCommand();
+                if (op >= GameData.OpCode.MenuItem1 && op <= GameData.OpCode.MenuItem5 && Game.mainScene.IsMenuOpen)
+                {
+                    Game.gameScenes.MainSlot.ApplyItemVisibility(false);
+                    Game.mainScene.ApplyMenuChoice(op - GameData.OpCode.MenuItem1);
+                    return GameData.OpCode.None;
+                }
+                if (op == GameData.OpCode.GamePage && !Game.mainScene.IsMenuOpen)
+                {
+                    return GameData.OpCode.None;
+                }
+                if (op == GameData.OpCode.OpenMenu)
+                {
+                    if (Game.replay.WaitForChoice(MessageLevel.Warning, "タイトルに戻りますか？") == GameData.OpCode.Yes)
+                    {
+                        return GameData.OpCode.ReturnToTitle;
+                    }
+                }
+                FrameWait.WaitWithInput(10);
+            }
+            return GameData.OpCode.Exit;
+        }
+    }
+}

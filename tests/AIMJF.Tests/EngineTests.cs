@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Mahjong;
+using TileCodes;
+using Xunit;
+
+namespace AIMJF.Tests
+{
+    public class EngineTests
+    {
+        // 台本どおりに打つ席：ツモ切り、ロンはしない（指定でリーチ、ポン）
+        class ScriptedSeat : TilePool
+        {
+            public bool riichi;
+            public int pon;
+
+            public override GameData.PlayMode GetPlayMode() { return GameData.PlayMode.Auto; }
+            public override MahjongCore.CallState Decide(int tile)
+            {
+                this.player.DrawCount = tile % 64;
+                MahjongCore.CallState call = this.riichi ? MahjongCore.CallState.Riichi : MahjongCore.CallState.Discard;
+                this.riichi = false;
+                return call;
+            }
+            public override MahjongCore.CallState DecideWin(FogSource from, int tile)
+            {
+                return (TileTables.TileUtil.Normalize(tile) == this.pon) ? MahjongCore.CallState.Pon : MahjongCore.CallState.Pass;
+            }
+            public override MahjongCore.CallState DecideKan(int tile) { return MahjongCore.CallState.Pass; }
+            public override MahjongCore.CallState DecideRobbingKan(int tile) { return MahjongCore.CallState.Pass; }
+            public override int WaitForInput() { return -1; }
+            public override int ChooseDiscard() { return this.hand.Tiles[0]; }
+        }
+
+        // 起動の手順で設定・キャラ・向聴数表を読み込み（メインメニューまで）、卓に４人を座らせる
+        static GameTable SeatPlayers(TilePool[] pools)
+        {
+            if (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped())
+            {
+                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+                Thread thread = new Thread(() => main.Invoke(null, null));
+                thread.IsBackground = true;
+                thread.Start();
+                for (int i = 0; i < 600 && (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu); i++)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            Game.discarding = true;
+            Game.tileHoverEnabled = true;
+            GameTable table = Game.dealer;
+            table.InitializePlayers();
+            for (int seat = 0; seat < 4; seat++)
+            {
+                table.ApplyPlayerAction(null, Game.config.GetById((CardData)(seat * 5 + 2)), pools[seat], seat);
+                table.SetPlayerSeatValue(seat, 25000);
+            }
+            table.FirstSeat = 0;
+            table.SetDealer(0);
+            table.ResetCounters();
+            table.ResetForNewGame();
+            return table;
+        }
+
+        // 牌譜（test_data.txt）で次の局の配牌と山を決める：４人の手牌、続くツモ牌、残りの牌は番号順
+        static void WriteDeal(string hands, string draws)
+        {
+            List<int> wall = new List<int>();
+            foreach (string name in (hands + " " + draws).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                wall.Add(Array.IndexOf(TileTables.TileSets.Names, name));
+            }
+            for (int t = 1; t < 53; t++)
+            {
+                int count = (t >= 50) ? 1 : (t < 30 && t % 10 == 5) ? 3 : (Array.IndexOf(TileTables.TileSets.AllTiles, t) >= 0) ? 4 : 0;
+                for (int n = count - wall.FindAll(x => x == t).Count; n > 0; n--)
+                {
+                    wall.Add(t);
+                }
+            }
+            Assert.Equal(136, wall.Count);
+            Func<int, int, string> names = (start, count) => string.Concat(wall.GetRange(start, count).ConvertAll(t => TileTables.TileSets.Names[t]));
+            List<string> lines = new List<string>();
+            for (int k = 0; k < 6; k++)
+            {
+                lines.Add("#山" + (k + 1) + " = " + names(k * 20, 10) + "  " + names(k * 20 + 10, 10));
+            }
+            lines.Add("#山7 = " + names(120, 2));
+            lines.Add("#山9 = " + names(122, 14));
+            for (int seat = 0; seat < 4; seat++)
+            {
+                lines.Add("#手牌 " + seat + " - - " + names(seat * 13, 13));
+            }
+            File.WriteAllLines("test_data.txt", lines.ToArray(), Encoding.GetEncoding("Shift_JIS"));
+            Game.isDebug = true;
+        }
+
+        // 山は 34 種４枚（５は各色１枚が赤）の 136 枚を混ぜたもので、122 枚をツモる
+        [Fact]
+        public void WallHoldsTheTilesShuffled()
+        {
+            TileWall wall = new TileWall();
+            wall.Initialize();
+            int[] first = (int[])wall.Tiles.Clone();
+            int[] counts = new int[64];
+            for (int i = 0; i < 136; i++)
+            {
+                counts[TileTables.TileUtil.Normalize(first[i])]++;
+            }
+            foreach (int tile in TileTables.TileSets.AllTiles)
+            {
+                Assert.Equal(4, counts[tile]);
+            }
+            Assert.Equal(1, Array.FindAll(first, t => t == 50).Length);
+            Assert.Equal(1, Array.FindAll(first, t => t == 51).Length);
+            Assert.Equal(1, Array.FindAll(first, t => t == 52).Length);
+            Assert.Equal(122, wall.GetRemainingCount());
+            wall.Initialize();
+            Assert.NotEqual(first, wall.Tiles);
+        }
+
+        // ４人の AI が GameTable で１試合を終わり（８局か誰かの箱割れ）まで打ち、点数と供託の合計は始めと同じ
+        [Fact]
+        public void FourAiSeatsPlayAMatchToItsEnd()
+        {
+            GameTable table = SeatPlayers(new TilePool[] { new TileCounter(), new TileCounter(), new TileCounter(), new TileCounter() });
+            table.IsTestPending = true;
+            for (int i = 0; i < 100 && table.IsTestPending; i++)
+            {
+                table.RunRound(EndRule.FullGame);
+            }
+            Assert.False(table.IsTestPending);
+            int total = table.RiichiSticks * 1000;
+            int lowest = 25000;
+            foreach (FogSource player in table.Players)
+            {
+                total += player.PlayerCounts[0];
+                lowest = Math.Min(lowest, player.PlayerCounts[0]);
+            }
+            Assert.Equal(100000, total);
+            Assert.True(table.KyokuNumber >= 8 || lowest < 0);
+        }
+
+        // 親のダブルリーチ、見逃した待ち牌でフリテン、上家の捨て牌のポンと鳴いた人の打牌、手番は鳴いた人の次へ
+        [Fact]
+        public void RiichiFuritenAndPonOnTheTable()
+        {
+            ScriptedSeat[] seats = { new ScriptedSeat(), new ScriptedSeat(), new ScriptedSeat(), new ScriptedSeat() };
+            GameTable table = SeatPlayers(seats);
+            seats[0].riichi = true;
+            seats[2].pon = 19;
+            WriteDeal("1m 2m 3m 4m 5M 6m 7m 8m 9m 1p 2p 3p 9p  1s 3s 5s 7s 9s 東 南 西 北 白 発 中 2s"
+                + "  9p 9p 4p 5p 6p 2s 4s 6s 8s 東 東 南 南  2p 2p 5m 5m 7p 7p 3s 3s 6s 8s 西 西 北", "中 9p");
+            table.StartRound();
+            table.ProcessTurn();
+            table.ProcessTurn();
+            File.Delete("test_data.txt");
+
+            FogSource[] players = table.Players;
+            Assert.Equal(MahjongCore.CallState2.DoubleRiichi, players[0].Outcome);
+            Assert.Equal(24000, players[0].PlayerCounts[0]);
+            Assert.Equal(1, table.PendingDeposits);
+            Assert.Equal(45 + 128, players[0].SupplyCounts[0]);
+            Assert.True(players[0].IsFinished);
+            Assert.False(players[0].CanRon(19));
+
+            HandAnalyzer hand = players[2].Hand;
+            Assert.Equal(MahjongCore.MeldKind.Pon, hand.MeldKinds[0]);
+            Assert.Equal(19, hand.MeldTiles[0, 0]);
+            Assert.Equal(2, hand.MeldSources[0]);
+            Assert.Equal(10, hand.GetTileCount());
+            Assert.Equal(19 + 256, players[1].SupplyCounts[0]);
+            Assert.Equal(1, players[2].Honba);
+            Assert.Equal(3, table.ActiveSeat);
+        }
+
+        // 山が尽きた流局：テンパイ２人が 1500 点ずつ受け取り、テンパイの親は続けて１本場
+        [Fact]
+        public void ExhaustiveDrawPaysTheTenpaiSeats()
+        {
+            GameTable table = SeatPlayers(new TilePool[] { new ScriptedSeat(), new ScriptedSeat(), new ScriptedSeat(), new ScriptedSeat() });
+            WriteDeal("1m 2m 3m 4m 5M 6m 7m 8m 9m 1p 2p 3p 9p  1s 3s 5s 7s 9s 東 南 西 北 白 発 中 2s"
+                + "  9p 9p 4p 5p 6p 2s 3s 4s 6s 7s 8s 東 東  2p 2p 5m 5m 7p 7p 3s 3s 6s 8s 西 西 北", "");
+            table.IsTestPending = true;
+            table.RunRound(EndRule.FullGame);
+            File.Delete("test_data.txt");
+
+            FogSource[] players = table.Players;
+            Assert.Equal(26500, players[0].PlayerCounts[0]);
+            Assert.Equal(23500, players[1].PlayerCounts[0]);
+            Assert.Equal(26500, players[2].PlayerCounts[0]);
+            Assert.Equal(23500, players[3].PlayerCounts[0]);
+            Assert.Equal(0, table.DealerSeat);
+            Assert.Equal(1, table.Honba);
+            Assert.Equal(0, table.KyokuNumber);
+        }
+    }
+}
