@@ -550,7 +550,6 @@ namespace Mahjong
                     this.frameTime = this.timer.deltaTime * this.speed;
                     if (Game.renderer.ScreenUpdating) {
                         Render();
-                        this.ready = true;
                     }
                     //1フレームの時間（Game.defaultSpeed ミリ秒）まで待つ
                     int rest = (int)Game.defaultSpeed - (int)this.stopwatch.ElapsedMilliseconds;

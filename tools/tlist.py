@@ -1,5 +1,5 @@
 # tlist.bf1（向聴数計算テーブル）を作る: python3 tools/tlist.py content/tlist.bf1
-# 一色の牌の枚数（ShantenCalculator.MakeKey の形）ごとに、面子・塔子の数を二通り（A 面子優先、B 塔子優先）。
+# 一色の牌の枚数（ShantenCalculator.MakeKey の形）ごとに、面子・塔子の数を二通り（A 面子優先、B 面子×2＋塔子の多い順）。
 # 1 件 = キー、値 mA*1000+tA*100+mB*10+tB（ビッグエンディアンの int32 2 つ）、キーの小さい順。
 import functools, itertools, struct, sys
 
@@ -30,6 +30,6 @@ for c in itertools.product(range(5), repeat=9):
         if k and k not in table:
             r = best(tuple(map(int, str(k).zfill(9))))
             mA = max(m for m in range(5) if r[m] >= 0)
-            mB = max(m for m in range(5) if r[m] == max(r))
+            mB = max((2 * m + r[m], m) for m in range(5) if r[m] >= 0)[1]
             table[k] = mA * 1000 + r[mA] * 100 + mB * 10 + r[mB]
 open(sys.argv[1], 'wb').write(b''.join(struct.pack('>ii', k, table[k]) for k in sorted(table)))

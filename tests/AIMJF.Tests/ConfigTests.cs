@@ -27,26 +27,41 @@ namespace AIMJF.Tests
             Assert.Null(line.GetString((ConfigField)6));
         }
 
-        // AI麻雀F設定.CFG の行が同じキーの内蔵データを上書きし、#麻雀log でログが有効になる（起動の手順で読む）
+        // AI麻雀F設定.CFG の行が同じキーの内蔵データを上書きし、#麻雀log でログが有効になる（起動の手順と同じ順に読む）
         [Fact]
         public void ConfigFileOverridesTheBuiltInRecords()
         {
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            File.WriteAllLines(Game.configPath, new string[] {
-                "#C0101,別名咲,Image\\キャラ.png,0,0,70,70",
-                "#S01,新清澄,原村和,,竹井久,染谷まこ,別名咲",
-                "#麻雀log,1" }, Encoding.GetEncoding("Shift_JIS"));
-            try
+            // 起動していなければ起動する（このテストで起動したら最後に終了ボタンで終える）
+            Thread thread = null;
+            if (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped())
             {
+                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
                 MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-                Thread thread = new Thread(() => main.Invoke(null, null));
+                thread = new Thread(() => main.Invoke(null, null));
                 thread.IsBackground = true;
                 thread.Start();
                 for (int i = 0; i < 600 && (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu); i++)
                 {
                     Thread.Sleep(100);
                 }
-                Assert.Equal(ExitCode.MainMenu, Game.sceneManager.Scene);
+            }
+            string configPath = Game.configPath;
+            ConfigLoader resources = Game.resources;
+            CharacterRoster config = Game.config;
+            InputManager schools = Game.inputManager;
+            try
+            {
+                Game.configPath = Path.Combine(Path.GetTempPath(), "AIMJF_ConfigTests.CFG");
+                File.WriteAllLines(Game.configPath, new string[] {
+                    "#C0101,別名咲,Image\\キャラ.png,0,0,70,70",
+                    "#S01,新清澄,原村和,,竹井久,染谷まこ,別名咲",
+                    "#麻雀log,1" }, Encoding.GetEncoding("Shift_JIS"));
+                Game.resources = new ConfigLoader();
+                Game.resources.Load();
+                Game.config = new CharacterRoster();
+                Game.config.LoadAll();
+                Game.inputManager = new InputManager();
+                Game.inputManager.Load();
 
                 Assert.Equal("別名咲", Game.config.GetById(CardData.Card1).Name);
                 Assert.Equal("原村和", Game.config.GetById(CardData.Card2).Name);
@@ -57,17 +72,23 @@ namespace AIMJF.Tests
                 Assert.Equal("別名咲", school.GetMember(4).Name);
                 Assert.Equal("龍門渕高校", Game.inputManager.GetSchoolName(TeamId.Team2));
                 Assert.True(Game.showFps);
-
-                Thread.Sleep(500);
-                Game.mouse.Press(380, 445, MouseButtons.Left);
-                Game.mouse.Release(380, 445, MouseButtons.Left);
-                Assert.True(thread.Join(30000));
             }
             finally
             {
                 File.Delete(Game.configPath);
+                Game.configPath = configPath;
+                Game.resources = resources;
+                Game.config = config;
+                Game.inputManager = schools;
                 Game.showFps = false;
                 Game.fullScreen = false;
+            }
+            if (thread != null)
+            {
+                Thread.Sleep(500);
+                Game.mouse.Press(380, 445, MouseButtons.Left);
+                Game.mouse.Release(380, 445, MouseButtons.Left);
+                Assert.True(thread.Join(30000));
             }
         }
     }

@@ -37,7 +37,7 @@ namespace AIMJF.Tests
         }
 
         // 起動の手順で設定・キャラ・向聴数表を読み込み（メインメニューまで）、卓に４人を座らせる
-        static GameTable SeatPlayers(TilePool[] pools)
+        internal static GameTable SeatPlayers(TilePool[] pools)
         {
             if (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped())
             {
@@ -51,6 +51,7 @@ namespace AIMJF.Tests
                     Thread.Sleep(100);
                 }
             }
+            Game.viewController.SetSlot(GameData.SlotKind.Slot5);
             Game.discarding = true;
             Game.tileHoverEnabled = true;
             GameTable table = Game.dealer;
@@ -61,6 +62,10 @@ namespace AIMJF.Tests
                 table.SetPlayerSeatValue(seat, 25000);
             }
             table.FirstSeat = 0;
+            Game.humanSeat.OnUnload();
+            Game.aiSeatEast.OnUnload();
+            Game.aiSeatSouth.OnUnload();
+            Game.aiSeatWest.OnUnload();
             table.SetDealer(0);
             table.ResetCounters();
             table.ResetForNewGame();
@@ -68,7 +73,7 @@ namespace AIMJF.Tests
         }
 
         // 牌譜（test_data.txt）で次の局の配牌と山を決める：４人の手牌、続くツモ牌、残りの牌は番号順
-        static void WriteDeal(string hands, string draws)
+        internal static void WriteDeal(string hands, string draws)
         {
             List<int> wall = new List<int>();
             foreach (string name in (hands + " " + draws).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
@@ -124,7 +129,7 @@ namespace AIMJF.Tests
             Assert.NotEqual(first, wall.Tiles);
         }
 
-        // ４人の AI が GameTable で１試合を終わり（８局か誰かの箱割れ）まで打ち、点数と供託の合計は始めと同じ
+        // ４人の AI が GameTable で１試合を終わり（８局か誰かの箱割れ）まで打ち、残った供託はトップが取って点数の合計は始めと同じ
         [Fact]
         public void FourAiSeatsPlayAMatchToItsEnd()
         {
@@ -135,7 +140,7 @@ namespace AIMJF.Tests
                 table.RunRound(EndRule.FullGame);
             }
             Assert.False(table.IsTestPending);
-            int total = table.RiichiSticks * 1000;
+            int total = 0;
             int lowest = 25000;
             foreach (FogSource player in table.Players)
             {

@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using Mahjong;
 using TileCodes;
 using Xunit;
@@ -7,6 +10,116 @@ namespace AIMJF.Tests
 {
     public class ModeTests
     {
+        // 起動の手順でメインメニューまで進め、４席とも AI にする
+        static void StartGame(bool autoNext)
+        {
+            if (Game.sceneManager == null || Game.viewController.IsStopped())
+            {
+                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+                Thread thread = new Thread(() => main.Invoke(null, null));
+                thread.IsBackground = true;
+                thread.Start();
+            }
+            WaitFor(() => Game.sceneManager != null && Game.sceneManager.Scene == ExitCode.MainMenu);
+            Game.pool1 = new TileCounter();
+            Game.sortEnabled = true;
+            Game.tileHoverEnabled = true;
+            Game.dropEnabled = autoNext;
+        }
+
+        // メインメニューのボタンで選択画面に入り、決定を押す
+        static void StartMode(GameData.OpCode mode, ExitCode select)
+        {
+            Game.viewController.PushCommand(mode);
+            WaitFor(() => Game.sceneManager.Scene == select);
+            Game.viewController.PushCommand(GameData.OpCode.Decide);
+        }
+
+        static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 6000 && !done(); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.True(done());
+        }
+
+        // 試合を中断（メニュ）してメインメニューへ戻す
+        static void EndMode()
+        {
+            Game.viewController.ProcessPending();
+            WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
+        }
+
+        // 自由対戦：選んだ４人で１試合を終わりまで打ち、精算した点数（合計０）が操作キャラの自由対戦の合計に加わる
+        [Fact]
+        public void FreeBattlePlaysOneMatchAndAddsTheScore()
+        {
+            StartGame(true);
+            int before = Game.gameRules.GetScore(0);
+            StartMode(GameData.OpCode.FreeBattle, ExitCode.FreeBattle);
+            WaitFor(() => Game.sceneManager.Scene == ExitCode.Menu);
+            int total = 0;
+            foreach (CardData card in new CardData[] { CardData.Card1, CardData.Card2, CardData.Card17, CardData.Card10 })
+            {
+                total += Game.config.GetById(card).ExtraC;
+            }
+            Assert.Equal(0, total);
+            Assert.Equal(before + Game.config.GetById(CardData.Card1).ExtraC, Game.gameRules.GetScore(0));
+            Mahjong.SaveData reloaded = new Mahjong.SaveData();
+            reloaded.Load();
+            Assert.Equal(Game.gameRules.GetScore(0), reloaded.GetScore(0));
+            Game.viewController.PushCommand(GameData.OpCode.Back);
+            WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
+        }
+
+        // 個人戦：サンプルの19回戦を打ち、４人の獲得点（合計０）と全員の順位が個人戦の記録に入る
+        [Fact]
+        public void IndividualTournamentRecordsItsFirstRound()
+        {
+            StartGame(false);
+            Character player = Game.config.GetById(CardData.Chara02);
+            player.ExtraB = 0;
+            StartMode(GameData.OpCode.Individual, ExitCode.CharacterSelect);
+            WaitFor(() => player.ExtraB != 0);
+            Thread.Sleep(500);
+            int total = 0;
+            foreach (CardData card in new CardData[] { CardData.Chara02, CardData.Chara06, CardData.Chara11, CardData.Chara17 })
+            {
+                Character seat = Game.config.GetById(card);
+                total += seat.ExtraA;
+                Assert.Equal(seat.ExtraA, Game.discardPile.GetCount((int)card));
+                Assert.InRange(seat.ExtraB, 1, 82);
+            }
+            Assert.Equal(0, total);
+            Assert.Equal(19, Game.discardPile.SelectedIndex);
+            Assert.Equal(CardData.Chara02, Game.discardPile.GetStatus(0));
+            EndMode();
+        }
+
+        // 団体戦：先鋒戦を打ち、４校の持ち点（合計 40万点から供託を引いたもの）が団体戦の記録に入る
+        [Fact]
+        public void TeamBattleRecordsItsFirstGame()
+        {
+            StartGame(false);
+            Game.tileWall.SelectedIndex = 0;
+            StartMode(GameData.OpCode.TeamBattle, ExitCode.TeamSelect);
+            WaitFor(() => Game.tileWall.SelectedIndex == 2);
+            Thread.Sleep(500);
+            int total = Game.dealer.RiichiSticks * 1000;
+            bool changed = false;
+            for (int slot = 0; slot < 4; slot++)
+            {
+                total += Game.tileWall.GetCount(slot);
+                changed |= Game.tileWall.GetCount(slot) != 100000;
+            }
+            Assert.Equal(400000, total);
+            Assert.True(changed);
+            Assert.Equal(TeamId.Team1, Game.tileWall.GetSlot(1, 0));
+            Assert.NotEqual(TeamId.Team1, Game.tileWall.GetSlot(1, 1));
+            EndMode();
+        }
         // 個人戦・団体戦のセーブを枠に書いて読み戻すと同じ続きになる
         [Fact]
         public void SaveSlotReadsBackTheSameRun()
@@ -52,7 +165,7 @@ namespace AIMJF.Tests
         [Fact]
         public void ProgressIsKeptAcrossAReload()
         {
-            SaveData before = new SaveData();
+            Mahjong.SaveData before = new Mahjong.SaveData();
             before.Load();
             int wins = before.GetWinCount(4);
             int score = before.GetScore(8);
@@ -65,7 +178,7 @@ namespace AIMJF.Tests
             before.speedMode = 2;
             before.Save();
 
-            SaveData after = new SaveData();
+            Mahjong.SaveData after = new Mahjong.SaveData();
             after.Load();
             Assert.Equal(wins + 1, after.GetWinCount(4));
             Assert.Equal(score - 12, after.GetScore(8));

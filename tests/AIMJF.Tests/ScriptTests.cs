@@ -124,7 +124,7 @@ namespace AIMJF.Tests
         [Fact]
         public void ScriptErrorIsLoggedWithItsLine()
         {
-            StartWith("script_error.txt", "@block bad\n@int n\n@if n >= \"x\" then goto\n@n = m + 1\n@block_end\n");
+            StartWith("script_error.txt", "@block bad\n@int n\n@if n >= 1 then jump x\n@n = m + 1\n@block_end\n");
             bool showFps = Game.showFps;
             Game.showFps = true;
             try
@@ -137,7 +137,7 @@ namespace AIMJF.Tests
                 Game.showFps = showFps;
             }
             string log = File.ReadAllText("MJ_LOG001.txt", Encoding.GetEncoding("Shift_JIS"));
-            Assert.Contains("script_error.txt 3: 構文エラー(goto)付近@if n >= \"x\" then goto", log);
+            Assert.Contains("script_error.txt 3: 構文エラー(jump)付近@if n >= 1 then jump x", log);
             Assert.Contains("script_error.txt 4: 構文エラー(変数が有りません)付近@n = m + 1", log);
             Assert.Contains("nothingのブロックはありません", log);
         }

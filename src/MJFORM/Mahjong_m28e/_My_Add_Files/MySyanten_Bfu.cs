@@ -39,7 +39,7 @@ namespace Mahjong
         {
             try
             {
-                FileStream fs = new FileStream(f, FileMode.Open, FileAccess.Read);
+                FileStream fs = new FileStream(DebugLog.LocalPath(f), FileMode.Open, FileAccess.Read);
                 fs.Read(table.RawBytes, 0, 3013824);
                 fs.Close();
                 DebugLog.SwapByteOrder(table.Entries, 753456);

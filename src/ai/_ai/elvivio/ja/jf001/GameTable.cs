@@ -473,6 +473,7 @@ namespace Mahjong
 						{
 							Game.aiSeatWest.AddSeatScore(0, uwasaTensu * 1000);
 						}
+						this.RiichiSticks = 0;
 						fg = true;
 					}
 					break;
