@@ -252,10 +252,17 @@ namespace Mahjong
 				int same = 0;
 				for (g = 0; g < 4; ++g)
 				{
-					for (h = g + 1; h < 4; ++h)
+					// 同じ順子の数を、その順子の最初の１つで数える
+					int n = 0;
+					for (h = 0; h < 4; ++h)
 					{
-						if (this.groupKinds[g] == 0 && this.groupKinds[h] == 0 && this.groupTiles[g] == this.groupTiles[h]) same++;
+						if (this.groupKinds[h] == 0 && this.groupTiles[h] == this.groupTiles[g])
+						{
+							if (h < g) n = -4;
+							n++;
+						}
 					}
+					if (this.groupKinds[g] == 0 && n > 0) same += n / 2;
 				}
 				if (same >= 2) AddYaku(r, "二盃口", 3);
 				else if (same == 1) AddYaku(r, "一盃口", 1);

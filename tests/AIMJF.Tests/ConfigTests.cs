@@ -36,11 +36,12 @@ namespace AIMJF.Tests
             if (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped())
             {
                 Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                Game.sceneManager = null;
                 MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
                 thread = new Thread(() => main.Invoke(null, null));
                 thread.IsBackground = true;
                 thread.Start();
-                for (int i = 0; i < 600 && (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu); i++)
+                for (int i = 0; i < 600 && (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped()); i++)
                 {
                     Thread.Sleep(100);
                 }

@@ -22,6 +22,7 @@ namespace AIMJF.Tests
                 thread.Start();
             }
             WaitFor(() => Game.sceneManager != null && Game.sceneManager.Scene == ExitCode.MainMenu);
+            started = true;
             Game.pool1 = new TileCounter();
             Game.sortEnabled = true;
             Game.tileHoverEnabled = true;
@@ -36,9 +37,12 @@ namespace AIMJF.Tests
             Game.viewController.PushCommand(GameData.OpCode.Decide);
         }
 
+        static bool started;
+
+        // 進行スレッドが止まったら待たない
         static void WaitFor(Func<bool> done)
         {
-            for (int i = 0; i < 6000 && !done(); i++)
+            for (int i = 0; i < 6000 && !done() && !(started && Game.viewController.IsStopped()); i++)
             {
                 Thread.Sleep(100);
             }
