@@ -44,10 +44,7 @@ namespace Mahjong
 				return;
 			}
 			int i;
-			for (i = 0; i < 34; ++i)
-			{
-				this.counts[i] = 0;
-			}
+			TileUtil.FillArray(this.counts, 0, 34);
 			for (i = 0; i < s.Honba; ++i)
 			{
 				this.counts[s.Hand[i]]++;
@@ -81,7 +78,7 @@ namespace Mahjong
 				int kinds = 0, pairs = 0;
 				for (i = 0; i < 34; ++i)
 				{
-					if (IsTerminal(i) && this.counts[i] > 0)
+					if (TileUtil.IsYaochu(i) && this.counts[i] > 0)
 					{
 						kinds++;
 						if (this.counts[i] == 2) pairs++;
@@ -150,7 +147,7 @@ namespace Mahjong
 				this.groupCount--;
 				this.counts[i] += 3;
 			}
-			if (i < 27 && i % 9 <= 6 && this.counts[i + 1] > 0 && this.counts[i + 2] > 0)
+			if (TileUtil.IsSuitedTile(i) && i % 9 <= 6 && this.counts[i + 1] > 0 && this.counts[i + 2] > 0)
 			{
 				this.counts[i]--;
 				this.counts[i + 1]--;
@@ -209,17 +206,17 @@ namespace Mahjong
 				bool hidden = !this.groupOpen[g] && !(g == winGroup && !this.tsumo);
 				if (hidden) concealed++;
 				if (this.groupKinds[g] == 2) kans++;
-				if (t >= 31) dragons++;
-				if (t >= 27 && t <= 30) winds++;
-				if (!IsTerminal(t)) allOuter = false;
-				fu += (IsTerminal(t) ? 4 : 2) * (hidden ? 2 : 1) * (this.groupKinds[g] == 2 ? 4 : 1);
+				if (TileUtil.IsDragonTile(t)) dragons++;
+				if (TileUtil.IsWindTile(t)) winds++;
+				if (!TileUtil.IsYaochu(t)) allOuter = false;
+				fu += (TileUtil.IsYaochu(t) ? 4 : 2) * (hidden ? 2 : 1) * (this.groupKinds[g] == 2 ? 4 : 1);
 			}
-			if (!IsTerminal(pair)) allOuter = false;
+			if (!TileUtil.IsYaochu(pair)) allOuter = false;
 			// 役満
 			if (concealed == 4) AddYakuman(r, "四暗刻");
 			if (dragons == 3) AddYakuman(r, "大三元");
 			if (winds == 4) AddYakuman(r, "大四喜");
-			if (winds == 3 && pair >= 27 && pair <= 30) AddYakuman(r, "小四喜");
+			if (winds == 3 && TileUtil.IsWindTile(pair)) AddYakuman(r, "小四喜");
 			if (kans == 4) AddYakuman(r, "四槓子");
 			if (!this.open && IsNineGates()) AddYakuman(r, "九蓮宝燈");
 			AddCommonYakuman(r);
@@ -234,7 +231,8 @@ namespace Mahjong
 				int t = this.groupTiles[winGroup];
 				wideWait = (this.winTile == t && t % 9 != 6) || (this.winTile == t + 2 && t % 9 != 0);
 			}
-			bool pinfu = !this.open && seqs == 4 && YakuhaiCount(pair) == 0 && wideWait;
+			bool yakuhaiPair = TileUtil.IsYakuhaiPair(pair, this.state.RoundWind, this.state.Wind);
+			bool pinfu = !this.open && seqs == 4 && !yakuhaiPair && wideWait;
 			AddCommonYaku(r);
 			if (pinfu) AddYaku(r, "平和", 1);
 			// 役牌
@@ -282,9 +280,9 @@ namespace Mahjong
 			}
 			// 全帯・対々和・三暗刻・三槓子・小三元
 			bool honors = false;
-			for (int t = 27; t < 34; ++t)
+			for (int t = 0; t < 34; ++t)
 			{
-				if (this.allCounts[t] > 0) honors = true;
+				if (TileUtil.IsHonorTile(t) && this.allCounts[t] > 0) honors = true;
 			}
 			if (allOuter && seqs > 0)
 			{
@@ -294,7 +292,7 @@ namespace Mahjong
 			if (seqs == 0) AddYaku(r, "対々和", 2);
 			if (concealed == 3) AddYaku(r, "三暗刻", 2);
 			if (kans == 3) AddYaku(r, "三槓子", 2);
-			if (dragons == 2 && pair >= 31) AddYaku(r, "小三元", 2);
+			if (dragons == 2 && TileUtil.IsDragonTile(pair)) AddYaku(r, "小三元", 2);
 			// 符
 			if (pinfu)
 			{
@@ -304,7 +302,7 @@ namespace Mahjong
 			{
 				if (!this.open && !this.tsumo) fu += 10;
 				if (this.tsumo) fu += 2;
-				fu += 2 * YakuhaiCount(pair);
+				if (yakuhaiPair) fu += 2;
 				if (!wideWait && (winGroup < 0 || this.groupKinds[winGroup] == 0)) fu += 2;
 				if (fu == 20) fu = 30;
 				fu = (fu + 9) / 10 * 10;
@@ -332,8 +330,8 @@ namespace Mahjong
 			for (int t = 0; t < 34; ++t)
 			{
 				if (this.allCounts[t] == 0) continue;
-				if (t < 27) honorsOnly = false;
-				if (t >= 27 || (t % 9 != 0 && t % 9 != 8)) terminalsOnly = false;
+				if (!TileUtil.IsHonorTile(t)) honorsOnly = false;
+				if (!TileUtil.IsTerminal(t)) terminalsOnly = false;
 				if (t != 19 && t != 20 && t != 21 && t != 23 && t != 25 && t != 32) greenOnly = false;
 			}
 			if (honorsOnly) AddYakuman(r, "字一色");
@@ -361,8 +359,8 @@ namespace Mahjong
 			for (int t = 0; t < 34; ++t)
 			{
 				if (this.allCounts[t] == 0) continue;
-				if (IsTerminal(t)) simples = false; else outer = false;
-				if (t >= 27) honors = true; else suits |= 1 << (t / 9);
+				if (TileUtil.IsYaochu(t)) simples = false; else outer = false;
+				if (TileUtil.IsHonorTile(t)) honors = true; else suits |= 1 << (t / 9);
 			}
 			if (simples) AddYaku(r, "断幺九", 1);
 			if (outer) AddYaku(r, "混老頭", 2);
@@ -403,15 +401,10 @@ namespace Mahjong
 		// 役牌の翻数（三元牌、自風、場風）
 		private int YakuhaiCount(int t)
 		{
-			int n = (t >= 31) ? 1 : 0;
+			int n = TileUtil.IsDragonTile(t) ? 1 : 0;
 			if (t == 27 + (int)this.state.Wind) n++;
 			if (t == 27 + (int)this.state.RoundWind) n++;
 			return n;
-		}
-
-		private static bool IsTerminal(int t)
-		{
-			return t >= 27 || t % 9 == 0 || t % 9 == 8;
 		}
 
 		private static string TileName(int t)

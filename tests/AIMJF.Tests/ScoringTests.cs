@@ -29,6 +29,23 @@ namespace AIMJF.Tests
             return Array.ConvertAll(names.Split(' '), n => Array.IndexOf(TileTables.TileSets.Names, n));
         }
 
+        // 点数計算に要るものだけ（向聴数表、HandEvaluator2、山、卓）を用意した席。起動はしない
+        static FogSource Seat(int seat)
+        {
+            if (Game.effects == null)
+            {
+                Game.effects = new ShantenCalculator();
+                Game.effects.LoadTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tlist.bf1"));
+            }
+            Game.fonts = Game.fonts ?? new HandEvaluator2();
+            Game.drawer = Game.drawer ?? new TileWall();
+            Game.dealer = Game.dealer ?? new GameTable();
+            Game.drawer.DoraCount = 0;
+            FogSource player = new FogSource();
+            player.Setup(seat, Game.dealer);
+            return player;
+        }
+
         // 席の手牌を置き換えて、FogSource.HasYaku と同じ呼び方で和了を計算する
         static ScoreResult Win(FogSource player, string hand, string tile, CallState2 riichi, bool tsumo)
         {
@@ -86,9 +103,7 @@ namespace AIMJF.Tests
         [Fact]
         public void KnownHandsGiveKnownPoints()
         {
-            GameTable table = EngineTests.SeatPlayers(new TilePool[] { new WinningSeat(), new WinningSeat(), new WinningSeat(), new WinningSeat() });
-            FogSource child = table.Players[1], dealer = table.Players[0];
-            Game.drawer.DoraCount = 0;
+            FogSource child = Seat(1), dealer = Seat(0);
             string pinfu = "1m 2m 3m 5m 6m 7m 2p 3p 4p 8p 8p 6s 7s";
 
             ScoreResult r = Win(child, pinfu, "8s", CallState2.Riichi, true);
@@ -118,7 +133,7 @@ namespace AIMJF.Tests
             child.Hand.MeldCount = 1;
             child.Hand.Analyze(0);
             Assert.True(child.Hand.IsWait(26));
-            r = Game.fonts.Evaluate(table, child, 26);
+            r = Game.fonts.Evaluate(Game.dealer, child, 26);
             Assert.Empty(r.Yaku);
             Assert.Equal(0, r.Points);
             Assert.False(child.CanRon(26));
@@ -128,15 +143,15 @@ namespace AIMJF.Tests
         [Fact]
         public void DoraUraDoraAndRedFivesAddHan()
         {
-            GameTable table = EngineTests.SeatPlayers(new TilePool[] { new WinningSeat(), new WinningSeat(), new WinningSeat(), new WinningSeat() });
+            FogSource child = Seat(1);
             Game.drawer.DoraCount = 1;
             Game.drawer.DoraTiles[0] = 18;
             Game.drawer.UraDoraTiles[0] = 1;
             string hand = "1m 2m 3m 5M 6m 7m 2p 3p 4p 8p 8p 6s 7s";
-            ScoreResult r = Win(table.Players[1], hand, "8s", CallState2.Riichi, false);
+            ScoreResult r = Win(child, hand, "8s", CallState2.Riichi, false);
             Assert.Equal(4, r.Dora);
             Assert.Equal(12000, r.Points);
-            r = Win(table.Players[1], hand, "8s", CallState2.None, false);
+            r = Win(child, hand, "8s", CallState2.None, false);
             Assert.Equal(3, r.Dora);
             Assert.Equal(7700, r.Points);
             Game.drawer.DoraCount = 0;

@@ -204,7 +204,7 @@ namespace Mahjong
 				Game.roundState.UpdateSeatDisplay();
 				
 				//プレイヤー全員に通知
-				Game.dealer.RefreshAllViews();
+				Game.dealer.ResetPlayerTurns();
 				
 				FrameWait.WaitFrames(500);
 
@@ -270,7 +270,7 @@ namespace Mahjong
 				
 				Game.dealer.SetFirstSeat((Game.dealer.FirstSeat + i + j - 1) % 4);
 				this.UpdateSeatDisplay();
-				Game.dealer.RefreshAllViews();
+				Game.dealer.ResetPlayerTurns();
 
 				Game.humanSeat.labels.Remove(this.infoLabel);
 				FrameWait.WaitFrames(400);
@@ -288,7 +288,7 @@ namespace Mahjong
 				Game.dealer.SetDealer(Game.dealer.FirstSeat);
 				this.UpdateSeatDisplay();
 
-				Game.dealer.RefreshAllViews();
+				Game.dealer.ResetPlayerTurns();
 
 				Game.humanSeat.labels.Remove(this.infoLabel);
 				FrameWait.WaitFrames(400);

@@ -1,0 +1,68 @@
+using System.IO;
+using System.Threading;
+using Mahjong;
+using Xunit;
+
+namespace AIMJF.Tests
+{
+    public class PlayerTests
+    {
+        const string Dealer = "1m 2m 3m 4m 5M 6m 7m 8m 9m 2p 3p 5p 5p  ";
+        const string Others = "  9p 9p 4p 5p 6p 2s 4s 6s 8s 東 東 南 南  2p 2p 5m 5m 7p 7p 3s 3s 6s 8s 西 西 北";
+
+        // 人間の席（TurnController）はツモの後、プレイヤーがクリックするまで待ってその牌を打牌する
+        [Fact]
+        public void HumanDiscardsTheClickedTile()
+        {
+            GameTable table = EngineTests.SeatPlayers(new TilePool[] { new TurnController(), new TileCounter(), new TileCounter(), new TileCounter() });
+            EngineTests.WriteDeal(Dealer + "1p 4p 7p 2s 5s 8s 3m 6m 9m 東 南 西 中" + Others, "中");
+            table.StartRound();
+            Thread click = new Thread(() => { Thread.Sleep(500); Game.viewController.PostTile(2 + 2048); });
+            click.Start();
+            table.ProcessTurn();
+            File.Delete("test_data.txt");
+
+            FogSource human = table.Players[0];
+            Assert.Equal(2, human.SupplyCounts[0] % 64);
+            Assert.Equal(0, human.Hand.TileCounts[2]);
+            Assert.Equal(1, human.Hand.TileCounts[45]);
+            Assert.Equal(1, table.ActiveSeat);
+        }
+
+        // AI（TileCounter）はテンパイでリーチし、次の AI はリーチの現物を切ってオリる
+        [Fact]
+        public void AiDeclaresRiichiAndTheNextAiFolds()
+        {
+            GameTable table = EngineTests.SeatPlayers(new TilePool[] { new TileCounter(), new TileCounter(), new TileCounter(), new TileCounter() });
+            EngineTests.WriteDeal(Dealer + "1p 4p 7p 2s 5s 8s 3m 6m 9m 東 南 西 中" + Others, "中 8p");
+            table.StartRound();
+            table.ProcessTurn();
+            table.ProcessTurn();
+            File.Delete("test_data.txt");
+
+            FogSource[] players = table.Players;
+            Assert.Equal(MahjongCore.CallState2.DoubleRiichi, players[0].Outcome);
+            Assert.Equal(45 + 128, players[0].SupplyCounts[0]);
+            Assert.Equal(0, players[0].Shanten);
+            Assert.Equal(45, players[1].SupplyCounts[0] % 64);
+        }
+
+        // AI は役牌の対子があれば、向聴数が進むポンをして鳴いた牌以外を打牌する
+        [Fact]
+        public void AiPonsAYakuhaiDiscard()
+        {
+            GameTable table = EngineTests.SeatPlayers(new TilePool[] { new TileCounter(), new TileCounter(), new TileCounter(), new TileCounter() });
+            EngineTests.WriteDeal(Dealer + "中 中 1p 2p 3p 4s 5s 6s 7m 8m 9m 1s 9s" + Others, "中");
+            table.StartRound();
+            table.ProcessTurn();
+            File.Delete("test_data.txt");
+
+            HandAnalyzer hand = table.Players[1].Hand;
+            Assert.Equal(MahjongCore.MeldKind.Pon, hand.MeldKinds[0]);
+            Assert.Equal(45, hand.MeldTiles[0, 0] % 64);
+            Assert.Equal(1, table.Players[1].Honba);
+            Assert.NotEqual(45, table.Players[1].SupplyCounts[0] % 64);
+            Assert.Equal(2, table.ActiveSeat);
+        }
+    }
+}
