@@ -36,7 +36,6 @@ namespace Mahjong
                 for (int lp = 0; lp < SchoolCount; lp++)
                 {
                     this.schools[lp].Load((TeamId)lp, "S" + lp.ToString("00"));
-                    this.schools[lp].IsLoaded = true;
                 }
             }
             catch (Exception ex)

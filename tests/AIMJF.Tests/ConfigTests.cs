@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Threading;
-using System.Windows.Forms;
 using Mahjong;
 using TileCodes;
 using Xunit;
@@ -31,14 +30,13 @@ namespace AIMJF.Tests
         [Fact]
         public void ConfigFileOverridesTheBuiltInRecords()
         {
-            // 起動していなければ起動する（このテストで起動したら最後に終了ボタンで終える）
-            Thread thread = null;
+            // 起動していなければ起動して、メインメニューまで待つ（他のテストと同じく起動したままにする）
             if (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped())
             {
                 Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
                 Game.sceneManager = null;
                 MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-                thread = new Thread(() => main.Invoke(null, null));
+                Thread thread = new Thread(() => main.Invoke(null, null));
                 thread.IsBackground = true;
                 thread.Start();
                 for (int i = 0; i < 600 && (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped()); i++)
@@ -83,13 +81,6 @@ namespace AIMJF.Tests
                 Game.inputManager = schools;
                 Game.showFps = false;
                 Game.fullScreen = false;
-            }
-            if (thread != null)
-            {
-                Thread.Sleep(500);
-                Game.mouse.Press(380, 445, MouseButtons.Left);
-                Game.mouse.Release(380, 445, MouseButtons.Left);
-                Assert.True(thread.Join(30000));
             }
         }
     }

@@ -86,44 +86,57 @@ namespace AIMJF.Tests
             Character player = Game.config.GetById(CardData.Chara02);
             player.ExtraB = 0;
             StartMode(GameData.OpCode.Individual, ExitCode.CharacterSelect);
-            WaitFor(() => player.ExtraB != 0);
-            Thread.Sleep(500);
-            int total = 0;
-            foreach (CardData card in new CardData[] { CardData.Chara02, CardData.Chara06, CardData.Chara11, CardData.Chara17 })
+            try
             {
-                Character seat = Game.config.GetById(card);
-                total += seat.ExtraA;
-                Assert.Equal(seat.ExtraA, Game.discardPile.GetCount((int)card));
-                Assert.InRange(seat.ExtraB, 1, 82);
+                WaitFor(() => player.ExtraB != 0);
+                Thread.Sleep(500);
+                int total = 0;
+                foreach (CardData card in new CardData[] { CardData.Chara02, CardData.Chara06, CardData.Chara11, CardData.Chara17 })
+                {
+                    Character seat = Game.config.GetById(card);
+                    total += seat.ExtraA;
+                    Assert.Equal(seat.ExtraA, Game.discardPile.GetCount((int)card));
+                    Assert.InRange(seat.ExtraB, 1, 82);
+                }
+                Assert.Equal(0, total);
+                Assert.Equal(19, Game.discardPile.SelectedIndex);
+                Assert.Equal(CardData.Chara02, Game.discardPile.GetStatus(0));
             }
-            Assert.Equal(0, total);
-            Assert.Equal(19, Game.discardPile.SelectedIndex);
-            Assert.Equal(CardData.Chara02, Game.discardPile.GetStatus(0));
-            EndMode();
+            finally
+            {
+                EndMode();
+            }
         }
 
-        // 団体戦：先鋒戦を打ち、４校の持ち点（合計 40万点から供託を引いたもの）が団体戦の記録に入る
+        // 団体戦：先鋒戦を打ち、４校の持ち点（合計 40万点）が団体戦の記録に入り、次は次鋒戦
         [Fact]
         public void TeamBattleRecordsItsFirstGame()
         {
             StartGame(false);
             Game.tileWall.SelectedIndex = 0;
             StartMode(GameData.OpCode.TeamBattle, ExitCode.TeamSelect);
-            WaitFor(() => Game.tileWall.SelectedIndex == 2);
-            Thread.Sleep(500);
-            int total = Game.dealer.RiichiSticks * 1000;
-            bool changed = false;
-            for (int slot = 0; slot < 4; slot++)
+            try
             {
-                total += Game.tileWall.GetCount(slot);
-                changed |= Game.tileWall.GetCount(slot) != 100000;
+                WaitFor(() => Game.tileWall.SelectedIndex == 2);
+                Thread.Sleep(500);
+                int total = 0;
+                bool changed = false;
+                for (int slot = 0; slot < 4; slot++)
+                {
+                    total += Game.tileWall.GetCount(slot);
+                    changed |= Game.tileWall.GetCount(slot) != 100000;
+                }
+                Assert.Equal(400000, total);
+                Assert.True(changed);
+                Assert.Equal(TeamId.Team1, Game.tileWall.GetSlot(1, 0));
+                Assert.NotEqual(TeamId.Team1, Game.tileWall.GetSlot(1, 1));
             }
-            Assert.Equal(400000, total);
-            Assert.True(changed);
-            Assert.Equal(TeamId.Team1, Game.tileWall.GetSlot(1, 0));
-            Assert.NotEqual(TeamId.Team1, Game.tileWall.GetSlot(1, 1));
-            EndMode();
+            finally
+            {
+                EndMode();
+            }
         }
+
         // 個人戦・団体戦のセーブを枠に書いて読み戻すと同じ続きになる
         [Fact]
         public void SaveSlotReadsBackTheSameRun()
