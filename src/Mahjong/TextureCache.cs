@@ -3,7 +3,7 @@ using Microsoft.DirectX.Direct3D;
 
 namespace Mahjong
 {
-    // 画像ファイルからテクスチャを作る（同じファイルは一度だけ読む）
+    // 画像ファイルからテクスチャを作る（同じファイルは一度だけ読む。解放されたものは読み直す）
     public class TextureCache
     {
         private static Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
@@ -14,7 +14,7 @@ namespace Mahjong
             lock (textures)
             {
                 Texture texture;
-                if (!textures.TryGetValue(key, out texture))
+                if (!textures.TryGetValue(key, out texture) || texture.Disposed)
                 {
                     texture = TextureLoader.FromFile(Game.directDevice.Device, DebugLog.LocalPath(fileName), 0, 0, 1,
                         Usage.None, Format.Unknown, Pool.Managed, Filter.None, Filter.None, colorKey);

@@ -87,6 +87,7 @@ namespace Microsoft.DirectX.Direct3D
     {
         private int width;
         private int height;
+        private bool disposed;
 
         internal Texture(int width, int height)
         {
@@ -94,8 +95,11 @@ namespace Microsoft.DirectX.Direct3D
             this.height = height;
         }
 
+        public bool Disposed { get { return this.disposed; } }
+
         public void Dispose()
         {
+            this.disposed = true;
         }
     }
 

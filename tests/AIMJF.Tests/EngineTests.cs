@@ -4,14 +4,31 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Mahjong;
 using TileCodes;
 using Xunit;
 
 namespace AIMJF.Tests
 {
-    public class EngineTests
+    public class EngineTests : IDisposable
     {
+        // 起動したプログラムは終了ボタンで終える（次のテストは新しく起動する）
+        public void Dispose()
+        {
+            EndProgram();
+        }
+
+        internal static void EndProgram()
+        {
+            if (program != null && program.IsAlive)
+            {
+                Game.mouse.Press(380, 445, MouseButtons.Left);
+                Game.mouse.Release(380, 445, MouseButtons.Left);
+                program.Join(30000);
+            }
+        }
+
         // 台本どおりに打つ席：ツモ切り、ロンはしない（指定でリーチ、ポン）
         class ScriptedSeat : TilePool
         {
@@ -36,17 +53,20 @@ namespace AIMJF.Tests
             public override int ChooseDiscard() { return this.hand.Tiles[0]; }
         }
 
-        // 起動の手順で設定・キャラ・向聴数表を読み込み（メインメニューまで）、卓に４人を座らせる
+        static Thread program;
+
+        // 起動の手順で設定・キャラ・向聴数表を読み込んでメインメニューまで起動し（起動中ならそのまま）、卓に４人を座らせる
         internal static GameTable SeatPlayers(TilePool[] pools)
         {
-            if (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped())
+            if (program == null || !program.IsAlive)
             {
                 Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                SceneManager before = Game.sceneManager;
                 MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-                Thread thread = new Thread(() => main.Invoke(null, null));
-                thread.IsBackground = true;
-                thread.Start();
-                for (int i = 0; i < 600 && (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu); i++)
+                program = new Thread(() => main.Invoke(null, null));
+                program.IsBackground = true;
+                program.Start();
+                for (int i = 0; i < 600 && (Game.sceneManager == before || Game.sceneManager.Scene != ExitCode.MainMenu); i++)
                 {
                     Thread.Sleep(100);
                 }

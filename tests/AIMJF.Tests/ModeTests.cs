@@ -16,6 +16,8 @@ namespace AIMJF.Tests
             if (Game.sceneManager == null || Game.viewController.IsStopped())
             {
                 Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                Game.sceneManager = null;
+                started = false;
                 MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
                 Thread thread = new Thread(() => main.Invoke(null, null));
                 thread.IsBackground = true;

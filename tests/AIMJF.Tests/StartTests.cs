@@ -17,7 +17,17 @@ namespace AIMJF.Tests
         [Fact]
         public void StartSequenceReachesTheMainMenu()
         {
+            // 他のテストが起動したままのゲームは先に終える
+            if (Game.renderer != null && !Game.renderer.IsDisposed)
+            {
+                Game.renderer.ExitRequested = true;
+                for (int i = 0; i < 300 && !Game.renderer.IsDisposed; i++)
+                {
+                    Thread.Sleep(100);
+                }
+            }
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            Game.sceneManager = null;
             MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
             Thread thread = new Thread(() => main.Invoke(null, null));
             thread.IsBackground = true;

@@ -1533,6 +1533,7 @@ namespace Mahjong
 			if (retValue == MahjongCore.CallState.Ron)
 			{
 				// 槍槓
+				CurrentPlayer.IsRonPending = true;
 				CurrentPlayer.Order = kanPlayer.Seat;
 				CurrentPlayer.DoraCount = dt % 64;
 				OpenWinnerHand();
