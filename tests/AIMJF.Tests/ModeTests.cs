@@ -10,10 +10,16 @@ namespace AIMJF.Tests
 {
     public class ModeTests
     {
-        // 起動の手順でメインメニューまで進め、４席とも AI にする
+        // 起動の手順でメインメニューまで進め、４席とも AI にして、ツモごとの待ちを省く
         static void StartGame(bool autoNext)
         {
-            if (Game.sceneManager == null || Game.viewController.IsStopped())
+            if (!started && Game.sceneManager != null && !Game.viewController.IsStopped())
+            {
+                // 他のテストが動かしたゲームは終わらせて、起動からやり直す
+                Game.renderer.ExitRequested = true;
+                WaitFor(() => Game.viewController.IsStopped() && Game.sceneManager.IsIdle());
+            }
+            if (!started || Game.viewController.IsStopped())
             {
                 Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
                 Game.sceneManager = null;
@@ -26,6 +32,7 @@ namespace AIMJF.Tests
             WaitFor(() => Game.sceneManager != null && Game.sceneManager.Scene == ExitCode.MainMenu);
             started = true;
             Game.pool1 = new TileCounter();
+            Game.discarding = true;
             Game.sortEnabled = true;
             Game.tileHoverEnabled = true;
             Game.dropEnabled = autoNext;
