@@ -941,7 +941,7 @@ namespace Mahjong
 					player.Hand.DumpHand("aaaa",0,0);
 				}
 
-				this.Calculator.Initialize(player,ArrangeMode.本流保持,false);
+				this.Calculator.Initialize(player,ArrangeMode.Actual,false);
 				int i;
 
 				// 初期化
@@ -1164,7 +1164,7 @@ namespace Mahjong
 					player.Hand.DumpHand("aaaa",0,0);
 				}
 
-				Calculator.Initialize(player,ArrangeMode.本流保持,false);
+				Calculator.Initialize(player,ArrangeMode.Actual,false);
 				BuildCandidates(player);
 
 				// 取りこぼし防止

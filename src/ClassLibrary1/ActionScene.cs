@@ -44,52 +44,52 @@ namespace Mahjong {
 			int textTop = 6;
 			int textLeft = 0;
 			button = new Button(0);
-			button.Setup(GameData.OpCode.Ext0, Anchor.Bottom, Alignment.Left, 1, top);
+			button.Setup(GameData.OpCode.Ext0, Anchor.Bottom, Alignment.Push, 1, top);
 			button.SetLabel(TextStyle.Button, "メニュ", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[0] = button;
 			button = new Button(1);
-			button.Setup(GameData.OpCode.Ext1, Anchor.Bottom, Alignment.Left, 68, top);
+			button.Setup(GameData.OpCode.Ext1, Anchor.Bottom, Alignment.Push, 68, top);
 			button.SetLabel(TextStyle.Button, "\tチー", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[1] = button;
 			button = new Button(2);
-			button.Setup(GameData.OpCode.Ext2, Anchor.Bottom, Alignment.Left, 128, top);
+			button.Setup(GameData.OpCode.Ext2, Anchor.Bottom, Alignment.Push, 128, top);
 			button.SetLabel(TextStyle.Button, "ポン", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[2] = button;
 			button = new Button(3);
-			button.Setup(GameData.OpCode.Ext3, Anchor.Bottom, Alignment.Left, 188, top);
+			button.Setup(GameData.OpCode.Ext3, Anchor.Bottom, Alignment.Push, 188, top);
 			button.SetLabel(TextStyle.Button, "カン", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[3] = button;
 			button = new Button(4);
-			button.Setup(GameData.OpCode.Ext4, Anchor.Bottom, Alignment.Left, 248, top);
+			button.Setup(GameData.OpCode.Ext4, Anchor.Bottom, Alignment.Push, 248, top);
 			button.SetLabel(TextStyle.Button, "リーチ", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[4] = button;
 			button = new Button(5);
-			button.Setup(GameData.OpCode.Ext5, Anchor.Bottom, Alignment.Left, 308, top);
+			button.Setup(GameData.OpCode.Ext5, Anchor.Bottom, Alignment.Push, 308, top);
 			button.SetLabel(TextStyle.Button, "ツモ", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[5] = button;
 			button = new Button(6);
-			button.Setup(GameData.OpCode.Ext6, Anchor.Bottom, Alignment.Left, 368, top);
+			button.Setup(GameData.OpCode.Ext6, Anchor.Bottom, Alignment.Push, 368, top);
 			button.SetLabel(TextStyle.Button, "ロン", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[6] = button;
 			button = new Button(7);
-			button.Setup(GameData.OpCode.Ext7, Anchor.Bottom, Alignment.Left, 428, top);
+			button.Setup(GameData.OpCode.Ext7, Anchor.Bottom, Alignment.Push, 428, top);
 			button.SetLabel(TextStyle.Button, "次へ", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[7] = button;
 			button = new Button(8);
-			button.Setup(GameData.OpCode.Ext8, Anchor.BottomRight, Alignment.Center, 502, top + 1);
+			button.Setup(GameData.OpCode.Ext8, Anchor.BottomRight, Alignment.Toggle, 502, top + 1);
 			button.SetLabel(TextStyle.Medium, "鳴き無視", Color.White, textLeft + 10, textTop + 2);
 			tooltips.Add(button);
 			buttons[8] = button;
 			button = new Button(9);
-			button.Setup(GameData.OpCode.Ext9, Anchor.Default, Alignment.Left, 688, top - 8);
+			button.Setup(GameData.OpCode.Ext9, Anchor.Default, Alignment.Push, 688, top - 8);
 			button.SetLabel(TextStyle.Button, "能力発動", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[9] = button;
@@ -361,16 +361,16 @@ namespace Mahjong {
 				buttons[3].SetState(ButtonState.Disabled);
 			} else  {
 				if ((int) buttons[1].GetAvailability() == 0) {
-					buttons[1].SetState(ButtonState.Enabled);
+					buttons[1].SetState(ButtonState.Normal);
 				}
 				if ((int) buttons[2].GetAvailability() == 0) {
-					buttons[2].SetState(ButtonState.Enabled);
+					buttons[2].SetState(ButtonState.Normal);
 				}
 				if ((int) buttons[3].GetAvailability() == 0) {
-					buttons[3].SetState(ButtonState.Enabled);
+					buttons[3].SetState(ButtonState.Normal);
 				}
 			}
-			ButtonState abilityState = ButtonState.Enabled;
+			ButtonState abilityState = ButtonState.Normal;
 			if (Game.messages.InstantAbility) {
 				abilityState = ButtonState.Disabled;
 			}
@@ -390,7 +390,7 @@ namespace Mahjong {
 			Game.viewController.PushCommand(GameData.OpCode.ClearActions);
 			for (int index = 0; index <= 9; index++) {
 				if ((flags & buttonMasks[index]) != 0) {
-					buttons[index].SetAvailability(ButtonState.Enabled);
+					buttons[index].SetAvailability(ButtonState.Normal);
 				} else  {
 					buttons[index].SetAvailability(ButtonState.Disabled);
 				}

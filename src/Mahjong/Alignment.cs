@@ -9,10 +9,5 @@ namespace Mahjong
         Push = 0,
         /// <summary>トグルボタン（押すたびにオン・オフ）</summary>
         Toggle = 1,
-
-        // 別の名前で呼ばれる同じ種類
-        Left = Push,
-        TopLeft = Push,
-        Center = Toggle,
     }
 }

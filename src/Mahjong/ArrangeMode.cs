@@ -9,9 +9,5 @@ namespace Mahjong
 		Estimated = 0,
 		/// <summary>山の実際の枚数を使う</summary>
 		Actual = 1,
-		/// <summary>通常（推定）</summary>
-		Default = Estimated,
-		/// <summary>配牌操作用（山の実際の枚数）</summary>
-		本流保持 = Actual,
 	}
 }

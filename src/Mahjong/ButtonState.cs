@@ -15,10 +15,5 @@ namespace Mahjong
         MouseOver = 3,
         /// <summary>非表示</summary>
         Hidden = 4,
-
-        // 別の名前で呼ばれる同じ状態
-        None = Disabled,
-        Enabled = Normal,
-        Active = Normal,
     }
 }

@@ -7,7 +7,5 @@ namespace Mahjong
     {
         Off = 0,
         On = 1,
-        /// <summary>鳴き無視がオン（鳴きを自動で見送る）</summary>
-        Auto = On,
     }
 }

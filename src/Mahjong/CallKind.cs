@@ -15,15 +15,5 @@ namespace Mahjong
 		Special = 3,
 		/// <summary>半透明</summary>
 		Faded = 4,
-		/// <summary>槓の準備（小さい星）</summary>
-		Prepared = Reach,
-		/// <summary>能力の持続（大きい星）</summary>
-		Settle = Kan,
-		/// <summary>能力の発動（電撃）</summary>
-		Flash = Special,
-		/// <summary>槓の決定（電撃）</summary>
-		Confirmed = Special,
-		/// <summary>能力の終了（半透明）</summary>
-		Finish = Faded,
 	}
 }

@@ -416,19 +416,19 @@ namespace Mahjong
 				case 2:
 					bonusActive = true;
 					Game.humanSeat.StartAwakeningEffect();
-					this.SetEffectStage(CallKind.Flash);
+					this.SetEffectStage(CallKind.Special);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Settle);
+					this.SetEffectStage(CallKind.Kan);
 					break;
 
 				case 3:
 					character.AddBonus(10);
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Flash);
+					this.SetEffectStage(CallKind.Special);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Settle);
+					this.SetEffectStage(CallKind.Kan);
 					if (character.AdjustedOffsetY <= 0)
 					{
 						Game.messages.InstantAbility = true;
@@ -438,18 +438,18 @@ namespace Mahjong
 				case 5:
 					bonusActive = true;
 					readHands = true;
-					if (this.CurrentCharacter.Kind == TileCodes.CardData.Special)
+					if (this.CurrentCharacter.Kind == TileCodes.CardData.Card11)
 					{
 						Game.humanSeat.StartFukuchiEffect();
-						this.SetEffectStage(CallKind.Flash);
+						this.SetEffectStage(CallKind.Special);
 					}
 					else
 					{
-						this.SetEffectStage(CallKind.Flash);
+						this.SetEffectStage(CallKind.Special);
 					}
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Settle);
+					this.SetEffectStage(CallKind.Kan);
 					break;
 				case 6:
 					waitCount = 0;
@@ -466,17 +466,17 @@ namespace Mahjong
 					}
 					Game.humanSeat.StartAbilityEffect();
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Flash);
+					this.SetEffectStage(CallKind.Special);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Settle);
+					this.SetEffectStage(CallKind.Kan);
 					break;
 				case 8:
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Flash);
+					this.SetEffectStage(CallKind.Special);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Settle);
+					this.SetEffectStage(CallKind.Kan);
 					break;
 				case 9:
 					CurrentCharacter.AddBonus(15);
@@ -486,20 +486,20 @@ namespace Mahjong
 						this.table.Players[other].CurrentCharacter.AddBonus(-5);
 					}
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Flash);
+					this.SetEffectStage(CallKind.Special);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Settle);
+					this.SetEffectStage(CallKind.Kan);
 					break;
 				case 11:
 					character.AddBonus(30);
 					bonusActive = true;
 					Game.renderer.PlayWave(14, false);
 					Game.humanSeat.StartNyaEffect();
-					this.SetEffectStage(CallKind.Flash);
+					this.SetEffectStage(CallKind.Special);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Settle);
+					this.SetEffectStage(CallKind.Kan);
 					if (character.AdjustedOffsetY <= 0)
 					{
 						Game.messages.InstantAbility = true;
@@ -509,16 +509,16 @@ namespace Mahjong
 				case 12:
 					hasBigWinds = true;
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Flash);
+					this.SetEffectStage(CallKind.Special);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Settle);
+					this.SetEffectStage(CallKind.Kan);
 					break;
 				case 13:
 					bonusActive = true;
 					penaltyLevel = 3;
 					Game.dealer.UpdateDisplayHands();
-					this.SetEffectStage(CallKind.Finish);
+					this.SetEffectStage(CallKind.Faded);
 					Game.messages.InstantAbility = true;
 					break;
 				case 14:
@@ -633,7 +633,7 @@ namespace Mahjong
 						int other = this.table.GetSeatAt(seat, i);
 						this.table.Players[other].CurrentCharacter.AddBonus(-5);
 					}
-					this.SetEffectStage(CallKind.Flash);
+					this.SetEffectStage(CallKind.Special);
 				}
 			}
 		}

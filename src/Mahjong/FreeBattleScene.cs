@@ -291,10 +291,10 @@ namespace Mahjong
                 index = (index + 1);
                 x = 30;
                 y = 50;
-                this.clearButtons[0].Setup(GameData.OpCode.ClearSlot0, Anchor.Square, Alignment.Left, x, y);
-                this.clearButtons[1].Setup(GameData.OpCode.ClearSlot1, Anchor.Square, Alignment.Left, x, (y + stepY));
-                this.clearButtons[2].Setup(GameData.OpCode.ClearSlot2, Anchor.Square, Alignment.Left, x, (y + (stepY * 2)));
-                this.clearButtons[3].Setup(GameData.OpCode.ClearSlot3, Anchor.Square, Alignment.Left, x, (y + (stepY * 3)));
+                this.clearButtons[0].Setup(GameData.OpCode.ClearSlot0, Anchor.Square, Alignment.Push, x, y);
+                this.clearButtons[1].Setup(GameData.OpCode.ClearSlot1, Anchor.Square, Alignment.Push, x, (y + stepY));
+                this.clearButtons[2].Setup(GameData.OpCode.ClearSlot2, Anchor.Square, Alignment.Push, x, (y + (stepY * 2)));
+                this.clearButtons[3].Setup(GameData.OpCode.ClearSlot3, Anchor.Square, Alignment.Push, x, (y + (stepY * 3)));
                 captionX = 0;
                 captionY = 6;
                 this.clearButtons[0].SetLabel(TextStyle.Normal, "クリア", System.Drawing.Color.White, captionX, captionY);
@@ -317,9 +317,9 @@ namespace Mahjong
                 x = 55;
                 y = 435;
                 stepY = 45;
-                this.decideButton.Setup(GameData.OpCode.Op35, Anchor.Standard, Alignment.Left, x, y);
-                this.backButton.Setup(GameData.OpCode.Op36, Anchor.Standard, Alignment.Left, x, (y + stepY));
-                this.scoreButton.Setup(GameData.OpCode.Op36, Anchor.Toggle, Alignment.Center, (x + 130), (y + stepY));
+                this.decideButton.Setup(GameData.OpCode.Op35, Anchor.Standard, Alignment.Push, x, y);
+                this.backButton.Setup(GameData.OpCode.Op36, Anchor.Standard, Alignment.Push, x, (y + stepY));
+                this.scoreButton.Setup(GameData.OpCode.Op36, Anchor.Toggle, Alignment.Toggle, (x + 130), (y + stepY));
                 this.decideButton.SetLabel(TextStyle.Normal, "決定", System.Drawing.Color.White, captionX, captionY);
                 this.backButton.SetLabel(TextStyle.Normal, "戻る", System.Drawing.Color.White, captionX, captionY);
                 this.scoreButton.SetLabel(TextStyle.Normal, "スコアー", System.Drawing.Color.White, captionX, captionY);
@@ -556,7 +556,7 @@ namespace Mahjong
             }
             else
             {
-                this.decideButton.SetState(ButtonState.Enabled);
+                this.decideButton.SetState(ButtonState.Normal);
             }
             if ((this.lastScoreState != this.scoreButton.GetToggle()))
             {

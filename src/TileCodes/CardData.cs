@@ -41,20 +41,5 @@ namespace TileCodes
         Card80 = 80,
         /// <summary>未設定（灰色の表示だけ）</summary>
         Empty = 81,
-
-        // 別の名前で呼ばれる同じ番号
-        Chara02 = Card2,
-        Chara06 = Card6,
-        Chara11 = Card11,
-        Chara17 = Card17,
-        Chara78 = Card78,
-        Chara79 = Card79,
-        Chara80 = Card80,
-        Chara81 = Empty,
-        Hidden = Empty,
-        C11自分１ = Card11,
-        C12AITV = Card12,
-        /// <summary>他家のあがり牌を読む能力の演出を持つキャラ</summary>
-        Special = Card11,
     }
 }

@@ -11,7 +11,5 @@ namespace TileCodes
         Team2 = 2,
         Team3 = 3,
         Team4 = 4,
-        /// <summary>記録がない時の高校</summary>
-        Default = Team1,
     }
 }

@@ -76,7 +76,7 @@ namespace Mahjong
 			{
 				Character character = this.characters[i];
 				character.ExtraA = 0;
-				if (character.Kind == CardData.None || character.Kind == CardData.Chara81)
+				if (character.Kind == CardData.None || character.Kind == CardData.Empty)
 				{
 					character.ExtraA = -1000;
 				}
@@ -84,15 +84,15 @@ namespace Mahjong
 				{
 					character.ExtraA = -1000;
 				}
-				if (character.Kind == CardData.Chara78 && Game.gameRules.extraUnlocked1 == 0)
+				if (character.Kind == CardData.Card78 && Game.gameRules.extraUnlocked1 == 0)
 				{
 					character.ExtraA = -1000;
 				}
-				if (character.Kind == CardData.Chara79 && Game.gameRules.extraUnlocked2 == 0)
+				if (character.Kind == CardData.Card79 && Game.gameRules.extraUnlocked2 == 0)
 				{
 					character.ExtraA = -1000;
 				}
-				if (character.Kind == CardData.Chara80 && Game.gameRules.extraUnlocked3 == 0)
+				if (character.Kind == CardData.Card80 && Game.gameRules.extraUnlocked3 == 0)
 				{
 					character.ExtraA = -1000;
 				}
@@ -160,10 +160,10 @@ namespace Mahjong
 					{
 						this.round = 19;
 					}
-					this.seatKinds[0] = CardData.Chara02;
-					this.seatKinds[1] = CardData.Chara06;
-					this.seatKinds[2] = CardData.Chara11;
-					this.seatKinds[3] = CardData.Chara17;
+					this.seatKinds[0] = CardData.Card2;
+					this.seatKinds[1] = CardData.Card6;
+					this.seatKinds[2] = CardData.Card11;
+					this.seatKinds[3] = CardData.Card17;
 					for (int i = 0; i < 4; i++)
 					{
 						this.seatCharacters[i] = Game.config.GetById(this.seatKinds[i]);

@@ -233,7 +233,7 @@ namespace Mahjong
                 {
                 
                     //一位色のウインドウ
-                    if (kind == TileCodes.CardData.C11自分１ || kind == TileCodes.CardData.C12AITV)
+                    if (kind == TileCodes.CardData.Card11 || kind == TileCodes.CardData.Card12)
                     {
                         uint nm1 = 0xff00ff00;
                         effectTexture = TextureCache.LoadTexture(params_.GetString((ConfigField)2), (int)nm1);

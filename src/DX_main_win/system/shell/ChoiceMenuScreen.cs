@@ -162,12 +162,12 @@ namespace Mahjong
 				int left = 55;
 				int top = 355;
 				int spacing = 130;
-				loadButton.Setup(GameData.OpCode.Load, Anchor.Default, Alignment.Left, left, top);
-				saveButton.Setup(GameData.OpCode.Save, Anchor.Default, Alignment.Left, left + spacing, top);
-				quitButton.Setup(GameData.OpCode.Quit, Anchor.Default, Alignment.Left, left, top);
-				menuButton.Setup(GameData.OpCode.Menu, Anchor.Default, Alignment.Left, left + spacing, top);
-				retryButton.Setup(GameData.OpCode.Retry, Anchor.Default, Alignment.Left, left + (spacing * 2), top);
-				nextButton.Setup(GameData.OpCode.Next, Anchor.Default, Alignment.Left, left + (spacing * 3), top);
+				loadButton.Setup(GameData.OpCode.Load, Anchor.Default, Alignment.Push, left, top);
+				saveButton.Setup(GameData.OpCode.Save, Anchor.Default, Alignment.Push, left + spacing, top);
+				quitButton.Setup(GameData.OpCode.Quit, Anchor.Default, Alignment.Push, left, top);
+				menuButton.Setup(GameData.OpCode.Menu, Anchor.Default, Alignment.Push, left + spacing, top);
+				retryButton.Setup(GameData.OpCode.Retry, Anchor.Default, Alignment.Push, left + (spacing * 2), top);
+				nextButton.Setup(GameData.OpCode.Next, Anchor.Default, Alignment.Push, left + (spacing * 3), top);
 				
 				int labelX = 0;
 				
@@ -315,15 +315,15 @@ namespace Mahjong
 				
 				
 				
-				loadButton.SetState(ButtonState.Active);
-				saveButton.SetState(ButtonState.Active);
-				retryButton.SetState(ButtonState.Active);
+				loadButton.SetState(ButtonState.Normal);
+				saveButton.SetState(ButtonState.Normal);
+				retryButton.SetState(ButtonState.Normal);
 				
-				loadButton.SetState(ButtonState.None);						// メニューが使えるのは第三選択肢のみに限定
-				saveButton.SetState(ButtonState.None);						// メニューが使えるのは第三選択肢のみに限定
-				retryButton.SetState(ButtonState.None);						// リトライが使えるのはシステムウィンドウ,AVGゲームオーバーでのみ
+				loadButton.SetState(ButtonState.Disabled);						// メニューが使えるのは第三選択肢のみに限定
+				saveButton.SetState(ButtonState.Disabled);						// メニューが使えるのは第三選択肢のみに限定
+				retryButton.SetState(ButtonState.Disabled);						// リトライが使えるのはシステムウィンドウ,AVGゲームオーバーでのみ
 				
-				nextButton.SetState(ButtonState.Active);						// 次へ
+				nextButton.SetState(ButtonState.Normal);						// 次へ
 				
 				tooltips.Add(loadButton);				// ロード
 				tooltips.Add(saveButton);				// セーブ
@@ -332,7 +332,7 @@ namespace Mahjong
 				
 				
 				if( cancelId == 15 )
-				{ saveButton.SetAvailability(ButtonState.None);	}
+				{ saveButton.SetAvailability(ButtonState.Disabled);	}
 				
 				
 				mode = 2;
@@ -474,15 +474,15 @@ namespace Mahjong
 				
 				
 				
-				loadButton.SetState(ButtonState.Active);
-				saveButton.SetState(ButtonState.Active);
-				retryButton.SetState(ButtonState.Active);
+				loadButton.SetState(ButtonState.Normal);
+				saveButton.SetState(ButtonState.Normal);
+				retryButton.SetState(ButtonState.Normal);
 				
-				loadButton.SetState(ButtonState.None);						// ロードが使えるのは二選択肢のみに限定
-				saveButton.SetState(ButtonState.None);						// セーブが使えるのは二選択肢のみに限定
-				retryButton.SetState(ButtonState.None);						// リトライが使えるのはシステムウィンドウ,AVGゲームオーバーでのみ
+				loadButton.SetState(ButtonState.Disabled);						// ロードが使えるのは二選択肢のみに限定
+				saveButton.SetState(ButtonState.Disabled);						// セーブが使えるのは二選択肢のみに限定
+				retryButton.SetState(ButtonState.Disabled);						// リトライが使えるのはシステムウィンドウ,AVGゲームオーバーでのみ
 				
-				nextButton.SetState(ButtonState.Active);						// 次へ
+				nextButton.SetState(ButtonState.Normal);						// 次へ
 				
 				tooltips.Add(loadButton);				// ロード
 				tooltips.Add(saveButton);				// セーブ
@@ -491,7 +491,7 @@ namespace Mahjong
 				
 				
 				if( cancelId == 30 )
-				{ saveButton.SetAvailability(ButtonState.None);	}
+				{ saveButton.SetAvailability(ButtonState.Disabled);	}
 				
 				
 				mode = 2;
@@ -628,15 +628,15 @@ namespace Mahjong
 				labels.Add(descriptionLabel4);
 				
 				
-				quitButton.SetState(ButtonState.Active);
-				menuButton.SetState(ButtonState.Active);
-				retryButton.SetState(ButtonState.Active);
+				quitButton.SetState(ButtonState.Normal);
+				menuButton.SetState(ButtonState.Normal);
+				retryButton.SetState(ButtonState.Normal);
 				
-				loadButton.SetState(ButtonState.None);						// ロードが使えるのは二選択肢のみに限定
-				saveButton.SetState(ButtonState.None);						// セーブが使えるのは二選択肢のみに限定
-				retryButton.SetState(ButtonState.None);
+				loadButton.SetState(ButtonState.Disabled);						// ロードが使えるのは二選択肢のみに限定
+				saveButton.SetState(ButtonState.Disabled);						// セーブが使えるのは二選択肢のみに限定
+				retryButton.SetState(ButtonState.Disabled);
 				
-				nextButton.SetState(ButtonState.Active);						// 次へ
+				nextButton.SetState(ButtonState.Normal);						// 次へ
 				
 				
 				tooltips.Add(quitButton);				// 終了
@@ -645,10 +645,10 @@ namespace Mahjong
 				tooltips.Add(nextButton);				// 次へ
 				
 				if( Game.viewController.GetDifficulty() != GameData.SlotKind.Slot13 )
-				{ retryButton.SetState(ButtonState.None); }				// 特定の状態以外ではリトライは禁止
+				{ retryButton.SetState(ButtonState.Disabled); }				// 特定の状態以外ではリトライは禁止
 				
 				if( cancelId == 30 )
-				{ saveButton.SetAvailability(ButtonState.None);	}
+				{ saveButton.SetAvailability(ButtonState.Disabled);	}
 				
 				
 				mode = 2;

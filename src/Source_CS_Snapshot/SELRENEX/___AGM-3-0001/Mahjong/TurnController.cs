@@ -52,7 +52,7 @@ namespace Mahjong
 			base.OnEnter( gameTable, seatPlayer );
 
 
-			advisor.Initialize( seatPlayer, ArrangeMode.Default, false );
+			advisor.Initialize( seatPlayer, ArrangeMode.Estimated, false );
 
 
 		}
@@ -76,7 +76,7 @@ namespace Mahjong
 
 				this.SetRiichiState( tile, this.riichiState );
 
-				this.player.Arrange = ArrangeMode.Default;
+				this.player.Arrange = ArrangeMode.Estimated;
 				int index = this.drawnTile;
 
 				DiscardCandidate candidate = advisor.GetCandidate( index, 0 );
@@ -149,7 +149,7 @@ namespace Mahjong
 									{
 										break;
 									}
-									this.player.SetEffectStage( CallKind.Confirmed );
+									this.player.SetEffectStage( CallKind.Special );
 									break;
 								}
 								else if(( command == GameData.OpCode.Tsumo ))
@@ -314,7 +314,7 @@ namespace Mahjong
 									{
 										break;
 									}
-									this.player.SetEffectStage( CallKind.Confirmed );
+									this.player.SetEffectStage( CallKind.Special );
 									break;
 								}
 								else if(( command == GameData.OpCode.Tsumo ))
@@ -422,7 +422,7 @@ namespace Mahjong
 						this.player.KanPending = Game.drawer.TryKanOnTail( this.player );
 						if(( this.player.KanPending ))
 						{
-							this.player.SetEffectStage( CallKind.Prepared );
+							this.player.SetEffectStage( CallKind.Reach );
 							this.table.RefreshAllViews();
 						}
 					}
@@ -573,7 +573,7 @@ namespace Mahjong
 				Game.viewController.ReadSelectedTile();
 				MahjongCore.CallState		result = MahjongCore.CallState.Pass;
 				this.player.LastCall = result;
-				if(( Game.aiSeatWest.GetSelectedMenuItem() == ButtonState2.Auto ))
+				if(( Game.aiSeatWest.GetSelectedMenuItem() == ButtonState2.On ))
 				{
 					return result;
 				}
@@ -1016,7 +1016,7 @@ namespace Mahjong
 						{
 							break;
 						}
-						this.player.SetEffectStage( CallKind.Confirmed );
+						this.player.SetEffectStage( CallKind.Special );
 						break;
 					}
 				}

@@ -78,7 +78,7 @@ namespace Mahjong {
 		
 		public TileCodes.TeamId GetSlot(int stage, int slot) {
 			int index = slot;
-			TileCodes.TeamId team = TileCodes.TeamId.Default;
+			TileCodes.TeamId team = TileCodes.TeamId.Team1;
 			if (stage >= 1 && stage <= 5) {
 				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field38 + index];
 			} else if (stage >= 6 && stage <= 10) {

@@ -64,9 +64,9 @@ namespace Mahjong
 
 				x += 35 ;
 				y += 50 ;
-				this.yesButton.Setup( GameData.OpCode.Yes, Anchor.TopLeft, Alignment.Left, x , y ) ;
-				this.noButton.Setup( GameData.OpCode.No, Anchor.TopLeft, Alignment.Left, x + 130 , y ) ;
-				this.okButton.Setup( GameData.OpCode.Ok, Anchor.TopLeft, Alignment.Left, x + 65 , y ) ;
+				this.yesButton.Setup( GameData.OpCode.Yes, Anchor.TopLeft, Alignment.Push, x , y ) ;
+				this.noButton.Setup( GameData.OpCode.No, Anchor.TopLeft, Alignment.Push, x + 130 , y ) ;
+				this.okButton.Setup( GameData.OpCode.Ok, Anchor.TopLeft, Alignment.Push, x + 65 , y ) ;
 				int captionX = 0;
 				int captionY = 6;
 				this.yesButton.SetLabel( TextStyle.Button, "は　い", Color.White , captionX , captionY ) ;

@@ -59,7 +59,7 @@ namespace Mahjong
                 int y = 510;
                 //1項目
                 menuButton = new Button(2);
-                menuButton.Setup(GameData.OpCode.OpenMenu, Anchor.Small, Alignment.TopLeft, x, y);
+                menuButton.Setup(GameData.OpCode.OpenMenu, Anchor.Small, Alignment.Push, x, y);
                 menuButton.SetLabel(TextStyle.Normal, "メニュ", System.Drawing.Color.White, 0, 6);
 
                 x = 197;
@@ -74,11 +74,11 @@ namespace Mahjong
                 itemButtons[3] = new Button(9);
                 itemButtons[4] = new Button(10);
 
-                itemButtons[0].Setup(GameData.OpCode.MenuItem1, Anchor.Wide, Alignment.TopLeft, x, y);
-                itemButtons[1].Setup(GameData.OpCode.MenuItem2, Anchor.Wide, Alignment.TopLeft, x, y + 55);
-                itemButtons[2].Setup(GameData.OpCode.MenuItem3, Anchor.Wide, Alignment.TopLeft, x, y + 110);
-                itemButtons[3].Setup(GameData.OpCode.MenuItem4, Anchor.Wide, Alignment.TopLeft, x, y + 165);
-                itemButtons[4].Setup(GameData.OpCode.MenuItem5, Anchor.Wide, Alignment.TopLeft, x, y + 220);
+                itemButtons[0].Setup(GameData.OpCode.MenuItem1, Anchor.Wide, Alignment.Push, x, y);
+                itemButtons[1].Setup(GameData.OpCode.MenuItem2, Anchor.Wide, Alignment.Push, x, y + 55);
+                itemButtons[2].Setup(GameData.OpCode.MenuItem3, Anchor.Wide, Alignment.Push, x, y + 110);
+                itemButtons[3].Setup(GameData.OpCode.MenuItem4, Anchor.Wide, Alignment.Push, x, y + 165);
+                itemButtons[4].Setup(GameData.OpCode.MenuItem5, Anchor.Wide, Alignment.Push, x, y + 220);
 
                 itemButtons[0].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
                 itemButtons[1].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
@@ -140,7 +140,7 @@ namespace Mahjong
         public void SetItemLabel(int index, string file)
         {
             itemButtons[index].Setup(GameData.OpCode.MenuItem1 + index, file);
-            itemButtons[index].SetState(ButtonState.Enabled);
+            itemButtons[index].SetState(ButtonState.Normal);
         }
         public void SetLoadingText(string file)
         {

@@ -229,11 +229,11 @@ namespace Mahjong
                 hurt[4].location.X = x + (NR_SIS * 4);
                 hurt[4].location.Y = y;
 
-                color[0] = new StarEffect(27, TileCodes.CardData.Hidden);
-                color[1] = new StarEffect(28, TileCodes.CardData.Hidden);
-                color[2] = new StarEffect(29, TileCodes.CardData.Hidden);
-                color[3] = new StarEffect(30, TileCodes.CardData.Hidden);
-                color[4] = new StarEffect(31, TileCodes.CardData.Hidden);
+                color[0] = new StarEffect(27, TileCodes.CardData.Empty);
+                color[1] = new StarEffect(28, TileCodes.CardData.Empty);
+                color[2] = new StarEffect(29, TileCodes.CardData.Empty);
+                color[3] = new StarEffect(30, TileCodes.CardData.Empty);
+                color[4] = new StarEffect(31, TileCodes.CardData.Empty);
                 color[0].location.X = x;
                 color[0].location.Y = y;
                 color[1].location.X = x + NR_SIS;
@@ -259,22 +259,22 @@ namespace Mahjong
                 x = 70;
                 y = 135;
                 zifukin = 80;
-                teamButton1.Setup(GameData.OpCode.TeamSelect1, Anchor.Normal, Alignment.TopLeft, x, y);
-                teamButton2.Setup(GameData.OpCode.TeamSelect2, Anchor.Normal, Alignment.TopLeft, x, y + zifukin);
-                teamButton3.Setup(GameData.OpCode.TeamSelect3, Anchor.Normal, Alignment.TopLeft, x, y + zifukin * 2);
-                teamButton4.Setup(GameData.OpCode.TeamSelect4, Anchor.Normal, Alignment.TopLeft, x, y + zifukin * 3);
-                teamButton5.Setup(GameData.OpCode.TeamSelect5, Anchor.Normal, Alignment.TopLeft, x, y + zifukin * 4);
+                teamButton1.Setup(GameData.OpCode.TeamSelect1, Anchor.Normal, Alignment.Push, x, y);
+                teamButton2.Setup(GameData.OpCode.TeamSelect2, Anchor.Normal, Alignment.Push, x, y + zifukin);
+                teamButton3.Setup(GameData.OpCode.TeamSelect3, Anchor.Normal, Alignment.Push, x, y + zifukin * 2);
+                teamButton4.Setup(GameData.OpCode.TeamSelect4, Anchor.Normal, Alignment.Push, x, y + zifukin * 3);
+                teamButton5.Setup(GameData.OpCode.TeamSelect5, Anchor.Normal, Alignment.Push, x, y + zifukin * 4);
 
                 x = 286;
                 y = 92;
                 NR_SIS = 80;
-                moveButton1.Setup(GameData.OpCode.MoveForward1, Anchor.Narrow, Alignment.TopLeft, x, y);
-                moveButton2.Setup(GameData.OpCode.MoveForward2, Anchor.Narrow, Alignment.TopLeft, x + NR_SIS, y);
-                moveButton3.Setup(GameData.OpCode.MoveForward3, Anchor.Narrow, Alignment.TopLeft, x + NR_SIS * 2, y);
-                moveButton4.Setup(GameData.OpCode.MoveForward4, Anchor.Narrow, Alignment.TopLeft, x + NR_SIS * 3, y);
-                decideButton.Setup(GameData.OpCode.Decide, Anchor.Normal, Alignment.TopLeft, 620, 100);
-                loadButton.Setup(GameData.OpCode.Load, Anchor.Normal, Alignment.TopLeft, 620, 160);
-                backButton.Setup(GameData.OpCode.Back, Anchor.Normal, Alignment.TopLeft, 620, 220);
+                moveButton1.Setup(GameData.OpCode.MoveForward1, Anchor.Narrow, Alignment.Push, x, y);
+                moveButton2.Setup(GameData.OpCode.MoveForward2, Anchor.Narrow, Alignment.Push, x + NR_SIS, y);
+                moveButton3.Setup(GameData.OpCode.MoveForward3, Anchor.Narrow, Alignment.Push, x + NR_SIS * 2, y);
+                moveButton4.Setup(GameData.OpCode.MoveForward4, Anchor.Narrow, Alignment.Push, x + NR_SIS * 3, y);
+                decideButton.Setup(GameData.OpCode.Decide, Anchor.Normal, Alignment.Push, 620, 100);
+                loadButton.Setup(GameData.OpCode.Load, Anchor.Normal, Alignment.Push, 620, 160);
+                backButton.Setup(GameData.OpCode.Back, Anchor.Normal, Alignment.Push, 620, 220);
 
                 int labelX = 0;
                 int labelY = 6;
@@ -300,9 +300,9 @@ namespace Mahjong
         }
         public override void Reset()
         {
-            decideButton.SetState(ButtonState.Enabled);
-            backButton.SetState(ButtonState.Enabled);
-            loadButton.SetState(ButtonState.Enabled);
+            decideButton.SetState(ButtonState.Normal);
+            backButton.SetState(ButtonState.Normal);
+            loadButton.SetState(ButtonState.Normal);
 
             //背景
             pictures.Add(background);
@@ -422,7 +422,7 @@ namespace Mahjong
 
             if (Game.viewController.allTeamsWon)
             {
-                teamButton5.SetAvailability(ButtonState.Enabled);
+                teamButton5.SetAvailability(ButtonState.Normal);
             }
             else
             {
