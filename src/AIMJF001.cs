@@ -989,10 +989,10 @@ namespace Mahjong
                 {
                     Game.viewController.PushCommand(this.action);
                     Game.mouse.ClearClick();
-                    return GameData.UpdateResult.Handled;
+                    return GameData.UpdateResult.Finish;
                 }
             }
-            return GameData.UpdateResult.None;
+            return GameData.UpdateResult.Continue;
         }
     }
 }

@@ -14,11 +14,7 @@ namespace Mahjong
         public enum UpdateResult
         {
             Continue,
-            None = Continue,		// 何も処理しなかった
-            NotHandled = Continue,
-            Pressed = Continue,
-            Finish,
-            Handled = Finish		// 処理した
+            Finish
         }
 
         public enum PlayMode
@@ -113,7 +109,6 @@ namespace Mahjong
             Op30,
             Op31,
             None = Op31,		// 操作なし
-            Empty = Op31,
             Op32,
             Op33,
             Op34,
@@ -186,7 +181,6 @@ namespace Mahjong
             Ron = Ext6,		// ロン
             Ext7,
             Next = Ext7,		// 次へ
-            Pass = Ext7,
             Ext8,
             Ext9,
             Status = Ext9,		// 能力発動

@@ -455,7 +455,7 @@ namespace Mahjong {
 		}//end function ClearAll
 
 		public virtual GameData.UpdateResult HandleInput(Placement placement){
-			GameData.UpdateResult cbroot=GameData.UpdateResult.None;
+			GameData.UpdateResult cbroot=GameData.UpdateResult.Continue;
 			if(this.count > 0){
 				try{
 					int i;
@@ -463,7 +463,7 @@ namespace Mahjong {
 						for(i=0; i<this.count; i++){
 							if(this.items[this.order[i]] != null){
 								cbroot=this.items[this.order[i]].Evaluate(placement);
-								if(cbroot==GameData.UpdateResult.Handled){
+								if(cbroot==GameData.UpdateResult.Finish){
 									break;
 								}
 							}
@@ -477,7 +477,7 @@ namespace Mahjong {
 			return cbroot;
 		}//end function HandleInput
 		public virtual GameData.UpdateResult ProcessUpdate(Placement placement){
-			GameData.UpdateResult cbroot=GameData.UpdateResult.None;
+			GameData.UpdateResult cbroot=GameData.UpdateResult.Continue;
 			if(this.count > 0){
 				try{
 					int i;
@@ -485,7 +485,7 @@ namespace Mahjong {
 						for(i=0; i<this.count; i++){
 							if(this.items[this.order[i]] != null){
 								cbroot=this.items[this.order[i]].Process(placement);
-								if(cbroot==GameData.UpdateResult.Handled){
+								if(cbroot==GameData.UpdateResult.Finish){
 									break;
 								}
 							}
@@ -499,7 +499,7 @@ namespace Mahjong {
 			return cbroot;
 		}//end function ProcessUpdate
 		public virtual GameData.UpdateResult HandleClick(Point point){
-			GameData.UpdateResult cbroot=GameData.UpdateResult.None;
+			GameData.UpdateResult cbroot=GameData.UpdateResult.Continue;
 			if(this.count > 0){
 				try{
 					int i;
@@ -507,7 +507,7 @@ namespace Mahjong {
 						for(i=0; i<this.count; i++){
 							if(this.items[this.order[i]] != null){
 								cbroot=this.items[this.order[i]].HandleClick(point);
-								if(cbroot==GameData.UpdateResult.Handled){
+								if(cbroot==GameData.UpdateResult.Finish){
 									break;
 								}
 							}
@@ -617,7 +617,7 @@ namespace Mahjong {
 		}//end function Refresh
 
 		public virtual GameData.UpdateResult HandleKey(Placement placement){
-			return GameData.UpdateResult.None;
+			return GameData.UpdateResult.Continue;
 		}//end function HandleKey
 
 		public virtual void HandleCommand(Placement placement){

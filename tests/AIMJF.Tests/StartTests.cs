@@ -77,7 +77,7 @@ namespace AIMJF.Tests
 
             // 待つキーを置き直すと前の入力は消える
             queue.PushCommand(GameData.OpCode.Chi);
-            queue.SetWaitKey(GameData.OpCode.Empty);
+            queue.SetWaitKey(GameData.OpCode.None);
             Assert.Equal(GameData.OpCode.None, queue.ReadCommand());
 
             // モードの中断（メニュ・右クリック）で待ちもループも終わる

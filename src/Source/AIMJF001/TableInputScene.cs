@@ -585,7 +585,7 @@ namespace Mahjong
         }
         public override GameData.UpdateResult HandleKey(Placement placement)
         {
-            GameData.UpdateResult result = GameData.UpdateResult.None;
+            GameData.UpdateResult result = GameData.UpdateResult.Continue;
             this.tooltips.HandleInput(placement);
             if (placement.Owner == Board.Key)
             {
@@ -601,7 +601,7 @@ namespace Mahjong
                         Game.viewController.PushCommand(GameData.OpCode.Op47);
                     }
                     Game.mouse.ClearClick();
-                    result = GameData.UpdateResult.Handled;
+                    result = GameData.UpdateResult.Finish;
                 }
                 else if (Game.ended)
                 {
@@ -684,14 +684,14 @@ namespace Mahjong
                     {
                         Game.viewController.PushCommand(GameData.OpCode.Op47);
                         Game.mouse.ClearClick();
-                        result = GameData.UpdateResult.Handled;
+                        result = GameData.UpdateResult.Finish;
                     }
                 }
                 else
                 {
                     Game.viewController.PushCommand(GameData.OpCode.Op47);
                     Game.mouse.ClearClick();
-                    result = GameData.UpdateResult.Handled;
+                    result = GameData.UpdateResult.Finish;
                 }
             }
             return result;

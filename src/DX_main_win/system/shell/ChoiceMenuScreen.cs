@@ -785,10 +785,10 @@ namespace Mahjong
 			if( mode == 1 )
 			{
 				Game.viewController.PushCommand(GameData.OpCode.Next);
-				return GameData.UpdateResult.Handled;
+				return GameData.UpdateResult.Finish;
 			}
 			
-			return GameData.UpdateResult.None;
+			return GameData.UpdateResult.Continue;
 		}
 		
 		public override void HandleCommand (Placement placement)

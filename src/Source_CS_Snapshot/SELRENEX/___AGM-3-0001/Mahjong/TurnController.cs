@@ -69,7 +69,7 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.viewController.SetWaitKey( GameData.OpCode.Empty );
+				Game.viewController.SetWaitKey( GameData.OpCode.None );
 				MahjongCore.CallState result = MahjongCore.CallState.Pass;
 				int buttons = 769;
 				int tileKind = tile % 64;
@@ -122,11 +122,11 @@ namespace Mahjong
 					if(( shown ))
 					{
 						Game.aiSeatWest.SetAbilityFlags( buttons );
-						Game.viewController.SetWaitKey( GameData.OpCode.Empty );
+						Game.viewController.SetWaitKey( GameData.OpCode.None );
 						while(( !Game.viewController.IsClosing() ))
 						{
 							GameData.OpCode command = Game.viewController.ReadCommand();
-							if(( command != GameData.OpCode.Empty ))
+							if(( command != GameData.OpCode.None ))
 							{
 								if(( command == GameData.OpCode.Menu ))
 								{
@@ -233,7 +233,7 @@ namespace Mahjong
 						}
 
 						Game.aiSeatWest.SetAbilityFlags( buttons );
-						Game.viewController.SetWaitKey( GameData.OpCode.Empty );
+						Game.viewController.SetWaitKey( GameData.OpCode.None );
 						this.hand.CopyTiles( this.handTiles );
 						for( int i = 0; i < 14; i++ )
 						{
@@ -259,7 +259,7 @@ namespace Mahjong
 						while(( !Game.viewController.IsClosing() ))
 						{
 							GameData.OpCode command = Game.viewController.ReadCommand();
-							if(( command != GameData.OpCode.Empty ))
+							if(( command != GameData.OpCode.None ))
 							{
 								int			selected;
 
@@ -475,7 +475,7 @@ namespace Mahjong
 					while(( !Game.viewController.IsClosing() ))
 					{
 						GameData.OpCode command = Game.viewController.ReadCommand();
-						if(( command != GameData.OpCode.Empty ))
+						if(( command != GameData.OpCode.None ))
 						{
 							if(( command == GameData.OpCode.Menu ))
 							{
@@ -489,7 +489,7 @@ namespace Mahjong
 							{
 								return 1;
 							}
-							else if(( command == GameData.OpCode.Pass ))
+							else if(( command == GameData.OpCode.Next ))
 							{
 								done = true;
 								break;
@@ -569,7 +569,7 @@ namespace Mahjong
 			{
 
 
-				Game.viewController.SetWaitKey( GameData.OpCode.Empty );
+				Game.viewController.SetWaitKey( GameData.OpCode.None );
 				Game.viewController.ReadSelectedTile();
 				MahjongCore.CallState		result = MahjongCore.CallState.Pass;
 				this.player.LastCall = result;
@@ -597,7 +597,7 @@ namespace Mahjong
 						while(( !Game.viewController.IsClosing() ))
 						{
 							GameData.OpCode command = Game.viewController.ReadCommand();
-							if(( command != GameData.OpCode.Empty ))
+							if(( command != GameData.OpCode.None ))
 							{
 								if(( command == GameData.OpCode.Menu ))
 								{
@@ -607,7 +607,7 @@ namespace Mahjong
 								{
 									Game.messages.ApplySimpleAbility( this.player );
 								}
-								else if(( ( command == GameData.OpCode.Cancel ) || ( command == GameData.OpCode.Pass ) ))
+								else if(( ( command == GameData.OpCode.Cancel ) || ( command == GameData.OpCode.Next ) ))
 								{
 									this.player.LastCall = MahjongCore.CallState.Pass;
 									this.player.DrawCount = 0;
@@ -670,13 +670,13 @@ namespace Mahjong
 						if(( shown ))
 						{
 							Game.aiSeatWest.SetAbilityFlags( buttons );
-							Game.viewController.SetWaitKey( GameData.OpCode.Empty );
+							Game.viewController.SetWaitKey( GameData.OpCode.None );
 							discarder.SetDiscardFlag( 512 );
 
 							while(( !Game.viewController.IsClosing() ))
 							{
 								GameData.OpCode command = Game.viewController.ReadCommand();
-								if(( command != GameData.OpCode.Empty ))
+								if(( command != GameData.OpCode.None ))
 								{
 									if(( command == GameData.OpCode.Menu ))
 									{
@@ -694,7 +694,7 @@ namespace Mahjong
 										done = true;
 										break;
 									}
-									else if(( command == GameData.OpCode.Pass ))
+									else if(( command == GameData.OpCode.Next ))
 									{
 										this.resultKind = MahjongCore.CallState.Pass;
 										this.resultTile = 0;
@@ -998,7 +998,7 @@ namespace Mahjong
 			while(( !Game.viewController.IsClosing() ))
 			{
 				GameData.OpCode command = Game.viewController.ReadCommand();
-				if(( command != GameData.OpCode.Empty ))
+				if(( command != GameData.OpCode.None ))
 				{
 					if(( command == GameData.OpCode.Menu ))
 					{

@@ -189,11 +189,11 @@ namespace Mahjong
         public override GameData.UpdateResult HandleKey(Placement tu)
         {
             GameData.UpdateResult ret = tooltips.HandleInput(tu);
-            if (ret == GameData.UpdateResult.Pressed)
+            if (ret == GameData.UpdateResult.Continue)
             {
                 Game.viewController.PushCommand(GameData.OpCode.GamePage);
                 Game.mouse.ClearClick();
-                ret = GameData.UpdateResult.Handled;
+                ret = GameData.UpdateResult.Finish;
             }
             return ret;
         }

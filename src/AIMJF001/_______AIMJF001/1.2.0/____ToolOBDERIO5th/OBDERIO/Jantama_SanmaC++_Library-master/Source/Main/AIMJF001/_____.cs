@@ -171,7 +171,7 @@ namespace Mahjong
 			// 返戻値
 			GameData.UpdateResult result;
 			// とりあえず
-			result = GameData.UpdateResult.NotHandled;
+			result = GameData.UpdateResult.Continue;
 			// ボタンは有効か
 			if(ButtonState.Disabled != CurrentState)
 			{
@@ -202,7 +202,7 @@ namespace Mahjong
 						Game.viewController.PushCommand(command);
 					}
 					Game.mouse.ClearClick();
-					result = GameData.UpdateResult.Handled;
+					result = GameData.UpdateResult.Finish;
 				}
 			}
 			return(result);
@@ -212,7 +212,7 @@ namespace Mahjong
 			// 返戻値
 			GameData.UpdateResult result;
 			// とりあえず
-			result = GameData.UpdateResult.NotHandled;
+			result = GameData.UpdateResult.Continue;
 			// ボタンは有効か
 			if(ButtonState.Disabled != CurrentState)
 			{
@@ -226,7 +226,7 @@ namespace Mahjong
 						CurrentState = ButtonState.Normal;
 					}
 					Game.mouse.ClearClick();
-					result = GameData.UpdateResult.Handled;
+					result = GameData.UpdateResult.Finish;
 				}
 			}
 			return(result);
@@ -236,7 +236,7 @@ namespace Mahjong
 			// 返戻値
 			GameData.UpdateResult result;
 			// とりあえず
-			result = GameData.UpdateResult.NotHandled;
+			result = GameData.UpdateResult.Continue;
 			// ボタンは有効か
 			if(ButtonState.Disabled != CurrentState)
 			{
