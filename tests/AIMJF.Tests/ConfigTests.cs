@@ -30,20 +30,7 @@ namespace AIMJF.Tests
         [Fact]
         public void ConfigFileOverridesTheBuiltInRecords()
         {
-            // 起動していなければ起動して、メインメニューまで待つ（他のテストと同じく起動したままにする）
-            if (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped())
-            {
-                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                Game.sceneManager = null;
-                MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-                Thread thread = new Thread(() => main.Invoke(null, null));
-                thread.IsBackground = true;
-                thread.Start();
-                for (int i = 0; i < 600 && (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped()); i++)
-                {
-                    Thread.Sleep(100);
-                }
-            }
+            TestGame.Start();
             string configPath = Game.configPath;
             ConfigLoader resources = Game.resources;
             CharacterRoster config = Game.config;

@@ -11,24 +11,8 @@ using Xunit;
 
 namespace AIMJF.Tests
 {
-    public class EngineTests : IDisposable
+    public class EngineTests
     {
-        // 起動したプログラムは終了ボタンで終える（次のテストは新しく起動する）
-        public void Dispose()
-        {
-            EndProgram();
-        }
-
-        internal static void EndProgram()
-        {
-            if (program != null && program.IsAlive)
-            {
-                Game.mouse.Press(380, 445, MouseButtons.Left);
-                Game.mouse.Release(380, 445, MouseButtons.Left);
-                program.Join(30000);
-            }
-        }
-
         // 台本どおりに打つ席：ツモ切り、ロンはしない（指定でリーチ、ポン）
         class ScriptedSeat : TilePool
         {
@@ -53,24 +37,10 @@ namespace AIMJF.Tests
             public override int ChooseDiscard() { return this.hand.Tiles[0]; }
         }
 
-        static Thread program;
-
         // 起動の手順で設定・キャラ・向聴数表を読み込んでメインメニューまで起動し（起動中ならそのまま）、卓に４人を座らせる
         internal static GameTable SeatPlayers(TilePool[] pools)
         {
-            if (program == null || !program.IsAlive)
-            {
-                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                SceneManager before = Game.sceneManager;
-                MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-                program = new Thread(() => main.Invoke(null, null));
-                program.IsBackground = true;
-                program.Start();
-                for (int i = 0; i < 600 && (Game.sceneManager == before || Game.sceneManager.Scene != ExitCode.MainMenu); i++)
-                {
-                    Thread.Sleep(100);
-                }
-            }
+            TestGame.Start();
             Game.viewController.SetSlot(GameData.SlotKind.Slot5);
             Game.discarding = true;
             Game.tileHoverEnabled = true;
@@ -86,6 +56,7 @@ namespace AIMJF.Tests
             Game.aiSeatEast.OnUnload();
             Game.aiSeatSouth.OnUnload();
             Game.aiSeatWest.OnUnload();
+            Game.aiSeatWest.RefreshAbilityPanel("卓のテスト");
             table.SetDealer(0);
             table.ResetCounters();
             table.ResetForNewGame();

@@ -13,24 +13,7 @@ namespace AIMJF.Tests
         // 起動の手順でメインメニューまで進め、４席とも AI にして、ツモごとの待ちを省く
         static void StartGame(bool autoNext)
         {
-            if (!started && Game.sceneManager != null && !Game.viewController.IsStopped())
-            {
-                // 他のテストが動かしたゲームは終わらせて、起動からやり直す
-                Game.renderer.ExitRequested = true;
-                WaitFor(() => Game.viewController.IsStopped() && Game.sceneManager.IsIdle());
-            }
-            if (!started || Game.viewController.IsStopped())
-            {
-                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                Game.sceneManager = null;
-                started = false;
-                MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-                Thread thread = new Thread(() => main.Invoke(null, null));
-                thread.IsBackground = true;
-                thread.Start();
-            }
-            WaitFor(() => Game.sceneManager != null && Game.sceneManager.Scene == ExitCode.MainMenu);
-            started = true;
+            TestGame.Start();
             Game.pool1 = new TileCounter();
             Game.discarding = true;
             Game.sortEnabled = true;
@@ -42,27 +25,15 @@ namespace AIMJF.Tests
         static void StartMode(GameData.OpCode mode, ExitCode select)
         {
             Game.viewController.PushCommand(mode);
-            WaitFor(() => Game.sceneManager.Scene == select);
+            TestGame.WaitFor(() => Game.sceneManager.Scene == select);
             Game.viewController.PushCommand(GameData.OpCode.Decide);
-        }
-
-        static bool started;
-
-        // 進行スレッドが止まったら待たない
-        static void WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 6000 && !done() && !(started && Game.viewController.IsStopped()); i++)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.True(done());
         }
 
         // 試合を中断（メニュ）してメインメニューへ戻す
         static void EndMode()
         {
             Game.viewController.ProcessPending();
-            WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
+            TestGame.WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
         }
 
         // 自由対戦：選んだ４人で１試合を終わりまで打ち、精算した点数（合計０）が操作キャラの自由対戦の合計に加わる
@@ -72,7 +43,7 @@ namespace AIMJF.Tests
             StartGame(true);
             int before = Game.gameRules.GetScore(0);
             StartMode(GameData.OpCode.FreeBattle, ExitCode.FreeBattle);
-            WaitFor(() => Game.sceneManager.Scene == ExitCode.Menu);
+            TestGame.WaitFor(() => Game.sceneManager.Scene == ExitCode.Menu);
             int total = 0;
             foreach (CardData card in new CardData[] { CardData.Card1, CardData.Card2, CardData.Card17, CardData.Card10 })
             {
@@ -84,7 +55,7 @@ namespace AIMJF.Tests
             reloaded.Load();
             Assert.Equal(Game.gameRules.GetScore(0), reloaded.GetScore(0));
             Game.viewController.PushCommand(GameData.OpCode.Back);
-            WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
+            TestGame.WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
         }
 
         // 個人戦：サンプルの19回戦を打ち、４人の獲得点（合計０）と全員の順位が個人戦の記録に入る
@@ -92,15 +63,15 @@ namespace AIMJF.Tests
         public void IndividualTournamentRecordsItsFirstRound()
         {
             StartGame(false);
-            Character player = Game.config.GetById(CardData.Chara02);
+            Character player = Game.config.GetById(CardData.Card2);
             player.ExtraB = 0;
             StartMode(GameData.OpCode.Individual, ExitCode.CharacterSelect);
             try
             {
-                WaitFor(() => player.ExtraB != 0);
+                TestGame.WaitFor(() => player.ExtraB != 0);
                 Thread.Sleep(500);
                 int total = 0;
-                foreach (CardData card in new CardData[] { CardData.Chara02, CardData.Chara06, CardData.Chara11, CardData.Chara17 })
+                foreach (CardData card in new CardData[] { CardData.Card2, CardData.Card6, CardData.Card11, CardData.Card17 })
                 {
                     Character seat = Game.config.GetById(card);
                     total += seat.ExtraA;
@@ -109,7 +80,7 @@ namespace AIMJF.Tests
                 }
                 Assert.Equal(0, total);
                 Assert.Equal(19, Game.discardPile.SelectedIndex);
-                Assert.Equal(CardData.Chara02, Game.discardPile.GetStatus(0));
+                Assert.Equal(CardData.Card2, Game.discardPile.GetStatus(0));
             }
             finally
             {
@@ -126,7 +97,7 @@ namespace AIMJF.Tests
             StartMode(GameData.OpCode.TeamBattle, ExitCode.TeamSelect);
             try
             {
-                WaitFor(() => Game.tileWall.SelectedIndex == 2);
+                TestGame.WaitFor(() => Game.tileWall.SelectedIndex == 2);
                 Thread.Sleep(500);
                 int total = 0;
                 bool changed = false;
@@ -153,14 +124,14 @@ namespace AIMJF.Tests
             RecordFile record = new RecordFile();
             record.CurrentStage = GameData.SlotKind.Slot15;
             record.SelectedIndex = 19;
-            record.SetStatus(3, CardData.Chara17);
+            record.SetStatus(3, CardData.Card17);
             record.SetCount(81, -1000);
             record.SaveSlot(14);
             RecordFile individual = new RecordFile();
             Assert.Equal(0, individual.LoadSlot(14));
             Assert.Equal(GameData.SlotKind.Slot15, individual.CurrentStage);
             Assert.Equal(19, individual.SelectedIndex);
-            Assert.Equal(CardData.Chara17, individual.GetStatus(3));
+            Assert.Equal(CardData.Card17, individual.GetStatus(3));
             Assert.Equal(-1000, individual.GetCount(81));
             Assert.Equal(GameData.SlotKind.Slot15, individual.GetStage(14));
             Assert.NotNull(individual.ReadName(14));

@@ -13,18 +13,7 @@ namespace AIMJF.Tests
         // 起動の手順でメインメニューまで進め（画面・フォント・デバイスが揃う）、スクリプトを書き出す
         static void StartWith(string file, string text)
         {
-            if (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu || Game.viewController.IsStopped())
-            {
-                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-                Thread thread = new Thread(() => main.Invoke(null, null));
-                thread.IsBackground = true;
-                thread.Start();
-                for (int i = 0; i < 600 && (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu); i++)
-                {
-                    Thread.Sleep(100);
-                }
-            }
+            TestGame.Start();
             File.WriteAllText(file, text.Replace("\n", "\r\n"), Encoding.GetEncoding("Shift_JIS"));
         }
 

@@ -6,9 +6,6 @@ using System.Windows.Forms;
 using Mahjong;
 using Xunit;
 
-// Game の静的な状態を全テストで共有するので、テストは順に実行する
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace AIMJF.Tests
 {
     public class StartTests
@@ -17,25 +14,8 @@ namespace AIMJF.Tests
         [Fact]
         public void StartSequenceReachesTheMainMenu()
         {
-            // 他のテストが起動したままのゲームは先に終える
-            if (Game.renderer != null && !Game.renderer.IsDisposed)
-            {
-                Game.renderer.ExitRequested = true;
-                for (int i = 0; i < 300 && !Game.renderer.IsDisposed; i++)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            Game.sceneManager = null;
-            MethodInfo main = typeof(MainForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-            Thread thread = new Thread(() => main.Invoke(null, null));
-            thread.IsBackground = true;
-            thread.Start();
-            for (int i = 0; i < 600 && (Game.sceneManager == null || Game.sceneManager.Scene != ExitCode.MainMenu); i++)
-            {
-                Thread.Sleep(100);
-            }
+            TestGame.End();
+            TestGame.Start();
             Assert.Equal(ExitCode.MainMenu, Game.sceneManager.Scene);
             Assert.Equal(GamePhase.Running, Game.sceneManager.State);
 
@@ -43,7 +23,7 @@ namespace AIMJF.Tests
             Thread.Sleep(500);
             Game.mouse.Press(380, 445, MouseButtons.Left);
             Game.mouse.Release(380, 445, MouseButtons.Left);
-            Assert.True(thread.Join(30000));
+            Assert.True(TestGame.Ended());
             Assert.True(Game.viewController.IsStopped());
             Assert.True(Game.sceneManager.IsIdle());
         }
@@ -52,6 +32,8 @@ namespace AIMJF.Tests
         [Fact]
         public void CommandQueueKeepsOrderAndEndsWaits()
         {
+            // 動いているゲームの進行スレッドが読まないよう、ゲームを終えてから確かめる
+            TestGame.End();
             Game.viewController = new ViewController();
             ViewController queue = Game.viewController;
             queue.PushCommand(GameData.OpCode.Decide);
