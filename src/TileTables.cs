@@ -36,7 +36,6 @@ public class TileTables
 	public enum TileFlag
 	{
 		None = 0,	// 通常
-		Riichi = 1,	// リーチ後
 	}
 
 	/// <summary>

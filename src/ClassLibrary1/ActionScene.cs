@@ -222,13 +222,13 @@ namespace Mahjong {
 				if (Game.viewController.GetMode() == ExitCode.StoryMode) {
 					for (int seat = 0; seat < 4; seat++) {
 						int index = Game.dealer.GetSeatFromFirst(seat);
-						scorePanels[seat + 1].SetPlayer(players[index].CharacterName, players[seat].ExtraA, players[seat].ExtraB, players[seat].PlayerCounts[0]);
+						scorePanels[seat + 1].SetPlayer(players[index].Name, players[seat].ExtraA, players[seat].ExtraB, players[seat].PlayerCounts[0]);
 					}
 					scorePanels[0].SetPlayer("未定", 0, 1, -20000);
 				} else  {
 					for (int seat = 0; seat < 4; seat++) {
 						int index = Game.dealer.GetSeatFromFirst(seat);
-						scorePanels[seat].SetPlayer(players[index].CharacterName, -20000, -1, players[seat].PlayerCounts[0]);
+						scorePanels[seat].SetPlayer(players[index].Name, -20000, -1, players[seat].PlayerCounts[0]);
 					}
 					scorePanels[4].SetPlayer(null, -20000, -1, 0);
 				}
@@ -252,7 +252,7 @@ namespace Mahjong {
 					int index = (int) ranking[rank];
 					FogSource player = Game.dealer.GetPlayers()[index];
 					tooltips.Remove(scorePanels[rank + 1]);
-					String name = player.CharacterName;
+					String name = player.Name;
 					scorePanels[rank + 1].SetPlayer(name, player.ExtraA, player.ExtraB, player.PlayerCounts[0]);
 					tooltips.Add(scorePanels[rank + 1]);
 				}
@@ -262,7 +262,7 @@ namespace Mahjong {
 						int index = (int) ranking[rank];
 						FogSource player = Game.dealer.GetPlayers()[index];
 						tooltips.Remove(scorePanels[rank]);
-						String name = player.CharacterName;
+						String name = player.Name;
 						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
 							name = player.SchoolDisplayName;
 						}
@@ -274,7 +274,7 @@ namespace Mahjong {
 						int index = (int) ranking[rank];
 						FogSource player = Game.dealer.GetPlayers()[index];
 						tooltips.Remove(scorePanels[rank]);
-						String name = player.CharacterName;
+						String name = player.Name;
 						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
 							name = player.SchoolDisplayName;
 						}
@@ -301,7 +301,7 @@ namespace Mahjong {
 			String label;
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			String name = player.CharacterName;
+			String name = player.Name;
 			if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
 				name = player.SchoolDisplayName;
 			}

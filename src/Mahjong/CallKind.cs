@@ -10,9 +10,9 @@ namespace Mahjong
 		/// <summary>小さい星</summary>
 		Reach = 1,
 		/// <summary>大きい星</summary>
-		Kan = 2,
+		Settle = 2,
 		/// <summary>電撃（しばらくすると大きい星に戻る）</summary>
-		Special = 3,
+		Flash = 3,
 		/// <summary>半透明</summary>
 		Faded = 4,
 	}

@@ -416,19 +416,19 @@ namespace Mahjong
 				case 2:
 					bonusActive = true;
 					Game.humanSeat.StartAwakeningEffect();
-					this.SetEffectStage(CallKind.Special);
+					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Kan);
+					this.SetEffectStage(CallKind.Settle);
 					break;
 
 				case 3:
 					character.AddBonus(10);
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Special);
+					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Kan);
+					this.SetEffectStage(CallKind.Settle);
 					if (character.AdjustedOffsetY <= 0)
 					{
 						Game.messages.InstantAbility = true;
@@ -441,15 +441,15 @@ namespace Mahjong
 					if (this.CurrentCharacter.Kind == TileCodes.CardData.Card11)
 					{
 						Game.humanSeat.StartFukuchiEffect();
-						this.SetEffectStage(CallKind.Special);
+						this.SetEffectStage(CallKind.Flash);
 					}
 					else
 					{
-						this.SetEffectStage(CallKind.Special);
+						this.SetEffectStage(CallKind.Flash);
 					}
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Kan);
+					this.SetEffectStage(CallKind.Settle);
 					break;
 				case 6:
 					waitCount = 0;
@@ -466,17 +466,17 @@ namespace Mahjong
 					}
 					Game.humanSeat.StartAbilityEffect();
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Special);
+					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Kan);
+					this.SetEffectStage(CallKind.Settle);
 					break;
 				case 8:
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Special);
+					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Kan);
+					this.SetEffectStage(CallKind.Settle);
 					break;
 				case 9:
 					CurrentCharacter.AddBonus(15);
@@ -486,20 +486,20 @@ namespace Mahjong
 						this.table.Players[other].CurrentCharacter.AddBonus(-5);
 					}
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Special);
+					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Kan);
+					this.SetEffectStage(CallKind.Settle);
 					break;
 				case 11:
 					character.AddBonus(30);
 					bonusActive = true;
 					Game.renderer.PlayWave(14, false);
 					Game.humanSeat.StartNyaEffect();
-					this.SetEffectStage(CallKind.Special);
+					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Kan);
+					this.SetEffectStage(CallKind.Settle);
 					if (character.AdjustedOffsetY <= 0)
 					{
 						Game.messages.InstantAbility = true;
@@ -509,10 +509,10 @@ namespace Mahjong
 				case 12:
 					hasBigWinds = true;
 					bonusActive = true;
-					this.SetEffectStage(CallKind.Special);
+					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
-					this.SetEffectStage(CallKind.Kan);
+					this.SetEffectStage(CallKind.Settle);
 					break;
 				case 13:
 					bonusActive = true;
@@ -633,7 +633,7 @@ namespace Mahjong
 						int other = this.table.GetSeatAt(seat, i);
 						this.table.Players[other].CurrentCharacter.AddBonus(-5);
 					}
-					this.SetEffectStage(CallKind.Special);
+					this.SetEffectStage(CallKind.Flash);
 				}
 			}
 		}
@@ -723,7 +723,7 @@ namespace Mahjong
 
 				if ((call == MahjongCore.CallState.OpenRiichi) || (call == MahjongCore.CallState.Riichi))
 				{
-					hand.Lock(this.DrawCount);
+					hand.Lock(this.actionTile);
 				}
 
 				this.RefreshHand();
@@ -756,7 +756,7 @@ namespace Mahjong
 
 		public void MarkDiscard(MahjongCore.CallState call)
 		{
-			if (this.LastCall == MahjongCore.CallState.Riichi)
+			if (this.action == MahjongCore.CallState.Riichi)
 			{
 				this.SetDiscardFlag(128);
 			}
@@ -1637,7 +1637,7 @@ namespace Mahjong
 			}
 		}
 
-		public string CharacterName
+		public string Name
 		{
 			get
 			{
@@ -1883,7 +1883,7 @@ namespace Mahjong
 			}
 		}
 
-		public MahjongCore.CallState LastCall
+		public MahjongCore.CallState action
 		{
 			get
 			{
@@ -1894,7 +1894,7 @@ namespace Mahjong
 				state.CallState = value;
 			}
 		}
-		public int DrawCount
+		public int actionTile
 		{
 			get
 			{
@@ -1905,7 +1905,7 @@ namespace Mahjong
 				state.DrawCount = value;
 			}
 		}
-		public int AllMelds
+		public int actionExtra
 		{
 			set
 			{

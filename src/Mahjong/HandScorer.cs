@@ -38,7 +38,6 @@ namespace Mahjong
 			this.dealer = (s.Wind == Wind2.East);
 			this.winTile = s.Hand[13];
 			this.result = new ScoreResult();
-			this.result.IsDealer = this.dealer;
 			if (this.winTile < 0)
 			{
 				return;
@@ -88,7 +87,7 @@ namespace Mahjong
 				{
 					ScoreResult r = new ScoreResult();
 					AddYakuman(r, "国士無双");
-					Finish(r, 0);
+					this.Finish(r, 0);
 					return;
 				}
 				// 七対子
@@ -99,7 +98,7 @@ namespace Mahjong
 				}
 				if (pairs == 7)
 				{
-					ScoreSevenPairs();
+					this.ScoreSevenPairs();
 				}
 			}
 			// 一般手：雀頭を決めて残りを面子に分ける
@@ -108,7 +107,7 @@ namespace Mahjong
 				if (this.counts[i] >= 2)
 				{
 					this.counts[i] -= 2;
-					Split(i, 0);
+					this.Split(i, 0);
 					this.counts[i] += 2;
 				}
 			}
@@ -131,7 +130,7 @@ namespace Mahjong
 			{
 				if (this.groupCount == 4)
 				{
-					ScoreWaits(pair);
+					this.ScoreWaits(pair);
 				}
 				return;
 			}
@@ -142,8 +141,8 @@ namespace Mahjong
 			if (this.counts[i] >= 3)
 			{
 				this.counts[i] -= 3;
-				Push(1, i);
-				Split(pair, i);
+				this.Push(1, i);
+				this.Split(pair, i);
 				this.groupCount--;
 				this.counts[i] += 3;
 			}
@@ -152,8 +151,8 @@ namespace Mahjong
 				this.counts[i]--;
 				this.counts[i + 1]--;
 				this.counts[i + 2]--;
-				Push(0, i);
-				Split(pair, i);
+				this.Push(0, i);
+				this.Split(pair, i);
 				this.groupCount--;
 				this.counts[i]++;
 				this.counts[i + 1]++;
@@ -174,14 +173,14 @@ namespace Mahjong
 		{
 			if (pair == this.winTile)
 			{
-				ScoreGroups(pair, -1);
+				this.ScoreGroups(pair, -1);
 			}
 			for (int g = this.state.MeldCount; g < 4; ++g)
 			{
 				int t = this.groupTiles[g];
 				if ((this.groupKinds[g] == 0 && this.winTile >= t && this.winTile <= t + 2) || (this.groupKinds[g] != 0 && this.winTile == t))
 				{
-					ScoreGroups(pair, g);
+					this.ScoreGroups(pair, g);
 				}
 			}
 		}
@@ -218,11 +217,11 @@ namespace Mahjong
 			if (winds == 4) AddYakuman(r, "大四喜");
 			if (winds == 3 && TileUtil.IsWindTile(pair)) AddYakuman(r, "小四喜");
 			if (kans == 4) AddYakuman(r, "四槓子");
-			if (!this.open && IsNineGates()) AddYakuman(r, "九蓮宝燈");
-			AddCommonYakuman(r);
+			if (!this.open && this.IsNineGates()) AddYakuman(r, "九蓮宝燈");
+			this.AddCommonYakuman(r);
 			if (r.Yakuman > 0)
 			{
-				Finish(r, 0);
+				this.Finish(r, 0);
 				return;
 			}
 			// 平和（門前、順子だけ、役牌でない雀頭、両面待ち）
@@ -233,15 +232,15 @@ namespace Mahjong
 			}
 			bool yakuhaiPair = TileUtil.IsYakuhaiPair(pair, this.state.RoundWind, this.state.Wind);
 			bool pinfu = !this.open && seqs == 4 && !yakuhaiPair && wideWait;
-			AddCommonYaku(r);
+			this.AddCommonYaku(r);
 			if (pinfu) AddYaku(r, "平和", 1);
 			// 役牌
 			for (g = 0; g < 4; ++g)
 			{
 				if (this.groupKinds[g] != 0)
 				{
-					h = YakuhaiCount(this.groupTiles[g]);
-					if (h > 0) AddYaku(r, "役牌 " + TileName(this.groupTiles[g]), h);
+					h = this.YakuhaiCount(this.groupTiles[g]);
+					if (h > 0) AddYaku(r, "役牌 " + TileTables.TileSets.Names[TileData.AllTiles[this.groupTiles[g]]], h);
 				}
 			}
 			// 一盃口・二盃口
@@ -268,15 +267,15 @@ namespace Mahjong
 			// 三色同順・一気通貫・三色同刻
 			for (int n = 0; n < 9; ++n)
 			{
-				if (HasGroup(0, n) && HasGroup(0, n + 9) && HasGroup(0, n + 18)) { AddYaku(r, "三色同順", this.open ? 1 : 2); break; }
+				if (this.HasGroup(0, n) && this.HasGroup(0, n + 9) && this.HasGroup(0, n + 18)) { AddYaku(r, "三色同順", this.open ? 1 : 2); break; }
 			}
 			for (int n = 0; n < 27; n += 9)
 			{
-				if (HasGroup(0, n) && HasGroup(0, n + 3) && HasGroup(0, n + 6)) AddYaku(r, "一気通貫", this.open ? 1 : 2);
+				if (this.HasGroup(0, n) && this.HasGroup(0, n + 3) && this.HasGroup(0, n + 6)) AddYaku(r, "一気通貫", this.open ? 1 : 2);
 			}
 			for (int n = 0; n < 9; ++n)
 			{
-				if (HasGroup(1, n) && HasGroup(1, n + 9) && HasGroup(1, n + 18)) AddYaku(r, "三色同刻", 2);
+				if (this.HasGroup(1, n) && this.HasGroup(1, n + 9) && this.HasGroup(1, n + 18)) AddYaku(r, "三色同刻", 2);
 			}
 			// 全帯・対々和・三暗刻・三槓子・小三元
 			bool honors = false;
@@ -307,20 +306,20 @@ namespace Mahjong
 				if (fu == 20) fu = 30;
 				fu = (fu + 9) / 10 * 10;
 			}
-			Finish(r, fu);
+			this.Finish(r, fu);
 		}
 
 		// 七対子
 		private void ScoreSevenPairs()
 		{
 			ScoreResult r = new ScoreResult();
-			AddCommonYakuman(r);
+			this.AddCommonYakuman(r);
 			if (r.Yakuman == 0)
 			{
-				AddCommonYaku(r);
+				this.AddCommonYaku(r);
 				AddYaku(r, "七対子", 2);
 			}
-			Finish(r, 25);
+			this.Finish(r, 25);
 		}
 
 		// 形によらない役満
@@ -407,11 +406,6 @@ namespace Mahjong
 			return n;
 		}
 
-		private static string TileName(int t)
-		{
-			return "東南西北白発中".Substring(t - 27, 1);
-		}
-
 		private static void AddYaku(ScoreResult r, string name, int han)
 		{
 			r.Yaku.Add(name);
@@ -430,7 +424,6 @@ namespace Mahjong
 		private void Finish(ScoreResult r, int fu)
 		{
 			r.Fu = fu;
-			r.IsDealer = this.dealer;
 			int basePoints = 0;
 			if (r.Yakuman > 0)
 			{
@@ -439,10 +432,10 @@ namespace Mahjong
 			}
 			else if (r.Han > 0)
 			{
-				r.Dora = this.state.RedCount + CountDora(Game.drawer.DoraTiles);
+				r.Dora = this.state.RedCount + this.CountDora(Game.drawer.DoraTiles);
 				if (this.riichi)
 				{
-					r.Dora += CountDora(Game.drawer.UraDoraTiles);
+					r.Dora += this.CountDora(Game.drawer.UraDoraTiles);
 				}
 				r.Han += r.Dora;
 				if (r.Han >= 13) basePoints = 8000;

@@ -18,12 +18,12 @@ namespace Mahjong
             {
                 Game.mainScene.LoadScript(fileName);
             }
+            // 無いblockは Jump がエラーを記録する
+            Game.mainScene.Jump(blockName);
             if (!Game.mainScene.HasBlock(blockName))
             {
-                Game.mainScene.ReportError(blockName + "のブロックはありません");
                 return GameData.OpCode.None;
             }
-            Game.mainScene.Jump(blockName);
             while (Game.viewController.IsRunning())
             {
                 CommandResult result = Game.mainScene.Step();

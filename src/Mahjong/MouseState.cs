@@ -108,10 +108,6 @@ namespace Mahjong
         //false でこのフレームのクリックを終える
         public bool Clicked
         {
-            get
-            {
-                return this.current != null;
-            }
             set
             {
                 lock (this.syncRoot)

@@ -14,18 +14,5 @@ namespace Mahjong
 		public int Dora;								// ドラ・裏ドラ・赤ドラの数
 		public int Yakuman;								// 役満の数
 		public int Points;								// ロン和了の点数（ツモは ScoreCalculator で分ける）
-		public bool IsDealer;							// 親の和了
-
-		public void Clear()
-		{
-			Yaku.Clear();
-			YakuHan.Clear();
-			Han = 0;
-			Fu = 0;
-			Dora = 0;
-			Yakuman = 0;
-			Points = 0;
-			IsDealer = false;
-		}
 	}
 }

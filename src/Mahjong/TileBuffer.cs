@@ -5,9 +5,6 @@ namespace Mahjong
 	/// </summary>
 	public class TileBuffer
 	{
-		/// <summary>牌の総数</summary>
-		public const int TileCount = 136;
-
 		/// <summary>
 		/// 34種４枚ずつ（赤５は各色１枚）の牌を並べて混ぜる
 		/// </summary>

@@ -96,11 +96,12 @@ namespace Mahjong
 			// リーチ中はツモ切り（待ちの変わらない暗槓だけする）
 			if (this.riichiState != MahjongCore.CallState2.None)
 			{
-				if (this.player.CanPon(kind) && this.SetKanTiles(kind, true))
+				if ((this.hand.closedKanTiles[kind] != 0) && this.player.CanPon(kind))
 				{
+					this.SetKanTiles(kind, true);
 					this.resultKind = MahjongCore.CallState.ClosedKan;
 				}
-				return this.player.LastCall;
+				return this.player.action;
 			}
 
 			bool folding = this.fold.ShouldFold(this.EstimateValue());
@@ -146,7 +147,7 @@ namespace Mahjong
 				}
 			}
 
-			return this.player.LastCall;
+			return this.player.action;
 		}
 
 		/// <summary>
@@ -172,7 +173,7 @@ namespace Mahjong
 			}
 
 			// 最初の鳴きは役牌のポンだけ（役を確保する）。鳴いた後は向聴数が進めば鳴く
-			bool opened = this.IsOpened();
+			bool opened = !this.player.IsConcealed;
 			bool yakuhai = (kind >= 41) || (kind == this.player.SeatWindTile) || (kind == this.table.WindValue);
 			int now = this.hand.Shanten;
 
@@ -249,7 +250,7 @@ namespace Mahjong
 			{
 				this.resultKind = MahjongCore.CallState.Ron;
 			}
-			return this.player.LastCall;
+			return this.player.action;
 		}
 
 		/// <summary>
@@ -283,21 +284,6 @@ namespace Mahjong
 			}
 			this.calledTile = 0;
 			return tile;
-		}
-
-		/// <summary>
-		/// 副露しているか（暗槓は数えない）
-		/// </summary>
-		private bool IsOpened()
-		{
-			for (int i = 0; i < this.hand.MeldCount; i++)
-			{
-				if (this.hand.MeldKinds[i] != MahjongCore.MeldKind.ClosedKan)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		/// <summary>
@@ -395,7 +381,7 @@ namespace Mahjong
 		/// <summary>
 		/// 槓の牌を置く（暗槓は４枚、加槓は加える１枚を [3] に）
 		/// </summary>
-		private bool SetKanTiles(int kind, bool closed)
+		private void SetKanTiles(int kind, bool closed)
 		{
 			if (closed)
 			{
@@ -403,13 +389,12 @@ namespace Mahjong
 				{
 					this.callTiles[i] = this.hand.GetMeldTile(i + 1, kind);
 				}
-				return this.callTiles[0] != 0;
+				return;
 			}
 			this.callTiles[0] = 0;
 			this.callTiles[1] = 0;
 			this.callTiles[2] = 0;
 			this.callTiles[3] = this.hand.GetMeldTile(1, kind);
-			return this.callTiles[3] != 0;
 		}
 	}
 }

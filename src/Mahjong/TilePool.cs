@@ -4,7 +4,7 @@ namespace Mahjong
 {
 	/// <summary>
 	/// 打牌・鳴き・和了を決めるプレイヤー（人間の TurnController、AI の TileCounter の基底）
-	/// 決めた結果は自分（FogSource）の LastCall・DrawCount・Melds に置く
+	/// 決めた結果は自分（FogSource）の action・actionTile・Melds に置く
 	/// </summary>
 	public abstract class TilePool
 	{
@@ -36,7 +36,7 @@ namespace Mahjong
 		/// </summary>
 		protected MahjongCore.CallState resultKind
 		{
-			set { this.player.LastCall = value; }
+			set { this.player.action = value; }
 		}
 
 		/// <summary>
@@ -44,7 +44,7 @@ namespace Mahjong
 		/// </summary>
 		protected int resultTile
 		{
-			set { this.player.DrawCount = value; }
+			set { this.player.actionTile = value; }
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace Mahjong
 		/// </summary>
 		protected int resultExtra
 		{
-			set { this.player.AllMelds = value; }
+			set { this.player.actionExtra = value; }
 		}
 
 		/// <summary>

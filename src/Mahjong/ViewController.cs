@@ -393,7 +393,7 @@ namespace Mahjong
             }
         }
 
-        //待ち行列を空にして、待つキーを置く（Empty なら空のまま）
+        //待ち行列を空にして、待つキーを置く（None なら空のまま）
         public void SetWaitKey(GameData.OpCode key)
         {
             lock (this.syncRoot)

@@ -6,9 +6,6 @@ namespace Mahjong
 	/// <summary>対局を進めるクラスの基本（自由対戦・個人戦・団体戦）</summary>
 	public abstract class jd
 	{
-		/// <summary>風牌の牌番号（東南西北）</summary>
-		private static int[] windTiles = { 31, 33, 35, 37 };
-
 		/// <summary>対局を行う</summary>
 		public abstract void Execute();
 
@@ -29,7 +26,7 @@ namespace Mahjong
 				int[] seatOrder = new int[4];
 				for (int i = 0; i < 4; i++)
 				{
-					tiles[i] = windTiles[winds[i]];
+					tiles[i] = MahjongCore.TileData.HonorTiles[winds[i]];
 					seatOrder[i] = (winds[i] - winds[0] + 4) % 4;
 					Game.dealer.SetPlayerWind(i, (MahjongCore.Wind2)winds[i]);
 				}

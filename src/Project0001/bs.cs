@@ -664,7 +664,7 @@ namespace Mahjong
 			if(lk.Hand.TileCounts[bbu] != 0)
 			{
 				tiles[EndIndex] |= 0x10000;
-				lk.SetEffectStage(CallKind.Kan);
+				lk.SetEffectStage(CallKind.Settle);
 				lk.KanPending = true;
 				Game.dealer.ResetAfterAbort();
 				return true;
@@ -676,7 +676,7 @@ namespace Mahjong
 			if(TrySwapTile(startIndex, endIndex + 1, EndIndex, bbu))
 			{
 				tiles[EndIndex] |= 0x10000;
-				lk.SetEffectStage(CallKind.Kan);
+				lk.SetEffectStage(CallKind.Settle);
 				lk.KanPending = true;
 				Game.dealer.ResetAfterAbort();
 				return true;
@@ -1033,10 +1033,10 @@ namespace Mahjong
 					bool defence = Game.fullScreen;
 					Game.showFps = true;
 					Game.fullScreen = true;
-					Game.dealer.Players[0].Hand.DumpHand(Game.dealer.Players[0].CharacterName, lk, 0);
-					Game.dealer.Players[1].Hand.DumpHand(Game.dealer.Players[1].CharacterName, lk, 0);
-					Game.dealer.Players[2].Hand.DumpHand(Game.dealer.Players[2].CharacterName, lk, 0);
-					Game.dealer.Players[3].Hand.DumpHand(Game.dealer.Players[3].CharacterName, lk, 0);
+					Game.dealer.Players[0].Hand.DumpHand(Game.dealer.Players[0].Name, lk, 0);
+					Game.dealer.Players[1].Hand.DumpHand(Game.dealer.Players[1].Name, lk, 0);
+					Game.dealer.Players[2].Hand.DumpHand(Game.dealer.Players[2].Name, lk, 0);
+					Game.dealer.Players[3].Hand.DumpHand(Game.dealer.Players[3].Name, lk, 0);
 					LogWall(1);
 					LogWall(0);
 					Game.showFps = attack;
@@ -1255,14 +1255,14 @@ namespace Mahjong
 				activeStage = CallKind.Reach;
 				smallStar.SetTint(mx);
 			}
-			else if(stage == CallKind.Kan)
+			else if(stage == CallKind.Settle)
 			{
-				activeStage = CallKind.Kan;
+				activeStage = CallKind.Settle;
 				largeStar.SetTint(mx);
 			}
-			else if(stage == CallKind.Special)
+			else if(stage == CallKind.Flash)
 			{
-				activeStage = CallKind.Special;
+				activeStage = CallKind.Flash;
 				mx = uint.MaxValue;
 				if(effectTimer > this.nextFlash)
 				{
@@ -1272,7 +1272,7 @@ namespace Mahjong
 				lightning.SetTint(mx);
 				if(effectTimer > 60)
 				{
-					stage = CallKind.Kan;
+					stage = CallKind.Settle;
 					activeStage = CallKind.None;
 				}
 			}
@@ -1303,11 +1303,11 @@ namespace Mahjong
 				{
 					smallStar.OnLoad();
 				}
-				else if(activeStage == CallKind.Kan)
+				else if(activeStage == CallKind.Settle)
 				{
 					largeStar.OnLoad();
 				}
-				else if(activeStage == CallKind.Special)
+				else if(activeStage == CallKind.Flash)
 				{
 					lightning.OnLoad();
 				}

@@ -304,7 +304,7 @@ namespace Mahjong
 		{
 			if (Game.showHands && DebugLog.IsWinningTileCandidate(this.owner))
 			{
-				string str = "### 牌安全率dump " + this.owner.CharacterName + "-----------------";
+				string str = "### 牌安全率dump " + this.owner.Name + "-----------------";
 				DebugLog.WriteLog(str);
 				str = "マンズ  ";
 				for (int i = 1; i < 10; i++)

@@ -195,7 +195,6 @@ namespace Mahjong {
 
 					ai_out.SeatWind = c;
 					ai_out.SetHand(Hand, work);
-					ai_out.isRiichi = (mode != TileTables.TileFlag.None);
 
 					//打牌後の向聴数
 					analyzer.CopyFrom(Hand.Hand);
@@ -231,7 +230,6 @@ namespace Mahjong {
 					ai_out.Evaluation = eff * 10 - ai_out.BaseScore;
 					ai_out.EvaluationDetail = defenseWeights[targetTile];
 					ai_out.SafetyScore = GetMinShanten(c);
-					ai_out.DangerScore = 8200 - ai_out.SafetyScore;
 					ai_out.RonValue = eff;
 					ai_out.TsumoValue = ai_out.Evaluation;
 					ai_out.UraRonValue = eff;
@@ -246,7 +244,6 @@ namespace Mahjong {
 					rankedCandidates[j] = ai_out;
 				}
 			}
-			bestIndex = 0;
 		}
 
 		/// <summary>

@@ -7,8 +7,6 @@ namespace Microsoft.DirectX.AudioVideoPlayback
 {
     public class Audio : IDisposable
     {
-        private bool playing;
-
         public Audio(string fileName)
         {
             File.ReadAllBytes(fileName);
@@ -18,12 +16,10 @@ namespace Microsoft.DirectX.AudioVideoPlayback
 
         public void Play()
         {
-            this.playing = true;
         }
 
         public void Stop()
         {
-            this.playing = false;
         }
 
         public void Dispose()

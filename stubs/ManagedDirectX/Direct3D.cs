@@ -85,14 +85,10 @@ namespace Microsoft.DirectX.Direct3D
 
     public class Texture : IDisposable
     {
-        private int width;
-        private int height;
         private bool disposed;
 
-        internal Texture(int width, int height)
+        internal Texture()
         {
-            this.width = width;
-            this.height = height;
         }
 
         public bool Disposed { get { return this.disposed; } }
@@ -112,7 +108,7 @@ namespace Microsoft.DirectX.Direct3D
             {
                 using (Image image = Image.FromStream(stream))
                 {
-                    return new Texture(width > 0 ? width : image.Width, height > 0 ? height : image.Height);
+                    return new Texture();
                 }
             }
         }

@@ -28,8 +28,6 @@ namespace Microsoft.DirectX.DirectSound
 
     public class SecondaryBuffer : IDisposable
     {
-        private bool playing;
-
         public SecondaryBuffer(string fileName, Device parent)
         {
             File.ReadAllBytes(fileName);
@@ -37,12 +35,10 @@ namespace Microsoft.DirectX.DirectSound
 
         public void Play(int priority, BufferPlayFlags flags)
         {
-            this.playing = true;
         }
 
         public void Stop()
         {
-            this.playing = false;
         }
 
         public void Dispose()

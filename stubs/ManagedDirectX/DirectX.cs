@@ -23,20 +23,12 @@ namespace Microsoft.DirectX
         }
     }
 
-    //ビュー変換（視点と注視点だけを保持する）
+    //ビュー変換（描画しないので値は持たない）
     public struct Matrix
     {
-        public Vector3 Eye;
-        public Vector3 At;
-        public Vector3 Up;
-
         public static Matrix LookAtLH(Vector3 cameraPosition, Vector3 cameraTarget, Vector3 cameraUpVector)
         {
-            Matrix matrix = new Matrix();
-            matrix.Eye = cameraPosition;
-            matrix.At = cameraTarget;
-            matrix.Up = cameraUpVector;
-            return matrix;
+            return new Matrix();
         }
     }
 

@@ -22,7 +22,7 @@ namespace AIMJF.Tests
             public override GameData.PlayMode GetPlayMode() { return GameData.PlayMode.Auto; }
             public override MahjongCore.CallState Decide(int tile)
             {
-                this.player.DrawCount = tile % 64;
+                this.player.actionTile = tile % 64;
                 MahjongCore.CallState call = this.riichi ? MahjongCore.CallState.Riichi : MahjongCore.CallState.Discard;
                 this.riichi = false;
                 return call;

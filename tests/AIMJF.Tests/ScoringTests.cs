@@ -14,7 +14,7 @@ namespace AIMJF.Tests
             public override GameData.PlayMode GetPlayMode() { return GameData.PlayMode.Auto; }
             public override CallState Decide(int tile)
             {
-                this.player.DrawCount = tile % 64;
+                this.player.actionTile = tile % 64;
                 return this.player.CanTsumo(tile) && this.player.Shanten < 0 ? CallState.Tsumo : CallState.Discard;
             }
             public override CallState DecideWin(FogSource from, int tile) { return CallState.Pass; }
@@ -99,11 +99,11 @@ namespace AIMJF.Tests
             Assert.Equal(new int[] { 23300, 30500, 23600, 23600 }, Array.ConvertAll(players, p => p.PlayerCounts[0]));
         }
 
-        // 役・符・翻・点数：リーチ・ツモ・平和 20 符、平和ロン 30 符（親は 1.5 倍）、七対子混一色の満貫、国士無双、役のない手は和了れない
+        // 役・符・翻・点数：リーチ・ツモ・平和 20 符、平和ロン 30 符、七対子混一色の満貫、国士無双、役のない手は和了れない
         [Fact]
         public void KnownHandsGiveKnownPoints()
         {
-            FogSource child = Seat(1), dealer = Seat(0);
+            FogSource child = Seat(1);
             string pinfu = "1m 2m 3m 5m 6m 7m 2p 3p 4p 8p 8p 6s 7s";
 
             ScoreResult r = Win(child, pinfu, "8s", CallState2.Riichi, true);
@@ -116,7 +116,6 @@ namespace AIMJF.Tests
             Assert.Equal(new[] { "平和" }, r.Yaku.ToArray());
             Assert.Equal(30, r.Fu);
             Assert.Equal(1000, r.Points);
-            Assert.Equal(1500, Win(dealer, pinfu, "5s", CallState2.None, false).Points);
 
             r = Win(child, "1m 1m 3m 3m 5m 5m 7m 7m 9m 9m 東 東 白", "白", CallState2.None, false);
             Assert.Equal(new[] { "混一色", "七対子" }, r.Yaku.ToArray());

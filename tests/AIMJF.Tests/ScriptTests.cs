@@ -115,15 +115,22 @@ namespace AIMJF.Tests
         {
             StartWith("script_error.txt", "@block bad\n@int n\n@if n >= 1 then jump x\n@n = m + 1\n@block_end\n");
             bool showFps = Game.showFps;
+            ViewController flow = Game.viewController;
             Game.showFps = true;
+            Game.viewController = new ViewController();
             try
             {
                 File.Delete("MJ_LOG001.txt");
                 Assert.Equal(GameData.OpCode.None, Game.dora.PlayScenario("script_error.txt", "nothing", true));
+                // 無いファイルはダイアログで知らせ、閉じたダイアログはクリックを受け取り続けない
+                Game.viewController.PushCommand(GameData.OpCode.Yes);
+                Game.dora.PlayScenario("script_none.txt", "nothing", true);
+                Assert.Null(Game.sceneManager.senary);
             }
             finally
             {
                 Game.showFps = showFps;
+                Game.viewController = flow;
             }
             string log = File.ReadAllText("MJ_LOG001.txt", Encoding.GetEncoding("Shift_JIS"));
             Assert.Contains("script_error.txt 3: 構文エラー(jump)付近@if n >= 1 then jump x", log);

@@ -149,7 +149,7 @@ namespace Mahjong
 									{
 										break;
 									}
-									this.player.SetEffectStage( CallKind.Special );
+									this.player.SetEffectStage( CallKind.Flash );
 									break;
 								}
 								else if(( command == GameData.OpCode.Tsumo ))
@@ -169,9 +169,9 @@ namespace Mahjong
 								int clicked = Game.viewController.ReadSelectedTile();
 								if(( clicked > 0 ))
 								{
-									this.player.LastCall = MahjongCore.CallState.Discard;
-									this.player.DrawCount = clicked;
-									this.player.AllMelds = 0;
+									this.player.action = MahjongCore.CallState.Discard;
+									this.player.actionTile = clicked;
+									this.player.actionExtra = 0;
 									if(( !canWin ))
 									{
 										break;
@@ -185,9 +185,9 @@ namespace Mahjong
 					}
 					else
 					{
-						this.player.LastCall = MahjongCore.CallState.Discard;
-						this.player.DrawCount = this.drawnTile;
-						this.player.AllMelds = 0;
+						this.player.action = MahjongCore.CallState.Discard;
+						this.player.actionTile = this.drawnTile;
+						this.player.actionExtra = 0;
 					}
 				}
 				else
@@ -314,7 +314,7 @@ namespace Mahjong
 									{
 										break;
 									}
-									this.player.SetEffectStage( CallKind.Special );
+									this.player.SetEffectStage( CallKind.Flash );
 									break;
 								}
 								else if(( command == GameData.OpCode.Tsumo ))
@@ -360,7 +360,7 @@ namespace Mahjong
 
 				Game.aiSeatWest.SetAbilityFlags( 769 );
 
-				result = this.player.LastCall;
+				result = this.player.action;
 
 				return result;
 			}
@@ -509,7 +509,7 @@ namespace Mahjong
 			}
 			else
 			{
-				this.player.DrawCount = 0;
+				this.player.actionTile = 0;
 				int			search;
 
               if(( kind == 1 ))
@@ -543,7 +543,7 @@ namespace Mahjong
 					this.callTiles[1] = this.hand.GetMeldTile( 2, selected );
 					this.callTiles[2] = this.hand.GetMeldTile( 3, selected );
 					this.callTiles[3] = this.hand.GetMeldTile( 4, selected );
-					this.player.LastCall = MahjongCore.CallState.ClosedKan;
+					this.player.action = MahjongCore.CallState.ClosedKan;
 					return 0;
 				}
 				else if(( kind == 2 ))
@@ -552,13 +552,13 @@ namespace Mahjong
 					this.callTiles[1] = 0;
 					this.callTiles[2] = 0;
 					this.callTiles[3] = this.hand.GetMeldTile( 4, selected );
-					this.player.LastCall = MahjongCore.CallState.AddedKan;
+					this.player.action = MahjongCore.CallState.AddedKan;
 					return 0;
 				}
 			}
 
-			this.player.DrawCount = tile;
-			this.player.LastCall = MahjongCore.CallState.KanFailed;
+			this.player.actionTile = tile;
+			this.player.action = MahjongCore.CallState.KanFailed;
 			return -1;
 		}
 		public override MahjongCore.CallState DecideWin( FogSource discarder, int tile )
@@ -572,7 +572,7 @@ namespace Mahjong
 				Game.viewController.SetWaitKey( GameData.OpCode.None );
 				Game.viewController.ReadSelectedTile();
 				MahjongCore.CallState		result = MahjongCore.CallState.Pass;
-				this.player.LastCall = result;
+				this.player.action = result;
 				if(( Game.aiSeatWest.GetSelectedMenuItem() == ButtonState2.On ))
 				{
 					return result;
@@ -609,9 +609,9 @@ namespace Mahjong
 								}
 								else if(( ( command == GameData.OpCode.Cancel ) || ( command == GameData.OpCode.Next ) ))
 								{
-									this.player.LastCall = MahjongCore.CallState.Pass;
-									this.player.DrawCount = 0;
-									this.player.AllMelds = 0;
+									this.player.action = MahjongCore.CallState.Pass;
+									this.player.actionTile = 0;
+									this.player.actionExtra = 0;
 									if(( !canWin ))
 									{
 										break;
@@ -621,9 +621,9 @@ namespace Mahjong
 								}
 								else if(( command == GameData.OpCode.Ron ))
 								{
-									this.player.LastCall = MahjongCore.CallState.Ron;
-									this.player.DrawCount = 0;
-									this.player.AllMelds = 0;
+									this.player.action = MahjongCore.CallState.Ron;
+									this.player.actionTile = 0;
+									this.player.actionExtra = 0;
 									break;
 								}
 
@@ -759,7 +759,7 @@ namespace Mahjong
 					}
 				}
 
-				result = this.player.LastCall;
+				result = this.player.action;
 
 				return result;
 			}
@@ -885,21 +885,21 @@ namespace Mahjong
 		}
 		public override MahjongCore.CallState DecideKan( int tile )
 		{
-			this.player.LastCall = MahjongCore.CallState.Pass;
+			this.player.action = MahjongCore.CallState.Pass;
 
 			MahjongCore.CallState		result;
 
-			result = this.player.LastCall;
+			result = this.player.action;
 
 			return result;
 		}
 		public override MahjongCore.CallState DecideRobbingKan( int tile )
 		{
-			this.player.LastCall = MahjongCore.CallState.Pass;
+			this.player.action = MahjongCore.CallState.Pass;
 
 			MahjongCore.CallState		result;
 
-			result = this.player.LastCall;
+			result = this.player.action;
 
 			return result;
 		}
@@ -1016,7 +1016,7 @@ namespace Mahjong
 						{
 							break;
 						}
-						this.player.SetEffectStage( CallKind.Special );
+						this.player.SetEffectStage( CallKind.Flash );
 						break;
 					}
 				}

@@ -53,7 +53,7 @@ namespace Mahjong {
 		// 牌表示用
 		public static void LogDiscard(int[] counts, int drawnTile, int tile) {
 			string text = "HS:";
-			for (int kind = 0; kind < 47; ++kind) {
+			for (int kind = 0; kind < 50; ++kind) {
 				if (counts[kind] != 0) {
 					for (int n = 0; n < counts[kind]; ++n) {
 						text += TileName(kind);

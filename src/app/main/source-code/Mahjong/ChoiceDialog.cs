@@ -110,6 +110,7 @@ namespace Mahjong
 					FrameWait.WaitWithInput( 10 ) ;
 				}
 				visible = false ;
+				Game.sceneManager.senary = null ;
 				Game.sceneManager.RestoreStates() ; // フォーカスを戻す
 				return result ;
 			} catch ( Exception ex ) {

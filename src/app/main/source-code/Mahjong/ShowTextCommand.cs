@@ -44,7 +44,7 @@ namespace Mahjong {
             Game.gameScenes.SendNumber( savedLayout ) ;
             SceneCommand.script.JumpToLabel(choiceTargets[index]) ;
         }
-        public override string GetTypeName () {
+        public string GetTypeName () {
             String typeName = System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.FullName ;
             return typeName ;
         }

@@ -238,7 +238,7 @@ namespace Mahjong
 						gGet += -myScore[hantei];
 					}
 					myScore[CurrentPlayer.Seat] = gGet + (RiichiSticks * 1000) + (PendingDeposits * 1000);
-					aData[0] = CurrentPlayer.CharacterName;
+					aData[0] = CurrentPlayer.Name;
 					Game.aiSeatEast.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
 					WaitScoreDisplay(); // 得点移動開始
 					ApplyScores(myScore);
@@ -281,7 +281,7 @@ namespace Mahjong
 					aRes = Game.fonts.Evaluate(this, CurrentPlayer, CurrentPlayer.DoraCount);
 					myScore[CurrentPlayer.Order] = -(aRes.Points + (Honba * 300));
 					myScore[CurrentPlayer.Seat] = aRes.Points + (Honba * 300) + (RiichiSticks * 1000) + (PendingDeposits * 1000);
-					aData[0] = CurrentPlayer.CharacterName;
+					aData[0] = CurrentPlayer.Name;
 					Game.aiSeatEast.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
 					WaitScoreDisplay();
 					ApplyScores(myScore);
@@ -1038,7 +1038,7 @@ namespace Mahjong
 				}
 
 				// ツモで引いた牌の番号
-				int tumoNo = player.DrawCount;
+				int tumoNo = player.actionTile;
 				if (Game.discarding == false)
 				{
 					uint waitTime = 550;
@@ -1098,7 +1098,7 @@ namespace Mahjong
 						}
 						break;
 					case MahjongCore.CallState.Abort:
-						player.DrawCount = tumoMaisu;
+						player.actionTile = tumoMaisu;
 						tumoNo = tumoMaisu;
 						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
 						response = HandleDiscard(tumoNo);
@@ -1134,7 +1134,7 @@ namespace Mahjong
 							return result;
 						}
 						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
-						tumoNo = player.DrawCount;
+						tumoNo = player.actionTile;
 						response = HandleDiscard(tumoNo);
 						if (roundPhase != RoundPhase.playing)
 						{
@@ -1158,7 +1158,7 @@ namespace Mahjong
 						{
 							return result;
 						}
-						tumoNo = player.DrawCount;
+						tumoNo = player.actionTile;
 						if (result == MahjongCore.CallState.Riichi)
 						{
 							player.IsExhaustive = true;
@@ -1177,7 +1177,7 @@ namespace Mahjong
 						// ツモ和了
 						if (player.IsChankan && (player.CurrentCharacter.CurrentFlags & 1 << 9) != 0)
 						{
-							player.SetEffectStage(CallKind.Special);
+							player.SetEffectStage(CallKind.Flash);
 							Game.dealer.ResetAfterAbort();
 							FrameWait.WaitWithInput(500);
 						}
@@ -1350,7 +1350,7 @@ namespace Mahjong
 					return MahjongCore.CallState.Abort;
 				}
 
-				int dt = nr.DrawCount;
+				int dt = nr.actionTile;
 				switch (c2)
 				{
 					case MahjongCore.CallState.Riichi:
@@ -1664,7 +1664,7 @@ namespace Mahjong
 				{
 					return c2;
 				}
-				return HandleDiscard(nr.DrawCount);
+				return HandleDiscard(nr.actionTile);
 			}
 
 			HandAnalyzer hand = nr.Hand;
@@ -2373,7 +2373,7 @@ namespace Mahjong
 				int i = 0;
 				for (; i < 4; i++)
 				{
-					vOut = vOut + players[i].CharacterName + " ";
+					vOut = vOut + players[i].Name + " ";
 				}
 				vOut = vOut + " 起家 " + this.FirstSeat + " 親 " + this.DealerSeat + " s1 " + this.dice1 + " s2 " + this.dice2;
 				DebugLog.AppendLogFile(vOut);
