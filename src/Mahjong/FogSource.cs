@@ -227,6 +227,7 @@ namespace Mahjong
 			character = playerCharacter;
 			pool = playerPool;
 			seat = seatIndex;
+			pool.OnEnter(Game.dealer, this);
 		}
 		public void Deal(int[] tiles)
 		{
@@ -1307,7 +1308,23 @@ namespace Mahjong
 			{
 				Game.roundState.SeatTileModes[this.seat] = DrawMode.Standing;
 			}
-			this.RefreshHand();
+			int[] previous = new int[15];	// 先頭が0なら前回の牌（選べる牌の印も）のまま描き直す
+			if (this.seat == 0)
+			{
+				Game.roundState.ShowTopScores(previous, 0);
+			}
+			else if (this.seat == 1)
+			{
+				Game.roundState.ShowRightScores(previous, 0);
+			}
+			else if (this.seat == 2)
+			{
+				Game.roundState.ShowBottomScores(previous, 0);
+			}
+			else if (this.seat == 3)
+			{
+				Game.roundState.ShowLeftScores(previous, 0);
+			}
 		}
 
 		private string FormatScore(int score)

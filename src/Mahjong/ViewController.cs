@@ -411,9 +411,7 @@ namespace Mahjong
 
         public int ReadSelectedTile()
         {
-            int tile = this.selectedTile;
-            this.selectedTile = 0;
-            return tile;
+            return Interlocked.Exchange(ref this.selectedTile, 0);
         }
 
         public int GetPendingTile()

@@ -117,6 +117,25 @@ namespace AIMJF.Tests
             }
         }
 
+        // 人間の席（起動と同じ TurnController）で、どのモードも最初の「開始」で右クリック（Esc）するとメインメニューへ戻る
+        [Fact]
+        public void CancelOnTheFirstStartReturnsToTheMainMenu()
+        {
+            FieldInfo popup = typeof(ChoiceMenuScreen).GetField("mode", BindingFlags.NonPublic | BindingFlags.Instance);
+            GameData.OpCode[] modes = { GameData.OpCode.TeamBattle, GameData.OpCode.Individual, GameData.OpCode.FreeBattle };
+            ExitCode[] selects = { ExitCode.TeamSelect, ExitCode.CharacterSelect, ExitCode.FreeBattle };
+            for (int i = 0; i < modes.Length; i++)
+            {
+                StartGame(false);
+                Game.pool1 = new TurnController();
+                Game.sortEnabled = false;
+                StartMode(modes[i], selects[i]);
+                TestGame.WaitFor(() => (int)popup.GetValue(Game.aiSeatSouth) == 1);
+                Game.viewController.PushCommand(GameData.OpCode.Cancel);
+                TestGame.WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
+            }
+        }
+
         // 個人戦・団体戦のセーブを枠に書いて読み戻すと同じ続きになる
         [Fact]
         public void SaveSlotReadsBackTheSameRun()

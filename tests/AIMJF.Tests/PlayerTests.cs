@@ -29,6 +29,60 @@ namespace AIMJF.Tests
             Assert.Equal(1, table.ActiveSeat);
         }
 
+        // 打牌を選んでいる間に鳴きの文字の表示が終わっても、手牌（２萬は x=173）のクリックで打牌できる
+        [Fact]
+        public void HumanCanStillClickATileAfterACallEffectEnds()
+        {
+            GameTable table = EngineTests.SeatPlayers(new TilePool[] { new TurnController(), new TileCounter(), new TileCounter(), new TileCounter() });
+            EngineTests.WriteDeal(Dealer + "1p 4p 7p 2s 5s 8s 3m 6m 9m 東 南 西 中" + Others, "中");
+            table.StartRound();
+            int clicked = 0;
+            Thread click = new Thread(() =>
+            {
+                Thread.Sleep(500);
+                Game.aiSeatEast.ShowCallEffect(0, CallKind2.Pon);
+                Game.aiSeatEast.Draw(2.0);
+                Game.aiSeatEast.Draw(0.0);
+                clicked = Game.roundState.GetTileValueAt(173, 440);
+                Game.viewController.PostTile(2 + 2048);
+            });
+            click.Start();
+            table.ProcessTurn();
+            File.Delete("test_data.txt");
+            Assert.Equal(2, clicked % 64);
+        }
+
+        // 窓のスレッドが渡した手牌のクリックは、進行スレッドが読み続けている間も一つも失われない
+        [Fact]
+        public void EveryPostedTileIsRead()
+        {
+            ViewController queue = new ViewController();
+            bool posted = false;
+            int read = 0;
+            Thread flow = new Thread(() =>
+            {
+                while (!posted || queue.GetPendingTile() != 0)
+                {
+                    if (queue.ReadSelectedTile() > 0)
+                    {
+                        read++;
+                    }
+                    queue.ReadCommand();
+                }
+            });
+            flow.Start();
+            for (int i = 0; i < 100000; i++)
+            {
+                queue.PostTile(2 + 2048);
+                while (queue.GetPendingTile() != 0)
+                {
+                }
+            }
+            posted = true;
+            flow.Join();
+            Assert.Equal(100000, read);
+        }
+
         // AI（TileCounter）はテンパイでリーチし、次の AI はリーチの現物を切ってオリる
         [Fact]
         public void AiDeclaresRiichiAndTheNextAiFolds()
