@@ -11,27 +11,9 @@ namespace AIMJF.Tests
         const string Others = "  9p 9p 4p 5p 6p 2s 4s 6s 8s 東 東 南 南  2p 2p 5m 5m 7p 7p 3s 3s 6s 8s 西 西 北";
 
         // 人間の席（TurnController）はツモの後、プレイヤーがクリックするまで待ってその牌を打牌する
+        // 待つ間に鳴きの文字の表示が終わっても、手牌（２萬は x=173）はクリックできる
         [Fact]
         public void HumanDiscardsTheClickedTile()
-        {
-            GameTable table = EngineTests.SeatPlayers(new TilePool[] { new TurnController(), new TileCounter(), new TileCounter(), new TileCounter() });
-            EngineTests.WriteDeal(Dealer + "1p 4p 7p 2s 5s 8s 3m 6m 9m 東 南 西 中" + Others, "中");
-            table.StartRound();
-            Thread click = new Thread(() => { Thread.Sleep(500); Game.viewController.PostTile(2 + 2048); });
-            click.Start();
-            table.ProcessTurn();
-            File.Delete("test_data.txt");
-
-            FogSource human = table.Players[0];
-            Assert.Equal(2, human.SupplyCounts[0] % 64);
-            Assert.Equal(0, human.Hand.TileCounts[2]);
-            Assert.Equal(1, human.Hand.TileCounts[45]);
-            Assert.Equal(1, table.ActiveSeat);
-        }
-
-        // 打牌を選んでいる間に鳴きの文字の表示が終わっても、手牌（２萬は x=173）のクリックで打牌できる
-        [Fact]
-        public void HumanCanStillClickATileAfterACallEffectEnds()
         {
             GameTable table = EngineTests.SeatPlayers(new TilePool[] { new TurnController(), new TileCounter(), new TileCounter(), new TileCounter() });
             EngineTests.WriteDeal(Dealer + "1p 4p 7p 2s 5s 8s 3m 6m 9m 東 南 西 中" + Others, "中");
@@ -50,6 +32,12 @@ namespace AIMJF.Tests
             table.ProcessTurn();
             File.Delete("test_data.txt");
             Assert.Equal(2, clicked % 64);
+
+            FogSource human = table.Players[0];
+            Assert.Equal(2, human.SupplyCounts[0] % 64);
+            Assert.Equal(0, human.Hand.TileCounts[2]);
+            Assert.Equal(1, human.Hand.TileCounts[45]);
+            Assert.Equal(1, table.ActiveSeat);
         }
 
         // 窓のスレッドが渡した手牌のクリックは、進行スレッドが読み続けている間も一つも失われない
