@@ -779,6 +779,12 @@ namespace Mahjong
                 this.ReportError("load_progエラー");
             }
             MessageCommand command = new MessageCommand(this.lineNumber, this.tokenTexts[2]);
+            if ((this.definingBlock == null))
+            {
+                // blockの外では実行できない
+                this.ReportError("load_progエラー");
+                return;
+            }
             this.definingBlock.AddCommand(command);
         }
         
@@ -1125,7 +1131,6 @@ namespace Mahjong
                 {
                     return;
                 }
-                this.tokenIndex = (this.tokenIndex + 1);
             }
         }
     }

@@ -109,11 +109,11 @@ namespace AIMJF.Tests
             Assert.NotNull(sprites[2].texture);
         }
 
-        // 構文エラーはファイル名と行番号つきでログに残り、無いblockは実行されない
+        // 構文エラーはファイル名と行番号つきでログに残り（blockの外のload_progも）、無いblockは実行されない
         [Fact]
         public void ScriptErrorIsLoggedWithItsLine()
         {
-            StartWith("script_error.txt", "@block bad\n@int n\n@if n >= 1 then jump x\n@n = m + 1\n@block_end\n");
+            StartWith("script_error.txt", "@block bad\n@int n\n@if n >= 1 then jump x\n@n = m + 1\n@block_end\n@load_prog \"script_sub.txt\"\n");
             bool showFps = Game.showFps;
             ViewController flow = Game.viewController;
             Game.showFps = true;
@@ -135,6 +135,7 @@ namespace AIMJF.Tests
             string log = File.ReadAllText("MJ_LOG001.txt", Encoding.GetEncoding("Shift_JIS"));
             Assert.Contains("script_error.txt 3: 構文エラー(jump)付近@if n >= 1 then jump x", log);
             Assert.Contains("script_error.txt 4: 構文エラー(変数が有りません)付近@n = m + 1", log);
+            Assert.Contains("script_error.txt 6: 構文エラー(load_progエラー)付近@load_prog \"script_sub.txt\"", log);
             Assert.Contains("nothingのブロックはありません", log);
         }
     }

@@ -90,7 +90,7 @@ namespace Mahjong
                 Variable leftValue;
                 if ((leftValue = SceneCommand.script.FindVariable(this.leftVariable)) == null)
                 {
-                    Game.mainScene.ReportError(this.leftText);
+                    Game.mainScene.ReportError(this.leftVariable);
                     return CommandResult.Next;
                 }
                 if (leftValue.GetKind() == ValueKind.Int)
@@ -110,7 +110,7 @@ namespace Mahjong
                 Variable rightValue;
                 if ((rightValue = SceneCommand.script.FindVariable(this.rightVariable)) == null)
                 {
-                    Game.mainScene.ReportError(this.leftText);
+                    Game.mainScene.ReportError(this.rightVariable);
                     return CommandResult.Next;
                 }
                 if (rightValue.GetKind() == ValueKind.Int)

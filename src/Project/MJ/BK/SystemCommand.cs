@@ -16,7 +16,6 @@ namespace Mahjong
                 this.arguments[i] = values[i];
                 if (values[i] == null)
                 {
-                    this.sceneIndex = i;
                     break;
                 }
             }
