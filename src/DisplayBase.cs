@@ -126,7 +126,7 @@ namespace Mahjong {
 					this.moveElapsed = this.moveElapsed + Mahjong.Game.sceneManager.timer.deltaTime;
 					float x;
 					float y;
-					float ratio = this.moveElapsed / this.moveDuration;
+					float ratio = System.Math.Min(this.moveElapsed / this.moveDuration, 1f);
 					x = (this.moveTarget.X - this.moveStart.X) * ratio + this.moveStart.X;
 					y = (this.moveTarget.Y - this.moveStart.Y) * ratio + this.moveStart.Y;
 					this.location.X = (int) x;

@@ -121,7 +121,7 @@ namespace Mahjong
                 this.menuScene = new MenuScene();
 
                 if (Game.directDevice.CreateDevice(control, false, false) == false) {
-                    ErrorLog.Write("例外発信、cyb_3D.Create()の初期化がエラーです。");
+                    throw new System.Exception("例外発信、cyb_3D.Create()の初期化がエラーです。");
                 }
 
                 this.keyboard = new KeyboardInput(Game.renderer);
@@ -594,6 +594,9 @@ namespace Mahjong
         //描画処理
         public void Render()
         {
+            object lockObject;
+            lockObject = this.syncRoot;
+            System.Threading.Monitor.Enter(lockObject);
             try {
                 if (senary != null) {
                     senary.Draw(frameTime);
@@ -671,6 +674,8 @@ namespace Mahjong
             } catch (System.Exception ex) {
                 ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 throw ex;
+            } finally {
+                System.Threading.Monitor.Exit(lockObject);
             }
         }
 

@@ -6,8 +6,8 @@ namespace App.Audio {
 public class KeyboardInput{
 	public const int PhaseNone=0;
 	public const int PhaseStart=1;
-	public const int PhaseRepeat=2;
-	public const int PhaseEnd=3;
+	public const int PhaseRepeat=3;
+	public const int PhaseEnd=2;
 	//////////////////////////////////////////////////////////////////////////
 	private Control window;
 	private Device device;

@@ -41,6 +41,10 @@ namespace Microsoft.DirectX.DirectSound
         {
         }
 
+        public void SetCurrentPosition(int newPosition)
+        {
+        }
+
         public void Dispose()
         {
         }

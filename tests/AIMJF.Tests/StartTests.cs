@@ -19,6 +19,16 @@ namespace AIMJF.Tests
             Assert.Equal(ExitCode.MainMenu, Game.sceneManager.Scene);
             Assert.Equal(GamePhase.Running, Game.sceneManager.State);
 
+            // 描画スレッドが描いている間に画面を切り替えても（進行スレッドと同じ呼び方）、描画は止まらない
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 2000)
+            {
+                Game.sceneManager.ChangeScene(ExitCode.Loading);
+                Game.sceneManager.ChangeScene(ExitCode.MainMenu);
+            }
+            Assert.Equal(GamePhase.Running, Game.sceneManager.State);
+            Assert.False(Game.renderer.ExitRequested);
+
             // 終了ボタン（336,430）をマウスで押して離す
             Thread.Sleep(500);
             Game.mouse.Press(380, 445, MouseButtons.Left);

@@ -30,6 +30,7 @@ namespace App.Audio
                 this.buffers[soundNo] = buffer;
             }
             buffer.Stop();
+            buffer.SetCurrentPosition(0);
             if (loop)
             {
                 buffer.Play(0, BufferPlayFlags.Looping);

@@ -31,8 +31,10 @@ namespace App.Audio
 			// ラジアンを求める処理
 			if(dmCalc.X>0){
 				flRt = (float)(-Math.Atan( dmCalc.Z / dmCalc.X) + Math.PI/2);
-			}else {
+			}else if(dmCalc.X<0){
 				flRt = (float)(-Math.Atan( dmCalc.Z / dmCalc.X) - Math.PI/2);
+			}else {
+				flRt = (dmCalc.Z<0) ? (float)Math.PI : 0f;
 			}
 			return(flRt);
 		}

@@ -37,9 +37,9 @@ namespace Mahjong {
 		// 説明メッセージ切り替え
 		public void SetTile(int tile) {
 			lock (syncRoot) {
-				text = null;
 				tile = Rules.Normalize(tile);
 				if (currentTile != tile) {
+					text = null;
 					if (tile != 0) {
 						// 説明メッセージ
 						text = Game.pool1.GetName(tile);
