@@ -70,7 +70,6 @@ namespace Mahjong
 				this.Invoke(handler, new object[] { text });
 				return;
 			}
-			statusSuffix = "";
 			Game.renderer.Text = text + statusSuffix;
 	
 			return;
