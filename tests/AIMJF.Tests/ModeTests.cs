@@ -37,25 +37,40 @@ namespace AIMJF.Tests
         }
 
         // 自由対戦：選んだ４人で１試合を終わりまで打ち、精算した点数（合計０）が操作キャラの自由対戦の合計に加わる
+        // 強さが「弱い」なら結果のポップアップでリトライが押せ、「次へ」で２回戦に進む
         [Fact]
         public void FreeBattlePlaysOneMatchAndAddsTheScore()
         {
-            StartGame(true);
+            StartGame(false);
+            FieldInfo popup = typeof(ChoiceMenuScreen).GetField("mode", BindingFlags.NonPublic | BindingFlags.Instance);
+            FieldInfo retry = typeof(ChoiceMenuScreen).GetField("retryButton", BindingFlags.NonPublic | BindingFlags.Instance);
+            GameData.SlotKind difficulty = Game.viewController.GetDifficulty();
+            Game.viewController.SetDifficulty(GameData.SlotKind.Slot13);
             int before = Game.gameRules.GetScore(0);
             StartMode(GameData.OpCode.FreeBattle, ExitCode.FreeBattle);
-            TestGame.WaitFor(() => Game.sceneManager.Scene == ExitCode.Menu);
-            int total = 0;
-            foreach (CardData card in new CardData[] { CardData.Card1, CardData.Card2, CardData.Card17, CardData.Card10 })
+            try
             {
-                total += Game.config.GetById(card).ExtraC;
+                TestGame.WaitFor(() => (int)popup.GetValue(Game.aiSeatSouth) == 2);
+                int total = 0;
+                foreach (CardData card in new CardData[] { CardData.Card1, CardData.Card2, CardData.Card17, CardData.Card10 })
+                {
+                    total += Game.config.GetById(card).ExtraC;
+                }
+                Assert.Equal(0, total);
+                Assert.Equal(before + Game.config.GetById(CardData.Card1).ExtraC, Game.gameRules.GetScore(0));
+                Mahjong.SaveData reloaded = new Mahjong.SaveData();
+                reloaded.Load();
+                Assert.Equal(Game.gameRules.GetScore(0), reloaded.GetScore(0));
+                Assert.NotEqual(ButtonState.Disabled, ((Mahjong.Button)retry.GetValue(Game.aiSeatSouth)).GetState());
+                Game.viewController.PushCommand(GameData.OpCode.Next);
+                TestGame.WaitFor(() => Game.viewController.round == 2 || Game.sceneManager.Scene == ExitCode.Menu);
+                Assert.Equal(2, Game.viewController.round);
             }
-            Assert.Equal(0, total);
-            Assert.Equal(before + Game.config.GetById(CardData.Card1).ExtraC, Game.gameRules.GetScore(0));
-            Mahjong.SaveData reloaded = new Mahjong.SaveData();
-            reloaded.Load();
-            Assert.Equal(Game.gameRules.GetScore(0), reloaded.GetScore(0));
-            Game.viewController.PushCommand(GameData.OpCode.Back);
-            TestGame.WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
+            finally
+            {
+                EndMode();
+                Game.viewController.SetDifficulty(difficulty);
+            }
         }
 
         // 個人戦：サンプルの19回戦を打ち、４人の獲得点（合計０）と全員の順位が個人戦の記録に入る

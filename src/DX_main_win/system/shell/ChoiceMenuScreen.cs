@@ -612,7 +612,7 @@ namespace Mahjong
 				descriptionLabel1.SetBounds(x, titleY + (rowSpacing * 2), 150, 60);				// システムコンフィグ,選択肢1の説明のテキストを表示
 				descriptionLabel2.SetBounds(x, titleY + (rowSpacing * 3), 150, 60);				// システムコンフィグ,選択肢2の説明のテキストを表示
 				descriptionLabel3.SetBounds(x, titleY + (rowSpacing * 4), 150, 60);				// システムコンフィグ,選択肢3の説明のテキストを表示
-				descriptionLabel4.SetBounds(x, titleY + (rowSpacing * 5) + 10, 150, 60);				// システムコンフィグ,選択肢4の説明のテキストを表示
+				descriptionLabel4.SetBounds(x, titleY + (rowSpacing * 5), 150, 60);				// システムコンフィグ,選択肢4の説明のテキストを表示
 				
 				pictures.Add(background);
 				pictures.Add(frameTop);
@@ -634,7 +634,6 @@ namespace Mahjong
 				
 				loadButton.SetState(ButtonState.Disabled);						// ロードが使えるのは二選択肢のみに限定
 				saveButton.SetState(ButtonState.Disabled);						// セーブが使えるのは二選択肢のみに限定
-				retryButton.SetState(ButtonState.Disabled);
 				
 				nextButton.SetState(ButtonState.Normal);						// 次へ
 				

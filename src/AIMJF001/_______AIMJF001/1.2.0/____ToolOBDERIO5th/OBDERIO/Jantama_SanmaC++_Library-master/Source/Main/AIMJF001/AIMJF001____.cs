@@ -54,7 +54,7 @@ namespace Mahjong
 				Game.dealer.ApplyPlayerAction(null, characters[2], Game.pool3, 2);
 				Game.dealer.ApplyPlayerAction(null, characters[3], Game.pool4, 3);
 				// 終了
-				if(!Game.viewController.IsClosing())
+				while(!Game.viewController.IsClosing())
 				{
 					// 初期化
 					Game.discardPile.SelectedIndex = gameCount;
@@ -94,6 +94,7 @@ namespace Mahjong
 						}
 					}
 					Game.dealer.ResetHandViews();
+					gameCount++;
 				}
 				Game.viewController.RequestExit(ExitCode.Win);
 			}
