@@ -139,6 +139,7 @@ namespace Mahjong {
 				Game.aiSeatWest.labels.Add(constantHeader);
 				Game.aiSeatWest.labels.Add(constantText1);
 				Game.aiSeatWest.labels.Add(constantText2);
+				Game.aiSeatWest.labels.Add(constantText3);
 				Game.aiSeatWest.labels.Add(instantTitle);
 				Game.aiSeatWest.labels.Add(remainingLabel);
 			} catch (Exception ex) {
@@ -222,13 +223,13 @@ namespace Mahjong {
 				if (Game.viewController.GetMode() == ExitCode.StoryMode) {
 					for (int seat = 0; seat < 4; seat++) {
 						int index = Game.dealer.GetSeatFromFirst(seat);
-						scorePanels[seat + 1].SetPlayer(players[index].Name, players[seat].ExtraA, players[seat].ExtraB, players[seat].PlayerCounts[0]);
+						scorePanels[seat + 1].SetPlayer(players[index].Name, players[index].ExtraA, players[index].ExtraB, players[index].PlayerCounts[0]);
 					}
 					scorePanels[0].SetPlayer("未定", 0, 1, -20000);
 				} else  {
 					for (int seat = 0; seat < 4; seat++) {
 						int index = Game.dealer.GetSeatFromFirst(seat);
-						scorePanels[seat].SetPlayer(players[index].Name, -20000, -1, players[seat].PlayerCounts[0]);
+						scorePanels[seat].SetPlayer(players[index].Name, -20000, -1, players[index].PlayerCounts[0]);
 					}
 					scorePanels[4].SetPlayer(null, -20000, -1, 0);
 				}

@@ -522,10 +522,10 @@ namespace Mahjong
                     FrameWait.WaitWithInput(10);
                 }
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 ErrorLog.Write(this.ToString(), "RunInputLoop");
-                throw ex;
+                throw;
             }
         }
         
