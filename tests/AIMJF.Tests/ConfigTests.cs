@@ -11,7 +11,7 @@ namespace AIMJF.Tests
 {
     public class ConfigTests
     {
-        // 設定の一行：キー、１６進、名前=値、空欄、項目数を超えた番号
+        // 設定の一行：キー、１６進、名前=値、空欄、項目数を超えた番号、コンマでつなぎ直した行
         [Fact]
         public void ParameterSetReadsALine()
         {
@@ -24,6 +24,7 @@ namespace AIMJF.Tests
             Assert.Equal("Image\\a.png", line.GetString((ConfigField)5));
             Assert.Equal(-1, line.GetIntOrNegative((ConfigField)6));
             Assert.Null(line.GetString((ConfigField)6));
+            Assert.Equal("#C0120,0xff00ff00,792,-100,,Image\\a.png", line.JoinStrings());
         }
 
         // AI麻雀F設定.CFG の行が同じキーの内蔵データを上書きし、#麻雀log でログが有効になる（起動の手順と同じ順に読む）

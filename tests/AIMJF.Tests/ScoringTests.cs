@@ -54,7 +54,7 @@ namespace AIMJF.Tests
             player.Hand.Analyze(0);
             player.Outcome = riichi;
             player.IsRiichi = tsumo;
-            player.IsExhaustive = player.IsChankan = player.IsDoubleRiichi = player.IsTsumoPending = player.IsRonPending = player.IsKan = player.CanDiscard = false;
+            player.IsExhaustive = player.IsChankan = player.IsDoubleRiichi = player.IsTsumoPending = player.IsRonPending = player.IsKan = player.CanDiscard = player.IsFirstTurn = false;
             return Game.fonts.Evaluate(Game.dealer, player, Tiles(tile)[0]);
         }
 
@@ -83,7 +83,7 @@ namespace AIMJF.Tests
             GameTable table = EngineTests.SeatPlayers(new TilePool[] { new WinningSeat(), new WinningSeat(), new WinningSeat(), new WinningSeat() });
             string hands = "1m 1m 1m 9m 9m 9m 1p 1p 1p 9p 9p 9p 東  1m 2m 3m 7m 8m 9m 2p 3p 4p 8p 8p 2s 3s"
                 + "  2m 2m 2m 西 西 西 北 北 北 白 白 白 発  3m 3m 3m 4m 4m 4m 5p 5p 5p 6p 6p 6p 中";
-            EngineTests.WriteDeal(hands, "南 4s");
+            EngineTests.WriteDeal(hands, "南 南 南 西 南 4s");
             table.Honba = 1;
             table.RiichiSticks = 1;
             table.IsTestPending = true;
@@ -99,7 +99,7 @@ namespace AIMJF.Tests
             Assert.Equal(new int[] { 23300, 30500, 23600, 23600 }, Array.ConvertAll(players, p => p.PlayerCounts[0]));
         }
 
-        // 役・符・翻・点数：リーチ・ツモ・平和 20 符、平和ロン 30 符、七対子混一色の満貫、国士無双、役のない手は和了れない
+        // 役・符・翻・点数：リーチ・ツモ・平和 20 符、平和ロン 30 符、最初の巡目の子のツモは地和、七対子混一色の満貫、国士無双、役のない手は和了れない
         [Fact]
         public void KnownHandsGiveKnownPoints()
         {
@@ -116,6 +116,13 @@ namespace AIMJF.Tests
             Assert.Equal(new[] { "平和" }, r.Yaku.ToArray());
             Assert.Equal(30, r.Fu);
             Assert.Equal(1000, r.Points);
+
+            // 鳴きのない最初の巡目に子がツモれば地和
+            Win(child, pinfu, "8s", CallState2.None, true);
+            child.IsFirstTurn = true;
+            r = Game.fonts.Evaluate(Game.dealer, child, Tiles("8s")[0]);
+            Assert.Equal(new[] { "地和" }, r.Yaku.ToArray());
+            Assert.Equal(32000, r.Points);
 
             r = Win(child, "1m 1m 3m 3m 5m 5m 7m 7m 9m 9m 東 東 白", "白", CallState2.None, false);
             Assert.Equal(new[] { "混一色", "七対子" }, r.Yaku.ToArray());

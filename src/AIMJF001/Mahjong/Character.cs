@@ -416,7 +416,7 @@ namespace Mahjong
             ft = statCTable[ku, rowIndex] + unLeft;
             if (ft < -400)
             {
-                ft = 0;
+                ft = -400;
             }
             else if (ft > 400)
             {
@@ -426,7 +426,7 @@ namespace Mahjong
             ft = statDTable[ku, rowIndex] + unLast;
             if (ft < -400)
             {
-                ft = 0;
+                ft = -400;
             }
             else if (ft > 400)
             {
@@ -436,7 +436,7 @@ namespace Mahjong
             ft = statETable[ku, rowIndex] + unStart;
             if (ft < -400)
             {
-                ft = 0;
+                ft = -400;
             }
             else if (ft > 400)
             {

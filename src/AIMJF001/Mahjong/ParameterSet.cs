@@ -181,7 +181,7 @@ namespace Mahjong
             string sm;
             int i;
             sm = "";
-            for (i = 0; i < (int)parameterCount; i++)
+            for (i = 0; i < (int)parameterCount - 1; i++)
             {
                 sm = sm + strings[i] + ",";
             }
@@ -209,12 +209,14 @@ namespace Mahjong
         {
             this.floats[(int)_i] = (float)nu;
             this.uints[(int)_i] = nu;
+            this.ints[(int)_i] = (int)nu;
         }
 
         public void SetFloat(ConfigField _i, float f)
         {
             this.floats[(int)_i] = f;
             this.uints[(int)_i] = (uint)f;
+            this.ints[(int)_i] = (int)f;
         }
 
 

@@ -33,7 +33,7 @@ namespace Mahjong {
 			state.Haitei = player.IsChankan | player.IsDoubleRiichi;
 			state.Rinshan = player.IsTsumoPending;
 			state.Chankan = player.IsRonPending;
-			state.FirstTurn = player.IsKan | player.CanDiscard;
+			state.FirstTurn = (player.IsFirstTurn & player.IsRiichi) | player.CanDiscard;
 			bool riichi = player.Outcome != CallState2.None;
 			this.scorer.Calculate(state, state.IsDone, riichi, player.IsExhaustive, player.IsRiichi);
 			return this.scorer.GetResult();
@@ -99,7 +99,7 @@ namespace Mahjong {
 		}
 
 		public Wind2 GetSeatWind() {
-			return roundWind;
+			return seatWind;
 		}
 
 		public int GetBaseScore() {
