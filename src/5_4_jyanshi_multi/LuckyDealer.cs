@@ -720,7 +720,7 @@ namespace Mahjong
 
 						// 該当処理
 						nn = Game.random.Next(0, 100);
-						if( no2 >= nn )
+						if( no2 > nn )
 						{
 							no1++;
 						}
@@ -1097,7 +1097,7 @@ namespace Mahjong
 					swapped = ExchangeHandTile(tile,best.SeatWind);
 
 					// 採用牌存在しなかった入替２
-					if(tile != 0)
+					if(swapped != 0)
 					{
 						if(tile != swapped)
 						{

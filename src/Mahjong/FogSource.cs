@@ -214,6 +214,7 @@ namespace Mahjong
 				{
 					remainingCounts[MahjongCore.TileData.AllTiles[i]] = 4;
 				}
+				redManUnseen = redPinUnseen = redSouUnseen = true;
 			}
 			catch (System.Exception e)
 			{
@@ -286,6 +287,7 @@ namespace Mahjong
 			{
 				remainingCounts[MahjongCore.TileData.AllTiles[i]] = 4;
 			}
+			redManUnseen = redPinUnseen = redSouUnseen = true;
 
 			for (int i = 0; i < 14; i++)
 			{
@@ -626,7 +628,7 @@ namespace Mahjong
 		{
 			if ((CurrentCharacter.CurrentFlags & 16) > 0)
 			{
-				if ((call == MahjongCore.CallState.Chi) || (call == MahjongCore.CallState.Pon) || (call == MahjongCore.CallState.ClosedKan) || (call == MahjongCore.CallState.AddedKan))
+				if ((call == MahjongCore.CallState.Chi) || (call == MahjongCore.CallState.Pon) || (call == MahjongCore.CallState.ClosedKan) || (call == MahjongCore.CallState.AddedKan) || (call == MahjongCore.CallState.OpenKan))
 				{
 					CurrentCharacter.AddBonus(15);
 					for (int i = 1; i < 4; i++)

@@ -458,7 +458,7 @@ namespace Mahjong
 				{
 					if(markPositions[i] == startIndex)
 					{
-						for(int j = 1; j < markCount; j++)
+						for(int j = i + 1; j < markCount; j++)
 						{
 							markPositions[j - 1] = markPositions[j];
 							markValues[j - 1] = markValues[j];
@@ -569,6 +569,7 @@ namespace Mahjong
 					{
 						if(bbu == markValues[oh]) break;
 					}
+					if(oh < markCount) continue;
 					bbu = TileTables.TileUtil.Normalize(bbu);
 					if(lk.Hand.TileCounts[bbu] != 0)
 					{

@@ -97,6 +97,7 @@ namespace AIMJF.Tests
         }
 
         // 山は 34 種４枚（５は各色１枚が赤）の 136 枚を混ぜたもので、122 枚をツモる
+        // 能力で見た牌（８枚目・４枚目）はツモるまで印が残り、槓の牌の入れ替えに取られない
         [Fact]
         public void WallHoldsTheTilesShuffled()
         {
@@ -118,6 +119,24 @@ namespace AIMJF.Tests
             Assert.Equal(122, wall.GetRemainingCount());
             wall.Initialize();
             Assert.NotEqual(first, wall.Tiles);
+
+            GameTable table = SeatPlayers(new TilePool[] { new TileCounter(), new TileCounter(), new TileCounter(), new TileCounter() });
+            WriteDeal("2p 3p 4p 5p 6p 7p 8p 9p 白 発 北 西 西  1p 2p 3p 4p 5p 6p 7p 8p 9p 西 1s 2s 3s  4s 5s 6s 7s 8s 9s 1p 2p 3p 4p 5p 6p 7p"
+                + "  中 中 中 白 白 白 発 発 発 北 北 北 西", "1m 1m 1m 1m 2m 2m 2m 中 2m");
+            table.StartRound();
+            File.Delete("test_data.txt");
+            FogSource player = table.Players[3];
+            Assert.Equal(45, Game.drawer.PeekSeventh());
+            Game.drawer.DrawTile(player);
+            Game.drawer.PeekFourth();
+            for (int i = 0; i < 4; i++)
+            {
+                Game.drawer.DrawTile(player);
+            }
+            Assert.False(Game.drawer.TryKanOnHead(player));
+            Game.drawer.DrawTile(player);
+            Game.drawer.DrawTile(player);
+            Assert.Equal(45, Game.drawer.DrawTile(player));
         }
 
         // ４人の AI が GameTable で１試合を終わり（８局か誰かの箱割れ）まで打ち、残った供託はトップが取って点数の合計は始めと同じ
@@ -173,6 +192,13 @@ namespace AIMJF.Tests
             Assert.Equal(19 + 256, players[1].SupplyCounts[0]);
             Assert.Equal(1, players[2].Honba);
             Assert.Equal(3, table.ActiveSeat);
+
+            // 次の局の初めは、前の局で見た赤５もまだ見ていない
+            WriteDeal("1s 3s 5s 7s 9s 東 南 西 北 白 発 中 2s  9p 9p 4p 5p 6p 2s 4s 6s 8s 東 東 南 南"
+                + "  2p 2p 5m 5m 7p 7p 3s 3s 6s 8s 西 西 北  1m 2m 3m 4m 5M 6m 7m 8m 9m 1p 2p 3p 9p", "");
+            table.StartRound();
+            File.Delete("test_data.txt");
+            Assert.True(players[0].RedManUnseen);
         }
 
         // 山が尽きた流局：テンパイ２人が 1500 点ずつ受け取り、テンパイの親は続けて１本場
@@ -194,6 +220,17 @@ namespace AIMJF.Tests
             Assert.Equal(0, table.DealerSeat);
             Assert.Equal(1, table.Honba);
             Assert.Equal(0, table.KyokuNumber);
+
+            // 同じ配牌の２本目の流局：点数の履歴は一つずつ後ろへずれる
+            WriteDeal("1m 2m 3m 4m 5M 6m 7m 8m 9m 1p 2p 3p 9p  1s 3s 5s 7s 9s 東 南 西 北 白 発 中 2s"
+                + "  9p 9p 4p 5p 6p 2s 3s 4s 6s 7s 8s 東 東  2p 2p 5m 5m 7p 7p 3s 3s 6s 8s 西 西 北", "");
+            table.RunRound(EndRule.FullGame);
+            File.Delete("test_data.txt");
+            Assert.Equal(28000, players[0].PlayerCounts[0]);
+            Assert.Equal(26500, players[0].PlayerCounts[1]);
+            Assert.Equal(25000, players[0].PlayerCounts[2]);
+            Assert.Equal(22000, players[3].PlayerCounts[0]);
+            Assert.Equal(23500, players[3].PlayerCounts[1]);
         }
     }
 }

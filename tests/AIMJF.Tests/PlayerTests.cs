@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Threading;
 using Mahjong;
@@ -12,6 +13,7 @@ namespace AIMJF.Tests
 
         // 人間の席（TurnController）はツモの後、プレイヤーがクリックするまで待ってその牌を打牌する
         // 待つ間に鳴きの文字の表示が終わっても、手牌（２萬は x=173）はクリックできる
+        // 暗槓と加槓が両方できるときは、槓を押してクリックした牌の槓をする
         [Fact]
         public void HumanDiscardsTheClickedTile()
         {
@@ -38,6 +40,51 @@ namespace AIMJF.Tests
             Assert.Equal(0, human.Hand.TileCounts[2]);
             Assert.Equal(1, human.Hand.TileCounts[45]);
             Assert.Equal(1, table.ActiveSeat);
+
+            // １萬４枚と９筒のポンを持ち、９筒をツモる（１萬は x=151）
+            table = EngineTests.SeatPlayers(new TilePool[] { new TurnController(), new TileCounter(), new TileCounter(), new TileCounter() });
+            EngineTests.WriteDeal("1m 1m 1m 1m 9p 9p 9p 2s 3s 4s 6m 7m 8m  1p 4p 7p 2s 5s 8s 3m 6m 9m 東 南 西 中"
+                + "  2p 2p 4p 5p 6p 3s 4s 6s 8s 東 東 南 南  3p 3p 5m 5m 7p 7p 3s 3s 6s 8s 西 西 北", "9p");
+            table.StartRound();
+            File.Delete("test_data.txt");
+            HandAnalyzer hand = table.Players[0].Hand;
+            for (int i = 0; i < 3; i++)
+            {
+                hand.Remove(19);
+                hand.MeldTiles[0, i] = 19;
+            }
+            hand.MeldKinds[0] = MahjongCore.MeldKind.Pon;
+            hand.MeldSources[0] = 2;
+            hand.MeldCount = 1;
+            Func<int, bool> shown = flag => WaitFor(() => (Game.roundState.GetTileValueAt(151, 440) & flag) != 0);
+            click = new Thread(() =>
+            {
+                shown(2048);
+                Game.viewController.PushCommand(GameData.OpCode.Kan);
+                shown(1024);
+                Game.viewController.PostTile(Game.roundState.GetTileValueAt(151, 440));
+                WaitFor(() => Game.roundState.GetTileValueAt(151, 440) % 64 != 1);
+                if (shown(2048))
+                {
+                    Game.viewController.PostTile(Game.roundState.GetTileValueAt(151, 440));
+                }
+            });
+            click.Start();
+            table.ProcessTurn();
+            click.Join();
+            Assert.Equal(MahjongCore.MeldKind.Pon, hand.MeldKinds[0]);
+            Assert.Equal(MahjongCore.MeldKind.ClosedKan, hand.MeldKinds[1]);
+            Assert.Equal(1, hand.MeldTiles[1, 0] % 64);
+        }
+
+        // 条件が満たされるまで少し待つ（満たされなければ false）
+        static bool WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 50 && !done(); i++)
+            {
+                Thread.Sleep(100);
+            }
+            return done();
         }
 
         // 窓のスレッドが渡した手牌のクリックは、進行スレッドが読み続けている間も一つも失われない

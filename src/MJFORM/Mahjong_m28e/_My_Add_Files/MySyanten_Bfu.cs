@@ -649,6 +649,7 @@ namespace Mahjong
             catch (Exception e)
             {
                 Game.renderer.ErrorMessage = "向聴数テストデータ読込でエラー発生";
+                if (rd != null) rd.Close();
                 ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
                 throw e;
             }

@@ -499,6 +499,8 @@ namespace Mahjong
 						selected = Game.viewController.ReadSelectedTile();
 						if(( selected > 0 ))
 						{
+							selected = MahjongCore.Rules.Normalize( selected );
+							kind = marks[selected];
 							done = true;
 							break;
 						}
@@ -869,7 +871,7 @@ namespace Mahjong
 							done = true;
 						}
 						FrameWait.WaitWithInput( 10 );
-						outcome = 1;
+						outcome = done ? 1 : 0;
 						break;
 					}
 

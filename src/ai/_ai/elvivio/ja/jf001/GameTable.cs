@@ -521,7 +521,7 @@ namespace Mahjong
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				for (int j = 1; j < 4; j++)
+				for (int j = 3; j > 0; j--)
 				{
 					players[i].PlayerCounts[j] = players[i].PlayerCounts[j - 1];
 				}
@@ -2404,6 +2404,7 @@ namespace Mahjong
 		/// </summary>
 		private void LoadDebugData()
 		{
+			StreamReader sr = null;
 			try
 			{
 				Game.drawer.Reset();
@@ -2416,7 +2417,6 @@ namespace Mahjong
 				}
 
 				DebugLog.AppendLogFile("#--- デバッグデータ読込 ----------------");
-				StreamReader sr = null;
 				sr = new StreamReader(fileNa, Encoding.GetEncoding("Shift_JIS"));
 				string a = "";
 				int mae;
@@ -2455,11 +2455,11 @@ namespace Mahjong
 							Game.viewController.SetSlot(GameData.SlotKind.Slot5);
 						}
 
-						if (sprdt[1] == "E_弱い")
+						if (sprdt[2] == "E_弱い")
 						{
 							Game.viewController.SetDifficulty(GameData.SlotKind.Slot13);
 						}
-						else if (sprdt[1] == "E_強い")
+						else if (sprdt[2] == "E_強い")
 						{
 							Game.viewController.SetDifficulty(GameData.SlotKind.Slot15);
 						}
@@ -2642,6 +2642,7 @@ namespace Mahjong
 			catch (Exception ex)
 			{
 				Game.renderer.ErrorMessage = "test_dataファイル読込でエラー発生";
+				if (sr != null) sr.Close();
 				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
