@@ -649,7 +649,10 @@ namespace Mahjong
             catch (Exception e)
             {
                 Game.renderer.ErrorMessage = "向聴数テストデータ読込でエラー発生";
-                if (rd != null) rd.Close();
+                if (rd != null)
+                {
+                    rd.Close();
+                }
                 ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
                 throw e;
             }

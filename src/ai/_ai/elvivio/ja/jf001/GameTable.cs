@@ -2642,7 +2642,10 @@ namespace Mahjong
 			catch (Exception ex)
 			{
 				Game.renderer.ErrorMessage = "test_dataファイル読込でエラー発生";
-				if (sr != null) sr.Close();
+				if (sr != null)
+				{
+					sr.Close();
+				}
 				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
