@@ -60,8 +60,13 @@ namespace AIMJF.Tests
             click = new Thread(() =>
             {
                 shown(2048);
-                Game.viewController.PushCommand(GameData.OpCode.Kan);
-                shown(1024);
+                // 進行スレッドのメニューも同じ待ち行列を読むので、槓の印が出るまで槓を押し直し、残りは捨てる
+                WaitFor(() =>
+                {
+                    Game.viewController.PushCommand(GameData.OpCode.Kan);
+                    return (Game.roundState.GetTileValueAt(151, 440) & 1024) != 0;
+                });
+                Game.viewController.SetWaitKey(GameData.OpCode.None);
                 Game.viewController.PostTile(Game.roundState.GetTileValueAt(151, 440));
                 WaitFor(() => Game.roundState.GetTileValueAt(151, 440) % 64 != 1);
                 if (shown(2048))
