@@ -6,26 +6,25 @@ namespace Mahjong
 	{
 		public ActivateSpriteCommand(int i, string str)
 		{
-			sceneIndex = i;
-			spriteNo = DebugLog.ParseNumber(str);
+			lineNumber = i;
+			layerNo = DebugLog.ParseNumber(str);
 		}
 
-		private int spriteNo;
+		private int layerNo;
 
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
-			Game.gameScenes.Slots[spriteNo].DrawBanners();
+			Game.gameScenes.Slots[layerNo].DrawBanners();
 
 			return CommandResult.Continue;
 		}
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

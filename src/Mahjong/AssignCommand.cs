@@ -16,7 +16,7 @@ namespace Mahjong
 
         public AssignCommand(int index, string target)
         {
-            this.sceneIndex = index;
+            this.lineNumber = index;
             this.targetName = target;
             this.sourceKind = ValueKind.None;
             this.sourceText = null;
@@ -71,11 +71,11 @@ namespace Mahjong
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.sceneIndex;
+            Game.mainScene.LineNumber = this.lineNumber;
             string str = null;
             int num = 0;
             Variable target;
-            if ((target = SceneCommand.script.FindVariable(this.targetName)) == null)
+            if ((target = SceneCommand.currentBlock.FindVariable(this.targetName)) == null)
             {
                 return CommandResult.Next;
             }
@@ -85,7 +85,7 @@ namespace Mahjong
                 source = new IntVariable("int_dummy");
                 if (this.sourceKind == ValueKind.Variable)
                 {
-                    if ((source = SceneCommand.script.FindVariable(this.sourceText)) == null)
+                    if ((source = SceneCommand.currentBlock.FindVariable(this.sourceText)) == null)
                     {
                         return CommandResult.Next;
                     }
@@ -105,7 +105,7 @@ namespace Mahjong
                 source = new StringVariable("string_dummy");
                 if (this.sourceKind == ValueKind.Variable)
                 {
-                    if ((source = SceneCommand.script.FindVariable(this.sourceText)) == null)
+                    if ((source = SceneCommand.currentBlock.FindVariable(this.sourceText)) == null)
                     {
                         return CommandResult.Next;
                     }
@@ -127,7 +127,7 @@ namespace Mahjong
             Variable operand;
             if (this.valueKind == ValueKind.Variable)
             {
-                if ((operand = SceneCommand.script.FindVariable(this.valueText)) == null)
+                if ((operand = SceneCommand.currentBlock.FindVariable(this.valueText)) == null)
                 {
                     return CommandResult.Next;
                 }
@@ -238,8 +238,7 @@ namespace Mahjong
 
         public override string GetTypeName()
         {
-            string fullName = MethodBase.GetCurrentMethod().ReflectedType.FullName;
-            return fullName;
+            return MethodBase.GetCurrentMethod().ReflectedType.FullName;
         }
     }
 }

@@ -6,28 +6,28 @@ namespace Mahjong
 	{
 		public AttachSpriteCommand(int i, string str, string str2, string str3)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 			bannerName = str;
-			spriteNo = DebugLog.ParseNumber(str2);
-			groupNo = DebugLog.ParseNumber(str3);
+			layerNo = DebugLog.ParseNumber(str2);
+			bannerNo = DebugLog.ParseNumber(str3);
 		}
 
 		private string bannerName;
 
-		private int spriteNo;  //no
-		private int groupNo; //GNo
+		private int layerNo;
+		private int bannerNo;
 
 
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
-			BannerData banner = Game.mainScene.textSettings.GetDisplay(bannerName);
+			BannerData banner = Game.mainScene.displayRegistry.GetDisplay(bannerName);
 			
 			if (banner!=null )
 			{
-				Game.gameScenes.Slots[spriteNo].ShowBanner(groupNo, banner);
+				Game.gameScenes.Slots[layerNo].ShowBanner(bannerNo, banner);
 			}
 
 			return CommandResult.Continue;
@@ -36,8 +36,7 @@ namespace Mahjong
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

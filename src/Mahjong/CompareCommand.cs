@@ -20,7 +20,7 @@ namespace Mahjong
 
         public CompareCommand(int index)
         {
-            this.sceneIndex = index;
+            this.lineNumber = index;
             this.operatorKind = TokenKind.Equal;
             this.trueJumpKind = TokenKind.Goto;
             this.falseJumpKind = TokenKind.Goto;
@@ -83,12 +83,12 @@ namespace Mahjong
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.sceneIndex;
+            Game.mainScene.LineNumber = this.lineNumber;
             ValueKind left = this.leftKind;
             if (this.leftKind == ValueKind.Variable)
             {
                 Variable leftValue;
-                if ((leftValue = SceneCommand.script.FindVariable(this.leftVariable)) == null)
+                if ((leftValue = SceneCommand.currentBlock.FindVariable(this.leftVariable)) == null)
                 {
                     Game.mainScene.ReportError(this.leftVariable);
                     return CommandResult.Next;
@@ -108,7 +108,7 @@ namespace Mahjong
             if (this.rightKind == ValueKind.Variable)
             {
                 Variable rightValue;
-                if ((rightValue = SceneCommand.script.FindVariable(this.rightVariable)) == null)
+                if ((rightValue = SceneCommand.currentBlock.FindVariable(this.rightVariable)) == null)
                 {
                     Game.mainScene.ReportError(this.rightVariable);
                     return CommandResult.Next;
@@ -186,7 +186,7 @@ namespace Mahjong
                     }
                     else
                     {
-                        SceneCommand.script.JumpToLabel(this.trueLabel);
+                        SceneCommand.currentBlock.JumpToLabel(this.trueLabel);
                     }
                 }
             }
@@ -198,7 +198,7 @@ namespace Mahjong
                 }
                 else
                 {
-                    SceneCommand.script.JumpToLabel(this.falseLabel);
+                    SceneCommand.currentBlock.JumpToLabel(this.falseLabel);
                 }
             }
             return CommandResult.Next;

@@ -6,7 +6,7 @@ namespace Mahjong
 	{
 		public ExitCommand(int i)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 		}
 		override public CommandResult Execute()
 		{
@@ -16,8 +16,7 @@ namespace Mahjong
 		}
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

@@ -6,26 +6,25 @@ namespace Mahjong
 	{
 		public HideSpriteCommand(int i, string s2)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 
-			spriteNo = DebugLog.ParseNumber(s2);
+			lineCount = DebugLog.ParseNumber(s2);
 		}
 
-		private int spriteNo;
+		private int lineCount;
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
-			Game.gameScenes.SendNumber(spriteNo);
+			Game.gameScenes.SetVisibleLines(lineCount);
 
 			return CommandResult.Continue;
 		}
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

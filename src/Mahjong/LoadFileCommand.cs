@@ -6,27 +6,26 @@ namespace Mahjong
 	{
 		public LoadFileCommand(int i, string str)
 		{
-			sceneIndex = i;
-			fileName = str;
+			lineNumber = i;
+			blockName = str;
 		}
 
-		private string fileName;
+		private string blockName;
 
 
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
-			Game.mainScene.Call(fileName );
+			Game.mainScene.Call(blockName );
 
 			return CommandResult.Continue;
 		}
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

@@ -9,21 +9,20 @@ namespace Mahjong
 
         public MessageCommand(int index, string script)
         {
-            this.sceneIndex = index;
+            this.lineNumber = index;
             this.scriptName = script;
         }
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.sceneIndex;
+            Game.mainScene.LineNumber = this.lineNumber;
             Game.mainScene.LoadScript(this.scriptName);
             return CommandResult.Next;
         }
 
         public override string GetTypeName()
         {
-            string fullName = MethodBase.GetCurrentMethod().ReflectedType.FullName;
-            return fullName;
+            return MethodBase.GetCurrentMethod().ReflectedType.FullName;
         }
     }
 }

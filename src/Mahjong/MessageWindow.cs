@@ -74,7 +74,7 @@ namespace Mahjong {
             visibleLines = count ;
             this.PosX = linePositions[count, 0] ;
             this.PosY = linePositions[count, 1] ;
-            background.SetSourceRect( 0, 0, 770, 495 - ( 15 - this.visibleLines ) * 30 );
+            background.SetSourceRect( 0, 0, 770, 495 - ( MaxLines - this.visibleLines ) * 30 );
             background.SetOffset( this.PosX, this.PosY );
         }
         public int GetVisibleLines () {

@@ -6,7 +6,7 @@ namespace Mahjong
 	{
 		public PlaceholderCommand(int i, string str, string str2)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 			firstArgument = str;
 			secondArgument = str2;
 		}
@@ -17,15 +17,14 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
 			return CommandResult.Continue;
 		}
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

@@ -6,7 +6,7 @@ namespace Mahjong
 	{
 		public PlayMusicCommand(int i, string s,string s2)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 
 			if (!System.IO.File.Exists(DebugLog.LocalPath(s)))
 			{
@@ -36,7 +36,7 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
 			if (fileName != null)
 			{
@@ -48,8 +48,7 @@ namespace Mahjong
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

@@ -6,9 +6,9 @@ namespace Mahjong
 	{
 		public PlayWaveCommand(int i, string fileName, string loopText)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 
-			waveNo = Game.saveData.Register((GameData.CommandKind)(-1), fileName);
+			waveNo = Game.saveData.Register(GameData.CommandKind.Unset, fileName);
 			if (waveNo > 0)
 			{
 				loop = true;
@@ -39,7 +39,7 @@ namespace Mahjong
 
 			if (waveNo >= 0)
 			{
-				Game.mainScene.LineNumber = sceneIndex;
+				Game.mainScene.LineNumber = lineNumber;
 
 				Game.renderer.PlayWave(waveNo , loop );
 			}
@@ -49,8 +49,7 @@ namespace Mahjong
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

@@ -6,9 +6,9 @@ namespace Mahjong
 	{
 		public PlayWaveOneShotCommand(int i, string fileName)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 
-			waveNo = Game.saveData.Register((GameData.CommandKind)(-1), fileName);
+			waveNo = Game.saveData.Register(GameData.CommandKind.Unset, fileName);
 		}
 
 		private int waveNo;
@@ -21,7 +21,7 @@ namespace Mahjong
 
 			if (waveNo >= 0)
 			{
-				Game.mainScene.LineNumber = sceneIndex;
+				Game.mainScene.LineNumber = lineNumber;
 
 				Game.renderer.PlayWaveOneShot(waveNo);
 			}
@@ -31,8 +31,7 @@ namespace Mahjong
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

@@ -6,11 +6,11 @@ namespace Mahjong
 	{
 		public ProceedCommand(int i)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 		}
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
 
 			Game.mainScene.Return();
@@ -20,8 +20,7 @@ namespace Mahjong
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

@@ -6,7 +6,7 @@ namespace Mahjong
 	{
 		public ReservedCommand(int i, string str)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 			argument = str;
 
 		}
@@ -15,15 +15,14 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
 			return CommandResult.Continue;
 		}
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

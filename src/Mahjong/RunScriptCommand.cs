@@ -6,26 +6,25 @@ namespace Mahjong
 	{
 		public RunScriptCommand(int i, string str)
 		{
-			sceneIndex = i;
-			script = str;
+			lineNumber = i;
+			label = str;
 		}
 
-		private string script;
+		private string label;
 
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
-			SceneCommand.script.JumpToLabel(script);
+			SceneCommand.currentBlock.JumpToLabel(label);
 
 			return CommandResult.Continue;
 		}
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

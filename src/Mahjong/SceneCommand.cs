@@ -1,12 +1,12 @@
 namespace Mahjong {
     public class SceneCommand {
-        protected static ScriptBlock script ;
-        protected int sceneIndex ;
+        protected static ScriptBlock currentBlock ;
+        protected int lineNumber ;
         public virtual CommandResult Execute () {
             return CommandResult.Next ;
         }
-        public static void SetAudio ( ScriptBlock block ) {
-            script = block ;
+        public static void SetCurrentBlock ( ScriptBlock block ) {
+            currentBlock = block ;
         }
         // 命令の型名（命令トレース用）
         public virtual string GetTypeName () {

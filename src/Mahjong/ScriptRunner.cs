@@ -45,9 +45,9 @@ namespace Mahjong
         
         ScriptBlock[] callStack;
         
-        public ImageRegistry imageSettings;
+        public ImageRegistry imageRegistry;
         
-        public DisplayRegistry textSettings;
+        public DisplayRegistry displayRegistry;
         
         ShowTextCommand currentMenu;
         
@@ -88,8 +88,8 @@ namespace Mahjong
                 this.callStack[i] = new ScriptBlock();
             }
             this.currentMenu = null;
-            this.imageSettings = new ImageRegistry();
-            this.textSettings = new DisplayRegistry();
+            this.imageRegistry = new ImageRegistry();
+            this.displayRegistry = new DisplayRegistry();
         }
         
         // ブロック間移動
@@ -100,7 +100,7 @@ namespace Mahjong
                 this.currentBlock = this.blocks[name];
                 this.currentBlock.Reset();
                 this.callDepth = 0;
-                SceneCommand.SetAudio(this.currentBlock);
+                SceneCommand.SetCurrentBlock(this.currentBlock);
                 return;
             }
             this.ReportError((name + "のブロックはありません"));
@@ -124,7 +124,7 @@ namespace Mahjong
             this.callDepth = (this.callDepth + 1);
             this.currentBlock = this.blocks[name];
             this.currentBlock.Reset();
-            SceneCommand.SetAudio(this.currentBlock);
+            SceneCommand.SetCurrentBlock(this.currentBlock);
         }
         
         // ブロックリターン
@@ -135,7 +135,7 @@ namespace Mahjong
                 this.callDepth = (this.callDepth - 1);
                 this.currentBlock = this.callStack[this.callDepth].Parent;
                 this.currentBlock.RestoreStateFrom(this.callStack[this.callDepth]);
-                SceneCommand.SetAudio(this.currentBlock);
+                SceneCommand.SetCurrentBlock(this.currentBlock);
             }
         }
         
@@ -160,7 +160,7 @@ namespace Mahjong
         // メニューブロックの実行
         public void ApplyMenuChoice(int num)
         {
-            this.currentMenu.PlaySound(num);
+            this.currentMenu.SelectItem(num);
             this.currentMenu = null;
         }
         
@@ -242,8 +242,7 @@ namespace Mahjong
             }
             else
             {
-                Variable variable = this.globalVariables[name];
-                result = variable;
+                result = this.globalVariables[name];
             }
             return result;
         }
@@ -336,9 +335,7 @@ namespace Mahjong
                                 {
                                     if ((this.tokenKinds[this.tokenIndex] == TokenKind.Message))
                                     {
-                                        int current = this.tokenIndex;
-                                        this.tokenIndex = (current + 1);
-                                        this.BufferMessage(this.tokenTexts[current]);
+                                        this.BufferMessage(this.tokenTexts[this.tokenIndex++]);
                                     }
                                     else
                                     {
@@ -542,7 +539,7 @@ namespace Mahjong
                     this.SkipToNextStatement();
                     return;
                 case TokenKind.Print:
-                    this.ParseText();
+                    this.ParsePrint();
                     this.SkipToNextStatement();
                     return;
                 case TokenKind.LayerClear:
@@ -825,7 +822,7 @@ namespace Mahjong
             {
                 this.ReportError("画像定義エラー");
             }
-            this.imageSettings.Define(this.tokenTexts[2], this.tokenTexts[3], this.tokenTexts[4], this.tokenTexts[5], this.tokenTexts[6], this.tokenTexts[7], this.tokenTexts[8]);
+            this.imageRegistry.Define(this.tokenTexts[2], this.tokenTexts[3], this.tokenTexts[4], this.tokenTexts[5], this.tokenTexts[6], this.tokenTexts[7], this.tokenTexts[8]);
         }
         
         // 表示記録
@@ -839,7 +836,7 @@ namespace Mahjong
             {
                 this.ReportError("表示定義エラー");
             }
-            this.textSettings.Define(this.tokenTexts[2], this.tokenTexts[3], this.tokenTexts[4], this.tokenTexts[5], this.tokenTexts[6]);
+            this.displayRegistry.Define(this.tokenTexts[2], this.tokenTexts[3], this.tokenTexts[4], this.tokenTexts[5], this.tokenTexts[6]);
         }
         
         // 代入命令
@@ -1033,7 +1030,7 @@ namespace Mahjong
             this.definingBlock.AddCommand(command);
         }
         
-        private void ParseText()
+        private void ParsePrint()
         {
             if ((this.commandLine.Count < 4))
             {
@@ -1096,11 +1093,7 @@ namespace Mahjong
             }
             if ((s != null))
             {
-                int index;
-                string[] lines = this.messageLines;
-                index = this.messageCount;
-                this.messageCount = (index + 1);
-                lines[index] = s;
+                this.messageLines[this.messageCount++] = s;
             }
         }
         
@@ -1109,15 +1102,7 @@ namespace Mahjong
         {
             if ((this.errorCount < 50))
             {
-                object[] parts = new object[7];
-                parts[0] = this.fileName;
-                parts[1] = " ";
-                parts[2] = this.lineNumber;
-                parts[3] = ": 構文エラー(";
-                parts[4] = error;
-                parts[5] = ")付近";
-                parts[6] = this.lineText;
-                DebugLog.AppendLogFile(string.Concat(parts));
+                DebugLog.AppendLogFile(this.fileName + " " + this.lineNumber + ": 構文エラー(" + error + ")付近" + this.lineText);
                 this.errorCount = (this.errorCount + 1);
             }
         }
@@ -1127,7 +1112,7 @@ namespace Mahjong
         {
             while ((this.tokenIndex < this.commandLine.Count))
             {
-                if ((this.tokenKinds[((this.tokenIndex = (this.tokenIndex + 1)) - 1)] == TokenKind.EndOfStatement))
+                if ((this.tokenKinds[this.tokenIndex++] == TokenKind.EndOfStatement))
                 {
                     return;
                 }

@@ -24,22 +24,22 @@ namespace Mahjong
             this.mainSlot.OnLoad();
         }
 
-        public void SendText(string text)
+        public void SetSpeaker(string text)
         {
             this.mainSlot.SetLoadingText(text);
         }
 
-        public void SendLines(string[] lines)
+        public void SetMessageLines(string[] lines)
         {
             this.mainSlot.SetLoadingLines(lines);
         }
 
-        public void SendNumber(int number)
+        public void SetVisibleLines(int number)
         {
             this.mainSlot.SetLoadingSpacing(number);
         }
 
-        public int TakeResult()
+        public int GetVisibleLines()
         {
             return this.mainSlot.GetLoadingSpacing();
         }

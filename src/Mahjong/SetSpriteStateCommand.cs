@@ -6,28 +6,27 @@ namespace Mahjong
 	{
 		public SetSpriteStateCommand(int i, string str, string str2)
 		{
-			sceneIndex = i;
-			spriteNo = DebugLog.ParseNumber(str);
-			stateNo =( DebugLog.ParseNumber(str2) );
+			lineNumber = i;
+			layerNo = DebugLog.ParseNumber(str);
+			bannerNo = DebugLog.ParseNumber(str2);
 		}
 
-		private int spriteNo;
-		private int stateNo;
+		private int layerNo;
+		private int bannerNo;
 
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
-			Game.gameScenes.Slots[spriteNo].HideBanner(stateNo);
+			Game.gameScenes.Slots[layerNo].HideBanner(bannerNo);
 
 			return CommandResult.Continue;
 		}
 
 		public override string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

@@ -7,35 +7,34 @@ namespace Mahjong
 	{
 		public ShowMessageCommand( int i, string str )
 		{
-			sceneIndex = i;
-			message = str;
+			lineNumber = i;
+			speakerName = str;
 		}
 
 
 
-		private string message;
-		public String Message
+		private string speakerName;
+		public String SpeakerName
 		{
 			get
 			{
-				return message  ;
+				return speakerName  ;
 			}
 		}
 
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 
-			Game.gameScenes.SendText(message );
+			Game.gameScenes.SetSpeaker(speakerName );
 
 			return CommandResult.Continue;
 		}
 
 		public override  string GetTypeName()
 		{
-			string s = System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
-			return s;
+			return System.Reflection.MethodInfo.GetCurrentMethod().ReflectedType.FullName;
 		}
 
 	}

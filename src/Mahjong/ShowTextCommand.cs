@@ -8,13 +8,13 @@ using Microsoft.DirectX.AudioVideoPlayback ;
 
 namespace Mahjong {
     public class ShowTextCommand : SceneCommand {
-        private int savedLayout ;
+        private int savedLineCount ;
         private string[] messageLines = new string[3] ;
         private string[] choiceLabels = new string[5] ;
         private string[] choiceTargets = new string[5] ;
 
         public ShowTextCommand ( int index, string text ) {
-            this.sceneIndex = index ;
+            this.lineNumber = index ;
             messageLines[0] = text ;
             messageLines[1] = null ;
             messageLines[2] = null ;
@@ -24,9 +24,9 @@ namespace Mahjong {
             choiceTargets[index] = target ;
         }
         public override CommandResult Execute () {
-            Game.mainScene.LineNumber = this.sceneIndex ;
-            savedLayout = Game.gameScenes.TakeResult() ;
-            Game.gameScenes.SendNumber( 3 ) ;
+            Game.mainScene.LineNumber = this.lineNumber ;
+            savedLineCount = Game.gameScenes.GetVisibleLines() ;
+            Game.gameScenes.SetVisibleLines( 3 ) ;
 
             Game.gameScenes.MainSlot.ResetItemStates() ;
             for ( int i = 0; i < 5; i++ ) {
@@ -36,17 +36,16 @@ namespace Mahjong {
             }
             Game.mainScene.SetMenu( this ) ;
 
-            Game.gameScenes.SendLines( messageLines ) ;
+            Game.gameScenes.SetMessageLines( messageLines ) ;
             Game.gameScenes.MainSlot.ApplyItemVisibility( true ) ;
             return CommandResult.Wait ;
         }
-        public void PlaySound ( int index ) {
-            Game.gameScenes.SendNumber( savedLayout ) ;
-            SceneCommand.script.JumpToLabel(choiceTargets[index]) ;
+        public void SelectItem ( int index ) {
+            Game.gameScenes.SetVisibleLines( savedLineCount ) ;
+            SceneCommand.currentBlock.JumpToLabel(choiceTargets[index]) ;
         }
         public string GetTypeName () {
-            String typeName = System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.FullName ;
-            return typeName ;
+            return System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.FullName ;
         }
     }
 }

@@ -4,11 +4,11 @@ namespace Mahjong
 	{
 		public SuspendCommand(int i)
 		{
-			sceneIndex = i;
+			lineNumber = i;
 		}
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = sceneIndex;
+			Game.mainScene.LineNumber = lineNumber;
 			Game.audio.StopPlayback();
 			
 			return CommandResult.Continue;

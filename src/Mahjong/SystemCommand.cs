@@ -5,15 +5,15 @@ namespace Mahjong
 
     public class SystemCommand : SceneCommand
     {
-        private string[] arguments;
+        private string[] lines;
 
         public SystemCommand(int index, string[] values)
         {
-            this.arguments = new string[MessageWindow.MaxLines + 1];
-            this.sceneIndex = index;
+            this.lines = new string[MessageWindow.MaxLines + 1];
+            this.lineNumber = index;
             for (int i = 0; i < values.Length; i++)
             {
-                this.arguments[i] = values[i];
+                this.lines[i] = values[i];
                 if (values[i] == null)
                 {
                     break;
@@ -21,42 +21,41 @@ namespace Mahjong
             }
         }
 
-        public string FirstArgument
+        public string FirstLine
         {
             get
             {
-                return this.arguments[0];
+                return this.lines[0];
             }
         }
 
-        public string SecondArgument
+        public string SecondLine
         {
             get
             {
-                return this.arguments[1];
+                return this.lines[1];
             }
         }
 
-        public string ThirdArgument
+        public string ThirdLine
         {
             get
             {
-                return this.arguments[2];
+                return this.lines[2];
             }
         }
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.sceneIndex;
-            Game.gameScenes.TakeResult();
-            Game.gameScenes.SendLines(this.arguments);
+            Game.mainScene.LineNumber = this.lineNumber;
+            Game.gameScenes.GetVisibleLines();
+            Game.gameScenes.SetMessageLines(this.lines);
             return CommandResult.Wait;
         }
 
         public override string GetTypeName()
         {
-            string fullName = MethodBase.GetCurrentMethod().ReflectedType.FullName;
-            return fullName;
+            return MethodBase.GetCurrentMethod().ReflectedType.FullName;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Mahjong
 
         public TextCommand(int index)
         {
-            this.sceneIndex = index;
+            this.lineNumber = index;
             this.count = 0;
         }
 
@@ -38,14 +38,14 @@ namespace Mahjong
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.sceneIndex;
+            Game.mainScene.LineNumber = this.lineNumber;
             string text = "";
             for (int i = 0; i < this.count; i++)
             {
                 Variable variable;
                 if (this.kinds[i] == ValueKind.Variable)
                 {
-                    if ((variable = SceneCommand.script.FindVariable(this.texts[i])) == null)
+                    if ((variable = SceneCommand.currentBlock.FindVariable(this.texts[i])) == null)
                     {
                         text = text + this.texts[i] + "変数がない";
                     }
@@ -69,8 +69,7 @@ namespace Mahjong
 
         public override string GetTypeName()
         {
-            string fullName = MethodBase.GetCurrentMethod().ReflectedType.FullName;
-            return fullName;
+            return MethodBase.GetCurrentMethod().ReflectedType.FullName;
         }
     }
 }

@@ -102,7 +102,7 @@ namespace AIMJF.Tests
             string[] lines = (string[])Field(window, "lines");
             Assert.Equal(new string[] { "一行目", "　二行目", null }, new string[] { lines[0], lines[1], lines[2] });
             Assert.Equal("【　ニュース　】", Field(window, "speaker"));
-            Assert.Equal(5, Game.gameScenes.TakeResult());
+            Assert.Equal(5, Game.gameScenes.GetVisibleLines());
 
             CharacterSprite[] sprites = (CharacterSprite[])Field(Game.gameScenes.Slots[0], "bannerSprites");
             Assert.Null(sprites[1].texture);
