@@ -16,7 +16,7 @@ namespace Mahjong
         //----- フラグ情報
         private MahjongCore.GameState state;
         //----- 場の情報
-        protected GameTable round;
+        protected GameTable table;
         protected FogSource[] handTiles;
         protected int tileIndex;
         protected FogSource currentTile;
@@ -38,9 +38,9 @@ namespace Mahjong
         public void ResetState()
         {
             this.Wind = MahjongCore.Wind2.East;
-            this.Tsumo = 0;
-            this.Round = 0;
-            this.Bonus = 0;
+            this.KyokuNumber = 0;
+            this.Honba = 0;
+            this.RiichiSticks = 0;
         }
         /*
          * 局の情報初期化
@@ -50,9 +50,9 @@ namespace Mahjong
             try
             {
                 this.state.Reset();
-                this.round = dr;
-                this.handTiles = this.round.GetPlayers();
-                this.Draws = 0;
+                this.table = dr;
+                this.handTiles = this.table.GetPlayers();
+                this.PendingDeposits = 0;
                 for (int i = 0; i < this.seenTiles.Length; i++)
                 {
                     this.seenTiles[i] = 0;
@@ -91,7 +91,7 @@ namespace Mahjong
         {
             try
             {
-                Game.roundState.ShowXMarkers(this.Round, this.Bonus);
+                Game.roundState.ShowXMarkers(this.Honba, this.RiichiSticks);
                 int i;
                 int[] array = new int[18];
                 i = 0;
@@ -157,59 +157,59 @@ namespace Mahjong
                 throw exception;
             }
         }
-        public int Tsumo
+        public int KyokuNumber
         {
             get
             {
-                return this.state.tsumo;
+                return this.state.kyokuNumber;
             }
             set
             {
-                this.state.tsumo = value;
+                this.state.kyokuNumber = value;
             }
         }
-        public int Ron
+        public int FirstSeat
         {
             get
             {
-                return this.state.ron;
+                return this.state.firstSeat;
             }
             set
             {
-                this.state.ron = value;
+                this.state.firstSeat = value;
             }
         }
-        public int Riichi
+        public int DealerSeat
         {
             get
             {
-                return this.state.riichi;
+                return this.state.dealerSeat;
             }
             set
             {
-                this.state.riichi = value;
+                this.state.dealerSeat = value;
             }
         }
-        public int Dora
+        public int DiceSeat
         {
             get
             {
-                return this.state.dora;
+                return this.state.diceSeat;
             }
             set
             {
-                this.state.dora = value;
+                this.state.diceSeat = value;
             }
         }
-        public int Honba
+        public int ActiveSeat
         {
             get
             {
-                return this.state.honba;
+                return this.state.activeSeat;
             }
             set
             {
-                this.state.honba = value;
+                this.state.activeSeat = value;
             }
         }
         public MahjongCore.Wind2 Wind
@@ -223,37 +223,37 @@ namespace Mahjong
                 this.state.wind = value;
             }
         }
-        public int Round
+        public int Honba
         {
             get
             {
-                return this.state.round;
+                return this.state.honba;
             }
             set
             {
-                this.state.round = value;
+                this.state.honba = value;
             }
         }
-        public int Bonus
+        public int RiichiSticks
         {
             get
             {
-                return this.state.bonus;
+                return this.state.riichiSticks;
             }
             set
             {
-                this.state.bonus = value;
+                this.state.riichiSticks = value;
             }
         }
-        public int Draws
+        public int PendingDeposits
         {
             get
             {
-                return this.state.draws;
+                return this.state.pendingDeposits;
             }
             set
             {
-                this.state.draws = value;
+                this.state.pendingDeposits = value;
             }
         }
     }
@@ -301,11 +301,11 @@ namespace Mahjong
             this.hand = tu;
             this.stage = gi;
             this.role = SeatRole.NonDealer;
-            if ((int)this.hand.SeatWind == 0)
+            if (this.hand.SeatWind == MahjongCore.Wind2.East)
             {
                 this.role = SeatRole.Dealer;
             }
-            this.points = tu.PlayerCounts[0];
+            this.points = tu.Scores[0];
             this.threshold = toukei;
             this.rank = tu.DealIndex;
             this.seatScore = Game.tileDrawer.gaps[this.rank];
@@ -674,11 +674,11 @@ namespace Mahjong
         {
             FogSource tu = Game.dealer.GetPlayers()[(int)a];
             FogSource tu2 = Game.dealer.GetPlayers()[(int)b];
-            if (tu.PlayerCounts[0] < tu2.PlayerCounts[0])
+            if (tu.Scores[0] < tu2.Scores[0])
             {
                 return 1;
             }
-            if (tu.PlayerCounts[0] > tu2.PlayerCounts[0])
+            if (tu.Scores[0] > tu2.Scores[0])
             {
                 return -1;
             }

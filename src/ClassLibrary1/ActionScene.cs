@@ -223,13 +223,13 @@ namespace Mahjong {
 				if (Game.viewController.GetMode() == ExitCode.StoryMode) {
 					for (int seat = 0; seat < 4; seat++) {
 						int index = Game.dealer.GetSeatFromFirst(seat);
-						scorePanels[seat + 1].SetPlayer(players[index].Name, players[index].ExtraA, players[index].ExtraB, players[index].PlayerCounts[0]);
+						scorePanels[seat + 1].SetPlayer(players[index].Name, players[index].ExtraA, players[index].ExtraB, players[index].Scores[0]);
 					}
 					scorePanels[0].SetPlayer("未定", 0, 1, -20000);
 				} else  {
 					for (int seat = 0; seat < 4; seat++) {
 						int index = Game.dealer.GetSeatFromFirst(seat);
-						scorePanels[seat].SetPlayer(players[index].Name, -20000, -1, players[index].PlayerCounts[0]);
+						scorePanels[seat].SetPlayer(players[index].Name, -20000, -1, players[index].Scores[0]);
 					}
 					scorePanels[4].SetPlayer(null, -20000, -1, 0);
 				}
@@ -254,7 +254,7 @@ namespace Mahjong {
 					FogSource player = Game.dealer.GetPlayers()[index];
 					tooltips.Remove(scorePanels[rank + 1]);
 					String name = player.Name;
-					scorePanels[rank + 1].SetPlayer(name, player.ExtraA, player.ExtraB, player.PlayerCounts[0]);
+					scorePanels[rank + 1].SetPlayer(name, player.ExtraA, player.ExtraB, player.Scores[0]);
 					tooltips.Add(scorePanels[rank + 1]);
 				}
 			} else  {
@@ -267,7 +267,7 @@ namespace Mahjong {
 						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
 							name = player.SchoolDisplayName;
 						}
-						scorePanels[rank].SetPlayer(name, player.ExtraC, rank + 1, player.PlayerCounts[0]);
+						scorePanels[rank].SetPlayer(name, player.ExtraC, rank + 1, player.Scores[0]);
 						tooltips.Add(scorePanels[rank]);
 					}
 				} else  {
@@ -279,7 +279,7 @@ namespace Mahjong {
 						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
 							name = player.SchoolDisplayName;
 						}
-						scorePanels[rank].SetPlayer(name, -20000, rank + 1, player.PlayerCounts[0]);
+						scorePanels[rank].SetPlayer(name, -20000, rank + 1, player.Scores[0]);
 						tooltips.Add(scorePanels[rank]);
 					}
 				}
@@ -312,7 +312,7 @@ namespace Mahjong {
 		public int GetSeatScore(int rank) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			return player.PlayerCounts[0];
+			return player.Scores[0];
 		}
 		public int GetSeatIndex(int rank) {
 			int index = (int) ranking[rank];
@@ -329,19 +329,19 @@ namespace Mahjong {
 			String label;
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			label = player.PlayerCounts[0].ToString() + "点";
+			label = player.Scores[0].ToString() + "点";
 			return label;
 		}
 		public int GetRankScore(int rank) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			int score = player.PlayerCounts[0];
+			int score = player.Scores[0];
 			return score;
 		}
 		public void AddSeatScore(int rank, int amount) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
-			player.PlayerCounts[0] += amount;
+			player.Scores[0] += amount;
 		}
 		public void AddSeatPoints(int rank, int amount) {
 			int index = (int) ranking[rank];

@@ -20,31 +20,31 @@ namespace Mahjong {
 				this.slotIndex[i]=dx;
 				this.slotFrames[i]=Game.dealer.Players[dx];
 			}
-			int fix=this.slotFrames[0].PlayerCounts[0];
+			int fix=this.slotFrames[0].Scores[0];
 			this.gapRowA[0]=0;
-			this.gapRowA[1]=fix-this.slotFrames[1].PlayerCounts[0];
-			this.gapRowA[2]=fix-this.slotFrames[2].PlayerCounts[0];
-			this.gapRowA[3]=fix-this.slotFrames[3].PlayerCounts[0];
-			fix=this.slotFrames[1].PlayerCounts[0];
-			this.gapRowB[0]=fix-this.slotFrames[0].PlayerCounts[0];
+			this.gapRowA[1]=fix-this.slotFrames[1].Scores[0];
+			this.gapRowA[2]=fix-this.slotFrames[2].Scores[0];
+			this.gapRowA[3]=fix-this.slotFrames[3].Scores[0];
+			fix=this.slotFrames[1].Scores[0];
+			this.gapRowB[0]=fix-this.slotFrames[0].Scores[0];
 			this.gapRowB[1]=0;
-			this.gapRowB[2]=fix-this.slotFrames[2].PlayerCounts[0];
-			this.gapRowB[3]=fix-this.slotFrames[3].PlayerCounts[0];
-			fix=this.slotFrames[2].PlayerCounts[0];
-			this.gapRowC[0]=fix-this.slotFrames[0].PlayerCounts[0];
-			this.gapRowC[1]=fix-this.slotFrames[1].PlayerCounts[0];
+			this.gapRowB[2]=fix-this.slotFrames[2].Scores[0];
+			this.gapRowB[3]=fix-this.slotFrames[3].Scores[0];
+			fix=this.slotFrames[2].Scores[0];
+			this.gapRowC[0]=fix-this.slotFrames[0].Scores[0];
+			this.gapRowC[1]=fix-this.slotFrames[1].Scores[0];
 			this.gapRowC[2]=0;
-			this.gapRowC[3]=fix-this.slotFrames[3].PlayerCounts[0];
-			fix=this.slotFrames[3].PlayerCounts[0];
-			this.gapRowD[0]=fix-this.slotFrames[0].PlayerCounts[0];
-			this.gapRowD[1]=fix-this.slotFrames[1].PlayerCounts[0];
-			this.gapRowD[2]=fix-this.slotFrames[2].PlayerCounts[0];
+			this.gapRowC[3]=fix-this.slotFrames[3].Scores[0];
+			fix=this.slotFrames[3].Scores[0];
+			this.gapRowD[0]=fix-this.slotFrames[0].Scores[0];
+			this.gapRowD[1]=fix-this.slotFrames[1].Scores[0];
+			this.gapRowD[2]=fix-this.slotFrames[2].Scores[0];
 			this.gapRowD[3]=0;
 	   
 			this.gaps[0]=0;
-			this.gaps[1]=this.slotFrames[0].PlayerCounts[0]-this.slotFrames[1].PlayerCounts[0];
-			this.gaps[2]=this.slotFrames[1].PlayerCounts[0]-this.slotFrames[2].PlayerCounts[0];
-			this.gaps[3]=this.slotFrames[2].PlayerCounts[0]-this.slotFrames[3].PlayerCounts[0];
+			this.gaps[1]=this.slotFrames[0].Scores[0]-this.slotFrames[1].Scores[0];
+			this.gaps[2]=this.slotFrames[1].Scores[0]-this.slotFrames[2].Scores[0];
+			this.gaps[3]=this.slotFrames[2].Scores[0]-this.slotFrames[3].Scores[0];
 		}
 		//////////////////////////////////////////////////////
 

@@ -188,7 +188,7 @@ namespace Mahjong
 
         public static bool IsWinningTileCandidate(FogSource source)
         {
-            if (source.Honba > Game.selectedIndex)
+            if (source.DiscardCount > Game.selectedIndex)
             {
                 return false;
             }

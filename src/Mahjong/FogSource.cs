@@ -102,10 +102,10 @@ namespace Mahjong
 
 		public void SetScores(int score)
 		{
-			this.PlayerCounts[0] = score;
-			this.PlayerCounts[1] = score;
-			this.PlayerCounts[2] = score;
-			this.PlayerCounts[3] = score;
+			this.Scores[0] = score;
+			this.Scores[1] = score;
+			this.Scores[2] = score;
+			this.Scores[3] = score;
 		}
 
 		public void SetSeat(int seatIndex)
@@ -142,7 +142,7 @@ namespace Mahjong
 
 				this.IsKan = false;
 				this.IsFirstTurn = true;
-				this.IsFinished = false;
+				this.IsFuriten = false;
 				hasBigWinds = false;
 
 				for (int i = 0; i < discardCounts.Length; i++)
@@ -327,14 +327,14 @@ namespace Mahjong
 				else
 				{
 					if (Game.showTutorial != false) Game.drawer.VerifyWall(0);
-					bool fps = Game.showFps;
-					bool full = Game.fullScreen;
+					bool savedLog = Game.showFps;
+					bool savedFullScreen = Game.fullScreen;
 					Game.showFps = true;
 					Game.fullScreen = true;
 					Game.drawer.LogWall(1);
 					Game.drawer.LogWall(0);
-					Game.showFps = fps;
-					Game.fullScreen = full;
+					Game.showFps = savedLog;
+					Game.fullScreen = savedFullScreen;
 				}
 			}
 		}
@@ -651,7 +651,7 @@ namespace Mahjong
 		{
 			try
 			{
-				this.DoraCount = tile;
+				this.TakenTile = tile;
 
 				this.MarkSeen(tile);
 				hand.SetDrawn(tile);
@@ -718,9 +718,9 @@ namespace Mahjong
 					this.kanPending = false;
 				}
 
-				if ((call != MahjongCore.CallState.Tsumo) && (this.IsExhaustive == true))
+				if ((call != MahjongCore.CallState.Tsumo) && (this.IsIppatsu == true))
 				{
-					this.IsExhaustive = false;
+					this.IsIppatsu = false;
 					Game.messages.SuddenBonus = false;
 				}
 
@@ -745,9 +745,9 @@ namespace Mahjong
 			Game.renderer.PlayWave(12, false);
 
 			discardCounts[MahjongCore.Rules.Normalize(tile)]++;
-			this.SupplyCounts[this.Honba++] = tile;
+			this.Discards[this.DiscardCount++] = tile;
 
-			this.DoraCount = 0;
+			this.TakenTile = 0;
 
 			safety.Recalculate();
 			safety.DumpSafety();
@@ -788,12 +788,12 @@ namespace Mahjong
 		}
 		public void SetDiscardFlag(int flag)
 		{
-			this.SupplyCounts[this.Honba - 1] |= flag;
+			this.Discards[this.DiscardCount - 1] |= flag;
 			this.RefreshHand();
 		}
 		public void ClearDiscardFlag(int flag)
 		{
-			this.SupplyCounts[this.Honba - 1] &= ~flag;
+			this.Discards[this.DiscardCount - 1] &= ~flag;
 			this.RefreshHand();
 		}
 
@@ -804,14 +804,14 @@ namespace Mahjong
 				tile |= 262144;
 			}
 			this.MarkSeen(tile);
-			state.DoraCount = tile;
+			state.TakenTile = tile;
 			hand.SetDrawn(tile);
 			hand.Update(tile);
 			this.RefreshDisplay();
 			this.RefreshHand();
 
 			DebugLog.ReportWaitingTiles(this);
-			this.IsTsumoPending = true;
+			this.IsRinshan = true;
 			MahjongCore.CallState call = this.pool.Decide(tile);
 
 			if (Game.viewController.IsReplay())
@@ -821,13 +821,13 @@ namespace Mahjong
 
 			if (call != MahjongCore.CallState.Tsumo)
 			{
-				this.IsTsumoPending = false;
+				this.IsRinshan = false;
 			}
 
 			if (call == MahjongCore.CallState.Riichi) // リーチ宣言牌ならリーチ宣言
 			{
 				this.Outcome = MahjongCore.CallState2.Riichi;
-				this.PlayerCounts[0] -= 1000;
+				this.Scores[0] -= 1000;
 			}
 
 			this.RefreshHand();
@@ -903,9 +903,9 @@ namespace Mahjong
 		public MahjongCore.CallState CheckRobbingKan(int tile)
 		{
 			this.MarkSeen(tile);
-			this.IsRonPending = true;
+			this.IsChankan = true;
 			MahjongCore.CallState call = this.pool.DecideRobbingKan(tile);
-			this.IsRonPending = false;
+			this.IsChankan = false;
 			return call;
 		}
 		public bool CanRiichi()
@@ -927,7 +927,7 @@ namespace Mahjong
 				}
 			}
 
-			if (this.PlayerCounts[0] < 1000)
+			if (this.Scores[0] < 1000)
 			{
 				return false;
 			}
@@ -959,7 +959,7 @@ namespace Mahjong
 			}
 
 			// 持ち点  1000点以上
-			if (this.PlayerCounts[0] < 1000)
+			if (this.Scores[0] < 1000)
 			{
 				return false;
 			}
@@ -977,20 +977,20 @@ namespace Mahjong
 			tile = MahjongCore.Rules.Normalize(tile);
 			if (this.hand.IsWait(tile))
 			{
-				this.IsFinished = true;
+				this.IsFuriten = true;
 			}
 		}
 
 		public bool CanRon(int tile)
 		{
-			if (this.IsFinished == false)
+			if (this.IsFuriten == false)
 			{
 				tile = MahjongCore.Rules.Normalize(tile);
 
 
 				if (this.hand.IsWait(tile))
 				{
-					if ((this.Outcome != MahjongCore.CallState2.None || this.IsDoubleRiichi || this.IsRonPending || this.CanDiscard))
+					if ((this.Outcome != MahjongCore.CallState2.None || this.IsHoutei || this.IsChankan || this.CanDiscard))
 					{
 						return true;
 					}
@@ -1015,7 +1015,7 @@ namespace Mahjong
 
 			if (this.hand.IsWait(tile))
 			{
-				if ((this.Outcome != MahjongCore.CallState2.None || this.IsTsumoPending || this.IsChankan || this.IsKan))
+				if ((this.Outcome != MahjongCore.CallState2.None || this.IsRinshan || this.IsHaitei || this.IsKan))
 				{
 					return true;
 				}
@@ -1121,11 +1121,11 @@ namespace Mahjong
 		{
 			if (this.Shanten == 0)
 			{
-				for (int i = 0; i < this.Honba; i++)
+				for (int i = 0; i < this.DiscardCount; i++)
 				{
-					if (this.hand.IsWait(MahjongCore.Rules.Normalize(this.SupplyCounts[i])))
+					if (this.hand.IsWait(MahjongCore.Rules.Normalize(this.Discards[i])))
 					{
-						this.IsFinished = true;
+						this.IsFuriten = true;
 						return;
 					}
 				}
@@ -1289,7 +1289,7 @@ namespace Mahjong
 				Game.humanSeat.pictures.Add(this.windSprite);
 
 				this.scoreLabel.displayId = 12 + this.seat;
-				this.scoreLabel.SetText(TextStyle.Normal, this.FormatScore(this.state.PlayerCounts[0]));
+				this.scoreLabel.SetText(TextStyle.Normal, this.FormatScore(this.state.Scores[0]));
 				Game.humanSeat.labels.Add(this.scoreLabel);
 			}
 			catch (System.Exception e)
@@ -1341,7 +1341,7 @@ namespace Mahjong
 			{
 				if (this.seat == 0)
 				{
-					Game.roundState.ShowTopScores(this.Tiles, this.DoraCount);
+					Game.roundState.ShowTopScores(this.Tiles, this.TakenTile);
 				}
 				else if (this.seat == 1)
 				{
@@ -1396,23 +1396,23 @@ namespace Mahjong
 					}
 				}
 
-				if (this.Honba != 0)
+				if (this.DiscardCount != 0)
 				{
 					if (this.seat == 0)
 					{
-						Game.roundState.ShowSeat0Discards(this.SupplyCounts);
+						Game.roundState.ShowSeat0Discards(this.Discards);
 					}
 					else if (this.seat == 1)
 					{
-						Game.roundState.ShowSeat1Discards(this.SupplyCounts);
+						Game.roundState.ShowSeat1Discards(this.Discards);
 					}
 					else if (this.seat == 2)
 					{
-						Game.roundState.ShowSeat2Discards(this.SupplyCounts);
+						Game.roundState.ShowSeat2Discards(this.Discards);
 					}
 					else if (this.seat == 3)
 					{
-						Game.roundState.ShowSeat3Discards(this.SupplyCounts);
+						Game.roundState.ShowSeat3Discards(this.Discards);
 					}
 				}
 
@@ -1726,15 +1726,15 @@ namespace Mahjong
 			}
 		}
 
-		public int[] PlayerCounts
+		public int[] Scores
 		{
 			get
 			{
-				return state.PlayerCounts;
+				return state.Scores;
 			}
 			set
 			{
-				state.PlayerCounts = value;
+				state.Scores = value;
 			}
 		}
 
@@ -1770,27 +1770,27 @@ namespace Mahjong
 			}
 		}
 
-		public bool IsRiichi
+		public bool IsTsumo
 		{
 			get
 			{
-				return state.IsRiichi;
+				return state.IsTsumo;
 			}
 			set
 			{
-				state.IsRiichi = value;
+				state.IsTsumo = value;
 			}
 		}
 
-		public bool IsFinished
+		public bool IsFuriten
 		{
 			get
 			{
-				return state.IsFinished;
+				return state.IsFuriten;
 			}
 			set
 			{
-				state.IsFinished = value;
+				state.IsFuriten = value;
 			}
 		}
 
@@ -1818,30 +1818,6 @@ namespace Mahjong
 			}
 		}
 
-		public bool IsRonPending
-		{
-			get
-			{
-				return state.IsRonPending;
-			}
-			set
-			{
-				state.IsRonPending = value;
-			}
-		}
-
-		public bool IsTsumoPending
-		{
-			get
-			{
-				return state.IsTsumoPending;
-			}
-			set
-			{
-				state.IsTsumoPending = value;
-			}
-		}
-
 		public bool IsChankan
 		{
 			get
@@ -1854,15 +1830,39 @@ namespace Mahjong
 			}
 		}
 
-		public bool IsDoubleRiichi
+		public bool IsRinshan
 		{
 			get
 			{
-				return state.IsDoubleRiichi;
+				return state.IsRinshan;
 			}
 			set
 			{
-				state.IsDoubleRiichi = value;
+				state.IsRinshan = value;
+			}
+		}
+
+		public bool IsHaitei
+		{
+			get
+			{
+				return state.IsHaitei;
+			}
+			set
+			{
+				state.IsHaitei = value;
+			}
+		}
+
+		public bool IsHoutei
+		{
+			get
+			{
+				return state.IsHoutei;
+			}
+			set
+			{
+				state.IsHoutei = value;
 			}
 		}
 
@@ -1890,15 +1890,15 @@ namespace Mahjong
 			}
 		}
 
-		public bool IsExhaustive
+		public bool IsIppatsu
 		{
 			get
 			{
-				return state.IsExhaustive;
+				return state.IsIppatsu;
 			}
 			set
 			{
-				state.IsExhaustive = value;
+				state.IsIppatsu = value;
 			}
 		}
 
@@ -1945,15 +1945,15 @@ namespace Mahjong
 				state.Melds = value;
 			}
 		}
-		public int DoraCount
+		public int TakenTile
 		{
 			get
 			{
-				return state.DoraCount;
+				return state.TakenTile;
 			}
 			set
 			{
-				state.DoraCount = value;
+				state.TakenTile = value;
 			}
 		}
 
@@ -1973,27 +1973,27 @@ namespace Mahjong
 			}
 		}
 
-		public int Honba
+		public int DiscardCount
 		{
 			get
 			{
-				return state.Honba;
+				return state.DiscardCount;
 			}
 			set
 			{
-				state.Honba = value;
+				state.DiscardCount = value;
 			}
 		}
 
-		public int[] SupplyCounts
+		public int[] Discards
 		{
 			get
 			{
-				return state.SupplyCounts;
+				return state.Discards;
 			}
 			set
 			{
-				state.SupplyCounts = value;
+				state.Discards = value;
 			}
 		}
 

@@ -44,7 +44,7 @@ namespace Mahjong
 			}
 			int i;
 			TileUtil.FillArray(this.counts, 0, 34);
-			for (i = 0; i < s.Honba; ++i)
+			for (i = 0; i < s.HandTileCount; ++i)
 			{
 				this.counts[s.Hand[i]]++;
 			}
@@ -344,9 +344,9 @@ namespace Mahjong
 		{
 			if (this.riichi)
 			{
-				bool twice = (this.state.Reaction == CallState2.DoubleRiichi || this.state.Reaction == CallState2.DoubleIppatsu);
+				bool twice = (this.state.RiichiState == CallState2.DoubleRiichi || this.state.RiichiState == CallState2.DoubleIppatsu);
 				AddYaku(r, twice ? "ダブル立直" : "立直", twice ? 2 : 1);
-				if (this.ippatsu || this.state.Reaction == CallState2.Ippatsu || this.state.Reaction == CallState2.DoubleIppatsu) AddYaku(r, "一発", 1);
+				if (this.ippatsu || this.state.RiichiState == CallState2.Ippatsu || this.state.RiichiState == CallState2.DoubleIppatsu) AddYaku(r, "一発", 1);
 			}
 			if (!this.open && this.tsumo) AddYaku(r, "門前清自摸和", 1);
 			if (this.state.Haitei) AddYaku(r, this.tsumo ? "海底摸月" : "河底撈魚", 1);

@@ -4,7 +4,7 @@ using System.Reflection;
 namespace Mahjong
 {
 	/// <summary>団体戦の試合を進めるクラス（3試合×先鋒～大将、持ち点は高校ごとに引き継ぐ）</summary>
-	public class TeamBattleMatch : jd
+	public class TeamBattleMatch : MatchBase
 	{
 		private const int MemberCount = 5;
 		private const int TeamCount = 4;

@@ -4,7 +4,7 @@ using System.Reflection;
 namespace Mahjong
 {
 	/// <summary>対局を進めるクラスの基本（自由対戦・個人戦・団体戦）</summary>
-	public abstract class jd
+	public abstract class MatchBase
 	{
 		/// <summary>対局を行う</summary>
 		public abstract void Execute();

@@ -5,30 +5,30 @@ namespace MahjongCore
 	/// </summary>
 	public struct GameState
 	{
-		public int tsumo;	// 局番号
-		public int ron;		// 起家
-		public int riichi;	// 親
-		public int dora;	// サイコロの席
-		public int honba;	// 手番
+		public int kyokuNumber;	// 局番号
+		public int firstSeat;		// 起家
+		public int dealerSeat;	// 親
+		public int diceSeat;	// サイコロの席
+		public int activeSeat;	// 手番
 		public Wind2 wind;	// 場風
-		public int round;	// 本場
-		public int bonus;	// 供託リーチ棒
-		public int draws;	// この局のリーチ棒
+		public int honba;	// 本場
+		public int riichiSticks;	// 供託リーチ棒
+		public int pendingDeposits;	// この局のリーチ棒
 
 		/// <summary>
 		/// 全て初期化
 		/// </summary>
 		public void Init()
 		{
-			this.tsumo = 0;
-			this.ron = 0;
-			this.riichi = 0;
-			this.dora = 0;
-			this.honba = 0;
+			this.kyokuNumber = 0;
+			this.firstSeat = 0;
+			this.dealerSeat = 0;
+			this.diceSeat = 0;
+			this.activeSeat = 0;
 			this.wind = Wind2.East;
-			this.round = 0;
-			this.bonus = 0;
-			this.draws = 0;
+			this.honba = 0;
+			this.riichiSticks = 0;
+			this.pendingDeposits = 0;
 		}
 
 		/// <summary>
@@ -36,8 +36,8 @@ namespace MahjongCore
 		/// </summary>
 		public void Reset()
 		{
-			this.dora = 0;
-			this.draws = 0;
+			this.diceSeat = 0;
+			this.pendingDeposits = 0;
 		}
 	}
 }

@@ -379,7 +379,7 @@ namespace Mahjong
 		/// <summary>
 		/// 山牌からツモる
 		/// </summary>
-		public virtual int DrawTile(FogSource lk)
+		public virtual int DrawTile(FogSource player)
 		{
 			try
 			{
@@ -520,7 +520,7 @@ namespace Mahjong
 		/// <summary>
 		/// 嶺上牌摸
 		/// </summary>
-		public virtual int DrawFromTail(FogSource lk)
+		public virtual int DrawFromTail(FogSource player)
 		{
 			try
 			{
@@ -555,7 +555,7 @@ namespace Mahjong
 		/// <summary>
 		/// 槓カン牌候補を取得
 		/// </summary>
-		private int PickKanCandidate(FogSource lk)
+		private int PickKanCandidate(FogSource player)
 		{
 			int bbu = 0;
 			int wn = 0;
@@ -571,7 +571,7 @@ namespace Mahjong
 					}
 					if(oh < markCount) continue;
 					bbu = TileTables.TileUtil.Normalize(bbu);
-					if(lk.Hand.TileCounts[bbu] != 0)
+					if(player.Hand.TileCounts[bbu] != 0)
 					{
 						candidateBuffer[wn++] = bbu;
 					}
@@ -593,20 +593,20 @@ namespace Mahjong
 		/// <summary>
 		/// 加槓Ａ
 		/// </summary>
-		public bool TryKanOnHead(FogSource lk)
+		public bool TryKanOnHead(FogSource player)
 		{
-			if(lk.Outcome != MahjongCore.CallState2.None) return false;
+			if(player.Outcome != MahjongCore.CallState2.None) return false;
 			if(endIndex - startIndex + 1 < 4) return false;
 
 			int bbu = TileTables.TileUtil.Normalize(tiles[startIndex + 3]);
-			if(lk.Hand.TileCounts[bbu] != 0)
+			if(player.Hand.TileCounts[bbu] != 0)
 			{
 				tiles[startIndex + 3] |= 0x10000;
 				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 
-			bbu = PickKanCandidate(lk);
+			bbu = PickKanCandidate(player);
 			if(bbu <= 0) return false;
 
 			if(TrySwapTile(startIndex, endIndex + 1, startIndex + 3, bbu))
@@ -620,20 +620,20 @@ namespace Mahjong
 		/// <summary>
 		/// 加槓Ｂ
 		/// </summary>
-		public bool TryKanOnTail(FogSource lk)
+		public bool TryKanOnTail(FogSource player)
 		{
-			if(lk.Outcome != MahjongCore.CallState2.None) return false;
+			if(player.Outcome != MahjongCore.CallState2.None) return false;
 			if(endIndex - startIndex + 1 < 4) return false;
 
 			int bbu = TileTables.TileUtil.Normalize(tiles[rinshanIndex]);
-			if(lk.Hand.TileCounts[bbu] != 0)
+			if(player.Hand.TileCounts[bbu] != 0)
 			{
 				tiles[rinshanIndex] |= 0x10000;
 				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 
-			bbu = PickKanCandidate(lk);
+			bbu = PickKanCandidate(player);
 			if(bbu <= 0) return false;
 
 			if(TrySwapTile(startIndex, endIndex + 1, rinshanIndex, bbu))
@@ -656,29 +656,29 @@ namespace Mahjong
 		/// <summary>
 		/// 加槓Ｄ
 		/// </summary>
-		public bool TryKanOnLast(FogSource lk)
+		public bool TryKanOnLast(FogSource player)
 		{
-			if(lk.Outcome != MahjongCore.CallState2.None) return false;
+			if(player.Outcome != MahjongCore.CallState2.None) return false;
 			if(endIndex - startIndex + 1 < 4) return false;
 
 			int bbu = TileTables.TileUtil.Normalize(tiles[EndIndex]);
-			if(lk.Hand.TileCounts[bbu] != 0)
+			if(player.Hand.TileCounts[bbu] != 0)
 			{
 				tiles[EndIndex] |= 0x10000;
-				lk.SetEffectStage(CallKind.Settle);
-				lk.KanPending = true;
+				player.SetEffectStage(CallKind.Settle);
+				player.KanPending = true;
 				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 
-			bbu = PickKanCandidate(lk);
+			bbu = PickKanCandidate(player);
 			if(bbu <= 0) return false;
 
 			if(TrySwapTile(startIndex, endIndex + 1, EndIndex, bbu))
 			{
 				tiles[EndIndex] |= 0x10000;
-				lk.SetEffectStage(CallKind.Settle);
-				lk.KanPending = true;
+				player.SetEffectStage(CallKind.Settle);
+				player.KanPending = true;
 				Game.dealer.ResetAfterAbort();
 				return true;
 			}
@@ -946,9 +946,9 @@ namespace Mahjong
 				{
 					FogSource fvc = Game.dealer.Players[cf];
 					HandAnalyzer ffc = fvc.Hand;
-					for(int i = 0; i < fvc.Honba; i++)
+					for(int i = 0; i < fvc.DiscardCount; i++)
 					{
-						int bbu = fvc.SupplyCounts[i];
+						int bbu = fvc.Discards[i];
 						if(bbu == 0) break;
 						if((bbu & 0x100) == 0)
 						{
@@ -1030,8 +1030,8 @@ namespace Mahjong
 					string em;
 					em = "#山開始 = " + startIndex + " 山終了 = " + endIndex + " 山嶺 = " + rinshanIndex;
 					DebugLog.AppendLogFile(em);
-					bool attack = Game.showFps;
-					bool defence = Game.fullScreen;
+					bool savedLog = Game.showFps;
+					bool savedFullScreen = Game.fullScreen;
 					Game.showFps = true;
 					Game.fullScreen = true;
 					Game.dealer.Players[0].Hand.DumpHand(Game.dealer.Players[0].Name, lk, 0);
@@ -1040,8 +1040,8 @@ namespace Mahjong
 					Game.dealer.Players[3].Hand.DumpHand(Game.dealer.Players[3].Name, lk, 0);
 					LogWall(1);
 					LogWall(0);
-					Game.showFps = attack;
-					Game.fullScreen = defence;
+					Game.showFps = savedLog;
+					Game.fullScreen = savedFullScreen;
 				}
 			}
 			catch(Exception e)

@@ -7,13 +7,13 @@ namespace State
 	/// </summary>
 	public struct RoundState
 	{
-		public bool IsOpen;				// 門前（暗槓のほかに副露がない）
-		public bool IsDone;				// 鳴いている
+		public bool IsConcealed;				// 門前（暗槓のほかに副露がない）
+		public bool IsOpen;				// 鳴いている
 		public Wind2 Wind;				// 自風
 		public Wind2 RoundWind;			// 場風
-		public int[] Hand;				// 手牌の牌番号（0～Honba-1）、[13] 和了牌
-		public int Honba;				// 手牌の枚数（和了牌を除く）
-		public CallState2 Reaction;		// リーチの状態
+		public int[] Hand;				// 手牌の牌番号（0～HandTileCount-1）、[13] 和了牌
+		public int HandTileCount;				// 手牌の枚数（和了牌を除く）
+		public CallState2 RiichiState;		// リーチの状態
 		public int RedCount;			// 赤５の枚数
 		public int MeldCount;			// 副露の数
 		public int[] MeldTiles;			// 副露の牌番号（順子は一番小さい牌）
@@ -40,12 +40,12 @@ namespace State
 			{
 				Hand[i] = -1;
 			}
+			IsConcealed = false;
 			IsOpen = false;
-			IsDone = false;
 			Wind = Wind2.East;
 			RoundWind = Wind2.East;
-			Honba = 0;
-			Reaction = CallState2.None;
+			HandTileCount = 0;
+			RiichiState = CallState2.None;
 			RedCount = 0;
 			MeldCount = 0;
 			Haitei = false;
@@ -55,25 +55,25 @@ namespace State
 		}
 
 		// チー
-		public void AddPon(int tile)
+		public void AddChi(int tile)
 		{
 			AddMeld(Chi, tile);
 		}
 
 		// ポン
-		public void AddKan(int tile)
+		public void AddPon(int tile)
 		{
 			AddMeld(Pon, tile);
 		}
 
 		// 明槓
-		public void AddRon(int tile)
+		public void AddMinkan(int tile)
 		{
 			AddMeld(Minkan, tile);
 		}
 
 		// 暗槓
-		public void AddChi(int tile)
+		public void AddAnkan(int tile)
 		{
 			AddMeld(Ankan, tile);
 		}

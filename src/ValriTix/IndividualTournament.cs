@@ -9,7 +9,7 @@ using MahjongCore;
 namespace Mahjong
 {
 	/// <summary>試合のほうのクラス</summary>
-	public class IndividualTournament : jd
+	public class IndividualTournament : MatchBase
 	{
 		private const int PrelimLastRound = 20;
 		private const int RoundsPerStage = 10;

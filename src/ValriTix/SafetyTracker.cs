@@ -185,9 +185,9 @@ namespace Mahjong
 					}
 				}
 			}
-			for (int m = 0; m < this.owner.Honba; m++)
+			for (int m = 0; m < this.owner.DiscardCount; m++)
 			{
-				int tile = TileTables.TileUtil.Normalize(this.owner.SupplyCounts[m]);
+				int tile = TileTables.TileUtil.Normalize(this.owner.Discards[m]);
 				this.safety[tile] = 8100;
 			}
 			for (int n = 0; n < this.discardCount; n++)

@@ -154,8 +154,8 @@ namespace AIMJF.Tests
             int lowest = 25000;
             foreach (FogSource player in table.Players)
             {
-                total += player.PlayerCounts[0];
-                lowest = Math.Min(lowest, player.PlayerCounts[0]);
+                total += player.Scores[0];
+                lowest = Math.Min(lowest, player.Scores[0]);
             }
             Assert.Equal(100000, total);
             Assert.True(table.KyokuNumber >= 8 || lowest < 0);
@@ -178,10 +178,10 @@ namespace AIMJF.Tests
 
             FogSource[] players = table.Players;
             Assert.Equal(MahjongCore.CallState2.DoubleRiichi, players[0].Outcome);
-            Assert.Equal(24000, players[0].PlayerCounts[0]);
+            Assert.Equal(24000, players[0].Scores[0]);
             Assert.Equal(1, table.PendingDeposits);
-            Assert.Equal(45 + 128, players[0].SupplyCounts[0]);
-            Assert.True(players[0].IsFinished);
+            Assert.Equal(45 + 128, players[0].Discards[0]);
+            Assert.True(players[0].IsFuriten);
             Assert.False(players[0].CanRon(19));
 
             HandAnalyzer hand = players[2].Hand;
@@ -189,8 +189,8 @@ namespace AIMJF.Tests
             Assert.Equal(19, hand.MeldTiles[0, 0]);
             Assert.Equal(2, hand.MeldSources[0]);
             Assert.Equal(10, hand.GetTileCount());
-            Assert.Equal(19 + 256, players[1].SupplyCounts[0]);
-            Assert.Equal(1, players[2].Honba);
+            Assert.Equal(19 + 256, players[1].Discards[0]);
+            Assert.Equal(1, players[2].DiscardCount);
             Assert.Equal(3, table.ActiveSeat);
 
             // 次の局の初めは、前の局で見た赤５もまだ見ていない
@@ -213,10 +213,10 @@ namespace AIMJF.Tests
             File.Delete("test_data.txt");
 
             FogSource[] players = table.Players;
-            Assert.Equal(26500, players[0].PlayerCounts[0]);
-            Assert.Equal(23500, players[1].PlayerCounts[0]);
-            Assert.Equal(26500, players[2].PlayerCounts[0]);
-            Assert.Equal(23500, players[3].PlayerCounts[0]);
+            Assert.Equal(26500, players[0].Scores[0]);
+            Assert.Equal(23500, players[1].Scores[0]);
+            Assert.Equal(26500, players[2].Scores[0]);
+            Assert.Equal(23500, players[3].Scores[0]);
             Assert.Equal(0, table.DealerSeat);
             Assert.Equal(1, table.Honba);
             Assert.Equal(0, table.KyokuNumber);
@@ -226,11 +226,11 @@ namespace AIMJF.Tests
                 + "  9p 9p 4p 5p 6p 2s 3s 4s 6s 7s 8s 東 東  2p 2p 5m 5m 7p 7p 3s 3s 6s 8s 西 西 北", "");
             table.RunRound(EndRule.FullGame);
             File.Delete("test_data.txt");
-            Assert.Equal(28000, players[0].PlayerCounts[0]);
-            Assert.Equal(26500, players[0].PlayerCounts[1]);
-            Assert.Equal(25000, players[0].PlayerCounts[2]);
-            Assert.Equal(22000, players[3].PlayerCounts[0]);
-            Assert.Equal(23500, players[3].PlayerCounts[1]);
+            Assert.Equal(28000, players[0].Scores[0]);
+            Assert.Equal(26500, players[0].Scores[1]);
+            Assert.Equal(25000, players[0].Scores[2]);
+            Assert.Equal(22000, players[3].Scores[0]);
+            Assert.Equal(23500, players[3].Scores[1]);
         }
     }
 }

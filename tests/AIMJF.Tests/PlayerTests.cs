@@ -36,7 +36,7 @@ namespace AIMJF.Tests
             Assert.Equal(2, clicked % 64);
 
             FogSource human = table.Players[0];
-            Assert.Equal(2, human.SupplyCounts[0] % 64);
+            Assert.Equal(2, human.Discards[0] % 64);
             Assert.Equal(0, human.Hand.TileCounts[2]);
             Assert.Equal(1, human.Hand.TileCounts[45]);
             Assert.Equal(1, table.ActiveSeat);
@@ -136,9 +136,9 @@ namespace AIMJF.Tests
 
             FogSource[] players = table.Players;
             Assert.Equal(MahjongCore.CallState2.DoubleRiichi, players[0].Outcome);
-            Assert.Equal(45 + 128, players[0].SupplyCounts[0]);
+            Assert.Equal(45 + 128, players[0].Discards[0]);
             Assert.Equal(0, players[0].Shanten);
-            Assert.Equal(45, players[1].SupplyCounts[0] % 64);
+            Assert.Equal(45, players[1].Discards[0] % 64);
         }
 
         // AI は役牌の対子があれば、向聴数が進むポンをして鳴いた牌以外を打牌する
@@ -154,8 +154,8 @@ namespace AIMJF.Tests
             HandAnalyzer hand = table.Players[1].Hand;
             Assert.Equal(MahjongCore.MeldKind.Pon, hand.MeldKinds[0]);
             Assert.Equal(45, hand.MeldTiles[0, 0] % 64);
-            Assert.Equal(1, table.Players[1].Honba);
-            Assert.NotEqual(45, table.Players[1].SupplyCounts[0] % 64);
+            Assert.Equal(1, table.Players[1].DiscardCount);
+            Assert.NotEqual(45, table.Players[1].Discards[0] % 64);
             Assert.Equal(2, table.ActiveSeat);
         }
     }

@@ -53,8 +53,8 @@ namespace AIMJF.Tests
             player.Hand.SetTiles(Tiles(hand));
             player.Hand.Analyze(0);
             player.Outcome = riichi;
-            player.IsRiichi = tsumo;
-            player.IsExhaustive = player.IsChankan = player.IsDoubleRiichi = player.IsTsumoPending = player.IsRonPending = player.IsKan = player.CanDiscard = player.IsFirstTurn = false;
+            player.IsTsumo = tsumo;
+            player.IsIppatsu = player.IsHaitei = player.IsHoutei = player.IsRinshan = player.IsChankan = player.IsKan = player.CanDiscard = player.IsFirstTurn = false;
             return Game.fonts.Evaluate(Game.dealer, player, Tiles(tile)[0]);
         }
 
@@ -89,14 +89,14 @@ namespace AIMJF.Tests
             table.IsTestPending = true;
             table.RunRound(EndRule.FullGame);
             FogSource[] players = table.Players;
-            Assert.Equal(new int[] { 24200, 27800, 24500, 24500 }, Array.ConvertAll(players, p => p.PlayerCounts[0]));
+            Assert.Equal(new int[] { 24200, 27800, 24500, 24500 }, Array.ConvertAll(players, p => p.Scores[0]));
             Assert.Equal(1, table.DealerSeat);
 
             EngineTests.WriteDeal(hands, "南 南 南 西 4s");
             table.Honba = 2;
             table.RunRound(EndRule.FullGame);
             File.Delete("test_data.txt");
-            Assert.Equal(new int[] { 23300, 30500, 23600, 23600 }, Array.ConvertAll(players, p => p.PlayerCounts[0]));
+            Assert.Equal(new int[] { 23300, 30500, 23600, 23600 }, Array.ConvertAll(players, p => p.Scores[0]));
         }
 
         // 役・符・翻・点数：リーチ・ツモ・平和 20 符、平和ロン 30 符、最初の巡目の子のツモは地和、七対子混一色の満貫、国士無双、役のない手は和了れない

@@ -176,7 +176,7 @@ namespace Mahjong
 									{
 										break;
 									}
-									this.player.IsFinished = true;
+									this.player.IsFuriten = true;
 									break;
 								}
 							}
@@ -618,7 +618,7 @@ namespace Mahjong
 									{
 										break;
 									}
-									this.player.IsFinished = true;
+									this.player.IsFuriten = true;
 									break;
 								}
 								else if(( command == GameData.OpCode.Ron ))

@@ -5,7 +5,7 @@ namespace Mahjong {
 	public class HandEvaluator2 {
 
 		private HandAnalyzer analyzer;
-		private bool isDone;
+		private bool isOpen;
 		private Wind2 roundWind;
 		private Wind2 seatWind;
 		private CallState2 callState;
@@ -24,43 +24,43 @@ namespace Mahjong {
 
 		public ScoreResult Evaluate(GameTable table, FogSource player, int tile) {
 			analyzer = player.GetHand();
-			isDone = !player.IsConcealed;
+			isOpen = !player.IsConcealed;
 			roundWind = table.WindOfRound;
 			seatWind = player.SeatWind;
 			callState = player.Outcome;
 			includeBonus = true;
 			BuildState(tile);
-			state.Haitei = player.IsChankan | player.IsDoubleRiichi;
-			state.Rinshan = player.IsTsumoPending;
-			state.Chankan = player.IsRonPending;
-			state.FirstTurn = (player.IsFirstTurn & player.IsRiichi) | player.CanDiscard;
+			state.Haitei = player.IsHaitei | player.IsHoutei;
+			state.Rinshan = player.IsRinshan;
+			state.Chankan = player.IsChankan;
+			state.FirstTurn = (player.IsFirstTurn & player.IsTsumo) | player.CanDiscard;
 			bool riichi = player.Outcome != CallState2.None;
-			this.scorer.Calculate(state, state.IsDone, riichi, player.IsExhaustive, player.IsRiichi);
+			this.scorer.Calculate(state, state.IsOpen, riichi, player.IsIppatsu, player.IsTsumo);
 			return this.scorer.GetResult();
 		}
 
 		public ScoreResult Evaluate(HandAnalyzer hand, int tile, bool concealed, Wind2 wind, CallState2 call, bool bonus) {
 			analyzer = hand;
-			isDone = !concealed;
+			isOpen = !concealed;
 			roundWind = Game.dealer.WindOfRound;
 			seatWind = wind;
 			callState = call;
 			includeBonus = bonus;
 			BuildState(tile);
-			this.scorer.Calculate(state, state.IsDone, false, false, false);
+			this.scorer.Calculate(state, state.IsOpen, false, false, false);
 			return this.scorer.GetResult();
 		}
 
 		private void BuildState(int tile) {
 			state.Reset();
-			state.IsOpen = true;
+			state.IsConcealed = true;
 			int i = 0;
 			for (; i < analyzer.MeldCount; ++i) {
 				if (analyzer.MeldKinds[i] != MeldKind.ClosedKan) {
-					state.IsOpen = false;
+					state.IsConcealed = false;
 				}
 			}
-			state.IsDone = isDone;
+			state.IsOpen = isOpen;
 			state.Wind = seatWind;
 			state.RoundWind = roundWind;
 			int count = 0;
@@ -70,8 +70,8 @@ namespace Mahjong {
 				}
 			}
 			state.Hand[13] = ScoreCalculator.TileIndex[TileData.IndexOf[tile % 64]];
-			state.Honba = count;
-			state.Reaction = callState;
+			state.HandTileCount = count;
+			state.RiichiState = callState;
 			state.RedCount = (tile % 64 >= 50) ? 1 : 0;
 			for (i = 0; i < 14; ++i) {
 				if (analyzer.Tiles[i] % 64 >= 50) ++state.RedCount;
@@ -82,17 +82,17 @@ namespace Mahjong {
 			for (i = 0; i < analyzer.MeldCount; ++i) {
 				switch (analyzer.MeldKinds[i]) {
 				case MeldKind.Chi:
-					state.AddPon(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
+					state.AddChi(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
 					break;
 				case MeldKind.Pon:
-					state.AddKan(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
+					state.AddPon(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
 					break;
 				case MeldKind.OpenKan:
 				case MeldKind.AddedKan:
-					state.AddRon(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
+					state.AddMinkan(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
 					break;
 				case MeldKind.ClosedKan:
-					state.AddChi(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
+					state.AddAnkan(ScoreCalculator.TileIndex[analyzer.MeldTiles[i, 0]]);
 					break;
 				}
 			}
@@ -103,7 +103,7 @@ namespace Mahjong {
 		}
 
 		public int GetBaseScore() {
-			if (state.Reaction == CallState2.None) {
+			if (state.RiichiState == CallState2.None) {
 				return analyzer.BaseScore;
 			}
 			if (includeBonus) {

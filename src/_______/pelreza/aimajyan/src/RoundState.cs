@@ -6,33 +6,33 @@ namespace MahjongCore {
 		
 		public int RoundNumber;
 
-		public int[] PlayerCounts;
+		public int[] Scores;
 
 		public Wind2 SeatWind;
 
 		public int TurnCount;
 
-		public bool IsRiichi;
+		public bool IsTsumo;
 
-		public bool IsFinished;
+		public bool IsFuriten;
 
 		public bool IsKan;
 
 		public bool CanDiscard;
 
-		public bool IsRonPending;
-
-		public bool IsTsumoPending;
-
 		public bool IsChankan;
 
-		public bool IsDoubleRiichi;
+		public bool IsRinshan;
+
+		public bool IsHaitei;
+
+		public bool IsHoutei;
 
 		public bool IsFirstTurn;
 
 		public CallState2 Outcome;
 
-		public bool IsExhaustive;
+		public bool IsIppatsu;
 
 		public CallState CallState;
 
@@ -40,44 +40,44 @@ namespace MahjongCore {
 
 		public int[] Melds;
 
-		public int DoraCount;
+		public int TakenTile;
 
-		public int Honba;
+		public int DiscardCount;
 
-		public int[] SupplyCounts;
+		public int[] Discards;
 
 		public void AllocateArrays() {
 			Melds = new int[4];
-			PlayerCounts = new int[4];
-			SupplyCounts = new int[28];
+			Scores = new int[4];
+			Discards = new int[28];
 		}
 		
 		public void Reset(Wind2 wind) {
 			Phase = Phase.Ready;
 			SeatWind = wind;
 			TurnCount = 0;
-			IsRiichi = false;
-			this.IsFinished = false;
+			IsTsumo = false;
+			this.IsFuriten = false;
 			IsKan = false;
 			CanDiscard = true;
-			IsRonPending = false;
-			IsTsumoPending = false;
 			IsChankan = false;
-			IsDoubleRiichi = false;
+			IsRinshan = false;
+			IsHaitei = false;
+			IsHoutei = false;
 			IsFirstTurn = true;
 			Outcome = CallState2.None;
-			IsExhaustive = false;
+			IsIppatsu = false;
 			CallState = CallState.Idle;
 			DrawCount = 0;
 			int i = 0;
 			for (; i < 4; ++i) {
 				Melds[i] = 0;
 			}
-			DoraCount = 0;
-			Honba = 0;
+			TakenTile = 0;
+			DiscardCount = 0;
 			i = 0;
 			for (; i < 28; ++i) {
-				SupplyCounts[i] = 0;
+				Discards[i] = 0;
 			}
 		}
 	}

@@ -10,7 +10,7 @@ namespace Mahjong {
 				text += TileName(player.Tiles[i]);
 			}
 			text += " " + TileName(player.DrawnTile);
-			text += " [" + TileName(player.DoraCount) + "]";
+			text += " [" + TileName(player.TakenTile) + "]";
 			Game.logger.LogStatus(text);
 		}
 
@@ -34,7 +34,7 @@ namespace Mahjong {
 				}
 			}
 			text += " " + TileName(player.DrawnTile);
-			text += " [" + TileName(player.DoraCount) + "]";
+			text += " [" + TileName(player.TakenTile) + "]";
 			text += " [" + TileName(tile) + "]";
 			return text;
 		}
@@ -124,7 +124,7 @@ namespace Mahjong {
 			} else {
 				text += "風不明";
 			}
-			text += player.PlayerCounts[0] + " ";
+			text += player.Scores[0] + " ";
 			return text;
 		}
 	}

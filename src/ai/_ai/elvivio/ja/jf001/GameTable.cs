@@ -149,7 +149,7 @@ namespace Mahjong
 				}
 
 				uint t = 4294705151u;
-				CurrentPlayer.DoraCount &= (int)t;
+				CurrentPlayer.TakenTile &= (int)t;
 
 				// アガリ処理
 				SettleRound(retWz);
@@ -194,7 +194,7 @@ namespace Mahjong
 			{
 				// ツモ和了
 				case RoundPhase.kyoku:
-					CurrentPlayer.GetHand().Analyze(CurrentPlayer.DoraCount);
+					CurrentPlayer.GetHand().Analyze(CurrentPlayer.TakenTile);
 					if (Game.hideCursor)
 					{
 						// デバッグ
@@ -204,16 +204,16 @@ namespace Mahjong
 						}
 						else
 						{
-							CurrentPlayer.GetHand().Add(CurrentPlayer.DoraCount);
+							CurrentPlayer.GetHand().Add(CurrentPlayer.TakenTile);
 							if (CurrentPlayer.GetHand().IsComplete() == false)
 							{
 								DebugLog.AppendLogFile("*****上がり牌ででないのに上がろうとしている");
 							}
-							CurrentPlayer.GetHand().Remove(CurrentPlayer.DoraCount);
+							CurrentPlayer.GetHand().Remove(CurrentPlayer.TakenTile);
 						}
 					}
 					OpenWinnerHand();
-					ScoreResult aRes = Game.fonts.Evaluate(this, CurrentPlayer, CurrentPlayer.DoraCount);
+					ScoreResult aRes = Game.fonts.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
 
 					int gGet = 0;
 					for (int i = 1; i < 4; i++)
@@ -255,7 +255,7 @@ namespace Mahjong
 					break;
 				// ロン和了
 				case RoundPhase.end:
-					CurrentPlayer.GetHand().Analyze(CurrentPlayer.DoraCount);
+					CurrentPlayer.GetHand().Analyze(CurrentPlayer.TakenTile);
 					if (Game.hideCursor)
 					{
 						// デバッグ
@@ -265,12 +265,12 @@ namespace Mahjong
 						}
 						else
 						{
-							CurrentPlayer.GetHand().Add(CurrentPlayer.DoraCount);
+							CurrentPlayer.GetHand().Add(CurrentPlayer.TakenTile);
 							if (CurrentPlayer.GetHand().IsComplete() == false)
 							{
 								DebugLog.AppendLogFile("*****上がり牌ででないのに上がろうとしている");
 							}
-							CurrentPlayer.GetHand().Remove(CurrentPlayer.DoraCount);
+							CurrentPlayer.GetHand().Remove(CurrentPlayer.TakenTile);
 						}
 					}
 
@@ -278,7 +278,7 @@ namespace Mahjong
 					{
 						ichihatsuFrg = true;
 					}
-					aRes = Game.fonts.Evaluate(this, CurrentPlayer, CurrentPlayer.DoraCount);
+					aRes = Game.fonts.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
 					myScore[CurrentPlayer.Order] = -(aRes.Points + (Honba * 300));
 					myScore[CurrentPlayer.Seat] = aRes.Points + (Honba * 300) + (RiichiSticks * 1000) + (PendingDeposits * 1000);
 					aData[0] = CurrentPlayer.Name;
@@ -440,7 +440,7 @@ namespace Mahjong
 			bool fg = false;
 			for (int i = 0; i < 4; i++)
 			{
-				if (players[i].PlayerCounts[0] < 0)
+				if (players[i].Scores[0] < 0)
 				{
 					int uwasaTensu = this.RiichiSticks;
 					if (uwasaTensu > 0)
@@ -523,12 +523,12 @@ namespace Mahjong
 			{
 				for (int j = 3; j > 0; j--)
 				{
-					players[i].PlayerCounts[j] = players[i].PlayerCounts[j - 1];
+					players[i].Scores[j] = players[i].Scores[j - 1];
 				}
 			}
 			for (int i = 0; i < 4; i++)
 			{
-				players[i].PlayerCounts[0] += tensu[i];
+				players[i].Scores[0] += tensu[i];
 			}
 			RefreshScoreBoard();
 		}
@@ -556,12 +556,12 @@ namespace Mahjong
 			{
 				while (Game.viewController.IsClosing() == false)
 				{
-					GameData.OpCode si = Game.viewController.ReadCommand();
-					if (si == GameData.OpCode.Menu)
+					GameData.OpCode op = Game.viewController.ReadCommand();
+					if (op == GameData.OpCode.Menu)
 					{
 						Game.viewController.ProcessPending();
 					}
-					else if (si == GameData.OpCode.Next)
+					else if (op == GameData.OpCode.Next)
 					{
 						break;
 					}
@@ -632,7 +632,7 @@ namespace Mahjong
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				if (players[i].PlayerCounts[0] >= 30000)
+				if (players[i].Scores[0] >= 30000)
 				{
 					return true;
 				}
@@ -656,7 +656,7 @@ namespace Mahjong
 					Game.roundState.DecideCrackPosition(dice1, dice2);
 					Game.drawer.OnTileEvent(dice1, dice2);
 				}
-				seatState.Dora = (Game.dealer.DealerSeat + dice1 + dice2 - 1) % 4;
+				seatState.DiceSeat = (Game.dealer.DealerSeat + dice1 + dice2 - 1) % 4;
 			}
 			catch (Exception ex)
 			{
@@ -981,7 +981,7 @@ namespace Mahjong
 		{
 			try
 			{
-				seatState.Dora = (Game.dealer.DealerSeat + first + second - 1) % 4;
+				seatState.DiceSeat = (Game.dealer.DealerSeat + first + second - 1) % 4;
 				Game.drawer.OnTileEvent(first, second);
 			}
 			catch (Exception ex)
@@ -1024,16 +1024,16 @@ namespace Mahjong
 				// 嶺上牌から取ってくる
 				if (tumoMaisu < 0)
 				{
-					player.IsChankan = true;
+					player.IsHaitei = true;
 					tumoMaisu = -tumoMaisu;
 				}
 
 				result = player.Draw(tumoMaisu);
-				if (player.IsChankan)
+				if (player.IsHaitei)
 				{
 					for (int i = 0; i < 4; i++)
 					{
-						this.players[i].IsDoubleRiichi = true;
+						this.players[i].IsHoutei = true;
 					}
 				}
 
@@ -1076,7 +1076,7 @@ namespace Mahjong
 							}
 						}
 
-						player.IsExhaustive = true;
+						player.IsIppatsu = true;
 						player.Discard(tumoNo + 128);
 						Game.aiSeatEast.ShowCallEffect(player.Seat, CallKind2.Riichi);
 
@@ -1161,7 +1161,7 @@ namespace Mahjong
 						tumoNo = player.actionTile;
 						if (result == MahjongCore.CallState.Riichi)
 						{
-							player.IsExhaustive = true;
+							player.IsIppatsu = true;
 							tumoNo += 128;
 							PendingDeposits += 1;
 						}
@@ -1175,20 +1175,20 @@ namespace Mahjong
 
 					case MahjongCore.CallState.Tsumo:
 						// ツモ和了
-						if (player.IsChankan && (player.CurrentCharacter.CurrentFlags & 1 << 9) != 0)
+						if (player.IsHaitei && (player.CurrentCharacter.CurrentFlags & 1 << 9) != 0)
 						{
 							player.SetEffectStage(CallKind.Flash);
 							Game.dealer.ResetAfterAbort();
 							FrameWait.WaitWithInput(500);
 						}
 						player.Hand.LogHand(false, player, tumoMaisu, 0);
-						player.IsRiichi = true;
+						player.IsTsumo = true;
 						if (Game.drawer.DrawnCount == 1)
 						{
 							player.IsKan = true;
 						}
 
-						if (player.IsExhaustive)
+						if (player.IsIppatsu)
 						{
 							if (player.Outcome == MahjongCore.CallState2.Riichi)
 							{
@@ -1252,13 +1252,13 @@ namespace Mahjong
 					// 四風連打の判定
 					if (Game.drawer.DrawnCount == 4 && player.IsFirstTurn)
 					{
-						int firstTile = players[0].SupplyCounts[0];
-						if (players[0].Honba == 1 && firstTile >= 31 && firstTile <= 37)
+						int firstTile = players[0].Discards[0];
+						if (players[0].DiscardCount == 1 && firstTile >= 31 && firstTile <= 37)
 						{
 							int i = 1;
 							for (; i < 4; i++)
 							{
-								if (players[i].Honba != 1 || players[i].SupplyCounts[0] != firstTile)
+								if (players[i].DiscardCount != 1 || players[i].Discards[0] != firstTile)
 								{
 									break;
 								}
@@ -1272,7 +1272,7 @@ namespace Mahjong
 					}
 
 					// リーチ棒
-					if (aa == MahjongCore.CallState.Riichi && player.PlayerCounts[0] >= 1000)
+					if (aa == MahjongCore.CallState.Riichi && player.Scores[0] >= 1000)
 					{
 						PendingDeposits += 1;
 						if (player.IsFirstTurn)
@@ -1284,7 +1284,7 @@ namespace Mahjong
 							player.Outcome = MahjongCore.CallState2.Riichi;
 						}
 						player.CheckFuriten();
-						player.PlayerCounts[0] -= 1000;
+						player.Scores[0] -= 1000;
 
 						// 自分の得点反映
 						player.RefreshHand();
@@ -1416,7 +1416,7 @@ namespace Mahjong
 						OpenWinnerHand();
 						Game.aiSeatEast.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Tsumo);
 
-						nr.IsRiichi = true;
+						nr.IsTsumo = true;
 						roundPhase = RoundPhase.kyoku;
 						return c2;
 					case MahjongCore.CallState.FourKans:
@@ -1533,9 +1533,9 @@ namespace Mahjong
 			if (retValue == MahjongCore.CallState.Ron)
 			{
 				// 槍槓
-				CurrentPlayer.IsRonPending = true;
+				CurrentPlayer.IsChankan = true;
 				CurrentPlayer.Order = kanPlayer.Seat;
-				CurrentPlayer.DoraCount = dt % 64;
+				CurrentPlayer.TakenTile = dt % 64;
 				OpenWinnerHand();
 				Game.aiSeatEast.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Ron);
 				roundPhase = RoundPhase.end;
@@ -1555,7 +1555,7 @@ namespace Mahjong
 			int tile = dt % 64;
 
 			// 捨て牌に記録（リーチ宣言牌は記録済み）
-			if (player.DoraCount != 0)
+			if (player.TakenTile != 0)
 			{
 				player.Discard(dt);
 			}
@@ -1564,7 +1564,7 @@ namespace Mahjong
 			// フリテン（リーチ前は自分の打牌で見直す）
 			if (player.Outcome == MahjongCore.CallState2.None)
 			{
-				player.IsFinished = false;
+				player.IsFuriten = false;
 			}
 			player.CheckFuriten();
 
@@ -1602,9 +1602,9 @@ namespace Mahjong
 			{
 				// ロン和了（頭ハネ）
 				player.MarkDiscard(MahjongCore.CallState.Ron);
-				winner.DoraCount = tile;
+				winner.TakenTile = tile;
 				winner.Order = player.Seat;
-				if (winner.IsExhaustive)
+				if (winner.IsIppatsu)
 				{
 					if (winner.Outcome == MahjongCore.CallState2.Riichi)
 					{
@@ -1850,7 +1850,7 @@ namespace Mahjong
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				this.players[i].IsExhaustive = false;
+				this.players[i].IsIppatsu = false;
 				this.players[i].CanDiscard = false;
 				this.players[i].IsFirstTurn = false;
 			}
@@ -2078,11 +2078,11 @@ namespace Mahjong
 		{
 			get
 			{
-				return seatState.Tsumo;
+				return seatState.KyokuNumber;
 			}
 			set
 			{
-				seatState.Tsumo = value;
+				seatState.KyokuNumber = value;
 			}
 		}
 
@@ -2090,11 +2090,11 @@ namespace Mahjong
 		{
 			get
 			{
-				return seatState.Ron;
+				return seatState.FirstSeat;
 			}
 			set
 			{
-				seatState.Ron = value;
+				seatState.FirstSeat = value;
 			}
 		}
 
@@ -2102,11 +2102,11 @@ namespace Mahjong
 		{
 			get
 			{
-				return seatState.Riichi;
+				return seatState.DealerSeat;
 			}
 			set
 			{
-				seatState.Riichi = value;
+				seatState.DealerSeat = value;
 			}
 		}
 
@@ -2114,11 +2114,11 @@ namespace Mahjong
 		{
 			get
 			{
-				return seatState.Dora;
+				return seatState.DiceSeat;
 			}
 			set
 			{
-				seatState.Dora = value;
+				seatState.DiceSeat = value;
 			}
 		}
 
@@ -2126,11 +2126,11 @@ namespace Mahjong
 		{
 			get
 			{
-				return seatState.Honba;
+				return seatState.ActiveSeat;
 			}
 			set
 			{
-				seatState.Honba = value;
+				seatState.ActiveSeat = value;
 			}
 		}
 
@@ -2158,11 +2158,11 @@ namespace Mahjong
 		{
 			get
 			{
-				return seatState.Round;
+				return seatState.Honba;
 			}
 			set
 			{
-				seatState.Round = value;
+				seatState.Honba = value;
 			}
 		}
 
@@ -2170,11 +2170,11 @@ namespace Mahjong
 		{
 			get
 			{
-				return seatState.Bonus;
+				return seatState.RiichiSticks;
 			}
 			set
 			{
-				seatState.Bonus = value;
+				seatState.RiichiSticks = value;
 			}
 		}
 
@@ -2182,11 +2182,11 @@ namespace Mahjong
 		{
 			get
 			{
-				return seatState.Draws;
+				return seatState.PendingDeposits;
 			}
 			set
 			{
-				seatState.Draws = value;
+				seatState.PendingDeposits = value;
 			}
 		}
 
@@ -2252,10 +2252,10 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.roundState.ShowSeat0Discards(players[0].SupplyCounts);
-				Game.roundState.ShowSeat1Discards(players[1].SupplyCounts);
-				Game.roundState.ShowSeat2Discards(players[2].SupplyCounts);
-				Game.roundState.ShowSeat3Discards(players[3].SupplyCounts);
+				Game.roundState.ShowSeat0Discards(players[0].Discards);
+				Game.roundState.ShowSeat1Discards(players[1].Discards);
+				Game.roundState.ShowSeat2Discards(players[2].Discards);
+				Game.roundState.ShowSeat3Discards(players[3].Discards);
 			}
 			catch (Exception ex)
 			{
@@ -2382,7 +2382,7 @@ namespace Mahjong
 				vOut = "#基本2 = " + KyokuNumber + " ";
 				for (i = 0; i < 4; i++)
 				{
-					vOut = vOut + players[i].PlayerCounts[0] + " ";
+					vOut = vOut + players[i].Scores[0] + " ";
 				}
 				DebugLog.AppendLogFile(vOut);
 
@@ -2507,7 +2507,7 @@ namespace Mahjong
 						for (l = 0; l < 4; l++)
 						{
 							kazu = int.Parse(sprdt[l + 3]);
-							players[l].PlayerCounts[0] = kazu;
+							players[l].Scores[0] = kazu;
 						}
 					}
 					else if (sprdt[0] == "#基本3")

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Mahjong
 {
-	public class FreeMatchScene : jd
+	public class FreeMatchScene : MatchBase
 	{
 		private const int PlayerCount = 4;
 		private int gameCount;
