@@ -410,7 +410,7 @@ namespace Mahjong
             return;
         }
         
-        public void AddTile(GameData.OpCode code)
+        public void AddCharacter(GameData.OpCode code)
         {
             TileCodes.CardData card = TileCodes.CardData.Card1;
             int row = 0;
@@ -443,7 +443,7 @@ namespace Mahjong
             }
         }
         
-        public void RemoveTile(GameData.OpCode code)
+        public void ClearSlot(GameData.OpCode code)
         {
             if ((code == GameData.OpCode.ClearSlot0))
             {
@@ -488,14 +488,14 @@ namespace Mahjong
                                 && (code <= GameData.OpCode.Op30)))
                     {
                         // キャラを席に加える
-                        this.AddTile(code);
+                        this.AddCharacter(code);
                     }
                     else
                     {
                         if (((code >= GameData.OpCode.ClearSlot0) 
                                     && (code <= GameData.OpCode.ClearSlot3)))
                         {
-                            this.RemoveTile(code);
+                            this.ClearSlot(code);
                         }
                         else
                         {

@@ -401,7 +401,7 @@ namespace Mahjong
 			{
 				if (KyokuNumber >= 4)
 				{
-					Game.viewController.ProcessPending();
+					Game.viewController.AbortMode();
 				}
 			}
 		}
@@ -548,7 +548,7 @@ namespace Mahjong
 		/// <returns></returns>
 		private bool WaitScoreDisplay()
 		{
-			Game.aiSeatWest.SetAbilityFlags(385);
+			Game.aiSeatWest.SetButtonMask(385);
 			Game.sceneManager.Paused = true;
 
 			Game.viewController.PushCommand(GameData.OpCode.None);
@@ -559,7 +559,7 @@ namespace Mahjong
 					GameData.OpCode op = Game.viewController.ReadCommand();
 					if (op == GameData.OpCode.Menu)
 					{
-						Game.viewController.ProcessPending();
+						Game.viewController.AbortMode();
 					}
 					else if (op == GameData.OpCode.Next)
 					{
@@ -574,7 +574,7 @@ namespace Mahjong
 			}
 			Game.sceneManager.Paused = false;
 			Game.sceneManager.Poll();
-			Game.aiSeatWest.SetAbilityFlags(769);
+			Game.aiSeatWest.SetButtonMask(769);
 			return false;
 		}
 

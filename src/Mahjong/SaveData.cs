@@ -9,7 +9,7 @@ namespace Mahjong
 	{
 		private const string FileName = "data\\gdata";
 		private const int SchoolCount = 5;		// 高校の数（ボタンの並び：Team1～Team4、Team0）
-		private const int CharacterCount = 31;	// キャラ選択番号 0～30（GameData.TilePairs）
+		private const int CharacterCount = 31;	// キャラ選択番号 0～30（GameData.CharacterButtons）
 		private static int[] unlockCounts = { 5, 10, 15 };	// ボーナスキャラが現れる個人戦攻略人数
 
 		/// <summary>速度（0:普通 1:速い 2:最速）</summary>
@@ -157,7 +157,7 @@ namespace Mahjong
 		{
 			for (int i = 0; i < CharacterCount; i++)
 			{
-				if (GameData.TilePairs[i, 1] == (int)card)
+				if (GameData.CharacterButtons[i, 1] == (int)card)
 				{
 					return i;
 				}

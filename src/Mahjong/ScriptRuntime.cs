@@ -26,22 +26,22 @@ namespace Mahjong
 
         public void SetSpeaker(string text)
         {
-            this.mainSlot.SetLoadingText(text);
+            this.mainSlot.SetSpeaker(text);
         }
 
         public void SetMessageLines(string[] lines)
         {
-            this.mainSlot.SetLoadingLines(lines);
+            this.mainSlot.SetLines(lines);
         }
 
         public void SetVisibleLines(int number)
         {
-            this.mainSlot.SetLoadingSpacing(number);
+            this.mainSlot.SetVisibleLines(number);
         }
 
         public int GetVisibleLines()
         {
-            return this.mainSlot.GetLoadingSpacing();
+            return this.mainSlot.GetVisibleLines();
         }
 
         public BannerPanelScreen[] Slots

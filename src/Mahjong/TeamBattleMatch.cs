@@ -61,7 +61,7 @@ namespace Mahjong
 					Game.aiSeatWest.OnUnload();
 					if (member == 0)
 					{
-						Game.aiSeatWest.SetAbilityFlags(129);
+						Game.aiSeatWest.SetButtonMask(129);
 						this.DecideSeats();
 					}
 					this.DecideDealer();
@@ -193,7 +193,7 @@ namespace Mahjong
 					// 高校の持ち点を記録する
 					for (int rank = 0; rank < TeamCount; rank++)
 					{
-						TileCodes.TeamId school = Game.aiSeatWest.GetSeatInfo(rank);
+						TileCodes.TeamId school = Game.aiSeatWest.GetRankTeam(rank);
 						for (int slot = 0; slot < TeamCount; slot++)
 						{
 							if (this.schools[slot].School == school)

@@ -60,7 +60,7 @@ namespace Mahjong
 		{
 			base.OnExit( seatPlayer );
 			
-			Game.aiSeatWest.SetAbilityFlags( 769 );
+			Game.aiSeatWest.SetButtonMask( 769 );
 			Game.aiSeatWest.SetRemainingUses( settings.AdjustedOffsetY );
 			return;
 		}
@@ -117,11 +117,11 @@ namespace Mahjong
 					this.hand.CopyTiles( this.handTiles );
 					Game.roundState.ShowTopScores( this.handTiles, this.drawnTile + 2048 );
 
-					Game.aiSeatWest.SetAbilityFlags( buttons );
+					Game.aiSeatWest.SetButtonMask( buttons );
 
 					if(( shown ))
 					{
-						Game.aiSeatWest.SetAbilityFlags( buttons );
+						Game.aiSeatWest.SetButtonMask( buttons );
 						Game.viewController.SetWaitKey( GameData.OpCode.None );
 						while(( !Game.viewController.IsClosing() ))
 						{
@@ -130,7 +130,7 @@ namespace Mahjong
 							{
 								if(( command == GameData.OpCode.Menu ))
 								{
-									Game.viewController.ProcessPending();
+									Game.viewController.AbortMode();
 								}
 								else if(( command == GameData.OpCode.Status ))
 								{
@@ -232,7 +232,7 @@ namespace Mahjong
 							this.TryPrepareKan( kanKind, tile );
 						}
 
-						Game.aiSeatWest.SetAbilityFlags( buttons );
+						Game.aiSeatWest.SetButtonMask( buttons );
 						Game.viewController.SetWaitKey( GameData.OpCode.None );
 						this.hand.CopyTiles( this.handTiles );
 						for( int i = 0; i < 14; i++ )
@@ -265,7 +265,7 @@ namespace Mahjong
 
 								if(( command == GameData.OpCode.Menu ))
 								{
-									Game.viewController.ProcessPending();
+									Game.viewController.AbortMode();
 								}
 								else if(( command == GameData.OpCode.Status ))
 								{
@@ -358,7 +358,7 @@ namespace Mahjong
 					}
 				}
 
-				Game.aiSeatWest.SetAbilityFlags( 769 );
+				Game.aiSeatWest.SetButtonMask( 769 );
 
 				result = this.player.action;
 
@@ -470,7 +470,7 @@ namespace Mahjong
 						}
 					}
 
-					Game.aiSeatWest.SetAbilityFlags( 769 );
+					Game.aiSeatWest.SetButtonMask( 769 );
 					Game.roundState.ShowTopScores( this.handTiles, this.handTiles[13] );
 					while(( !Game.viewController.IsClosing() ))
 					{
@@ -479,7 +479,7 @@ namespace Mahjong
 						{
 							if(( command == GameData.OpCode.Menu ))
 							{
-								Game.viewController.ProcessPending();
+								Game.viewController.AbortMode();
 							}
 							else if(( command == GameData.OpCode.Status ))
 							{
@@ -575,7 +575,7 @@ namespace Mahjong
 				Game.viewController.ReadSelectedTile();
 				MahjongCore.CallState		result = MahjongCore.CallState.Pass;
 				this.player.action = result;
-				if(( Game.aiSeatWest.GetSelectedMenuItem() == ButtonState2.On ))
+				if(( Game.aiSeatWest.GetIgnoreCallsToggle() == ButtonState2.On ))
 				{
 					return result;
 				}
@@ -594,7 +594,7 @@ namespace Mahjong
 
 					if(( shown ))
 					{
-						Game.aiSeatWest.SetAbilityFlags( buttons );
+						Game.aiSeatWest.SetButtonMask( buttons );
 						discarder.SetDiscardFlag( 512 );
 						while(( !Game.viewController.IsClosing() ))
 						{
@@ -603,7 +603,7 @@ namespace Mahjong
 							{
 								if(( command == GameData.OpCode.Menu ))
 								{
-									Game.viewController.ProcessPending();
+									Game.viewController.AbortMode();
 								}
 								else if(( command == GameData.OpCode.Status ))
 								{
@@ -671,7 +671,7 @@ namespace Mahjong
 						}
 						if(( shown ))
 						{
-							Game.aiSeatWest.SetAbilityFlags( buttons );
+							Game.aiSeatWest.SetButtonMask( buttons );
 							Game.viewController.SetWaitKey( GameData.OpCode.None );
 							discarder.SetDiscardFlag( 512 );
 
@@ -682,7 +682,7 @@ namespace Mahjong
 								{
 									if(( command == GameData.OpCode.Menu ))
 									{
-										Game.viewController.ProcessPending();
+										Game.viewController.AbortMode();
 									}
 									else if(( command == GameData.OpCode.Status ))
 									{
@@ -782,18 +782,18 @@ namespace Mahjong
 				this.resultTile = 0;
 				this.resultExtra = 0;
 
-				Game.aiSeatWest.SetAbilityFlags( 1 );
+				Game.aiSeatWest.SetButtonMask( 1 );
 				Game.roundState.ShowTopScores( this.handTiles, 0 );
 				while(( !Game.viewController.IsClosing() ))
 				{
 					GameData.OpCode command = Game.viewController.ReadCommand();
 					if(( command == GameData.OpCode.Menu ))
 					{
-						Game.viewController.ProcessPending();
+						Game.viewController.AbortMode();
 					}
 					else if(( command == GameData.OpCode.Cancel ))
 					{
-						Game.aiSeatWest.SetAbilityFlags( 1 );
+						Game.aiSeatWest.SetButtonMask( 1 );
 						Game.roundState.ShowTopScores( this.handTiles, 0 );
 						outcome = 2;
 						done = true;
@@ -856,7 +856,7 @@ namespace Mahjong
 								command = Game.viewController.ReadCommand();
 								if(( command == GameData.OpCode.Menu ))
 								{
-									Game.viewController.ProcessPending();
+									Game.viewController.AbortMode();
 								}
 								else if(( command == GameData.OpCode.Cancel ))
 								{
@@ -924,7 +924,7 @@ namespace Mahjong
 
 			Game.roundState.ShowTopScores( this.handTiles, this.handTiles[13] );
 
-			Game.aiSeatWest.SetAbilityFlags( 769 );
+			Game.aiSeatWest.SetButtonMask( 769 );
 
 			while(( !Game.viewController.IsClosing() ))
 			{
@@ -936,7 +936,7 @@ namespace Mahjong
 				GameData.OpCode			command = Game.viewController.ReadCommand();
 				if(( command == GameData.OpCode.Menu ))
 				{
-					Game.viewController.ProcessPending();
+					Game.viewController.AbortMode();
 					continue;
 				}
 				else if(( command == GameData.OpCode.Cancel ))
@@ -995,7 +995,7 @@ namespace Mahjong
 
 			Game.roundState.ShowTopScores( this.handTiles, 0 );
 
-			Game.aiSeatWest.SetAbilityFlags( buttons );
+			Game.aiSeatWest.SetButtonMask( buttons );
 
 			while(( !Game.viewController.IsClosing() ))
 			{
@@ -1004,7 +1004,7 @@ namespace Mahjong
 				{
 					if(( command == GameData.OpCode.Menu ))
 					{
-						Game.viewController.ProcessPending();
+						Game.viewController.AbortMode();
 					}
 					else if(( command == GameData.OpCode.Status ))
 					{

@@ -112,7 +112,7 @@ namespace Mahjong
         }
 
         //モードを中断してメインメニューへ戻る（メニュ・右クリック）
-        public void ProcessPending()
+        public void AbortMode()
         {
             this.aborted = true;
         }

@@ -32,7 +32,7 @@ namespace AIMJF.Tests
         // 試合を中断（メニュ）してメインメニューへ戻す
         static void EndMode()
         {
-            Game.viewController.ProcessPending();
+            Game.viewController.AbortMode();
             TestGame.WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
         }
 

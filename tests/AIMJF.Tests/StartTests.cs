@@ -73,7 +73,7 @@ namespace AIMJF.Tests
             Assert.Equal(GameData.OpCode.None, queue.ReadCommand());
 
             // モードの中断（メニュ・右クリック）で待ちもループも終わる
-            queue.ProcessPending();
+            queue.AbortMode();
             Assert.True(FrameWait.WaitWithInput(5000));
             Assert.False(queue.IsRunning());
         }

@@ -86,9 +86,9 @@ namespace Mahjong
                 this.visible = true;
             }
         }
-        public override void Draw(double i)
+        public override void Draw(double delta)
         {
-            base.Draw(i);
+            base.Draw(delta);
             if (this.currentCall != CallKind2.None)
             {
                 GameData.OpCode op = Game.viewController.PeekCommand();
@@ -149,32 +149,32 @@ namespace Mahjong
                 }
                 else
                 {
-                    int num = 0;
-                    int num2 = 0;
+                    int dx = 0;
+                    int dy = 0;
                     if (this.callerSeat == 0)
                     {
-                        num2 = (int)(-(int)(i * 50.0 * 8.0));
+                        dy = -(int)(delta * 50.0 * 8.0);
                     }
                     else if (this.callerSeat == 1)
                     {
-                        num = (int)(-(int)(i * 50.0 * 10.0));
+                        dx = -(int)(delta * 50.0 * 10.0);
                     }
                     else if (this.callerSeat == 2)
                     {
-                        num2 = (int)(i * 50.0 * 8.0);
+                        dy = (int)(delta * 50.0 * 8.0);
                     }
                     else if (this.callerSeat == 3)
                     {
-                        num = (int)(i * 50.0 * 10.0);
+                        dx = (int)(delta * 50.0 * 10.0);
                     }
-                    this.MoveToward(this.chiSprite, num, num2);
-                    this.MoveToward(this.ponSprite, num, num2);
-                    this.MoveToward(this.kanSprite, num, num2);
-                    this.MoveToward(this.tsumoSprite, num, num2);
-                    this.MoveToward(this.ronSprite, num, num2);
-                    this.MoveToward(this.riichiSprite, num, num2);
+                    this.MoveToward(this.chiSprite, dx, dy);
+                    this.MoveToward(this.ponSprite, dx, dy);
+                    this.MoveToward(this.kanSprite, dx, dy);
+                    this.MoveToward(this.tsumoSprite, dx, dy);
+                    this.MoveToward(this.ronSprite, dx, dy);
+                    this.MoveToward(this.riichiSprite, dx, dy);
                 }
-                this.elapsed += i;
+                this.elapsed += delta;
             }
         }
         private void HideCallSprites()
@@ -247,9 +247,9 @@ namespace Mahjong
             lines[1] = (dealer ? "親　" : "子　") + limit + "　" + result.Points + "点";
             this.ShowCallPanel(phase, lines, scores);
         }
-        public void ShowCallPanel(RoundPhase phase, string[] names, int[] scores)
+        public void ShowCallPanel(RoundPhase phase, string[] lines, int[] scores)
         {
-            this.resultPanel.ShowRoundResult(phase, names, scores);
+            this.resultPanel.ShowRoundResult(phase, lines, scores);
             this.tooltips.Add(this.resultPanel);
         }
         public void SetPanelVisible(bool show)

@@ -285,14 +285,14 @@ namespace Mahjong {
 				}
 			}
 		}
-		public ButtonState2 GetSelectedMenuItem() {
+		public ButtonState2 GetIgnoreCallsToggle() {
 			ButtonState2 state = buttons[8].GetToggle();
 			return state;
 		}
 		public void RefreshAbilityPanel(String title) {
 			ShowAbilityPanel(title);
 		}
-		public TileCodes.TeamId GetSeatInfo(int rank) {
+		public TileCodes.TeamId GetRankTeam(int rank) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.dealer.GetPlayers()[index];
 			TileCodes.TeamId team = player.Team;
@@ -361,13 +361,13 @@ namespace Mahjong {
 				buttons[2].SetState(ButtonState.Disabled);
 				buttons[3].SetState(ButtonState.Disabled);
 			} else  {
-				if ((int) buttons[1].GetAvailability() == 0) {
+				if (buttons[1].GetAvailability() == ButtonState.Disabled) {
 					buttons[1].SetState(ButtonState.Normal);
 				}
-				if ((int) buttons[2].GetAvailability() == 0) {
+				if (buttons[2].GetAvailability() == ButtonState.Disabled) {
 					buttons[2].SetState(ButtonState.Normal);
 				}
-				if ((int) buttons[3].GetAvailability() == 0) {
+				if (buttons[3].GetAvailability() == ButtonState.Disabled) {
 					buttons[3].SetState(ButtonState.Normal);
 				}
 			}
@@ -387,7 +387,7 @@ namespace Mahjong {
 		public override void Select(Point point) {
 			tooltips.HandleClick(point);
 		}
-		public void SetAbilityFlags(int flags) {
+		public void SetButtonMask(int flags) {
 			Game.viewController.PushCommand(GameData.OpCode.ClearActions);
 			for (int index = 0; index <= 9; index++) {
 				if ((flags & buttonMasks[index]) != 0) {

@@ -183,9 +183,9 @@ namespace Mahjong
 		
 		
 		
-		public void SetPrefix (string filepath)
+		public void SetPrefix (string text)
 		{
-			prefix = filepath;
+			prefix = text;
 		}
 		
 		
@@ -215,7 +215,7 @@ namespace Mahjong
 			elapsed = 0.0;
 			timeout = 3.0;	// 一定時間で強制解除
 			
-			Game.aiSeatWest.SetAbilityFlags(129);
+			Game.aiSeatWest.SetButtonMask(129);
 			
 			if( ! Game.sortEnabled )
 			{
@@ -225,7 +225,7 @@ namespace Mahjong
 					{
 						result = Game.viewController.ReadCommand();
 						if( result == GameData.OpCode.Cancel )
-						{	Game.viewController.ProcessPending();	}
+						{	Game.viewController.AbortMode();	}
 						else if( (result == GameData.OpCode.Next) ||
 						         (result == GameData.OpCode.Yes) ||
 						         (result == GameData.OpCode.No) )
@@ -255,7 +255,7 @@ namespace Mahjong
 		/// <summary>
 		/// はい・いいえコンフィグウィンドウ呼び出し。
 		/// </summary>
-		public GameData.OpCode ShowItemChoice (string message, int cancelId)
+		public GameData.OpCode ShowItemChoice (string message, int stage)
 		{
 			
 			GameData.OpCode result = GameData.OpCode.None;
@@ -331,7 +331,7 @@ namespace Mahjong
 				tooltips.Add(nextButton);				// 次へ
 				
 				
-				if( cancelId == 15 )
+				if( stage == 15 )
 				{ saveButton.SetAvailability(ButtonState.Disabled);	}
 				
 				
@@ -339,7 +339,7 @@ namespace Mahjong
 				elapsed = 0.0;
 				timeout = 3.0;	// 一定時間で強制解除
 				
-				Game.aiSeatWest.SetAbilityFlags(129);
+				Game.aiSeatWest.SetButtonMask(129);
 				
 				
 				while( !(Game.viewController.IsClosing()) && (done == false) )
@@ -352,7 +352,7 @@ namespace Mahjong
 						result = Game.viewController.ReadCommand();
 						
 						if( result == GameData.OpCode.Cancel )
-						{	Game.viewController.ProcessPending();	}
+						{	Game.viewController.AbortMode();	}
 						else if( result == GameData.OpCode.Next )
 						{	done = true;	break;	}
 						else if( result == GameData.OpCode.No )
@@ -411,7 +411,7 @@ namespace Mahjong
 		/// <summary>
 		/// ロード・セーブコンフィグ用外部IF。
 		/// </summary>
-		public GameData.OpCode ShowItemChoiceWide (string message, int cancelId)
+		public GameData.OpCode ShowItemChoiceWide (string message, int round)
 		{
 			GameData.OpCode result = GameData.OpCode.None;
 			bool done = false;
@@ -490,7 +490,7 @@ namespace Mahjong
 				tooltips.Add(nextButton);				// 次へ
 				
 				
-				if( cancelId == 30 )
+				if( round == 30 )
 				{ saveButton.SetAvailability(ButtonState.Disabled);	}
 				
 				
@@ -498,7 +498,7 @@ namespace Mahjong
 				elapsed = 0.0;
 				timeout = 3.0;	// 一定時間で強制解除
 				
-				Game.aiSeatWest.SetAbilityFlags(129);
+				Game.aiSeatWest.SetButtonMask(129);
 				
 				
 				while( !(Game.viewController.IsClosing()) && (done == false) )
@@ -511,7 +511,7 @@ namespace Mahjong
 						result = Game.viewController.ReadCommand();
 						
 						if( result == GameData.OpCode.Cancel )
-						{	Game.viewController.ProcessPending();	}
+						{	Game.viewController.AbortMode();	}
 						else if( result == GameData.OpCode.Next )
 						{	done = true;	break;	}
 						else if( result == GameData.OpCode.No )
@@ -570,7 +570,7 @@ namespace Mahjong
 		/// <summary>
 		/// システムコンフィグ用外部IF。
 		/// </summary>
-		public GameData.OpCode ShowStatusChoice (string message, int cancelId)
+		public GameData.OpCode ShowStatusChoice (string message, int round)
 		{
 			GameData.OpCode result = GameData.OpCode.None;
 			bool done = false;
@@ -646,7 +646,7 @@ namespace Mahjong
 				if( Game.viewController.GetDifficulty() != GameData.SlotKind.Slot13 )
 				{ retryButton.SetState(ButtonState.Disabled); }				// 特定の状態以外ではリトライは禁止
 				
-				if( cancelId == 30 )
+				if( round == 30 )
 				{ saveButton.SetAvailability(ButtonState.Disabled);	}
 				
 				
@@ -654,7 +654,7 @@ namespace Mahjong
 				elapsed = 0.0;
 				timeout = 3.0;	// 一定時間で強制解除
 				
-				Game.aiSeatWest.SetAbilityFlags(129);
+				Game.aiSeatWest.SetButtonMask(129);
 				
 				
 				while( !(Game.viewController.IsClosing()) && (done == false) )
@@ -667,7 +667,7 @@ namespace Mahjong
 						result = Game.viewController.ReadCommand();
 						
 						if( result == GameData.OpCode.Cancel )
-						{	Game.viewController.ProcessPending();	}
+						{	Game.viewController.AbortMode();	}
 						else if( result == GameData.OpCode.Next )
 						{	done = true;	break;	}
 						else if( result == GameData.OpCode.No )
@@ -685,7 +685,7 @@ namespace Mahjong
 						}
 						else if( result == GameData.OpCode.Menu )
 						{
-							Game.viewController.ProcessPending();// ×はエスケープ扱い
+							Game.viewController.AbortMode();// ×はエスケープ扱い
 						}
 						else if( result == GameData.OpCode.Retry )
 						{
@@ -725,7 +725,7 @@ namespace Mahjong
 				{
 					fadeDone = false;
 					tint = 0x43FFFFFF;
-					elapsed += (double)delta;
+					elapsed += delta;
 				}
 				else if( elapsed < timeout )
 				{
@@ -739,7 +739,7 @@ namespace Mahjong
 						}
 					}
 					
-					elapsed += (double)delta;
+					elapsed += delta;
 				}
 				else
 				{
@@ -754,26 +754,26 @@ namespace Mahjong
 		
 		private void HideAll ()
 		{
-			labels.Remove((DisplayBase)messageLabel);
-			labels.Remove((DisplayBase)optionLabel1);
-			labels.Remove((DisplayBase)optionLabel2);
-			labels.Remove((DisplayBase)optionLabel3);
-			labels.Remove((DisplayBase)optionLabel4);
-			labels.Remove((DisplayBase)descriptionLabel1);
-			labels.Remove((DisplayBase)descriptionLabel2);
-			labels.Remove((DisplayBase)descriptionLabel3);
-			labels.Remove((DisplayBase)descriptionLabel4);
+			labels.Remove(messageLabel);
+			labels.Remove(optionLabel1);
+			labels.Remove(optionLabel2);
+			labels.Remove(optionLabel3);
+			labels.Remove(optionLabel4);
+			labels.Remove(descriptionLabel1);
+			labels.Remove(descriptionLabel2);
+			labels.Remove(descriptionLabel3);
+			labels.Remove(descriptionLabel4);
 			
-			pictures.Remove((DisplayBase)frameTop);
-			pictures.Remove((DisplayBase)frameBottom);
-			pictures.Remove((DisplayBase)background);
+			pictures.Remove(frameTop);
+			pictures.Remove(frameBottom);
+			pictures.Remove(background);
 			
-			tooltips.Remove((DisplayBase)loadButton);
-			tooltips.Remove((DisplayBase)saveButton);
-			tooltips.Remove((DisplayBase)retryButton);
-			tooltips.Remove((DisplayBase)nextButton);
-			tooltips.Remove((DisplayBase)quitButton);
-			tooltips.Remove((DisplayBase)menuButton);
+			tooltips.Remove(loadButton);
+			tooltips.Remove(saveButton);
+			tooltips.Remove(retryButton);
+			tooltips.Remove(nextButton);
+			tooltips.Remove(quitButton);
+			tooltips.Remove(menuButton);
 		}
 		
 		

@@ -16,32 +16,32 @@ namespace Mahjong
 
 				// local variable
 				bool isLoopEnd;
-				GameData.OpCode abControl;
+				GameData.OpCode command;
 
 				// ループ制御フラグ
 				isLoopEnd = false;
 				while(Game.viewController.IsRunning() && !isLoopEnd){
 
-					abControl = Game.viewController.ReadCommand();
-					if (abControl >= (GameData.OpCode)0 && abControl <= (GameData.OpCode)30)
+					command = Game.viewController.ReadCommand();
+					if (command >= GameData.OpCode.Op0 && command <= GameData.OpCode.Op30)
 					{
 						// チェンジャーを操作する
-						Game.optionsMenu.SetCharacter(abControl);
-					}else if (abControl == (GameData.OpCode)35){
+						Game.optionsMenu.SetCharacter(command);
+					}else if (command == GameData.OpCode.Decide){
 						// プレイヤーを決めます
 						Game.viewController.AddPlayer( Game.optionsMenu.SelectedCharacter );
 						Game.viewController.AddPlayer( (TileCodes.CardData)2 );
 						Game.viewController.loadedGame = false;
-						Game.viewController.RequestExit( (ExitCode)11 );
+						Game.viewController.RequestExit( ExitCode.Match );
 						isLoopEnd = true;
-					}else if (abControl == (GameData.OpCode)37){
-						Game.viewController.RequestExit( (ExitCode)3 );
+					}else if (command == GameData.OpCode.Back){
+						Game.viewController.RequestExit( ExitCode.MainMenu );
 						isLoopEnd = true;
-					}else if (abControl == (GameData.OpCode)42){
+					}else if (command == GameData.OpCode.Load){
 						Game.viewController.loadedGame = false;
-						abControl = Game.hud.RunLoadIndividual();
-						if (abControl == (GameData.OpCode)42 ){
-							Game.viewController.RequestExit( (ExitCode)11 );
+						command = Game.hud.RunLoadIndividual();
+						if (command == GameData.OpCode.Load ){
+							Game.viewController.RequestExit( ExitCode.Match );
 							Game.viewController.loadedGame = true;
 							isLoopEnd = true;
 						}

@@ -61,7 +61,7 @@ namespace Mahjong
 			// local variable
 			int iLeft=0;
 			int iTop=0;
-			int iWitdh=0;
+			int iWidth=0;
 			int iSpan=0;
 
 			if(badges[2]==null){
@@ -71,49 +71,49 @@ namespace Mahjong
 				iTop = 50;
 				currentCharacter = (TileCodes.CardData)1;
 				shownCharacter = (TileCodes.CardData)1;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)1, (GameData.OpCode)31, iLeft, iTop);
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)1, GameData.OpCode.None, iLeft, iTop);
 				iLop++;
 
 				// 横位置
 				iLeft=170;
-				iWitdh=80;  // 幅
+				iWidth=80;  // 幅
 				iSpan=95;
 				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)1, (GameData.OpCode)0, iLeft,		iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)2, (GameData.OpCode)1, iLeft+iWitdh*1,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)3, (GameData.OpCode)2, iLeft+iWitdh*2, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)4, (GameData.OpCode)3, iLeft+iWitdh*3, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)5, (GameData.OpCode)4, iLeft+iWitdh*4,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)2, (GameData.OpCode)1, iLeft+iWidth*1,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)3, (GameData.OpCode)2, iLeft+iWidth*2, iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)4, (GameData.OpCode)3, iLeft+iWidth*3, iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)5, (GameData.OpCode)4, iLeft+iWidth*4,	iTop);iLop++;
 
 				iTop=iTop+iSpan;
 
 				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)6, (GameData.OpCode)5,	iLeft,			iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)10, (GameData.OpCode)6,	iLeft+iWitdh*1,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)8, (GameData.OpCode)7,	iLeft+iWitdh*2,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)7, (GameData.OpCode)8,	iLeft+iWitdh*3,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)9, GameData.OpCode.Op9,	iLeft+iWitdh*4,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)10, (GameData.OpCode)6,	iLeft+iWidth*1,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)8, (GameData.OpCode)7,	iLeft+iWidth*2,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)7, (GameData.OpCode)8,	iLeft+iWidth*3,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)9, GameData.OpCode.Op9,	iLeft+iWidth*4,	iTop);iLop++;
 
 				iTop=iTop+iSpan;
 
 				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)11, (GameData.OpCode)10,	iLeft,			iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)12, (GameData.OpCode)11,	iLeft+iWitdh*1,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)14, (GameData.OpCode)12,	iLeft+iWitdh*2,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)13, (GameData.OpCode)13,	iLeft+iWitdh*3,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)15, (GameData.OpCode)14,	iLeft+iWitdh*4,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)12, (GameData.OpCode)11,	iLeft+iWidth*1,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)14, (GameData.OpCode)12,	iLeft+iWidth*2,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)13, (GameData.OpCode)13,	iLeft+iWidth*3,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)15, (GameData.OpCode)14,	iLeft+iWidth*4,	iTop);iLop++;
 
 				iTop=iTop+iSpan;
 
 				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)16, (GameData.OpCode)15,	iLeft,			iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)17, (GameData.OpCode)16,	iLeft+iWitdh*1,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)18, (GameData.OpCode)17,	iLeft+iWitdh*2,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)19, (GameData.OpCode)18,	iLeft+iWitdh*3,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)20, (GameData.OpCode)19,	iLeft+iWitdh*4,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)17, (GameData.OpCode)16,	iLeft+iWidth*1,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)18, (GameData.OpCode)17,	iLeft+iWidth*2,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)19, (GameData.OpCode)18,	iLeft+iWidth*3,	iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)20, (GameData.OpCode)19,	iLeft+iWidth*4,	iTop);iLop++;
 
 				// ボーナスキャラの列挙
 				iTop=iTop+iSpan;
 
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)78, (GameData.OpCode)31,	iLeft+iWitdh*2, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)79, (GameData.OpCode)31,	iLeft+iWitdh*3, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)80, (GameData.OpCode)31,	iLeft+iWitdh*4, iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)78, GameData.OpCode.None,	iLeft+iWidth*2, iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)79, GameData.OpCode.None,	iLeft+iWidth*3, iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)80, GameData.OpCode.None,	iLeft+iWidth*4, iTop);iLop++;
 
 				// チャレンジャー選択
 				iLeft = 580;
@@ -134,9 +134,9 @@ namespace Mahjong
 				iLeft = 180;
 				iLop++;
 				// ボーナスキャラの灰色表示
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)81, (GameData.OpCode)31,	iLeft+iWitdh*2, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)81, (GameData.OpCode)31,	iLeft+iWitdh*3, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)81, (GameData.OpCode)31,	iLeft+iWitdh*4, iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, TileCodes.CardData.Empty, GameData.OpCode.None,	iLeft+iWidth*2, iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, TileCodes.CardData.Empty, GameData.OpCode.None,	iLeft+iWidth*3, iTop);iLop++;
+				badges[iLop] = new TitleBadge(iLop, TileCodes.CardData.Empty, GameData.OpCode.None,	iLeft+iWidth*4, iTop);iLop++;
 
 				// 背景画像
 				ParameterSet daWk;
@@ -147,29 +147,29 @@ namespace Mahjong
 				textBackground.SetTint(0xCFFFFFFF);
 
 				// 文字
-				titleLabel.SetText( (TextStyle)5, "個人戦のキャラ選択" );
+				titleLabel.SetText( TextStyle.Large, "個人戦のキャラ選択" );
 				titleLabel.SetBounds(320, 20, 200, 30);
-				challengeLabel.SetText( (TextStyle)3, "チャレンジキャラ" );
+				challengeLabel.SetText( TextStyle.Normal, "チャレンジキャラ" );
 				challengeLabel.SetBounds(50, 20, 300, 30);
-				unlockLabel.SetText( (TextStyle)3, "個人戦攻略人数で現れる" );
+				unlockLabel.SetText( TextStyle.Normal, "個人戦攻略人数で現れる" );
 				unlockLabel.SetBounds(60, 500-55, 300, 30);
-				bonusLabel.SetText( (TextStyle)3, "ボーナスキャラ→" );
+				bonusLabel.SetText( TextStyle.Normal, "ボーナスキャラ→" );
 				bonusLabel.SetBounds(200, 500-30, 300, 30);
 				// ボタン
 				iLeft = 20*3-5;
 				iTop = 170;
 				iSpan = 50;
 
-				decideButton.Setup( (GameData.OpCode)35, Anchor.Default, (Alignment)0, iLeft, iTop );
-				loadButton.Setup( (GameData.OpCode)42, Anchor.Default, (Alignment)0, iLeft, iTop+iSpan );
-				backButton.Setup( (GameData.OpCode)37, Anchor.Default, (Alignment)0, iLeft, iTop+iSpan*2 );
+				decideButton.Setup( GameData.OpCode.Decide, Anchor.Default, Alignment.Push, iLeft, iTop );
+				loadButton.Setup( GameData.OpCode.Load, Anchor.Default, Alignment.Push, iLeft, iTop+iSpan );
+				backButton.Setup( GameData.OpCode.Back, Anchor.Default, Alignment.Push, iLeft, iTop+iSpan*2 );
 
 				// ボタン文字
 				int iFontLeft=0;
 				int iFontTop=6;
-				decideButton.SetLabel((TextStyle)3, "決定", Color.White, iFontLeft, iFontTop );
-				loadButton.SetLabel((TextStyle)3, "ロード", Color.White, iFontLeft, iFontTop );
-				backButton.SetLabel((TextStyle)3, "戻る", Color.White, iFontLeft, iFontTop );
+				decideButton.SetLabel(TextStyle.Normal, "決定", Color.White, iFontLeft, iFontTop );
+				loadButton.SetLabel(TextStyle.Normal, "ロード", Color.White, iFontLeft, iFontTop );
+				backButton.SetLabel(TextStyle.Normal, "戻る", Color.White, iFontLeft, iFontTop );
 			}
 		}
 
@@ -240,13 +240,13 @@ namespace Mahjong
 		/// <summary>
 		/// キャラ登場チェンジャー
 		/// </summary>
-		/// <param name="abK"></param>
-		public void SetCharacter(GameData.OpCode abK)
+		/// <param name="code"></param>
+		public void SetCharacter(GameData.OpCode code)
 		{
-			for (int iLop=0;iLop<GameData.TilePairs.GetLength(0);iLop++)
+			for (int iLop=0;iLop<GameData.CharacterButtons.GetLength(0);iLop++)
 			{
-				if ((int)abK == GameData.TilePairs[iLop,0]) {
-					currentCharacter = (TileCodes.CardData)GameData.TilePairs[iLop,1];
+				if ((int)code == GameData.CharacterButtons[iLop,0]) {
+					currentCharacter = (TileCodes.CardData)GameData.CharacterButtons[iLop,1];
 					return;
 				}
 			}
@@ -260,40 +260,40 @@ namespace Mahjong
 		{
 			// 先に列挙に従ってＯＫ表示を制御する
 			{
-				int iWitch;
+				int badgeIndex;
 				// 通常、ボーナスキャラ
 				for (int iLop=4;iLop<=34;iLop++){
 					int iOK;
 					// キャラ更新
 					iOK = Game.gameRules.GetStars( iLop - 4 );
-					iWitch = iLop;
+					badgeIndex = iLop;
 					// チャレンジャー
 					if (iLop==27)
 					{
-						iWitch = 27;
+						badgeIndex = 27;
 					}else if (iLop==28)
 					{
-						iWitch = 31;
+						badgeIndex = 31;
 					}else if (iLop==29)
 					{
-						iWitch = 28;
+						badgeIndex = 28;
 					}else if (iLop==30)
 					{
-						iWitch = 32;
+						badgeIndex = 32;
 					}else if (iLop==31)
 					{
-						iWitch = 29;
+						badgeIndex = 29;
 					}else if (iLop==32)
 					{
-						iWitch = 33;
+						badgeIndex = 33;
 					}else if (iLop==33)
 					{
-						iWitch = 30;
+						badgeIndex = 30;
 					}else if (iLop==34)
 					{
-						iWitch = 34;
+						badgeIndex = 34;
 					}
-					badges[iWitch].SetStars( iOK );
+					badges[badgeIndex].SetStars( iOK );
 				}
 			}
 		}
@@ -307,9 +307,9 @@ namespace Mahjong
 			base.Draw(dF);
 
 			if (shownCharacter != currentCharacter ){
-				Character cwOW;
-				cwOW = Game.config.GetById( currentCharacter );
-				badges[3].SetPendingInfo( cwOW );
+				Character character;
+				character = Game.config.GetById( currentCharacter );
+				badges[3].SetPendingInfo( character );
 				// 表示中のキャラを更新
 				shownCharacter = currentCharacter;
 			}

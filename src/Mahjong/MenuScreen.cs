@@ -137,43 +137,43 @@ namespace Mahjong
             }
         }
         //文言の入れ替え作業
-        public void SetItemLabel(int index, string file)
+        public void SetItemLabel(int index, string label)
         {
-            itemButtons[index].Setup(GameData.OpCode.MenuItem1 + index, file);
+            itemButtons[index].Setup(GameData.OpCode.MenuItem1 + index, label);
             itemButtons[index].SetState(ButtonState.Normal);
         }
-        public void SetLoadingText(string file)
+        public void SetSpeaker(string name)
         {
-            loadingWindow.SetSpeaker(file);
+            loadingWindow.SetSpeaker(name);
 
         }
-        public void SetLoadingLines(string[] file)
+        public void SetLines(string[] lines)
         {
-            loadingWindow.SetLines(file);
+            loadingWindow.SetLines(lines);
         }
 
         #region プログレスバー作業群
-        public void SetLoadingSpacing(int date)
+        public void SetVisibleLines(int count)
         {
-            if (date < 3)
+            if (count < 3)
             {
-                date = 3;
+                count = 3;
             }
-            if (date > 15)
+            if (count > 15)
             {
-                date = 15;
+                count = 15;
             }
-            loadingWindow.SetVisibleLines(date);
+            loadingWindow.SetVisibleLines(count);
         }
-        public int GetLoadingSpacing()
+        public int GetVisibleLines()
         {
             return loadingWindow.GetVisibleLines();
         }
         #endregion プログレスバー作業群
         #region 更新
-        public override void Draw(double date)
+        public override void Draw(double elapsed)
         {
-            base.Draw(date);
+            base.Draw(elapsed);
         }
 
         public override void Hide()
@@ -186,9 +186,9 @@ namespace Mahjong
             base.Refresh();
         }
 
-        public override GameData.UpdateResult HandleKey(Placement tu)
+        public override GameData.UpdateResult HandleKey(Placement placement)
         {
-            GameData.UpdateResult ret = tooltips.HandleInput(tu);
+            GameData.UpdateResult ret = tooltips.HandleInput(placement);
             if (ret == GameData.UpdateResult.Continue)
             {
                 Game.viewController.PushCommand(GameData.OpCode.GamePage);
@@ -198,9 +198,9 @@ namespace Mahjong
             return ret;
         }
         //送る
-        public override void HandleCommand(Placement tu)
+        public override void HandleCommand(Placement placement)
         {
-            tooltips.ProcessUpdate(tu);
+            tooltips.ProcessUpdate(placement);
         }
         public override void Select(Point point)
         {

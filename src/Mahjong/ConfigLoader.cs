@@ -57,22 +57,22 @@ namespace Mahjong
 		{
 			try
 			{
-				string wk="";
+				string line="";
 
 				int i;
 				for(i=0 ; i < CharacterData.CharacterRecords.Length ; i++)
 				{
-					wk = CharacterData.CharacterRecords[i];
-					if( (wk.Length > 4) && ( wk[0] == '#' ) )
+					line = CharacterData.CharacterRecords[i];
+					if( (line.Length > 4) && ( line[0] == '#' ) )
 					{
 						if( Game.renderer.ExitRequested == true )
 						{
 							return;
 						}
 
-						ParameterSet wk2 = new ParameterSet(wk);
+						ParameterSet entry = new ParameterSet(line);
 
-						ConfigEntries[ wk2.GetName() ] = wk2;
+						ConfigEntries[ entry.GetName() ] = entry;
 					}
 				}
 			}
@@ -99,21 +99,21 @@ namespace Mahjong
 
                 reader = new System.IO.StreamReader(Game.configPath, System.Text.Encoding.GetEncoding("Shift_JIS"));
 
-				string wk="";
+				string line="";
 
-				while( (wk = reader.ReadLine()) != null )
+				while( (line = reader.ReadLine()) != null )
 				{
-					if( (wk.Length > 4) && ( wk[0] == '#' ) )
+					if( (line.Length > 4) && ( line[0] == '#' ) )
 					{
 						if( Game.renderer.ExitRequested == true )
 						{
 							return;
 						}
 
-						ParameterSet wk2 = new ParameterSet(wk);
-						ConfigEntries[ wk2.GetName() ] = wk2;
+						ParameterSet entry = new ParameterSet(line);
+						ConfigEntries[ entry.GetName() ] = entry;
 
-						ApplyEntry(wk2);
+						ApplyEntry(entry);
 					}
 				}
 			}
@@ -170,9 +170,9 @@ namespace Mahjong
 		/// <returns>マップ　＝　設定</returns>
 		public ParameterSet FindEntry(string key)
 		{
-			ParameterSet ne = (ParameterSet)ConfigEntries[ "#" + key ];
+			ParameterSet entry = (ParameterSet)ConfigEntries[ "#" + key ];
 
-			return ne;
+			return entry;
 		}
 	}
 }

@@ -372,94 +372,94 @@ namespace Mahjong
             this.pictures.Allocate(291);
             this.labels.Allocate(25);
             this.tooltips.Allocate(24);
-            int num = 0;
-            this.pictures.SetOrder(num++, 0);
-            this.pictures.SetOrder(num++, 285);
-            this.pictures.SetOrder(num++, 283);
-            this.pictures.SetOrder(num++, 1);
-            this.pictures.SetOrder(num++, 2);
-            this.pictures.SetOrder(num++, 3);
-            this.pictures.SetOrder(num++, 4);
-            this.pictures.SetOrder(num++, 5);
-            this.pictures.SetOrder(num++, 6);
-            this.pictures.SetOrder(num++, 7);
-            this.pictures.SetOrder(num++, 8);
-            this.pictures.SetOrder(num++, 9);
-            this.pictures.SetOrder(num++, 10);
-            this.pictures.SetOrder(num++, 11);
-            this.pictures.SetOrder(num++, 12);
-            this.pictures.SetOrder(num++, 13);
-            this.pictures.SetOrder(num++, 26);
+            int order = 0;
+            this.pictures.SetOrder(order++, 0);
+            this.pictures.SetOrder(order++, 285);
+            this.pictures.SetOrder(order++, 283);
+            this.pictures.SetOrder(order++, 1);
+            this.pictures.SetOrder(order++, 2);
+            this.pictures.SetOrder(order++, 3);
+            this.pictures.SetOrder(order++, 4);
+            this.pictures.SetOrder(order++, 5);
+            this.pictures.SetOrder(order++, 6);
+            this.pictures.SetOrder(order++, 7);
+            this.pictures.SetOrder(order++, 8);
+            this.pictures.SetOrder(order++, 9);
+            this.pictures.SetOrder(order++, 10);
+            this.pictures.SetOrder(order++, 11);
+            this.pictures.SetOrder(order++, 12);
+            this.pictures.SetOrder(order++, 13);
+            this.pictures.SetOrder(order++, 26);
             for (int i = 0; i < 12; i++)
             {
-                this.pictures.SetOrder(num++, this.riverOrder12[i] + 14);
+                this.pictures.SetOrder(order++, this.riverOrder12[i] + 14);
             }
-            for (int j = 0; j < 16; j++)
+            for (int i = 0; i < 16; i++)
             {
-                this.pictures.SetOrder(num++, this.riverOrder16[j] + 27);
+                this.pictures.SetOrder(order++, this.riverOrder16[i] + 27);
             }
-            for (int k = 0; k < 4; k++)
+            for (int i = 0; i < 4; i++)
             {
-                this.pictures.SetOrder(num++, k + 43);
+                this.pictures.SetOrder(order++, i + 43);
             }
-            for (int l = 0; l < 4; l++)
+            for (int i = 0; i < 4; i++)
             {
-                this.pictures.SetOrder(num++, l + 275);
+                this.pictures.SetOrder(order++, i + 275);
             }
-            for (int m = 0; m < 14; m++)
+            for (int i = 0; i < 14; i++)
             {
-                this.pictures.SetOrder(num++, this.handOrder14[0, m] + 47);
+                this.pictures.SetOrder(order++, this.handOrder14[0, i] + 47);
             }
-            for (int n = 0; n < 14; n++)
+            for (int i = 0; i < 14; i++)
             {
-                this.pictures.SetOrder(num++, this.handOrder14[1, n] + 61);
+                this.pictures.SetOrder(order++, this.handOrder14[1, i] + 61);
             }
-            for (int num2 = 0; num2 < 14; num2++)
+            for (int i = 0; i < 14; i++)
             {
-                this.pictures.SetOrder(num++, this.handOrder14[2, num2] + 75);
+                this.pictures.SetOrder(order++, this.handOrder14[2, i] + 75);
             }
-            for (int num3 = 0; num3 < 14; num3++)
+            for (int i = 0; i < 14; i++)
             {
-                this.pictures.SetOrder(num++, this.handOrder14[3, num3] + 89);
+                this.pictures.SetOrder(order++, this.handOrder14[3, i] + 89);
             }
-            for (int num4 = 0; num4 < 16; num4++)
+            for (int i = 0; i < 16; i++)
             {
-                this.pictures.SetOrder(num++, this.handOrder16[0, num4] + 103);
+                this.pictures.SetOrder(order++, this.handOrder16[0, i] + 103);
             }
-            for (int num5 = 0; num5 < 16; num5++)
+            for (int i = 0; i < 16; i++)
             {
-                this.pictures.SetOrder(num++, this.handOrder16[1, num5] + 119);
+                this.pictures.SetOrder(order++, this.handOrder16[1, i] + 119);
             }
-            for (int num6 = 0; num6 < 16; num6++)
+            for (int i = 0; i < 16; i++)
             {
-                this.pictures.SetOrder(num++, this.handOrder16[2, num6] + 135);
+                this.pictures.SetOrder(order++, this.handOrder16[2, i] + 135);
             }
-            for (int num7 = 0; num7 < 16; num7++)
+            for (int i = 0; i < 16; i++)
             {
-                this.pictures.SetOrder(num++, this.handOrder16[3, num7] + 151);
+                this.pictures.SetOrder(order++, this.handOrder16[3, i] + 151);
             }
-            for (int num8 = 0; num8 < 27; num8++)
+            for (int i = 0; i < 27; i++)
             {
-                this.pictures.SetOrder(num++, this.wallOrder27[0, num8] + 167);
+                this.pictures.SetOrder(order++, this.wallOrder27[0, i] + 167);
             }
-            for (int num9 = 0; num9 < 27; num9++)
+            for (int i = 0; i < 27; i++)
             {
-                this.pictures.SetOrder(num++, this.wallOrder27[1, num9] + 194);
+                this.pictures.SetOrder(order++, this.wallOrder27[1, i] + 194);
             }
-            for (int num10 = 0; num10 < 27; num10++)
+            for (int i = 0; i < 27; i++)
             {
-                this.pictures.SetOrder(num++, this.wallOrder27[2, num10] + 221);
+                this.pictures.SetOrder(order++, this.wallOrder27[2, i] + 221);
             }
-            for (int num11 = 0; num11 < 27; num11++)
+            for (int i = 0; i < 27; i++)
             {
-                this.pictures.SetOrder(num++, this.wallOrder27[3, num11] + 248);
+                this.pictures.SetOrder(order++, this.wallOrder27[3, i] + 248);
             }
-            this.pictures.SetOrder(num++, 286);
-            for (int num12 = 0; num12 < 4; num12++)
+            this.pictures.SetOrder(order++, 286);
+            for (int i = 0; i < 4; i++)
             {
-                this.pictures.SetOrder(num++, num12 + 279);
+                this.pictures.SetOrder(order++, i + 279);
             }
-            this.pictures.SetOrder(num++, 284);
+            this.pictures.SetOrder(order++, 284);
         }
         public override void OnLoad()
         {
@@ -528,9 +528,9 @@ namespace Mahjong
             this.awakeningSprite.displayId = 286;
             this.pictures.Add(this.awakeningSprite);
         }
-        public override void Draw(double i)
+        public override void Draw(double delta)
         {
-            base.Draw(i);
+            base.Draw(delta);
             System.Drawing.Point point = Game.mouse.GetPosition();
             if (this.hitAreas[0, 0] > point.X || this.hitAreas[0, 2] < point.X || this.hitAreas[0, 1] > point.Y || this.hitAreas[0, 3] < point.Y)
             {
@@ -591,10 +591,10 @@ namespace Mahjong
             {
                 if (placement.X <= this.hitAreas[0, 2] && placement.X >= this.hitAreas[0, 0] && placement.Y <= this.hitAreas[0, 3] && placement.Y >= this.hitAreas[0, 1])
                 {
-                    int num = Game.roundState.GetTileValueAt(placement.X, placement.Y);
-                    if (num != 0)
+                    int tile = Game.roundState.GetTileValueAt(placement.X, placement.Y);
+                    if (tile != 0)
                     {
-                        Game.viewController.PostTile(num);
+                        Game.viewController.PostTile(tile);
                     }
                     else
                     {

@@ -15,8 +15,8 @@ namespace Mahjong
 		// メンバー画像
 		private CharacterSprite background;
 		private CharacterSprite textBackground;
-		private CharacterSprite[] slotFrames = new CharacterSprite[15];
-		private CharacterSprite[] slotHighlights = new CharacterSprite[15];
+		private CharacterSprite[] slotFrames = new CharacterSprite[SlotCount];
+		private CharacterSprite[] slotHighlights = new CharacterSprite[SlotCount];
 
 		// メンバーメニュー
 		private Button saveButton = new Button(0);
@@ -25,8 +25,8 @@ namespace Mahjong
 
 		// メンバー文字列
 		private MessageLabel titleLabel = new MessageLabel(0);
-		private MessageLabel[] slotLabels = new MessageLabel[15];
-		private bool[] slotUsed = new bool[15];
+		private MessageLabel[] slotLabels = new MessageLabel[SlotCount];
+		private bool[] slotUsed = new bool[SlotCount];
 
 		// *******************************************************
 		// Procedure	: 初期化
@@ -78,23 +78,23 @@ namespace Mahjong
 				}
 
 				// メンバー文字
-				titleLabel.SetText( (TextStyle)5, "セーブ・ロード画面" );
+				titleLabel.SetText( TextStyle.Large, "セーブ・ロード画面" );
 				titleLabel.SetBounds(iLeft, 15, 500, 30);
 
 				// メニュー
 				iLeft = 260;
 				iTop = 490;
 				int iWidth=180;
-				loadButton.Setup( (GameData.OpCode)42, Anchor.Default, (Alignment)0, iLeft, iTop );
-				saveButton.Setup( (GameData.OpCode)43, Anchor.Default, (Alignment)0, iLeft, iTop );
-				backButton.Setup( (GameData.OpCode)37, Anchor.Default, (Alignment)0, iLeft+iWidth, iTop );
+				loadButton.Setup( GameData.OpCode.Load, Anchor.Default, Alignment.Push, iLeft, iTop );
+				saveButton.Setup( GameData.OpCode.Save, Anchor.Default, Alignment.Push, iLeft, iTop );
+				backButton.Setup( GameData.OpCode.Back, Anchor.Default, Alignment.Push, iLeft+iWidth, iTop );
 
 				// ボタン文字
 				int iFontLeft=0;
 				int iFontTop=6;
-				loadButton.SetLabel((TextStyle)3, "ロード", Color.White, iFontLeft, iFontTop );
-				saveButton.SetLabel((TextStyle)3, "セーブ", Color.White, iFontLeft, iFontTop );
-				backButton.SetLabel((TextStyle)3, "戻る", Color.White, iFontLeft, iFontTop );
+				loadButton.SetLabel(TextStyle.Normal, "ロード", Color.White, iFontLeft, iFontTop );
+				saveButton.SetLabel(TextStyle.Normal, "セーブ", Color.White, iFontLeft, iFontTop );
+				backButton.SetLabel(TextStyle.Normal, "戻る", Color.White, iFontLeft, iFontTop );
 
 			}
 		}
@@ -127,7 +127,7 @@ namespace Mahjong
 				// init
 				Game.sceneManager.PushScene(this);
 				// リターン値
-				abRt = (GameData.OpCode)37;
+				abRt = GameData.OpCode.Back;
 				// ループ制御フラグ
 				isLoopEnd = false;
 				// ボタン状態をデフォルトにする
@@ -146,18 +146,18 @@ namespace Mahjong
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
 						abRt = Game.viewController.ReadCommand();
-						if (abRt == (GameData.OpCode)43){
+						if (abRt == GameData.OpCode.Save){
 							if (slotLabels[selectedSlot].GetText().Length<=5){
-								abRt = Game.replay.WaitForChoice( (MessageLevel)0, @"データをセーブします。");
+								abRt = Game.replay.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
 							}else{
-								abRt = Game.replay.WaitForChoice( (MessageLevel)0, @"データを上書きセーブ。");
+								abRt = Game.replay.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
 							}
-							if (abRt == (GameData.OpCode)38){
+							if (abRt == GameData.OpCode.Yes){
 								Game.discardPile.SaveSlot( selectedSlot + 1 );
 								isLoopEnd = true;
 								break;
 							}
-						} else if (abRt == (GameData.OpCode)37){
+						} else if (abRt == GameData.OpCode.Back){
 							isLoopEnd = true;
 							break;
 						}
@@ -188,13 +188,13 @@ namespace Mahjong
 			try{
 				// local variable
 				GameData.OpCode abRt;
-				GameData.SlotKind doCpuEx;
-				bool isLoopEnd,witchLoop;
+				GameData.SlotKind slotStage;
+				bool isLoopEnd,confirmed;
 
 				// init
 				Game.sceneManager.PushScene(this);
 				// リターン値
-				abRt = (GameData.OpCode)37;
+				abRt = GameData.OpCode.Back;
 				// ループ制御フラグ
 				isLoopEnd = false;
 				// ボタン状態をデフォルトにする
@@ -211,32 +211,32 @@ namespace Mahjong
 
 					// ロード可能でなければロードボタンは回避
 					if (!slotUsed[0]){
-						loadButton.SetState((ButtonState)0);
+						loadButton.SetState(ButtonState.Disabled);
 					}
 
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
 						abRt = Game.viewController.ReadCommand();
-						if (abRt == (GameData.OpCode)42){
+						if (abRt == GameData.OpCode.Load){
 							// キャラ強さを切り替えるか
-							witchLoop=true;
-							doCpuEx = Game.discardPile.GetStage( selectedSlot + 1);
-							if (doCpuEx != Game.viewController.GetDifficulty()){
-								abRt = Game.replay.WaitForChoice(((MessageLevel)0), @"選択強さが変化します" );
-								if (abRt != (GameData.OpCode)38){
+							confirmed=true;
+							slotStage = Game.discardPile.GetStage( selectedSlot + 1);
+							if (slotStage != Game.viewController.GetDifficulty()){
+								abRt = Game.replay.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
+								if (abRt != GameData.OpCode.Yes){
 									// 切り替え確認が「YES」でなければ択選択しなおし
-									witchLoop=false;
+									confirmed=false;
 								}
 							}
 
-							if (witchLoop && Game.discardPile.LoadSlot( selectedSlot + 1 )==0){
+							if (confirmed && Game.discardPile.LoadSlot( selectedSlot + 1 )==0){
 								// ロードできたら終了する
-								abRt = (GameData.OpCode)42;
+								abRt = GameData.OpCode.Load;
 								isLoopEnd = true;
 								break;
 							}
-						}else if (abRt == (GameData.OpCode)37){
+						}else if (abRt == GameData.OpCode.Back){
 							isLoopEnd = true;
 							break;
 						}
@@ -272,7 +272,7 @@ namespace Mahjong
 				// init
 				Game.sceneManager.PushScene(this);
 				// リターン値
-				abRt = (GameData.OpCode)37;
+				abRt = GameData.OpCode.Back;
 				// ループ制御フラグ
 				isLoopEnd = false;
 				// ボタン状態をデフォルトにする
@@ -291,18 +291,18 @@ namespace Mahjong
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
 						abRt = Game.viewController.ReadCommand();
-						if (abRt == (GameData.OpCode)43){
+						if (abRt == GameData.OpCode.Save){
 							if (slotLabels[selectedSlot].GetText().Length<=5){
-								abRt = Game.replay.WaitForChoice( (MessageLevel)0, @"データをセーブします。");
+								abRt = Game.replay.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
 							}else{
-								abRt = Game.replay.WaitForChoice( (MessageLevel)0, @"データを上書きセーブ。");
+								abRt = Game.replay.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
 							}
-							if (abRt == (GameData.OpCode)38){
+							if (abRt == GameData.OpCode.Yes){
 								Game.tileWall.SaveSlot( selectedSlot + 1 );
 								isLoopEnd = true;
 								break;
 							}
-						} else if (abRt == (GameData.OpCode)37){
+						} else if (abRt == GameData.OpCode.Back){
 							isLoopEnd = true;
 							break;
 						}
@@ -333,14 +333,14 @@ namespace Mahjong
 			try{
 				// local variable
 				GameData.OpCode abRt;
-				GameData.SlotKind doCpuEx;
+				GameData.SlotKind slotStage;
 				bool isLoopEnd;
-				bool witchLoop;
+				bool confirmed;
 
 				// init
 				Game.sceneManager.PushScene(this);
 				// リターン値
-				abRt = (GameData.OpCode)37;
+				abRt = GameData.OpCode.Back;
 				// ループ制御フラグ
 				isLoopEnd = false;
 				// ボタン状態をデフォルトにする
@@ -359,32 +359,32 @@ namespace Mahjong
 
 					// ロード可能でなければロードボタンは回避
 					if (!slotUsed[0]){
-						loadButton.SetState((ButtonState)0);
+						loadButton.SetState(ButtonState.Disabled);
 					}
 
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
 						abRt = Game.viewController.ReadCommand();
-						if (abRt == (GameData.OpCode)42){
+						if (abRt == GameData.OpCode.Load){
 							// キャラ強さを切り替えるか
-							witchLoop=true;
-							doCpuEx = Game.tileWall.GetStage( selectedSlot + 1);
-							if (doCpuEx != Game.viewController.GetDifficulty()){
-								abRt = Game.replay.WaitForChoice(((MessageLevel)0), @"選択強さが変化します" );
-								if (abRt != (GameData.OpCode)38){
+							confirmed=true;
+							slotStage = Game.tileWall.GetStage( selectedSlot + 1);
+							if (slotStage != Game.viewController.GetDifficulty()){
+								abRt = Game.replay.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
+								if (abRt != GameData.OpCode.Yes){
 									// 切り替え確認が「YES」でなければ択選択しなおし
-									witchLoop=false;
+									confirmed=false;
 								}
 							}
 
-							if (witchLoop && Game.tileWall.LoadSlot( selectedSlot + 1 )==0){
+							if (confirmed && Game.tileWall.LoadSlot( selectedSlot + 1 )==0){
 								// ロードできたら終了する
-								abRt = (GameData.OpCode)42;
+								abRt = GameData.OpCode.Load;
 								isLoopEnd = true;
 								break;
 							}
-						} else if (abRt == (GameData.OpCode)37){
+						} else if (abRt == GameData.OpCode.Back){
 							isLoopEnd = true;
 							break;
 						}
@@ -447,11 +447,11 @@ namespace Mahjong
 				}
 				if (sWk!=null){
 					// 日付が存在する
-					slotLabels[iLop].SetText( (TextStyle)9, (iLop+1).ToString("00")+" : "+sWk );
+					slotLabels[iLop].SetText( TextStyle.Option, (iLop+1).ToString("00")+" : "+sWk );
 					slotUsed[iLop]=true;
 				}else{
 					// 日付がない
-					slotLabels[iLop].SetText( (TextStyle)9, (iLop+1).ToString("00")+" : " );
+					slotLabels[iLop].SetText( TextStyle.Option, (iLop+1).ToString("00")+" : " );
 					slotUsed[iLop]=false;
 				}
 				slotLabels[iLop].SetTextFormat( Microsoft.DirectX.Direct3D.DrawTextFormat.Left );
@@ -473,9 +473,9 @@ namespace Mahjong
 		private void ResetButtons()
 		{
 			// ボタン状態を戻す
-			saveButton.SetAvailability((ButtonState)1);
-			loadButton.SetAvailability((ButtonState)1);
-			backButton.SetAvailability((ButtonState)1);
+			saveButton.SetAvailability(ButtonState.Normal);
+			loadButton.SetAvailability(ButtonState.Normal);
+			backButton.SetAvailability(ButtonState.Normal);
 
 			tooltips.Remove(saveButton);
 			tooltips.Remove(loadButton);
@@ -491,7 +491,7 @@ namespace Mahjong
 		/// </summary>
 		private void ShowFrame(string asMsg)
 		{
-			titleLabel.SetText( (TextStyle)5, asMsg );
+			titleLabel.SetText( TextStyle.Large, asMsg );
 			titleLabel.SetTextFormat( Microsoft.DirectX.Direct3D.DrawTextFormat.Center );
 			labels.Add( titleLabel );
 
@@ -515,11 +515,11 @@ namespace Mahjong
 			if (Game.mouse.isActive){
 				Point pt;
 				pt = Game.mouse.GetPosition();
-				if(pt.X>=155 && pt.X<=155+500 && pt.Y>=45 && pt.Y<=45+29*15){
-					int iWitch;
-					iWitch = (pt.Y-45) / 29;
+				if(pt.X>=155 && pt.X<=155+500 && pt.Y>=45 && pt.Y<=45+29*SlotCount){
+					int row;
+					row = (pt.Y-45) / 29;
 					for(int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
-						if (iLop==iWitch){
+						if (iLop==row){
 							slotLabels[iLop].SetColor(Color.Yellow);
 						}else {
 							slotLabels[iLop].SetColor(Color.Wheat);
@@ -575,17 +575,17 @@ namespace Mahjong
 			GameData.UpdateResult ctlRt;
 			ctlRt = this.tooltips.HandleInput( fM );
 
-			if(fM.X >= 155 && fM.X <= 155+500 && fM.Y >= 45 && fM.Y <= 45+29*15){
-				int iLeft;
-				iLeft = (fM.Y-45) / 29;
+			if(fM.X >= 155 && fM.X <= 155+500 && fM.Y >= 45 && fM.Y <= 45+29*SlotCount){
+				int row;
+				row = (fM.Y-45) / 29;
 				for(int iLop=0; iLop<SlotCount; iLop++){
-					if (iLop==iLeft){
+					if (iLop==row){
 						pictures.Add(slotHighlights[iLop]);
-						selectedSlot = iLeft;
+						selectedSlot = row;
 						if (slotUsed[selectedSlot]){
-							loadButton.SetState((ButtonState)1);
+							loadButton.SetState(ButtonState.Normal);
 						}else{
-							loadButton.SetState((ButtonState)0);
+							loadButton.SetState(ButtonState.Disabled);
 						}
 					}else {
 						pictures.Add(slotFrames[iLop]);
@@ -677,11 +677,11 @@ namespace Mahjong
 			for( int iLoop=0; iLoop<uNowFrame; iLoop++ ){
 				GameData.OpCode abWk;
 				abWk = Game.viewController.PeekCommand();
-				if (abWk == ((GameData.OpCode)7340032)){
+				if (abWk == GameData.OpCode.Menu){
 					// WINDOWS CLOSE
 					return;
 				}
-				if (abWk == (GameData.OpCode)48 || abWk == (GameData.OpCode)7340039){
+				if (abWk == GameData.OpCode.Cancel || abWk == GameData.OpCode.Next){
 					Game.viewController.ReadCommand();
 					return;
 				}
@@ -691,7 +691,7 @@ namespace Mahjong
 				}
 
 				// 処理を中断する
-				System.Threading.Thread.Sleep(Convert.ToInt32(iWait));
+				System.Threading.Thread.Sleep(iWait);
 			}
 
 		}
@@ -712,7 +712,7 @@ namespace Mahjong
 				// 描画時間（およそ）
 				GameData.OpCode abWk;
 				abWk = Game.viewController.PeekCommand();
-				if (abWk == ((GameData.OpCode)7340032)){
+				if (abWk == GameData.OpCode.Menu){
 					// WINDOWS CLOSE
 					return true;
 				}
@@ -724,14 +724,14 @@ namespace Mahjong
 			for( int iLop=0; iLop<auNomals; iLop++ ){
 				GameData.OpCode abWk;
 				abWk = Game.viewController.PeekCommand();
-				if (abWk == ((GameData.OpCode)7340032)){
+				if (abWk == GameData.OpCode.Menu){
 					// WINDOWS CLOSE
 					return true;
 				}
 				if (iLop+1==auNomals){
-					System.Threading.Thread.Sleep(Convert.ToInt32(iWaitSpan));
+					System.Threading.Thread.Sleep(iWaitSpan);
 				}else{
-					System.Threading.Thread.Sleep(Convert.ToInt32(10));
+					System.Threading.Thread.Sleep(10);
 				}
 				if(Game.viewController.IsClosing()){
 					// シーン強制終了

@@ -50,12 +50,12 @@ namespace Mahjong {
 		}
 
 		public RecordFile() {
-			data.UIntView = new uint[(RecordFieldIndex.FieldLast117)];
+			data.UIntView = new uint[RecordFieldIndex.FieldLast117];
 			data.UIntView[RecordFieldIndex.FieldStart0] = HeaderMagic;
 			data.UIntView[RecordFieldIndex.FieldEnd114] = TypeMagic;
 			data.UIntView[RecordFieldIndex.Field115] = FooterMagic;
 			data.UIntView[RecordFieldIndex.Field116] = 0;
-			fileData.ByteView = new byte[(RecordFieldIndex.FieldLast117 * 4)];
+			fileData.ByteView = new byte[RecordFieldIndex.FieldLast117 * 4];
 		}
 
 		public void SetStatus(int index, TileCodes.CardData status) {

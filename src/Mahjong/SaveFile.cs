@@ -57,34 +57,32 @@ namespace Mahjong {
 		}
 
 		public SaveFile() {
-			data.UIntView = new uint[(SaveFieldIndex.FieldLast57)];
+			data.UIntView = new uint[SaveFieldIndex.FieldLast57];
 			data.UIntView[SaveFieldIndex.FieldStart0] = HeaderMagic;
 			data.UIntView[SaveFieldIndex.FieldEnd54] = TypeMagic;
 			data.UIntView[SaveFieldIndex.Field55] = FooterMagic;
 			data.UIntView[SaveFieldIndex.Field56] = 0;
-			fileData.ByteView = new byte[(SaveFieldIndex.FieldLast57 * 4)];
+			fileData.ByteView = new byte[SaveFieldIndex.FieldLast57 * 4];
 		}
 
 		public void SetSlot(int stage, int slot, TileCodes.TeamId team) {
-			int index = slot;
 			if (stage >= 1 && stage <= 5) {
-				data.IntView[SaveFieldIndex.Field38 + index] = (int)team;
+				data.IntView[SaveFieldIndex.Field38 + slot] = (int)team;
 			} else if (stage >= 6 && stage <= 10) {
-				data.IntView[SaveFieldIndex.Field42 + index] = (int)team;
+				data.IntView[SaveFieldIndex.Field42 + slot] = (int)team;
 			} else if (stage >= 11 && stage <= 15) {
-				data.IntView[SaveFieldIndex.Field46 + index] = (int)team;
+				data.IntView[SaveFieldIndex.Field46 + slot] = (int)team;
 			}
 		}
 		
 		public TileCodes.TeamId GetSlot(int stage, int slot) {
-			int index = slot;
 			TileCodes.TeamId team = TileCodes.TeamId.Team1;
 			if (stage >= 1 && stage <= 5) {
-				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field38 + index];
+				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field38 + slot];
 			} else if (stage >= 6 && stage <= 10) {
-				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field42 + index];
+				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field42 + slot];
 			} else if (stage >= 11 && stage <= 15) {
-				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field46 + index];
+				team = (TileCodes.TeamId)data.IntView[SaveFieldIndex.Field46 + slot];
 			}
 			return team;
 		}

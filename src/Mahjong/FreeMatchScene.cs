@@ -9,9 +9,9 @@ namespace Mahjong
 		private int gameCount;
 		private string titleText;
 		private int roundIndex;
-		private int[] scores = new int[4];
-		private TileCodes.CardData[] players = new TileCodes.CardData[4];
-		private Character[] characters = new Character[4];
+		private int[] scores = new int[PlayerCount];
+		private TileCodes.CardData[] players = new TileCodes.CardData[PlayerCount];
+		private Character[] characters = new Character[PlayerCount];
 		public FreeMatchScene()
 		{
 		}
@@ -72,7 +72,7 @@ namespace Mahjong
 					Game.aiSeatEast.OnUnload();
 					Game.aiSeatSouth.OnUnload();
 					Game.aiSeatWest.OnUnload();
-					Game.aiSeatWest.SetAbilityFlags(0x81);
+					Game.aiSeatWest.SetButtonMask(0x81);
 					if(gameCount % 2 == 1)
 					{
 						DecideSeats();

@@ -28,9 +28,9 @@ namespace Mahjong
 		/// <summary>コンストラクタ</summary>
 		public IndividualTournament()
 		{
-			this.seatKinds = new CardData[4];
-			this.seatCharacters = new Character[4];
-			this.scoreDeltas = new int[4];
+			this.seatKinds = new CardData[SeatCount];
+			this.seatCharacters = new Character[SeatCount];
+			this.scoreDeltas = new int[SeatCount];
 			this.characters = new List<Character>();
 		}
 
@@ -41,7 +41,7 @@ namespace Mahjong
 			{
 				if (this.characters.Count == 0)
 				{
-					for (int i = 0; i < 82; i++)
+					for (int i = 0; i < CharacterCount; i++)
 					{
 						Character character = Game.config.GetById((CardData)i);
 						this.characters.Add(character);
@@ -72,7 +72,7 @@ namespace Mahjong
 		/// <summary>サンプル点を決める</summary>
 		private void ResetSamplePoints()
 		{
-			for (int i = 0; i < 82; i++)
+			for (int i = 0; i < CharacterCount; i++)
 			{
 				Character character = this.characters[i];
 				character.ExtraA = 0;
@@ -112,7 +112,7 @@ namespace Mahjong
 				this.seatKinds[i] = Game.discardPile.GetStatus(i);
 				this.seatCharacters[i] = Game.discardPile.GetStatusInfo(i);
 			}
-			for (int j = 0; j < 82; j++)
+			for (int j = 0; j < CharacterCount; j++)
 			{
 				int score = Game.discardPile.GetCount(j);
 				Character character = Game.config.GetById((CardData)j);
@@ -120,7 +120,7 @@ namespace Mahjong
 				this.characters[j] = character;
 			}
 			this.characters.Sort(new Comparison<Character>(this.CompareScore));
-			for (int k = 0; k < 82; k++)
+			for (int k = 0; k < CharacterCount; k++)
 			{
 				Character ranked = this.characters[k];
 				ranked.ExtraB = k + 1;
@@ -194,7 +194,7 @@ namespace Mahjong
 					if (this.round == 1 || this.round == 21)
 					{
 						this.ResetSamplePoints();
-						Game.aiSeatWest.SetAbilityFlags(129);
+						Game.aiSeatWest.SetButtonMask(129);
 						this.DecideSeats();
 					}
 					this.DecideDealer();
@@ -332,7 +332,7 @@ namespace Mahjong
 						Game.discardPile.SetStatus(i, this.seatCharacters[i].Kind);
 					}
 					this.AdjustSamplePoints();
-					for (int j = 0; j < 82; j++)
+					for (int j = 0; j < CharacterCount; j++)
 					{
 						Character character = Game.config.GetById((CardData)j);
 						int score = character.ExtraA;
@@ -365,7 +365,7 @@ namespace Mahjong
 					if (result != OpCode.Quit && result != OpCode.Retry)
 					{
 						OpCode newsResult = OpCode.None;
-						if (this.round == 20)
+						if (this.round == PrelimLastRound)
 						{
 							if (this.seatCharacters[0].ExtraB > 30)
 							{
@@ -375,7 +375,7 @@ namespace Mahjong
 							}
 							newsResult = this.ShowNews("個人戦予選勝利");
 						}
-						else if (this.round == 30 && this.seatCharacters[0].ExtraB != 1)
+						else if (this.round == FinalLastRound && this.seatCharacters[0].ExtraB != 1)
 						{
 							this.ShowNews("個人戦本戦敗退");
 							Game.viewController.RequestExit(ExitCode.Menu);
@@ -441,7 +441,7 @@ namespace Mahjong
 		/// <summary>サンプル点を調整する</summary>
 		private void AdjustSamplePoints()
 		{
-			for (int i = 0; i < 82; i++)
+			for (int i = 0; i < CharacterCount; i++)
 			{
 				Character character = this.characters[i];
 				CardData kind = character.Kind;
@@ -466,7 +466,7 @@ namespace Mahjong
 			this.scoreDeltas[0] = -(this.scoreDeltas[1] + this.scoreDeltas[2] + this.scoreDeltas[3]);
 			Game.aiSeatWest.AddSeatBonus(0, this.scoreDeltas[0]);
 			this.characters.Sort(new Comparison<Character>(this.CompareScore));
-			for (int k = 0; k < 82; k++)
+			for (int k = 0; k < CharacterCount; k++)
 			{
 				Character ranked = this.characters[k];
 				ranked.ExtraB = k + 1;
@@ -503,7 +503,7 @@ namespace Mahjong
 				Game.sceneManager.quinary = Game.pointsBank;
 				Game.sceneManager.primary.SetEnabled(false);
 				Game.sceneManager.quaternary.SetEnabled(false);
-				Game.aiSeatWest.SetAbilityFlags(0);
+				Game.aiSeatWest.SetButtonMask(0);
 				Game.mouse.GetPlacement();
 				Game.pointsBank.Reset();
 				Game.pointsBank.Show();
@@ -518,7 +518,7 @@ namespace Mahjong
 					if (Game.sceneManager.quaternary != null)
 					{
 						Game.sceneManager.quaternary.SetEnabled(true);
-						Game.aiSeatWest.SetAbilityFlags(769);
+						Game.aiSeatWest.SetButtonMask(769);
 					}
 				}
 				result = newsResult;

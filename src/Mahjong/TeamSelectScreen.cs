@@ -69,13 +69,13 @@ namespace Mahjong
         CharacterSprite background = new CharacterSprite(0);
         CharacterSprite textBackground = new CharacterSprite(1);
 
-        StarEffect[] quark = new StarEffect[memberCount];
-        StarEffect[] street = new StarEffect[memberCount];
-        StarEffect[] bald = new StarEffect[memberCount];
-        StarEffect[] create = new StarEffect[memberCount];
-        StarEffect[] dies = new StarEffect[memberCount];
-        StarEffect[] hurt = new StarEffect[memberCount];
-        StarEffect[] color = new StarEffect[memberCount];
+        StarEffect[] orderSprites = new StarEffect[memberCount];
+        StarEffect[] team1Sprites = new StarEffect[memberCount];
+        StarEffect[] team2Sprites = new StarEffect[memberCount];
+        StarEffect[] team3Sprites = new StarEffect[memberCount];
+        StarEffect[] team4Sprites = new StarEffect[memberCount];
+        StarEffect[] team0Sprites = new StarEffect[memberCount];
+        StarEffect[] hiddenTeamSprites = new StarEffect[memberCount];
 
         Button teamButton1 = new Button(0);
         Button teamButton2 = new Button(1);
@@ -118,132 +118,132 @@ namespace Mahjong
         {
             int x = 0;
             int y = 0;
-            int NR_SIS = 0;
-            int zifukin = 0;
+            int columnStep = 0;
+            int rowStep = 0;
 
 
-            if (street[0] == null)
+            if (team1Sprites[0] == null)
             {
                 HighSchool school = Game.inputManager.GetSchool(TileCodes.TeamId.Team1);
                 for (int i = 0; i < memberCount; i++)
                 {
-                    quark[i] = new StarEffect(2 + i, school.GetMemberType(i));
+                    orderSprites[i] = new StarEffect(2 + i, school.GetMemberType(i));
                 }
                 x = 200;
                 y = 20;
-                NR_SIS = 80;
-                zifukin = 80;
-                quark[0].location.X = x;
-                quark[0].location.Y = y;
-                quark[1].location.X = x + NR_SIS;
-                quark[1].location.Y = y;
-                quark[2].location.X = x + (NR_SIS * 2);
-                quark[2].location.Y = y;
-                quark[3].location.X = x + (NR_SIS * 3);
-                quark[3].location.Y = y;
-                quark[4].location.X = x + (NR_SIS * 4);
-                quark[4].location.Y = y;
+                columnStep = 80;
+                rowStep = 80;
+                orderSprites[0].location.X = x;
+                orderSprites[0].location.Y = y;
+                orderSprites[1].location.X = x + columnStep;
+                orderSprites[1].location.Y = y;
+                orderSprites[2].location.X = x + (columnStep * 2);
+                orderSprites[2].location.Y = y;
+                orderSprites[3].location.X = x + (columnStep * 3);
+                orderSprites[3].location.Y = y;
+                orderSprites[4].location.X = x + (columnStep * 4);
+                orderSprites[4].location.Y = y;
 
                 school = Game.inputManager.GetSchool(TileCodes.TeamId.Team1);
                 for (int i = 0; i < memberCount; i++)
                 {
-                    street[i] = new StarEffect(7 + i, school.GetMemberType(i));
+                    team1Sprites[i] = new StarEffect(7 + i, school.GetMemberType(i));
                 }
-                y = y + zifukin + 30;
-                street[0].location.X = x;
-                street[0].location.Y = y;
-                street[1].location.X = x + NR_SIS;
-                street[1].location.Y = y;
-                street[2].location.X = x + (NR_SIS * 2);
-                street[2].location.Y = y;
-                street[3].location.X = x + (NR_SIS * 3);
-                street[3].location.Y = y;
-                street[4].location.X = x + (NR_SIS * 4);
-                street[4].location.Y = y;
+                y = y + rowStep + 30;
+                team1Sprites[0].location.X = x;
+                team1Sprites[0].location.Y = y;
+                team1Sprites[1].location.X = x + columnStep;
+                team1Sprites[1].location.Y = y;
+                team1Sprites[2].location.X = x + (columnStep * 2);
+                team1Sprites[2].location.Y = y;
+                team1Sprites[3].location.X = x + (columnStep * 3);
+                team1Sprites[3].location.Y = y;
+                team1Sprites[4].location.X = x + (columnStep * 4);
+                team1Sprites[4].location.Y = y;
 
-                y += zifukin;
+                y += rowStep;
                 school = Game.inputManager.GetSchool(TileCodes.TeamId.Team2);
                 for (int i = 0; i < memberCount; i++)
                 {
-                    bald[i] = new StarEffect(12 + i, school.GetMemberType(i));
+                    team2Sprites[i] = new StarEffect(12 + i, school.GetMemberType(i));
                 }
-                bald[0].location.X = x;
-                bald[0].location.Y = y;
-                bald[1].location.X = x + NR_SIS;
-                bald[1].location.Y = y;
-                bald[2].location.X = x + (NR_SIS * 2);
-                bald[2].location.Y = y;
-                bald[3].location.X = x + (NR_SIS * 3);
-                bald[3].location.Y = y;
-                bald[4].location.X = x + (NR_SIS * 4);
-                bald[4].location.Y = y;
+                team2Sprites[0].location.X = x;
+                team2Sprites[0].location.Y = y;
+                team2Sprites[1].location.X = x + columnStep;
+                team2Sprites[1].location.Y = y;
+                team2Sprites[2].location.X = x + (columnStep * 2);
+                team2Sprites[2].location.Y = y;
+                team2Sprites[3].location.X = x + (columnStep * 3);
+                team2Sprites[3].location.Y = y;
+                team2Sprites[4].location.X = x + (columnStep * 4);
+                team2Sprites[4].location.Y = y;
 
-                y += zifukin;
+                y += rowStep;
                 school = Game.inputManager.GetSchool(TileCodes.TeamId.Team3);
                 for (int i = 0; i < memberCount; i++)
                 {
-                    create[i] = new StarEffect(17 + i, school.GetMemberType(i));
+                    team3Sprites[i] = new StarEffect(17 + i, school.GetMemberType(i));
                 }
-                create[0].location.X = x;
-                create[0].location.Y = y;
-                create[1].location.X = x + NR_SIS;
-                create[1].location.Y = y;
-                create[2].location.X = x + (NR_SIS * 2);
-                create[2].location.Y = y;
-                create[3].location.X = x + (NR_SIS * 3);
-                create[3].location.Y = y;
-                create[4].location.X = x + (NR_SIS * 4);
-                create[4].location.Y = y;
+                team3Sprites[0].location.X = x;
+                team3Sprites[0].location.Y = y;
+                team3Sprites[1].location.X = x + columnStep;
+                team3Sprites[1].location.Y = y;
+                team3Sprites[2].location.X = x + (columnStep * 2);
+                team3Sprites[2].location.Y = y;
+                team3Sprites[3].location.X = x + (columnStep * 3);
+                team3Sprites[3].location.Y = y;
+                team3Sprites[4].location.X = x + (columnStep * 4);
+                team3Sprites[4].location.Y = y;
 
-                y += zifukin;
+                y += rowStep;
                 school = Game.inputManager.GetSchool(TileCodes.TeamId.Team4);
                 for (int i = 0; i < memberCount; i++)
                 {
-                    dies[i] = new StarEffect(22 + i, school.GetMemberType(i));
+                    team4Sprites[i] = new StarEffect(22 + i, school.GetMemberType(i));
                 }
-                dies[0].location.X = x;
-                dies[0].location.Y = y;
-                dies[1].location.X = x + NR_SIS;
-                dies[1].location.Y = y;
-                dies[2].location.X = x + (NR_SIS * 2);
-                dies[2].location.Y = y;
-                dies[3].location.X = x + (NR_SIS * 3);
-                dies[3].location.Y = y;
-                dies[4].location.X = x + (NR_SIS * 4);
-                dies[4].location.Y = y;
+                team4Sprites[0].location.X = x;
+                team4Sprites[0].location.Y = y;
+                team4Sprites[1].location.X = x + columnStep;
+                team4Sprites[1].location.Y = y;
+                team4Sprites[2].location.X = x + (columnStep * 2);
+                team4Sprites[2].location.Y = y;
+                team4Sprites[3].location.X = x + (columnStep * 3);
+                team4Sprites[3].location.Y = y;
+                team4Sprites[4].location.X = x + (columnStep * 4);
+                team4Sprites[4].location.Y = y;
 
-                y += zifukin;
+                y += rowStep;
                 school = Game.inputManager.GetSchool(TileCodes.TeamId.Team0);
                 for (int i = 0; i < memberCount; i++)
                 {
-                    hurt[i] = new StarEffect(27 + i, school.GetMemberType(i));
+                    team0Sprites[i] = new StarEffect(27 + i, school.GetMemberType(i));
                 }
-                hurt[0].location.X = x;
-                hurt[0].location.Y = y;
-                hurt[1].location.X = x + NR_SIS;
-                hurt[1].location.Y = y;
-                hurt[2].location.X = x + (NR_SIS * 2);
-                hurt[2].location.Y = y;
-                hurt[3].location.X = x + (NR_SIS * 3);
-                hurt[3].location.Y = y;
-                hurt[4].location.X = x + (NR_SIS * 4);
-                hurt[4].location.Y = y;
+                team0Sprites[0].location.X = x;
+                team0Sprites[0].location.Y = y;
+                team0Sprites[1].location.X = x + columnStep;
+                team0Sprites[1].location.Y = y;
+                team0Sprites[2].location.X = x + (columnStep * 2);
+                team0Sprites[2].location.Y = y;
+                team0Sprites[3].location.X = x + (columnStep * 3);
+                team0Sprites[3].location.Y = y;
+                team0Sprites[4].location.X = x + (columnStep * 4);
+                team0Sprites[4].location.Y = y;
 
-                color[0] = new StarEffect(27, TileCodes.CardData.Empty);
-                color[1] = new StarEffect(28, TileCodes.CardData.Empty);
-                color[2] = new StarEffect(29, TileCodes.CardData.Empty);
-                color[3] = new StarEffect(30, TileCodes.CardData.Empty);
-                color[4] = new StarEffect(31, TileCodes.CardData.Empty);
-                color[0].location.X = x;
-                color[0].location.Y = y;
-                color[1].location.X = x + NR_SIS;
-                color[1].location.Y = y;
-                color[2].location.X = x + (NR_SIS * 2);
-                color[2].location.Y = y;
-                color[3].location.X = x + (NR_SIS * 3);
-                color[3].location.Y = y;
-                color[4].location.X = x + (NR_SIS * 4);
-                color[4].location.Y = y;
+                hiddenTeamSprites[0] = new StarEffect(27, TileCodes.CardData.Empty);
+                hiddenTeamSprites[1] = new StarEffect(28, TileCodes.CardData.Empty);
+                hiddenTeamSprites[2] = new StarEffect(29, TileCodes.CardData.Empty);
+                hiddenTeamSprites[3] = new StarEffect(30, TileCodes.CardData.Empty);
+                hiddenTeamSprites[4] = new StarEffect(31, TileCodes.CardData.Empty);
+                hiddenTeamSprites[0].location.X = x;
+                hiddenTeamSprites[0].location.Y = y;
+                hiddenTeamSprites[1].location.X = x + columnStep;
+                hiddenTeamSprites[1].location.Y = y;
+                hiddenTeamSprites[2].location.X = x + (columnStep * 2);
+                hiddenTeamSprites[2].location.Y = y;
+                hiddenTeamSprites[3].location.X = x + (columnStep * 3);
+                hiddenTeamSprites[3].location.Y = y;
+                hiddenTeamSprites[4].location.X = x + (columnStep * 4);
+                hiddenTeamSprites[4].location.Y = y;
 
                 //背景
                 ParameterSet parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\背景林道.jpg,幅=791,縦=542,横=791,縦=542,X=0,Y=0,");
@@ -258,20 +258,20 @@ namespace Mahjong
 
                 x = 70;
                 y = 135;
-                zifukin = 80;
+                rowStep = 80;
                 teamButton1.Setup(GameData.OpCode.TeamSelect1, Anchor.Normal, Alignment.Push, x, y);
-                teamButton2.Setup(GameData.OpCode.TeamSelect2, Anchor.Normal, Alignment.Push, x, y + zifukin);
-                teamButton3.Setup(GameData.OpCode.TeamSelect3, Anchor.Normal, Alignment.Push, x, y + zifukin * 2);
-                teamButton4.Setup(GameData.OpCode.TeamSelect4, Anchor.Normal, Alignment.Push, x, y + zifukin * 3);
-                teamButton5.Setup(GameData.OpCode.TeamSelect5, Anchor.Normal, Alignment.Push, x, y + zifukin * 4);
+                teamButton2.Setup(GameData.OpCode.TeamSelect2, Anchor.Normal, Alignment.Push, x, y + rowStep);
+                teamButton3.Setup(GameData.OpCode.TeamSelect3, Anchor.Normal, Alignment.Push, x, y + rowStep * 2);
+                teamButton4.Setup(GameData.OpCode.TeamSelect4, Anchor.Normal, Alignment.Push, x, y + rowStep * 3);
+                teamButton5.Setup(GameData.OpCode.TeamSelect5, Anchor.Normal, Alignment.Push, x, y + rowStep * 4);
 
                 x = 286;
                 y = 92;
-                NR_SIS = 80;
+                columnStep = 80;
                 moveButton1.Setup(GameData.OpCode.MoveForward1, Anchor.Narrow, Alignment.Push, x, y);
-                moveButton2.Setup(GameData.OpCode.MoveForward2, Anchor.Narrow, Alignment.Push, x + NR_SIS, y);
-                moveButton3.Setup(GameData.OpCode.MoveForward3, Anchor.Narrow, Alignment.Push, x + NR_SIS * 2, y);
-                moveButton4.Setup(GameData.OpCode.MoveForward4, Anchor.Narrow, Alignment.Push, x + NR_SIS * 3, y);
+                moveButton2.Setup(GameData.OpCode.MoveForward2, Anchor.Narrow, Alignment.Push, x + columnStep, y);
+                moveButton3.Setup(GameData.OpCode.MoveForward3, Anchor.Narrow, Alignment.Push, x + columnStep * 2, y);
+                moveButton4.Setup(GameData.OpCode.MoveForward4, Anchor.Narrow, Alignment.Push, x + columnStep * 3, y);
                 decideButton.Setup(GameData.OpCode.Decide, Anchor.Normal, Alignment.Push, 620, 100);
                 loadButton.Setup(GameData.OpCode.Load, Anchor.Normal, Alignment.Push, 620, 160);
                 backButton.Setup(GameData.OpCode.Back, Anchor.Normal, Alignment.Push, 620, 220);
@@ -311,12 +311,12 @@ namespace Mahjong
             labels.Add(orderLabel);
             for (int i = 0; i < memberCount; i++)
             {
-                pictures.Add(quark[i]);
-                pictures.Add(street[i]);
-                pictures.Add(bald[i]);
-                pictures.Add(create[i]);
-                pictures.Add(dies[i]);
-                pictures.Add(hurt[i]);
+                pictures.Add(orderSprites[i]);
+                pictures.Add(team1Sprites[i]);
+                pictures.Add(team2Sprites[i]);
+                pictures.Add(team3Sprites[i]);
+                pictures.Add(team4Sprites[i]);
+                pictures.Add(team0Sprites[i]);
                 labels.Add(winLabels[i]);
             }
 
@@ -370,11 +370,11 @@ namespace Mahjong
             {
                 if (Game.viewController.hasWins)
                 {
-                    pictures.Add(hurt[i]);
+                    pictures.Add(team0Sprites[i]);
                 }
                 else
                 {
-                    pictures.Add(color[i]);
+                    pictures.Add(hiddenTeamSprites[i]);
                 }
             }
         }
@@ -410,15 +410,15 @@ namespace Mahjong
             winLabels[4].SetBounds(x, y + step * 4, 200, 30);
 
             Character character = Game.config.GetById(memberOrder[0]);
-            quark[0].SetSprite(character);
+            orderSprites[0].SetSprite(character);
             character = Game.config.GetById(memberOrder[1]);
-            quark[1].SetSprite(character);
+            orderSprites[1].SetSprite(character);
             character = Game.config.GetById(memberOrder[2]);
-            quark[2].SetSprite(character);
+            orderSprites[2].SetSprite(character);
             character = Game.config.GetById(memberOrder[3]);
-            quark[3].SetSprite(character);
+            orderSprites[3].SetSprite(character);
             character = Game.config.GetById(memberOrder[4]);
-            quark[4].SetSprite(character);
+            orderSprites[4].SetSprite(character);
 
             if (Game.viewController.allTeamsWon)
             {
