@@ -136,10 +136,10 @@ namespace Mahjong {
 			return ;
 		}
 		
-		public virtual void OnLoad() {
+		public virtual void DrawSprite() {
 		}
 		
-		public virtual void OnUnload() {
+		public virtual void DrawText() {
 			return ;
 		}
 		

@@ -30,13 +30,13 @@ namespace Mahjong
 
         public static CharacterRoster config;
 
-        public static InputManager inputManager;
+        public static InputManager schools;
 
-        public static MainForm renderer;
+        public static MainForm mainForm;
 
         public static ConfigLoader resources;
 
-        public static SaveData gameRules;
+        public static SaveData saveData;
 
         public static SaveFile tileWall;
 
@@ -90,21 +90,21 @@ namespace Mahjong
 
         public static FogTable tileDrawer;
 
-        public static ShantenCalculator effects;
+        public static ShantenCalculator shantenCalculator;
 
-        public static HandEvaluator2 fonts;
+        public static HandEvaluator2 handEvaluator;
 
         public static App.Audio.Renderer3D directDevice;
 
         public static App.Audio.AudioPlayer audio;
 
-        public static App.Audio.SoundPlayer resourceLoader;
+        public static App.Audio.SoundPlayer soundPlayer;
 
-        public static global::SaveData saveData;
+        public static global::SaveData waveTable;
 
         public static SceneManager sceneManager;
 
-        public static StatsTracker stats;
+        public static StatsTracker fontTable;
 
         public static Spawner spawner;
 
@@ -118,9 +118,9 @@ namespace Mahjong
 
         public static CompositeWidget pointsBank;
 
-        public static TileImageLayout tileTable;
+        public static TileImageLayout tileImages;
 
-        public static WindowLayout rules;
+        public static WindowLayout layout;
 
         public static TileTable roundState;
 
@@ -249,14 +249,14 @@ namespace Mahjong
 
                 Mahjong.Game.debugCount = 0;
                 Mahjong.Game.directDevice = new App.Audio.Renderer3D();
-                Mahjong.Game.saveData = new global::SaveData();
-                Mahjong.Game.gameRules = new SaveData();
+                Mahjong.Game.waveTable = new global::SaveData();
+                Mahjong.Game.saveData = new SaveData();
                 Mahjong.Game.wallSetup = new WallSetup();
                 Mahjong.Game.tileWall = new SaveFile();
                 Mahjong.Game.discardPile = new RecordFile();
                 Mahjong.Game.resources = new ConfigLoader();
                 Mahjong.Game.config = new CharacterRoster();
-                Mahjong.Game.inputManager = new InputManager();
+                Mahjong.Game.schools = new InputManager();
                 Mahjong.Game.mainScene = new ScriptRunner();
                 Mahjong.Game.counter = 0;
                 Mahjong.Game.statistics = new TurnController();
@@ -292,11 +292,11 @@ namespace Mahjong
 
                 Mahjong.Game.dealer = new GameTable();
                 Mahjong.Game.tileDrawer = new FogTable();
-                Mahjong.Game.effects = new ShantenCalculator();
-                Mahjong.Game.fonts = new HandEvaluator2();
+                Mahjong.Game.shantenCalculator = new ShantenCalculator();
+                Mahjong.Game.handEvaluator = new HandEvaluator2();
                 Mahjong.Game.sceneManager = new SceneManager();
                 Mahjong.Game.spawner = new Spawner();
-                Mahjong.Game.stats = new StatsTracker();
+                Mahjong.Game.fontTable = new StatsTracker();
                 Mahjong.Game.mouse = new MouseState();
                 Mahjong.Game.messages = new AbilityPanel();
                 Mahjong.Game.humanSeat = new TableInputScene();
@@ -304,8 +304,8 @@ namespace Mahjong
                 Mahjong.Game.aiSeatSouth = new ChoiceMenuScreen();
                 Mahjong.Game.aiSeatWest = new ActionScene();
                 Mahjong.Game.pointsBank = new CompositeWidget();
-                Mahjong.Game.tileTable = new TileImageLayout();
-                Mahjong.Game.rules = new WindowLayout();
+                Mahjong.Game.tileImages = new TileImageLayout();
+                Mahjong.Game.layout = new WindowLayout();
                 
                 Mahjong.Game.rankings = new TileWall2();
                 Mahjong.Game.roundState = new TileTable();

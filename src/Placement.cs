@@ -18,12 +18,12 @@ namespace Mahjong
 
         public Placement(Placement other)
         {
-            this.owner = other.Owner;
+            this.owner = other.Kind;
             this.point.X = other.X;
             this.point.Y = other.Y;
         }
 
-        public Board Owner { get { return this.owner; } }
+        public Board Kind { get { return this.owner; } }
 
         //プロパティ: 座標.X
         public int X { get { return this.point.X; } set { this.point.X = value; } }

@@ -124,7 +124,7 @@ namespace Mahjong
                     throw new System.Exception("例外発信、cyb_3D.Create()の初期化がエラーです。");
                 }
 
-                this.keyboard = new KeyboardInput(Game.renderer);
+                this.keyboard = new KeyboardInput(Game.mainForm);
                 sprite = new Sprite(Game.directDevice.Device);
             } catch (System.Exception ex) {
                 ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -133,7 +133,7 @@ namespace Mahjong
         }
 
         //全シーン共通：終了処理
-        public void ReleaseAll()
+        public void LoadScenes()
         {
             Game.humanSeat.OnLoad();
             Game.aiSeatEast.OnLoad();
@@ -548,7 +548,7 @@ namespace Mahjong
                     this.stopwatch.Start();
                     this.timer.Tick();
                     this.frameTime = this.timer.deltaTime * this.speed;
-                    if (Game.renderer.ScreenUpdating) {
+                    if (Game.mainForm.ScreenUpdating) {
                         Render();
                     }
                     //1フレームの時間（Game.defaultSpeed ミリ秒）まで待つ
@@ -558,7 +558,7 @@ namespace Mahjong
             } catch (System.Exception ex) {
                 ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
                 ErrorLog.Write(ex);
-                Game.renderer.ExitRequested = true;
+                Game.mainForm.ExitRequested = true;
             } finally {
                 state = GamePhase.Idle;
             }
@@ -573,7 +573,7 @@ namespace Mahjong
         }
 
         //ビジー判定
-        public bool IsLoading()
+        public bool IsRunning()
         {
             if (state == GamePhase.Running) {
                 return true;
@@ -599,27 +599,27 @@ namespace Mahjong
             System.Threading.Monitor.Enter(lockObject);
             try {
                 if (senary != null) {
-                    senary.Draw(frameTime);
+                    senary.Update(frameTime);
                 }
 
                 if (quinary != null) {
-                    quinary.Draw(frameTime);
+                    quinary.Update(frameTime);
                 }
 
                 if (quaternary != null) {
-                    quaternary.Draw(frameTime);
+                    quaternary.Update(frameTime);
                 }
 
                 if (tertiary != null) {
-                    tertiary.Draw(frameTime);
+                    tertiary.Update(frameTime);
                 }
 
                 if (secondary != null) {
-                    secondary.Draw(frameTime);
+                    secondary.Update(frameTime);
                 }
 
                 if (primary != null) {
-                    primary.Draw(frameTime);
+                    primary.Update(frameTime);
                 }
 
                 Game.mouse.Update();
@@ -629,45 +629,45 @@ namespace Mahjong
                 if ((Game.viewController.HideTable == false) || (ReferenceEquals(primary, Game.humanSeat) == false)) {
                     if (primary != null) {
                         sprite.Begin(SpriteFlags.None);
-                        primary.Hide();
+                        primary.DrawSprites();
                         sprite.End();
-                        primary.Refresh();
+                        primary.DrawTexts();
                     }
                 }
 
                 if (secondary != null) {
                     sprite.Begin(SpriteFlags.None);
-                    secondary.Hide();
+                    secondary.DrawSprites();
                     sprite.End();
-                    secondary.Refresh();
+                    secondary.DrawTexts();
                 }
 
                 if (tertiary != null) {
                     sprite.Begin(SpriteFlags.None);
-                    tertiary.Hide();
+                    tertiary.DrawSprites();
                     sprite.End();
-                    tertiary.Refresh();
+                    tertiary.DrawTexts();
                 }
 
                 if (quaternary != null) {
                     sprite.Begin(SpriteFlags.None);
-                    quaternary.Hide();
+                    quaternary.DrawSprites();
                     sprite.End();
-                    quaternary.Refresh();
+                    quaternary.DrawTexts();
                 }
 
                 if (quinary != null) {
                     sprite.Begin(SpriteFlags.None);
-                    quinary.Hide();
+                    quinary.DrawSprites();
                     sprite.End();
-                    quinary.Refresh();
+                    quinary.DrawTexts();
                 }
 
                 if (senary != null) {
                     sprite.Begin(SpriteFlags.None);
-                    senary.Hide();
+                    senary.DrawSprites();
                     sprite.End();
-                    senary.Refresh();
+                    senary.DrawTexts();
                 }
 
                 Game.directDevice.EndFrame();

@@ -326,7 +326,7 @@ namespace Mahjong {
 				throw ex;
 			}finally{}
 		}//end function Update
-		public virtual void Deactivate(){
+		public virtual void DrawSprites(){
 			if(this.count <= 0){
 				return ;
 			}
@@ -335,7 +335,7 @@ namespace Mahjong {
 				Monitor.Enter(this.syncRoot);try{
 					for(i=0; i<this.count; i++){
 						if(this.items[this.order[i]] != null){
-							this.items[this.order[i]].OnLoad();
+							this.items[this.order[i]].DrawSprite();
 						}
 					}//end for
 				}finally{Monitor.Exit(this.syncRoot);}
@@ -344,7 +344,7 @@ namespace Mahjong {
 				throw ex;
 			}finally{}
 		}//end function Deactivate
-		public virtual void Activate(){
+		public virtual void DrawTexts(){
 			if(this.count <= 0){
 				return ;
 			}
@@ -353,7 +353,7 @@ namespace Mahjong {
 				Monitor.Enter(this.syncRoot);try{
 					for(i=0; i<this.count; i++){
 						if(this.items[this.order[i]] != null){
-							this.items[this.order[i]].OnUnload();
+							this.items[this.order[i]].DrawText();
 						}
 					}//end for
 				}finally{Monitor.Exit(this.syncRoot);}
@@ -521,7 +521,7 @@ namespace Mahjong {
 			return cbroot;
 		}//end function HandleClick
 		
-		public virtual void DrawAll() {
+		public virtual void DescribeAll() {
 			for(int i=0;i<this.count;i++){
 				if(this.items[this.order[i]] != null){
 					this.items[this.order[i]].Describe();
@@ -536,7 +536,7 @@ namespace Mahjong {
 	}//end class ComponentGroup
 
 	public class Widget {
-		public dg pictures;
+		public PictureList pictures;
 		public ComponentGroup labels;
 		public WidgetList tooltips;
 		protected bool enabled;
@@ -552,7 +552,7 @@ namespace Mahjong {
 		}//end function IsEnabled
 		
 		public Widget(){
-			this.pictures=new dg();
+			this.pictures=new PictureList();
 			this.labels=new ComponentGroup();
 			this.tooltips=new WidgetList();
 			this.enabled=false;
@@ -579,15 +579,15 @@ namespace Mahjong {
 			}
 		}
 		
-		public virtual void Draw(double elapsed){
+		public virtual void Update(double elapsed){
 			if(this.enabled){
 				Placement placement=Game.mouse.GetPlacement();
 				if(placement != null){
-					if(placement.Owner==Board.Key){
+					if(placement.Kind==Board.Key){
 						this.HandleKey(placement);
-					}else if(placement.Owner==Board.Command){
+					}else if(placement.Kind==Board.Command){
 						this.HandleCommand(placement);
-					}else if(placement.Owner==Board.Cancel){
+					}else if(placement.Kind==Board.Cancel){
 						Game.viewController.PushCommand(GameData.OpCode.Op48);
 					}
 				}
@@ -600,20 +600,20 @@ namespace Mahjong {
 			this.labels.Update(elapsed);
 		}
 		
-		public virtual void Hide() {
+		public virtual void DrawSprites() {
 			if(!this.visible){
 				return ;
 			}
-			this.pictures.Deactivate();
-			this.tooltips.Deactivate();
+			this.pictures.DrawSprites();
+			this.tooltips.DrawSprites();
 		}//end function Hide
 
-		public virtual void Refresh() {
+		public virtual void DrawTexts() {
 			if(!this.visible){
 				return ;
 			}
-			this.labels.Activate();
-			this.tooltips.Activate();
+			this.labels.DrawTexts();
+			this.tooltips.DrawTexts();
 		}//end function Refresh
 
 		public virtual GameData.UpdateResult HandleKey(Placement placement){
@@ -669,36 +669,36 @@ public class CompositeWidget : Widget{
 	public override void OnLoad(){
 	}//end function OnLoad
 
-	public override void Draw(double elapsed){
+	public override void Update(double elapsed){
 		if(!this.visible){
 			return ;
 		}
-		base.Draw(elapsed);
+		base.Update(elapsed);
 
-		this.headerPart.Draw(elapsed);
-		this.bodyPart.Draw(elapsed);
-		this.footerPart.Draw(elapsed);
-		this.mainPart.Draw(elapsed);
+		this.headerPart.Update(elapsed);
+		this.bodyPart.Update(elapsed);
+		this.footerPart.Update(elapsed);
+		this.mainPart.Update(elapsed);
 	}//end function Draw
 
-	public override void Hide() {
+	public override void DrawSprites() {
 		if(!this.visible){
 			return ;
 		}
-		this.headerPart.Hide();
-		this.bodyPart.Hide();
-		this.footerPart.Hide();
-		this.mainPart.Hide();
+		this.headerPart.DrawSprites();
+		this.bodyPart.DrawSprites();
+		this.footerPart.DrawSprites();
+		this.mainPart.DrawSprites();
 	}//end function Hide
 
-	public override void Refresh() {
+	public override void DrawTexts() {
 		if(!this.visible){
 			return ;
 		}
-		this.headerPart.Refresh();
-		this.bodyPart.Refresh();
-		this.footerPart.Refresh();
-		this.mainPart.Refresh();
+		this.headerPart.DrawTexts();
+		this.bodyPart.DrawTexts();
+		this.footerPart.DrawTexts();
+		this.mainPart.DrawTexts();
 	}//end function Refresh
 
 	public override GameData.UpdateResult HandleKey(Placement placement){

@@ -354,8 +354,8 @@ namespace Mahjong {
 			player.ExtraA += amount;
 		}
 		private static int[] buttonMasks = {1, 2, 4, 8, 16, 32, 64, 128, 256, 512};
-		public override void Draw(double elapsed) {
-			base.Draw(elapsed);
+		public override void Update(double elapsed) {
+			base.Update(elapsed);
 			if (buttons[8].GetToggle() == ButtonState2.On) {
 				buttons[1].SetState(ButtonState.Disabled);
 				buttons[2].SetState(ButtonState.Disabled);

@@ -74,14 +74,14 @@ namespace Mahjong
                 }
             }
         }
-        public override void Hide()
+        public override void DrawSprites()
         {
-            base.Hide();
+            base.DrawSprites();
         }
 
-        public override void Refresh()
+        public override void DrawTexts()
         {
-            base.Refresh();
+            base.DrawTexts();
         }
     }
 

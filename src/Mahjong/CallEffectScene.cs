@@ -86,9 +86,9 @@ namespace Mahjong
                 this.visible = true;
             }
         }
-        public override void Draw(double delta)
+        public override void Update(double delta)
         {
-            base.Draw(delta);
+            base.Update(delta);
             if (this.currentCall != CallKind2.None)
             {
                 GameData.OpCode op = Game.viewController.PeekCommand();
@@ -214,9 +214,9 @@ namespace Mahjong
                 sprite.location.Y = 200;
             }
         }
-        public override void Hide()
+        public override void DrawSprites()
         {
-            base.Hide();
+            base.DrawSprites();
         }
         // 鳴き・リーチ・和了の文字を、その席から中央へ動かして見せる
         public void ShowCallEffect(int seat, CallKind2 call)

@@ -97,15 +97,15 @@ namespace Mahjong
             orders[CharacterCount - 1] = 10000;
 
             //プレーヤーが出ていないときはＡＩを固定する
-            if (Game.gameRules.extraUnlocked1 == 0)
+            if (Game.saveData.extraUnlocked1 == 0)
             {
                 orders[CharacterCount - 4] = 10000;
             }
-            if (Game.gameRules.extraUnlocked2 == 0)
+            if (Game.saveData.extraUnlocked2 == 0)
             {
                 orders[CharacterCount - 3] = 10000;
             }
-            if (Game.gameRules.extraUnlocked3 == 0)
+            if (Game.saveData.extraUnlocked3 == 0)
             {
                 orders[CharacterCount - 2] = 10000;
             }
@@ -146,15 +146,15 @@ namespace Mahjong
             //上の人物を選考から漏らす
             int max = CharacterCount - 4;
 
-            if (Game.gameRules.extraUnlocked1 != 0)
+            if (Game.saveData.extraUnlocked1 != 0)
             {
                 max++;
             }
-            if (Game.gameRules.extraUnlocked2 != 0)
+            if (Game.saveData.extraUnlocked2 != 0)
             {
                 max++;
             }
-            if (Game.gameRules.extraUnlocked3 != 0)
+            if (Game.saveData.extraUnlocked3 != 0)
             {
                 max++;
             }

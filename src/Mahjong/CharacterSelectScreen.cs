@@ -186,13 +186,13 @@ namespace Mahjong
 			labels.Add( unlockLabel );
 			labels.Add( bonusLabel );
 
-			Game.gameRules.UpdateProgress();
+			Game.saveData.UpdateProgress();
 			// 画像操作
 			for (int iLop=0; iLop<38; iLop++)
 			{
 				if(badges[iLop]!=null){
 					if (iLop==24){
-						if (Game.gameRules.extraUnlocked1==0){
+						if (Game.saveData.extraUnlocked1==0){
 							// 表示外す
 							tooltips.Remove( badges[24] );
 							// 灰色で表示
@@ -205,7 +205,7 @@ namespace Mahjong
 							tooltips.Add( badges[24] );
 						}
 					}else if (iLop==25){
-						if (Game.gameRules.extraUnlocked2==0){
+						if (Game.saveData.extraUnlocked2==0){
 							tooltips.Remove( badges[25] );
 							tooltips.Add( badges[36] );
 						}else{
@@ -214,7 +214,7 @@ namespace Mahjong
 							tooltips.Add( badges[25] );
 						}
 					}else if (iLop==26){
-						if (Game.gameRules.extraUnlocked3==0){
+						if (Game.saveData.extraUnlocked3==0){
 							tooltips.Remove( badges[26] );
 							tooltips.Add( badges[37] );
 						}else{
@@ -265,7 +265,7 @@ namespace Mahjong
 				for (int iLop=4;iLop<=34;iLop++){
 					int iOK;
 					// キャラ更新
-					iOK = Game.gameRules.GetStars( iLop - 4 );
+					iOK = Game.saveData.GetStars( iLop - 4 );
 					badgeIndex = iLop;
 					// チャレンジャー
 					if (iLop==27)
@@ -302,9 +302,9 @@ namespace Mahjong
 		/// 描画
 		/// </summary>
 		/// <param name="dF"></param>
-		public override void Draw(double dF)
+		public override void Update(double dF)
 		{
-			base.Draw(dF);
+			base.Update(dF);
 
 			if (shownCharacter != currentCharacter ){
 				Character character;
@@ -318,9 +318,9 @@ namespace Mahjong
 		/// <summary>
 		/// dispose
 		/// </summary>
-		public override void Hide()
+		public override void DrawSprites()
 		{
-			base.Hide();
+			base.DrawSprites();
 		}
 
 		/// <summary>

@@ -678,7 +678,7 @@ namespace Mahjong
 						{
 							// システム設定ウィンドウで終了を選んだら
 							
-							Game.renderer.ExitRequested = true;
+							Game.mainForm.ExitRequested = true;
 							
 							done = true;
 							break;
@@ -706,9 +706,9 @@ namespace Mahjong
 		
 		
 		
-		public override void Draw (double delta)
+		public override void Update (double delta)
 		{
-			base.Draw(delta);
+			base.Update(delta);
 			
 			
 			if( mode != 0 )

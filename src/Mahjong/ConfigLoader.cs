@@ -65,7 +65,7 @@ namespace Mahjong
 					line = CharacterData.CharacterRecords[i];
 					if( (line.Length > 4) && ( line[0] == '#' ) )
 					{
-						if( Game.renderer.ExitRequested == true )
+						if( Game.mainForm.ExitRequested == true )
 						{
 							return;
 						}
@@ -105,7 +105,7 @@ namespace Mahjong
 				{
 					if( (line.Length > 4) && ( line[0] == '#' ) )
 					{
-						if( Game.renderer.ExitRequested == true )
+						if( Game.mainForm.ExitRequested == true )
 						{
 							return;
 						}
@@ -119,7 +119,7 @@ namespace Mahjong
 			}
 			catch(Exception e)
 			{
-                Game.renderer.ErrorMessage = "AI麻雀F設定.CFG ファイル読込でエラー発生";
+                Game.mainForm.ErrorMessage = "AI麻雀F設定.CFG ファイル読込でエラー発生";
 				ErrorLog.Write(this.ToString(),System.Reflection.MethodInfo.GetCurrentMethod().Name);
 				throw e;
 			}

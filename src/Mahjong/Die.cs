@@ -50,8 +50,8 @@ namespace Mahjong
                 previousFace = 0;
                 switchTimer = 0.0f;
                 elapsedTime = 0.0f;
-                Game.tileTable.UpdateBounds( this );
-                location = Game.rules.LocateCursor( this );
+                Game.tileImages.UpdateBounds( this );
+                location = Game.layout.LocateCursor( this );
             }
             catch( Exception e )
             {
@@ -90,8 +90,8 @@ namespace Mahjong
                 rollDuration = duration;
                 switchTimer = 0.0f;
                 elapsedTime = 0.0f;
-                Game.tileTable.UpdateBounds( this );
-                location = Game.rules.LocateCursor( this );
+                Game.tileImages.UpdateBounds( this );
+                location = Game.layout.LocateCursor( this );
             }
             catch( Exception e )
             {
@@ -105,7 +105,7 @@ namespace Mahjong
         //----------------------------------------------------
         //サイコロは、描画範囲を補正するので、
         //こちらで描画しています。
-        public override void OnLoad()
+        public override void DrawSprite()
         {
             try
             {
@@ -134,7 +134,7 @@ namespace Mahjong
                         }
 
                         //切り替わるタイミングで描画範囲を補正
-                        Game.tileTable.UpdateBounds( this );
+                        Game.tileImages.UpdateBounds( this );
                     }
                     Game.sceneManager.sprite.Draw( texture, bounds, new Vector3( 0.0f, 0.0f, 0.0f ), new Vector3( (float) location.X, (float) location.Y, 0.0f ), (int) tint );
                 }

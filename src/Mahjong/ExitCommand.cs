@@ -10,7 +10,7 @@ namespace Mahjong
 		}
 		override public CommandResult Execute()
 		{
-			Game.renderer.ExitRequested = true;
+			Game.mainForm.ExitRequested = true;
 
 			return CommandResult.Continue;
 		}

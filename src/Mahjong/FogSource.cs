@@ -497,7 +497,7 @@ namespace Mahjong
 				case 11:
 					character.AddBonus(30);
 					bonusActive = true;
-					Game.renderer.PlayWave(14, false);
+					Game.mainForm.PlayWave(14, false);
 					Game.humanSeat.StartNyaEffect();
 					this.SetEffectStage(CallKind.Flash);
 					Game.dealer.ResetAfterAbort();
@@ -742,7 +742,7 @@ namespace Mahjong
 
 		public void Discard(int tile)
 		{
-			Game.renderer.PlayWave(12, false);
+			Game.mainForm.PlayWave(12, false);
 
 			discardCounts[MahjongCore.Rules.Normalize(tile)]++;
 			this.Discards[this.DiscardCount++] = tile;
@@ -1159,7 +1159,7 @@ namespace Mahjong
 
 		private bool HasYaku(int tile)
 		{
-			ScoreResult result = Game.fonts.Evaluate(this.table, this, tile);
+			ScoreResult result = Game.handEvaluator.Evaluate(this.table, this, tile);
 
 			if (result.Yaku.Count > 0)
 			{

@@ -335,14 +335,14 @@ namespace Mahjong
             base.labels.Add(charactersLabel);
             base.labels.Add(bonusLabel);
             base.labels.Add(playerLabel);
-            Game.gameRules.Load();
+            Game.saveData.Load();
             for (int index = 0; (index < 45); index = (index + 1))
             {
                 if ((this.badges[index] != null))
                 {
                     if ((index == 31))
                     {
-                        if ((Game.gameRules.extraUnlocked1 == 0))
+                        if ((Game.saveData.extraUnlocked1 == 0))
                         {
                             base.tooltips.Remove(this.badges[31]);
                             base.tooltips.Add(this.badges[42]);
@@ -358,7 +358,7 @@ namespace Mahjong
                     {
                         if ((index == 32))
                         {
-                            if ((Game.gameRules.extraUnlocked2 == 0))
+                            if ((Game.saveData.extraUnlocked2 == 0))
                             {
                                 base.tooltips.Remove(this.badges[32]);
                                 base.tooltips.Add(this.badges[43]);
@@ -374,7 +374,7 @@ namespace Mahjong
                         {
                             if ((index == 33))
                             {
-                                if ((Game.gameRules.extraUnlocked3 == 0))
+                                if ((Game.saveData.extraUnlocked3 == 0))
                                 {
                                     base.tooltips.Remove(this.badges[33]);
                                     base.tooltips.Add(this.badges[44]);
@@ -529,9 +529,9 @@ namespace Mahjong
             }
         }
         
-        public override void Draw(double elapsed)
+        public override void Update(double elapsed)
         {
-            base.Draw(elapsed);
+            base.Update(elapsed);
             int index = 0;
             for (; (index < SlotCount); index = (index + 1))
             {
@@ -592,7 +592,7 @@ namespace Mahjong
                     }
                     if ((this.scoreButton.GetToggle() == ButtonState2.On))
                     {
-                        int score = Game.gameRules.GetScore((index - 11));
+                        int score = Game.saveData.GetScore((index - 11));
                         this.badges[badge].SetSecondaryText((score.ToString() + "点"));
                     }
                     else
@@ -605,9 +605,9 @@ namespace Mahjong
             return;
         }
         
-        public override void Hide()
+        public override void DrawSprites()
         {
-            base.Hide();
+            base.DrawSprites();
             return;
         }
         

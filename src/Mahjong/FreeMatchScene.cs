@@ -43,7 +43,7 @@ namespace Mahjong
 				// 音楽起動
 				if(Game.viewController.IsBgmRequested())
 				{
-					Game.renderer.PlayMusic("sound\\bgml013.mp3", true);
+					Game.mainForm.PlayMusic("sound\\bgml013.mp3", true);
 					Game.viewController.ClearBgmRequest();
 				}
 				Game.viewController.HideTable = false;
@@ -145,9 +145,9 @@ namespace Mahjong
 				{
 					SettleScores();
 					// 勝敗
-					Game.gameRules.AddScore(players[0], characters[0].ExtraC);
+					Game.saveData.AddScore(players[0], characters[0].ExtraC);
 					// 終局演出
-					Game.gameRules.Save();
+					Game.saveData.Save();
 					Game.aiSeatWest.RefreshRankings();
 					Game.aiSeatSouth.SetPrefix(titleText);
 					// ポップアップ画面

@@ -213,7 +213,7 @@ namespace Mahjong
 						}
 					}
 					OpenWinnerHand();
-					ScoreResult aRes = Game.fonts.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
+					ScoreResult aRes = Game.handEvaluator.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
 
 					int gGet = 0;
 					for (int i = 1; i < 4; i++)
@@ -278,7 +278,7 @@ namespace Mahjong
 					{
 						ichihatsuFrg = true;
 					}
-					aRes = Game.fonts.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
+					aRes = Game.handEvaluator.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
 					myScore[CurrentPlayer.Order] = -(aRes.Points + (Honba * 300));
 					myScore[CurrentPlayer.Seat] = aRes.Points + (Honba * 300) + (RiichiSticks * 1000) + (PendingDeposits * 1000);
 					aData[0] = CurrentPlayer.Name;
@@ -2641,7 +2641,7 @@ namespace Mahjong
 			}
 			catch (Exception ex)
 			{
-				Game.renderer.ErrorMessage = "test_dataファイル読込でエラー発生";
+				Game.mainForm.ErrorMessage = "test_dataファイル読込でエラー発生";
 				if (sr != null)
 				{
 					sr.Close();

@@ -486,7 +486,7 @@ namespace Mahjong
 		/// </summary>
 		private int ShantenOf(int[] counts)
 		{
-			ShantenCalculator calculator = Game.effects;
+			ShantenCalculator calculator = Game.shantenCalculator;
 			int shanten = calculator.CalculateShanten(counts, this.MeldCount);
 			this.form = TileTables.SeatStatus.None;
 			if (this.MeldCount == 0)

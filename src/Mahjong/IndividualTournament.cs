@@ -84,15 +84,15 @@ namespace Mahjong
 				{
 					character.ExtraA = -1000;
 				}
-				if (character.Kind == CardData.Card78 && Game.gameRules.extraUnlocked1 == 0)
+				if (character.Kind == CardData.Card78 && Game.saveData.extraUnlocked1 == 0)
 				{
 					character.ExtraA = -1000;
 				}
-				if (character.Kind == CardData.Card79 && Game.gameRules.extraUnlocked2 == 0)
+				if (character.Kind == CardData.Card79 && Game.saveData.extraUnlocked2 == 0)
 				{
 					character.ExtraA = -1000;
 				}
-				if (character.Kind == CardData.Card80 && Game.gameRules.extraUnlocked3 == 0)
+				if (character.Kind == CardData.Card80 && Game.saveData.extraUnlocked3 == 0)
 				{
 					character.ExtraA = -1000;
 				}
@@ -143,7 +143,7 @@ namespace Mahjong
 			{
 				if (Game.viewController.IsBgmRequested())
 				{
-					Game.renderer.PlayMusic("sound\\bgml013.mp3", true);
+					Game.mainForm.PlayMusic("sound\\bgml013.mp3", true);
 					Game.viewController.ClearBgmRequest();
 				}
 				Game.viewController.HideTable = false;
@@ -239,8 +239,8 @@ namespace Mahjong
 				{
 					if (this.round >= 31)
 					{
-						Game.gameRules.AddStar(this.seatKinds[0]);
-						Game.gameRules.Save();
+						Game.saveData.AddStar(this.seatKinds[0]);
+						Game.saveData.Save();
 						Game.viewController.RequestExit(ExitCode.Champion);
 					}
 					else

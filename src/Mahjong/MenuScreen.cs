@@ -171,19 +171,19 @@ namespace Mahjong
         }
         #endregion プログレスバー作業群
         #region 更新
-        public override void Draw(double elapsed)
+        public override void Update(double elapsed)
         {
-            base.Draw(elapsed);
+            base.Update(elapsed);
         }
 
-        public override void Hide()
+        public override void DrawSprites()
         {
-            base.Hide();
+            base.DrawSprites();
         }
 
-        public override void Refresh()
+        public override void DrawTexts()
         {
-            base.Refresh();
+            base.DrawTexts();
         }
 
         public override GameData.UpdateResult HandleKey(Placement placement)

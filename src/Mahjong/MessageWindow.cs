@@ -54,7 +54,7 @@ namespace Mahjong {
                 for ( int i = 0; i < MaxLines; i++ ) {
                     lines[i] = null ;
                 }
-                this.font = Game.stats.GetFont( TextStyle.Default )  ;
+                this.font = Game.fontTable.GetFont( TextStyle.Default )  ;
 
                 this.displayArea.Width = 780 ;
                 this.displayArea.Height = 40 ;
@@ -92,10 +92,10 @@ namespace Mahjong {
             }
             lines[i] = null ;
         }
-        public override void OnLoad () {
-            this.background.OnLoad() ;
+        public override void DrawSprite () {
+            this.background.DrawSprite() ;
         }
-        public override void OnUnload () {
+        public override void DrawText () {
             if ( speaker != null ) {
                 this.displayArea.X = this.PosX + 10 + 2 ;
                 this.displayArea.Y = this.PosY + 10 ;

@@ -40,7 +40,7 @@ namespace Mahjong
 
 			if (fileName != null)
 			{
-				Game.renderer.PlayMusic(fileName, loop);
+				Game.mainForm.PlayMusic(fileName, loop);
 			}
 
 			return CommandResult.Continue;

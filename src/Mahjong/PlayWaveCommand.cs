@@ -8,7 +8,7 @@ namespace Mahjong
 		{
 			lineNumber = i;
 
-			waveNo = Game.saveData.Register(GameData.CommandKind.Unset, fileName);
+			waveNo = Game.waveTable.Register(GameData.CommandKind.Unset, fileName);
 			if (waveNo > 0)
 			{
 				loop = true;
@@ -41,7 +41,7 @@ namespace Mahjong
 			{
 				Game.mainScene.LineNumber = lineNumber;
 
-				Game.renderer.PlayWave(waveNo , loop );
+				Game.mainForm.PlayWave(waveNo , loop );
 			}
 
 			return CommandResult.Continue;

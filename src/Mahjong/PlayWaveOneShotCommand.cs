@@ -8,7 +8,7 @@ namespace Mahjong
 		{
 			lineNumber = i;
 
-			waveNo = Game.saveData.Register(GameData.CommandKind.Unset, fileName);
+			waveNo = Game.waveTable.Register(GameData.CommandKind.Unset, fileName);
 		}
 
 		private int waveNo;
@@ -23,7 +23,7 @@ namespace Mahjong
 			{
 				Game.mainScene.LineNumber = lineNumber;
 
-				Game.renderer.PlayWaveOneShot(waveNo);
+				Game.mainForm.StopWave(waveNo);
 			}
 
 			return CommandResult.Continue;

@@ -28,12 +28,12 @@ namespace Mahjong
 			ParameterSet parameters = new ParameterSet("#BG,0x0000FFFF,Image\\文字表示BG.png,幅=400,縦=450,横=400,縦=450,X=0,Y=0,文字表示BG");
 			background = new CharacterSprite(24, parameters);
 			yakuLines = new string[20];
-			Game.rules.ArrangeHeader(this);
-			Game.rules.ArrangeHeader(background);
+			Game.layout.ArrangeHeader(this);
+			Game.layout.ArrangeHeader(background);
 			background.SetTint(0xCFFFFFFF);
 			textColor = Color.White;
-			titleFont = Game.stats.GetFont(TextStyle.Large);
-			bodyFont = Game.stats.GetFont(TextStyle.Normal);
+			titleFont = Game.fontTable.GetFont(TextStyle.Large);
+			bodyFont = Game.fontTable.GetFont(TextStyle.Normal);
 			yakuLines = new string[20];
 			for(int i = 0; i < 20; i++)
 			{
@@ -41,13 +41,13 @@ namespace Mahjong
 			}
 			scorePanels = new CharacterSprite[4];
 			scoreTexts = new string[4];
-			scoreFont = Game.stats.GetFont(TextStyle.Normal);
+			scoreFont = Game.fontTable.GetFont(TextStyle.Normal);
 			ParameterSet scoreParameters = new ParameterSet("#BG,0x0000FFFF,Image\\文字表示BG.png,幅=400,縦=450,横=400,縦=450,X=0,Y=0,文字表示BG");
 			for(int seat = 0; seat < 4; seat++)
 			{
 				scorePanels[seat] = new CharacterSprite(25 + seat, scoreParameters);
 				scorePanels[seat].SetTint(0x9FFFFFFF);
-				Game.rules.ArrangeHeader(scorePanels[seat]);
+				Game.layout.ArrangeHeader(scorePanels[seat]);
 				scoreTexts[seat] = "32000点";
 			}
 		}
@@ -104,18 +104,18 @@ namespace Mahjong
 		}
 		///////////////////////////////////////////////////////////////////////////////
 		//////////////////////////////////////////////////////////
-		public override void OnLoad()
+		public override void DrawSprite()
 		{
 			// 背景
-			background.OnLoad();
+			background.DrawSprite();
 			// 得点欄
 			for(int seat = 0; seat < 4; seat++)
 			{
 				// 得点
-				scorePanels[seat].OnLoad();
+				scorePanels[seat].DrawSprite();
 			}
 		}
-		public override void OnUnload()
+		public override void DrawText()
 		{
 			// 流局理由
 			Rectangle rect = displayArea;

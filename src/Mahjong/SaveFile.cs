@@ -89,7 +89,7 @@ namespace Mahjong {
 
 		public HighSchool GetSlotInfo(int stage, int slot) {
 			TileCodes.TeamId team = this.GetSlot(stage, slot);
-			HighSchool school = Game.inputManager.GetSchool(team);
+			HighSchool school = Game.schools.GetSchool(team);
 			return school;
 		}
 

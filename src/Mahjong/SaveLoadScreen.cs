@@ -509,9 +509,9 @@ namespace Mahjong
 		/// 描画
 		/// </summary>
 		/// <param name="dF"></param>
-		public override void Draw(double dF)
+		public override void Update(double dF)
 		{
-			base.Draw(dF);
+			base.Update(dF);
 			if (Game.mouse.isActive){
 				Point pt;
 				pt = Game.mouse.GetPosition();
@@ -541,19 +541,19 @@ namespace Mahjong
 		/// <summary>
 		/// dispose
 		/// </summary>
-		public override void Hide()
+		public override void DrawSprites()
 		{
 			try{
-					base.Hide();
+					base.DrawSprites();
 			}catch( Exception er ){
 				ErrorLog.Write(ToString(), "Hide");
 				throw er;
 			}
 		}
-		public override void Refresh()
+		public override void DrawTexts()
 		{
 			try{
-					base.Refresh();
+					base.DrawTexts();
 			}catch( Exception er ){
 				ErrorLog.Write(ToString(), "Refresh");
 				throw er;
@@ -645,10 +645,10 @@ namespace Mahjong
 		/// </summary>
 		public static void ApplyFrameRate()
 		{
-			if(Game.gameRules.speedMode==1){
+			if(Game.saveData.speedMode==1){
 				// 高速判別
 				Game.defaultSpeed = 20;
-			}else if(Game.gameRules.speedMode==2){
+			}else if(Game.saveData.speedMode==2){
 				// 最高速判別
 				Game.defaultSpeed = 10;
 			}else{

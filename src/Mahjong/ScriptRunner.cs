@@ -358,7 +358,7 @@ namespace Mahjong
             }
             catch (Exception ex)
             {
-                Game.renderer.ErrorMessage = "スクリプトファイル読込でエラー発生";
+                Game.mainForm.ErrorMessage = "スクリプトファイル読込でエラー発生";
                 ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
                 throw ex;
             }

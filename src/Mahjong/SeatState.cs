@@ -560,9 +560,9 @@ namespace Mahjong
             try
             {
                 this.StopMove();
-                this.font = Game.stats.GetFont(fontNo);
+                this.font = Game.fontTable.GetFont(fontNo);
                 this.text = msg;
-                Game.rules.ArrangeTextBox(this);
+                Game.layout.ArrangeTextBox(this);
                 this.location.X = this.displayArea.X;
                 this.location.Y = this.displayArea.Y;
                 this.color = System.Drawing.Color.Beige;
@@ -579,9 +579,9 @@ namespace Mahjong
             System.Threading.Monitor.Enter(obj = this.sync);
             try
             {
-                this.font = Game.stats.GetFont(fontNo);
+                this.font = Game.fontTable.GetFont(fontNo);
                 this.text = msg;
-                Game.rules.ArrangeTextBox(this);
+                Game.layout.ArrangeTextBox(this);
                 this.location.X = this.displayArea.X;
                 this.location.Y = this.displayArea.Y;
                 this.color = color;
@@ -607,7 +607,7 @@ namespace Mahjong
             this.displayArea.Width = ww;
             this.displayArea.Height = hh;
         }
-        public override void OnUnload()
+        public override void DrawText()
         {
             try
             {
@@ -749,8 +749,8 @@ namespace Mahjong
                 this.rankText = null;
                 this.scoreText = null;
             }
-            this.largeFont = Game.stats.GetFont(TextStyle.Large);
-            this.smallFont = Game.stats.GetFont(TextStyle.Small);
+            this.largeFont = Game.fontTable.GetFont(TextStyle.Large);
+            this.smallFont = Game.fontTable.GetFont(TextStyle.Small);
             this.titleRect.X = this.location.X + 10;
             this.titleRect.Y = this.location.Y;
             this.titleRect.Width = this.displayArea.Width - 20;
@@ -793,7 +793,7 @@ namespace Mahjong
             }
             this.scoreText = score.ToString();
         }
-        public override void OnLoad()
+        public override void DrawSprite()
         {
             try
             {
@@ -805,7 +805,7 @@ namespace Mahjong
                 throw exception;
             }
         }
-        public override void OnUnload()
+        public override void DrawText()
         {
             try
             {
@@ -875,8 +875,8 @@ namespace Mahjong
                 this.StopMove();
                 this.displayId = drawOrder;
                 this.character = play;
-                this.nameFont = Game.stats.GetFont(TextStyle.Medium);
-                this.starFont = Game.stats.GetFont(TextStyle.Tiny);
+                this.nameFont = Game.fontTable.GetFont(TextStyle.Medium);
+                this.starFont = Game.fontTable.GetFont(TextStyle.Tiny);
                 this.caption = play.Name;
                 this.secondaryText = null;
                 this.texture = play.MainTexture;
@@ -887,7 +887,7 @@ namespace Mahjong
                 if (Game.viewController.UseFixedLayout())
                 {
                     // デモ再生
-                    this.location = Game.rules.LocateCell(drawOrder, Column.Demo);
+                    this.location = Game.layout.LocateCell(drawOrder, Column.Demo);
                     this.displayId = 279 + drawOrder;
                 }
             }
@@ -940,7 +940,7 @@ namespace Mahjong
                 this.tint = uint.MaxValue;
             }
         }
-        public override void OnLoad()
+        public override void DrawSprite()
         {
             try
             {
@@ -952,7 +952,7 @@ namespace Mahjong
                 throw exception;
             }
         }
-        public override void OnUnload()
+        public override void DrawText()
         {
             try
             {

@@ -46,7 +46,7 @@ namespace Mahjong
             }
             catch (Exception e)
             {
-                Game.renderer.ErrorMessage = "tlist.bf1ファイル読込でエラー発生";
+                Game.mainForm.ErrorMessage = "tlist.bf1ファイル読込でエラー発生";
                 ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
                 throw e;
             }
@@ -648,7 +648,7 @@ namespace Mahjong
             }
             catch (Exception e)
             {
-                Game.renderer.ErrorMessage = "向聴数テストデータ読込でエラー発生";
+                Game.mainForm.ErrorMessage = "向聴数テストデータ読込でエラー発生";
                 if (rd != null)
                 {
                     rd.Close();

@@ -20,7 +20,7 @@ namespace Mahjong
 		{
 			this.windTile.displayId = this.displayId;
 			this.windTile.SetTile(MahjongCore.TileData.HonorTiles[(int)wind], DrawMode.FaceUp);
-			this.location = Game.rules.LocateMarker(this);
+			this.location = Game.layout.LocateMarker(this);
 			if (active)
 			{
 				this.windTile.SetTint(4294967295u);
@@ -31,10 +31,10 @@ namespace Mahjong
 			}
 		}
 
-		public override void OnLoad()
+		public override void DrawSprite()
 		{
 			this.windTile.location = this.location;
-			this.windTile.OnLoad();
+			this.windTile.DrawSprite();
 		}
 	}
 }

@@ -528,9 +528,9 @@ namespace Mahjong
             this.awakeningSprite.displayId = 286;
             this.pictures.Add(this.awakeningSprite);
         }
-        public override void Draw(double delta)
+        public override void Update(double delta)
         {
-            base.Draw(delta);
+            base.Update(delta);
             System.Drawing.Point point = Game.mouse.GetPosition();
             if (this.hitAreas[0, 0] > point.X || this.hitAreas[0, 2] < point.X || this.hitAreas[0, 1] > point.Y || this.hitAreas[0, 3] < point.Y)
             {
@@ -587,7 +587,7 @@ namespace Mahjong
         {
             GameData.UpdateResult result = GameData.UpdateResult.Continue;
             this.tooltips.HandleInput(placement);
-            if (placement.Owner == Board.Key)
+            if (placement.Kind == Board.Key)
             {
                 if (placement.X <= this.hitAreas[0, 2] && placement.X >= this.hitAreas[0, 0] && placement.Y <= this.hitAreas[0, 3] && placement.Y >= this.hitAreas[0, 1])
                 {

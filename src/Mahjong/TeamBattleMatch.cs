@@ -26,7 +26,7 @@ namespace Mahjong
 			{
 				if (Game.viewController.IsBgmRequested())
 				{
-					Game.renderer.PlayMusic("sound\\bgml013.mp3", true);
+					Game.mainForm.PlayMusic("sound\\bgml013.mp3", true);
 					Game.viewController.ClearBgmRequest();
 				}
 				Game.viewController.HideTable = false;
@@ -236,8 +236,8 @@ namespace Mahjong
 			}
 			if (this.stage >= LastStage)
 			{
-				Game.gameRules.AddWin(this.team);
-				Game.gameRules.Save();
+				Game.saveData.AddWin(this.team);
+				Game.saveData.Save();
 				Game.aiSeatSouth.ShowMessage("優勝　】");
 				return false;
 			}

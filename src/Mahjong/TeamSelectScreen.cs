@@ -124,7 +124,7 @@ namespace Mahjong
 
             if (team1Sprites[0] == null)
             {
-                HighSchool school = Game.inputManager.GetSchool(TileCodes.TeamId.Team1);
+                HighSchool school = Game.schools.GetSchool(TileCodes.TeamId.Team1);
                 for (int i = 0; i < memberCount; i++)
                 {
                     orderSprites[i] = new StarEffect(2 + i, school.GetMemberType(i));
@@ -144,7 +144,7 @@ namespace Mahjong
                 orderSprites[4].location.X = x + (columnStep * 4);
                 orderSprites[4].location.Y = y;
 
-                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team1);
+                school = Game.schools.GetSchool(TileCodes.TeamId.Team1);
                 for (int i = 0; i < memberCount; i++)
                 {
                     team1Sprites[i] = new StarEffect(7 + i, school.GetMemberType(i));
@@ -162,7 +162,7 @@ namespace Mahjong
                 team1Sprites[4].location.Y = y;
 
                 y += rowStep;
-                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team2);
+                school = Game.schools.GetSchool(TileCodes.TeamId.Team2);
                 for (int i = 0; i < memberCount; i++)
                 {
                     team2Sprites[i] = new StarEffect(12 + i, school.GetMemberType(i));
@@ -179,7 +179,7 @@ namespace Mahjong
                 team2Sprites[4].location.Y = y;
 
                 y += rowStep;
-                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team3);
+                school = Game.schools.GetSchool(TileCodes.TeamId.Team3);
                 for (int i = 0; i < memberCount; i++)
                 {
                     team3Sprites[i] = new StarEffect(17 + i, school.GetMemberType(i));
@@ -196,7 +196,7 @@ namespace Mahjong
                 team3Sprites[4].location.Y = y;
 
                 y += rowStep;
-                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team4);
+                school = Game.schools.GetSchool(TileCodes.TeamId.Team4);
                 for (int i = 0; i < memberCount; i++)
                 {
                     team4Sprites[i] = new StarEffect(22 + i, school.GetMemberType(i));
@@ -213,7 +213,7 @@ namespace Mahjong
                 team4Sprites[4].location.Y = y;
 
                 y += rowStep;
-                school = Game.inputManager.GetSchool(TileCodes.TeamId.Team0);
+                school = Game.schools.GetSchool(TileCodes.TeamId.Team0);
                 for (int i = 0; i < memberCount; i++)
                 {
                     team0Sprites[i] = new StarEffect(27 + i, school.GetMemberType(i));
@@ -278,15 +278,15 @@ namespace Mahjong
 
                 int labelX = 0;
                 int labelY = 6;
-                string schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team1);
+                string schoolName = Game.schools.GetSchoolName(TileCodes.TeamId.Team1);
                 teamButton1.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
-                schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team2);
+                schoolName = Game.schools.GetSchoolName(TileCodes.TeamId.Team2);
                 teamButton2.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
-                schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team3);
+                schoolName = Game.schools.GetSchoolName(TileCodes.TeamId.Team3);
                 teamButton3.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
-                schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team4);
+                schoolName = Game.schools.GetSchoolName(TileCodes.TeamId.Team4);
                 teamButton4.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
-                schoolName = Game.inputManager.GetSchoolName(TileCodes.TeamId.Team0);
+                schoolName = Game.schools.GetSchoolName(TileCodes.TeamId.Team0);
                 teamButton5.SetLabel(TextStyle.Normal, schoolName, System.Drawing.Color.White, labelX, labelY);
                 moveButton1.SetLabel(TextStyle.Normal, "前へ", System.Drawing.Color.White, labelX, labelY);
                 moveButton2.SetLabel(TextStyle.Normal, "前へ", System.Drawing.Color.White, labelX, labelY);
@@ -340,7 +340,7 @@ namespace Mahjong
             int winningTeams = 0;
             for (int team = 0; team < 4; team++)
             {
-                int wins = Game.gameRules.GetWinCount(team);
+                int wins = Game.saveData.GetWinCount(team);
                 totalWins = totalWins + wins;
                 if (wins > 0)
                 {
@@ -362,7 +362,7 @@ namespace Mahjong
 
             for (int i = 0; i < memberCount; i++)
             {
-                int wins = Game.gameRules.GetWinCount(i);
+                int wins = Game.saveData.GetWinCount(i);
                 winLabels[i].SetText(TextStyle.Normal, "優勝回数\u3000" + wins.ToString() + "回");
             }
 
@@ -391,15 +391,15 @@ namespace Mahjong
             {
                 return;
             }
-            HighSchool school = Game.inputManager.GetSchool(team);
+            HighSchool school = Game.schools.GetSchool(team);
             for (int i = 0; i < 5; i++)
             {
                 memberOrder[i] = school.GetMemberType(i);
             }
         }
-        public override void Draw(double date)
+        public override void Update(double date)
         {
-            base.Draw(date);
+            base.Update(date);
             int x = 70;
             int y = 175;
             int step = 80;
@@ -429,9 +429,9 @@ namespace Mahjong
                 teamButton5.SetAvailability(ButtonState.Disabled);
             }
         }
-        public override void Hide()
+        public override void DrawSprites()
         {
-            base.Hide();
+            base.DrawSprites();
         }
         public override GameData.UpdateResult HandleKey(Placement placement)
         {

@@ -29,7 +29,7 @@ namespace Mahjong {
 			location.X = displayArea.X;
 			location.Y = displayArea.Y;
 			currentTile = 0;
-			font = Game.stats.GetFont(TextStyle.Message);
+			font = Game.fontTable.GetFont(TextStyle.Message);
 			background.SetLayout(displayArea, location, 3489660927u);
 		}
 
@@ -48,13 +48,13 @@ namespace Mahjong {
 			}
 		}
 
-		public override void OnLoad() {
+		public override void DrawSprite() {
 			if (visible) {
-				background.OnLoad();
+				background.DrawSprite();
 			}
 		}
 
-		public override void OnUnload() {
+		public override void DrawText() {
 			lock (syncRoot) {
 				if (visible && text != null) {
 					font.DrawText(null, text, displayArea, DrawTextFormat.Center | DrawTextFormat.VerticalCenter, Color.White);

@@ -52,10 +52,10 @@ namespace Mahjong
         
         public static void RegisterResources()
         {
-            Game.tileTable.Register(markSprite);
-            Game.tileTable.Register(callSprite1);
-            Game.tileTable.Register(callSprite2);
-            Game.tileTable.Register(callSprite3);
+            Game.tileImages.Register(markSprite);
+            Game.tileImages.Register(callSprite1);
+            Game.tileImages.Register(callSprite2);
+            Game.tileImages.Register(callSprite3);
         }
         
         public int Flags
@@ -88,8 +88,8 @@ namespace Mahjong
                 this.StopMove();
                 this.flags = tileFlags;
                 this.kind = mode;
-                Game.tileTable.Attach(this);
-                this.location = Game.rules.LocateSlot(this);
+                Game.tileImages.Attach(this);
+                this.location = Game.layout.LocateSlot(this);
                 if ((this.glowSprite == null))
                 {
                     ParameterSet parameters = new ParameterSet("#画像,0x0000FFFF,Image\\牌輝き002.png,幅=46,縦=60,横=46,縦=60,X=0,Y=0");
@@ -184,7 +184,7 @@ namespace Mahjong
             return;
         }
         
-        public override void OnLoad()
+        public override void DrawSprite()
         {
             try
             {
@@ -193,13 +193,13 @@ namespace Mahjong
                 {
                     if ((this.shockType == 1))
                     {
-                        this.shockSpriteA.OnLoad();
+                        this.shockSpriteA.DrawSprite();
                     }
                     else
                     {
                         if ((this.shockType == 2))
                         {
-                            this.shockSpriteB.OnLoad();
+                            this.shockSpriteB.DrawSprite();
                         }
                     }
                 }
@@ -269,7 +269,7 @@ namespace Mahjong
                     {
                         markSprite.location.X = (this.location.X + 7);
                         markSprite.location.Y = (this.location.Y + 33);
-                        markSprite.OnLoad();
+                        markSprite.DrawSprite();
                     }
                     else
                     {
@@ -281,7 +281,7 @@ namespace Mahjong
                             {
                                 callSprite1.location.X = (this.location.X + 6);
                                 callSprite1.location.Y = (this.location.Y + 36);
-                                callSprite1.OnLoad();
+                                callSprite1.DrawSprite();
                             }
                             else
                             {
@@ -290,13 +290,13 @@ namespace Mahjong
                                 {
                                     callSprite2.location.X = (this.location.X + 6);
                                     callSprite2.location.Y = (this.location.Y + 36);
-                                    callSprite2.OnLoad();
+                                    callSprite2.DrawSprite();
                                 }
                                 else
                                 {
                                     callSprite3.location.X = (this.location.X + 6);
                                     callSprite3.location.Y = (this.location.Y + 36);
-                                    callSprite3.OnLoad();
+                                    callSprite3.DrawSprite();
                                 }
                             }
                         }
@@ -317,16 +317,16 @@ namespace Mahjong
                             previewTile1.SetTile(tile, DrawMode.Preview, (this.location.X + 23), (this.location.Y - 40));
                             previewTile2.SetTile((tile + 1), DrawMode.Preview, (this.location.X + 46), (this.location.Y - 40));
                             previewTile3.SetTile((tile + 2), DrawMode.Preview, (this.location.X + 69), (this.location.Y - 40));
-                            previewTile1.OnLoad();
-                            previewTile2.OnLoad();
-                            previewTile3.OnLoad();
+                            previewTile1.DrawSprite();
+                            previewTile2.DrawSprite();
+                            previewTile3.DrawSprite();
                         }
                     }
                 }
                 if (((this.flags & 65536) 
                             != 0))
                 {
-                    this.glowSprite.OnLoad();
+                    this.glowSprite.DrawSprite();
                 }
             }
             catch (Exception ex)

@@ -1182,7 +1182,7 @@ namespace Mahjong
 				location.Y = 0;
 				if(Game.viewController.UseFixedLayout() == true)
 				{
-					location = Game.rules.LocateCell(hi, Column.Fifth);
+					location = Game.layout.LocateCell(hi, Column.Fifth);
 					displayId = 279 + hi;
 				}
 
@@ -1292,7 +1292,7 @@ namespace Mahjong
 		/// <summary>
 		/// 画面に表示する
 		/// </summary>
-		public override void OnLoad()
+		public override void DrawSprite()
 		{
 			try
 			{
@@ -1302,15 +1302,15 @@ namespace Mahjong
 				}
 				if(activeStage == CallKind.Reach)
 				{
-					smallStar.OnLoad();
+					smallStar.DrawSprite();
 				}
 				else if(activeStage == CallKind.Settle)
 				{
-					largeStar.OnLoad();
+					largeStar.DrawSprite();
 				}
 				else if(activeStage == CallKind.Flash)
 				{
-					lightning.OnLoad();
+					lightning.DrawSprite();
 				}
 			}
 			catch(Exception e)

@@ -132,7 +132,7 @@ namespace Mahjong
             {
                 ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
                 ErrorLog.Write(e);
-                Game.renderer.ExitRequested = true;
+                Game.mainForm.ExitRequested = true;
             }
             finally
             {
@@ -191,7 +191,7 @@ namespace Mahjong
         {
             if (!this.bgmPlaying)
             {
-                Game.renderer.PlayMusic("sound\\bgml046.mp3", true);
+                Game.mainForm.PlayMusic("sound\\bgml046.mp3", true);
                 Game.audio.RestartPlayback();
                 this.bgmPlaying = true;
             }
@@ -217,7 +217,7 @@ namespace Mahjong
                 }
                 if (op == GameData.OpCode.Quit)
                 {
-                    Game.renderer.ExitRequested = true;
+                    Game.mainForm.ExitRequested = true;
                 }
                 FrameWait.WaitWithInput(10);
             }

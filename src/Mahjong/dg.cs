@@ -1,9 +1,9 @@
 namespace Mahjong
 {
     // 画像の表示リスト（Widget.pictures）
-    public class dg : ComponentList
+    public class PictureList : ComponentList
     {
-        public dg()
+        public PictureList()
         {
         }
     }

@@ -35,7 +35,7 @@ namespace AIMJF.Tests
             string configPath = Game.configPath;
             ConfigLoader resources = Game.resources;
             CharacterRoster config = Game.config;
-            InputManager schools = Game.inputManager;
+            InputManager schools = Game.schools;
             try
             {
                 Game.configPath = Path.Combine(Path.GetTempPath(), "AIMJF_ConfigTests.CFG");
@@ -47,17 +47,17 @@ namespace AIMJF.Tests
                 Game.resources.Load();
                 Game.config = new CharacterRoster();
                 Game.config.LoadAll();
-                Game.inputManager = new InputManager();
-                Game.inputManager.Load();
+                Game.schools = new InputManager();
+                Game.schools.Load();
 
                 Assert.Equal("別名咲", Game.config.GetById(CardData.Card1).Name);
                 Assert.Equal("原村和", Game.config.GetById(CardData.Card2).Name);
-                HighSchool school = Game.inputManager.GetSchool(TeamId.Team1);
-                Assert.Equal("新清澄高校", Game.inputManager.GetSchoolName(TeamId.Team1));
+                HighSchool school = Game.schools.GetSchool(TeamId.Team1);
+                Assert.Equal("新清澄高校", Game.schools.GetSchoolName(TeamId.Team1));
                 Assert.Equal(CardData.Card2, school.GetMemberType(0));
                 Assert.NotNull(school.GetMember(1));
                 Assert.Equal("別名咲", school.GetMember(4).Name);
-                Assert.Equal("龍門渕高校", Game.inputManager.GetSchoolName(TeamId.Team2));
+                Assert.Equal("龍門渕高校", Game.schools.GetSchoolName(TeamId.Team2));
                 Assert.True(Game.showFps);
             }
             finally
@@ -66,7 +66,7 @@ namespace AIMJF.Tests
                 Game.configPath = configPath;
                 Game.resources = resources;
                 Game.config = config;
-                Game.inputManager = schools;
+                Game.schools = schools;
                 Game.showFps = false;
                 Game.fullScreen = false;
             }

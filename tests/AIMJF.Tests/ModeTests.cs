@@ -46,7 +46,7 @@ namespace AIMJF.Tests
             FieldInfo retry = typeof(ChoiceMenuScreen).GetField("retryButton", BindingFlags.NonPublic | BindingFlags.Instance);
             GameData.SlotKind difficulty = Game.viewController.GetDifficulty();
             Game.viewController.SetDifficulty(GameData.SlotKind.Slot13);
-            int before = Game.gameRules.GetScore(0);
+            int before = Game.saveData.GetScore(0);
             StartMode(GameData.OpCode.FreeBattle, ExitCode.FreeBattle);
             try
             {
@@ -57,10 +57,10 @@ namespace AIMJF.Tests
                     total += Game.config.GetById(card).ExtraC;
                 }
                 Assert.Equal(0, total);
-                Assert.Equal(before + Game.config.GetById(CardData.Card1).ExtraC, Game.gameRules.GetScore(0));
+                Assert.Equal(before + Game.config.GetById(CardData.Card1).ExtraC, Game.saveData.GetScore(0));
                 Mahjong.SaveData reloaded = new Mahjong.SaveData();
                 reloaded.Load();
-                Assert.Equal(Game.gameRules.GetScore(0), reloaded.GetScore(0));
+                Assert.Equal(Game.saveData.GetScore(0), reloaded.GetScore(0));
                 Assert.NotEqual(ButtonState.Disabled, ((Mahjong.Button)retry.GetValue(Game.aiSeatSouth)).GetState());
                 Game.viewController.PushCommand(GameData.OpCode.Next);
                 TestGame.WaitFor(() => Game.viewController.round == 2 || Game.sceneManager.Scene == ExitCode.Menu);

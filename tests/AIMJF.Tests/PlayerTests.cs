@@ -25,8 +25,8 @@ namespace AIMJF.Tests
             {
                 Thread.Sleep(500);
                 Game.aiSeatEast.ShowCallEffect(0, CallKind2.Pon);
-                Game.aiSeatEast.Draw(2.0);
-                Game.aiSeatEast.Draw(0.0);
+                Game.aiSeatEast.Update(2.0);
+                Game.aiSeatEast.Update(0.0);
                 clicked = Game.roundState.GetTileValueAt(173, 440);
                 Game.viewController.PostTile(2 + 2048);
             });

@@ -32,12 +32,12 @@ namespace AIMJF.Tests
         // 点数計算に要るものだけ（向聴数表、HandEvaluator2、山、卓）を用意した席。起動はしない
         static FogSource Seat(int seat)
         {
-            if (Game.effects == null)
+            if (Game.shantenCalculator == null)
             {
-                Game.effects = new ShantenCalculator();
-                Game.effects.LoadTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tlist.bf1"));
+                Game.shantenCalculator = new ShantenCalculator();
+                Game.shantenCalculator.LoadTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tlist.bf1"));
             }
-            Game.fonts = Game.fonts ?? new HandEvaluator2();
+            Game.handEvaluator = Game.handEvaluator ?? new HandEvaluator2();
             Game.drawer = Game.drawer ?? new TileWall();
             Game.dealer = Game.dealer ?? new GameTable();
             Game.drawer.DoraCount = 0;
@@ -55,7 +55,7 @@ namespace AIMJF.Tests
             player.Outcome = riichi;
             player.IsTsumo = tsumo;
             player.IsIppatsu = player.IsHaitei = player.IsHoutei = player.IsRinshan = player.IsChankan = player.IsKan = player.CanDiscard = player.IsFirstTurn = false;
-            return Game.fonts.Evaluate(Game.dealer, player, Tiles(tile)[0]);
+            return Game.handEvaluator.Evaluate(Game.dealer, player, Tiles(tile)[0]);
         }
 
         // 同梱の tlist.bf1 で一般手・七対子・国士無双の向聴数（-1 和了、0 テンパイ）
@@ -120,7 +120,7 @@ namespace AIMJF.Tests
             // 鳴きのない最初の巡目に子がツモれば地和
             Win(child, pinfu, "8s", CallState2.None, true);
             child.IsFirstTurn = true;
-            r = Game.fonts.Evaluate(Game.dealer, child, Tiles("8s")[0]);
+            r = Game.handEvaluator.Evaluate(Game.dealer, child, Tiles("8s")[0]);
             Assert.Equal(new[] { "地和" }, r.Yaku.ToArray());
             Assert.Equal(32000, r.Points);
 
@@ -139,7 +139,7 @@ namespace AIMJF.Tests
             child.Hand.MeldCount = 1;
             child.Hand.Analyze(0);
             Assert.True(child.Hand.IsWait(26));
-            r = Game.fonts.Evaluate(Game.dealer, child, 26);
+            r = Game.handEvaluator.Evaluate(Game.dealer, child, 26);
             Assert.Empty(r.Yaku);
             Assert.Equal(0, r.Points);
             Assert.False(child.CanRon(26));

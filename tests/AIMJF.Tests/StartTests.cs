@@ -27,7 +27,7 @@ namespace AIMJF.Tests
                 Game.sceneManager.ChangeScene(ExitCode.MainMenu);
             }
             Assert.Equal(GamePhase.Running, Game.sceneManager.State);
-            Assert.False(Game.renderer.ExitRequested);
+            Assert.False(Game.mainForm.ExitRequested);
 
             // 終了ボタン（336,430）をマウスで押して離す
             Thread.Sleep(500);

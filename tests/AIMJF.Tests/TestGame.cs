@@ -36,7 +36,7 @@ namespace AIMJF.Tests
         {
             if (program != null && program.IsAlive)
             {
-                Game.renderer.ExitRequested = true;
+                Game.mainForm.ExitRequested = true;
                 Assert.True(Ended());
             }
         }

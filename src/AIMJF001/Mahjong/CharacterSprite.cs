@@ -113,7 +113,7 @@ namespace Mahjong
             location.X = nX;
             location.Y = nY;
         }
-        public override void OnLoad()
+        public override void DrawSprite()
         {
             try
             {

@@ -26,7 +26,7 @@ namespace App.Audio
             SecondaryBuffer buffer;
             if (!this.buffers.TryGetValue(soundNo, out buffer))
             {
-                buffer = new SecondaryBuffer(Mahjong.DebugLog.LocalPath(Mahjong.Game.saveData.GetFileName(soundNo)), this.device);
+                buffer = new SecondaryBuffer(Mahjong.DebugLog.LocalPath(Mahjong.Game.waveTable.GetFileName(soundNo)), this.device);
                 this.buffers[soundNo] = buffer;
             }
             buffer.Stop();

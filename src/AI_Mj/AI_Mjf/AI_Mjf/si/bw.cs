@@ -64,13 +64,13 @@ namespace Mahjong
 		private delegate void SetTextHandler(string text);
 		public void SetStatusText(string text)
 		{
-			if (Game.renderer.InvokeRequired)
+			if (Game.mainForm.InvokeRequired)
 			{
 				SetTextHandler handler = new SetTextHandler(SetStatusText);
 				this.Invoke(handler, new object[] { text });
 				return;
 			}
-			Game.renderer.Text = text + statusSuffix;
+			Game.mainForm.Text = text + statusSuffix;
 	
 			return;
 		}
@@ -86,7 +86,7 @@ namespace Mahjong
 		private delegate void PlayMusicHandler( string fname,bool loop);
 		public void PlayMusic(string fileName ,bool loop)
 		{
-			if (Game.renderer.InvokeRequired)
+			if (Game.mainForm.InvokeRequired)
 			{
 				PlayMusicHandler handler = new PlayMusicHandler(PlayMusic);
 				this.Invoke(handler, new object[] { fileName, loop });
@@ -102,30 +102,30 @@ namespace Mahjong
 		private delegate void PlayWaveHandler(int wavno,bool loop);
 		public void PlayWave(int wavNo, bool loop)
 		{
-			if (Game.renderer.InvokeRequired)
+			if (Game.mainForm.InvokeRequired)
 			{
 				PlayWaveHandler handler = new PlayWaveHandler(PlayWave);
 				this.Invoke(handler, new object[] { wavNo, loop });
 				return;
 			}
 
-			int soundNo = Game.saveData.GetSoundNo(wavNo );
-			Game.resourceLoader.PlaySound(soundNo,loop);
+			int soundNo = Game.waveTable.GetSoundNo(wavNo );
+			Game.soundPlayer.PlaySound(soundNo,loop);
 
 		}
 
-		private delegate void PlayWaveOneShotHandler(int wavno);
-		public void PlayWaveOneShot(int wavNo)
+		private delegate void StopWaveHandler(int wavno);
+		public void StopWave(int wavNo)
 		{
-			if (Game.renderer.InvokeRequired)
+			if (Game.mainForm.InvokeRequired)
 			{
-				PlayWaveOneShotHandler handler = new PlayWaveOneShotHandler(PlayWaveOneShot);
+				StopWaveHandler handler = new StopWaveHandler(StopWave);
 				this.Invoke(handler, new object[] { wavNo });
 				return;
 			}
 
-			int soundNo = Game.saveData.GetSoundNo(wavNo );
-			Game.resourceLoader.StopSound(soundNo);
+			int soundNo = Game.waveTable.GetSoundNo(wavNo );
+			Game.soundPlayer.StopSound(soundNo);
 		}
 
 		public MainForm()
@@ -165,7 +165,7 @@ namespace Mahjong
 				Game.Initialize();
 
 				Game.audio = new App.Audio.AudioPlayer(this);
-				Game.resourceLoader = new App.Audio.SoundPlayer(this);
+				Game.soundPlayer = new App.Audio.SoundPlayer(this);
 				Game.sceneManager.Create(this);
 			}
 			catch (Exception e)
@@ -192,7 +192,7 @@ namespace Mahjong
 			}
 			if (Game.sceneManager != null)
 			{
-				if (Game.sceneManager.IsLoading())
+				if (Game.sceneManager.IsRunning())
 				{
 					Game.sceneManager.Suspend();
 				}
@@ -225,7 +225,7 @@ namespace Mahjong
 				try
 				{
 
-					Game.renderer = new MainForm();
+					Game.mainForm = new MainForm();
 				}
 				catch (FileNotFoundException e)
 				{
@@ -251,16 +251,16 @@ namespace Mahjong
 					throw e	;	// e を再度キャッチーーフィナリで対応
 				}
 
-				Game.renderer.ErrorMessage = null;
-				Game.renderer.State = GameState.Initializing;
+				Game.mainForm.ErrorMessage = null;
+				Game.mainForm.State = GameState.Initializing;
 
-				Game.renderer.InitializeGame();
+				Game.mainForm.InitializeGame();
 
-				Game.renderer.Show();
+				Game.mainForm.Show();
 
 
 
-				Game.gameRules.Load();
+				Game.saveData.Load();
 				FrameWait.ApplyFrameRate();
 
 				Game.sceneManager.InitScenes();
@@ -268,7 +268,7 @@ namespace Mahjong
 		
 				for ( int i = 0 ; i < 1000 ; i++)
 				{
-					if(Game.renderer.ExitRequested)
+					if(Game.mainForm.ExitRequested)
 					{
 						return;
 					}
@@ -282,18 +282,18 @@ namespace Mahjong
 					}
 				}
 
-				if(Game.renderer.ExitRequested)
+				if(Game.mainForm.ExitRequested)
 				{
 					return;
 				}
 
-				Game.renderer.PlayMusic("sound\\bgml046.mp3",true);//1曲目をループで
+				Game.mainForm.PlayMusic("sound\\bgml046.mp3",true);//1曲目をループで
 
-				Game.saveData.Initialize();
+				Game.waveTable.Initialize();
 
-				Game.stats.CreateFonts();
+				Game.fontTable.CreateFonts();
 
-				if(Game.renderer.ExitRequested)
+				if(Game.mainForm.ExitRequested)
 				{
 					return;
 				}
@@ -303,14 +303,14 @@ namespace Mahjong
 
 
 				// コアにつないだ DLL の初期処理
-				Game.sceneManager.ReleaseAll();
+				Game.sceneManager.LoadScenes();
 			
 				// fssl コントロールの初期処理
 				Game.sceneManager.ResetScenes();
 
 				Game.resources.Load();
 
-				if(Game.renderer.ExitRequested)
+				if(Game.mainForm.ExitRequested)
 				{
 					return;
 				}
@@ -325,23 +325,23 @@ namespace Mahjong
 				{
 					Game.pool1 = new TileCounter();
 				}
-				Game.effects.LoadTable(".\\tlist.bf1");
+				Game.shantenCalculator.LoadTable(".\\tlist.bf1");
 
-				if(Game.renderer.ExitRequested)
+				if(Game.mainForm.ExitRequested)
 				{
 					return;
 				}
 
 				Game.config.LoadAll();
 
-				if(Game.renderer.ExitRequested)
+				if(Game.mainForm.ExitRequested)
 				{
 					return;
 				}
 
-				Game.inputManager.Load();
+				Game.schools.Load();
 
-				if(Game.renderer.ExitRequested)
+				if(Game.mainForm.ExitRequested)
 				{
 					return;
 				}
@@ -366,7 +366,7 @@ namespace Mahjong
 					Game.hud.OnLoad(); 
 				}
 				//思考用クラス
-				Game.tileTable.LoadImages();
+				Game.tileImages.LoadImages();
 				Game.spawner.Initialize();
 				TileSprite.RegisterResources();
 		
@@ -388,9 +388,9 @@ namespace Mahjong
 
 
 				// アプリケーションを起動する
-				Game.renderer.State = GameState.Running;
+				Game.mainForm.State = GameState.Running;
 
-				while (Game.renderer.Created)
+				while (Game.mainForm.Created)
 				{
 					Application.DoEvents();
 					if (Game.sceneManager.IsIdle() && Game.viewController.IsStopped())
@@ -399,17 +399,17 @@ namespace Mahjong
 					}
 					System.Threading.Thread.Sleep(1);
 				}
-				Game.renderer.State = GameState.Exiting;
+				Game.mainForm.State = GameState.Exiting;
 
-				Game.renderer.Dispose();
+				Game.mainForm.Dispose();
 			}
 			catch (Exception e)
 			{
 				string m = e.Message;
-				if (Game.renderer != null && Game.renderer.ErrorMessage != null)
+				if (Game.mainForm != null && Game.mainForm.ErrorMessage != null)
 				{
 					string mes = @"ゲーム実行管理、" +
-						Game.renderer.ErrorMessage +
+						Game.mainForm.ErrorMessage +
 						"　麻雀ゲームを終了します。" +
 						"\r\n";
 					mes +=  "\r\n";
@@ -432,9 +432,9 @@ namespace Mahjong
 					ErrorLog.Write("Main()  で例外を検出しました、AI麻雀Fを終了します。");
 					ErrorLog.Write(e);
 				}
-				if (Game.renderer != null)
+				if (Game.mainForm != null)
 				{
-					Game.renderer.Shutdown();
+					Game.mainForm.Shutdown();
 				}
 			}
 			finally 
@@ -445,7 +445,7 @@ namespace Mahjong
 
 		public void Shutdown()
 		{
-			Game.renderer.State = GameState.Exiting;
+			Game.mainForm.State = GameState.Exiting;
 			exitRequested = true;
 			base.Dispose();
 		}
@@ -589,7 +589,7 @@ namespace Mahjong
 			foreach (string file in files)
 			{
 				Game.logger.LogStatus("test_向聴数計算(" + file + ")を試験開始");
-				if (Game.effects.RunTestFile(".\\test_data\\" + file))
+				if (Game.shantenCalculator.RunTestFile(".\\test_data\\" + file))
 				{
 					Game.logger.LogStatus("test_向聴数計算(" + file + ")でエラーが発生");
 				}

@@ -26,15 +26,15 @@ namespace Mahjong {
 				progress = delay;
 				origin.X = offsetX;
 				origin.Y = offsetY;
-				Game.tileTable.Register(this);
-				location = Game.rules.LocateAnchor(this);
+				Game.tileImages.Register(this);
+				location = Game.layout.LocateAnchor(this);
 			} catch (Exception ex) {
 				ErrorLog.Write(ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}
 		}
 
-		public override void OnLoad() {
+		public override void DrawSprite() {
 			try {
 				Game.sceneManager.sprite.Draw(texture, bounds, new Vector3(0f, 0f, 0f), new Vector3(location.X, location.Y, 0f), (int)tint);
 			} catch (Exception ex) {

@@ -23,7 +23,7 @@ namespace Mahjong {
 			} else {
 				this.caption = "【　" + text + "　】";
 			}
-			this.font = Game.stats.GetFont(TextStyle.Caption);
+			this.font = Game.fontTable.GetFont(TextStyle.Caption);
 			this.location.X = this.displayArea.X = 20;
 			this.location.Y = this.displayArea.Y = 370;
 			this.displayArea.Width = 700 + 80;
@@ -31,7 +31,7 @@ namespace Mahjong {
 			this.textColor = System.Drawing.Color.Wheat;
 		}
 
-		public override void OnUnload() {
+		public override void DrawText() {
 			if (this.caption != null) {
 				this.displayArea.X = this.location.X + 2;
 				this.displayArea.Y = this.location.Y + 2;

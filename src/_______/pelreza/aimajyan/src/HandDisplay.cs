@@ -23,7 +23,7 @@ namespace Mahjong {
 
 		public void ShowHand(int[] counts) {
 			tileCount = 0;
-			Game.rules.ArrangeLabel(this);
+			Game.layout.ArrangeLabel(this);
 			background.SetLayout(bounds, location, 1879048191u);
 			for (int tile = 0; tile < 47; ++tile) {
 				if (counts[tile] != 0) {
@@ -36,11 +36,11 @@ namespace Mahjong {
 			}
 		}
 
-		public override void OnLoad() {
-			background.OnLoad();
+		public override void DrawSprite() {
+			background.DrawSprite();
 			if (tileCount > 0) {
 				for (int i = 0; i < tileCount; ++i) {
-					tiles[i].OnLoad();
+					tiles[i].DrawSprite();
 				}
 			}
 		}

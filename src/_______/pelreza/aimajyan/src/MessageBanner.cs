@@ -23,19 +23,19 @@ namespace Mahjong {
 
 		public void Show(string text) {
 			lock (syncRoot) {
-				font = Game.stats.GetFont(TextStyle.Message);
+				font = Game.fontTable.GetFont(TextStyle.Message);
 				message = text;
-				Game.rules.ArrangeLabel(this);
+				Game.layout.ArrangeLabel(this);
 				background.SetLayout(bounds, location, 2415919103u);
 			}
 		}
 
-		public override void OnLoad() {
+		public override void DrawSprite() {
 			if (visible) {
-				background.OnLoad();
+				background.DrawSprite();
 			}
 		}
-		public override void OnUnload() {
+		public override void DrawText() {
 			lock (syncRoot) {
 				if (visible && message != null) {
 					font.DrawText(null, message, displayArea, DrawTextFormat.Center | DrawTextFormat.VerticalCenter, textColor);

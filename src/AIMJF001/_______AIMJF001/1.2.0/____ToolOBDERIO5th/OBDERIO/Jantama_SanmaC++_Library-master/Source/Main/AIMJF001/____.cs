@@ -55,7 +55,7 @@ namespace Mahjong
 			}
 			isVisible = false;
 		}
-		public override void OnLoad()
+		public override void DrawSprite()
 		{
 			try
 			{

@@ -57,7 +57,7 @@ namespace Mahjong
 		public void SetLabel(TextStyle style, string label, Color color, int offsetX, int offsetY)
 		{
 			StopMove();
-			font = Game.stats.GetFont(style);
+			font = Game.fontTable.GetFont(style);
 			text = label;
 			textColor = color;
 			textRect.X = location.X + offsetX;
@@ -111,7 +111,7 @@ namespace Mahjong
 		{
 			return(CurrentState);
 		}
-		public override void OnLoad()
+		public override void DrawSprite()
 		{
 			// 非表示をすれば終了
 			if(ButtonState.Hidden == CurrentState){return;}
@@ -132,7 +132,7 @@ namespace Mahjong
 			}
 		}
 		// テキスト表示
-		public override void OnUnload()
+		public override void DrawText()
 		{
 			// 非表示をすれば終了
 			if(ButtonState.Hidden == CurrentState){return;}
