@@ -43,7 +43,7 @@ namespace Mahjong {
 		}
 		
 		public void MoveTo(System.Drawing.Point target, int milliseconds) {
-			Mahjong.DisplayBase.moveCount++;
+			moveCount++;
 			this.moveTarget = target;
 			this.moveDuration = milliseconds / 1000f;
 			this.moveElapsed = 0f;

@@ -467,7 +467,7 @@ namespace App.Audio
             // ＦＰＳを算出する
             System.TimeSpan span = now - fpsStart;
             if (span.TotalSeconds >= 1) {
-                fps = (float)((float)(frameCount / span.TotalSeconds));
+                fps = (float)(frameCount / span.TotalSeconds);
                 // ＦＰＳを初期化
                 fpsStart = now;
                 frameCount = 0;

@@ -40,9 +40,9 @@ namespace Mahjong
 
         private Stopwatch stopwatch = new Stopwatch();
 
-        private double elapsed = 0.00000e+000;
+        private double elapsed = 0.0;
 
-        private double speed = (double)1;
+        private double speed = 1.0;
 
         private double frameTime;
 
@@ -64,13 +64,13 @@ namespace Mahjong
 
         private KeyboardInput keyboard;
 
-        private float rotation = (float)0;
+        private float rotation = 0f;
 
         private GameData.SlotKind slotKind;
 
-        private Vector3 cameraPosition = new Vector3(0.00000e+000f, 0.00000e+000f, (float)-1000);
+        private Vector3 cameraPosition = new Vector3(0f, 0f, -1000f);
 
-        private Vector3 cameraTarget = new Vector3(0.00000e+000f, 0.00000e+000f, 0.00000e+000f);
+        private Vector3 cameraTarget = new Vector3(0f, 0f, 0f);
 
         public Sprite sprite;
 
@@ -156,9 +156,9 @@ namespace Mahjong
             requests[3] = false;
             state = GamePhase.Running;
             ParameterSet parameters = new ParameterSet("#初期画像,0x0000FFFF,Image\\タイトル02.png,幅=792,縦=541,横=792,縦=541,X=0,Y=0,タイトル");
-            titleSprite = new CharacterSprite(parameters.GetInt(ConfigField.Id), parameters) { };
+            titleSprite = new CharacterSprite(parameters.GetInt(ConfigField.Id), parameters);
             parameters = new ParameterSet("#読込中,0x0000FFFF,Image\\読込中.png,幅=372,縦=38,横=500,縦=50,X=390,Y=20,読込中");
-            loadingSprite = new CharacterSprite(1 + parameters.GetInt(ConfigField.Id), parameters) { };
+            loadingSprite = new CharacterSprite(1 + parameters.GetInt(ConfigField.Id), parameters);
             startScene.Reset();
             state = GamePhase.Idle;
             Game.viewController.RequestScene(ExitCode.Start);
@@ -327,9 +327,8 @@ namespace Mahjong
             lockObject = this.syncRoot;
             System.Threading.Monitor.Enter(lockObject);
             try {
-                bool flag = this.requests[index];
+                result = this.requests[index];
                 this.requests[index] = false;
-                result = flag;
             } finally {
                 System.Threading.Monitor.Exit(lockObject);
             }

@@ -179,109 +179,109 @@ namespace Mahjong {
 		}//end function ArrangeTextBox
 		////////////////////////////////////////////////////////////
 		public Point LocateMarker(SpriteEntry entry){
-			Point cbroot=new Point(0, 0);
+			Point point=new Point(0, 0);
 			if(entry.displayId==275){
-				cbroot=new Point(anchors[0,4,0]+75,anchors[0,4,1]-23);
+				point=new Point(anchors[0,4,0]+75,anchors[0,4,1]-23);
 			}else if(entry.displayId==276){
-				cbroot=new Point(anchors[1,4,0]-25,anchors[1,4,1]-25);
+				point=new Point(anchors[1,4,0]-25,anchors[1,4,1]-25);
 			}else if(entry.displayId==277){
-				cbroot=new Point(anchors[2,4,0]-25,anchors[2,4,1]+73);
+				point=new Point(anchors[2,4,0]-25,anchors[2,4,1]+73);
 			}else if(entry.displayId==278){
-				cbroot=new Point(anchors[3,4,0]+68,anchors[3,4,1]+73);
+				point=new Point(anchors[3,4,0]+68,anchors[3,4,1]+73);
 			}
-			return cbroot;
+			return point;
 		}//end function LocateMarker
 		////////////////////////////////////////////////////////////
 		public Point LocateCursor(Die die){
-			Point cbroot=new Point(0, 0);
+			Point point=new Point(0, 0);
 			if(die.displayId==10){
-				cbroot=new Point(200,286);return cbroot;
+				point=new Point(200,286);return point;
 			}else if(die.displayId==11){
-				cbroot=new Point(222, 286);return cbroot;
+				point=new Point(222, 286);return point;
 			}
-			return cbroot;
+			return point;
 		}//end function LocateCursor
 		////////////////////////////////////////////////////////////
 		public Point LocateAnchor(AnimatedSprite sprite){
-			Point cbroot=new Point(0, 0);
+			Point point=new Point(0, 0);
 			if(sprite.displayId==1){
-				cbroot=new Point(340, 248);return cbroot;
+				point=new Point(340, 248);return point;
 			}else if(sprite.displayId==2){
-				cbroot=new Point(345, 284);return cbroot;
+				point=new Point(345, 284);return point;
 			}else if(sprite.displayId==3){
-				cbroot=new Point(366, 307);return cbroot;
+				point=new Point(366, 307);return point;
 			}else if(sprite.displayId==4){
-				cbroot=new Point(386, 295);return cbroot;
+				point=new Point(386, 295);return point;
 			}else if(sprite.displayId==5){
-				cbroot=new Point(366, 283);return cbroot;
+				point=new Point(366, 283);return point;
 			}else if(sprite.displayId==6){
-				cbroot=new Point(347, 295);return cbroot;
+				point=new Point(347, 295);return point;
 			}else if(sprite.displayId==12){
-				cbroot=new Point(250, 287);return cbroot;
+				point=new Point(250, 287);return point;
 			}else if(sprite.displayId==13){
-				cbroot=new Point(250, 298);return cbroot;
+				point=new Point(250, 298);return point;
 			}if(sprite.displayId==26){
-				cbroot=new Point(208, 199);return cbroot;
+				point=new Point(208, 199);return point;
 			}else if(sprite.displayId==43){
-				cbroot=new Point(270, 311);return cbroot;
+				point=new Point(270, 311);return point;
 			}else if(sprite.displayId==44){
-				cbroot=new Point(408, 220);return cbroot;
+				point=new Point(408, 220);return point;
 			}else if(sprite.displayId==45){
-				cbroot=new Point(270, 188);return cbroot;
+				point=new Point(270, 188);return point;
 			}else if(sprite.displayId==46){
-				cbroot=new Point(185, 220);return cbroot;
+				point=new Point(185, 220);return point;
 			}
-			return cbroot;
+			return point;
 		}//end function LocateAnchor
 		////////////////////////////////////////////////////////////
 		public Point LocateCell(int side,Column column){
-			Point cbroot=new Point(anchors[side,(int)column,0], anchors[side,(int)column,1]);
-			return cbroot;
+			Point point=new Point(anchors[side,(int)column,0], anchors[side,(int)column,1]);
+			return point;
 		}//end function
 		////////////////////////////////////////////////////////////
 		public Point LocateSlot(TileSprite tile){
-			int fTieID= 0;
-			int fTyeID= 0;
+			int side= 0;
+			int column= 0;
 			if(tile.displayId>=14){
 				if(tile.displayId<27){
 					return new Point(200, 250);
 				}else if(tile.displayId<43){
 					return new Point(213, 203);
 				}else if(tile.displayId<61){
-					fTieID= 0;fTyeID= 0;
+					side= 0;column= 0;
 				}else if(tile.displayId<75){
-					fTieID= 1;fTyeID= 0;
+					side= 1;column= 0;
 				}else if(tile.displayId<89){
-					fTieID= 2;fTyeID= 0;
+					side= 2;column= 0;
 				}else if(tile.displayId<103){
-					fTieID= 3;fTyeID= 0;
+					side= 3;column= 0;
 				}else if(tile.displayId<119){
-					fTieID= 0;fTyeID= 1;
+					side= 0;column= 1;
 				}else if(tile.displayId<135){
-					fTieID= 1;fTyeID= 1;
+					side= 1;column= 1;
 				}else if(tile.displayId<151){
-					fTieID= 2;fTyeID= 1;
+					side= 2;column= 1;
 				}else if(tile.displayId<167){
-					fTieID= 3;fTyeID= 1;
+					side= 3;column= 1;
 				}else if(tile.displayId<194){
-					fTieID= 0;fTyeID= 2;
+					side= 0;column= 2;
 				}else if(tile.displayId<221){
-					fTieID= 1;fTyeID= 2;
+					side= 1;column= 2;
 				}else if(tile.displayId<248){
-					fTieID= 2;fTyeID= 2;
+					side= 2;column= 2;
 				}else if(tile.displayId<275){
-					fTieID= 3;fTyeID= 2;
+					side= 3;column= 2;
 				}
 			}
-			Point cbroot= new Point(anchors[fTieID, fTyeID, 0], anchors[fTieID, fTyeID, 1]);
-			if(fTyeID==2){
-				if(fTieID==1){
-					cbroot.X-=3;
-				}else if(fTieID==3){
-					cbroot.X+=3;
+			Point point= new Point(anchors[side, column, 0], anchors[side, column, 1]);
+			if(column==2){
+				if(side==1){
+					point.X-=3;
+				}else if(side==3){
+					point.X+=3;
 				}
 			}
-			return cbroot;
+			return point;
 		}//end function
 		////////////////////////////////////////////////////////////
 	}//end class WindowLayout
@@ -322,7 +322,7 @@ namespace Mahjong {
 					}//end for
 				}finally{Monitor.Exit(this.syncRoot);}
 			}catch(Exception ex){
-				ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}finally{}
 		}//end function Update
@@ -340,7 +340,7 @@ namespace Mahjong {
 					}//end for
 				}finally{Monitor.Exit(this.syncRoot);}
 			}catch(Exception ex){
-				ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}finally{}
 		}//end function Deactivate
@@ -358,7 +358,7 @@ namespace Mahjong {
 					}//end for
 				}finally{Monitor.Exit(this.syncRoot);}
 			}catch(Exception ex){
-				ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}finally{}
 		}//end function Activate
@@ -368,19 +368,19 @@ namespace Mahjong {
 					this.order[position]=index;
 				}finally{Monitor.Exit(this.syncRoot);}
 			}catch(Exception ex){
-				ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}finally{}
 		}//end function SetOrder
 		////////////////////////////////////////////////////////////////
 		public virtual bool Contains(DisplayBase display){
-			bool cbroot;
+			bool result;
 			Monitor.Enter(this.syncRoot);
-			try{cbroot=!(this.items[display.displayId]==null);
+			try{result=!(this.items[display.displayId]==null);
 			}finally{
 				Monitor.Exit(this.syncRoot);
 			}
-			return cbroot;
+			return result;
 		}//end function Contains
 
 		public virtual void Add(DisplayBase display){
@@ -455,70 +455,70 @@ namespace Mahjong {
 		}//end function ClearAll
 
 		public virtual GameData.UpdateResult HandleInput(Placement placement){
-			GameData.UpdateResult cbroot=GameData.UpdateResult.Continue;
+			GameData.UpdateResult result=GameData.UpdateResult.Continue;
 			if(this.count > 0){
 				try{
 					int i;
 					Monitor.Enter(this.syncRoot);try{
 						for(i=0; i<this.count; i++){
 							if(this.items[this.order[i]] != null){
-								cbroot=this.items[this.order[i]].Evaluate(placement);
-								if(cbroot==GameData.UpdateResult.Finish){
+								result=this.items[this.order[i]].Evaluate(placement);
+								if(result==GameData.UpdateResult.Finish){
 									break;
 								}
 							}
 						}//end for
 					}finally{Monitor.Exit(this.syncRoot);}
 				}catch(Exception ex){
-					ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+					ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 					throw ex;
 				}finally{}
 			}
-			return cbroot;
+			return result;
 		}//end function HandleInput
 		public virtual GameData.UpdateResult ProcessUpdate(Placement placement){
-			GameData.UpdateResult cbroot=GameData.UpdateResult.Continue;
+			GameData.UpdateResult result=GameData.UpdateResult.Continue;
 			if(this.count > 0){
 				try{
 					int i;
 					Monitor.Enter(this.syncRoot);try{
 						for(i=0; i<this.count; i++){
 							if(this.items[this.order[i]] != null){
-								cbroot=this.items[this.order[i]].Process(placement);
-								if(cbroot==GameData.UpdateResult.Finish){
+								result=this.items[this.order[i]].Process(placement);
+								if(result==GameData.UpdateResult.Finish){
 									break;
 								}
 							}
 						}//end for
 					}finally{Monitor.Exit(this.syncRoot);}
 				}catch(Exception ex){
-					ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+					ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 					throw ex;
 				}finally{}
 			}
-			return cbroot;
+			return result;
 		}//end function ProcessUpdate
 		public virtual GameData.UpdateResult HandleClick(Point point){
-			GameData.UpdateResult cbroot=GameData.UpdateResult.Continue;
+			GameData.UpdateResult result=GameData.UpdateResult.Continue;
 			if(this.count > 0){
 				try{
 					int i;
 					Monitor.Enter(this.syncRoot);try{
 						for(i=0; i<this.count; i++){
 							if(this.items[this.order[i]] != null){
-								cbroot=this.items[this.order[i]].HandleClick(point);
-								if(cbroot==GameData.UpdateResult.Finish){
+								result=this.items[this.order[i]].HandleClick(point);
+								if(result==GameData.UpdateResult.Finish){
 									break;
 								}
 							}
 						}//end for
 					}finally{Monitor.Exit(this.syncRoot);}
 				}catch(Exception ex){
-					ErrorLog.Write(this.ToString(), (MethodBase.GetCurrentMethod()).Name);
+					ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 					throw ex;
 				}finally{}
 			}
-			return cbroot;
+			return result;
 		}//end function HandleClick
 		
 		public virtual void DescribeAll() {
@@ -648,9 +648,9 @@ public class CompositeWidget : Widget{
 	}//end function IsEnabled
 
 	public CompositeWidget(){
-		this.headerPart=(Game.gameScenes.Slots)[0];
-		this.bodyPart=(Game.gameScenes.Slots)[1];
-		this.footerPart=(Game.gameScenes.Slots)[2];
+		this.headerPart=Game.gameScenes.Slots[0];
+		this.bodyPart=Game.gameScenes.Slots[1];
+		this.footerPart=Game.gameScenes.Slots[2];
 		this.mainPart=Game.gameScenes.MainSlot;
 	}//end constructor
 
@@ -702,8 +702,7 @@ public class CompositeWidget : Widget{
 	}//end function Refresh
 
 	public override GameData.UpdateResult HandleKey(Placement placement){
-		GameData.UpdateResult cbroot=this.mainPart.HandleKey(placement);
-		return cbroot;
+		return this.mainPart.HandleKey(placement);
 	}//end function HandleKey
 
 	public override void HandleCommand(Placement placement){

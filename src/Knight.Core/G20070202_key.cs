@@ -41,17 +41,17 @@ public class KeyboardInput{
 		}
 		bool flag;
 		if(keyboardState[key]){
-			if(phase==0){
-				phase=1;
+			if(phase==PhaseNone){
+				phase=PhaseStart;
 			} else{
-				phase=3;
+				phase=PhaseRepeat;
 			}
 			flag=true;
 		}else{
-			if((phase==1)||(phase==3)){
-				phase=2;
+			if((phase==PhaseStart)||(phase==PhaseRepeat)){
+				phase=PhaseEnd;
 			}else{
-				phase=0;
+				phase=PhaseNone;
 			}
 			flag=false;
 		}

@@ -61,13 +61,13 @@ namespace Mahjong
                 StopMove();
                 //大きさ
                 bounds = new System.Drawing.Rectangle(0, 0, 
-                    paramSrc.GetInt((ConfigField)3), paramSrc.GetInt((ConfigField)4));
+                    paramSrc.GetInt(ConfigField.SourceWidth), paramSrc.GetInt(ConfigField.SourceHeight));
                 displayArea = new System.Drawing.Rectangle(0, 0, 
-                    paramSrc.GetInt((ConfigField)5), paramSrc.GetInt((ConfigField)6));
-                location.X = paramSrc.GetInt((ConfigField)7);
-                location.Y = paramSrc.GetInt((ConfigField)8);
+                    paramSrc.GetInt(ConfigField.Width), paramSrc.GetInt(ConfigField.Height));
+                location.X = paramSrc.GetInt(ConfigField.X);
+                location.Y = paramSrc.GetInt(ConfigField.Y);
                 displayId = nOrder;
-                texture = TextureCache.LoadTexture(paramSrc.GetString((ConfigField)2), paramSrc.GetInt((ConfigField)1));
+                texture = TextureCache.LoadTexture(paramSrc.GetString(ConfigField.TextureFile), paramSrc.GetInt(ConfigField.TextureIndex));
             }
             catch (Exception e)
             {
@@ -120,8 +120,8 @@ namespace Mahjong
                 if (texture != null)
                 {
                     Game.sceneManager.sprite.Draw(texture, bounds,
-                        new Microsoft.DirectX.Vector3((float)0, (float)0, (float)0),
-                        new Microsoft.DirectX.Vector3((float)location.X, (float)location.Y, (float)0), (int)tint);
+                        new Microsoft.DirectX.Vector3(0f, 0f, 0f),
+                        new Microsoft.DirectX.Vector3(location.X, location.Y, 0f), (int)tint);
                 }
             }
             catch (Exception e)
