@@ -225,28 +225,28 @@ namespace Mahjong
 		/// <summary>
 		/// 手牌を配る
 		/// </summary>
-		public void CopyTiles(int lk, int[] ei, int wn)
+		public void CopyTiles(int position, int[] hand, int count)
 		{
-			for(int i = 0; i < wn; i++)
+			for(int i = 0; i < count; i++)
 			{
-				tiles[lk + i] = ei[i];
+				tiles[position + i] = hand[i];
 			}
 		}
 		/// <summary>
 		/// 配牌の時に牌を入れ替える
 		/// </summary>
-		public void SwapTileIn(int lk, int ei)
+		public void SwapTileIn(int position, int tile)
 		{
-			SwapTileWithinRange(lk, endIndex + 1, lk, ei);
+			SwapTileWithinRange(position, endIndex + 1, position, tile);
 		}
 		/// <summary>
 		/// 配牌の時の手牌をランダムしない時の対策
 		/// </summary>
-		public void ReplaceHand(int lk, int[] ei)
+		public void ReplaceHand(int position, int[] hand)
 		{
 			for(int i = 13; i >= 0; i--)
 			{
-				SwapTileWithinRange(startIndex, totalTiles - (13 - i), lk + i, ei[i]);
+				SwapTileWithinRange(startIndex, totalTiles - (13 - i), position + i, hand[i]);
 			}
 			if(Game.showScore)
 			{
@@ -257,37 +257,37 @@ namespace Mahjong
 		/// <summary>
 		/// 配牌の時の手牌を配る
 		/// </summary>
-		public void SetTilesDirect(int lk, int[] ei)
+		public void SetTilesDirect(int position, int[] hand)
 		{
 			for(int i = 13; i >= 0; i--)
 			{
-				tiles[lk + i] = ei[i];
+				tiles[position + i] = hand[i];
 			}
 		}
 		/// <summary>
 		/// 山牌交換
 		/// </summary>
-		protected int ExchangeHandTile(int lk, int ei)
+		protected int ExchangeHandTile(int wallTile, int handTile)
 		{
 			try
 			{
 				if(Game.isRon || Game.canChi)
 				{
-					string em = "#chg_山牌 交換山牌=" + lk + " 交換手牌=" + ei;
-					DebugLog.AppendLogFile(em);
+					string message = "#chg_山牌 交換山牌=" + wallTile + " 交換手牌=" + handTile;
+					DebugLog.AppendLogFile(message);
 				}
-				int oi = 0;
+				int exchanged = 0;
 				for(int i = startIndex; i <= endIndex; i++)
 				{
 					int v = tiles[i] % 64;
-					if(TileTables.TileUtil.Normalize(v) == lk)
+					if(TileTables.TileUtil.Normalize(v) == wallTile)
 					{
-						oi = v;
-						tiles[i] = ei;
+						exchanged = v;
+						tiles[i] = handTile;
 						break;
 					}
 				}
-				return oi;
+				return exchanged;
 			}
 			catch(Exception e)
 			{
@@ -298,35 +298,35 @@ namespace Mahjong
 		/// <summary>
 		/// 配牌の時の手牌の交換
 		/// </summary>
-		/// <param name="lk">取りだしてない山牌開始位置</param>
-		/// <param name="ep">取りだしてない山牌終了位置</param>
-		/// <param name="cx">交換操作対象手牌の山牌位置</param>
-		/// <param name="ei">交換操作対象手牌の牌</param>
-		protected bool SwapTileWithinRange(int lk, int ep, int cx, int ei)
+		/// <param name="start">取りだしてない山牌開始位置</param>
+		/// <param name="end">取りだしてない山牌終了位置</param>
+		/// <param name="position">交換操作対象手牌の山牌位置</param>
+		/// <param name="tile">交換操作対象手牌の牌</param>
+		protected bool SwapTileWithinRange(int start, int end, int position, int tile)
 		{
 			int n;
-			for(n = lk; n < ep; n++)
+			for(n = start; n < end; n++)
 			{
 				int v = tiles[n];
-				if(v == ei)
+				if(v == tile)
 				{
-					int m = tiles[cx];
-					tiles[cx] = tiles[n];
+					int m = tiles[position];
+					tiles[position] = tiles[n];
 					tiles[n] = m;
 					break;
 				}
 			}
-			if(n >= ep) return false;
+			if(n >= end) return false;
 			return true;
 		}
 		/// <summary>
 		/// 配牌の時の手牌の交換
 		/// </summary>
-		protected bool TrySwapTile(int lk, int ep, int cx, int ei)
+		protected bool TrySwapTile(int start, int end, int position, int tile)
 		{
-			ei = TileTables.TileUtil.Normalize(ei);
+			tile = TileTables.TileUtil.Normalize(tile);
 			int n;
-			for(n = lk; n < ep; n++)
+			for(n = start; n < end; n++)
 			{
 				int oh;
 				for(oh = 0; oh < markCount; oh++)
@@ -336,23 +336,23 @@ namespace Mahjong
 				if(oh >= markCount)
 				{
 					int m = TileTables.TileUtil.Normalize(tiles[n]);
-					if(((m & 0x30000) == 0) && (m == ei))
+					if(((m & 0x30000) == 0) && (m == tile))
 					{
-						int cx2 = tiles[cx];
-						tiles[cx] = tiles[n];
-						tiles[n] = cx2 % 64;
+						int swapped = tiles[position];
+						tiles[position] = tiles[n];
+						tiles[n] = swapped % 64;
 						if(Game.showDora == false) break;
-						string em;
-						em = "chg_山牌2 " + startIndex + "-" + cx + " " + TileTables.TileSets.Names[TileTables.TileUtil.Normalize(ei)];
-						DebugLog.AppendLogFile(em);
+						string message;
+						message = "chg_山牌2 " + startIndex + "-" + position + " " + TileTables.TileSets.Names[TileTables.TileUtil.Normalize(tile)];
+						DebugLog.AppendLogFile(message);
 						break;
 					}
 				}
 			}
 
-			if(n >= ep)
+			if(n >= end)
 			{
-				DebugLog.AppendLogFile("Err 山牌2の入れ替え牌がありません。" + ei + "----------------");
+				DebugLog.AppendLogFile("Err 山牌2の入れ替え牌がありません。" + tile + "----------------");
 				return false;
 			}
 			return true;
@@ -360,13 +360,13 @@ namespace Mahjong
 		/// <summary>
 		/// 山牌から取り除く
 		/// </summary>
-		private void RemoveFromWall(int lk)
+		private void RemoveFromWall(int tile)
 		{
 			int n;
 			for(n = startIndex; n < totalTiles; n++)
 			{
 				int v = tiles[n];
-				if(v == lk)
+				if(v == tile)
 				{
 					tiles[n] = tiles[startIndex];
 					tiles[startIndex] = 0;
@@ -383,37 +383,37 @@ namespace Mahjong
 		{
 			try
 			{
-				int bbu;
+				int tile;
 				if(isDeclared)
 				{
-					bbu = tiles[startIndex];
+					tile = tiles[startIndex];
 					tiles[startIndex] = 0;
 					startIndex++;
 					drawnCount++;
 				}
 				else
 				{
-					bbu = tiles[startIndex];
+					tile = tiles[startIndex];
 					tiles[startIndex] = 0;
 					startIndex++;
 					drawnCount++;
 				}
-				DecrementTileCount(bbu);
+				DecrementTileCount(tile);
 				Game.dealer.RefreshAllViews();
-				bbu = bbu % 64;
-				DebugLog.LogDrawnTile(bbu);
+				tile = tile % 64;
+				DebugLog.LogDrawnTile(tile);
 
 				if(startIndex - 1 == endIndex)
 				{
-					bbu = -bbu;
+					tile = -tile;
 				}
 
 				if(Game.showTutorial)
 				{
-					Game.drawer.VerifyWall(bbu);
+					Game.drawer.VerifyWall(tile);
 				}
 
-				return bbu;
+				return tile;
 			}
 			catch(Exception e)
 			{
@@ -426,26 +426,26 @@ namespace Mahjong
 		/// </summary>
 		public virtual int PeekFourth()
 		{
-			int bbu = 0;
+			int tile = 0;
 			if(EndIndex - StartIndex >= 3)
 			{
-				bbu = tiles[startIndex + 3];
-				SetMark(startIndex + 3, bbu);
+				tile = tiles[startIndex + 3];
+				SetMark(startIndex + 3, tile);
 			}
-			return bbu;
+			return tile;
 		}
 		/// <summary>
 		/// 8枚目の山牌を見る
 		/// </summary>
 		public virtual int PeekSeventh()
 		{
-			int bbu = 0;
+			int tile = 0;
 			if(EndIndex - StartIndex >= 7)
 			{
-				bbu = tiles[startIndex + 7];
-				SetMark(startIndex + 7, bbu);
+				tile = tiles[startIndex + 7];
+				SetMark(startIndex + 7, tile);
 			}
-			return bbu;
+			return tile;
 		}
 		/// <summary>
 		/// 表示牌の取り除き
@@ -497,24 +497,24 @@ namespace Mahjong
 		/// <summary>
 		/// 牌の位置にマークする(既にマークがあれば牌を置き換える)
 		/// </summary>
-		private void SetMark(int lk, int ei)
+		private void SetMark(int position, int tile)
 		{
-			ei = ei % 64;
+			tile = tile % 64;
 
 			if(markCount > 0)
 			{
 				for(int i = 0; i < markCount; i++)
 				{
-					if(markPositions[i] == lk)
+					if(markPositions[i] == position)
 					{
-						markValues[i] = ei;
+						markValues[i] = tile;
 						return;
 					}
 				}
 			}
 
-			markValues[markCount] = ei;
-			markPositions[markCount] = lk;
+			markValues[markCount] = tile;
+			markPositions[markCount] = position;
 			markCount++;
 		}
 		/// <summary>
@@ -524,27 +524,27 @@ namespace Mahjong
 		{
 			try
 			{
-				int bbu;
+				int tile;
 				if(isDeclared)
 				{
-					bbu = tiles[rinshanIndex];
+					tile = tiles[rinshanIndex];
 					tiles[rinshanIndex] = 0;
 					endIndex--;
 					rinshanIndex--;
 				}
 				else
 				{
-					bbu = tiles[rinshanIndex];
+					tile = tiles[rinshanIndex];
 					tiles[rinshanIndex] = 0;
 					endIndex--;
 					rinshanIndex--;
 				}
 				RecountTiles();
 				Game.dealer.RefreshAllViews();
-				bbu = bbu % 64;
-				DebugLog.LogRinshanTile(bbu);
+				tile = tile % 64;
+				DebugLog.LogRinshanTile(tile);
 
-				return bbu;
+				return tile;
 			}
 			catch(Exception e)
 			{
@@ -557,23 +557,23 @@ namespace Mahjong
 		/// </summary>
 		private int PickKanCandidate(FogSource player)
 		{
-			int bbu = 0;
+			int tile = 0;
 			int wn = 0;
 			for(int n = startIndex; n <= endIndex; n++)
 			{
-				bbu = tiles[n];
-				if((bbu & 0x30000) == 0)
+				tile = tiles[n];
+				if((tile & 0x30000) == 0)
 				{
 					int oh;
 					for(oh = 0; oh < markCount; oh++)
 					{
-						if(bbu == markValues[oh]) break;
+						if(tile == markValues[oh]) break;
 					}
 					if(oh < markCount) continue;
-					bbu = TileTables.TileUtil.Normalize(bbu);
-					if(player.Hand.TileCounts[bbu] != 0)
+					tile = TileTables.TileUtil.Normalize(tile);
+					if(player.Hand.TileCounts[tile] != 0)
 					{
-						candidateBuffer[wn++] = bbu;
+						candidateBuffer[wn++] = tile;
 					}
 				}
 			}
@@ -581,14 +581,14 @@ namespace Mahjong
 			if(wn <= 0) return -1;
 			if(wn == 1)
 			{
-				bbu = candidateBuffer[0];
+				tile = candidateBuffer[0];
 			}
 			else
 			{
 				int rq = Game.random.Next(0, wn);
-				bbu = candidateBuffer[rq];
+				tile = candidateBuffer[rq];
 			}
-			return bbu;
+			return tile;
 		}
 		/// <summary>
 		/// 加槓Ａ
@@ -598,18 +598,18 @@ namespace Mahjong
 			if(player.Outcome != MahjongCore.CallState2.None) return false;
 			if(endIndex - startIndex + 1 < 4) return false;
 
-			int bbu = TileTables.TileUtil.Normalize(tiles[startIndex + 3]);
-			if(player.Hand.TileCounts[bbu] != 0)
+			int tile = TileTables.TileUtil.Normalize(tiles[startIndex + 3]);
+			if(player.Hand.TileCounts[tile] != 0)
 			{
 				tiles[startIndex + 3] |= 0x10000;
 				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 
-			bbu = PickKanCandidate(player);
-			if(bbu <= 0) return false;
+			tile = PickKanCandidate(player);
+			if(tile <= 0) return false;
 
-			if(TrySwapTile(startIndex, endIndex + 1, startIndex + 3, bbu))
+			if(TrySwapTile(startIndex, endIndex + 1, startIndex + 3, tile))
 			{
 				tiles[startIndex + 3] |= 0x10000;
 				Game.dealer.ResetAfterAbort();
@@ -625,18 +625,18 @@ namespace Mahjong
 			if(player.Outcome != MahjongCore.CallState2.None) return false;
 			if(endIndex - startIndex + 1 < 4) return false;
 
-			int bbu = TileTables.TileUtil.Normalize(tiles[rinshanIndex]);
-			if(player.Hand.TileCounts[bbu] != 0)
+			int tile = TileTables.TileUtil.Normalize(tiles[rinshanIndex]);
+			if(player.Hand.TileCounts[tile] != 0)
 			{
 				tiles[rinshanIndex] |= 0x10000;
 				Game.dealer.ResetAfterAbort();
 				return true;
 			}
 
-			bbu = PickKanCandidate(player);
-			if(bbu <= 0) return false;
+			tile = PickKanCandidate(player);
+			if(tile <= 0) return false;
 
-			if(TrySwapTile(startIndex, endIndex + 1, rinshanIndex, bbu))
+			if(TrySwapTile(startIndex, endIndex + 1, rinshanIndex, tile))
 			{
 				tiles[rinshanIndex] |= 0x10000;
 				RecountTiles();
@@ -650,8 +650,8 @@ namespace Mahjong
 		/// </summary>
 		public void NormalizeRinshanTile()
 		{
-			int bbu = tiles[rinshanIndex] % 64;
-			tiles[rinshanIndex] = bbu;
+			int tile = tiles[rinshanIndex] % 64;
+			tiles[rinshanIndex] = tile;
 		}
 		/// <summary>
 		/// 加槓Ｄ
@@ -661,8 +661,8 @@ namespace Mahjong
 			if(player.Outcome != MahjongCore.CallState2.None) return false;
 			if(endIndex - startIndex + 1 < 4) return false;
 
-			int bbu = TileTables.TileUtil.Normalize(tiles[EndIndex]);
-			if(player.Hand.TileCounts[bbu] != 0)
+			int tile = TileTables.TileUtil.Normalize(tiles[EndIndex]);
+			if(player.Hand.TileCounts[tile] != 0)
 			{
 				tiles[EndIndex] |= 0x10000;
 				player.SetEffectStage(CallKind.Settle);
@@ -671,10 +671,10 @@ namespace Mahjong
 				return true;
 			}
 
-			bbu = PickKanCandidate(player);
-			if(bbu <= 0) return false;
+			tile = PickKanCandidate(player);
+			if(tile <= 0) return false;
 
-			if(TrySwapTile(startIndex, endIndex + 1, EndIndex, bbu))
+			if(TrySwapTile(startIndex, endIndex + 1, EndIndex, tile))
 			{
 				tiles[EndIndex] |= 0x10000;
 				player.SetEffectStage(CallKind.Settle);
@@ -702,8 +702,8 @@ namespace Mahjong
 		{
 			if(Game.viewController.IsReplay() == false)
 			{
-				int bbu = TileTables.TileUtil.Normalize(lk);
-				if(tileCounts[bbu] > 0) tileCounts[bbu]--;
+				int tile = TileTables.TileUtil.Normalize(lk);
+				if(tileCounts[tile] > 0) tileCounts[tile]--;
 			}
 		}
 		/// <summary>
@@ -721,14 +721,14 @@ namespace Mahjong
 			try
 			{
 				if(doraCount >= 4) return;
-				int bbu = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2 + 1]);
-				Game.dealer.Players[0].MarkSeen(bbu);
-				Game.dealer.Players[1].MarkSeen(bbu);
-				Game.dealer.Players[2].MarkSeen(bbu);
-				Game.dealer.Players[3].MarkSeen(bbu);
-				Game.dealer.NotifyRoundState(bbu);
+				int tile = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2 + 1]);
+				Game.dealer.Players[0].MarkSeen(tile);
+				Game.dealer.Players[1].MarkSeen(tile);
+				Game.dealer.Players[2].MarkSeen(tile);
+				Game.dealer.Players[3].MarkSeen(tile);
+				Game.dealer.NotifyRoundState(tile);
 				int lk = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2]);
-				doraTiles[doraCount] = TileTables.TileSets.DoraOf[bbu];
+				doraTiles[doraCount] = TileTables.TileSets.DoraOf[tile];
 				uraDoraTiles[doraCount] = TileTables.TileSets.DoraOf[lk];
 				doraCount++;
 			}
@@ -743,17 +743,17 @@ namespace Mahjong
 		/// </summary>
 		public int PeekAfterWall(int lk)
 		{
-			int bbu;
+			int tile;
 			int ei = endIndex + 3 + lk + kanDrawOffset;
 			if(ei >= totalTiles)
 			{
-				bbu = 0;
+				tile = 0;
 			}
 			else
 			{
-				bbu = tiles[ei];
+				tile = tiles[ei];
 			}
-			return bbu;
+			return tile;
 		}
 		public virtual void OnWallUpdated() {}
 		/// <summary>
@@ -768,9 +768,9 @@ namespace Mahjong
 		/// </summary>
 		public int GetRemainingCount()
 		{
-			int bbu = endIndex - startIndex + 1;
-			if(bbu < 0) bbu = 0;
-			return bbu;
+			int tile = endIndex - startIndex + 1;
+			if(tile < 0) tile = 0;
+			return tile;
 		}
 		/// <summary>
 		/// 山牌の枚数を数え直す
@@ -790,21 +790,21 @@ namespace Mahjong
 				for(int i = StartIndex; i < RinshanIndex; i++)
 				{
 					if(i > EndIndex) break;
-					int bbu = tiles[i] % 64;
-					if(bbu == 50)
+					int tile = tiles[i] % 64;
+					if(tile == 50)
 					{
 						hasRedManzu = true;
 					}
-					else if(bbu == 51)
+					else if(tile == 51)
 					{
 						hasRedPinzu = true;
 					}
-					else if(bbu == 52)
+					else if(tile == 52)
 					{
 						hasRedSouzu = true;
 					}
-					bbu = TileTables.TileSets.BaseTile[bbu];
-					tileCounts[bbu]++;
+					tile = TileTables.TileSets.BaseTile[tile];
+					tileCounts[tile]++;
 				}
 			}
 			catch(Exception e)
@@ -855,56 +855,56 @@ namespace Mahjong
 				{
 					if(lk == 1)
 					{
-						string em = "#山1 = ";
+						string message = "#山1 = ";
 						int wn = 0;
 						int wa = 1;
 						for(int i = 0; i <= endIndex; i++)
 						{
-							int bbu = TileTables.TileUtil.Normalize(tiles[i]);
-							em += TileTables.TileSets.Names[bbu];
+							int tile = TileTables.TileUtil.Normalize(tiles[i]);
+							message += TileTables.TileSets.Names[tile];
 							wn++;
 							if(wn >= 20)
 							{
-								DebugLog.AppendLogFile(em);
+								DebugLog.AppendLogFile(message);
 								wa++;
-								em = "#山" + wa + " = ";
+								message = "#山" + wa + " = ";
 								wn = 0;
 							}
 							else if(wn == 10)
 							{
-								em += "  ";
+								message += "  ";
 							}
 						}
-						if(wn > 0) DebugLog.AppendLogFile(em);
+						if(wn > 0) DebugLog.AppendLogFile(message);
 					}
 					else
 					{
-						string em = "#山9 = ";
+						string message = "#山9 = ";
 						for(int i = Game.drawer.EndIndex + 1; i <= Game.drawer.RinshanIndex; i++)
 						{
-							int bbu = TileTables.TileUtil.Normalize(tiles[i]);
-							em += TileTables.TileSets.Names[bbu];
+							int tile = TileTables.TileUtil.Normalize(tiles[i]);
+							message += TileTables.TileSets.Names[tile];
 						}
-						em = em + " ドラ数=" + Game.drawer.DoraCount;
-						em += " 表=";
+						message = message + " ドラ数=" + Game.drawer.DoraCount;
+						message += " 表=";
 						for(int i = 0; i < Game.drawer.DoraCount; i++)
 						{
 							if(Game.drawer.DoraTiles[i] != 0)
 							{
-								int bbu = TileTables.TileUtil.Normalize(Game.drawer.DoraTiles[i]);
-								em += TileTables.TileSets.Names[bbu];
+								int tile = TileTables.TileUtil.Normalize(Game.drawer.DoraTiles[i]);
+								message += TileTables.TileSets.Names[tile];
 							}
 						}
-						em += " 裏=";
+						message += " 裏=";
 						for(int i = 0; i < Game.drawer.DoraCount; i++)
 						{
 							if(Game.drawer.UraDoraTiles[i] != 0)
 							{
-								int bbu = TileTables.TileUtil.Normalize(Game.drawer.UraDoraTiles[i]);
-								em += TileTables.TileSets.Names[bbu];
+								int tile = TileTables.TileUtil.Normalize(Game.drawer.UraDoraTiles[i]);
+								message += TileTables.TileSets.Names[tile];
 							}
 						}
-						DebugLog.AppendLogFile(em + "\n");
+						DebugLog.AppendLogFile(message + "\n");
 					}
 				}
 			}
@@ -938,8 +938,8 @@ namespace Mahjong
 
 				for(int i = startIndex; i <= rinshanIndex; i++)
 				{
-					int bbu = tiles[i];
-					CountTile(bbu);
+					int tile = tiles[i];
+					CountTile(tile);
 				}
 
 				for(int cf = 0; cf < 4; cf++)
@@ -948,19 +948,19 @@ namespace Mahjong
 					HandAnalyzer ffc = fvc.Hand;
 					for(int i = 0; i < fvc.DiscardCount; i++)
 					{
-						int bbu = fvc.Discards[i];
-						if(bbu == 0) break;
-						if((bbu & 0x100) == 0)
+						int tile = fvc.Discards[i];
+						if(tile == 0) break;
+						if((tile & 0x100) == 0)
 						{
-							CountTile(bbu);
+							CountTile(tile);
 						}
 					}
 
 					for(int i = 0; i < 14; i++)
 					{
-						int bbu = ffc.Tiles[i];
-						if(bbu == 0) break;
-						CountTile(bbu);
+						int tile = ffc.Tiles[i];
+						if(tile == 0) break;
+						CountTile(tile);
 					}
 
 					for(int i = 0; i < ffc.MeldCount; i++)
@@ -970,24 +970,24 @@ namespace Mahjong
 						{
 							for(n = 0; n < 3; n++)
 							{
-								int bbu = ffc.MeldTiles[i, n];
-								CountTile(bbu);
+								int tile = ffc.MeldTiles[i, n];
+								CountTile(tile);
 							}
 						}
 						else if(be == MahjongCore.MeldKind.Chi)
 						{
 							for(n = 0; n < 3; n++)
 							{
-								int bbu = ffc.MeldTiles[i, n];
-								CountTile(bbu);
+								int tile = ffc.MeldTiles[i, n];
+								CountTile(tile);
 							}
 						}
 						else if(be == MahjongCore.MeldKind.OpenKan || be == MahjongCore.MeldKind.AddedKan || be == MahjongCore.MeldKind.ClosedKan)
 						{
 							for(n = 0; n < 4; n++)
 							{
-								int bbu = ffc.MeldTiles[i, n];
-								CountTile(bbu);
+								int tile = ffc.MeldTiles[i, n];
+								CountTile(tile);
 							}
 						}
 					}
@@ -996,40 +996,40 @@ namespace Mahjong
 				bool haveError = false;
 				for(int i = 0; i < TileTables.TileSets.AllTiles.Length; i++)
 				{
-					int bbu = TileTables.TileSets.AllTiles[i];
-					if(verifyCounts[bbu] != 4)
+					int tile = TileTables.TileSets.AllTiles[i];
+					if(verifyCounts[tile] != 4)
 					{
-						string em;
-						em = "#### 牌枚数が間違っています　hno=" + bbu + " 数=" + verifyCounts[bbu];
-						DebugLog.AppendLogFile(em);
+						string message;
+						message = "#### 牌枚数が間違っています　hno=" + tile + " 数=" + verifyCounts[tile];
+						DebugLog.AppendLogFile(message);
 						haveError = true;
 					}
 				}
 
 				if(redManzuCount != 1)
 				{
-					string em = "#### 赤マンズ牌枚数が間違っています　数=" + redManzuCount;
-					DebugLog.AppendLogFile(em);
+					string message = "#### 赤マンズ牌枚数が間違っています　数=" + redManzuCount;
+					DebugLog.AppendLogFile(message);
 					haveError = true;
 				}
 				if(redPinzuCount != 1)
 				{
-					string em = "#### 赤ピンズ牌枚数が間違っています　数=" + redPinzuCount;
-					DebugLog.AppendLogFile(em);
+					string message = "#### 赤ピンズ牌枚数が間違っています　数=" + redPinzuCount;
+					DebugLog.AppendLogFile(message);
 					haveError = true;
 				}
 				if(redSouzuCount != 1)
 				{
-					string em = "#### 赤ソーズ牌枚数が間違っています　数=" + redSouzuCount;
-					DebugLog.AppendLogFile(em);
+					string message = "#### 赤ソーズ牌枚数が間違っています　数=" + redSouzuCount;
+					DebugLog.AppendLogFile(message);
 					haveError = true;
 				}
 
 				if(haveError)
 				{
-					string em;
-					em = "#山開始 = " + startIndex + " 山終了 = " + endIndex + " 山嶺 = " + rinshanIndex;
-					DebugLog.AppendLogFile(em);
+					string message;
+					message = "#山開始 = " + startIndex + " 山終了 = " + endIndex + " 山嶺 = " + rinshanIndex;
+					DebugLog.AppendLogFile(message);
 					bool savedLog = Game.showFps;
 					bool savedFullScreen = Game.fullScreen;
 					Game.showFps = true;
