@@ -121,13 +121,13 @@ namespace Mahjong
 		{
 			try{
 				// local variable
-				GameData.OpCode abRt;
+				GameData.OpCode command;
 				bool isLoopEnd;
 
 				// init
 				Game.sceneManager.PushScene(this);
 				// リターン値
-				abRt = GameData.OpCode.Back;
+				command = GameData.OpCode.Back;
 				// ループ制御フラグ
 				isLoopEnd = false;
 				// ボタン状態をデフォルトにする
@@ -145,19 +145,19 @@ namespace Mahjong
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
-						abRt = Game.viewController.ReadCommand();
-						if (abRt == GameData.OpCode.Save){
+						command = Game.viewController.ReadCommand();
+						if (command == GameData.OpCode.Save){
 							if (slotLabels[selectedSlot].GetText().Length<=5){
-								abRt = Game.replay.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
+								command = Game.replay.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
 							}else{
-								abRt = Game.replay.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
+								command = Game.replay.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
 							}
-							if (abRt == GameData.OpCode.Yes){
+							if (command == GameData.OpCode.Yes){
 								Game.discardPile.SaveSlot( selectedSlot + 1 );
 								isLoopEnd = true;
 								break;
 							}
-						} else if (abRt == GameData.OpCode.Back){
+						} else if (command == GameData.OpCode.Back){
 							isLoopEnd = true;
 							break;
 						}
@@ -167,7 +167,7 @@ namespace Mahjong
 				}
 				// uninit
 				Game.sceneManager.PopScene();
-				return( abRt );
+				return( command );
 			}catch(Exception er){
 				ErrorLog.Write( ToString(), "RunSaveIndividual" );
 				throw er;
@@ -187,14 +187,14 @@ namespace Mahjong
 		{
 			try{
 				// local variable
-				GameData.OpCode abRt;
+				GameData.OpCode command;
 				GameData.SlotKind slotStage;
 				bool isLoopEnd,confirmed;
 
 				// init
 				Game.sceneManager.PushScene(this);
 				// リターン値
-				abRt = GameData.OpCode.Back;
+				command = GameData.OpCode.Back;
 				// ループ制御フラグ
 				isLoopEnd = false;
 				// ボタン状態をデフォルトにする
@@ -217,14 +217,14 @@ namespace Mahjong
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
-						abRt = Game.viewController.ReadCommand();
-						if (abRt == GameData.OpCode.Load){
+						command = Game.viewController.ReadCommand();
+						if (command == GameData.OpCode.Load){
 							// キャラ強さを切り替えるか
 							confirmed=true;
 							slotStage = Game.discardPile.GetStage( selectedSlot + 1);
 							if (slotStage != Game.viewController.GetDifficulty()){
-								abRt = Game.replay.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
-								if (abRt != GameData.OpCode.Yes){
+								command = Game.replay.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
+								if (command != GameData.OpCode.Yes){
 									// 切り替え確認が「YES」でなければ択選択しなおし
 									confirmed=false;
 								}
@@ -232,11 +232,11 @@ namespace Mahjong
 
 							if (confirmed && Game.discardPile.LoadSlot( selectedSlot + 1 )==0){
 								// ロードできたら終了する
-								abRt = GameData.OpCode.Load;
+								command = GameData.OpCode.Load;
 								isLoopEnd = true;
 								break;
 							}
-						}else if (abRt == GameData.OpCode.Back){
+						}else if (command == GameData.OpCode.Back){
 							isLoopEnd = true;
 							break;
 						}
@@ -246,7 +246,7 @@ namespace Mahjong
 				}
 				// uninit
 				Game.sceneManager.PopScene();
-				return( abRt );
+				return( command );
 			}catch(Exception er){
 				ErrorLog.Write( ToString(), "RunLoadIndividual" );
 				throw er;
@@ -266,13 +266,13 @@ namespace Mahjong
 		{
 			try{
 				// local variable
-				GameData.OpCode abRt;
+				GameData.OpCode command;
 				bool isLoopEnd;
 
 				// init
 				Game.sceneManager.PushScene(this);
 				// リターン値
-				abRt = GameData.OpCode.Back;
+				command = GameData.OpCode.Back;
 				// ループ制御フラグ
 				isLoopEnd = false;
 				// ボタン状態をデフォルトにする
@@ -290,19 +290,19 @@ namespace Mahjong
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
-						abRt = Game.viewController.ReadCommand();
-						if (abRt == GameData.OpCode.Save){
+						command = Game.viewController.ReadCommand();
+						if (command == GameData.OpCode.Save){
 							if (slotLabels[selectedSlot].GetText().Length<=5){
-								abRt = Game.replay.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
+								command = Game.replay.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
 							}else{
-								abRt = Game.replay.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
+								command = Game.replay.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
 							}
-							if (abRt == GameData.OpCode.Yes){
+							if (command == GameData.OpCode.Yes){
 								Game.tileWall.SaveSlot( selectedSlot + 1 );
 								isLoopEnd = true;
 								break;
 							}
-						} else if (abRt == GameData.OpCode.Back){
+						} else if (command == GameData.OpCode.Back){
 							isLoopEnd = true;
 							break;
 						}
@@ -312,7 +312,7 @@ namespace Mahjong
 				}
 				// uninit
 				Game.sceneManager.PopScene();
-				return( abRt );
+				return( command );
 			}catch(Exception er){
 				ErrorLog.Write( ToString(), "RunSaveTeam" );
 				throw er;
@@ -332,7 +332,7 @@ namespace Mahjong
 		{
 			try{
 				// local variable
-				GameData.OpCode abRt;
+				GameData.OpCode command;
 				GameData.SlotKind slotStage;
 				bool isLoopEnd;
 				bool confirmed;
@@ -340,7 +340,7 @@ namespace Mahjong
 				// init
 				Game.sceneManager.PushScene(this);
 				// リターン値
-				abRt = GameData.OpCode.Back;
+				command = GameData.OpCode.Back;
 				// ループ制御フラグ
 				isLoopEnd = false;
 				// ボタン状態をデフォルトにする
@@ -365,14 +365,14 @@ namespace Mahjong
 					// メニュー無限ループ
 					while(Game.viewController.IsRunning() && !isLoopEnd){
 						// 選択された項目によって処理分岐
-						abRt = Game.viewController.ReadCommand();
-						if (abRt == GameData.OpCode.Load){
+						command = Game.viewController.ReadCommand();
+						if (command == GameData.OpCode.Load){
 							// キャラ強さを切り替えるか
 							confirmed=true;
 							slotStage = Game.tileWall.GetStage( selectedSlot + 1);
 							if (slotStage != Game.viewController.GetDifficulty()){
-								abRt = Game.replay.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
-								if (abRt != GameData.OpCode.Yes){
+								command = Game.replay.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
+								if (command != GameData.OpCode.Yes){
 									// 切り替え確認が「YES」でなければ択選択しなおし
 									confirmed=false;
 								}
@@ -380,11 +380,11 @@ namespace Mahjong
 
 							if (confirmed && Game.tileWall.LoadSlot( selectedSlot + 1 )==0){
 								// ロードできたら終了する
-								abRt = GameData.OpCode.Load;
+								command = GameData.OpCode.Load;
 								isLoopEnd = true;
 								break;
 							}
-						} else if (abRt == GameData.OpCode.Back){
+						} else if (command == GameData.OpCode.Back){
 							isLoopEnd = true;
 							break;
 						}
@@ -394,7 +394,7 @@ namespace Mahjong
 				}
 				// uninit
 				Game.sceneManager.PopScene();
-				return( abRt );
+				return( command );
 			}catch(Exception er){
 				ErrorLog.Write( ToString(), "RunLoadTeam" );
 				throw er;
