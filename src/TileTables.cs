@@ -17,7 +17,7 @@ public class TileTables
 		YakuhaiTiles[1] = 43;
 		YakuhaiTiles[2] = 45;
 		YakuhaiTiles[3] = player.SeatWindTile;
-		YakuhaiTiles[4] = Mahjong.Game.dealer.WindValue;
+		YakuhaiTiles[4] = Mahjong.Game.gameTable.WindValue;
 	}
 
 	/// <summary>

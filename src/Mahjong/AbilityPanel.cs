@@ -46,7 +46,7 @@ namespace Mahjong
             if (player.Seat == 0)
             {
                 // 自分が対象なら
-                Game.aiSeatWest.SetConstantAbilityText1(name);
+                Game.actionScene.SetConstantAbilityText1(name);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Mahjong
             if (player.Seat == 0)
             {
                 // 自分が対象なら
-                Game.aiSeatWest.SetConstantAbilityText2(name);
+                Game.actionScene.SetConstantAbilityText2(name);
             }
         }
 
@@ -70,7 +70,7 @@ namespace Mahjong
             if (player.Seat == 0)
             {
                 // 自分が対象なら
-                Game.aiSeatWest.SetConstantAbilityText3(name);
+                Game.actionScene.SetConstantAbilityText3(name);
             }
         }
 
@@ -91,11 +91,11 @@ namespace Mahjong
             this.CanSeeDraws = false;
 			this.CanSeeWaits = false;
 			this.HasSpecialAbility = false;
-            Game.aiSeatWest.SetConstantAbilityText1("常時発動中能力説明1");
-            Game.aiSeatWest.SetConstantAbilityText2("常時発動中能力説明2");
-            Game.aiSeatWest.SetConstantAbilityText3("常時発動中能力説明3");
-            Game.aiSeatWest.SetInstantAbilityTitle("瞬発特殊能力の説明");
-            Game.aiSeatWest.SetRemainingUses(0);
+            Game.actionScene.SetConstantAbilityText1("常時発動中能力説明1");
+            Game.actionScene.SetConstantAbilityText2("常時発動中能力説明2");
+            Game.actionScene.SetConstantAbilityText3("常時発動中能力説明3");
+            Game.actionScene.SetInstantAbilityTitle("瞬発特殊能力の説明");
+            Game.actionScene.SetRemainingUses(0);
         }
 
         /// <summary>能力を適用する</summary>
@@ -167,9 +167,9 @@ namespace Mahjong
                 this.CanSeeDraws = false;
 				this.CanSeeWaits = false;
 				this.HasSpecialAbility = false;
-                Game.aiSeatWest.SetConstantAbilityText1(null);
-                Game.aiSeatWest.SetConstantAbilityText2(null);
-                Game.aiSeatWest.SetConstantAbilityText3(null);
+                Game.actionScene.SetConstantAbilityText1(null);
+                Game.actionScene.SetConstantAbilityText2(null);
+                Game.actionScene.SetConstantAbilityText3(null);
                 for (int j = 0; j < AbilityPanel.AbilityMasks.Length; j++)
                 {
                     uint bit = flags & AbilityPanel.AbilityMasks[j];
@@ -178,36 +178,36 @@ namespace Mahjong
                     case 0x80:
                         break;
                     case 0x1:
-                        Game.aiSeatWest.SetConstantAbilityText1("テンパイすると嶺上開花でツモ");
-                        Game.aiSeatWest.SetConstantAbilityText2("配牌時4枚そろう可能性が高い");
+                        Game.actionScene.SetConstantAbilityText1("テンパイすると嶺上開花でツモ");
+                        Game.actionScene.SetConstantAbilityText2("配牌時4枚そろう可能性が高い");
                         break;
                     case 0x4:
                         this.NextDrawPredicted = true;
-                        Game.aiSeatWest.SetConstantAbilityText1("次ツモ予測 →");
+                        Game.actionScene.SetConstantAbilityText1("次ツモ予測 →");
                         break;
                     case 0x8:
                         this.NextDrawPredicted = true;
                         this.NextNextDrawPredicted = true;
-                        Game.aiSeatWest.SetConstantAbilityText1("次ツモ予測 →");
-                        Game.aiSeatWest.SetConstantAbilityText2("その次ツモ予測");
+                        Game.actionScene.SetConstantAbilityText1("次ツモ予測 →");
+                        Game.actionScene.SetConstantAbilityText2("その次ツモ予測");
                         break;
                     case 0x10:
-                        Game.aiSeatWest.SetConstantAbilityText1("鳴くと他人の運を吸収する");
+                        Game.actionScene.SetConstantAbilityText1("鳴くと他人の運を吸収する");
                         break;
                     case 0x20:
-                        Game.aiSeatWest.SetConstantAbilityText1("東場運UP 南場運DOWN");
+                        Game.actionScene.SetConstantAbilityText1("東場運UP 南場運DOWN");
                         break;
                     case 0x40:
-                        Game.aiSeatWest.SetConstantAbilityText1("南場運UP");
+                        Game.actionScene.SetConstantAbilityText1("南場運UP");
                         break;
                     default:
                         switch (bit)
                         {
                         case 0x100:
-                            Game.aiSeatWest.SetConstantAbilityText1("初心者のバカツキ状態");
+                            Game.actionScene.SetConstantAbilityText1("初心者のバカツキ状態");
                             break;
                         case 0x200:
-                            Game.aiSeatWest.SetConstantAbilityText1("テンパイで海底にあがり牌");
+                            Game.actionScene.SetConstantAbilityText1("テンパイで海底にあがり牌");
                             break;
                         case 0x400:
                             this.CanSeeHands = true;
@@ -215,17 +215,17 @@ namespace Mahjong
                             this.CanSeeDraws = true;
 							this.CanSeeWaits = true;
 							this.HasSpecialAbility = true;
-                            Game.aiSeatWest.SetConstantAbilityText1("コンピュータサポート");
+                            Game.actionScene.SetConstantAbilityText1("コンピュータサポート");
                             break;
                         default:
                             switch (bit)
                             {
                             case 0x10000:
-                                Game.aiSeatWest.SetConstantAbilityText1("他家の向聴数を読みます");
+                                Game.actionScene.SetConstantAbilityText1("他家の向聴数を読みます");
                                 this.ReadsOpponentShanten = true;
                                 break;
                             case 0x20000:
-                                Game.aiSeatWest.SetConstantAbilityText1("テンパイ時の待ち牌を読みます");
+                                Game.actionScene.SetConstantAbilityText1("テンパイ時の待ち牌を読みます");
                                 this.ReadsOpponentWaits = true;
                                 break;
                             case 0x40000:
@@ -254,43 +254,43 @@ namespace Mahjong
                 {
                 case 0:
                     this.instantAbility = true;
-                    Game.aiSeatWest.SetInstantAbilityTitle("瞬発特殊能力を持っていません");
+                    Game.actionScene.SetInstantAbilityTitle("瞬発特殊能力を持っていません");
                     break;
                 case 1:
-                    Game.aiSeatWest.SetInstantAbilityTitle("次局、西４枚+運UP");
+                    Game.actionScene.SetInstantAbilityTitle("次局、西４枚+運UP");
                     break;
                 case 2:
-                    Game.aiSeatWest.SetInstantAbilityTitle("のどっち覚醒モードになる");
+                    Game.actionScene.SetInstantAbilityTitle("のどっち覚醒モードになる");
                     break;
                 case 3:
-                    Game.aiSeatWest.SetInstantAbilityTitle("タコスを食べて運UP");
+                    Game.actionScene.SetInstantAbilityTitle("タコスを食べて運UP");
                     break;
                 case 4:
-                    Game.aiSeatWest.SetInstantAbilityTitle("有効リーチで一発ツモ");
+                    Game.actionScene.SetInstantAbilityTitle("有効リーチで一発ツモ");
                     break;
                 case 5:
-                    Game.aiSeatWest.SetInstantAbilityTitle("他家のあがり牌を読む");
+                    Game.actionScene.SetInstantAbilityTitle("他家のあがり牌を読む");
                     break;
                 case 6:
-                    Game.aiSeatWest.SetInstantAbilityTitle("他家ツモの手進みを5巡止める");
+                    Game.actionScene.SetInstantAbilityTitle("他家ツモの手進みを5巡止める");
                     break;
                 case 8:
-                    Game.aiSeatWest.SetInstantAbilityTitle("一巡の間、他家の手牌を読む");
+                    Game.actionScene.SetInstantAbilityTitle("一巡の間、他家の手牌を読む");
                     break;
                 case 9:
-                    Game.aiSeatWest.SetInstantAbilityTitle("他家の運を吸収する");
+                    Game.actionScene.SetInstantAbilityTitle("他家の運を吸収する");
                     break;
                 case 11:
-                    Game.aiSeatWest.SetInstantAbilityTitle("ニャー鳴、運大幅にUP");
+                    Game.actionScene.SetInstantAbilityTitle("ニャー鳴、運大幅にUP");
                     break;
                 case 12:
-                    Game.aiSeatWest.SetInstantAbilityTitle("有効リーチで一発ツモ");
+                    Game.actionScene.SetInstantAbilityTitle("有効リーチで一発ツモ");
                     break;
                 case 13:
-                    Game.aiSeatWest.SetInstantAbilityTitle("ステルス発動、3巡誰も鳴けない");
+                    Game.actionScene.SetInstantAbilityTitle("ステルス発動、3巡誰も鳴けない");
                     break;
                 case 14:
-                    Game.aiSeatWest.SetInstantAbilityTitle("次局に、初心者のバカツキ");
+                    Game.actionScene.SetInstantAbilityTitle("次局に、初心者のバカツキ");
                     break;
                 }
                 if (Game.viewController.GetDifficulty() == SlotKind.Slot13)

@@ -135,13 +135,13 @@ namespace Mahjong {
 				constantText3.SetText(TextStyle.Small, "・常時発動中能力説明3");
 				instantTitle.SetText(TextStyle.Small, "[ 瞬発特殊能力の説明 ]");
 				remainingLabel.SetText(TextStyle.Small, "発動残り:0回");
-				Game.aiSeatWest.labels.Add(abilityTitle);
-				Game.aiSeatWest.labels.Add(constantHeader);
-				Game.aiSeatWest.labels.Add(constantText1);
-				Game.aiSeatWest.labels.Add(constantText2);
-				Game.aiSeatWest.labels.Add(constantText3);
-				Game.aiSeatWest.labels.Add(instantTitle);
-				Game.aiSeatWest.labels.Add(remainingLabel);
+				Game.actionScene.labels.Add(abilityTitle);
+				Game.actionScene.labels.Add(constantHeader);
+				Game.actionScene.labels.Add(constantText1);
+				Game.actionScene.labels.Add(constantText2);
+				Game.actionScene.labels.Add(constantText3);
+				Game.actionScene.labels.Add(instantTitle);
+				Game.actionScene.labels.Add(remainingLabel);
 			} catch (Exception ex) {
 				ErrorLog.Write(ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
 				throw ex;
@@ -219,16 +219,16 @@ namespace Mahjong {
 				tooltips.Add(buttons[7]);
 				tooltips.Add(buttons[8]);
 				tooltips.Add(buttons[9]);
-				FogSource[] players = Game.dealer.GetPlayers();
+				FogSource[] players = Game.gameTable.GetPlayers();
 				if (Game.viewController.GetMode() == ExitCode.StoryMode) {
 					for (int seat = 0; seat < 4; seat++) {
-						int index = Game.dealer.GetSeatFromFirst(seat);
+						int index = Game.gameTable.GetSeatFromFirst(seat);
 						scorePanels[seat + 1].SetPlayer(players[index].Name, players[index].ExtraA, players[index].ExtraB, players[index].Scores[0]);
 					}
 					scorePanels[0].SetPlayer("未定", 0, 1, -20000);
 				} else  {
 					for (int seat = 0; seat < 4; seat++) {
-						int index = Game.dealer.GetSeatFromFirst(seat);
+						int index = Game.gameTable.GetSeatFromFirst(seat);
 						scorePanels[seat].SetPlayer(players[index].Name, -20000, -1, players[index].Scores[0]);
 					}
 					scorePanels[4].SetPlayer(null, -20000, -1, 0);
@@ -240,18 +240,18 @@ namespace Mahjong {
 			}
 		}
 		public void RefreshRankings() {
-			Game.dealer.GetPlayers();
+			Game.gameTable.GetPlayers();
 			for (int rank = 0; rank < 4; rank++) {
 				previousRanking[rank] = ranking[rank];
 			}
 			ranking.Sort(new HandComparer());
 			if (Game.viewController.GetMode() == ExitCode.StoryMode) {
-				Character character = Game.fortune.GetLeader();
+				Character character = Game.tournament.GetLeader();
 				scorePanels[0].SetPlayer(character.Name, character.ExtraA, character.ExtraB, -20000);
 				tooltips.Add(scorePanels[0]);
 				for (int rank = 0; rank < 4; rank++) {
 					int index = (int) ranking[rank];
-					FogSource player = Game.dealer.GetPlayers()[index];
+					FogSource player = Game.gameTable.GetPlayers()[index];
 					tooltips.Remove(scorePanels[rank + 1]);
 					String name = player.Name;
 					scorePanels[rank + 1].SetPlayer(name, player.ExtraA, player.ExtraB, player.Scores[0]);
@@ -261,7 +261,7 @@ namespace Mahjong {
 				if (Game.viewController.GetMode() == ExitCode.PointsMode) {
 					for (int rank = 0; rank < 4; rank++) {
 						int index = (int) ranking[rank];
-						FogSource player = Game.dealer.GetPlayers()[index];
+						FogSource player = Game.gameTable.GetPlayers()[index];
 						tooltips.Remove(scorePanels[rank]);
 						String name = player.Name;
 						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
@@ -273,7 +273,7 @@ namespace Mahjong {
 				} else  {
 					for (int rank = 0; rank < 4; rank++) {
 						int index = (int) ranking[rank];
-						FogSource player = Game.dealer.GetPlayers()[index];
+						FogSource player = Game.gameTable.GetPlayers()[index];
 						tooltips.Remove(scorePanels[rank]);
 						String name = player.Name;
 						if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
@@ -294,14 +294,14 @@ namespace Mahjong {
 		}
 		public TileCodes.TeamId GetRankTeam(int rank) {
 			int index = (int) ranking[rank];
-			FogSource player = Game.dealer.GetPlayers()[index];
+			FogSource player = Game.gameTable.GetPlayers()[index];
 			TileCodes.TeamId team = player.Team;
 			return team;
 		}
 		public String GetRankLabel(int rank) {
 			String label;
 			int index = (int) ranking[rank];
-			FogSource player = Game.dealer.GetPlayers()[index];
+			FogSource player = Game.gameTable.GetPlayers()[index];
 			String name = player.Name;
 			if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
 				name = player.SchoolDisplayName;
@@ -311,7 +311,7 @@ namespace Mahjong {
 		}
 		public int GetSeatScore(int rank) {
 			int index = (int) ranking[rank];
-			FogSource player = Game.dealer.GetPlayers()[index];
+			FogSource player = Game.gameTable.GetPlayers()[index];
 			return player.Scores[0];
 		}
 		public int GetSeatIndex(int rank) {
@@ -321,36 +321,36 @@ namespace Mahjong {
 		public String GetPointsLabel(int rank) {
 			String label;
 			int index = (int) ranking[rank];
-			FogSource player = Game.dealer.GetPlayers()[index];
+			FogSource player = Game.gameTable.GetPlayers()[index];
 			label = player.ExtraC.ToString() + "点";
 			return label;
 		}
 		public String GetScoreLabel(int rank) {
 			String label;
 			int index = (int) ranking[rank];
-			FogSource player = Game.dealer.GetPlayers()[index];
+			FogSource player = Game.gameTable.GetPlayers()[index];
 			label = player.Scores[0].ToString() + "点";
 			return label;
 		}
 		public int GetRankScore(int rank) {
 			int index = (int) ranking[rank];
-			FogSource player = Game.dealer.GetPlayers()[index];
+			FogSource player = Game.gameTable.GetPlayers()[index];
 			int score = player.Scores[0];
 			return score;
 		}
 		public void AddSeatScore(int rank, int amount) {
 			int index = (int) ranking[rank];
-			FogSource player = Game.dealer.GetPlayers()[index];
+			FogSource player = Game.gameTable.GetPlayers()[index];
 			player.Scores[0] += amount;
 		}
 		public void AddSeatPoints(int rank, int amount) {
 			int index = (int) ranking[rank];
-			FogSource player = Game.dealer.GetPlayers()[index];
+			FogSource player = Game.gameTable.GetPlayers()[index];
 			player.ExtraC += amount;
 		}
 		public void AddSeatBonus(int rank, int amount) {
 			int index = (int) ranking[rank];
-			FogSource player = Game.dealer.GetPlayers()[index];
+			FogSource player = Game.gameTable.GetPlayers()[index];
 			player.ExtraA += amount;
 		}
 		private static int[] buttonMasks = {1, 2, 4, 8, 16, 32, 64, 128, 256, 512};
@@ -372,7 +372,7 @@ namespace Mahjong {
 				}
 			}
 			ButtonState abilityState = ButtonState.Normal;
-			if (Game.messages.InstantAbility) {
+			if (Game.abilities.InstantAbility) {
 				abilityState = ButtonState.Disabled;
 			}
 			buttons[9].SetState(abilityState);

@@ -15,9 +15,9 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
-			Game.gameScenes.Slots[layerNo].DrawBanners();
+			Game.scriptRuntime.Slots[layerNo].DrawBanners();
 
 			return CommandResult.Continue;
 		}

@@ -71,7 +71,7 @@ namespace Mahjong
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.lineNumber;
+            Game.scriptRunner.LineNumber = this.lineNumber;
             string str = null;
             int num = 0;
             Variable target;
@@ -231,7 +231,7 @@ namespace Mahjong
             }
             if (flag)
             {
-                Game.mainScene.ReportError("代入の計算式が間違");
+                Game.scriptRunner.ReportError("代入の計算式が間違");
             }
             return CommandResult.Next;
         }

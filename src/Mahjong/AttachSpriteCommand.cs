@@ -21,13 +21,13 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
-			BannerData banner = Game.mainScene.displayRegistry.GetDisplay(bannerName);
+			BannerData banner = Game.scriptRunner.displayRegistry.GetDisplay(bannerName);
 			
 			if (banner!=null )
 			{
-				Game.gameScenes.Slots[layerNo].ShowBanner(bannerNo, banner);
+				Game.scriptRuntime.Slots[layerNo].ShowBanner(bannerNo, banner);
 			}
 
 			return CommandResult.Continue;

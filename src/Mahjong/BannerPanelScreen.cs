@@ -95,7 +95,7 @@ namespace Mahjong
 
         public Bounds GetBounds()
         {
-            Bounds bounds = Game.mainScene.imageRegistry.GetImage(imageKey);
+            Bounds bounds = Game.scriptRunner.imageRegistry.GetImage(imageKey);
             return bounds;
         }
     }

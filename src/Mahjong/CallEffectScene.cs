@@ -121,13 +121,13 @@ namespace Mahjong
                     }
                     else if (this.currentCall == CallKind2.Tsumo)
                     {
-                        Game.dealer.Players[this.callerSeat].SetOpen(true);
+                        Game.gameTable.Players[this.callerSeat].SetOpen(true);
                         this.tsumoSprite.location = start;
                         this.pictures.Add(this.tsumoSprite);
                     }
                     else if (this.currentCall == CallKind2.Ron)
                     {
-                        Game.dealer.Players[this.callerSeat].SetOpen(true);
+                        Game.gameTable.Players[this.callerSeat].SetOpen(true);
                         this.ronSprite.location = start;
                         this.pictures.Add(this.ronSprite);
                     }
@@ -143,7 +143,7 @@ namespace Mahjong
                 }
                 else if (this.elapsed >= this.duration)
                 {
-                    Game.dealer.Players[this.callerSeat].SetOpen(false);
+                    Game.gameTable.Players[this.callerSeat].SetOpen(false);
                     this.HideCallSprites();
                     this.currentCall = CallKind2.None;
                 }

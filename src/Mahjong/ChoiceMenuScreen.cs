@@ -215,7 +215,7 @@ namespace Mahjong
 			elapsed = 0.0;
 			timeout = 3.0;	// 一定時間で強制解除
 			
-			Game.aiSeatWest.SetButtonMask(129);
+			Game.actionScene.SetButtonMask(129);
 			
 			if( ! Game.sortEnabled )
 			{
@@ -272,10 +272,10 @@ namespace Mahjong
 				messageLabel.SetText(TextStyle.Message, prefix + message);
 				messageLabel.SetTextFormat(DrawTextFormat.Center);
 				
-				optionLabel1.SetText(TextStyle.Option, Game.aiSeatWest.GetRankLabel(0));						// コンフィグ,選択肢1のテキスト
-				optionLabel2.SetText(TextStyle.Option, Game.aiSeatWest.GetRankLabel(1));						// コンフィグ,選択肢2のテキスト
-				optionLabel3.SetText(TextStyle.Option, Game.aiSeatWest.GetRankLabel(2));						// コンフィグ,選択肢3のテキスト
-				optionLabel4.SetText(TextStyle.Option, Game.aiSeatWest.GetRankLabel(3));						// コンフィグ,選択肢4のテキスト
+				optionLabel1.SetText(TextStyle.Option, Game.actionScene.GetRankLabel(0));						// コンフィグ,選択肢1のテキスト
+				optionLabel2.SetText(TextStyle.Option, Game.actionScene.GetRankLabel(1));						// コンフィグ,選択肢2のテキスト
+				optionLabel3.SetText(TextStyle.Option, Game.actionScene.GetRankLabel(2));						// コンフィグ,選択肢3のテキスト
+				optionLabel4.SetText(TextStyle.Option, Game.actionScene.GetRankLabel(3));						// コンフィグ,選択肢4のテキスト
 				
 				int x = 70;
 				optionLabel1.SetBounds(x, titleY + (rowSpacing * 2), 600, 60);				// コンフィグ,選択肢1のテキストを表示
@@ -283,10 +283,10 @@ namespace Mahjong
 				optionLabel3.SetBounds(x, titleY + (rowSpacing * 4), 600, 60);				// コンフィグ,選択肢3のテキストを表示
 				optionLabel4.SetBounds(x, titleY + (rowSpacing * 5), 600, 60);				// コンフィグ,選択肢4のテキストを表示
 				
-				descriptionLabel1.SetText(TextStyle.Option, Game.aiSeatWest.GetScoreLabel(0));						// コンフィグ,選択肢1の説明のテキスト
-				descriptionLabel2.SetText(TextStyle.Option, Game.aiSeatWest.GetScoreLabel(1));						// コンフィグ,選択肢2の説明のテキスト
-				descriptionLabel3.SetText(TextStyle.Option, Game.aiSeatWest.GetScoreLabel(2));						// コンフィグ,選択肢3の説明のテキスト
-				descriptionLabel4.SetText(TextStyle.Option, Game.aiSeatWest.GetScoreLabel(3));						// コンフィグ,選択肢4の説明のテキスト
+				descriptionLabel1.SetText(TextStyle.Option, Game.actionScene.GetScoreLabel(0));						// コンフィグ,選択肢1の説明のテキスト
+				descriptionLabel2.SetText(TextStyle.Option, Game.actionScene.GetScoreLabel(1));						// コンフィグ,選択肢2の説明のテキスト
+				descriptionLabel3.SetText(TextStyle.Option, Game.actionScene.GetScoreLabel(2));						// コンフィグ,選択肢3の説明のテキスト
+				descriptionLabel4.SetText(TextStyle.Option, Game.actionScene.GetScoreLabel(3));						// コンフィグ,選択肢4の説明のテキスト
 				
 				descriptionLabel1.SetTextFormat(DrawTextFormat.Right);
 				descriptionLabel2.SetTextFormat(DrawTextFormat.Right);
@@ -339,7 +339,7 @@ namespace Mahjong
 				elapsed = 0.0;
 				timeout = 3.0;	// 一定時間で強制解除
 				
-				Game.aiSeatWest.SetButtonMask(129);
+				Game.actionScene.SetButtonMask(129);
 				
 				
 				while( !(Game.viewController.IsClosing()) && (done == false) )
@@ -363,7 +363,7 @@ namespace Mahjong
 						{
 							Game.viewController.itemDialogEnabled = false;
 							
-							result = Game.hud.RunLoadTeam();
+							result = Game.saveLoadScreen.RunLoadTeam();
 							
 							if( result != GameData.OpCode.Load )
 							{	break;	}
@@ -379,7 +379,7 @@ namespace Mahjong
 						{
 							Game.viewController.itemDialogEnabled = false;
 							
-							result = Game.hud.RunSaveTeam();
+							result = Game.saveLoadScreen.RunSaveTeam();
 							
 							if( result != GameData.OpCode.Save )
 							{	break;	}
@@ -428,11 +428,11 @@ namespace Mahjong
 				messageLabel.SetTextFormat(DrawTextFormat.Center);
 				
 				
-				optionLabel1.SetText(TextStyle.Option, Game.fortune.FormatRankLine(0));						// ロードセーブコンフィグ,選択肢1のテキスト
-				optionLabel2.SetText(TextStyle.Option, Game.fortune.FormatRankLine(1));						// ロードセーブコンフィグ,選択肢2のテキスト
-				optionLabel3.SetText(TextStyle.Option, Game.fortune.FormatRankLine(2));						// ロードセーブコンフィグ,選択肢3のテキスト
+				optionLabel1.SetText(TextStyle.Option, Game.tournament.FormatRankLine(0));						// ロードセーブコンフィグ,選択肢1のテキスト
+				optionLabel2.SetText(TextStyle.Option, Game.tournament.FormatRankLine(1));						// ロードセーブコンフィグ,選択肢2のテキスト
+				optionLabel3.SetText(TextStyle.Option, Game.tournament.FormatRankLine(2));						// ロードセーブコンフィグ,選択肢3のテキスト
 				
-				optionLabel4.SetText(TextStyle.Option, Game.fortune.FormatRankLine(-1));						// ロードセーブコンフィグ,選択肢4のテキスト
+				optionLabel4.SetText(TextStyle.Option, Game.tournament.FormatRankLine(-1));						// ロードセーブコンフィグ,選択肢4のテキスト
 				
 				int x = 70;
 				optionLabel1.SetBounds(x, titleY + (rowSpacing * 2), 600, 60);				// ロードセーブコンフィグ,選択肢1のテキストを表示
@@ -441,11 +441,11 @@ namespace Mahjong
 				
 				optionLabel4.SetBounds(x, titleY + (rowSpacing * 5) + 10, 600, 60);				// ロードセーブコンフィグ,選択肢4のテキストを表示
 				
-				descriptionLabel1.SetText(TextStyle.Option, Game.fortune.FormatScoreLine(0));						// ロードセーブコンフィグ,選択肢1の説明のテキスト
-				descriptionLabel2.SetText(TextStyle.Option, Game.fortune.FormatScoreLine(1));						// ロードセーブコンフィグ,選択肢2の説明のテキスト
-				descriptionLabel3.SetText(TextStyle.Option, Game.fortune.FormatScoreLine(2));						// ロードセーブコンフィグ,選択肢3の説明のテキスト
+				descriptionLabel1.SetText(TextStyle.Option, Game.tournament.FormatScoreLine(0));						// ロードセーブコンフィグ,選択肢1の説明のテキスト
+				descriptionLabel2.SetText(TextStyle.Option, Game.tournament.FormatScoreLine(1));						// ロードセーブコンフィグ,選択肢2の説明のテキスト
+				descriptionLabel3.SetText(TextStyle.Option, Game.tournament.FormatScoreLine(2));						// ロードセーブコンフィグ,選択肢3の説明のテキスト
 				
-				descriptionLabel4.SetText(TextStyle.Option, Game.fortune.FormatScoreLine(-1));						// ロードセーブコンフィグ,選択肢4の説明のテキスト
+				descriptionLabel4.SetText(TextStyle.Option, Game.tournament.FormatScoreLine(-1));						// ロードセーブコンフィグ,選択肢4の説明のテキスト
 				
 				descriptionLabel1.SetTextFormat(DrawTextFormat.Right);
 				descriptionLabel2.SetTextFormat(DrawTextFormat.Right);
@@ -498,7 +498,7 @@ namespace Mahjong
 				elapsed = 0.0;
 				timeout = 3.0;	// 一定時間で強制解除
 				
-				Game.aiSeatWest.SetButtonMask(129);
+				Game.actionScene.SetButtonMask(129);
 				
 				
 				while( !(Game.viewController.IsClosing()) && (done == false) )
@@ -522,7 +522,7 @@ namespace Mahjong
 						{
 							Game.viewController.wideDialogEnabled = false;
 							
-							result = Game.hud.RunLoadIndividual();
+							result = Game.saveLoadScreen.RunLoadIndividual();
 							
 							if( result != GameData.OpCode.Load )
 							{	break;	}
@@ -538,7 +538,7 @@ namespace Mahjong
 						{
 							Game.viewController.wideDialogEnabled = false;
 							
-							result = Game.hud.RunSaveIndividual();
+							result = Game.saveLoadScreen.RunSaveIndividual();
 							
 							if( result != GameData.OpCode.Save )
 							{	break;	}
@@ -587,10 +587,10 @@ namespace Mahjong
 				messageLabel.SetTextFormat(DrawTextFormat.Center);
 				
 				
-				optionLabel1.SetText(TextStyle.Option, Game.round.GetPlayerName(0));						// システムコンフィグ,選択肢1のテキスト
-				optionLabel2.SetText(TextStyle.Option, Game.round.GetPlayerName(1));						// システムコンフィグ,選択肢2のテキスト
-				optionLabel3.SetText(TextStyle.Option, Game.round.GetPlayerName(2));						// システムコンフィグ,選択肢3のテキスト
-				optionLabel4.SetText(TextStyle.Option, Game.round.GetPlayerName(3));						// システムコンフィグ,選択肢4のテキスト
+				optionLabel1.SetText(TextStyle.Option, Game.freeMatch.GetPlayerName(0));						// システムコンフィグ,選択肢1のテキスト
+				optionLabel2.SetText(TextStyle.Option, Game.freeMatch.GetPlayerName(1));						// システムコンフィグ,選択肢2のテキスト
+				optionLabel3.SetText(TextStyle.Option, Game.freeMatch.GetPlayerName(2));						// システムコンフィグ,選択肢3のテキスト
+				optionLabel4.SetText(TextStyle.Option, Game.freeMatch.GetPlayerName(3));						// システムコンフィグ,選択肢4のテキスト
 				
 				int x = 70;
 				optionLabel1.SetBounds(x, titleY + (rowSpacing * 2), 600, 60);				// システムコンフィグ,選択肢1のテキストを表示
@@ -598,10 +598,10 @@ namespace Mahjong
 				optionLabel3.SetBounds(x, titleY + (rowSpacing * 4), 600, 60);				// システムコンフィグ,選択肢3のテキストを表示
 				optionLabel4.SetBounds(x, titleY + (rowSpacing * 5), 600, 60);				// システムコンフィグ,選択肢4のテキストを表示
 				
-				descriptionLabel1.SetText(TextStyle.Option, Game.round.GetPlayerScoreText(0));						// システムコンフィグ,選択肢1の説明のテキスト
-				descriptionLabel2.SetText(TextStyle.Option, Game.round.GetPlayerScoreText(1));						// システムコンフィグ,選択肢2の説明のテキスト
-				descriptionLabel3.SetText(TextStyle.Option, Game.round.GetPlayerScoreText(2));						// システムコンフィグ,選択肢3の説明のテキスト
-				descriptionLabel4.SetText(TextStyle.Option, Game.round.GetPlayerScoreText(3));						// システムコンフィグ,選択肢4の説明のテキスト
+				descriptionLabel1.SetText(TextStyle.Option, Game.freeMatch.GetPlayerScoreText(0));						// システムコンフィグ,選択肢1の説明のテキスト
+				descriptionLabel2.SetText(TextStyle.Option, Game.freeMatch.GetPlayerScoreText(1));						// システムコンフィグ,選択肢2の説明のテキスト
+				descriptionLabel3.SetText(TextStyle.Option, Game.freeMatch.GetPlayerScoreText(2));						// システムコンフィグ,選択肢3の説明のテキスト
+				descriptionLabel4.SetText(TextStyle.Option, Game.freeMatch.GetPlayerScoreText(3));						// システムコンフィグ,選択肢4の説明のテキスト
 				
 				descriptionLabel1.SetTextFormat(DrawTextFormat.Right);
 				descriptionLabel2.SetTextFormat(DrawTextFormat.Right);
@@ -654,7 +654,7 @@ namespace Mahjong
 				elapsed = 0.0;
 				timeout = 3.0;	// 一定時間で強制解除
 				
-				Game.aiSeatWest.SetButtonMask(129);
+				Game.actionScene.SetButtonMask(129);
 				
 				
 				while( !(Game.viewController.IsClosing()) && (done == false) )

@@ -83,14 +83,14 @@ namespace Mahjong
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.lineNumber;
+            Game.scriptRunner.LineNumber = this.lineNumber;
             ValueKind left = this.leftKind;
             if (this.leftKind == ValueKind.Variable)
             {
                 Variable leftValue;
                 if ((leftValue = SceneCommand.currentBlock.FindVariable(this.leftVariable)) == null)
                 {
-                    Game.mainScene.ReportError(this.leftVariable);
+                    Game.scriptRunner.ReportError(this.leftVariable);
                     return CommandResult.Next;
                 }
                 if (leftValue.GetKind() == ValueKind.Int)
@@ -110,7 +110,7 @@ namespace Mahjong
                 Variable rightValue;
                 if ((rightValue = SceneCommand.currentBlock.FindVariable(this.rightVariable)) == null)
                 {
-                    Game.mainScene.ReportError(this.rightVariable);
+                    Game.scriptRunner.ReportError(this.rightVariable);
                     return CommandResult.Next;
                 }
                 if (rightValue.GetKind() == ValueKind.Int)
@@ -126,7 +126,7 @@ namespace Mahjong
             }
             if (left != right)
             {
-                Game.mainScene.ReportError("比較する変数の型が違います");
+                Game.scriptRunner.ReportError("比較する変数の型が違います");
                 return CommandResult.Next;
             }
             bool flag = false;
@@ -172,7 +172,7 @@ namespace Mahjong
                         break;
 
                     default:
-                        Game.mainScene.ReportError("比較の計算式が間違");
+                        Game.scriptRunner.ReportError("比較の計算式が間違");
                         return CommandResult.Next;
                 }
             }
@@ -182,7 +182,7 @@ namespace Mahjong
                 {
                     if (this.trueJumpKind == TokenKind.Call)
                     {
-                        Game.mainScene.Call(this.trueLabel);
+                        Game.scriptRunner.Call(this.trueLabel);
                     }
                     else
                     {
@@ -194,7 +194,7 @@ namespace Mahjong
             {
                 if (this.falseJumpKind == TokenKind.Call)
                 {
-                    Game.mainScene.Call(this.falseLabel);
+                    Game.scriptRunner.Call(this.falseLabel);
                 }
                 else
                 {

@@ -36,8 +36,8 @@ namespace Mahjong
         public static void LogDrawnTile(int tile)
         {
             int drawn = tile % 64;
-            int first = Game.drawer.Tiles[Game.drawer.StartIndex] % 64;
-            int second = Game.drawer.Tiles[Game.drawer.StartIndex + 1] % 64;
+            int first = Game.tileWall.Tiles[Game.tileWall.StartIndex] % 64;
+            int second = Game.tileWall.Tiles[Game.tileWall.StartIndex + 1] % 64;
             AppendLogFile("#ツモ牌 = " + TileTables.TileSets.Names[drawn] + "  " + TileTables.TileSets.Names[first] + "  " + TileTables.TileSets.Names[second]);
         }
 
@@ -62,7 +62,7 @@ namespace Mahjong
 
         public static string GetWindLabel()
         {
-            int round = Game.dealer.KyokuNumber;
+            int round = Game.gameTable.KyokuNumber;
             if (round > 15)
             {
                 round = round % 4 + 12;

@@ -174,7 +174,7 @@ namespace Mahjong
         //----------------------------------------------------
         private void ResolveTarget()       //参照先データの取得設定
         {
-            if( target == null ) { target = Game.mainScene.GetGlobalVariable( targetName ); }
+            if( target == null ) { target = Game.scriptRunner.GetGlobalVariable( targetName ); }
         }
 
         //----------------------------------------------------

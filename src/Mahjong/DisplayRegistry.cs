@@ -18,7 +18,7 @@ namespace Mahjong {
             BannerData result ;
             int index = displays.IndexOfKey( name ) ;
             if ( index < 0 ) {
-                Game.mainScene.ReportError( "表示定義が有りません" ) ;
+                Game.scriptRunner.ReportError( "表示定義が有りません" ) ;
                 result = null ;
             } else {
                 result = displays[name] ;

@@ -154,7 +154,7 @@ namespace Mahjong
 
 				safety.Reset();
 
-				Game.messages.ApplyAbilities(this);
+				Game.abilities.ApplyAbilities(this);
 
 				stopHeld = false;
 				kanPending = false;
@@ -190,7 +190,7 @@ namespace Mahjong
 						character.LogBonusChange(10, 20, 0, 0, 0);
 						if (this.Seat == 0)
 						{
-							Game.messages.SetAbilityLine3(this, "");
+							Game.abilities.SetAbilityLine3(this, "");
 						}
 					}
 					if (this.concealedBonus)
@@ -198,13 +198,13 @@ namespace Mahjong
 						character.LogBonusChange(250, 60, 100, 100, 10);
 						if (this.Seat == 0)
 						{
-							Game.messages.SetAbilityLine2(this, "");
+							Game.abilities.SetAbilityLine2(this, "");
 						}
 					}
 
 					if (seat == 0 && character.AdjustedOffsetY > 0)
 					{
-						Game.messages.InstantAbility = false;
+						Game.abilities.InstantAbility = false;
 					}
 
 					this.bonusActive = false;
@@ -228,7 +228,7 @@ namespace Mahjong
 			character = playerCharacter;
 			pool = playerPool;
 			seat = seatIndex;
-			pool.OnEnter(Game.dealer, this);
+			pool.OnEnter(Game.gameTable, this);
 		}
 		public void Deal(int[] tiles)
 		{
@@ -273,7 +273,7 @@ namespace Mahjong
 			}
 			else if (this.arrangeMode == ArrangeMode.Actual)
 			{
-				return Game.drawer.GetTileCount(index);
+				return Game.tileWall.GetTileCount(index);
 			}
 			else
 			{
@@ -326,13 +326,13 @@ namespace Mahjong
 				}
 				else
 				{
-					if (Game.showTutorial != false) Game.drawer.VerifyWall(0);
+					if (Game.showTutorial != false) Game.tileWall.VerifyWall(0);
 					bool savedLog = Game.showFps;
 					bool savedFullScreen = Game.fullScreen;
 					Game.showFps = true;
 					Game.fullScreen = true;
-					Game.drawer.LogWall(1);
-					Game.drawer.LogWall(0);
+					Game.tileWall.LogWall(1);
+					Game.tileWall.LogWall(0);
 					Game.showFps = savedLog;
 					Game.fullScreen = savedFullScreen;
 				}
@@ -418,9 +418,9 @@ namespace Mahjong
 
 				case 2:
 					bonusActive = true;
-					Game.humanSeat.StartAwakeningEffect();
+					Game.tableInputScene.StartAwakeningEffect();
 					this.SetEffectStage(CallKind.Flash);
-					Game.dealer.ResetAfterAbort();
+					Game.gameTable.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
 					this.SetEffectStage(CallKind.Settle);
 					break;
@@ -429,12 +429,12 @@ namespace Mahjong
 					character.AddBonus(10);
 					bonusActive = true;
 					this.SetEffectStage(CallKind.Flash);
-					Game.dealer.ResetAfterAbort();
+					Game.gameTable.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
 					this.SetEffectStage(CallKind.Settle);
 					if (character.AdjustedOffsetY <= 0)
 					{
-						Game.messages.InstantAbility = true;
+						Game.abilities.InstantAbility = true;
 					}
 					break;
 
@@ -443,41 +443,41 @@ namespace Mahjong
 					readHands = true;
 					if (this.CurrentCharacter.Kind == TileCodes.CardData.Card11)
 					{
-						Game.humanSeat.StartFukuchiEffect();
+						Game.tableInputScene.StartFukuchiEffect();
 						this.SetEffectStage(CallKind.Flash);
 					}
 					else
 					{
 						this.SetEffectStage(CallKind.Flash);
 					}
-					Game.dealer.ResetAfterAbort();
+					Game.gameTable.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
 					this.SetEffectStage(CallKind.Settle);
 					break;
 				case 6:
 					waitCount = 0;
 					tileCount = 0;
-					Game.drawer.ClearMarks();
-					Game.aiSeatWest.ShowLeftEffect(0);
-					Game.aiSeatWest.ShowRightEffect(0);
+					Game.tileWall.ClearMarks();
+					Game.actionScene.ShowLeftEffect(0);
+					Game.actionScene.ShowRightEffect(0);
 					stopTurns = 5;
-					Game.messages.LuckBonus = 5;
+					Game.abilities.LuckBonus = 5;
 					for (i = 1; i < 4; i++)
 					{
 						target = this.table.GetSeatAt(seat, i);
 						this.table.Players[target].CurrentCharacter.ApplyStop();
 					}
-					Game.humanSeat.StartAbilityEffect();
+					Game.tableInputScene.StartAbilityEffect();
 					bonusActive = true;
 					this.SetEffectStage(CallKind.Flash);
-					Game.dealer.ResetAfterAbort();
+					Game.gameTable.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
 					this.SetEffectStage(CallKind.Settle);
 					break;
 				case 8:
 					bonusActive = true;
 					this.SetEffectStage(CallKind.Flash);
-					Game.dealer.ResetAfterAbort();
+					Game.gameTable.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
 					this.SetEffectStage(CallKind.Settle);
 					break;
@@ -490,7 +490,7 @@ namespace Mahjong
 					}
 					bonusActive = true;
 					this.SetEffectStage(CallKind.Flash);
-					Game.dealer.ResetAfterAbort();
+					Game.gameTable.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
 					this.SetEffectStage(CallKind.Settle);
 					break;
@@ -498,14 +498,14 @@ namespace Mahjong
 					character.AddBonus(30);
 					bonusActive = true;
 					Game.mainForm.PlayWave(14, false);
-					Game.humanSeat.StartNyaEffect();
+					Game.tableInputScene.StartNyaEffect();
 					this.SetEffectStage(CallKind.Flash);
-					Game.dealer.ResetAfterAbort();
+					Game.gameTable.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
 					this.SetEffectStage(CallKind.Settle);
 					if (character.AdjustedOffsetY <= 0)
 					{
-						Game.messages.InstantAbility = true;
+						Game.abilities.InstantAbility = true;
 					}
 					break;
 				case 4:
@@ -513,16 +513,16 @@ namespace Mahjong
 					hasBigWinds = true;
 					bonusActive = true;
 					this.SetEffectStage(CallKind.Flash);
-					Game.dealer.ResetAfterAbort();
+					Game.gameTable.ResetAfterAbort();
 					FrameWait.WaitWithInput(500);
 					this.SetEffectStage(CallKind.Settle);
 					break;
 				case 13:
 					bonusActive = true;
 					penaltyLevel = 3;
-					Game.dealer.UpdateDisplayHands();
+					Game.gameTable.UpdateDisplayHands();
 					this.SetEffectStage(CallKind.Faded);
-					Game.messages.InstantAbility = true;
+					Game.abilities.InstantAbility = true;
 					break;
 				case 14:
 					bonusActive = true;
@@ -532,86 +532,86 @@ namespace Mahjong
 
 			if (seat == 0)
 			{
-				Game.aiSeatWest.SetRemainingUses(character.AdjustedOffsetY);
+				Game.actionScene.SetRemainingUses(character.AdjustedOffsetY);
 				switch (character.CurrentOffsetX)
 				{
 					case 1:
 						{
-							Game.messages.InstantAbility = true;
-							Game.messages.SetAbilityLine3(this, "");
+							Game.abilities.InstantAbility = true;
+							Game.abilities.SetAbilityLine3(this, "");
 							break;
 						}
 					case 2:
 						{
-							Game.messages.InstantAbility = true;
-							Game.messages.CanSeeHands = true;
-							Game.messages.ReadsOpponentShanten = true;
-							Game.messages.CanSeeWaits = true;
+							Game.abilities.InstantAbility = true;
+							Game.abilities.CanSeeHands = true;
+							Game.abilities.ReadsOpponentShanten = true;
+							Game.abilities.CanSeeWaits = true;
 							this.showTiles = true;
-							Game.messages.SetAbilityLine1(this, "");
-							Game.messages.SetAbilityLine3(this, "");
-							int count = Game.drawer.PeekSeventh();
-							Game.aiSeatWest.ShowRightEffect(count);
-							Game.messages.CanSeeDraws = true;
-							Game.dealer.RevealOpponentHands();
+							Game.abilities.SetAbilityLine1(this, "");
+							Game.abilities.SetAbilityLine3(this, "");
+							int count = Game.tileWall.PeekSeventh();
+							Game.actionScene.ShowRightEffect(count);
+							Game.abilities.CanSeeDraws = true;
+							Game.gameTable.RevealOpponentHands();
 							break;
 						}
 					case 3:
 						{
-							Game.messages.SetAbilityLine3(this, "");
+							Game.abilities.SetAbilityLine3(this, "");
 							break;
 						}
 					case 5:
 						{
-							Game.messages.InstantAbility = true;
-							Game.messages.ReadsOpponentWaits = true;
-							Game.messages.SetAbilityLine3(this, "");
-							Game.dealer.ResetAfterAbort();
+							Game.abilities.InstantAbility = true;
+							Game.abilities.ReadsOpponentWaits = true;
+							Game.abilities.SetAbilityLine3(this, "");
+							Game.gameTable.ResetAfterAbort();
 							break;
 						}
 					case 6:
 						{
-							Game.messages.InstantAbility = true;
-							Game.messages.SetAbilityLine3(this, "");
+							Game.abilities.InstantAbility = true;
+							Game.abilities.SetAbilityLine3(this, "");
 							break;
 						}
 					case 8:
 						{
-							Game.messages.InstantAbility = true;
-							Game.messages.CanSeeHands = true;
-							Game.messages.ReadsOpponentShanten = true;
-							Game.messages.SetAbilityLine3(this, "");
-							Game.messages.CanSeeDraws = true;
-							Game.dealer.RevealOpponentHands();
+							Game.abilities.InstantAbility = true;
+							Game.abilities.CanSeeHands = true;
+							Game.abilities.ReadsOpponentShanten = true;
+							Game.abilities.SetAbilityLine3(this, "");
+							Game.abilities.CanSeeDraws = true;
+							Game.gameTable.RevealOpponentHands();
 							break;
 						}
 					case 9:
 						{
-							Game.messages.SetAbilityLine3(this, "");
+							Game.abilities.SetAbilityLine3(this, "");
 							break;
 						}
 
 					case 11:
-						Game.messages.SetAbilityLine3(this, "");
+						Game.abilities.SetAbilityLine3(this, "");
 						break;
 
 					case 4:
-						Game.messages.InstantAbility = true;
-						Game.messages.SetAbilityLine3(this, "");
+						Game.abilities.InstantAbility = true;
+						Game.abilities.SetAbilityLine3(this, "");
 						break;
 
 					case 12:
-						Game.messages.InstantAbility = true;
-						Game.messages.SetAbilityLine3(this, "");
+						Game.abilities.InstantAbility = true;
+						Game.abilities.SetAbilityLine3(this, "");
 						break;
 
 					case 13:
-						Game.messages.SetAbilityLine3(this, "");
+						Game.abilities.SetAbilityLine3(this, "");
 						break;
 
 					case 14:
-						Game.messages.InstantAbility = true;
-						Game.messages.SetAbilityLine3(this, "");
+						Game.abilities.InstantAbility = true;
+						Game.abilities.SetAbilityLine3(this, "");
 						break;
 				}
 			}
@@ -620,7 +620,7 @@ namespace Mahjong
 
 			if (character.AdjustedOffsetY <= 0)
 			{
-				Game.messages.InstantAbility = true;
+				Game.abilities.InstantAbility = true;
 			}
 
 		}
@@ -658,7 +658,7 @@ namespace Mahjong
 
 				if (this.stopTurns > 0)
 				{
-					Game.messages.LuckBonus -= 1;
+					Game.abilities.LuckBonus -= 1;
 					stopTurns--;
 
 					if (stopTurns <= 0)
@@ -671,7 +671,7 @@ namespace Mahjong
 						bonusActive = false;
 						if (character.AdjustedOffsetY > 0)
 						{
-							Game.messages.InstantAbility = false;
+							Game.abilities.InstantAbility = false;
 						}
 						if (stopHeld == false)
 						{
@@ -680,21 +680,21 @@ namespace Mahjong
 					}
 				}
 
-				if (Game.messages.LuckBonus <= 0)
+				if (Game.abilities.LuckBonus <= 0)
 				{
 					if (seat == 0)
 					{
 						waitCount = 0;
 						if (this.showWaits == true)
 						{
-							waitCount = Game.drawer.PeekFourth();
-							Game.aiSeatWest.ShowLeftEffect(waitCount);
+							waitCount = Game.tileWall.PeekFourth();
+							Game.actionScene.ShowLeftEffect(waitCount);
 						}
 						tileCount = 0;
 						if (this.showTiles == true)
 						{
-							tileCount = Game.drawer.PeekSeventh();
-							Game.aiSeatWest.ShowRightEffect(tileCount);
+							tileCount = Game.tileWall.PeekSeventh();
+							Game.actionScene.ShowRightEffect(tileCount);
 						}
 					}
 				}
@@ -721,7 +721,7 @@ namespace Mahjong
 				if ((call != MahjongCore.CallState.Tsumo) && (this.IsIppatsu == true))
 				{
 					this.IsIppatsu = false;
-					Game.messages.SuddenBonus = false;
+					Game.abilities.SuddenBonus = false;
 				}
 
 				if ((call == MahjongCore.CallState.OpenRiichi) || (call == MahjongCore.CallState.Riichi))
@@ -911,7 +911,7 @@ namespace Mahjong
 		public bool CanRiichi()
 		{
 			// 山が４つ以上
-			if (Game.drawer.GetRemainingCount() < 4)
+			if (Game.tileWall.GetRemainingCount() < 4)
 			{
 				return false;
 			}
@@ -942,7 +942,7 @@ namespace Mahjong
 		public bool CanDeclareRiichi()
 		{
 			// 山が４つ以上
-			if (Game.drawer.GetRemainingCount() < 4)
+			if (Game.tileWall.GetRemainingCount() < 4)
 			{
 				return false;
 			}
@@ -1053,7 +1053,7 @@ namespace Mahjong
 		}
 		public int GetCallScore()
 		{
-			if (Game.drawer.GetRemainingCount() <= 1)
+			if (Game.tileWall.GetRemainingCount() <= 1)
 			{
 				return 0;
 			}
@@ -1062,7 +1062,7 @@ namespace Mahjong
 		}
 		public int GetDiscardScore()
 		{
-			if (Game.drawer.GetRemainingCount() <= 1)
+			if (Game.tileWall.GetRemainingCount() <= 1)
 			{
 				return 0;
 			}
@@ -1071,7 +1071,7 @@ namespace Mahjong
 		}
 		public bool CanPon(int tile)
 		{
-			if (Game.drawer.GetRemainingCount() <= 1)
+			if (Game.tileWall.GetRemainingCount() <= 1)
 			{
 				return false;
 			}
@@ -1190,12 +1190,12 @@ namespace Mahjong
 				this.bonusActive = false;
 				if (this.seat == 0 && character.AdjustedOffsetY > 0)
 				{
-					Game.messages.InstantAbility = false;
+					Game.abilities.InstantAbility = false;
 				}
 				if (this.seat == 0)
 				{
-					Game.aiSeatWest.ShowLeftEffect(0);
-					Game.aiSeatWest.ShowRightEffect(0);
+					Game.actionScene.ShowLeftEffect(0);
+					Game.actionScene.ShowRightEffect(0);
 				}
 			}
 			if (this.bonusActive == false)
@@ -1266,8 +1266,8 @@ namespace Mahjong
 					picture.Initialize(seat, character);
 				}
 
-				Game.humanSeat.pictures.Add(this.effect);
-				Game.aiSeatEast.pictures.Add(this.image);
+				Game.tableInputScene.pictures.Add(this.effect);
+				Game.callEffectScene.pictures.Add(this.image);
 
 				this.nameLabel.displayId = 8 + this.seat;
 				string name = this.character.Name;
@@ -1276,7 +1276,7 @@ namespace Mahjong
 					name = this.school.Name.Substring(0, 2) + "-" + name;
 				}
 				this.nameLabel.SetText(TextStyle.Large, name);
-				Game.humanSeat.labels.Add(this.nameLabel);
+				Game.tableInputScene.labels.Add(this.nameLabel);
 
 				this.windSprite.displayId = 275 + seat;
 
@@ -1286,11 +1286,11 @@ namespace Mahjong
 					isActive = true;
 				}
 				this.windSprite.Load(this.SeatWind, isActive);
-				Game.humanSeat.pictures.Add(this.windSprite);
+				Game.tableInputScene.pictures.Add(this.windSprite);
 
 				this.scoreLabel.displayId = 12 + this.seat;
 				this.scoreLabel.SetText(TextStyle.Normal, this.FormatScore(this.state.Scores[0]));
-				Game.humanSeat.labels.Add(this.scoreLabel);
+				Game.tableInputScene.labels.Add(this.scoreLabel);
 			}
 			catch (System.Exception e)
 			{
@@ -1304,28 +1304,28 @@ namespace Mahjong
 		{
 			if (open)
 			{
-				Game.roundState.SeatTileModes[this.seat] = DrawMode.FaceUp;
+				Game.tileTable.SeatTileModes[this.seat] = DrawMode.FaceUp;
 			}
 			else
 			{
-				Game.roundState.SeatTileModes[this.seat] = DrawMode.Standing;
+				Game.tileTable.SeatTileModes[this.seat] = DrawMode.Standing;
 			}
 			int[] previous = new int[15];	// 先頭が0なら前回の牌（選べる牌の印も）のまま描き直す
 			if (this.seat == 0)
 			{
-				Game.roundState.ShowTopScores(previous, 0);
+				Game.tileTable.ShowTopScores(previous, 0);
 			}
 			else if (this.seat == 1)
 			{
-				Game.roundState.ShowRightScores(previous, 0);
+				Game.tileTable.ShowRightScores(previous, 0);
 			}
 			else if (this.seat == 2)
 			{
-				Game.roundState.ShowBottomScores(previous, 0);
+				Game.tileTable.ShowBottomScores(previous, 0);
 			}
 			else if (this.seat == 3)
 			{
-				Game.roundState.ShowLeftScores(previous, 0);
+				Game.tileTable.ShowLeftScores(previous, 0);
 			}
 		}
 
@@ -1341,38 +1341,38 @@ namespace Mahjong
 			{
 				if (this.seat == 0)
 				{
-					Game.roundState.ShowTopScores(this.Tiles, this.TakenTile);
+					Game.tileTable.ShowTopScores(this.Tiles, this.TakenTile);
 				}
 				else if (this.seat == 1)
 				{
-					Game.roundState.ShowRightScores(this.HiddenTiles, this.DrawnTile);
+					Game.tileTable.ShowRightScores(this.HiddenTiles, this.DrawnTile);
 				}
 				else if (this.seat == 2)
 				{
-					Game.roundState.ShowBottomScores(this.HiddenTiles, this.DrawnTile);
+					Game.tileTable.ShowBottomScores(this.HiddenTiles, this.DrawnTile);
 				}
 				else if (this.seat == 3)
 				{
-					Game.roundState.ShowLeftScores(this.HiddenTiles, this.DrawnTile);
+					Game.tileTable.ShowLeftScores(this.HiddenTiles, this.DrawnTile);
 				}
 
 				if ((this.Outcome != MahjongCore.CallState2.None))
 				{
 					if (this.seat == 0)
 					{
-						Game.roundState.ShowMarkerOne();
+						Game.tileTable.ShowMarkerOne();
 					}
 					else if (this.seat == 1)
 					{
-						Game.roundState.ShowMarkerTwo();
+						Game.tileTable.ShowMarkerTwo();
 					}
 					else if (this.seat == 2)
 					{
-						Game.roundState.ShowMarkerThree();
+						Game.tileTable.ShowMarkerThree();
 					}
 					else if (this.seat == 3)
 					{
-						Game.roundState.ShowMarkerFour();
+						Game.tileTable.ShowMarkerFour();
 					}
 				}
 
@@ -1380,19 +1380,19 @@ namespace Mahjong
 				{
 					if (this.seat == 0)
 					{
-						Game.roundState.LayoutSeat0Tiles();
+						Game.tileTable.LayoutSeat0Tiles();
 					}
 					else if (this.seat == 1)
 					{
-						Game.roundState.LayoutSeat1Tiles();
+						Game.tileTable.LayoutSeat1Tiles();
 					}
 					else if (this.seat == 2)
 					{
-						Game.roundState.LayoutSeat2Tiles();
+						Game.tileTable.LayoutSeat2Tiles();
 					}
 					else if (this.seat == 3)
 					{
-						Game.roundState.LayoutSeat3Tiles();
+						Game.tileTable.LayoutSeat3Tiles();
 					}
 				}
 
@@ -1400,19 +1400,19 @@ namespace Mahjong
 				{
 					if (this.seat == 0)
 					{
-						Game.roundState.ShowSeat0Discards(this.Discards);
+						Game.tileTable.ShowSeat0Discards(this.Discards);
 					}
 					else if (this.seat == 1)
 					{
-						Game.roundState.ShowSeat1Discards(this.Discards);
+						Game.tileTable.ShowSeat1Discards(this.Discards);
 					}
 					else if (this.seat == 2)
 					{
-						Game.roundState.ShowSeat2Discards(this.Discards);
+						Game.tileTable.ShowSeat2Discards(this.Discards);
 					}
 					else if (this.seat == 3)
 					{
-						Game.roundState.ShowSeat3Discards(this.Discards);
+						Game.tileTable.ShowSeat3Discards(this.Discards);
 					}
 				}
 
@@ -1439,7 +1439,7 @@ namespace Mahjong
 		{
 			try
 			{
-				if (Game.messages.ReadsOpponentShanten == true)
+				if (Game.abilities.ReadsOpponentShanten == true)
 				{
 					string text;
 					if (this.Shanten > 0)
@@ -1460,19 +1460,19 @@ namespace Mahjong
 					}
 					this.shantenBanner.displayId = 11 + this.seat;
 					this.shantenBanner.Show(text);
-					Game.aiSeatEast.tooltips.Add(this.shantenBanner);
+					Game.callEffectScene.tooltips.Add(this.shantenBanner);
 				}
 
-				if (Game.messages.ReadsOpponentWaits == true)
+				if (Game.abilities.ReadsOpponentWaits == true)
 				{
 					if (this.Shanten > 0)
 					{
-						Game.aiSeatEast.tooltips.Remove(this.waitDisplay);
+						Game.callEffectScene.tooltips.Remove(this.waitDisplay);
 					}
 					else
 					{
 						this.waitDisplay.ShowHand(this.hand.WaitTiles);
-						Game.aiSeatEast.tooltips.Add(this.waitDisplay);
+						Game.callEffectScene.tooltips.Add(this.waitDisplay);
 					}
 				}
 			}

@@ -14,11 +14,11 @@ namespace Mahjong {
 		
 		public void ComputeGaps(){
 			for(int i=0;i<4;i++){
-				int index=Game.aiSeatWest.GetSeatScore(i);
+				int index=Game.actionScene.GetSeatScore(i);
 				this.slotColumns[i]=index;
-				int dx=Game.aiSeatWest.GetSeatIndex(i);
+				int dx=Game.actionScene.GetSeatIndex(i);
 				this.slotIndex[i]=dx;
-				this.slotFrames[i]=Game.dealer.Players[dx];
+				this.slotFrames[i]=Game.gameTable.Players[dx];
 			}
 			int fix=this.slotFrames[0].Scores[0];
 			this.gapRowA[0]=0;

@@ -47,38 +47,38 @@ namespace Mahjong
 					Game.viewController.ClearBgmRequest();
 				}
 				Game.viewController.HideTable = false;
-				Game.dealer.InitializePlayers();
+				Game.gameTable.InitializePlayers();
 				InitializePlayers();
-				Game.dealer.ApplyPlayerAction(null, characters[0], Game.pool1, 0);
-				Game.dealer.ApplyPlayerAction(null, characters[1], Game.pool2, 1);
-				Game.dealer.ApplyPlayerAction(null, characters[2], Game.pool3, 2);
-				Game.dealer.ApplyPlayerAction(null, characters[3], Game.pool4, 3);
+				Game.gameTable.ApplyPlayerAction(null, characters[0], Game.pool1, 0);
+				Game.gameTable.ApplyPlayerAction(null, characters[1], Game.pool2, 1);
+				Game.gameTable.ApplyPlayerAction(null, characters[2], Game.pool3, 2);
+				Game.gameTable.ApplyPlayerAction(null, characters[3], Game.pool4, 3);
 				// 終了
 				while(!Game.viewController.IsClosing())
 				{
 					// 初期化
-					Game.discardPile.SelectedIndex = gameCount;
+					Game.recordFile.SelectedIndex = gameCount;
 					Game.viewController.round = gameCount;
 					roundIndex = gameCount - 1;
 					int seat;
 					for(seat = 0; seat < PlayerCount; seat++)
 					{
-						Game.dealer.SetPlayerSeatValue(seat, 25000);
+						Game.gameTable.SetPlayerSeatValue(seat, 25000);
 						scores[seat] = 0;
 						characters[seat].ExtraC = 0;
 					}
-					Game.dealer.FirstSeat = 0;					
-					Game.humanSeat.OnUnload();
-					Game.aiSeatEast.OnUnload();
-					Game.aiSeatSouth.OnUnload();
-					Game.aiSeatWest.OnUnload();
-					Game.aiSeatWest.SetButtonMask(0x81);
+					Game.gameTable.FirstSeat = 0;					
+					Game.tableInputScene.OnUnload();
+					Game.callEffectScene.OnUnload();
+					Game.choiceMenuScreen.OnUnload();
+					Game.actionScene.OnUnload();
+					Game.actionScene.SetButtonMask(0x81);
 					if(gameCount % 2 == 1)
 					{
 						DecideSeats();
 					}
 					DecideDealer();
-					Game.dealer.ResetCounters();
+					Game.gameTable.ResetCounters();
 					GameData.OpCode result = PlayMatch();
 					// 終了
 					if(!Game.viewController.IsClosing())
@@ -93,7 +93,7 @@ namespace Mahjong
 								break;
 						}
 					}
-					Game.dealer.ResetHandViews();
+					Game.gameTable.ResetHandViews();
 					gameCount++;
 				}
 				Game.viewController.RequestExit(ExitCode.Win);
@@ -112,31 +112,31 @@ namespace Mahjong
 			GameData.OpCode result;
 			try
 			{
-				Game.dealer.ResetForNewGame();
+				Game.gameTable.ResetForNewGame();
 				command = GameData.OpCode.None;
 				titleText = "【　自由対戦　";
 				caption = "自由対戦 " + (roundIndex + 1) + "回戦";
 				titleText += " " + (roundIndex + 1).ToString() + " 回戦目 ";
-				Game.aiSeatSouth.SetPrefix(titleText);
-				Game.aiSeatWest.RefreshAbilityPanel(caption);
+				Game.choiceMenuScreen.SetPrefix(titleText);
+				Game.actionScene.RefreshAbilityPanel(caption);
 				// ポップアップ画面
-				command = Game.aiSeatSouth.ShowMessage("開始　】");
+				command = Game.choiceMenuScreen.ShowMessage("開始　】");
 				//　終了
 				if(GameData.OpCode.Quit == command)
 				{
 					return command;
 				}
-				Game.dealer.IsTestPending = true;
-				while(Game.dealer.IsTestPending)
+				Game.gameTable.IsTestPending = true;
+				while(Game.gameTable.IsTestPending)
 				{
 					// 終了
 					if(Game.viewController.IsClosing()){break;}
-					Game.humanSeat.OnUnload();
-					Game.aiSeatEast.OnUnload();
-					Game.aiSeatSouth.OnUnload();
-					Game.aiSeatWest.OnUnload();
+					Game.tableInputScene.OnUnload();
+					Game.callEffectScene.OnUnload();
+					Game.choiceMenuScreen.OnUnload();
+					Game.actionScene.OnUnload();
 					// 対戦実行
-					Game.dealer.RunRound(EndRule.FullGame);
+					Game.gameTable.RunRound(EndRule.FullGame);
 					// 終了
 					if(Game.viewController.IsClosing()){break;}
 				}
@@ -148,24 +148,24 @@ namespace Mahjong
 					Game.saveData.AddScore(players[0], characters[0].ExtraC);
 					// 終局演出
 					Game.saveData.Save();
-					Game.aiSeatWest.RefreshRankings();
-					Game.aiSeatSouth.SetPrefix(titleText);
+					Game.actionScene.RefreshRankings();
+					Game.choiceMenuScreen.SetPrefix(titleText);
 					// ポップアップ画面
-					command = Game.aiSeatSouth.ShowStatusChoice("", gameCount);
+					command = Game.choiceMenuScreen.ShowStatusChoice("", gameCount);
 					if(GameData.OpCode.Quit == command)
 					{
-						Game.dealer.IsTestPending = true;
+						Game.gameTable.IsTestPending = true;
 					}
 					else if(GameData.OpCode.Next == command)
 					{
-						Game.dealer.IsTestPending = true;
+						Game.gameTable.IsTestPending = true;
 					}
 					else if(GameData.OpCode.Retry == command)
 					{
-						Game.dealer.IsTestPending = true;
+						Game.gameTable.IsTestPending = true;
 					}
 				}
-				Game.dealer.AccumulateRiichiAndCount();
+				Game.gameTable.AccumulateRiichiAndCount();
 				result = command;
 			}
 			catch(Exception ex)
@@ -177,12 +177,12 @@ namespace Mahjong
 		}
 		public string GetPlayerName(int seat)
 		{
-			string name = Game.aiSeatWest.GetRankLabel(seat);
+			string name = Game.actionScene.GetRankLabel(seat);
 			return(name);
 		}
 		public string GetPlayerScoreText(int seat)
 		{
-			string text = Game.aiSeatWest.GetPointsLabel(seat);
+			string text = Game.actionScene.GetPointsLabel(seat);
 			return(text);
 		}
 		// 勝敗点数
@@ -191,12 +191,12 @@ namespace Mahjong
 			int points;
 			for(int seat = 1; seat < PlayerCount; seat++)
 			{
-				points = Game.aiSeatWest.GetRankScore(seat);
+				points = Game.actionScene.GetRankScore(seat);
 				scores[seat] = ToScorePoints(points);
-				Game.aiSeatWest.AddSeatPoints(seat, scores[seat]); 
+				Game.actionScene.AddSeatPoints(seat, scores[seat]); 
 			}
 			scores[0] = -(scores[1] + scores[2] + scores[3]);
-			Game.aiSeatWest.AddSeatPoints(0, scores[0]); 
+			Game.actionScene.AddSeatPoints(0, scores[0]); 
 		}
 		private int ToScorePoints(int points)
 		{

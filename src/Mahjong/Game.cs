@@ -38,57 +38,57 @@ namespace Mahjong
 
         public static SaveData saveData;
 
-        public static SaveFile tileWall;
+        public static SaveFile saveFile;
 
-        public static RecordFile discardPile;
+        public static RecordFile recordFile;
 
-        public static ScriptRunner mainScene;
+        public static ScriptRunner scriptRunner;
 
         public static ViewController viewController;
 
         public static MouseState mouse;
 
-        public static AbilityPanel messages;
+        public static AbilityPanel abilities;
 
         public static HandSet hands;
 
         public static WallSetup wallSetup;
 
-        public static InputLoopScene ai;
+        public static InputLoopScene teamSelectLoop;
 
-        public static MenuScreen2 shanten;
+        public static MenuScreen2 characterSelectLoop;
 
         public static TileSet tileSet;
 
-        public static TeamBattleMatch yaku;
+        public static TeamBattleMatch teamBattle;
 
-        public static IndividualTournament fortune;
+        public static IndividualTournament tournament;
 
-        public static FreeMatchScene round;
+        public static FreeMatchScene freeMatch;
 
-        public static MatchController dora;
+        public static MatchController matchController;
 
-        public static TeamSelectScreen titleMenu;
+        public static TeamSelectScreen teamSelectScreen;
 
-        public static CharacterSelectScreen optionsMenu;
+        public static CharacterSelectScreen characterSelectScreen;
 
-        public static FreeBattleScene gameOver;
+        public static FreeBattleScene freeBattleScene;
 
-        public static ChoiceDialog replay;
+        public static ChoiceDialog choiceDialog;
 
-        public static SampleImageScene cursorPanel;
+        public static SampleImageScene sampleImageScene;
 
-        public static SaveLoadScreen hud;
+        public static SaveLoadScreen saveLoadScreen;
 
-        public static ScriptRuntime gameScenes;
+        public static ScriptRuntime scriptRuntime;
 
         public static GameOverScene resultScene;
 
-        public static GameTable dealer;
+        public static GameTable gameTable;
 
-        public static TileWall drawer;
+        public static TileWall tileWall;
 
-        public static FogTable tileDrawer;
+        public static FogTable rankTable;
 
         public static ShantenCalculator shantenCalculator;
 
@@ -108,13 +108,13 @@ namespace Mahjong
 
         public static Spawner spawner;
 
-        public static TableInputScene humanSeat;
+        public static TableInputScene tableInputScene;
 
-        public static CallEffectScene aiSeatEast;
+        public static CallEffectScene callEffectScene;
 
-        public static ChoiceMenuScreen aiSeatSouth;
+        public static ChoiceMenuScreen choiceMenuScreen;
 
-        public static ActionScene aiSeatWest;
+        public static ActionScene actionScene;
 
         public static CompositeWidget pointsBank;
 
@@ -122,11 +122,11 @@ namespace Mahjong
 
         public static WindowLayout layout;
 
-        public static TileTable roundState;
+        public static TileTable tileTable;
 
         public static TileWall2 rankings;
 
-        public static TurnController statistics;
+        public static TurnController turnController;
 
         public static int counter;
 
@@ -252,63 +252,63 @@ namespace Mahjong
                 Mahjong.Game.waveTable = new global::SaveData();
                 Mahjong.Game.saveData = new SaveData();
                 Mahjong.Game.wallSetup = new WallSetup();
-                Mahjong.Game.tileWall = new SaveFile();
-                Mahjong.Game.discardPile = new RecordFile();
+                Mahjong.Game.saveFile = new SaveFile();
+                Mahjong.Game.recordFile = new RecordFile();
                 Mahjong.Game.resources = new ConfigLoader();
                 Mahjong.Game.config = new CharacterRoster();
                 Mahjong.Game.schools = new InputManager();
-                Mahjong.Game.mainScene = new ScriptRunner();
+                Mahjong.Game.scriptRunner = new ScriptRunner();
                 Mahjong.Game.counter = 0;
-                Mahjong.Game.statistics = new TurnController();
+                Mahjong.Game.turnController = new TurnController();
                 Mahjong.Game.pool2 = new TileCounter();
                 Mahjong.Game.pool3 = new TileCounter();
                 Mahjong.Game.pool4 = new TileCounter();
                 Mahjong.Game.viewController = new ViewController();
                 Mahjong.Game.hands = new HandSet();
-                Mahjong.Game.ai = new InputLoopScene();
-                Mahjong.Game.shanten = new MenuScreen2();
+                Mahjong.Game.teamSelectLoop = new InputLoopScene();
+                Mahjong.Game.characterSelectLoop = new MenuScreen2();
                 Mahjong.Game.tileSet = new TileSet();
-                Mahjong.Game.dora = new MatchController();
-                Mahjong.Game.titleMenu = new TeamSelectScreen();
-                Mahjong.Game.optionsMenu = new CharacterSelectScreen();
-                Mahjong.Game.gameOver = new FreeBattleScene();
-                Mahjong.Game.replay = new ChoiceDialog();
-                Mahjong.Game.cursorPanel = new SampleImageScene();
-                Mahjong.Game.hud = new SaveLoadScreen();
+                Mahjong.Game.matchController = new MatchController();
+                Mahjong.Game.teamSelectScreen = new TeamSelectScreen();
+                Mahjong.Game.characterSelectScreen = new CharacterSelectScreen();
+                Mahjong.Game.freeBattleScene = new FreeBattleScene();
+                Mahjong.Game.choiceDialog = new ChoiceDialog();
+                Mahjong.Game.sampleImageScene = new SampleImageScene();
+                Mahjong.Game.saveLoadScreen = new SaveLoadScreen();
                 Mahjong.Game.resultScene = new GameOverScene();
-                Mahjong.Game.yaku = new TeamBattleMatch();
-                Mahjong.Game.fortune = new IndividualTournament();
-                Mahjong.Game.round = new FreeMatchScene();
-                Mahjong.Game.gameScenes = new ScriptRuntime();
+                Mahjong.Game.teamBattle = new TeamBattleMatch();
+                Mahjong.Game.tournament = new IndividualTournament();
+                Mahjong.Game.freeMatch = new FreeMatchScene();
+                Mahjong.Game.scriptRuntime = new ScriptRuntime();
                 //配置３Ｄ牌か配置２Ｄ牌かチェック
                 if (Mahjong.Game.useModernRenderer == true)
                 {
-                    Mahjong.Game.drawer = new HandDealer();
+                    Mahjong.Game.tileWall = new HandDealer();
                 }
                 else
                 {
-                    Mahjong.Game.drawer = new LuckyDealer();
+                    Mahjong.Game.tileWall = new LuckyDealer();
                 }
 
-                Mahjong.Game.dealer = new GameTable();
-                Mahjong.Game.tileDrawer = new FogTable();
+                Mahjong.Game.gameTable = new GameTable();
+                Mahjong.Game.rankTable = new FogTable();
                 Mahjong.Game.shantenCalculator = new ShantenCalculator();
                 Mahjong.Game.handEvaluator = new HandEvaluator2();
                 Mahjong.Game.sceneManager = new SceneManager();
                 Mahjong.Game.spawner = new Spawner();
                 Mahjong.Game.fontTable = new StatsTracker();
                 Mahjong.Game.mouse = new MouseState();
-                Mahjong.Game.messages = new AbilityPanel();
-                Mahjong.Game.humanSeat = new TableInputScene();
-                Mahjong.Game.aiSeatEast = new CallEffectScene();
-                Mahjong.Game.aiSeatSouth = new ChoiceMenuScreen();
-                Mahjong.Game.aiSeatWest = new ActionScene();
+                Mahjong.Game.abilities = new AbilityPanel();
+                Mahjong.Game.tableInputScene = new TableInputScene();
+                Mahjong.Game.callEffectScene = new CallEffectScene();
+                Mahjong.Game.choiceMenuScreen = new ChoiceMenuScreen();
+                Mahjong.Game.actionScene = new ActionScene();
                 Mahjong.Game.pointsBank = new CompositeWidget();
                 Mahjong.Game.tileImages = new TileImageLayout();
                 Mahjong.Game.layout = new WindowLayout();
                 
                 Mahjong.Game.rankings = new TileWall2();
-                Mahjong.Game.roundState = new TileTable();
+                Mahjong.Game.tileTable = new TileTable();
             
             }
             catch (Exception ex)

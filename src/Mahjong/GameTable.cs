@@ -131,16 +131,16 @@ namespace Mahjong
 				endRule = kazuetaAgari;
 
 				// 局開始
-				Game.dealer.StartRound();
+				Game.gameTable.StartRound();
 
 				roundOver = false;
 				MahjongCore.CallState retWz = MahjongCore.CallState.Pass;
-				while (Game.drawer.GetRemainingCount() > 0)
+				while (Game.tileWall.GetRemainingCount() > 0)
 				{
 					retWz = ProcessTurn();
 					if (this.roundPhase != RoundPhase.playing ||
 						Game.viewController.IsClosing()) break;
-					if (Game.drawer.GetRemainingCount() <= 0)
+					if (Game.tileWall.GetRemainingCount() <= 0)
 					{
 						RevealTenpaiHands();
 						roundPhase = RoundPhase.ryukyokuYama;
@@ -159,7 +159,7 @@ namespace Mahjong
 				{
 					players[i].ResetFlags();
 				}
-				Game.messages.ResetAbilities();
+				Game.abilities.ResetAbilities();
 
 				// 局処理
 				AccumulateRiichiAndCount();
@@ -239,7 +239,7 @@ namespace Mahjong
 					}
 					myScore[CurrentPlayer.Seat] = gGet + (RiichiSticks * 1000) + (PendingDeposits * 1000);
 					aData[0] = CurrentPlayer.Name;
-					Game.aiSeatEast.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
+					Game.callEffectScene.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
 					WaitScoreDisplay(); // 得点移動開始
 					ApplyScores(myScore);
 					if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
@@ -282,7 +282,7 @@ namespace Mahjong
 					myScore[CurrentPlayer.Order] = -(aRes.Points + (Honba * 300));
 					myScore[CurrentPlayer.Seat] = aRes.Points + (Honba * 300) + (RiichiSticks * 1000) + (PendingDeposits * 1000);
 					aData[0] = CurrentPlayer.Name;
-					Game.aiSeatEast.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
+					Game.callEffectScene.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
 					WaitScoreDisplay();
 					ApplyScores(myScore);
 					if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
@@ -358,7 +358,7 @@ namespace Mahjong
 							}
 						}
 					}
-					Game.aiSeatEast.ShowCallPanel(roundPhase, aData, myScore);
+					Game.callEffectScene.ShowCallPanel(roundPhase, aData, myScore);
 					WaitScoreDisplay();
 					ApplyScores(myScore);
 					break;
@@ -385,14 +385,14 @@ namespace Mahjong
 					{
 						aData[3] = "四風連打流れ";
 					}
-					Game.aiSeatEast.ShowCallPanel(roundPhase, aData, myScore);
+					Game.callEffectScene.ShowCallPanel(roundPhase, aData, myScore);
 					WaitScoreDisplay();
 					AdvanceDealer();
 					break;
 				// リスタート
 				case RoundPhase.ryukyokuChombo:
 					aData[3] = "親は継続します";
-					Game.aiSeatEast.ShowCallPanel(roundPhase, aData, myScore);
+					Game.callEffectScene.ShowCallPanel(roundPhase, aData, myScore);
 					WaitScoreDisplay();
 					break;
 			}
@@ -411,8 +411,8 @@ namespace Mahjong
 		/// </summary>
 		private void OpenWinnerHand()
 		{
-			Game.roundState.ReachActive = true;
-			Game.roundState.SeatTileModes[CurrentPlayer.Seat] = DrawMode.FaceUp;
+			Game.tileTable.ReachActive = true;
+			Game.tileTable.SeatTileModes[CurrentPlayer.Seat] = DrawMode.FaceUp;
 			CurrentPlayer.RefreshHand();
 			RefreshAllViews();
 		}
@@ -426,7 +426,7 @@ namespace Mahjong
 			{
 				if (players[i].Shanten <= 0)
 				{
-					Game.roundState.SeatTileModes[i] = DrawMode.FaceUp;
+					Game.tileTable.SeatTileModes[i] = DrawMode.FaceUp;
 					players[i].RefreshHand();
 				}
 			}
@@ -445,7 +445,7 @@ namespace Mahjong
 					int uwasaTensu = this.RiichiSticks;
 					if (uwasaTensu > 0)
 					{
-						Game.aiSeatWest.AddSeatScore(0, uwasaTensu * 1000);
+						Game.actionScene.AddSeatScore(0, uwasaTensu * 1000);
 					}
 					this.roundOver = true;
 					return true;
@@ -471,7 +471,7 @@ namespace Mahjong
 						int uwasaTensu = this.RiichiSticks;
 						if (uwasaTensu > 0)
 						{
-							Game.aiSeatWest.AddSeatScore(0, uwasaTensu * 1000);
+							Game.actionScene.AddSeatScore(0, uwasaTensu * 1000);
 						}
 						this.RiichiSticks = 0;
 						fg = true;
@@ -507,7 +507,7 @@ namespace Mahjong
 				int uwasaTensu = this.RiichiSticks;
 				if (uwasaTensu > 0)
 				{
-					Game.aiSeatWest.AddSeatScore(0, uwasaTensu * 1000);
+					Game.actionScene.AddSeatScore(0, uwasaTensu * 1000);
 				}
 			}
 			return fg;
@@ -539,7 +539,7 @@ namespace Mahjong
 		private void RefreshScoreBoard()
 		{
 			RefreshAllViews();
-			Game.aiSeatWest.RefreshRankings();
+			Game.actionScene.RefreshRankings();
 		}
 
 		/// <summary>
@@ -548,7 +548,7 @@ namespace Mahjong
 		/// <returns></returns>
 		private bool WaitScoreDisplay()
 		{
-			Game.aiSeatWest.SetButtonMask(385);
+			Game.actionScene.SetButtonMask(385);
 			Game.sceneManager.Paused = true;
 
 			Game.viewController.PushCommand(GameData.OpCode.None);
@@ -574,7 +574,7 @@ namespace Mahjong
 			}
 			Game.sceneManager.Paused = false;
 			Game.sceneManager.Poll();
-			Game.aiSeatWest.SetButtonMask(769);
+			Game.actionScene.SetButtonMask(769);
 			return false;
 		}
 
@@ -648,15 +648,15 @@ namespace Mahjong
 		{
 			try
 			{
-				if (Game.drawer.IsDeclared == false)
+				if (Game.tileWall.IsDeclared == false)
 				{
 					// サイコロ振る
 					dice1 = Game.random.Next(1, 7);
 					dice2 = Game.random.Next(1, 7);
-					Game.roundState.DecideCrackPosition(dice1, dice2);
-					Game.drawer.OnTileEvent(dice1, dice2);
+					Game.tileTable.DecideCrackPosition(dice1, dice2);
+					Game.tileWall.OnTileEvent(dice1, dice2);
 				}
-				seatState.DiceSeat = (Game.dealer.DealerSeat + dice1 + dice2 - 1) % 4;
+				seatState.DiceSeat = (Game.gameTable.DealerSeat + dice1 + dice2 - 1) % 4;
 			}
 			catch (Exception ex)
 			{
@@ -720,11 +720,11 @@ namespace Mahjong
 
 				ActiveSeat = DealerSeat;
 				// 局情報をクリア
-				Game.roundState.ResetSideModes();
+				Game.tileTable.ResetSideModes();
 				// 主管理情報クリア
 				seatState.Attach(this);
 
-				Game.drawer.Initialize();
+				Game.tileWall.Initialize();
 
 				// デバッグ用
 				if (Game.isDebug == true)
@@ -780,15 +780,15 @@ namespace Mahjong
 				}
 
 				// 情報を描画
-				Game.aiSeatWest.RefreshRankings();
-				Game.tileDrawer.ComputeGaps();
+				Game.actionScene.RefreshRankings();
+				Game.rankTable.ComputeGaps();
 
 				// 山をクリア
 				for (int i = 0; i < 4; i++)
 				{
-					players[i].StartRound(Game.tileDrawer.FindSlot(i));
+					players[i].StartRound(Game.rankTable.FindSlot(i));
 				}
-				Game.drawer.KanDrawOffset = 0;
+				Game.tileWall.KanDrawOffset = 0;
 
 				// アガリの種類
 				roundPhase = RoundPhase.playing;
@@ -800,38 +800,38 @@ namespace Mahjong
 
 				if (Game.vSync == true)
 				{
-					Game.drawer.LogWall(0);
+					Game.tileWall.LogWall(0);
 				}
 
 				// 現局情報
-				Game.roundState.ReachActive = false;
+				Game.tileTable.ReachActive = false;
 				if (Game.rotated == true)
 				{
 					for (int i = 1; i < 4; i++)
 					{
-						Game.roundState.SeatTileModes[i] = DrawMode.FaceUp;
+						Game.tileTable.SeatTileModes[i] = DrawMode.FaceUp;
 					}
 				}
 				else
 				{
 					for (int i = 1; i < 4; i++)
 					{
-						Game.roundState.SeatTileModes[i] = DrawMode.Standing;
+						Game.tileTable.SeatTileModes[i] = DrawMode.Standing;
 					}
 				}
 
 				if (Game.gamePaused == true)
 				{
-					Game.roundState.MainTileMode = DrawMode.FaceUp;
-					Game.roundState.SideTileMode = DrawMode.FaceUp;
+					Game.tileTable.MainTileMode = DrawMode.FaceUp;
+					Game.tileTable.SideTileMode = DrawMode.FaceUp;
 				}
 				else
 				{
-					Game.roundState.MainTileMode = DrawMode.FaceDown;
-					Game.roundState.SideTileMode = DrawMode.FaceDown;
+					Game.tileTable.MainTileMode = DrawMode.FaceDown;
+					Game.tileTable.SideTileMode = DrawMode.FaceDown;
 				}
 				// 配牌開始
-				Game.drawer.OnWallUpdated();
+				Game.tileWall.OnWallUpdated();
 				for (int i = 0; i < 4; i++)
 				{
 					players[i].Hand.LogHand(false, players[i], 0, 0);
@@ -844,12 +844,12 @@ namespace Mahjong
 				// 手牌表示
 				if (Game.showTutorial == true)
 				{
-					Game.drawer.VerifyWall(0);
+					Game.tileWall.VerifyWall(0);
 				}
 
 				// 各プレイヤー情報を反映
 				RefreshAllViews();
-				Game.drawer.LogWall(0);
+				Game.tileWall.LogWall(0);
 				// 場風
 				if (this.KyokuNumber >= 0 && this.KyokuNumber <= 3)
 				{
@@ -981,8 +981,8 @@ namespace Mahjong
 		{
 			try
 			{
-				seatState.DiceSeat = (Game.dealer.DealerSeat + first + second - 1) % 4;
-				Game.drawer.OnTileEvent(first, second);
+				seatState.DiceSeat = (Game.gameTable.DealerSeat + first + second - 1) % 4;
+				Game.tileWall.OnTileEvent(first, second);
 			}
 			catch (Exception ex)
 			{
@@ -1007,13 +1007,13 @@ namespace Mahjong
 				seatState.SelectTile(ActiveSeat);
 
 				// プレイヤーの番
-				int tumoMaisu = Game.drawer.DrawTile(player);
+				int tumoMaisu = Game.tileWall.DrawTile(player);
 				if (Game.viewController.IsClosing())
 				{
 					return MahjongCore.CallState.Abort;
 				}
 
-				if (this.players[0].IsFirstTurn && Game.drawer.DrawnCount >= 5)
+				if (this.players[0].IsFirstTurn && Game.tileWall.DrawnCount >= 5)
 				{
 					for (int i = 0; i < 4; i++)
 					{
@@ -1065,20 +1065,20 @@ namespace Mahjong
 						if (player.HasBigWinds)
 						{
 							player.Hand.Analyze(0);
-							Game.drawer.TryKanOnHead(player);
-							Game.messages.SuddenBonus = true;
+							Game.tileWall.TryKanOnHead(player);
+							Game.abilities.SuddenBonus = true;
 							player.HasBigWinds = false;
 
 							player.SetEffectStage(CallKind.None);
 							if (player.Seat == 0)
 							{
-								Game.messages.SetAbilityLine3(player, null);
+								Game.abilities.SetAbilityLine3(player, null);
 							}
 						}
 
 						player.IsIppatsu = true;
 						player.Discard(tumoNo + 128);
-						Game.aiSeatEast.ShowCallEffect(player.Seat, CallKind2.Riichi);
+						Game.callEffectScene.ShowCallEffect(player.Seat, CallKind2.Riichi);
 
 						response = HandleDiscard(tumoNo + 128);
 						if (roundPhase != RoundPhase.playing)
@@ -1113,8 +1113,8 @@ namespace Mahjong
 						player.AddTile(tumoMaisu);
 						ClearFirstTurnFlags();
 
-						Game.drawer.RegisterDoraIndicator();
-						Game.aiSeatEast.ShowCallEffect(player.Seat, CallKind2.Kan);
+						Game.tileWall.RegisterDoraIndicator();
+						Game.callEffectScene.ShowCallEffect(player.Seat, CallKind2.Kan);
 
 						ApplyKan(result, player.Melds[3], player, player);
 						response = ResolveCallWindow(player.Melds[3]);
@@ -1147,8 +1147,8 @@ namespace Mahjong
 						player.AddTile(tumoMaisu);
 						ClearFirstTurnFlags();
 
-						Game.drawer.RegisterDoraIndicator();
-						Game.aiSeatEast.ShowCallEffect(player.Seat, CallKind2.Kan);
+						Game.tileWall.RegisterDoraIndicator();
+						Game.callEffectScene.ShowCallEffect(player.Seat, CallKind2.Kan);
 
 						ApplyKan(result, player.Melds[0], player, player);
 						NotifyAnkan(player.Melds[0]);
@@ -1178,12 +1178,12 @@ namespace Mahjong
 						if (player.IsHaitei && (player.CurrentCharacter.CurrentFlags & 1 << 9) != 0)
 						{
 							player.SetEffectStage(CallKind.Flash);
-							Game.dealer.ResetAfterAbort();
+							Game.gameTable.ResetAfterAbort();
 							FrameWait.WaitWithInput(500);
 						}
 						player.Hand.LogHand(false, player, tumoMaisu, 0);
 						player.IsTsumo = true;
-						if (Game.drawer.DrawnCount == 1)
+						if (Game.tileWall.DrawnCount == 1)
 						{
 							player.IsKan = true;
 						}
@@ -1201,7 +1201,7 @@ namespace Mahjong
 						}
 
 						OpenWinnerHand();
-						Game.aiSeatEast.ShowCallEffect(player.Seat, CallKind2.Tsumo);
+						Game.callEffectScene.ShowCallEffect(player.Seat, CallKind2.Tsumo);
 						roundPhase = RoundPhase.kyoku;
 						return result;
 
@@ -1250,7 +1250,7 @@ namespace Mahjong
 				if (roundPhase == RoundPhase.playing)
 				{
 					// 四風連打の判定
-					if (Game.drawer.DrawnCount == 4 && player.IsFirstTurn)
+					if (Game.tileWall.DrawnCount == 4 && player.IsFirstTurn)
 					{
 						int firstTile = players[0].Discards[0];
 						if (players[0].DiscardCount == 1 && firstTile >= 31 && firstTile <= 37)
@@ -1290,7 +1290,7 @@ namespace Mahjong
 						player.RefreshHand();
 
 						// 得点版反映
-						Game.aiSeatWest.RefreshRankings();
+						Game.actionScene.RefreshRankings();
 						seatState.SubmitHandState();
 
 						ResetPlayerTurns();
@@ -1313,7 +1313,7 @@ namespace Mahjong
 
 					if (player.Hand.Shanten == 0 && (player.CurrentCharacter.CurrentFlags & 1 << 9) != 0)
 					{
-						Game.drawer.TryKanOnLast(player);
+						Game.tileWall.TryKanOnLast(player);
 					}
 				}
 				return result;
@@ -1335,14 +1335,14 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.drawer.KanDrawOffset += 1;
-				if (Game.drawer.KanDrawOffset >= 4)
+				Game.tileWall.KanDrawOffset += 1;
+				if (Game.tileWall.KanDrawOffset >= 4)
 				{
 					roundPhase = RoundPhase.ryukyokuUchikiri;
 					return MahjongCore.CallState.FourKans;
 				}
 
-				int neq = Game.drawer.DrawFromTail(nr);
+				int neq = Game.tileWall.DrawFromTail(nr);
 
 				MahjongCore.CallState c2 = CurrentPlayer.DrawReplacement(neq);
 				if (Game.viewController.IsClosing())
@@ -1359,7 +1359,7 @@ namespace Mahjong
 						nr.RemoveTile(dt);
 
 						nr.Discard(dt + 128);
-						Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Riichi);
+						Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Riichi);
 						return c2;
 					case MahjongCore.CallState.Discard:
 						nr.AddTile(neq);
@@ -1370,8 +1370,8 @@ namespace Mahjong
 						nr.AddTile(neq);
 						ClearFirstTurnFlags();
 
-						Game.drawer.RegisterDoraIndicator();
-						Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Kan);
+						Game.tileWall.RegisterDoraIndicator();
+						Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Kan);
 
 						ApplyKan(c2, nr.Melds[3], nr, nr);
 						c2 = ResolveCallWindow(nr.Melds[3]);
@@ -1398,8 +1398,8 @@ namespace Mahjong
 						nr.AddTile(neq);
 						ClearFirstTurnFlags();
 
-						Game.drawer.RegisterDoraIndicator();
-						Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Kan);
+						Game.tileWall.RegisterDoraIndicator();
+						Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Kan);
 
 						ApplyKan(c2, nr.Melds[0], nr, nr);
 						NotifyAnkan(nr.Melds[0]);
@@ -1414,7 +1414,7 @@ namespace Mahjong
 					case MahjongCore.CallState.Tsumo:
 						// ツモ和了
 						OpenWinnerHand();
-						Game.aiSeatEast.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Tsumo);
+						Game.callEffectScene.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Tsumo);
 
 						nr.IsTsumo = true;
 						roundPhase = RoundPhase.kyoku;
@@ -1537,7 +1537,7 @@ namespace Mahjong
 				CurrentPlayer.Order = kanPlayer.Seat;
 				CurrentPlayer.TakenTile = dt % 64;
 				OpenWinnerHand();
-				Game.aiSeatEast.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Ron);
+				Game.callEffectScene.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Ron);
 				roundPhase = RoundPhase.end;
 			}
 
@@ -1617,7 +1617,7 @@ namespace Mahjong
 				}
 				CurrentPlayer = winner;
 				OpenWinnerHand();
-				Game.aiSeatEast.ShowCallEffect(winner.Seat, CallKind2.Ron);
+				Game.callEffectScene.ShowCallEffect(winner.Seat, CallKind2.Ron);
 				roundPhase = RoundPhase.end;
 				return MahjongCore.CallState.Ron;
 			}
@@ -1625,7 +1625,7 @@ namespace Mahjong
 			// 鳴き（ポン・大明槓を優先、チーは下家のみ。海底牌は鳴けない）
 			FogSource nr = null;
 			MahjongCore.CallState call = MahjongCore.CallState.Pass;
-			for (int e = 1; e < 4 && Game.drawer.GetRemainingCount() > 0; e++)
+			for (int e = 1; e < 4 && Game.tileWall.GetRemainingCount() > 0; e++)
 			{
 				int c = GetSeatAt(player.Seat, e);
 				if (hant[c] == MahjongCore.CallState.Pon || hant[c] == MahjongCore.CallState.OpenKan ||
@@ -1655,8 +1655,8 @@ namespace Mahjong
 			if (call == MahjongCore.CallState.OpenKan)
 			{
 				// 大明槓
-				Game.drawer.RegisterDoraIndicator();
-				Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Kan);
+				Game.tileWall.RegisterDoraIndicator();
+				Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Kan);
 				ApplyKan(call, tile, nr, player);
 				NotifyDaiminkan(kind);
 				MahjongCore.CallState c2 = DrawReplacementTile(nr);
@@ -1684,7 +1684,7 @@ namespace Mahjong
 					}
 					hand.MeldTiles[n, i] = m;
 				}
-				Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Pon);
+				Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Pon);
 				NotifyPon(kind);
 			}
 			else
@@ -1705,7 +1705,7 @@ namespace Mahjong
 					}
 					hand.MeldTiles[n, i] = m;
 				}
-				Game.aiSeatEast.ShowCallEffect(nr.Seat, CallKind2.Chi);
+				Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Chi);
 				NotifyDiscardOutcome(kind, TileTables.TileUtil.Normalize(hand.MeldTiles[n, 0]));
 			}
 			hand.MeldCount += 1;
@@ -1887,17 +1887,17 @@ namespace Mahjong
 					players[i].ResetAfterCall();
 				}
 				this.matchCount += 1;
-				Game.humanSeat.pictures.ClearAll();
-				Game.humanSeat.labels.ClearAll();
-				Game.humanSeat.tooltips.ClearAll();
-				Game.aiSeatEast.pictures.ClearAll();
-				Game.aiSeatEast.labels.ClearAll();
-				Game.aiSeatEast.tooltips.ClearAll();
-				Game.aiSeatSouth.pictures.ClearAll();
-				Game.aiSeatSouth.labels.ClearAll();
-				Game.aiSeatSouth.tooltips.ClearAll();
-				Game.aiSeatWest.labels.ClearAll();
-				Game.aiSeatWest.tooltips.ClearAll();
+				Game.tableInputScene.pictures.ClearAll();
+				Game.tableInputScene.labels.ClearAll();
+				Game.tableInputScene.tooltips.ClearAll();
+				Game.callEffectScene.pictures.ClearAll();
+				Game.callEffectScene.labels.ClearAll();
+				Game.callEffectScene.tooltips.ClearAll();
+				Game.choiceMenuScreen.pictures.ClearAll();
+				Game.choiceMenuScreen.labels.ClearAll();
+				Game.choiceMenuScreen.tooltips.ClearAll();
+				Game.actionScene.labels.ClearAll();
+				Game.actionScene.tooltips.ClearAll();
 			}
 			catch (Exception ex)
 			{
@@ -1961,7 +1961,7 @@ namespace Mahjong
 
 		public GameTable GetMainTable()
 		{
-			return Game.dealer;
+			return Game.gameTable;
 		}
 
 		/// <summary>
@@ -2198,7 +2198,7 @@ namespace Mahjong
 			try
 			{
 				DrawMode a = DrawMode.Standing;
-				if (Game.messages.CanSeeDraws == true)
+				if (Game.abilities.CanSeeDraws == true)
 				{
 					a = DrawMode.FaceUp;
 				}
@@ -2209,7 +2209,7 @@ namespace Mahjong
 
 				for (int i = 1; i < 4; i++)
 				{
-					Game.roundState.SeatTileModes[i] = a;
+					Game.tileTable.SeatTileModes[i] = a;
 				}
 				players[1].RefreshHand();
 				players[2].RefreshHand();
@@ -2230,8 +2230,8 @@ namespace Mahjong
 			try
 			{
 				ResetPlayerTurns();
-				Game.roundState.ShowCenterPanel();
-				Game.roundState.ShowDiceRolls(dice1, dice2, 0f);
+				Game.tileTable.ShowCenterPanel();
+				Game.tileTable.ShowDiceRolls(dice1, dice2, 0f);
 				seatState.SubmitHandState();
 				players[0].RefreshInfo();
 				players[1].RefreshInfo();
@@ -2252,10 +2252,10 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.roundState.ShowSeat0Discards(players[0].Discards);
-				Game.roundState.ShowSeat1Discards(players[1].Discards);
-				Game.roundState.ShowSeat2Discards(players[2].Discards);
-				Game.roundState.ShowSeat3Discards(players[3].Discards);
+				Game.tileTable.ShowSeat0Discards(players[0].Discards);
+				Game.tileTable.ShowSeat1Discards(players[1].Discards);
+				Game.tileTable.ShowSeat2Discards(players[2].Discards);
+				Game.tileTable.ShowSeat3Discards(players[3].Discards);
 			}
 			catch (Exception ex)
 			{
@@ -2272,8 +2272,8 @@ namespace Mahjong
 			try
 			{
 				ResetPlayerTurns();
-				Game.roundState.ShowCenterPanel();
-				Game.roundState.ShowDiceRolls(dice1, dice2, 0f);
+				Game.tileTable.ShowCenterPanel();
+				Game.tileTable.ShowDiceRolls(dice1, dice2, 0f);
 				seatState.SubmitHandState();
 				players[0].RefreshHand();
 				players[1].RefreshHand();
@@ -2407,7 +2407,7 @@ namespace Mahjong
 			StreamReader sr = null;
 			try
 			{
-				Game.drawer.Reset();
+				Game.tileWall.Reset();
 
 				string fileNa = "test_data.txt";
 				if (File.Exists(fileNa) == false)
@@ -2611,11 +2611,11 @@ namespace Mahjong
 						ParseTiles(sprdt[2], hairet);
 						if (bMake == false)
 						{
-							Game.drawer.ReplaceHand(122, hairet);
+							Game.tileWall.ReplaceHand(122, hairet);
 						}
 						else
 						{
-							Game.drawer.SetTilesDirect(122, hairet);
+							Game.tileWall.SetTilesDirect(122, hairet);
 						}
 					}
 					else if (sprdt[0] == "#手牌")
@@ -2624,12 +2624,12 @@ namespace Mahjong
 						if (bMakeCnt < 4)
 						{
 							ParseTiles(sprdt[4], hairet);
-							Game.drawer.SetDeclaredTiles(bMakeCnt, hairet);
+							Game.tileWall.SetDeclaredTiles(bMakeCnt, hairet);
 						}
 						else
 						{
 							ParseTiles(sprdt[5], hairet);
-							Game.drawer.SwapTileIn(bYamaNo, hairet[0]);
+							Game.tileWall.SwapTileIn(bYamaNo, hairet[0]);
 							bYamaNo += 1;
 						}
 						bMakeCnt++;
@@ -2637,7 +2637,7 @@ namespace Mahjong
 				}
 
 				sr.Close();
-				Game.drawer.UpdateState();
+				Game.tileWall.UpdateState();
 			}
 			catch (Exception ex)
 			{
@@ -2663,7 +2663,7 @@ namespace Mahjong
 			int m = ParseTiles(a, dt);
 			if (m > 0)
 			{
-				Game.drawer.CopyTiles(mv, dt, m);
+				Game.tileWall.CopyTiles(mv, dt, m);
 			}
 			return dt[0];
 		}

@@ -15,7 +15,7 @@ namespace Mahjong
 		{
 			try
 			{
-				FogSource[] players = Game.dealer.Players;
+				FogSource[] players = Game.gameTable.Players;
 				for(int i = 0; i < 4; i++)
 				{
 					players[i].Hand.Clear();

@@ -62,7 +62,7 @@ namespace Mahjong {
 		}
 
 		public void Initialize(FogSource f, ArrangeMode mode, bool useFirstDanger) {
-			table = Game.dealer;
+			table = Game.gameTable;
 			Hand = f;
 			Hand.Arrange = mode;
 			useFirstDangerBonus = useFirstDanger;
@@ -80,13 +80,13 @@ namespace Mahjong {
 			DiscardCandidate ai_out = candidates [i];
 
 			string text = "";
-			if (Game.messages.NextDrawPredicted) {
+			if (Game.abilities.NextDrawPredicted) {
 					text += "向聴数:" +(ai_out.Shanten +1) +"\u3000";
 			}
-			if (Game.messages.NextNextDrawPredicted) {
+			if (Game.abilities.NextNextDrawPredicted) {
 					text += "牌効率:" + ai_out.TileEfficiency +"\u3000";
 			}
-			if (Game.messages.ReadsOpponentShanten) {
+			if (Game.abilities.ReadsOpponentShanten) {
 				if ( flag != default(TileTables.TileFlag) ) {
 						text += "予測ツモ:" + ai_out.UraTsumoValue;
 						text += " ロン:" + ai_out.UraRonValue;
@@ -145,9 +145,9 @@ namespace Mahjong {
 		/// </summary>
 		public int GetMinShanten(int c1) {
 			int ans = 8200;
-			FogSource[] pl = Game.dealer.GetPlayers();
+			FogSource[] pl = Game.gameTable.GetPlayers();
 			for (int i = 1; i < 4; i ++) { 
-				int no = Game.dealer.GetSeatAt (Hand.Seat, i);
+				int no = Game.gameTable.GetSeatAt (Hand.Seat, i);
 				int id = pl[no].GetSafety(c1);
 				if ((0 <= id) && (ans > id)) {
 					ans = id;
@@ -274,12 +274,12 @@ namespace Mahjong {
 			    attackWeights[i] = baseWeightTable[i] * 10; defenseWeights[i] = midWeightTable[i] * 10; edgeWeights[i] = edgeWeightTable[i] * 10;
 			}
 			handTurn = Hand.MeldCount;
-			for (int i=0 ; i<Game.drawer.DoraCount ; i++) {
-				attackWeights[Game.drawer.DoraTiles[i]] += handBonus;
-				defenseWeights[Game.drawer.DoraTiles[i]] += handBonus;
+			for (int i=0 ; i<Game.tileWall.DoraCount ; i++) {
+				attackWeights[Game.tileWall.DoraTiles[i]] += handBonus;
+				defenseWeights[Game.tileWall.DoraTiles[i]] += handBonus;
 				if ( useFirstDangerBonus == true) {
-					attackWeights[Game.drawer.UraDoraTiles[i]] += firstDangerBonus;
-					defenseWeights[Game.drawer.UraDoraTiles[i]] += firstDangerBonus;
+					attackWeights[Game.tileWall.UraDoraTiles[i]] += firstDangerBonus;
+					defenseWeights[Game.tileWall.UraDoraTiles[i]] += firstDangerBonus;
 				}
 			}
 			attackWeights[TileTables.TileSets.HonorTiles[(int)table.WindOfRound]] += windBonus;

@@ -42,7 +42,7 @@ namespace Mahjong {
 		public ScoreResult Evaluate(HandAnalyzer hand, int tile, bool concealed, Wind2 wind, CallState2 call, bool bonus) {
 			analyzer = hand;
 			isOpen = !concealed;
-			roundWind = Game.dealer.WindOfRound;
+			roundWind = Game.gameTable.WindOfRound;
 			seatWind = wind;
 			callState = call;
 			includeBonus = bonus;

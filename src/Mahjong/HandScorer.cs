@@ -432,10 +432,10 @@ namespace Mahjong
 			}
 			else if (r.Han > 0)
 			{
-				r.Dora = this.state.RedCount + this.CountDora(Game.drawer.DoraTiles);
+				r.Dora = this.state.RedCount + this.CountDora(Game.tileWall.DoraTiles);
 				if (this.riichi)
 				{
-					r.Dora += this.CountDora(Game.drawer.UraDoraTiles);
+					r.Dora += this.CountDora(Game.tileWall.UraDoraTiles);
 				}
 				r.Han += r.Dora;
 				if (r.Han >= 13) basePoints = 8000;
@@ -455,7 +455,7 @@ namespace Mahjong
 		private int CountDora(int[] doraTiles)
 		{
 			int n = 0;
-			for (int i = 0; i < Game.drawer.DoraCount; ++i)
+			for (int i = 0; i < Game.tileWall.DoraCount; ++i)
 			{
 				int t = ScoreCalculator.TileIndex[doraTiles[i] % 64];
 				if (t >= 0) n += this.allCounts[t];

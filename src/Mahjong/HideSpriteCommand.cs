@@ -15,9 +15,9 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
-			Game.gameScenes.SetVisibleLines(lineCount);
+			Game.scriptRuntime.SetVisibleLines(lineCount);
 
 			return CommandResult.Continue;
 		}

@@ -37,7 +37,7 @@ namespace Mahjong {
             Bounds result ;
             int index = images.IndexOfKey( name ) ;
             if ( index < 0 ) {
-                Game.mainScene.ReportError( "画像定義が有りません" ) ;
+                Game.scriptRunner.ReportError( "画像定義が有りません" ) ;
                 result = null ;
             } else {
                 result = images[name] ;

@@ -103,18 +103,18 @@ namespace Mahjong
 		/// <summary>MAINのデータを自分にコピーする</summary>
 		private void CopyMainData()
 		{
-			SlotKind slot = Game.discardPile.CurrentStage;
+			SlotKind slot = Game.recordFile.CurrentStage;
 			Game.viewController.SetDifficulty(slot);
-			this.round = Game.discardPile.SelectedIndex;
-			Game.viewController.player = Game.discardPile.GetStatus(0);
+			this.round = Game.recordFile.SelectedIndex;
+			Game.viewController.player = Game.recordFile.GetStatus(0);
 			for (int i = 0; i < 4; i++)
 			{
-				this.seatKinds[i] = Game.discardPile.GetStatus(i);
-				this.seatCharacters[i] = Game.discardPile.GetStatusInfo(i);
+				this.seatKinds[i] = Game.recordFile.GetStatus(i);
+				this.seatCharacters[i] = Game.recordFile.GetStatusInfo(i);
 			}
 			for (int j = 0; j < CharacterCount; j++)
 			{
-				int score = Game.discardPile.GetCount(j);
+				int score = Game.recordFile.GetCount(j);
 				Character character = Game.config.GetById((CardData)j);
 				character.ExtraA = score;
 				this.characters[j] = character;
@@ -147,7 +147,7 @@ namespace Mahjong
 					Game.viewController.ClearBgmRequest();
 				}
 				Game.viewController.HideTable = false;
-				Game.dealer.InitializePlayers();
+				Game.gameTable.InitializePlayers();
 				this.InitTournament();
 				bool quit = false;
 				while (this.round <= 30)
@@ -168,7 +168,7 @@ namespace Mahjong
 					{
 						this.seatCharacters[i] = Game.config.GetById(this.seatKinds[i]);
 					}
-					Game.discardPile.SelectedIndex = this.round;
+					Game.recordFile.SelectedIndex = this.round;
 					Game.viewController.round = this.round;
 					this.stage = 0;
 					this.stageRound = this.round - 1;
@@ -178,31 +178,31 @@ namespace Mahjong
 						this.stageRound = this.round - 21;
 						Game.config.PrepareTurn(Game.viewController.player);
 					}
-					Game.dealer.ApplyPlayerAction(null, this.seatCharacters[0], Game.pool1, 0);
-					Game.dealer.ApplyPlayerAction(null, this.seatCharacters[1], Game.pool2, 1);
-					Game.dealer.ApplyPlayerAction(null, this.seatCharacters[2], Game.pool3, 2);
-					Game.dealer.ApplyPlayerAction(null, this.seatCharacters[3], Game.pool4, 3);
+					Game.gameTable.ApplyPlayerAction(null, this.seatCharacters[0], Game.pool1, 0);
+					Game.gameTable.ApplyPlayerAction(null, this.seatCharacters[1], Game.pool2, 1);
+					Game.gameTable.ApplyPlayerAction(null, this.seatCharacters[2], Game.pool3, 2);
+					Game.gameTable.ApplyPlayerAction(null, this.seatCharacters[3], Game.pool4, 3);
 					for (int j = 0; j < 4; j++)
 					{
-						Game.dealer.SetPlayerSeatValue(j, 25000);
+						Game.gameTable.SetPlayerSeatValue(j, 25000);
 					}
-					Game.dealer.FirstSeat = 0;
-					Game.humanSeat.OnUnload();
-					Game.aiSeatEast.OnUnload();
-					Game.aiSeatSouth.OnUnload();
-					Game.aiSeatWest.OnUnload();
+					Game.gameTable.FirstSeat = 0;
+					Game.tableInputScene.OnUnload();
+					Game.callEffectScene.OnUnload();
+					Game.choiceMenuScreen.OnUnload();
+					Game.actionScene.OnUnload();
 					if (this.round == 1 || this.round == 21)
 					{
 						this.ResetSamplePoints();
-						Game.aiSeatWest.SetButtonMask(129);
+						Game.actionScene.SetButtonMask(129);
 						this.DecideSeats();
 					}
 					this.DecideDealer();
-					Game.dealer.ResetCounters();
+					Game.gameTable.ResetCounters();
 					OpCode roundResult = this.PlayRound();
 					if (Game.viewController.IsClosing())
 					{
-						Game.dealer.ResetHandViews();
+						Game.gameTable.ResetHandViews();
 						break;
 					}
 					if (roundResult != OpCode.Cancel && roundResult != OpCode.Skip)
@@ -224,7 +224,7 @@ namespace Mahjong
 							}
 						}
 					}
-					Game.dealer.ResetHandViews();
+					Game.gameTable.ResetHandViews();
 					if (quit)
 					{
 						break;
@@ -266,7 +266,7 @@ namespace Mahjong
 			OpCode result;
 			try
 			{
-				Game.dealer.ResetForNewGame();
+				Game.gameTable.ResetForNewGame();
 				result = OpCode.None;
 				this.titleText = "【　個人戦　";
 				string label = "個人";
@@ -294,29 +294,29 @@ namespace Mahjong
 					this.stageRound + 1,
 					"回戦"
 				});
-				Game.aiSeatSouth.SetPrefix(this.titleText);
-				Game.aiSeatWest.RefreshAbilityPanel(label);
-				result = Game.aiSeatSouth.ShowMessage("開始　】");
+				Game.choiceMenuScreen.SetPrefix(this.titleText);
+				Game.actionScene.RefreshAbilityPanel(label);
+				result = Game.choiceMenuScreen.ShowMessage("開始　】");
 				if (result == OpCode.Cancel)
 				{
 					return result;
 				}
-				Game.dealer.IsTestPending = true;
-				while (Game.dealer.IsTestPending && !Game.viewController.IsClosing())
+				Game.gameTable.IsTestPending = true;
+				while (Game.gameTable.IsTestPending && !Game.viewController.IsClosing())
 				{
-					Game.humanSeat.OnUnload();
-					Game.aiSeatEast.OnUnload();
-					Game.aiSeatSouth.OnUnload();
-					Game.aiSeatWest.OnUnload();
+					Game.tableInputScene.OnUnload();
+					Game.callEffectScene.OnUnload();
+					Game.choiceMenuScreen.OnUnload();
+					Game.actionScene.OnUnload();
 					if (this.stage == 0)
 					{
 						Game.viewController.roundLength = 4;
-						Game.dealer.RunRound(EndRule.EastRound);
+						Game.gameTable.RunRound(EndRule.EastRound);
 					}
 					else
 					{
 						Game.viewController.roundLength = 8;
-						Game.dealer.RunRound(EndRule.HalfGame);
+						Game.gameTable.RunRound(EndRule.HalfGame);
 					}
 					if (Game.viewController.IsClosing())
 					{
@@ -325,42 +325,42 @@ namespace Mahjong
 				}
 				if (!Game.viewController.IsClosing())
 				{
-					Game.discardPile.SelectedIndex = this.round;
-					Game.discardPile.CurrentStage = Game.viewController.GetDifficulty();
+					Game.recordFile.SelectedIndex = this.round;
+					Game.recordFile.CurrentStage = Game.viewController.GetDifficulty();
 					for (int i = 0; i < 4; i++)
 					{
-						Game.discardPile.SetStatus(i, this.seatCharacters[i].Kind);
+						Game.recordFile.SetStatus(i, this.seatCharacters[i].Kind);
 					}
 					this.AdjustSamplePoints();
 					for (int j = 0; j < CharacterCount; j++)
 					{
 						Character character = Game.config.GetById((CardData)j);
 						int score = character.ExtraA;
-						Game.discardPile.SetCount(j, score);
+						Game.recordFile.SetCount(j, score);
 					}
-					Game.aiSeatWest.RefreshRankings();
-					Game.aiSeatSouth.SetPrefix(this.titleText);
-					result = Game.aiSeatSouth.ShowItemChoiceWide("", this.round);
+					Game.actionScene.RefreshRankings();
+					Game.choiceMenuScreen.SetPrefix(this.titleText);
+					result = Game.choiceMenuScreen.ShowItemChoiceWide("", this.round);
 					if (result == OpCode.Cancel)
 					{
-						Game.dealer.IsTestPending = true;
+						Game.gameTable.IsTestPending = true;
 						result = OpCode.Quit;
 					}
 					else if (result == OpCode.Skip)
 					{
-						Game.dealer.IsTestPending = true;
+						Game.gameTable.IsTestPending = true;
 					}
 					else if (result == OpCode.Load)
 					{
-						Game.dealer.IsTestPending = true;
+						Game.gameTable.IsTestPending = true;
 					}
 					else if (result == OpCode.Save)
 					{
-						Game.dealer.IsTestPending = true;
+						Game.gameTable.IsTestPending = true;
 					}
 					else if (result == OpCode.Retry)
 					{
-						Game.dealer.IsTestPending = true;
+						Game.gameTable.IsTestPending = true;
 					}
 					if (result != OpCode.Quit && result != OpCode.Retry)
 					{
@@ -387,7 +387,7 @@ namespace Mahjong
 						}
 					}
 				}
-				Game.dealer.AccumulateRiichiAndCount();
+				Game.gameTable.AccumulateRiichiAndCount();
 			}
 			catch (Exception ex)
 			{
@@ -459,12 +459,12 @@ namespace Mahjong
 			}
 			for (int j = 1; j < 4; j++)
 			{
-				int seatScore = Game.aiSeatWest.GetRankScore(j);
+				int seatScore = Game.actionScene.GetRankScore(j);
 				this.scoreDeltas[j] = this.CalcScoreDelta(seatScore);
-				Game.aiSeatWest.AddSeatBonus(j, this.scoreDeltas[j]);
+				Game.actionScene.AddSeatBonus(j, this.scoreDeltas[j]);
 			}
 			this.scoreDeltas[0] = -(this.scoreDeltas[1] + this.scoreDeltas[2] + this.scoreDeltas[3]);
-			Game.aiSeatWest.AddSeatBonus(0, this.scoreDeltas[0]);
+			Game.actionScene.AddSeatBonus(0, this.scoreDeltas[0]);
 			this.characters.Sort(new Comparison<Character>(this.CompareScore));
 			for (int k = 0; k < CharacterCount; k++)
 			{
@@ -503,11 +503,11 @@ namespace Mahjong
 				Game.sceneManager.quinary = Game.pointsBank;
 				Game.sceneManager.primary.SetEnabled(false);
 				Game.sceneManager.quaternary.SetEnabled(false);
-				Game.aiSeatWest.SetButtonMask(0);
+				Game.actionScene.SetButtonMask(0);
 				Game.mouse.GetPlacement();
 				Game.pointsBank.Reset();
 				Game.pointsBank.Show();
-				OpCode newsResult = Game.dora.PlayScenario("", title, true);
+				OpCode newsResult = Game.matchController.PlayScenario("", title, true);
 				if (newsResult != OpCode.Exit && newsResult != OpCode.ReturnToTitle)
 				{
 					Game.pointsBank.Toggle();
@@ -518,7 +518,7 @@ namespace Mahjong
 					if (Game.sceneManager.quaternary != null)
 					{
 						Game.sceneManager.quaternary.SetEnabled(true);
-						Game.aiSeatWest.SetButtonMask(769);
+						Game.actionScene.SetButtonMask(769);
 					}
 				}
 				result = newsResult;

@@ -38,13 +38,13 @@ namespace Mahjong
                         }
                     case GameData.OpCode.Decide:
                         {
-                            Game.titleMenu.SelectedTeam = TileCodes.TeamId.Team1;
-                            Game.titleMenu.MemberOrder[0] = TileCodes.CardData.Card3;
-                            Game.titleMenu.MemberOrder[1] = TileCodes.CardData.Card5;
-                            Game.titleMenu.MemberOrder[2] = TileCodes.CardData.Card4;
-                            Game.titleMenu.MemberOrder[3] = TileCodes.CardData.Card2;
-                            Game.titleMenu.MemberOrder[4] = TileCodes.CardData.Card1;
-                            Game.viewController.SetTeam(Game.titleMenu.SelectedTeam, Game.titleMenu.MemberOrder);
+                            Game.teamSelectScreen.SelectedTeam = TileCodes.TeamId.Team1;
+                            Game.teamSelectScreen.MemberOrder[0] = TileCodes.CardData.Card3;
+                            Game.teamSelectScreen.MemberOrder[1] = TileCodes.CardData.Card5;
+                            Game.teamSelectScreen.MemberOrder[2] = TileCodes.CardData.Card4;
+                            Game.teamSelectScreen.MemberOrder[3] = TileCodes.CardData.Card2;
+                            Game.teamSelectScreen.MemberOrder[4] = TileCodes.CardData.Card1;
+                            Game.viewController.SetTeam(Game.teamSelectScreen.SelectedTeam, Game.teamSelectScreen.MemberOrder);
 
                             Game.viewController.loadRequested = false;
                             Game.viewController.RequestExit(ExitCode.Menu);
@@ -54,7 +54,7 @@ namespace Mahjong
                     case GameData.OpCode.Load:
                         {
                             Game.viewController.loadRequested = false;
-                            code = Game.hud.RunLoadTeam();
+                            code = Game.saveLoadScreen.RunLoadTeam();
                             if (code == GameData.OpCode.Load)
                             {
                                 Game.viewController.loadRequested = true;
@@ -65,47 +65,47 @@ namespace Mahjong
                         }
                     case GameData.OpCode.TeamSelect1:
                         {
-                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team1);
+                            Game.teamSelectScreen.LoadMemberOrder(TileCodes.TeamId.Team1);
                             break;
                         }
                     case GameData.OpCode.TeamSelect2:
                         {
-                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team2);
+                            Game.teamSelectScreen.LoadMemberOrder(TileCodes.TeamId.Team2);
                             break;
                         }
                     case GameData.OpCode.TeamSelect3:
                         {
-                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team3);
+                            Game.teamSelectScreen.LoadMemberOrder(TileCodes.TeamId.Team3);
                             break;
                         }
                     case GameData.OpCode.TeamSelect4:
                         {
-                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team4);
+                            Game.teamSelectScreen.LoadMemberOrder(TileCodes.TeamId.Team4);
                             break;
                         }
                     case GameData.OpCode.TeamSelect5:
                         {
-                            Game.titleMenu.LoadMemberOrder(TileCodes.TeamId.Team0);
+                            Game.teamSelectScreen.LoadMemberOrder(TileCodes.TeamId.Team0);
                             break;
                         }
                     case GameData.OpCode.MoveForward1:
                         {
-                            Game.titleMenu.SwapMembers(1);
+                            Game.teamSelectScreen.SwapMembers(1);
                             break;
                         }
                     case GameData.OpCode.MoveForward2:
                         {
-                            Game.titleMenu.SwapMembers(2);
+                            Game.teamSelectScreen.SwapMembers(2);
                             break;
                         }
                     case GameData.OpCode.MoveForward3:
                         {
-                            Game.titleMenu.SwapMembers(3);
+                            Game.teamSelectScreen.SwapMembers(3);
                             break;
                         }
                     case GameData.OpCode.MoveForward4:
                         {
-                            Game.titleMenu.SwapMembers(4);
+                            Game.teamSelectScreen.SwapMembers(4);
                             break;
                         }
                     case GameData.OpCode.Title:

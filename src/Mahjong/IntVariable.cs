@@ -96,7 +96,7 @@ namespace Mahjong
             int num = other.GetInt();
             if (num == 0)
             {
-                Game.mainScene.ReportError("0除算エラー");
+                Game.scriptRunner.ReportError("0除算エラー");
             }
             else
             {
@@ -108,7 +108,7 @@ namespace Mahjong
         {
             if (value == 0)
             {
-                Game.mainScene.ReportError("0除算エラー");
+                Game.scriptRunner.ReportError("0除算エラー");
             }
             else
             {
@@ -121,7 +121,7 @@ namespace Mahjong
             int num = DebugLog.ParseNumber(text);
             if (num == 0)
             {
-                Game.mainScene.ReportError("0除算エラー");
+                Game.scriptRunner.ReportError("0除算エラー");
             }
             else
             {
@@ -134,7 +134,7 @@ namespace Mahjong
             int num = other.GetInt();
             if (num == 0)
             {
-                Game.mainScene.ReportError("0除算エラー");
+                Game.scriptRunner.ReportError("0除算エラー");
             }
             else
             {
@@ -146,7 +146,7 @@ namespace Mahjong
         {
             if (value == 0)
             {
-                Game.mainScene.ReportError("0除算エラー");
+                Game.scriptRunner.ReportError("0除算エラー");
             }
             else
             {
@@ -159,7 +159,7 @@ namespace Mahjong
             int num = DebugLog.ParseNumber(text);
             if (num == 0)
             {
-                Game.mainScene.ReportError("0除算エラー");
+                Game.scriptRunner.ReportError("0除算エラー");
             }
             else
             {

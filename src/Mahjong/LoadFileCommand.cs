@@ -16,9 +16,9 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
-			Game.mainScene.Call(blockName );
+			Game.scriptRunner.Call(blockName );
 
 			return CommandResult.Continue;
 		}

@@ -64,7 +64,7 @@ namespace Mahjong
 			// 初期対象設定
 			for(i=0;i<4;i++)
 			{
-				players[i] = Game.dealer.Players[i];
+				players[i] = Game.gameTable.Players[i];
 
 				characters[i] = players[i].CurrentCharacter;
 				luck[i] = 0;
@@ -188,7 +188,7 @@ namespace Mahjong
 
 					if( (Game.showTutorial==true) )
 					{
-						Game.drawer.VerifyWall(ret);
+						Game.tileWall.VerifyWall(ret);
 					}
 
 					return ret;
@@ -201,7 +201,7 @@ namespace Mahjong
 
 					if( (Game.showTutorial==true) )
 					{
-						Game.drawer.VerifyWall(ret);
+						Game.tileWall.VerifyWall(ret);
 					}
 
 					return ret;
@@ -369,7 +369,7 @@ namespace Mahjong
 
 				if( (Game.showTutorial==true) )
 				{
-					Game.drawer.VerifyWall(ret);
+					Game.tileWall.VerifyWall(ret);
 				}
 
 				return ret;
@@ -509,19 +509,19 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.dealer.Players[0].Hand.Clear();
-				Game.dealer.Players[1].Hand.Clear();
-				Game.dealer.Players[2].Hand.Clear();
-				Game.dealer.Players[3].Hand.Clear();
+				Game.gameTable.Players[0].Hand.Clear();
+				Game.gameTable.Players[1].Hand.Clear();
+				Game.gameTable.Players[2].Hand.Clear();
+				Game.gameTable.Players[3].Hand.Clear();
 
 				// 強制配牌
 				if( this.declaredFlags[0] == true)
 				{
 					this.RegisterDoraIndicator();
-					Game.dealer.Players[0].Deal(this.meldTiles[0]);
-					Game.dealer.Players[1].Deal(this.meldTiles[1]);
-					Game.dealer.Players[2].Deal(this.meldTiles[2]);
-					Game.dealer.Players[3].Deal(this.meldTiles[3]);
+					Game.gameTable.Players[0].Deal(this.meldTiles[0]);
+					Game.gameTable.Players[1].Deal(this.meldTiles[1]);
+					Game.gameTable.Players[2].Deal(this.meldTiles[2]);
+					Game.gameTable.Players[3].Deal(this.meldTiles[3]);
 
 					this.LogWall(1);
 
@@ -779,8 +779,8 @@ namespace Mahjong
 		{
 			for(int no=0;no<4;no++)
 			{
-				Game.dealer.Players[no].Hand.SetTiles(hands[no]);
-				Game.dealer.Players[no].RecountRemaining();
+				Game.gameTable.Players[no].Hand.SetTiles(hands[no]);
+				Game.gameTable.Players[no].RecountRemaining();
 			}
 		}
 		/// <summary>

@@ -298,8 +298,8 @@ namespace Mahjong
 					return;
 				}
 
-				Game.replay.OnLoad();
-				Game.cursorPanel.OnLoad();
+				Game.choiceDialog.OnLoad();
+				Game.sampleImageScene.OnLoad();
 
 
 				// コアにつないだ DLL の初期処理
@@ -319,7 +319,7 @@ namespace Mahjong
 				if (Game.soundOn == true)
 				{
 					// メモリ上のファイルを読み込む
-					Game.pool1 = Game.statistics;
+					Game.pool1 = Game.turnController;
 				}
 				else
 				{
@@ -351,19 +351,19 @@ namespace Mahjong
 				//form間通信用のクラス
 				if (Game.sceneManager.State == GamePhase.Running )
 				{
-					Game.titleMenu.OnLoad(); 
+					Game.teamSelectScreen.OnLoad(); 
 				}
 				if (Game.sceneManager.State == GamePhase.Running )
 				{
-					Game.optionsMenu.OnLoad(); 
+					Game.characterSelectScreen.OnLoad(); 
 				}
 				if (Game.sceneManager.State == GamePhase.Running )
 				{
-					Game.gameOver.OnLoad(); 
+					Game.freeBattleScene.OnLoad(); 
 				}
 				if (Game.sceneManager.State == GamePhase.Running )
 				{
-					Game.hud.OnLoad(); 
+					Game.saveLoadScreen.OnLoad(); 
 				}
 				//思考用クラス
 				Game.tileImages.LoadImages();
@@ -371,15 +371,15 @@ namespace Mahjong
 				TileSprite.RegisterResources();
 		
 				// AIクラスの登録
-				Game.humanSeat.Reset();
-				Game.aiSeatEast.Reset();
-				Game.aiSeatSouth.Reset();
-				Game.aiSeatWest.Reset();
+				Game.tableInputScene.Reset();
+				Game.callEffectScene.Reset();
+				Game.choiceMenuScreen.Reset();
+				Game.actionScene.Reset();
 				Game.pointsBank.Reset();
 		
 
 
-				Game.roundState.ResetTileStates();
+				Game.tileTable.ResetTileStates();
 
 				Game.viewController.Start();
 

@@ -28,11 +28,11 @@ namespace Mahjong
 				{
 					tiles[i] = MahjongCore.TileData.HonorTiles[winds[i]];
 					seatOrder[i] = (winds[i] - winds[0] + 4) % 4;
-					Game.dealer.SetPlayerWind(i, (MahjongCore.Wind2)winds[i]);
+					Game.gameTable.SetPlayerWind(i, (MahjongCore.Wind2)winds[i]);
 				}
-				Game.roundState.DecideSeatsByWind(tiles, seatOrder);
-				Game.dealer.RotateSeats();
-				Game.dealer.SetFirstSeatFromDealer();
+				Game.tileTable.DecideSeatsByWind(tiles, seatOrder);
+				Game.gameTable.RotateSeats();
+				Game.gameTable.SetFirstSeatFromDealer();
 			}
 			catch (Exception ex)
 			{
@@ -46,7 +46,7 @@ namespace Mahjong
 		{
 			try
 			{
-				Game.roundState.DecideDealer();
+				Game.tileTable.DecideDealer();
 			}
 			catch (Exception ex)
 			{

@@ -16,17 +16,17 @@ namespace Mahjong
             }
             if (load)
             {
-                Game.mainScene.LoadScript(fileName);
+                Game.scriptRunner.LoadScript(fileName);
             }
             // 無いblockは Jump がエラーを記録する
-            Game.mainScene.Jump(blockName);
-            if (!Game.mainScene.HasBlock(blockName))
+            Game.scriptRunner.Jump(blockName);
+            if (!Game.scriptRunner.HasBlock(blockName))
             {
                 return GameData.OpCode.None;
             }
             while (Game.viewController.IsRunning())
             {
-                CommandResult result = Game.mainScene.Step();
+                CommandResult result = Game.scriptRunner.Step();
                 if (result == CommandResult.Finished || result == CommandResult.BlockEnd)
                 {
                     return GameData.OpCode.None;
@@ -49,19 +49,19 @@ namespace Mahjong
             while (Game.viewController.IsRunning())
             {
                 GameData.OpCode op = Game.viewController.ReadCommand();
-                if (op >= GameData.OpCode.MenuItem1 && op <= GameData.OpCode.MenuItem5 && Game.mainScene.IsMenuOpen)
+                if (op >= GameData.OpCode.MenuItem1 && op <= GameData.OpCode.MenuItem5 && Game.scriptRunner.IsMenuOpen)
                 {
-                    Game.gameScenes.MainSlot.ApplyItemVisibility(false);
-                    Game.mainScene.ApplyMenuChoice(op - GameData.OpCode.MenuItem1);
+                    Game.scriptRuntime.MainSlot.ApplyItemVisibility(false);
+                    Game.scriptRunner.ApplyMenuChoice(op - GameData.OpCode.MenuItem1);
                     return GameData.OpCode.None;
                 }
-                if (op == GameData.OpCode.GamePage && !Game.mainScene.IsMenuOpen)
+                if (op == GameData.OpCode.GamePage && !Game.scriptRunner.IsMenuOpen)
                 {
                     return GameData.OpCode.None;
                 }
                 if (op == GameData.OpCode.OpenMenu)
                 {
-                    if (Game.replay.WaitForChoice(MessageLevel.Warning, "タイトルに戻りますか？") == GameData.OpCode.Yes)
+                    if (Game.choiceDialog.WaitForChoice(MessageLevel.Warning, "タイトルに戻りますか？") == GameData.OpCode.Yes)
                     {
                         return GameData.OpCode.ReturnToTitle;
                     }

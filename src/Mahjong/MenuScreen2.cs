@@ -26,10 +26,10 @@ namespace Mahjong
 					if (command >= GameData.OpCode.Op0 && command <= GameData.OpCode.Op30)
 					{
 						// チェンジャーを操作する
-						Game.optionsMenu.SetCharacter(command);
+						Game.characterSelectScreen.SetCharacter(command);
 					}else if (command == GameData.OpCode.Decide){
 						// プレイヤーを決めます
-						Game.viewController.AddPlayer( Game.optionsMenu.SelectedCharacter );
+						Game.viewController.AddPlayer( Game.characterSelectScreen.SelectedCharacter );
 						Game.viewController.AddPlayer( (TileCodes.CardData)2 );
 						Game.viewController.loadedGame = false;
 						Game.viewController.RequestExit( ExitCode.Match );
@@ -39,7 +39,7 @@ namespace Mahjong
 						isLoopEnd = true;
 					}else if (command == GameData.OpCode.Load){
 						Game.viewController.loadedGame = false;
-						command = Game.hud.RunLoadIndividual();
+						command = Game.saveLoadScreen.RunLoadIndividual();
 						if (command == GameData.OpCode.Load ){
 							Game.viewController.RequestExit( ExitCode.Match );
 							Game.viewController.loadedGame = true;

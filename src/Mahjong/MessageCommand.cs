@@ -15,8 +15,8 @@ namespace Mahjong
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.lineNumber;
-            Game.mainScene.LoadScript(this.scriptName);
+            Game.scriptRunner.LineNumber = this.lineNumber;
+            Game.scriptRunner.LoadScript(this.scriptName);
             return CommandResult.Next;
         }
 

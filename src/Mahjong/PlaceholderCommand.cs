@@ -17,7 +17,7 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
 			return CommandResult.Continue;
 		}

@@ -10,7 +10,7 @@ namespace Mahjong
 
 			if (!System.IO.File.Exists(DebugLog.LocalPath(s)))
 			{
-				Game.replay.WaitForChoice(MessageLevel.Warning, s + " Fileが見つかりません");
+				Game.choiceDialog.WaitForChoice(MessageLevel.Warning, s + " Fileが見つかりません");
 
 				fileName = null;
 				return ;
@@ -36,7 +36,7 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
 			if (fileName != null)
 			{

@@ -22,7 +22,7 @@ namespace Mahjong
 			}
 			else
 			{
-				Game.replay.WaitForChoice(MessageLevel.Warning, fileName + " のwavFileを読めません");
+				Game.choiceDialog.WaitForChoice(MessageLevel.Warning, fileName + " のwavFileを読めません");
 			}
 
 
@@ -39,7 +39,7 @@ namespace Mahjong
 
 			if (waveNo >= 0)
 			{
-				Game.mainScene.LineNumber = lineNumber;
+				Game.scriptRunner.LineNumber = lineNumber;
 
 				Game.mainForm.PlayWave(waveNo , loop );
 			}

@@ -21,7 +21,7 @@ namespace Mahjong
 
 			if (waveNo >= 0)
 			{
-				Game.mainScene.LineNumber = lineNumber;
+				Game.scriptRunner.LineNumber = lineNumber;
 
 				Game.mainForm.StopWave(waveNo);
 			}

@@ -10,10 +10,10 @@ namespace Mahjong
 		}
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
 
-			Game.mainScene.Return();
+			Game.scriptRunner.Return();
 
 			return CommandResult.Continue;
 		}

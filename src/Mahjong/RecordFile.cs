@@ -155,7 +155,7 @@ namespace Mahjong {
 		private void DeleteFile(int fileIndex) {
 			string path = this.GetPath(fileIndex);
 			System.IO.File.Delete(path);
-			Game.replay.WaitForChoice(MessageLevel.Warning, path + "が異常のため削除");
+			Game.choiceDialog.WaitForChoice(MessageLevel.Warning, path + "が異常のため削除");
 		}
 
 		public class RecordFieldIndex {

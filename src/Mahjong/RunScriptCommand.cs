@@ -15,7 +15,7 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
 			SceneCommand.currentBlock.JumpToLabel(label);
 

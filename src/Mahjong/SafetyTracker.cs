@@ -65,8 +65,8 @@ namespace Mahjong
 		{
 			for (int i = 1; i < 4; i++)
 			{
-				int seat = Game.dealer.GetSeatAt(this.owner.Seat, i);
-				FogSource opponent = Game.dealer.GetPlayers()[seat];
+				int seat = Game.gameTable.GetSeatAt(this.owner.Seat, i);
+				FogSource opponent = Game.gameTable.GetPlayers()[seat];
 				if (opponent.Outcome != CallState2.None)
 				{
 					int[] waits = opponent.Hand.WaitTiles;
@@ -123,8 +123,8 @@ namespace Mahjong
 			for (int j = 0; j < 4; j++)
 			{
 				int tile = TileTables.TileSets.HonorTiles[j];
-				int count = Game.dealer.GetRoundValue(tile);
-				if (tile == this.owner.SeatWindTile || tile == Game.dealer.WindValue)
+				int count = Game.gameTable.GetRoundValue(tile);
+				if (tile == this.owner.SeatWindTile || tile == Game.gameTable.WindValue)
 				{
 					if (count >= 2)
 					{
@@ -151,7 +151,7 @@ namespace Mahjong
 			for (int k = 4; k < 7; k++)
 			{
 				int tile = TileTables.TileSets.HonorTiles[k];
-				int count = Game.dealer.GetRoundValue(tile);
+				int count = Game.gameTable.GetRoundValue(tile);
 				if (count >= 2)
 				{
 					this.SetSafety(tile, 7300 + count);
@@ -168,12 +168,12 @@ namespace Mahjong
 			this.CalcSuitSafety(0);
 			this.CalcSuitSafety(10);
 			this.CalcSuitSafety(20);
-			for (int l = 0; l < Game.drawer.DoraCount; l++)
+			for (int l = 0; l < Game.tileWall.DoraCount; l++)
 			{
-				int drawn = Game.drawer.DoraTiles[l];
-				if (drawn >= 41 || drawn == this.owner.SeatWindTile || drawn == Game.dealer.WindValue)
+				int drawn = Game.tileWall.DoraTiles[l];
+				if (drawn >= 41 || drawn == this.owner.SeatWindTile || drawn == Game.gameTable.WindValue)
 				{
-					int count = Game.dealer.GetRoundValue(drawn);
+					int count = Game.gameTable.GetRoundValue(drawn);
 					this.safety[drawn] = 3100 + count;
 				}
 				else
@@ -201,15 +201,15 @@ namespace Mahjong
 		/// <param name="basepai">1萬や、1索の添え字</param>
 		private void CalcSuitSafety(int basepai)
 		{
-			int n1 = Game.dealer.GetRoundValue(basepai + 1);
-			int n2 = Game.dealer.GetRoundValue(basepai + 2);
-			int n3 = Game.dealer.GetRoundValue(basepai + 3);
-			int n4 = Game.dealer.GetRoundValue(basepai + 4);
-			int n5 = Game.dealer.GetRoundValue(basepai + 5);
-			int n6 = Game.dealer.GetRoundValue(basepai + 6);
-			int n7 = Game.dealer.GetRoundValue(basepai + 7);
-			int n8 = Game.dealer.GetRoundValue(basepai + 8);
-			int n9 = Game.dealer.GetRoundValue(basepai + 9);
+			int n1 = Game.gameTable.GetRoundValue(basepai + 1);
+			int n2 = Game.gameTable.GetRoundValue(basepai + 2);
+			int n3 = Game.gameTable.GetRoundValue(basepai + 3);
+			int n4 = Game.gameTable.GetRoundValue(basepai + 4);
+			int n5 = Game.gameTable.GetRoundValue(basepai + 5);
+			int n6 = Game.gameTable.GetRoundValue(basepai + 6);
+			int n7 = Game.gameTable.GetRoundValue(basepai + 7);
+			int n8 = Game.gameTable.GetRoundValue(basepai + 8);
+			int n9 = Game.gameTable.GetRoundValue(basepai + 9);
 			this.SetSafety(basepai + 1, 3300 + n1 + n2 + n3);
 			this.SetSafety(basepai + 2, 2200 + n1 + n2 + n3 * 2 + n4);
 			this.SetSafety(basepai + 3, 2100 + n1 + n2 * 2 + n3 + n4 * 2 + n5);

@@ -148,12 +148,12 @@ namespace Mahjong
 						command = Game.viewController.ReadCommand();
 						if (command == GameData.OpCode.Save){
 							if (slotLabels[selectedSlot].GetText().Length<=5){
-								command = Game.replay.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
+								command = Game.choiceDialog.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
 							}else{
-								command = Game.replay.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
+								command = Game.choiceDialog.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
 							}
 							if (command == GameData.OpCode.Yes){
-								Game.discardPile.SaveSlot( selectedSlot + 1 );
+								Game.recordFile.SaveSlot( selectedSlot + 1 );
 								isLoopEnd = true;
 								break;
 							}
@@ -221,16 +221,16 @@ namespace Mahjong
 						if (command == GameData.OpCode.Load){
 							// キャラ強さを切り替えるか
 							confirmed=true;
-							slotStage = Game.discardPile.GetStage( selectedSlot + 1);
+							slotStage = Game.recordFile.GetStage( selectedSlot + 1);
 							if (slotStage != Game.viewController.GetDifficulty()){
-								command = Game.replay.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
+								command = Game.choiceDialog.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
 								if (command != GameData.OpCode.Yes){
 									// 切り替え確認が「YES」でなければ択選択しなおし
 									confirmed=false;
 								}
 							}
 
-							if (confirmed && Game.discardPile.LoadSlot( selectedSlot + 1 )==0){
+							if (confirmed && Game.recordFile.LoadSlot( selectedSlot + 1 )==0){
 								// ロードできたら終了する
 								command = GameData.OpCode.Load;
 								isLoopEnd = true;
@@ -293,12 +293,12 @@ namespace Mahjong
 						command = Game.viewController.ReadCommand();
 						if (command == GameData.OpCode.Save){
 							if (slotLabels[selectedSlot].GetText().Length<=5){
-								command = Game.replay.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
+								command = Game.choiceDialog.WaitForChoice( MessageLevel.Warning, @"データをセーブします。");
 							}else{
-								command = Game.replay.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
+								command = Game.choiceDialog.WaitForChoice( MessageLevel.Warning, @"データを上書きセーブ。");
 							}
 							if (command == GameData.OpCode.Yes){
-								Game.tileWall.SaveSlot( selectedSlot + 1 );
+								Game.saveFile.SaveSlot( selectedSlot + 1 );
 								isLoopEnd = true;
 								break;
 							}
@@ -369,16 +369,16 @@ namespace Mahjong
 						if (command == GameData.OpCode.Load){
 							// キャラ強さを切り替えるか
 							confirmed=true;
-							slotStage = Game.tileWall.GetStage( selectedSlot + 1);
+							slotStage = Game.saveFile.GetStage( selectedSlot + 1);
 							if (slotStage != Game.viewController.GetDifficulty()){
-								command = Game.replay.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
+								command = Game.choiceDialog.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
 								if (command != GameData.OpCode.Yes){
 									// 切り替え確認が「YES」でなければ択選択しなおし
 									confirmed=false;
 								}
 							}
 
-							if (confirmed && Game.tileWall.LoadSlot( selectedSlot + 1 )==0){
+							if (confirmed && Game.saveFile.LoadSlot( selectedSlot + 1 )==0){
 								// ロードできたら終了する
 								command = GameData.OpCode.Load;
 								isLoopEnd = true;
@@ -441,9 +441,9 @@ namespace Mahjong
 			string sWk;
 			for (int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
 				if (aiKind==0){
-					sWk = Game.discardPile.ReadName(iLop+1);
+					sWk = Game.recordFile.ReadName(iLop+1);
 				}else{ 
-					sWk = Game.tileWall.ReadName(iLop+1);
+					sWk = Game.saveFile.ReadName(iLop+1);
 				}
 				if (sWk!=null){
 					// 日付が存在する

@@ -135,13 +135,13 @@ namespace Mahjong
         //全シーン共通：終了処理
         public void LoadScenes()
         {
-            Game.humanSeat.OnLoad();
-            Game.aiSeatEast.OnLoad();
-            Game.aiSeatSouth.OnLoad();
-            Game.aiSeatWest.OnLoad();
+            Game.tableInputScene.OnLoad();
+            Game.callEffectScene.OnLoad();
+            Game.choiceMenuScreen.OnLoad();
+            Game.actionScene.OnLoad();
             this.mainMenuScene.OnLoad();
             this.menuScene.OnLoad();
-            Game.gameScenes.ResetAll();
+            Game.scriptRuntime.ResetAll();
         }
 
         //アプリケーション起動時の初期化処理
@@ -215,77 +215,77 @@ namespace Mahjong
                             primary.SetEnabled(true);
                             break;
                         case ExitCode.Script:
-                            primary = Game.gameScenes.Slots[0];
-                            secondary = Game.gameScenes.Slots[1];
-                            tertiary = Game.gameScenes.Slots[2];
-                            quaternary = Game.gameScenes.MainSlot;
+                            primary = Game.scriptRuntime.Slots[0];
+                            secondary = Game.scriptRuntime.Slots[1];
+                            tertiary = Game.scriptRuntime.Slots[2];
+                            quaternary = Game.scriptRuntime.MainSlot;
                             quaternary.SetEnabled(true);
                             break;
                         case ExitCode.ScriptOverlay:
-                            quaternary = Game.gameScenes.MainSlot;
+                            quaternary = Game.scriptRuntime.MainSlot;
                             quaternary.SetEnabled(true);
                             break;
                         case ExitCode.TeamSelect:
-                            primary = Game.titleMenu;
-                            secondary = Game.cursorPanel;
-                            Game.cursorPanel.SetSeat(Seat.East);
+                            primary = Game.teamSelectScreen;
+                            secondary = Game.sampleImageScene;
+                            Game.sampleImageScene.SetSeat(Seat.East);
                             primary.SetEnabled(true);
                             break;
                         case ExitCode.CharacterSelect:
-                            primary = Game.optionsMenu;
-                            secondary = Game.cursorPanel;
-                            Game.cursorPanel.SetSeat(Seat.South);
+                            primary = Game.characterSelectScreen;
+                            secondary = Game.sampleImageScene;
+                            Game.sampleImageScene.SetSeat(Seat.South);
                             primary.SetEnabled(true);
                             break;
                         case ExitCode.FreeBattle:
-                            primary = Game.gameOver;
-                            secondary = Game.cursorPanel;
-                            Game.cursorPanel.SetSeat(Seat.West);
+                            primary = Game.freeBattleScene;
+                            secondary = Game.sampleImageScene;
+                            Game.sampleImageScene.SetSeat(Seat.West);
                             primary.SetEnabled(true);
                             break;
                         case ExitCode.Match:
-                            primary = Game.humanSeat;
-                            secondary = Game.aiSeatEast;
-                            tertiary = Game.aiSeatSouth;
-                            quaternary = Game.aiSeatWest;
+                            primary = Game.tableInputScene;
+                            secondary = Game.callEffectScene;
+                            tertiary = Game.choiceMenuScreen;
+                            quaternary = Game.actionScene;
                             primary.SetEnabled(true);
                             quaternary.SetEnabled(true);
                             break;
                         case ExitCode.FreeMatch:
-                            primary = Game.humanSeat;
-                            secondary = Game.aiSeatEast;
-                            tertiary = Game.aiSeatSouth;
-                            quaternary = Game.aiSeatWest;
+                            primary = Game.tableInputScene;
+                            secondary = Game.callEffectScene;
+                            tertiary = Game.choiceMenuScreen;
+                            quaternary = Game.actionScene;
                             primary.SetEnabled(true);
                             quaternary.SetEnabled(true);
                             break;
                         case ExitCode.TeamMatch:
-                            primary = Game.humanSeat;
-                            secondary = Game.aiSeatEast;
-                            tertiary = Game.aiSeatSouth;
-                            quaternary = Game.aiSeatWest;
+                            primary = Game.tableInputScene;
+                            secondary = Game.callEffectScene;
+                            tertiary = Game.choiceMenuScreen;
+                            quaternary = Game.actionScene;
                             primary.SetEnabled(true);
                             quaternary.SetEnabled(true);
                             break;
                         case ExitCode.ScriptSecond:
-                            primary = Game.gameScenes.Slots[0];
-                            secondary = Game.gameScenes.Slots[1];
-                            tertiary = Game.gameScenes.Slots[2];
-                            quaternary = Game.gameScenes.MainSlot;
+                            primary = Game.scriptRuntime.Slots[0];
+                            secondary = Game.scriptRuntime.Slots[1];
+                            tertiary = Game.scriptRuntime.Slots[2];
+                            quaternary = Game.scriptRuntime.MainSlot;
                             quaternary.SetEnabled(true);
                             break;
                         case ExitCode.ScriptThird:
-                            primary = Game.gameScenes.Slots[0];
-                            secondary = Game.gameScenes.Slots[1];
-                            tertiary = Game.gameScenes.Slots[2];
-                            quaternary = Game.gameScenes.MainSlot;
+                            primary = Game.scriptRuntime.Slots[0];
+                            secondary = Game.scriptRuntime.Slots[1];
+                            tertiary = Game.scriptRuntime.Slots[2];
+                            quaternary = Game.scriptRuntime.MainSlot;
                             quaternary.SetEnabled(true);
                             break;
                         case ExitCode.ScriptFourth:
-                            primary = Game.gameScenes.Slots[0];
-                            secondary = Game.gameScenes.Slots[1];
-                            tertiary = Game.gameScenes.Slots[2];
-                            quaternary = Game.gameScenes.MainSlot;
+                            primary = Game.scriptRuntime.Slots[0];
+                            secondary = Game.scriptRuntime.Slots[1];
+                            tertiary = Game.scriptRuntime.Slots[2];
+                            quaternary = Game.scriptRuntime.MainSlot;
                             quaternary.SetEnabled(true);
                             break;
                         case ExitCode.GameOver:
@@ -625,7 +625,7 @@ namespace Mahjong
                 Game.mouse.Clicked = false;
                 Game.directDevice.BeginFrame(System.Drawing.Color.Green);
                 Game.directDevice.SetCamera(cameraPosition, cameraTarget);
-                if ((Game.viewController.HideTable == false) || (ReferenceEquals(primary, Game.humanSeat) == false)) {
+                if ((Game.viewController.HideTable == false) || (ReferenceEquals(primary, Game.tableInputScene) == false)) {
                     if (primary != null) {
                         sprite.Begin(SpriteFlags.None);
                         primary.DrawSprites();

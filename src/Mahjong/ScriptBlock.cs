@@ -160,7 +160,7 @@ namespace Mahjong
                 Variable target = this.FindVariable(saved.Name);
                 if ((target == null))
                 {
-                    Game.mainScene.ReportError((saved.Name + "変数がありません"));
+                    Game.scriptRunner.ReportError((saved.Name + "変数がありません"));
                 }
                 else
                 {
@@ -188,7 +188,7 @@ namespace Mahjong
             int index = this.labels.IndexOfKey(label);
             if ((index < 0))
             {
-                Game.mainScene.ReportError("ラベルが有りません");
+                Game.scriptRunner.ReportError("ラベルが有りません");
                 result = -1;
             }
             else
@@ -204,7 +204,7 @@ namespace Mahjong
             int index = this.labels.IndexOfKey(label);
             if ((index < 0))
             {
-                Game.mainScene.ReportError("ラベルが有りません");
+                Game.scriptRunner.ReportError("ラベルが有りません");
             }
             else
             {
@@ -218,7 +218,7 @@ namespace Mahjong
         {
             if ((this.labels.IndexOfKey(label) >= 0))
             {
-                Game.mainScene.ReportError("ラベルが重複");
+                Game.scriptRunner.ReportError("ラベルが重複");
                 return;
             }
             this.labels[label] = this.commands.Count;
@@ -235,7 +235,7 @@ namespace Mahjong
             }
             else
             {
-                Game.mainScene.ReportError("変数名が重複");
+                Game.scriptRunner.ReportError("変数名が重複");
             }
         }
         
@@ -259,10 +259,10 @@ namespace Mahjong
             if ((index < 0))
             {
                 // グローバル変数かを探す
-                Variable var = Game.mainScene.GetGlobalVariable(name);
+                Variable var = Game.scriptRunner.GetGlobalVariable(name);
                 if ((var == null))
                 {
-                    Game.mainScene.ReportError("変数名が有りません");
+                    Game.scriptRunner.ReportError("変数名が有りません");
                 }
                 result = var;
             }

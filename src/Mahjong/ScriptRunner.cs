@@ -268,7 +268,7 @@ namespace Mahjong
             {
                 if ((File.Exists(DebugLog.LocalPath(file)) == false))
                 {
-                    Game.replay.WaitForChoice(MessageLevel.Error, (file + " Fileが見つかりません"));
+                    Game.choiceDialog.WaitForChoice(MessageLevel.Error, (file + " Fileが見つかりません"));
                     return;
                 }
                 // ファイルを開く

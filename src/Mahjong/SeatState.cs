@@ -91,45 +91,45 @@ namespace Mahjong
         {
             try
             {
-                Game.roundState.ShowXMarkers(this.Honba, this.RiichiSticks);
+                Game.tileTable.ShowXMarkers(this.Honba, this.RiichiSticks);
                 int i;
                 int[] array = new int[18];
                 i = 0;
                 while (i < 12)
                 {
-                    array[i] = Game.drawer.PeekAfterWall(i);
+                    array[i] = Game.tileWall.PeekAfterWall(i);
                     i++;
                 }
-                Game.roundState.ArrangeHandRow(Game.drawer.DoraCount, array);
+                Game.tileTable.ArrangeHandRow(Game.tileWall.DoraCount, array);
                 int i2;
-                int num = Game.drawer.DiceTotal % 6;
+                int num = Game.tileWall.DiceTotal % 6;
                 if (num == 0)
                 {
-                    i2 = Game.drawer.StartIndex / 2 * 2 + 15;
+                    i2 = Game.tileWall.StartIndex / 2 * 2 + 15;
                 }
                 else if (num == 1)
                 {
-                    i2 = Game.drawer.StartIndex / 2 * 2 + 15;
+                    i2 = Game.tileWall.StartIndex / 2 * 2 + 15;
                 }
                 else if (num == 2)
                 {
-                    i2 = Game.drawer.StartIndex / 2 * 2 + 13;
+                    i2 = Game.tileWall.StartIndex / 2 * 2 + 13;
                 }
                 else if (num == 3)
                 {
-                    i2 = Game.drawer.StartIndex / 2 * 2 + 13;
+                    i2 = Game.tileWall.StartIndex / 2 * 2 + 13;
                 }
                 else if (num == 4)
                 {
-                    i2 = Game.drawer.StartIndex / 2 * 2 + 11;
+                    i2 = Game.tileWall.StartIndex / 2 * 2 + 11;
                 }
                 else
                 {
-                    i2 = Game.drawer.StartIndex / 2 * 2 + 11;
+                    i2 = Game.tileWall.StartIndex / 2 * 2 + 11;
                 }
-                if (i2 >= Game.drawer.EndIndex)
+                if (i2 >= Game.tileWall.EndIndex)
                 {
-                    i2 = Game.drawer.EndIndex;
+                    i2 = Game.tileWall.EndIndex;
                 }
                 i = 0;
                 if (i2 % 2 == 0)
@@ -139,9 +139,9 @@ namespace Mahjong
                 }
                 while (i < 16)
                 {
-                    if (i2 - i <= Game.drawer.EndIndex)
+                    if (i2 - i <= Game.tileWall.EndIndex)
                     {
-                        array[i] = Game.drawer.Tiles[i2 - i];
+                        array[i] = Game.tileWall.Tiles[i2 - i];
                     }
                     else
                     {
@@ -149,7 +149,7 @@ namespace Mahjong
                     }
                     i++;
                 }
-                Game.roundState.ArrangeDiscardRow(true, array);
+                Game.tileTable.ArrangeDiscardRow(true, array);
             }
             catch (System.Exception exception)
             {
@@ -308,8 +308,8 @@ namespace Mahjong
             this.points = tu.Scores[0];
             this.threshold = toukei;
             this.rank = tu.DealIndex;
-            this.seatScore = Game.tileDrawer.gaps[this.rank];
-            this.seatLimit = Game.tileDrawer.gapRowA[this.rank];
+            this.seatScore = Game.rankTable.gaps[this.rank];
+            this.seatLimit = Game.rankTable.gapRowA[this.rank];
         }
         /**
          * 鳴いた牌をクリア
@@ -326,7 +326,7 @@ namespace Mahjong
             int limit = FoldDecider.foldLimits[(int)this.stage, this.rank, (int)this.role];
             if (this.rank > 0)
             {
-                int rankLimit = Game.tileDrawer.gapRowA[this.rank];
+                int rankLimit = Game.rankTable.gapRowA[this.rank];
                 if (this.stage != DealStage.Last)
                 {
                     if (rankLimit > limit)
@@ -348,9 +348,9 @@ namespace Mahjong
                 return true;
             }
             bool flag = false;
-            if (Game.dealer.PendingDeposits > 0)
+            if (Game.gameTable.PendingDeposits > 0)
             {
-                int num = Game.drawer.GetRemainingCount();
+                int num = Game.tileWall.GetRemainingCount();
                 if (this.rank == 0 && this.points >= this.threshold)
                 {
                     if (Game.isTsumo)
@@ -403,7 +403,7 @@ namespace Mahjong
                         }
                         flag = true;
                     }
-                    if (this.rank == 0 && RIP >= 3900 && Game.tileDrawer.gaps[1] <= 2000)
+                    if (this.rank == 0 && RIP >= 3900 && Game.rankTable.gaps[1] <= 2000)
                     {
                         flag = false;
                     }
@@ -672,8 +672,8 @@ namespace Mahjong
     {
         public int Compare(object a, object b)
         {
-            FogSource tu = Game.dealer.GetPlayers()[(int)a];
-            FogSource tu2 = Game.dealer.GetPlayers()[(int)b];
+            FogSource tu = Game.gameTable.GetPlayers()[(int)a];
+            FogSource tu2 = Game.gameTable.GetPlayers()[(int)b];
             if (tu.Scores[0] < tu2.Scores[0])
             {
                 return 1;
@@ -684,8 +684,8 @@ namespace Mahjong
             }
             int tNum = tu.Seat;
             int tNum2 = tu2.Seat;
-            int tTurn = Game.dealer.GetDealerSeatOffset(tNum);
-            int tTurn2 = Game.dealer.GetDealerSeatOffset(tNum2);
+            int tTurn = Game.gameTable.GetDealerSeatOffset(tNum);
+            int tTurn2 = Game.gameTable.GetDealerSeatOffset(tNum2);
             if (tTurn > tTurn2)
             {
                 return 1;

@@ -17,9 +17,9 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
-			Game.gameScenes.Slots[layerNo].HideBanner(bannerNo);
+			Game.scriptRuntime.Slots[layerNo].HideBanner(bannerNo);
 
 			return CommandResult.Continue;
 		}

@@ -25,9 +25,9 @@ namespace Mahjong
 
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 
-			Game.gameScenes.SetSpeaker(speakerName );
+			Game.scriptRuntime.SetSpeaker(speakerName );
 
 			return CommandResult.Continue;
 		}

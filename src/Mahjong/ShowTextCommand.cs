@@ -24,24 +24,24 @@ namespace Mahjong {
             choiceTargets[index] = target ;
         }
         public override CommandResult Execute () {
-            Game.mainScene.LineNumber = this.lineNumber ;
-            savedLineCount = Game.gameScenes.GetVisibleLines() ;
-            Game.gameScenes.SetVisibleLines( 3 ) ;
+            Game.scriptRunner.LineNumber = this.lineNumber ;
+            savedLineCount = Game.scriptRuntime.GetVisibleLines() ;
+            Game.scriptRuntime.SetVisibleLines( 3 ) ;
 
-            Game.gameScenes.MainSlot.ResetItemStates() ;
+            Game.scriptRuntime.MainSlot.ResetItemStates() ;
             for ( int i = 0; i < 5; i++ ) {
                 if ( choiceLabels[i] != null ) {
-                    Game.gameScenes.MainSlot.SetItemLabel( i, choiceLabels[i] ) ;
+                    Game.scriptRuntime.MainSlot.SetItemLabel( i, choiceLabels[i] ) ;
                 }
             }
-            Game.mainScene.SetMenu( this ) ;
+            Game.scriptRunner.SetMenu( this ) ;
 
-            Game.gameScenes.SetMessageLines( messageLines ) ;
-            Game.gameScenes.MainSlot.ApplyItemVisibility( true ) ;
+            Game.scriptRuntime.SetMessageLines( messageLines ) ;
+            Game.scriptRuntime.MainSlot.ApplyItemVisibility( true ) ;
             return CommandResult.Wait ;
         }
         public void SelectItem ( int index ) {
-            Game.gameScenes.SetVisibleLines( savedLineCount ) ;
+            Game.scriptRuntime.SetVisibleLines( savedLineCount ) ;
             SceneCommand.currentBlock.JumpToLabel(choiceTargets[index]) ;
         }
         public string GetTypeName () {

@@ -61,62 +61,62 @@ namespace Mahjong
 
         public override void Subtract(Variable other)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Subtract(int value)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Subtract(string value)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Multiply(Variable other)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Multiply(int value)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Multiply(string value)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Divide(Variable other)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Divide(int value)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Divide(string value)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Modulo(Variable other)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Modulo(int value)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override void Modulo(string value)
         {
-            Game.mainScene.ReportError("文字列変数に計算式が間違い");
+            Game.scriptRunner.ReportError("文字列変数に計算式が間違い");
         }
 
         public override string GetDisplayText()

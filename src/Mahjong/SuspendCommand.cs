@@ -8,7 +8,7 @@ namespace Mahjong
 		}
 		override public CommandResult Execute()
 		{
-			Game.mainScene.LineNumber = lineNumber;
+			Game.scriptRunner.LineNumber = lineNumber;
 			Game.audio.StopPlayback();
 			
 			return CommandResult.Continue;

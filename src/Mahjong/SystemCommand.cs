@@ -47,9 +47,9 @@ namespace Mahjong
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.lineNumber;
-            Game.gameScenes.GetVisibleLines();
-            Game.gameScenes.SetMessageLines(this.lines);
+            Game.scriptRunner.LineNumber = this.lineNumber;
+            Game.scriptRuntime.GetVisibleLines();
+            Game.scriptRuntime.SetMessageLines(this.lines);
             return CommandResult.Wait;
         }
 

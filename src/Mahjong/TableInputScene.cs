@@ -484,9 +484,9 @@ namespace Mahjong
                 this.pictures.ClearAll();
                 this.tooltips.ClearAll();
                 this.labels.ClearAll();
-                Game.roundState.ResetAllTiles();
-                Game.roundState.ResetSideModes();
-                Game.dealer.ResetPlayerTurns();
+                Game.tileTable.ResetAllTiles();
+                Game.tileTable.ResetSideModes();
+                Game.gameTable.ResetPlayerTurns();
                 this.tooltips.Add(this.tileLayer);
                 this.tooltips.Add(this.tileInfoLabel);
                 this.abilityActive = false;
@@ -534,11 +534,11 @@ namespace Mahjong
             System.Drawing.Point point = Game.mouse.GetPosition();
             if (this.hitAreas[0, 0] > point.X || this.hitAreas[0, 2] < point.X || this.hitAreas[0, 1] > point.Y || this.hitAreas[0, 3] < point.Y)
             {
-                Game.humanSeat.tileLayer.Highlight(0);
-                Game.humanSeat.tileInfoLabel.SetTile(0);
+                Game.tableInputScene.tileLayer.Highlight(0);
+                Game.tableInputScene.tileInfoLabel.SetTile(0);
             }
             if (this.abilityActive)            {
-                int step = Game.messages.LuckBonus;
+                int step = Game.abilities.LuckBonus;
                 this.abilitySprite.location.Y = TableInputScene.abilityOffsets[step];
                 if (step <= 0)
                 {
@@ -591,7 +591,7 @@ namespace Mahjong
             {
                 if (placement.X <= this.hitAreas[0, 2] && placement.X >= this.hitAreas[0, 0] && placement.Y <= this.hitAreas[0, 3] && placement.Y >= this.hitAreas[0, 1])
                 {
-                    int tile = Game.roundState.GetTileValueAt(placement.X, placement.Y);
+                    int tile = Game.tileTable.GetTileValueAt(placement.X, placement.Y);
                     if (tile != 0)
                     {
                         Game.viewController.PostTile(tile);
@@ -608,76 +608,76 @@ namespace Mahjong
                     if (placement.X <= this.hitAreas[1, 2] && placement.X >= this.hitAreas[1, 0] && placement.Y <= this.hitAreas[1, 3] && placement.Y >= this.hitAreas[1, 1])
                     {
                         Game.logger.LogDetail("右手牌 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.SeatTileModes[1] == DrawMode.FaceUp)
+                        if (Game.tileTable.SeatTileModes[1] == DrawMode.FaceUp)
                         {
-                            Game.roundState.SeatTileModes[1] = DrawMode.Normal;
+                            Game.tileTable.SeatTileModes[1] = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.SeatTileModes[1] = DrawMode.FaceUp;
+                            Game.tileTable.SeatTileModes[1] = DrawMode.FaceUp;
                         }
                         int[] ma = new int[15];
-                        Game.roundState.ShowRightScores(ma, 0);
+                        Game.tileTable.ShowRightScores(ma, 0);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[2, 2] && placement.X >= this.hitAreas[2, 0] && placement.Y <= this.hitAreas[2, 3] && placement.Y >= this.hitAreas[2, 1])
                     {
                         Game.logger.LogDetail("上手牌 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.SeatTileModes[2] == DrawMode.FaceUp)
+                        if (Game.tileTable.SeatTileModes[2] == DrawMode.FaceUp)
                         {
-                            Game.roundState.SeatTileModes[2] = DrawMode.Normal;
+                            Game.tileTable.SeatTileModes[2] = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.SeatTileModes[2] = DrawMode.FaceUp;
+                            Game.tileTable.SeatTileModes[2] = DrawMode.FaceUp;
                         }
                         int[] mb = new int[15];
-                        Game.roundState.ShowBottomScores(mb, 0);
+                        Game.tileTable.ShowBottomScores(mb, 0);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[3, 2] && placement.X >= this.hitAreas[3, 0] && placement.Y <= this.hitAreas[3, 3] && placement.Y >= this.hitAreas[3, 1])
                     {
                         Game.logger.LogDetail("左手牌 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.SeatTileModes[3] == DrawMode.FaceUp)
+                        if (Game.tileTable.SeatTileModes[3] == DrawMode.FaceUp)
                         {
-                            Game.roundState.SeatTileModes[3] = DrawMode.Normal;
+                            Game.tileTable.SeatTileModes[3] = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.SeatTileModes[3] = DrawMode.FaceUp;
+                            Game.tileTable.SeatTileModes[3] = DrawMode.FaceUp;
                         }
                         int[] mc = new int[15];
-                        Game.roundState.ShowLeftScores(mc, 0);
+                        Game.tileTable.ShowLeftScores(mc, 0);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[4, 2] && placement.X >= this.hitAreas[4, 0] && placement.Y <= this.hitAreas[4, 3] && placement.Y >= this.hitAreas[4, 1])
                     {
                         Game.logger.LogDetail("ドラ山 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.MainTileMode == DrawMode.FaceUp)
+                        if (Game.tileTable.MainTileMode == DrawMode.FaceUp)
                         {
-                            Game.roundState.MainTileMode = DrawMode.Normal;
+                            Game.tileTable.MainTileMode = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.MainTileMode = DrawMode.FaceUp;
+                            Game.tileTable.MainTileMode = DrawMode.FaceUp;
                         }
                         int[] md = new int[18];
-                        Game.roundState.ArrangeHandRow(0, md);
+                        Game.tileTable.ArrangeHandRow(0, md);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[5, 2] && placement.X >= this.hitAreas[5, 0] && placement.Y <= this.hitAreas[5, 3] && placement.Y >= this.hitAreas[5, 1])
                     {
                         Game.logger.LogDetail("AI_山牌 Down X=" + placement.X + " Y=" + placement.Y);
-                        if (Game.roundState.SideTileMode == DrawMode.FaceUp)
+                        if (Game.tileTable.SideTileMode == DrawMode.FaceUp)
                         {
-                            Game.roundState.SideTileMode = DrawMode.Normal;
+                            Game.tileTable.SideTileMode = DrawMode.Normal;
                         }
                         else
                         {
-                            Game.roundState.SideTileMode = DrawMode.FaceUp;
+                            Game.tileTable.SideTileMode = DrawMode.FaceUp;
                         }
                         int[] me = new int[18];
-                        Game.roundState.ArrangeDiscardRow(false, me);
+                        Game.tileTable.ArrangeDiscardRow(false, me);
                         Game.mouse.ClearClick();
                     }
                     else

@@ -30,7 +30,7 @@ namespace Mahjong
 					Game.viewController.ClearBgmRequest();
 				}
 				Game.viewController.HideTable = false;
-				Game.dealer.InitializePlayers();
+				Game.gameTable.InitializePlayers();
 				this.InitTeam();
 				while (this.stage <= LastStage)
 				{
@@ -39,35 +39,35 @@ namespace Mahjong
 						break;
 					}
 					int member = (this.stage - 1) % MemberCount;
-					Game.tileWall.SelectedIndex = this.stage;
+					Game.saveFile.SelectedIndex = this.stage;
 					Game.viewController.teamStage = this.stage;
 					for (int slot = 0; slot < TeamCount; slot++)
 					{
-						this.schools[slot] = Game.tileWall.GetSlotInfo(this.stage, slot);
-						this.startPoints[slot] = Game.tileWall.GetCount(slot);
+						this.schools[slot] = Game.saveFile.GetSlotInfo(this.stage, slot);
+						this.startPoints[slot] = Game.saveFile.GetCount(slot);
 					}
-					Game.dealer.ApplyPlayerAction(this.schools[0], Game.config.GetById(this.order[member]), Game.pool1, 0);
-					Game.dealer.ApplyPlayerAction(this.schools[1], this.schools[1].GetMember(member), Game.pool2, 1);
-					Game.dealer.ApplyPlayerAction(this.schools[2], this.schools[2].GetMember(member), Game.pool3, 2);
-					Game.dealer.ApplyPlayerAction(this.schools[3], this.schools[3].GetMember(member), Game.pool4, 3);
+					Game.gameTable.ApplyPlayerAction(this.schools[0], Game.config.GetById(this.order[member]), Game.pool1, 0);
+					Game.gameTable.ApplyPlayerAction(this.schools[1], this.schools[1].GetMember(member), Game.pool2, 1);
+					Game.gameTable.ApplyPlayerAction(this.schools[2], this.schools[2].GetMember(member), Game.pool3, 2);
+					Game.gameTable.ApplyPlayerAction(this.schools[3], this.schools[3].GetMember(member), Game.pool4, 3);
 					for (int seat = 0; seat < TeamCount; seat++)
 					{
-						Game.dealer.SetPlayerSeatValue(seat, this.startPoints[seat]);
+						Game.gameTable.SetPlayerSeatValue(seat, this.startPoints[seat]);
 					}
-					Game.dealer.FirstSeat = 0;
-					Game.humanSeat.OnUnload();
-					Game.aiSeatEast.OnUnload();
-					Game.aiSeatSouth.OnUnload();
-					Game.aiSeatWest.OnUnload();
+					Game.gameTable.FirstSeat = 0;
+					Game.tableInputScene.OnUnload();
+					Game.callEffectScene.OnUnload();
+					Game.choiceMenuScreen.OnUnload();
+					Game.actionScene.OnUnload();
 					if (member == 0)
 					{
-						Game.aiSeatWest.SetButtonMask(129);
+						Game.actionScene.SetButtonMask(129);
 						this.DecideSeats();
 					}
 					this.DecideDealer();
-					Game.dealer.ResetCounters();
+					Game.gameTable.ResetCounters();
 					GameData.OpCode result = this.PlayGame(member);
-					Game.dealer.ResetHandViews();
+					Game.gameTable.ResetHandViews();
 					if (Game.viewController.IsClosing())
 					{
 						break;
@@ -82,7 +82,7 @@ namespace Mahjong
 						// 持ち点を戻してやり直し
 						for (int slot = 0; slot < TeamCount; slot++)
 						{
-							Game.tileWall.SetCount(slot, this.startPoints[slot]);
+							Game.saveFile.SetCount(slot, this.startPoints[slot]);
 						}
 					}
 					else if (member == MemberCount - 1 && !this.EndMatch())
@@ -115,9 +115,9 @@ namespace Mahjong
 			for (int i = 0; i < MemberCount; i++)
 			{
 				this.order[i] = Game.viewController.members[i];
-				Game.tileWall.SetStatus(i, this.order[i]);
+				Game.saveFile.SetStatus(i, this.order[i]);
 			}
-			Game.tileWall.CurrentStage = Game.viewController.GetDifficulty();
+			Game.saveFile.CurrentStage = Game.viewController.GetDifficulty();
 			// 各試合の対戦校を決める
 			for (int match = 0; match < 3; match++)
 			{
@@ -125,14 +125,14 @@ namespace Mahjong
 				int skip = Game.random.Next(0, TeamCount);
 				int count = 0;
 				int slot = 1;
-				Game.tileWall.SetSlot(match * MemberCount + 1, 0, this.team);
+				Game.saveFile.SetSlot(match * MemberCount + 1, 0, this.team);
 				for (TileCodes.TeamId other = TileCodes.TeamId.Team0; other <= TileCodes.TeamId.Team4; other++)
 				{
 					if (other != this.team)
 					{
 						if (count != skip)
 						{
-							Game.tileWall.SetSlot(match * MemberCount + 1, slot, other);
+							Game.saveFile.SetSlot(match * MemberCount + 1, slot, other);
 							slot++;
 						}
 						count++;
@@ -141,20 +141,20 @@ namespace Mahjong
 			}
 			for (int slot = 0; slot < TeamCount; slot++)
 			{
-				Game.tileWall.SetCount(slot, StartPoints);
+				Game.saveFile.SetCount(slot, StartPoints);
 			}
 			this.stage = 1;
 		}
 
-		/// <summary>セーブデータ（Game.tileWall）から続ける</summary>
+		/// <summary>セーブデータ（Game.saveFile）から続ける</summary>
 		private void LoadTeam()
 		{
-			this.stage = Game.tileWall.SelectedIndex;
-			Game.viewController.SetDifficulty(Game.tileWall.CurrentStage);
-			this.team = Game.tileWall.GetSlot(this.stage, 0);
+			this.stage = Game.saveFile.SelectedIndex;
+			Game.viewController.SetDifficulty(Game.saveFile.CurrentStage);
+			this.team = Game.saveFile.GetSlot(this.stage, 0);
 			for (int i = 0; i < MemberCount; i++)
 			{
-				this.order[i] = Game.tileWall.GetStatus(i);
+				this.order[i] = Game.saveFile.GetStatus(i);
 			}
 			Game.viewController.SetTeam(this.team, this.order);
 			if ((this.stage - 1) % MemberCount == 0)
@@ -162,7 +162,7 @@ namespace Mahjong
 				// 試合の始めは持ち点を戻す
 				for (int slot = 0; slot < TeamCount; slot++)
 				{
-					Game.tileWall.SetCount(slot, StartPoints);
+					Game.saveFile.SetCount(slot, StartPoints);
 				}
 			}
 		}
@@ -173,41 +173,41 @@ namespace Mahjong
 			GameData.OpCode result;
 			try
 			{
-				Game.dealer.ResetForNewGame();
+				Game.gameTable.ResetForNewGame();
 				string caption = matchNames[(this.stage - 1) / MemberCount] + " " + memberNames[member] + "戦";
 				this.titleText = "【　団体戦　" + caption + " ";
-				Game.aiSeatSouth.SetPrefix(this.titleText);
-				Game.aiSeatWest.RefreshAbilityPanel(caption);
-				result = Game.aiSeatSouth.ShowMessage("開始　】");
-				Game.dealer.IsTestPending = true;
-				while (Game.dealer.IsTestPending && !Game.viewController.IsClosing())
+				Game.choiceMenuScreen.SetPrefix(this.titleText);
+				Game.actionScene.RefreshAbilityPanel(caption);
+				result = Game.choiceMenuScreen.ShowMessage("開始　】");
+				Game.gameTable.IsTestPending = true;
+				while (Game.gameTable.IsTestPending && !Game.viewController.IsClosing())
 				{
-					Game.humanSeat.OnUnload();
-					Game.aiSeatEast.OnUnload();
-					Game.aiSeatSouth.OnUnload();
-					Game.aiSeatWest.OnUnload();
-					Game.dealer.RunRound(EndRule.HalfGame);
+					Game.tableInputScene.OnUnload();
+					Game.callEffectScene.OnUnload();
+					Game.choiceMenuScreen.OnUnload();
+					Game.actionScene.OnUnload();
+					Game.gameTable.RunRound(EndRule.HalfGame);
 				}
 				if (!Game.viewController.IsClosing())
 				{
 					// 高校の持ち点を記録する
 					for (int rank = 0; rank < TeamCount; rank++)
 					{
-						TileCodes.TeamId school = Game.aiSeatWest.GetRankTeam(rank);
+						TileCodes.TeamId school = Game.actionScene.GetRankTeam(rank);
 						for (int slot = 0; slot < TeamCount; slot++)
 						{
 							if (this.schools[slot].School == school)
 							{
-								Game.tileWall.SetCount(slot, Game.aiSeatWest.GetRankScore(rank));
+								Game.saveFile.SetCount(slot, Game.actionScene.GetRankScore(rank));
 							}
 						}
 					}
-					Game.tileWall.SelectedIndex = this.stage + 1;
-					Game.aiSeatWest.RefreshRankings();
-					Game.aiSeatSouth.SetPrefix(this.titleText);
-					result = Game.aiSeatSouth.ShowItemChoice("", this.stage);
+					Game.saveFile.SelectedIndex = this.stage + 1;
+					Game.actionScene.RefreshRankings();
+					Game.choiceMenuScreen.SetPrefix(this.titleText);
+					result = Game.choiceMenuScreen.ShowItemChoice("", this.stage);
 				}
-				Game.dealer.AccumulateRiichiAndCount();
+				Game.gameTable.AccumulateRiichiAndCount();
 			}
 			catch (Exception ex)
 			{
@@ -224,26 +224,26 @@ namespace Mahjong
 			int top = 0;
 			for (int slot = 1; slot < TeamCount; slot++)
 			{
-				if (Game.tileWall.GetCount(slot) > Game.tileWall.GetCount(top))
+				if (Game.saveFile.GetCount(slot) > Game.saveFile.GetCount(top))
 				{
 					top = slot;
 				}
 			}
 			if (top != 0)
 			{
-				Game.aiSeatSouth.ShowMessage("敗退　】");
+				Game.choiceMenuScreen.ShowMessage("敗退　】");
 				return false;
 			}
 			if (this.stage >= LastStage)
 			{
 				Game.saveData.AddWin(this.team);
 				Game.saveData.Save();
-				Game.aiSeatSouth.ShowMessage("優勝　】");
+				Game.choiceMenuScreen.ShowMessage("優勝　】");
 				return false;
 			}
 			for (int slot = 0; slot < TeamCount; slot++)
 			{
-				Game.tileWall.SetCount(slot, StartPoints);
+				Game.saveFile.SetCount(slot, StartPoints);
 			}
 			return true;
 		}

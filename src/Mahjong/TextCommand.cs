@@ -38,7 +38,7 @@ namespace Mahjong
 
         public override CommandResult Execute()
         {
-            Game.mainScene.LineNumber = this.lineNumber;
+            Game.scriptRunner.LineNumber = this.lineNumber;
             string text = "";
             for (int i = 0; i < this.count; i++)
             {

@@ -107,7 +107,7 @@ namespace Mahjong
 			bool folding = this.fold.ShouldFold(this.EstimateValue());
 
 			// 向聴数の悪くならない槓
-			if (!folding && (Game.drawer.GetRemainingCount() > 0))
+			if (!folding && (Game.tileWall.GetRemainingCount() > 0))
 			{
 				for (int k = 1; k < 47; k++)
 				{
@@ -167,7 +167,7 @@ namespace Mahjong
 				return MahjongCore.CallState.Ron;
 			}
 
-			if ((this.riichiState != MahjongCore.CallState2.None) || (Game.drawer.GetRemainingCount() <= 0) || this.fold.Folded)
+			if ((this.riichiState != MahjongCore.CallState2.None) || (Game.tileWall.GetRemainingCount() <= 0) || this.fold.Folded)
 			{
 				return MahjongCore.CallState.Pass;
 			}
@@ -311,9 +311,9 @@ namespace Mahjong
 				{
 					value += 1000;
 				}
-				for (int d = 0; d < Game.drawer.DoraCount; d++)
+				for (int d = 0; d < Game.tileWall.DoraCount; d++)
 				{
-					if (TileTables.TileUtil.Normalize(t) == Game.drawer.DoraTiles[d])
+					if (TileTables.TileUtil.Normalize(t) == Game.tileWall.DoraTiles[d])
 					{
 						value += 1000;
 					}

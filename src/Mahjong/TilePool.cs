@@ -77,7 +77,7 @@ namespace Mahjong
 		/// </summary>
 		public virtual void Think()
 		{
-			this.table = Game.dealer;
+			this.table = Game.gameTable;
 			this.drawnTile = 0;
 		}
 
@@ -86,7 +86,7 @@ namespace Mahjong
 		/// </summary>
 		public void StartRound(FogSource seatPlayer)
 		{
-			this.OnEnter(Game.dealer, seatPlayer);
+			this.OnEnter(Game.gameTable, seatPlayer);
 		}
 
 		/// <summary>

@@ -220,8 +220,8 @@ namespace Mahjong
                     {
                         hovered = true;
                         position.Y = (position.Y - 10);
-                        Game.humanSeat.tileLayer.Highlight(this.flags);
-                        Game.humanSeat.tileInfoLabel.SetTile(this.flags);
+                        Game.tableInputScene.tileLayer.Highlight(this.flags);
+                        Game.tableInputScene.tileInfoLabel.SetTile(this.flags);
                     }
                 }
                 if (((this.flags & 512) 

@@ -161,13 +161,13 @@ namespace Mahjong
 			{
 				int i;
 
-				Game.dealer.GetMainTable();
-				FogSource[] players = Game.dealer.GetPlayers();
+				Game.gameTable.GetMainTable();
+				FogSource[] players = Game.gameTable.GetPlayers();
 
 				//案内文字を表示
-				Game.humanSeat.labels.Remove(this.infoLabel);
+				Game.tableInputScene.labels.Remove(this.infoLabel);
 				this.infoLabel.SetText(TextStyle.Title, "風牌で席を決めをします");
-				Game.humanSeat.labels.Add(this.infoLabel);
+				Game.tableInputScene.labels.Add(this.infoLabel);
 
 				//風牌を裏向きで並べる
 				TileSprite[] windTiles = new TileSprite[4];
@@ -177,7 +177,7 @@ namespace Mahjong
 					windTiles[i].SetTile(tileNumbers[i], DrawMode.FaceDown);
 					windTiles[i].location.X = this.windTileStart[i, 0];
 					windTiles[i].location.Y = this.windTileStart[i, 1] + -10;
-					Game.humanSeat.pictures.Add(windTiles[i]);
+					Game.tableInputScene.pictures.Add(windTiles[i]);
 				}
 
 				FrameWait.WaitFrames(500);
@@ -194,23 +194,23 @@ namespace Mahjong
 				
 				//風牌を表にする
 				for(i=0; i<4; i++){
-					Game.humanSeat.pictures.Remove(windTiles[i]);
+					Game.tableInputScene.pictures.Remove(windTiles[i]);
 					windTiles[i].SetTile(tileNumbers[i], DrawMode.FaceUp);
 					windTiles[i].location.X = this.seatPositions[seatOrder[i], 0];
 					windTiles[i].location.Y = this.seatPositions[seatOrder[i], 1];
-					Game.humanSeat.pictures.Add(windTiles[i]);
+					Game.tableInputScene.pictures.Add(windTiles[i]);
 				}
 				
-				Game.roundState.UpdateSeatDisplay();
+				Game.tileTable.UpdateSeatDisplay();
 				
 				//プレイヤー全員に通知
-				Game.dealer.ResetPlayerTurns();
+				Game.gameTable.ResetPlayerTurns();
 				
 				FrameWait.WaitFrames(500);
 
 				//全部の牌を削除する
 				for(i=0; i<4; i++){
-					Game.humanSeat.pictures.Remove(windTiles[i]);
+					Game.tableInputScene.pictures.Remove(windTiles[i]);
 				}
 
 				System.Drawing.Point[] marker1Positions = new System.Drawing.Point[4];
@@ -245,7 +245,7 @@ namespace Mahjong
 				FrameWait.WaitFrames(700);
 
 				//案内文字を消す
-				Game.humanSeat.labels.Remove(this.infoLabel);
+				Game.tableInputScene.labels.Remove(this.infoLabel);
 			}
 			catch(Exception ex){
 				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -260,43 +260,43 @@ namespace Mahjong
 			try
 			{
 				//仮起家決め
-				Game.humanSeat.labels.Remove(this.infoLabel);
+				Game.tableInputScene.labels.Remove(this.infoLabel);
 				this.infoLabel.SetText(TextStyle.Title, "----仮親決め----");
-				Game.humanSeat.labels.Add(this.infoLabel);
+				Game.tableInputScene.labels.Add(this.infoLabel);
 				int i = Game.random.Next(1, 7);
 				int j = Game.random.Next(1, 7);
-				Game.roundState.ShowDiceRolls(i, j, 2f);
+				Game.tileTable.ShowDiceRolls(i, j, 2f);
 				FrameWait.WaitFrames(600);
 				
-				Game.dealer.SetFirstSeat((Game.dealer.FirstSeat + i + j - 1) % 4);
+				Game.gameTable.SetFirstSeat((Game.gameTable.FirstSeat + i + j - 1) % 4);
 				this.UpdateSeatDisplay();
-				Game.dealer.ResetPlayerTurns();
+				Game.gameTable.ResetPlayerTurns();
 
-				Game.humanSeat.labels.Remove(this.infoLabel);
+				Game.tableInputScene.labels.Remove(this.infoLabel);
 				FrameWait.WaitFrames(400);
 
 				//親決め
-				Game.humanSeat.labels.Remove(this.infoLabel);
+				Game.tableInputScene.labels.Remove(this.infoLabel);
 				this.infoLabel.SetText(TextStyle.Title, "-----親決め----");
-				Game.humanSeat.labels.Add(this.infoLabel);
+				Game.tableInputScene.labels.Add(this.infoLabel);
 				i = Game.random.Next(1, 7);
 				j = Game.random.Next(1, 7);
-				Game.roundState.ShowDiceRolls(i, j, 2f);
+				Game.tileTable.ShowDiceRolls(i, j, 2f);
 				FrameWait.WaitFrames(600);
 				
-				Game.dealer.SetFirstSeat((Game.dealer.FirstSeat + i + j - 1) % 4);
-				Game.dealer.SetDealer(Game.dealer.FirstSeat);
+				Game.gameTable.SetFirstSeat((Game.gameTable.FirstSeat + i + j - 1) % 4);
+				Game.gameTable.SetDealer(Game.gameTable.FirstSeat);
 				this.UpdateSeatDisplay();
 
-				Game.dealer.ResetPlayerTurns();
+				Game.gameTable.ResetPlayerTurns();
 
-				Game.humanSeat.labels.Remove(this.infoLabel);
+				Game.tableInputScene.labels.Remove(this.infoLabel);
 				FrameWait.WaitFrames(400);
 
 				//ダイスを削除
-				Game.humanSeat.pictures.Remove(this.die1);
-				Game.humanSeat.pictures.Remove(this.die2);
-				Game.humanSeat.labels.Remove(this.infoLabel);
+				Game.tableInputScene.pictures.Remove(this.die1);
+				Game.tableInputScene.pictures.Remove(this.die2);
+				Game.tableInputScene.labels.Remove(this.infoLabel);
 			}
 			catch(Exception ex){
 				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -313,15 +313,15 @@ namespace Mahjong
 			try
 			{
 				//割れ目を決める
-				Game.humanSeat.labels.Remove(this.infoLabel);
+				Game.tableInputScene.labels.Remove(this.infoLabel);
 				this.infoLabel.SetText(TextStyle.Title, "----割れ目を決める----");
-				Game.humanSeat.labels.Add(this.infoLabel);
-				Game.roundState.ShowDiceRolls(value1, value2, 2f);
+				Game.tableInputScene.labels.Add(this.infoLabel);
+				Game.tileTable.ShowDiceRolls(value1, value2, 2f);
 				FrameWait.WaitFrames(210);
 
-				Game.humanSeat.pictures.Remove(this.die1);
-				Game.humanSeat.pictures.Remove(this.die2);
-				Game.humanSeat.labels.Remove(this.infoLabel);
+				Game.tableInputScene.pictures.Remove(this.die1);
+				Game.tableInputScene.pictures.Remove(this.die2);
+				Game.tableInputScene.labels.Remove(this.infoLabel);
 			}
 			catch(Exception ex){
 				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -338,13 +338,13 @@ namespace Mahjong
 		public void ShowDiceRolls(int value1, int value2, float speed){
 			try
 			{
-				Game.humanSeat.pictures.Remove(this.die1);
+				Game.tableInputScene.pictures.Remove(this.die1);
 				this.die1.Roll(value1, speed);
-				Game.humanSeat.pictures.Add(this.die1);
+				Game.tableInputScene.pictures.Add(this.die1);
 				
-				Game.humanSeat.pictures.Remove(this.die2);
+				Game.tableInputScene.pictures.Remove(this.die2);
 				this.die2.Roll(value2, speed);
-				Game.humanSeat.pictures.Add(this.die2);
+				Game.tableInputScene.pictures.Add(this.die2);
 			}
 			catch(Exception ex){
 				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -362,32 +362,32 @@ namespace Mahjong
 			{
 				//積み棒の表示
 				if(counterCount>0){
-					Game.humanSeat.labels.Remove(this.counterLabel);
+					Game.tableInputScene.labels.Remove(this.counterLabel);
 					this.counterLabel.SetText(TextStyle.Normal, "Ｘ " + counterCount);
-					Game.humanSeat.labels.Add(this.counterLabel);
+					Game.tableInputScene.labels.Add(this.counterLabel);
 
-					Game.humanSeat.pictures.Remove(this.counterStick);
+					Game.tableInputScene.pictures.Remove(this.counterStick);
 					counterStick.Show();
-					Game.humanSeat.pictures.Add(this.counterStick);
+					Game.tableInputScene.pictures.Add(this.counterStick);
 				}
 				else{
-					Game.humanSeat.labels.Remove(this.counterLabel);
-					Game.humanSeat.pictures.Remove(this.counterStick);
+					Game.tableInputScene.labels.Remove(this.counterLabel);
+					Game.tableInputScene.pictures.Remove(this.counterStick);
 				}
 				
 				//リーチ棒の表示を変える（既存は削除）
 				if(depositCount>0){
-					Game.humanSeat.labels.Remove(this.depositLabel);
+					Game.tableInputScene.labels.Remove(this.depositLabel);
 					this.depositLabel.SetText(TextStyle.Normal, "Ｘ " + depositCount);
-					Game.humanSeat.labels.Add(this.depositLabel);
+					Game.tableInputScene.labels.Add(this.depositLabel);
 					
-					Game.humanSeat.pictures.Remove(this.depositStick);
+					Game.tableInputScene.pictures.Remove(this.depositStick);
 					depositStick.Show();
-					Game.humanSeat.pictures.Add(this.depositStick);
+					Game.tableInputScene.pictures.Add(this.depositStick);
 				}
 				else{
-					Game.humanSeat.labels.Remove(this.depositLabel);
-					Game.humanSeat.pictures.Remove(this.depositStick);
+					Game.tableInputScene.labels.Remove(this.depositLabel);
+					Game.tableInputScene.pictures.Remove(this.depositStick);
 				}
 			}
 			catch(Exception ex){
@@ -416,7 +416,7 @@ namespace Mahjong
 					
 					//前回の牌データを削除
 					for(i=0; i<12; i++){
-						Game.humanSeat.pictures.RemoveAt(14 + i);
+						Game.tableInputScene.pictures.RemoveAt(14 + i);
 					}
 
 					//牌描画クラスに呼び出しを要求
@@ -453,7 +453,7 @@ namespace Mahjong
 								tile.SetTile(this.handRowTiles[i], mode);
 							}
 							tile.location.X += offset;
-							Game.humanSeat.pictures.Add(tile);
+							Game.tableInputScene.pictures.Add(tile);
 							offset -= 3;//立ち牌はくっつけて表示
 						}
 						else{
@@ -495,7 +495,7 @@ namespace Mahjong
 							else if((i<8) && ((4-(i/2)) <= this.handRowRevealCount) && this.reachActive){
 								tile.location.Y+=30;
 							}
-							Game.humanSeat.pictures.Add(tile);
+							Game.tableInputScene.pictures.Add(tile);
 							offset+=(tile.displayArea.Width - 2 + 3);//立ち牌はくっつける
 						}
 					}
@@ -525,11 +525,11 @@ namespace Mahjong
 					}
 					
 					//前回の牌データを削除
-					Game.humanSeat.pictures.Remove(this.reachStick);
+					Game.tableInputScene.pictures.Remove(this.reachStick);
 					reachStick.Show();
-					Game.humanSeat.pictures.Add(this.reachStick);
+					Game.tableInputScene.pictures.Add(this.reachStick);
 					for(i=0; i<16; i++){
-						Game.humanSeat.pictures.RemoveAt(27 + i);
+						Game.tableInputScene.pictures.RemoveAt(27 + i);
 					}
 
 					int offset;
@@ -550,7 +550,7 @@ namespace Mahjong
 									tile.tint = 0xFF80FFFF;
 									tile.location.Y-=7;
 								}
-								Game.humanSeat.pictures.Add(tile);
+								Game.tableInputScene.pictures.Add(tile);
 								offset -= 3;//立ち牌はくっつけて表示
 							}
 							else{
@@ -560,7 +560,7 @@ namespace Mahjong
 								}
 								tile.location.X += offset;
 								tile.location.Y-=3;
-								Game.humanSeat.pictures.Add(tile);
+								Game.tableInputScene.pictures.Add(tile);
 								offset += (tile.displayArea.Width - 2 + 3);//立ち牌はくっつける
 							}
 						}
@@ -578,8 +578,8 @@ namespace Mahjong
 		/// </summary>
 		public void LayoutSeat0Tiles(){
 			try{
-				Game.dealer.GetMainTable();
-				FogSource[] players = Game.dealer.GetPlayers();
+				Game.gameTable.GetMainTable();
+				FogSource[] players = Game.gameTable.GetPlayers();
 
 				int i, tile, value, called;
 				int offset,baseOffset;
@@ -613,7 +613,7 @@ namespace Mahjong
 								sprite.location.Y+=10;
 							}
 							sprite.location.X += offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Width - 2);//立ち牌はくっつける
 						}
 						baseOffset+=-80;//前の面子の分をずらす
@@ -636,7 +636,7 @@ namespace Mahjong
 								sprite.location.Y+=10;
 							}
 							sprite.location.X += offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Width - 2);//立ち牌はくっつける
 						}
 						baseOffset+=-80;//前の面子の分をずらす
@@ -660,7 +660,7 @@ namespace Mahjong
 								sprite.location.Y+=10;
 							}
 							sprite.location.X += offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Width - 2);//立ち牌はくっつける
 						}
 						baseOffset+=-80;//前の面子の分をずらす
@@ -679,7 +679,7 @@ namespace Mahjong
 								sprite.SetTile(value, DrawMode.FaceUp);
 								sprite.location.Y-=13;
 								sprite.location.X += offset + baseOffset;
-								Game.humanSeat.pictures.Add(sprite);
+								Game.tableInputScene.pictures.Add(sprite);
 								
 								sprite = GetFreeTile();
 								tile=players[seat].MeldTiles[i, l];
@@ -688,14 +688,14 @@ namespace Mahjong
 								sprite.SetTile(value, DrawMode.FaceUp);
 								sprite.location.Y+=10;
 								sprite.location.X += offset + baseOffset;
-								Game.humanSeat.pictures.Add(sprite);
+								Game.tableInputScene.pictures.Add(sprite);
 								offset+=(sprite.displayArea.Width - 2);//立ち牌はくっつける
 							}
 							else{
 								value=tile;
 								sprite.SetTile(value, DrawMode.FaceUp);
 								sprite.location.X += offset + baseOffset;
-								Game.humanSeat.pictures.Add(sprite);
+								Game.tableInputScene.pictures.Add(sprite);
 								offset+=(sprite.displayArea.Width - 2);//立ち牌はくっつける
 							}
 						}						
@@ -719,7 +719,7 @@ namespace Mahjong
 							}
 
 							sprite.location.X += offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Width - 2);//立ち牌はくっつける
 						}
 						baseOffset+=-80;//前の面子の分をずらす
@@ -737,8 +737,8 @@ namespace Mahjong
 		/// </summary>
 		public void LayoutSeat1Tiles(){
 			try{
-				Game.dealer.GetMainTable();
-				FogSource[] players = Game.dealer.GetPlayers();
+				Game.gameTable.GetMainTable();
+				FogSource[] players = Game.gameTable.GetPlayers();
 
 				int i, tile, value, called;
 				int offset,baseOffset;
@@ -774,7 +774,7 @@ namespace Mahjong
 							}
 							sprite.location.X += -2;
 							sprite.location.Y += -offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 						}
 						baseOffset+=78;//前の面子の分をずらす
@@ -799,7 +799,7 @@ namespace Mahjong
 							}
 							sprite.location.X += -2;
 							sprite.location.Y += -offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 						}
 						baseOffset+=78;//前の面子の分をずらす
@@ -825,7 +825,7 @@ namespace Mahjong
 							}
 							sprite.location.X += -2;
 							sprite.location.Y += -offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 						}
 						baseOffset+=78;//前の面子の分をずらす
@@ -845,7 +845,7 @@ namespace Mahjong
 								sprite.SetTile(value, DrawMode.FaceUp);
 								sprite.location.X+=6;
 								sprite.location.Y-=(offset)-baseOffset+10;
-								Game.humanSeat.pictures.Add(sprite);
+								Game.tableInputScene.pictures.Add(sprite);
 								
 								upper = GetFreeTile();
 								upper.displayId = id++;
@@ -854,7 +854,7 @@ namespace Mahjong
 								upper.SetTile(value, DrawMode.FaceUp);
 								upper.location.X=sprite.location.X-23;
 								upper.location.Y=sprite.location.Y;
-								Game.humanSeat.pictures.Add(upper);
+								Game.tableInputScene.pictures.Add(upper);
 								offset--;
 								offset+=(sprite.displayArea.Height-3);
 							}
@@ -866,7 +866,7 @@ namespace Mahjong
 								sprite.SetTile(value, DrawMode.FaceUp);
 								sprite.location.X += -2;
 								sprite.location.Y += -offset + baseOffset;
-								Game.humanSeat.pictures.Add(sprite);
+								Game.tableInputScene.pictures.Add(sprite);
 								offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 							}
 						}
@@ -890,7 +890,7 @@ namespace Mahjong
 							}
 							sprite.location.X += -2;
 							sprite.location.Y += -offset + baseOffset; 
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 						}
 						baseOffset+=78;//前の面子の分をずらす
@@ -908,8 +908,8 @@ namespace Mahjong
 		/// </summary>
 		public void LayoutSeat2Tiles(){
 			try{
-				Game.dealer.GetMainTable();
-				FogSource[] players = Game.dealer.GetPlayers();
+				Game.gameTable.GetMainTable();
+				FogSource[] players = Game.gameTable.GetPlayers();
 
 				int i, tile, value, called;
 				int offset,baseOffset;
@@ -942,7 +942,7 @@ namespace Mahjong
 								sprite.location.X-=8;
 							}
 							sprite.location.X += -offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Width - 1);//立ち牌はくっつける
 						}
 						baseOffset+=80;//前の面子の分をずらす
@@ -964,7 +964,7 @@ namespace Mahjong
 								sprite.location.X-=8;
 							}
 							sprite.location.X += -offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Width - 1);//立ち牌はくっつける
 						}
 						baseOffset+=80;//前の面子の分をずらす
@@ -987,7 +987,7 @@ namespace Mahjong
 								sprite.location.X-=8;
 							}
 							sprite.location.X += -offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Width - 2);//立ち牌はくっつける
 						}
 						baseOffset+=80;//前の面子の分をずらす
@@ -1006,7 +1006,7 @@ namespace Mahjong
 								sprite.SetTile(value, DrawMode.FaceUp);
 								sprite.location.X-=8;
 								sprite.location.X += -offset + baseOffset;
-								Game.humanSeat.pictures.Add(sprite);
+								Game.tableInputScene.pictures.Add(sprite);
 								
 								upper = GetFreeTile();
 								upper.displayId = id++;
@@ -1015,7 +1015,7 @@ namespace Mahjong
 								upper.SetTile(value, DrawMode.FaceUp);
 								upper.location.X=sprite.location.X;
 								upper.location.Y=sprite.location.Y + 23;
-								Game.humanSeat.pictures.Add(upper);
+								Game.tableInputScene.pictures.Add(upper);
 								offset+=(sprite.displayArea.Width - 1);
 							}
 							else{
@@ -1025,7 +1025,7 @@ namespace Mahjong
 								value=tile;
 								sprite.SetTile(value, DrawMode.FaceUp);
 								sprite.location.X += -offset + baseOffset;
-								Game.humanSeat.pictures.Add(sprite);
+								Game.tableInputScene.pictures.Add(sprite);
 								offset+=(sprite.displayArea.Width - 1);//立ち牌はくっつける
 							}
 						}
@@ -1048,7 +1048,7 @@ namespace Mahjong
 								sprite.SetTile(tile, DrawMode.FaceUp);
 							}
 							sprite.location.X += -offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Width - 1);//立ち牌はくっつける
 						}
 						baseOffset+=80;//前の面子の分をずらす
@@ -1066,8 +1066,8 @@ namespace Mahjong
 		/// </summary>
 		public void LayoutSeat3Tiles(){
 			try{
-				Game.dealer.GetMainTable();
-				FogSource[] players = Game.dealer.GetPlayers();
+				Game.gameTable.GetMainTable();
+				FogSource[] players = Game.gameTable.GetPlayers();
 
 				int i, tile, value, called;
 				int offset,baseOffset;
@@ -1097,7 +1097,7 @@ namespace Mahjong
 							sprite.SetTile(value, DrawMode.FaceUp);
 							sprite.location.X += 2;
 							sprite.location.Y += offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 							if(l==called){
 								offset--;
@@ -1120,7 +1120,7 @@ namespace Mahjong
 							sprite.SetTile(value, DrawMode.FaceUp);
 							sprite.location.X += 2;
 							sprite.location.Y += offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 							if((2-l)==called){
 								offset--;
@@ -1144,7 +1144,7 @@ namespace Mahjong
 							sprite.SetTile(value, DrawMode.FaceUp);
 							sprite.location.X += 2;
 							sprite.location.Y += offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 							if((3-l)==called){
 								offset--;
@@ -1167,7 +1167,7 @@ namespace Mahjong
 								sprite.SetTile(value, DrawMode.FaceUp);
 								sprite.location.X += 2;
 								sprite.location.Y += offset + baseOffset;
-								Game.humanSeat.pictures.Add(sprite);
+								Game.tableInputScene.pictures.Add(sprite);
 								
 								upper = GetFreeTile();
 								upper.displayId = id++;
@@ -1176,7 +1176,7 @@ namespace Mahjong
 								upper.SetTile(value, DrawMode.FaceUp);
 								upper.location.X=sprite.location.X + 23;
 								upper.location.Y=sprite.location.Y;
-								Game.humanSeat.pictures.Add(upper);
+								Game.tableInputScene.pictures.Add(upper);
 								offset+=(sprite.displayArea.Height-3);
 								offset--;
 							}
@@ -1188,7 +1188,7 @@ namespace Mahjong
 								sprite.SetTile(value, DrawMode.FaceUp);
 								sprite.location.X += 2;
 								sprite.location.Y += offset + baseOffset;
-								Game.humanSeat.pictures.Add(sprite);
+								Game.tableInputScene.pictures.Add(sprite);
 								offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 							}
 						}
@@ -1212,7 +1212,7 @@ namespace Mahjong
 							}
 							sprite.location.X += 2;
 							sprite.location.Y += offset + baseOffset;
-							Game.humanSeat.pictures.Add(sprite);
+							Game.tableInputScene.pictures.Add(sprite);
 							offset+=(sprite.displayArea.Height - 3);//立ち牌はくっつける
 						}
 						baseOffset+=-78;//前の面子の分をずらす
@@ -1230,9 +1230,9 @@ namespace Mahjong
 		/// </summary>
 		public void ShowMarkerOne(){
 			try{
-				Game.humanSeat.pictures.Remove(this.markerOne);
+				Game.tableInputScene.pictures.Remove(this.markerOne);
 				markerOne.Show();
-				Game.humanSeat.pictures.Add(this.markerOne);
+				Game.tableInputScene.pictures.Add(this.markerOne);
 			}
 			catch(Exception ex){
 				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -1245,9 +1245,9 @@ namespace Mahjong
 		/// </summary>
 		public void ShowMarkerTwo(){
 			try{
-				Game.humanSeat.pictures.Remove(this.markerTwo);
+				Game.tableInputScene.pictures.Remove(this.markerTwo);
 				markerTwo.Show();
-				Game.humanSeat.pictures.Add(this.markerTwo);
+				Game.tableInputScene.pictures.Add(this.markerTwo);
 			}
 			catch(Exception ex){
 				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -1260,9 +1260,9 @@ namespace Mahjong
 		/// </summary>
 		public void ShowMarkerThree(){
 			try{
-				Game.humanSeat.pictures.Remove(this.markerThree);
+				Game.tableInputScene.pictures.Remove(this.markerThree);
 				markerThree.Show();
-				Game.humanSeat.pictures.Add(this.markerThree);
+				Game.tableInputScene.pictures.Add(this.markerThree);
 			}
 			catch(Exception ex){
 				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -1275,9 +1275,9 @@ namespace Mahjong
 		/// </summary>
 		public void ShowMarkerFour(){
 			try{
-				Game.humanSeat.pictures.Remove(this.markerFour);
+				Game.tableInputScene.pictures.Remove(this.markerFour);
 				markerFour.Show();
-				Game.humanSeat.pictures.Add(this.markerFour);
+				Game.tableInputScene.pictures.Add(this.markerFour);
 			}
 			catch(Exception ex){
 				ErrorLog.Write(this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -1325,7 +1325,7 @@ namespace Mahjong
 					
 					//前回の牌データを削除
 					for(i=0; i<14; i++){
-						Game.humanSeat.pictures.RemoveAt(47 + i);
+						Game.tableInputScene.pictures.RemoveAt(47 + i);
 					}
 
 					int offset;
@@ -1349,7 +1349,7 @@ namespace Mahjong
 							tile.displayId = 47 + j;
 							tile.SetTile(topTiles[j], seatTileModes[0]);
 							tile.location.X += offset;
-							Game.humanSeat.pictures.Add(tile);
+							Game.tableInputScene.pictures.Add(tile);
 							offset+=(tile.displayArea.Width - 2);//立ち牌はくっつける
 							if((topTiles[j] & 0x0800) != 0){
 								//選択できる牌を保存しておく
@@ -1374,7 +1374,7 @@ namespace Mahjong
 						tile.displayId = 47 + 13;
 						tile.SetTile(topExtraTile, seatTileModes[0]);
 						tile.location.X += offset+10;
-						Game.humanSeat.pictures.Add(tile);
+						Game.tableInputScene.pictures.Add(tile);
 
 						//選択できる牌を保存しておく
 						if((topExtraTile & 0x0800) != 0){
@@ -1412,7 +1412,7 @@ namespace Mahjong
 					
 					//前回の牌データを削除
 					for(i=0; i<14; i++){
-						Game.humanSeat.pictures.RemoveAt(61 + i);
+						Game.tableInputScene.pictures.RemoveAt(61 + i);
 					}
 
 					int offset;
@@ -1425,7 +1425,7 @@ namespace Mahjong
 							tile.displayId = 61 + i;
 							tile.SetTile(rightTiles[i], seatTileModes[1]);
 							tile.location.Y -= offset;
-							Game.humanSeat.pictures.Add(tile);
+							Game.tableInputScene.pictures.Add(tile);
 							offset += (tile.displayArea.Height - 3);//立ち牌はくっつける
 						}
 						else if(rightTiles[i]==-1){
@@ -1442,7 +1442,7 @@ namespace Mahjong
 						tile.displayId = 61 + 13;
 						tile.SetTile(rightExtraTile, seatTileModes[1]);
 						tile.location.Y -= offset + 10;
-						Game.humanSeat.pictures.Add(tile);
+						Game.tableInputScene.pictures.Add(tile);
 					}
 				}
 			}
@@ -1471,7 +1471,7 @@ namespace Mahjong
 					
 					//前回の牌データを削除
 					for(i=0; i<14; i++){
-						Game.humanSeat.pictures.RemoveAt(75 + i);
+						Game.tableInputScene.pictures.RemoveAt(75 + i);
 					}
 
 					int offset, shift;
@@ -1491,7 +1491,7 @@ namespace Mahjong
 							tile.SetTile(bottomTiles[i], seatTileModes[2]);
 							tile.location.X -= offset;
 							tile.location.Y += shift;
-							Game.humanSeat.pictures.Add(tile);
+							Game.tableInputScene.pictures.Add(tile);
 							offset+=(tile.displayArea.Width - 2);//立ち牌はくっつける
 						}
 						else if(bottomTiles[i]==-1){
@@ -1509,7 +1509,7 @@ namespace Mahjong
 						tile.SetTile(bottomExtraTile, seatTileModes[2]);
 						tile.location.X -= offset+10;
 						tile.location.Y += shift;
-						Game.humanSeat.pictures.Add(tile);
+						Game.tableInputScene.pictures.Add(tile);
 					}
 				}
 			}
@@ -1538,7 +1538,7 @@ namespace Mahjong
 					
 					//前回の牌データを削除
 					for(i=0; i<14; i++){
-						Game.humanSeat.pictures.RemoveAt(89 + i);
+						Game.tableInputScene.pictures.RemoveAt(89 + i);
 					}
 
 					int offset, shift;
@@ -1557,7 +1557,7 @@ namespace Mahjong
 							tile.SetTile(leftTiles[i], seatTileModes[3]);
 							tile.location.X += shift;
 							tile.location.Y += offset;
-							Game.humanSeat.pictures.Add(tile);
+							Game.tableInputScene.pictures.Add(tile);
 							offset+=(tile.displayArea.Height - 3);//立ち牌はくっつける
 						}
 						else if(leftTiles[i]==-1){
@@ -1576,7 +1576,7 @@ namespace Mahjong
 						tile.SetTile(leftExtraTile, seatTileModes[3]);
 						tile.location.X += shift;
 						tile.location.Y += offset+10;
-						Game.humanSeat.pictures.Add(tile);
+						Game.tableInputScene.pictures.Add(tile);
 					}
 				}
 			}
@@ -1609,7 +1609,7 @@ namespace Mahjong
 
 						int value = discards[index];
 
-						if(Game.dealer.Players[0].Outcome > MahjongCore.CallState2.None){
+						if(Game.gameTable.Players[0].Outcome > MahjongCore.CallState2.None){
 							value |= 0x80000;
 						}
 
@@ -1621,7 +1621,7 @@ namespace Mahjong
 						}
 						tile.location.X += column;
 						tile.location.Y += row;
-						Game.humanSeat.pictures.Add(tile);
+						Game.tableInputScene.pictures.Add(tile);
 						column+=(tile.displayArea.Width - 2);//立ち牌はくっつける
 						index++;
 					}
@@ -1657,7 +1657,7 @@ namespace Mahjong
 
 						int value = discards[index];
 
-						if(Game.dealer.Players[1].Outcome > MahjongCore.CallState2.None){
+						if(Game.gameTable.Players[1].Outcome > MahjongCore.CallState2.None){
 							value |= 0x80000;
 						}
 
@@ -1669,7 +1669,7 @@ namespace Mahjong
 						}
 						tile.location.X += row;
 						tile.location.Y -= column;
-						Game.humanSeat.pictures.Add(tile);
+						Game.tableInputScene.pictures.Add(tile);
 						column+=(tile.displayArea.Height - 3);//立ち牌はくっつける
 						index++;
 					}
@@ -1705,7 +1705,7 @@ namespace Mahjong
 
 						int value = discards[index];
 
-						if(Game.dealer.Players[2].Outcome > MahjongCore.CallState2.None){
+						if(Game.gameTable.Players[2].Outcome > MahjongCore.CallState2.None){
 							value |= 0x80000;
 						}
 
@@ -1717,7 +1717,7 @@ namespace Mahjong
 						}
 						tile.location.X -= column;
 						tile.location.Y -= row;
-						Game.humanSeat.pictures.Add(tile);
+						Game.tableInputScene.pictures.Add(tile);
 						column+=(tile.displayArea.Width - 2);//立ち牌はくっつける
 						index++;
 					}
@@ -1753,7 +1753,7 @@ namespace Mahjong
 
 						int value = discards[index];
 
-						if(Game.dealer.Players[3].Outcome > MahjongCore.CallState2.None){
+						if(Game.gameTable.Players[3].Outcome > MahjongCore.CallState2.None){
 							value |= 0x80000;
 						}
 
@@ -1765,7 +1765,7 @@ namespace Mahjong
 						}
 						tile.location.X -= row;
 						tile.location.Y += column;
-						Game.humanSeat.pictures.Add(tile);
+						Game.tableInputScene.pictures.Add(tile);
 						column+=(tile.displayArea.Height - 3);//立ち牌はくっつける
 						index++;
 					}
@@ -1797,20 +1797,20 @@ namespace Mahjong
 			try{
 				AnimatedSprite[] seatLights = new AnimatedSprite[]{this.extraSprite3, this.extraSprite4, this.extraSprite5, this.extraSprite6};
 
-				Game.humanSeat.pictures.Remove(this.extraSprite1);
+				Game.tableInputScene.pictures.Remove(this.extraSprite1);
 				this.extraSprite1.Show();
-				Game.humanSeat.pictures.Add(this.extraSprite1);
+				Game.tableInputScene.pictures.Add(this.extraSprite1);
 
-				Game.humanSeat.pictures.Remove(this.extraSprite2);
+				Game.tableInputScene.pictures.Remove(this.extraSprite2);
 				this.extraSprite2.Show();
-				Game.humanSeat.pictures.Add(this.extraSprite2);
+				Game.tableInputScene.pictures.Add(this.extraSprite2);
 
 				//手番の席だけ表示する
 				for(int i=0; i<4; i++){
-					Game.humanSeat.pictures.Remove(seatLights[i]);
-					if(i == Game.dealer.ActiveSeat){
+					Game.tableInputScene.pictures.Remove(seatLights[i]);
+					if(i == Game.gameTable.ActiveSeat){
 						seatLights[i].Show();
-						Game.humanSeat.pictures.Add(seatLights[i]);
+						Game.tableInputScene.pictures.Add(seatLights[i]);
 					}
 				}
 			}
@@ -1826,12 +1826,12 @@ namespace Mahjong
 		public void UpdateSeatDisplay(){
 			try{
 				MessageLabel[] windLabels = new MessageLabel[]{this.label1, this.label3, this.label4, this.label7};
-				int dealer = Game.dealer.DealerSeat;
+				int dealer = Game.gameTable.DealerSeat;
 
 				for(int i=0; i<4; i++){
-					Game.humanSeat.labels.Remove(windLabels[i]);
+					Game.tableInputScene.labels.Remove(windLabels[i]);
 					windLabels[i].SetText(TextStyle.Title, this.windNames[this.seatTable[dealer, i]]);
-					Game.humanSeat.labels.Add(windLabels[i]);
+					Game.tableInputScene.labels.Add(windLabels[i]);
 				}
 			}
 			catch(Exception ex){

@@ -399,7 +399,7 @@ namespace Mahjong
 					drawnCount++;
 				}
 				DecrementTileCount(tile);
-				Game.dealer.RefreshAllViews();
+				Game.gameTable.RefreshAllViews();
 				tile = tile % 64;
 				DebugLog.LogDrawnTile(tile);
 
@@ -410,7 +410,7 @@ namespace Mahjong
 
 				if(Game.showTutorial)
 				{
-					Game.drawer.VerifyWall(tile);
+					Game.tileWall.VerifyWall(tile);
 				}
 
 				return tile;
@@ -540,7 +540,7 @@ namespace Mahjong
 					rinshanIndex--;
 				}
 				RecountTiles();
-				Game.dealer.RefreshAllViews();
+				Game.gameTable.RefreshAllViews();
 				tile = tile % 64;
 				DebugLog.LogRinshanTile(tile);
 
@@ -602,7 +602,7 @@ namespace Mahjong
 			if(player.Hand.TileCounts[tile] != 0)
 			{
 				tiles[startIndex + 3] |= 0x10000;
-				Game.dealer.ResetAfterAbort();
+				Game.gameTable.ResetAfterAbort();
 				return true;
 			}
 
@@ -612,7 +612,7 @@ namespace Mahjong
 			if(TrySwapTile(startIndex, endIndex + 1, startIndex + 3, tile))
 			{
 				tiles[startIndex + 3] |= 0x10000;
-				Game.dealer.ResetAfterAbort();
+				Game.gameTable.ResetAfterAbort();
 				return true;
 			}
 			return false;
@@ -629,7 +629,7 @@ namespace Mahjong
 			if(player.Hand.TileCounts[tile] != 0)
 			{
 				tiles[rinshanIndex] |= 0x10000;
-				Game.dealer.ResetAfterAbort();
+				Game.gameTable.ResetAfterAbort();
 				return true;
 			}
 
@@ -640,7 +640,7 @@ namespace Mahjong
 			{
 				tiles[rinshanIndex] |= 0x10000;
 				RecountTiles();
-				Game.dealer.ResetAfterAbort();
+				Game.gameTable.ResetAfterAbort();
 				return true;
 			}
 			return false;
@@ -667,7 +667,7 @@ namespace Mahjong
 				tiles[EndIndex] |= 0x10000;
 				player.SetEffectStage(CallKind.Settle);
 				player.KanPending = true;
-				Game.dealer.ResetAfterAbort();
+				Game.gameTable.ResetAfterAbort();
 				return true;
 			}
 
@@ -679,7 +679,7 @@ namespace Mahjong
 				tiles[EndIndex] |= 0x10000;
 				player.SetEffectStage(CallKind.Settle);
 				player.KanPending = true;
-				Game.dealer.ResetAfterAbort();
+				Game.gameTable.ResetAfterAbort();
 				return true;
 			}
 			return false;
@@ -722,11 +722,11 @@ namespace Mahjong
 			{
 				if(doraCount >= 4) return;
 				int tile = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2 + 1]);
-				Game.dealer.Players[0].MarkSeen(tile);
-				Game.dealer.Players[1].MarkSeen(tile);
-				Game.dealer.Players[2].MarkSeen(tile);
-				Game.dealer.Players[3].MarkSeen(tile);
-				Game.dealer.NotifyRoundState(tile);
+				Game.gameTable.Players[0].MarkSeen(tile);
+				Game.gameTable.Players[1].MarkSeen(tile);
+				Game.gameTable.Players[2].MarkSeen(tile);
+				Game.gameTable.Players[3].MarkSeen(tile);
+				Game.gameTable.NotifyRoundState(tile);
 				int lk = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2]);
 				doraTiles[doraCount] = TileTables.TileSets.DoraOf[tile];
 				uraDoraTiles[doraCount] = TileTables.TileSets.DoraOf[lk];
@@ -880,27 +880,27 @@ namespace Mahjong
 					else
 					{
 						string message = "#山9 = ";
-						for(int i = Game.drawer.EndIndex + 1; i <= Game.drawer.RinshanIndex; i++)
+						for(int i = Game.tileWall.EndIndex + 1; i <= Game.tileWall.RinshanIndex; i++)
 						{
 							int tile = TileTables.TileUtil.Normalize(tiles[i]);
 							message += TileTables.TileSets.Names[tile];
 						}
-						message = message + " ドラ数=" + Game.drawer.DoraCount;
+						message = message + " ドラ数=" + Game.tileWall.DoraCount;
 						message += " 表=";
-						for(int i = 0; i < Game.drawer.DoraCount; i++)
+						for(int i = 0; i < Game.tileWall.DoraCount; i++)
 						{
-							if(Game.drawer.DoraTiles[i] != 0)
+							if(Game.tileWall.DoraTiles[i] != 0)
 							{
-								int tile = TileTables.TileUtil.Normalize(Game.drawer.DoraTiles[i]);
+								int tile = TileTables.TileUtil.Normalize(Game.tileWall.DoraTiles[i]);
 								message += TileTables.TileSets.Names[tile];
 							}
 						}
 						message += " 裏=";
-						for(int i = 0; i < Game.drawer.DoraCount; i++)
+						for(int i = 0; i < Game.tileWall.DoraCount; i++)
 						{
-							if(Game.drawer.UraDoraTiles[i] != 0)
+							if(Game.tileWall.UraDoraTiles[i] != 0)
 							{
-								int tile = TileTables.TileUtil.Normalize(Game.drawer.UraDoraTiles[i]);
+								int tile = TileTables.TileUtil.Normalize(Game.tileWall.UraDoraTiles[i]);
 								message += TileTables.TileSets.Names[tile];
 							}
 						}
@@ -944,7 +944,7 @@ namespace Mahjong
 
 				for(int cf = 0; cf < 4; cf++)
 				{
-					FogSource fvc = Game.dealer.Players[cf];
+					FogSource fvc = Game.gameTable.Players[cf];
 					HandAnalyzer ffc = fvc.Hand;
 					for(int i = 0; i < fvc.DiscardCount; i++)
 					{
@@ -1034,10 +1034,10 @@ namespace Mahjong
 					bool savedFullScreen = Game.fullScreen;
 					Game.showFps = true;
 					Game.fullScreen = true;
-					Game.dealer.Players[0].Hand.DumpHand(Game.dealer.Players[0].Name, lk, 0);
-					Game.dealer.Players[1].Hand.DumpHand(Game.dealer.Players[1].Name, lk, 0);
-					Game.dealer.Players[2].Hand.DumpHand(Game.dealer.Players[2].Name, lk, 0);
-					Game.dealer.Players[3].Hand.DumpHand(Game.dealer.Players[3].Name, lk, 0);
+					Game.gameTable.Players[0].Hand.DumpHand(Game.gameTable.Players[0].Name, lk, 0);
+					Game.gameTable.Players[1].Hand.DumpHand(Game.gameTable.Players[1].Name, lk, 0);
+					Game.gameTable.Players[2].Hand.DumpHand(Game.gameTable.Players[2].Name, lk, 0);
+					Game.gameTable.Players[3].Hand.DumpHand(Game.gameTable.Players[3].Name, lk, 0);
 					LogWall(1);
 					LogWall(0);
 					Game.showFps = savedLog;

@@ -26,7 +26,7 @@ namespace Mahjong
 			text = null;
 			if(( this.table.PendingDeposits > 0 ))
 			{
-				if(( Game.messages.CanSeeDiscards ))
+				if(( Game.abilities.CanSeeDiscards ))
 				{
 					int			safety;
 
@@ -60,8 +60,8 @@ namespace Mahjong
 		{
 			base.OnExit( seatPlayer );
 			
-			Game.aiSeatWest.SetButtonMask( 769 );
-			Game.aiSeatWest.SetRemainingUses( settings.AdjustedOffsetY );
+			Game.actionScene.SetButtonMask( 769 );
+			Game.actionScene.SetRemainingUses( settings.AdjustedOffsetY );
 			return;
 		}
 
@@ -87,7 +87,7 @@ namespace Mahjong
 				int seatWindTile = 0;
 				if(( this.hand.mode >= 0 ))
 				{
-					if(( Game.messages.HasSpecialAbility ))
+					if(( Game.abilities.HasSpecialAbility ))
 					{
 						seatWindTile = candidate.SeatWind;
 					}
@@ -115,13 +115,13 @@ namespace Mahjong
 					}
 
 					this.hand.CopyTiles( this.handTiles );
-					Game.roundState.ShowTopScores( this.handTiles, this.drawnTile + 2048 );
+					Game.tileTable.ShowTopScores( this.handTiles, this.drawnTile + 2048 );
 
-					Game.aiSeatWest.SetButtonMask( buttons );
+					Game.actionScene.SetButtonMask( buttons );
 
 					if(( shown ))
 					{
-						Game.aiSeatWest.SetButtonMask( buttons );
+						Game.actionScene.SetButtonMask( buttons );
 						Game.viewController.SetWaitKey( GameData.OpCode.None );
 						while(( !Game.viewController.IsClosing() ))
 						{
@@ -134,7 +134,7 @@ namespace Mahjong
 								}
 								else if(( command == GameData.OpCode.Status ))
 								{
-									Game.messages.ApplySimpleAbility( this.player );
+									Game.abilities.ApplySimpleAbility( this.player );
 								}
 								else if(( command == GameData.OpCode.Kan ))
 								{
@@ -232,7 +232,7 @@ namespace Mahjong
 							this.TryPrepareKan( kanKind, tile );
 						}
 
-						Game.aiSeatWest.SetButtonMask( buttons );
+						Game.actionScene.SetButtonMask( buttons );
 						Game.viewController.SetWaitKey( GameData.OpCode.None );
 						this.hand.CopyTiles( this.handTiles );
 						for( int i = 0; i < 14; i++ )
@@ -254,7 +254,7 @@ namespace Mahjong
 						{
 							drawnCode |= 16384;
 						}
-						Game.roundState.ShowTopScores( this.handTiles, drawnCode );
+						Game.tileTable.ShowTopScores( this.handTiles, drawnCode );
 
 						while(( !Game.viewController.IsClosing() ))
 						{
@@ -269,7 +269,7 @@ namespace Mahjong
 								}
 								else if(( command == GameData.OpCode.Status ))
 								{
-									Game.messages.ApplySimpleAbility( this.player );
+									Game.abilities.ApplySimpleAbility( this.player );
 								}
 								else if(( command == GameData.OpCode.Riichi ))
 								{
@@ -346,7 +346,7 @@ namespace Mahjong
 										break;
 									}
 									this.player.KanPending = false;
-									Game.drawer.NormalizeRinshanTile();
+									Game.tileWall.NormalizeRinshanTile();
 									this.hand.RevertKan();
 									this.hand.ResetCalls( 0 );
 									break;
@@ -358,7 +358,7 @@ namespace Mahjong
 					}
 				}
 
-				Game.aiSeatWest.SetButtonMask( 769 );
+				Game.actionScene.SetButtonMask( 769 );
 
 				result = this.player.action;
 
@@ -419,7 +419,7 @@ namespace Mahjong
 							this.hand.Remove( tile );
 						}
 
-						this.player.KanPending = Game.drawer.TryKanOnTail( this.player );
+						this.player.KanPending = Game.tileWall.TryKanOnTail( this.player );
 						if(( this.player.KanPending ))
 						{
 							this.player.SetEffectStage( CallKind.Reach );
@@ -470,8 +470,8 @@ namespace Mahjong
 						}
 					}
 
-					Game.aiSeatWest.SetButtonMask( 769 );
-					Game.roundState.ShowTopScores( this.handTiles, this.handTiles[13] );
+					Game.actionScene.SetButtonMask( 769 );
+					Game.tileTable.ShowTopScores( this.handTiles, this.handTiles[13] );
 					while(( !Game.viewController.IsClosing() ))
 					{
 						GameData.OpCode command = Game.viewController.ReadCommand();
@@ -483,7 +483,7 @@ namespace Mahjong
 							}
 							else if(( command == GameData.OpCode.Status ))
 							{
-								Game.messages.ApplySimpleAbility( this.player );
+								Game.abilities.ApplySimpleAbility( this.player );
 							}
 							else if(( command == GameData.OpCode.Cancel ))
 							{
@@ -575,7 +575,7 @@ namespace Mahjong
 				Game.viewController.ReadSelectedTile();
 				MahjongCore.CallState		result = MahjongCore.CallState.Pass;
 				this.player.action = result;
-				if(( Game.aiSeatWest.GetIgnoreCallsToggle() == ButtonState2.On ))
+				if(( Game.actionScene.GetIgnoreCallsToggle() == ButtonState2.On ))
 				{
 					return result;
 				}
@@ -594,7 +594,7 @@ namespace Mahjong
 
 					if(( shown ))
 					{
-						Game.aiSeatWest.SetButtonMask( buttons );
+						Game.actionScene.SetButtonMask( buttons );
 						discarder.SetDiscardFlag( 512 );
 						while(( !Game.viewController.IsClosing() ))
 						{
@@ -607,7 +607,7 @@ namespace Mahjong
 								}
 								else if(( command == GameData.OpCode.Status ))
 								{
-									Game.messages.ApplySimpleAbility( this.player );
+									Game.abilities.ApplySimpleAbility( this.player );
 								}
 								else if(( ( command == GameData.OpCode.Cancel ) || ( command == GameData.OpCode.Next ) ))
 								{
@@ -671,7 +671,7 @@ namespace Mahjong
 						}
 						if(( shown ))
 						{
-							Game.aiSeatWest.SetButtonMask( buttons );
+							Game.actionScene.SetButtonMask( buttons );
 							Game.viewController.SetWaitKey( GameData.OpCode.None );
 							discarder.SetDiscardFlag( 512 );
 
@@ -686,7 +686,7 @@ namespace Mahjong
 									}
 									else if(( command == GameData.OpCode.Status ))
 									{
-										Game.messages.ApplySimpleAbility( this.player );
+										Game.abilities.ApplySimpleAbility( this.player );
 									}
 									else if(( command == GameData.OpCode.Cancel ))
 									{
@@ -782,8 +782,8 @@ namespace Mahjong
 				this.resultTile = 0;
 				this.resultExtra = 0;
 
-				Game.aiSeatWest.SetButtonMask( 1 );
-				Game.roundState.ShowTopScores( this.handTiles, 0 );
+				Game.actionScene.SetButtonMask( 1 );
+				Game.tileTable.ShowTopScores( this.handTiles, 0 );
 				while(( !Game.viewController.IsClosing() ))
 				{
 					GameData.OpCode command = Game.viewController.ReadCommand();
@@ -793,8 +793,8 @@ namespace Mahjong
 					}
 					else if(( command == GameData.OpCode.Cancel ))
 					{
-						Game.aiSeatWest.SetButtonMask( 1 );
-						Game.roundState.ShowTopScores( this.handTiles, 0 );
+						Game.actionScene.SetButtonMask( 1 );
+						Game.tileTable.ShowTopScores( this.handTiles, 0 );
 						outcome = 2;
 						done = true;
 						break;
@@ -843,7 +843,7 @@ namespace Mahjong
 									this.workTiles[i] = this.workTiles[i] + 3072;
 								}
 							}
-							Game.roundState.ShowTopScores( this.workTiles, 0 );
+							Game.tileTable.ShowTopScores( this.workTiles, 0 );
 							while(( !Game.viewController.IsClosing() ))
 							{
 								clicked = Game.viewController.ReadSelectedTile();
@@ -922,9 +922,9 @@ namespace Mahjong
 				}
 			}
 
-			Game.roundState.ShowTopScores( this.handTiles, this.handTiles[13] );
+			Game.tileTable.ShowTopScores( this.handTiles, this.handTiles[13] );
 
-			Game.aiSeatWest.SetButtonMask( 769 );
+			Game.actionScene.SetButtonMask( 769 );
 
 			while(( !Game.viewController.IsClosing() ))
 			{
@@ -945,7 +945,7 @@ namespace Mahjong
 				}
 				else if(( command == GameData.OpCode.Status ))
 				{
-					Game.messages.ApplySimpleAbility( this.player );
+					Game.abilities.ApplySimpleAbility( this.player );
 				}
 			}
 
@@ -993,9 +993,9 @@ namespace Mahjong
 				}
 			}
 
-			Game.roundState.ShowTopScores( this.handTiles, 0 );
+			Game.tileTable.ShowTopScores( this.handTiles, 0 );
 
-			Game.aiSeatWest.SetButtonMask( buttons );
+			Game.actionScene.SetButtonMask( buttons );
 
 			while(( !Game.viewController.IsClosing() ))
 			{
@@ -1008,7 +1008,7 @@ namespace Mahjong
 					}
 					else if(( command == GameData.OpCode.Status ))
 					{
-						Game.messages.ApplySimpleAbility( this.player );
+						Game.abilities.ApplySimpleAbility( this.player );
 					}
 					else if(( command == GameData.OpCode.Kan ))
 					{

@@ -153,7 +153,7 @@ namespace Mahjong
                     this.SetSlot(GameData.SlotKind.Tournament);
                     this.mode = ExitCode.NicknameMode;
                     this.scene = ExitCode.TeamSelect;
-                    Game.ai.RunInputLoop();
+                    Game.teamSelectLoop.RunInputLoop();
                     if (this.exitCode != ExitCode.Menu)
                     {
                         return ExitCode.MainMenu;
@@ -164,7 +164,7 @@ namespace Mahjong
                     this.mode = ExitCode.StoryMode;
                     this.playerCount = 0;
                     this.EnterScene(ExitCode.CharacterSelect);
-                    Game.shanten.RunMenu();
+                    Game.characterSelectLoop.RunMenu();
                     if (this.exitCode != ExitCode.Match)
                     {
                         return ExitCode.MainMenu;
@@ -175,7 +175,7 @@ namespace Mahjong
                     this.mode = ExitCode.PointsMode;
                     this.playerCount = 0;
                     this.EnterScene(ExitCode.FreeBattle);
-                    Game.gameOver.RunInputLoop();
+                    Game.freeBattleScene.RunInputLoop();
                     if (this.exitCode != ExitCode.FreeMatch)
                     {
                         return ExitCode.MainMenu;
@@ -234,15 +234,15 @@ namespace Mahjong
             this.EnterScene(match);
             if (match == ExitCode.TeamMatch)
             {
-                Game.yaku.Execute();
+                Game.teamBattle.Execute();
             }
             else if (match == ExitCode.Match)
             {
-                Game.fortune.Execute();
+                Game.tournament.Execute();
             }
             else
             {
-                Game.round.Execute();
+                Game.freeMatch.Execute();
             }
             this.matchRunning = false;
             if (this.IsClosing())
@@ -288,15 +288,15 @@ namespace Mahjong
             }
             else if (this.scene == ExitCode.TeamSelect)
             {
-                Game.titleMenu.Reset();
+                Game.teamSelectScreen.Reset();
             }
             else if (this.scene == ExitCode.CharacterSelect)
             {
-                Game.optionsMenu.Reset();
+                Game.characterSelectScreen.Reset();
             }
             else if (this.scene == ExitCode.FreeBattle)
             {
-                Game.gameOver.Reset();
+                Game.freeBattleScene.Reset();
             }
             Game.sceneManager.ChangeScene(this.scene);
         }
@@ -327,7 +327,7 @@ namespace Mahjong
 
         public bool IsReplay()
         {
-            return Game.dealer.IsReplayMode;
+            return Game.gameTable.IsReplayMode;
         }
 
         //【ＢＧＭ】

@@ -648,10 +648,10 @@ public class CompositeWidget : Widget{
 	}//end function IsEnabled
 
 	public CompositeWidget(){
-		this.headerPart=Game.gameScenes.Slots[0];
-		this.bodyPart=Game.gameScenes.Slots[1];
-		this.footerPart=Game.gameScenes.Slots[2];
-		this.mainPart=Game.gameScenes.MainSlot;
+		this.headerPart=Game.scriptRuntime.Slots[0];
+		this.bodyPart=Game.scriptRuntime.Slots[1];
+		this.footerPart=Game.scriptRuntime.Slots[2];
+		this.mainPart=Game.scriptRuntime.MainSlot;
 	}//end constructor
 
 	public override void Reset(){

@@ -44,7 +44,7 @@ namespace AIMJF.Tests
             Game.viewController.SetSlot(GameData.SlotKind.Slot5);
             Game.discarding = true;
             Game.tileHoverEnabled = true;
-            GameTable table = Game.dealer;
+            GameTable table = Game.gameTable;
             table.InitializePlayers();
             for (int seat = 0; seat < 4; seat++)
             {
@@ -52,11 +52,11 @@ namespace AIMJF.Tests
                 table.SetPlayerSeatValue(seat, 25000);
             }
             table.FirstSeat = 0;
-            Game.humanSeat.OnUnload();
-            Game.aiSeatEast.OnUnload();
-            Game.aiSeatSouth.OnUnload();
-            Game.aiSeatWest.OnUnload();
-            Game.aiSeatWest.RefreshAbilityPanel("卓のテスト");
+            Game.tableInputScene.OnUnload();
+            Game.callEffectScene.OnUnload();
+            Game.choiceMenuScreen.OnUnload();
+            Game.actionScene.OnUnload();
+            Game.actionScene.RefreshAbilityPanel("卓のテスト");
             table.SetDealer(0);
             table.ResetCounters();
             table.ResetForNewGame();
@@ -126,17 +126,17 @@ namespace AIMJF.Tests
             table.StartRound();
             File.Delete("test_data.txt");
             FogSource player = table.Players[3];
-            Assert.Equal(45, Game.drawer.PeekSeventh());
-            Game.drawer.DrawTile(player);
-            Game.drawer.PeekFourth();
+            Assert.Equal(45, Game.tileWall.PeekSeventh());
+            Game.tileWall.DrawTile(player);
+            Game.tileWall.PeekFourth();
             for (int i = 0; i < 4; i++)
             {
-                Game.drawer.DrawTile(player);
+                Game.tileWall.DrawTile(player);
             }
-            Assert.False(Game.drawer.TryKanOnHead(player));
-            Game.drawer.DrawTile(player);
-            Game.drawer.DrawTile(player);
-            Assert.Equal(45, Game.drawer.DrawTile(player));
+            Assert.False(Game.tileWall.TryKanOnHead(player));
+            Game.tileWall.DrawTile(player);
+            Game.tileWall.DrawTile(player);
+            Assert.Equal(45, Game.tileWall.DrawTile(player));
         }
 
         // ４人の AI が GameTable で１試合を終わり（８局か誰かの箱割れ）まで打ち、残った供託はトップが取って点数の合計は始めと同じ

@@ -11,9 +11,9 @@ namespace AIMJF.Tests
         public void HoveredTileKeepsItsDescription()
         {
             TestGame.Start();
-            TileInfoLabel label = Game.humanSeat.tileInfoLabel;
+            TileInfoLabel label = Game.tableInputScene.tileInfoLabel;
             FieldInfo text = typeof(TileInfoLabel).GetField("text", BindingFlags.NonPublic | BindingFlags.Instance);
-            Game.messages.NextDrawPredicted = true;
+            Game.abilities.NextDrawPredicted = true;
             try
             {
                 label.SetTile(1);
@@ -24,7 +24,7 @@ namespace AIMJF.Tests
             }
             finally
             {
-                Game.messages.NextDrawPredicted = false;
+                Game.abilities.NextDrawPredicted = false;
                 label.SetTile(0);
             }
         }

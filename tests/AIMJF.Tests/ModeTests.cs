@@ -50,7 +50,7 @@ namespace AIMJF.Tests
             StartMode(GameData.OpCode.FreeBattle, ExitCode.FreeBattle);
             try
             {
-                TestGame.WaitFor(() => (int)popup.GetValue(Game.aiSeatSouth) == 2);
+                TestGame.WaitFor(() => (int)popup.GetValue(Game.choiceMenuScreen) == 2);
                 int total = 0;
                 foreach (CardData card in new CardData[] { CardData.Card1, CardData.Card2, CardData.Card17, CardData.Card10 })
                 {
@@ -61,7 +61,7 @@ namespace AIMJF.Tests
                 Mahjong.SaveData reloaded = new Mahjong.SaveData();
                 reloaded.Load();
                 Assert.Equal(Game.saveData.GetScore(0), reloaded.GetScore(0));
-                Assert.NotEqual(ButtonState.Disabled, ((Mahjong.Button)retry.GetValue(Game.aiSeatSouth)).GetState());
+                Assert.NotEqual(ButtonState.Disabled, ((Mahjong.Button)retry.GetValue(Game.choiceMenuScreen)).GetState());
                 Game.viewController.PushCommand(GameData.OpCode.Next);
                 TestGame.WaitFor(() => Game.viewController.round == 2 || Game.sceneManager.Scene == ExitCode.Menu);
                 Assert.Equal(2, Game.viewController.round);
@@ -90,12 +90,12 @@ namespace AIMJF.Tests
                 {
                     Character seat = Game.config.GetById(card);
                     total += seat.ExtraA;
-                    Assert.Equal(seat.ExtraA, Game.discardPile.GetCount((int)card));
+                    Assert.Equal(seat.ExtraA, Game.recordFile.GetCount((int)card));
                     Assert.InRange(seat.ExtraB, 1, 82);
                 }
                 Assert.Equal(0, total);
-                Assert.Equal(19, Game.discardPile.SelectedIndex);
-                Assert.Equal(CardData.Card2, Game.discardPile.GetStatus(0));
+                Assert.Equal(19, Game.recordFile.SelectedIndex);
+                Assert.Equal(CardData.Card2, Game.recordFile.GetStatus(0));
             }
             finally
             {
@@ -108,23 +108,23 @@ namespace AIMJF.Tests
         public void TeamBattleRecordsItsFirstGame()
         {
             StartGame(false);
-            Game.tileWall.SelectedIndex = 0;
+            Game.saveFile.SelectedIndex = 0;
             StartMode(GameData.OpCode.TeamBattle, ExitCode.TeamSelect);
             try
             {
-                TestGame.WaitFor(() => Game.tileWall.SelectedIndex == 2);
+                TestGame.WaitFor(() => Game.saveFile.SelectedIndex == 2);
                 Thread.Sleep(500);
                 int total = 0;
                 bool changed = false;
                 for (int slot = 0; slot < 4; slot++)
                 {
-                    total += Game.tileWall.GetCount(slot);
-                    changed |= Game.tileWall.GetCount(slot) != 100000;
+                    total += Game.saveFile.GetCount(slot);
+                    changed |= Game.saveFile.GetCount(slot) != 100000;
                 }
                 Assert.Equal(400000, total);
                 Assert.True(changed);
-                Assert.Equal(TeamId.Team1, Game.tileWall.GetSlot(1, 0));
-                Assert.NotEqual(TeamId.Team1, Game.tileWall.GetSlot(1, 1));
+                Assert.Equal(TeamId.Team1, Game.saveFile.GetSlot(1, 0));
+                Assert.NotEqual(TeamId.Team1, Game.saveFile.GetSlot(1, 1));
             }
             finally
             {
@@ -145,7 +145,7 @@ namespace AIMJF.Tests
                 Game.pool1 = new TurnController();
                 Game.sortEnabled = false;
                 StartMode(modes[i], selects[i]);
-                TestGame.WaitFor(() => (int)popup.GetValue(Game.aiSeatSouth) == 1);
+                TestGame.WaitFor(() => (int)popup.GetValue(Game.choiceMenuScreen) == 1);
                 Game.viewController.PushCommand(GameData.OpCode.Cancel);
                 TestGame.WaitFor(() => Game.sceneManager.Scene == ExitCode.MainMenu);
             }

@@ -24,10 +24,10 @@ namespace AIMJF.Tests
             Thread click = new Thread(() =>
             {
                 Thread.Sleep(500);
-                Game.aiSeatEast.ShowCallEffect(0, CallKind2.Pon);
-                Game.aiSeatEast.Update(2.0);
-                Game.aiSeatEast.Update(0.0);
-                clicked = Game.roundState.GetTileValueAt(173, 440);
+                Game.callEffectScene.ShowCallEffect(0, CallKind2.Pon);
+                Game.callEffectScene.Update(2.0);
+                Game.callEffectScene.Update(0.0);
+                clicked = Game.tileTable.GetTileValueAt(173, 440);
                 Game.viewController.PostTile(2 + 2048);
             });
             click.Start();
@@ -56,7 +56,7 @@ namespace AIMJF.Tests
             hand.MeldKinds[0] = MahjongCore.MeldKind.Pon;
             hand.MeldSources[0] = 2;
             hand.MeldCount = 1;
-            Func<int, bool> shown = flag => WaitFor(() => (Game.roundState.GetTileValueAt(151, 440) & flag) != 0);
+            Func<int, bool> shown = flag => WaitFor(() => (Game.tileTable.GetTileValueAt(151, 440) & flag) != 0);
             click = new Thread(() =>
             {
                 shown(2048);
@@ -64,14 +64,14 @@ namespace AIMJF.Tests
                 WaitFor(() =>
                 {
                     Game.viewController.PushCommand(GameData.OpCode.Kan);
-                    return (Game.roundState.GetTileValueAt(151, 440) & 1024) != 0;
+                    return (Game.tileTable.GetTileValueAt(151, 440) & 1024) != 0;
                 });
                 Game.viewController.SetWaitKey(GameData.OpCode.None);
-                Game.viewController.PostTile(Game.roundState.GetTileValueAt(151, 440));
-                WaitFor(() => Game.roundState.GetTileValueAt(151, 440) % 64 != 1);
+                Game.viewController.PostTile(Game.tileTable.GetTileValueAt(151, 440));
+                WaitFor(() => Game.tileTable.GetTileValueAt(151, 440) % 64 != 1);
                 if (shown(2048))
                 {
-                    Game.viewController.PostTile(Game.roundState.GetTileValueAt(151, 440));
+                    Game.viewController.PostTile(Game.tileTable.GetTileValueAt(151, 440));
                 }
             });
             click.Start();

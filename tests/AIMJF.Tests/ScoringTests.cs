@@ -38,11 +38,11 @@ namespace AIMJF.Tests
                 Game.shantenCalculator.LoadTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tlist.bf1"));
             }
             Game.handEvaluator = Game.handEvaluator ?? new HandEvaluator2();
-            Game.drawer = Game.drawer ?? new TileWall();
-            Game.dealer = Game.dealer ?? new GameTable();
-            Game.drawer.DoraCount = 0;
+            Game.tileWall = Game.tileWall ?? new TileWall();
+            Game.gameTable = Game.gameTable ?? new GameTable();
+            Game.tileWall.DoraCount = 0;
             FogSource player = new FogSource();
-            player.Setup(seat, Game.dealer);
+            player.Setup(seat, Game.gameTable);
             return player;
         }
 
@@ -55,7 +55,7 @@ namespace AIMJF.Tests
             player.Outcome = riichi;
             player.IsTsumo = tsumo;
             player.IsIppatsu = player.IsHaitei = player.IsHoutei = player.IsRinshan = player.IsChankan = player.IsKan = player.CanDiscard = player.IsFirstTurn = false;
-            return Game.handEvaluator.Evaluate(Game.dealer, player, Tiles(tile)[0]);
+            return Game.handEvaluator.Evaluate(Game.gameTable, player, Tiles(tile)[0]);
         }
 
         // 同梱の tlist.bf1 で一般手・七対子・国士無双の向聴数（-1 和了、0 テンパイ）
@@ -120,7 +120,7 @@ namespace AIMJF.Tests
             // 鳴きのない最初の巡目に子がツモれば地和
             Win(child, pinfu, "8s", CallState2.None, true);
             child.IsFirstTurn = true;
-            r = Game.handEvaluator.Evaluate(Game.dealer, child, Tiles("8s")[0]);
+            r = Game.handEvaluator.Evaluate(Game.gameTable, child, Tiles("8s")[0]);
             Assert.Equal(new[] { "地和" }, r.Yaku.ToArray());
             Assert.Equal(32000, r.Points);
 
@@ -139,7 +139,7 @@ namespace AIMJF.Tests
             child.Hand.MeldCount = 1;
             child.Hand.Analyze(0);
             Assert.True(child.Hand.IsWait(26));
-            r = Game.handEvaluator.Evaluate(Game.dealer, child, 26);
+            r = Game.handEvaluator.Evaluate(Game.gameTable, child, 26);
             Assert.Empty(r.Yaku);
             Assert.Equal(0, r.Points);
             Assert.False(child.CanRon(26));
@@ -150,9 +150,9 @@ namespace AIMJF.Tests
         public void DoraUraDoraAndRedFivesAddHan()
         {
             FogSource child = Seat(1);
-            Game.drawer.DoraCount = 1;
-            Game.drawer.DoraTiles[0] = 18;
-            Game.drawer.UraDoraTiles[0] = 1;
+            Game.tileWall.DoraCount = 1;
+            Game.tileWall.DoraTiles[0] = 18;
+            Game.tileWall.UraDoraTiles[0] = 1;
             string hand = "1m 2m 3m 5M 6m 7m 2p 3p 4p 8p 8p 6s 7s";
             ScoreResult r = Win(child, hand, "8s", CallState2.Riichi, false);
             Assert.Equal(4, r.Dora);
@@ -160,7 +160,7 @@ namespace AIMJF.Tests
             r = Win(child, hand, "8s", CallState2.None, false);
             Assert.Equal(3, r.Dora);
             Assert.Equal(7700, r.Points);
-            Game.drawer.DoraCount = 0;
+            Game.tileWall.DoraCount = 0;
         }
     }
 }

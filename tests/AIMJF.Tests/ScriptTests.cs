@@ -22,7 +22,7 @@ namespace AIMJF.Tests
             return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        // ニュースと同じ道（Game.dora）でblockを実行し、クリックと選択で最後まで進む
+        // ニュースと同じ道（Game.matchController）でblockを実行し、クリックと選択で最後まで進む
         [Fact]
         public void ScenarioRunsEachKindOfCommand()
         {
@@ -87,24 +87,24 @@ namespace AIMJF.Tests
                 Game.viewController.PushCommand(GameData.OpCode.GamePage);
                 Game.viewController.PushCommand(GameData.OpCode.MenuItem2);
                 Game.viewController.PushCommand(GameData.OpCode.GamePage);
-                Assert.Equal(GameData.OpCode.None, Game.dora.PlayScenario("script_test.txt", "start", true));
+                Assert.Equal(GameData.OpCode.None, Game.matchController.PlayScenario("script_test.txt", "start", true));
             }
             finally
             {
                 Game.viewController = flow;
             }
-            Assert.Equal(6, Game.mainScene.GetGlobalVariable("wins").GetInt());
-            Assert.Equal("和", Game.mainScene.GetGlobalVariable("who").GetString());
-            Assert.Equal("咲ちゃん/two", Game.mainScene.GetLocalVariable("s").GetString());
-            Assert.False(Game.mainScene.IsMenuOpen);
+            Assert.Equal(6, Game.scriptRunner.GetGlobalVariable("wins").GetInt());
+            Assert.Equal("和", Game.scriptRunner.GetGlobalVariable("who").GetString());
+            Assert.Equal("咲ちゃん/two", Game.scriptRunner.GetLocalVariable("s").GetString());
+            Assert.False(Game.scriptRunner.IsMenuOpen);
 
-            MessageWindow window = (MessageWindow)Field(Game.gameScenes.MainSlot, "loadingWindow");
+            MessageWindow window = (MessageWindow)Field(Game.scriptRuntime.MainSlot, "loadingWindow");
             string[] lines = (string[])Field(window, "lines");
             Assert.Equal(new string[] { "一行目", "　二行目", null }, new string[] { lines[0], lines[1], lines[2] });
             Assert.Equal("【　ニュース　】", Field(window, "speaker"));
-            Assert.Equal(5, Game.gameScenes.GetVisibleLines());
+            Assert.Equal(5, Game.scriptRuntime.GetVisibleLines());
 
-            CharacterSprite[] sprites = (CharacterSprite[])Field(Game.gameScenes.Slots[0], "bannerSprites");
+            CharacterSprite[] sprites = (CharacterSprite[])Field(Game.scriptRuntime.Slots[0], "bannerSprites");
             Assert.Null(sprites[1].texture);
             Assert.NotNull(sprites[2].texture);
         }
@@ -121,10 +121,10 @@ namespace AIMJF.Tests
             try
             {
                 File.Delete("MJ_LOG001.txt");
-                Assert.Equal(GameData.OpCode.None, Game.dora.PlayScenario("script_error.txt", "nothing", true));
+                Assert.Equal(GameData.OpCode.None, Game.matchController.PlayScenario("script_error.txt", "nothing", true));
                 // 無いファイルはダイアログで知らせ、閉じたダイアログはクリックを受け取り続けない
                 Game.viewController.PushCommand(GameData.OpCode.Yes);
-                Game.dora.PlayScenario("script_none.txt", "nothing", true);
+                Game.matchController.PlayScenario("script_none.txt", "nothing", true);
                 Assert.Null(Game.sceneManager.senary);
             }
             finally
