@@ -143,8 +143,8 @@ namespace Mahjong
 			{
 				bool rc = ToBool( entry.GetInt(ConfigField._02_設定値1) );
 
-				Game.showFps = rc;
-				Game.fullScreen = rc;
+				Game.mahjongLog = rc;
+				Game.wallLog = rc;
 			}
 		}
 

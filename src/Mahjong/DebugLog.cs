@@ -120,7 +120,7 @@ namespace Mahjong
 
         public static void AppendLogFile(string text)
         {
-            if (!Game.showFps)
+            if (!Game.mahjongLog)
             {
                 return;
             }

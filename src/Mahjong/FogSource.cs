@@ -327,14 +327,14 @@ namespace Mahjong
 				else
 				{
 					if (Game.showTutorial != false) Game.tileWall.VerifyWall(0);
-					bool savedLog = Game.showFps;
-					bool savedFullScreen = Game.fullScreen;
-					Game.showFps = true;
-					Game.fullScreen = true;
+					bool savedLog = Game.mahjongLog;
+					bool savedWallLog = Game.wallLog;
+					Game.mahjongLog = true;
+					Game.wallLog = true;
 					Game.tileWall.LogWall(1);
 					Game.tileWall.LogWall(0);
-					Game.showFps = savedLog;
-					Game.fullScreen = savedFullScreen;
+					Game.mahjongLog = savedLog;
+					Game.wallLog = savedWallLog;
 				}
 			}
 		}

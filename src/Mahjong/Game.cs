@@ -16,9 +16,9 @@ namespace Mahjong
 
         public static bool useModernRenderer = false;
 
-        public static bool showFps = false;
+        public static bool mahjongLog = false;//#麻雀log の設定：MJ_LOG001.txt に書く
 
-        public static bool fullScreen = false;
+        public static bool wallLog = false;//#麻雀log の設定：山牌も書く
 
         public static bool vSync = false;
 

@@ -2308,7 +2308,7 @@ namespace Mahjong
 		/// </summary>
 		public void LogRoundStart()
 		{
-			if (Game.showFps == true)
+			if (Game.mahjongLog == true)
 			{
 				GameData.SlotKind mode = Game.viewController.GetSlot();
 				GameData.SlotKind dc = Game.viewController.GetDifficulty();
@@ -2366,7 +2366,7 @@ namespace Mahjong
 		/// </summary>
 		public void LogBasicState()
 		{
-			if (Game.showFps == true)
+			if (Game.mahjongLog == true)
 			{
 				// 0)プレイヤー名ー起家ー親ーサイコロ
 				string vOut = "#基本 = ";

@@ -404,10 +404,10 @@ namespace Mahjong
 		/// </summary>
 		public void LogHand(bool force, FogSource player, int drawn, int discard)
 		{
-			bool log = Game.showFps;
+			bool log = Game.mahjongLog;
 			if (force)
 			{
-				Game.showFps = true;
+				Game.mahjongLog = true;
 			}
 			string text = "#手牌 " + player.Seat + " " + player.SeatWind + " 向聴=" + this.Shanten + " ";
 			for (int i = 0; i < 14; i++)
@@ -417,7 +417,7 @@ namespace Mahjong
 			}
 			text += " " + TileTables.TileSets.Names[drawn % 64] + TileTables.TileSets.Names[discard % 64];
 			DebugLog.AppendLogFile(text);
-			Game.showFps = log;
+			Game.mahjongLog = log;
 		}
 
 		/// <summary>

@@ -851,7 +851,7 @@ namespace Mahjong
 		{
 			try
 			{
-				if((Game.showFps) && (Game.fullScreen))
+				if((Game.mahjongLog) && (Game.wallLog))
 				{
 					if(lk == 1)
 					{
@@ -1030,18 +1030,18 @@ namespace Mahjong
 					string message;
 					message = "#山開始 = " + startIndex + " 山終了 = " + endIndex + " 山嶺 = " + rinshanIndex;
 					DebugLog.AppendLogFile(message);
-					bool savedLog = Game.showFps;
-					bool savedFullScreen = Game.fullScreen;
-					Game.showFps = true;
-					Game.fullScreen = true;
+					bool savedLog = Game.mahjongLog;
+					bool savedWallLog = Game.wallLog;
+					Game.mahjongLog = true;
+					Game.wallLog = true;
 					Game.gameTable.Players[0].Hand.DumpHand(Game.gameTable.Players[0].Name, lk, 0);
 					Game.gameTable.Players[1].Hand.DumpHand(Game.gameTable.Players[1].Name, lk, 0);
 					Game.gameTable.Players[2].Hand.DumpHand(Game.gameTable.Players[2].Name, lk, 0);
 					Game.gameTable.Players[3].Hand.DumpHand(Game.gameTable.Players[3].Name, lk, 0);
 					LogWall(1);
 					LogWall(0);
-					Game.showFps = savedLog;
-					Game.fullScreen = savedFullScreen;
+					Game.mahjongLog = savedLog;
+					Game.wallLog = savedWallLog;
 				}
 			}
 			catch(Exception e)

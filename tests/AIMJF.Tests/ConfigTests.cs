@@ -58,7 +58,7 @@ namespace AIMJF.Tests
                 Assert.NotNull(school.GetMember(1));
                 Assert.Equal("別名咲", school.GetMember(4).Name);
                 Assert.Equal("龍門渕高校", Game.schools.GetSchoolName(TeamId.Team2));
-                Assert.True(Game.showFps);
+                Assert.True(Game.mahjongLog);
             }
             finally
             {
@@ -67,8 +67,8 @@ namespace AIMJF.Tests
                 Game.resources = resources;
                 Game.config = config;
                 Game.schools = schools;
-                Game.showFps = false;
-                Game.fullScreen = false;
+                Game.mahjongLog = false;
+                Game.wallLog = false;
             }
         }
     }

@@ -114,9 +114,9 @@ namespace AIMJF.Tests
         public void ScriptErrorIsLoggedWithItsLine()
         {
             StartWith("script_error.txt", "@block bad\n@int n\n@if n >= 1 then jump x\n@n = m + 1\n@block_end\n@load_prog \"script_sub.txt\"\n");
-            bool showFps = Game.showFps;
+            bool mahjongLog = Game.mahjongLog;
             ViewController flow = Game.viewController;
-            Game.showFps = true;
+            Game.mahjongLog = true;
             Game.viewController = new ViewController();
             try
             {
@@ -129,7 +129,7 @@ namespace AIMJF.Tests
             }
             finally
             {
-                Game.showFps = showFps;
+                Game.mahjongLog = mahjongLog;
                 Game.viewController = flow;
             }
             string log = File.ReadAllText("MJ_LOG001.txt", Encoding.GetEncoding("Shift_JIS"));
