@@ -51,7 +51,7 @@ namespace Mahjong
                 switchTimer = 0.0f;
                 elapsedTime = 0.0f;
                 Game.tileImages.UpdateBounds( this );
-                location = Game.layout.LocateCursor( this );
+                location = Game.layout.LocateDie( this );
             }
             catch( Exception e )
             {
@@ -91,7 +91,7 @@ namespace Mahjong
                 switchTimer = 0.0f;
                 elapsedTime = 0.0f;
                 Game.tileImages.UpdateBounds( this );
-                location = Game.layout.LocateCursor( this );
+                location = Game.layout.LocateDie( this );
             }
             catch( Exception e )
             {

@@ -1285,7 +1285,7 @@ namespace Mahjong
 				{
 					isActive = true;
 				}
-				this.windSprite.Load(this.SeatWind, isActive);
+				this.windSprite.SetWind(this.SeatWind, isActive);
 				Game.tableInputScene.pictures.Add(this.windSprite);
 
 				this.scoreLabel.displayId = 12 + this.seat;
@@ -1471,7 +1471,7 @@ namespace Mahjong
 					}
 					else
 					{
-						this.waitDisplay.ShowHand(this.hand.WaitTiles);
+						this.waitDisplay.ShowWaits(this.hand.WaitTiles);
 						Game.callEffectScene.tooltips.Add(this.waitDisplay);
 					}
 				}

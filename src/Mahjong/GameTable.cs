@@ -573,7 +573,7 @@ namespace Mahjong
 				FrameWait.WaitWithInput(200);
 			}
 			Game.sceneManager.Paused = false;
-			Game.sceneManager.Poll();
+			Game.sceneManager.ToggleScenes();
 			Game.actionScene.SetButtonMask(769);
 			return false;
 		}

@@ -21,12 +21,12 @@ namespace Mahjong {
 			tileCount = 0;
 		}
 
-		public void ShowHand(int[] counts) {
+		public void ShowWaits(int[] waitTiles) {
 			tileCount = 0;
 			Game.layout.ArrangeLabel(this);
 			background.SetLayout(bounds, location, 1879048191u);
 			for (int tile = 0; tile < 47; ++tile) {
-				if (counts[tile] != 0) {
+				if (waitTiles[tile] != 0) {
 					tiles[tileCount].SetTile(tile, DrawMode.Normal, displayArea.X + tileCount * 30 + 5, displayArea.Y + 5);
 					++tileCount;
 					if (tileCount >= 5) {

@@ -83,7 +83,7 @@ namespace Mahjong
 
 		private string currentMusic = "";
 
-		private delegate void PlayMusicHandler( string fname,bool loop);
+		private delegate void PlayMusicHandler( string fileName,bool loop);
 		public void PlayMusic(string fileName ,bool loop)
 		{
 			if (Game.mainForm.InvokeRequired)
@@ -99,7 +99,7 @@ namespace Mahjong
 			}
 		}
 
-		private delegate void PlayWaveHandler(int wavno,bool loop);
+		private delegate void PlayWaveHandler(int wavNo,bool loop);
 		public void PlayWave(int wavNo, bool loop)
 		{
 			if (Game.mainForm.InvokeRequired)
@@ -114,7 +114,7 @@ namespace Mahjong
 
 		}
 
-		private delegate void StopWaveHandler(int wavno);
+		private delegate void StopWaveHandler(int wavNo);
 		public void StopWave(int wavNo)
 		{
 			if (Game.mainForm.InvokeRequired)
@@ -239,14 +239,14 @@ namespace Mahjong
 
 
 
-					string str = "ファイル {0} が見つかりませんでした\n適切なバージョンの Managed DirectX がインストールされていない可能性があります\n";
+					string format = "ファイル {0} が見つかりませんでした\n適切なバージョンの Managed DirectX がインストールされていない可能性があります\n";
 
 
 					Regex regex = new Regex(@"^Microsoft\.DirectX\.*");
 					if (regex.Match(e.FileName).Success)
 					{
-						string mes = string.Format(str, e.FileName);
-						MessageBox.Show(mes, e.Source);
+						string message = string.Format(format, e.FileName);
+						MessageBox.Show(message, e.Source);
 					}
 					throw e	;	// e を再度キャッチーーフィナリで対応
 				}
@@ -405,27 +405,26 @@ namespace Mahjong
 			}
 			catch (Exception e)
 			{
-				string m = e.Message;
 				if (Game.mainForm != null && Game.mainForm.ErrorMessage != null)
 				{
-					string mes = @"ゲーム実行管理、" +
+					string message = @"ゲーム実行管理、" +
 						Game.mainForm.ErrorMessage +
 						"　麻雀ゲームを終了します。" +
 						"\r\n";
-					mes +=  "\r\n";
-					mes +=  "　" + m;
-					mes +=  "\r\n";
-					mes +=  "\r\n";
-					mes +=  "　考えられる原因" + "\r\n";
-					mes +=  "\r\n";
-					mes +=  @"　　１、ファイルが壊れているか、アクセスできない状態です。" + "\r\n";
-					mes +=  @"　　　・セーブデータなら問題のファイルを削除して再度実行してください。" + "\r\n";
-					mes +=  @"　　　・それ以外のファイルならソフトの解凍からやり直してください。" + "\r\n";
-					mes +=  "\r\n";
-					mes +=  @"　　２，ハードの障害やシステムのトラブルで発生します。" + "\r\n";
-					mes +=  @"　　　　この場合は当ソフトの対処では不可能になります。" + "\r\n";
-					mes +=  "\r\n";
-					MessageBox.Show(mes);
+					message +=  "\r\n";
+					message +=  "　" + e.Message;
+					message +=  "\r\n";
+					message +=  "\r\n";
+					message +=  "　考えられる原因" + "\r\n";
+					message +=  "\r\n";
+					message +=  @"　　１、ファイルが壊れているか、アクセスできない状態です。" + "\r\n";
+					message +=  @"　　　・セーブデータなら問題のファイルを削除して再度実行してください。" + "\r\n";
+					message +=  @"　　　・それ以外のファイルならソフトの解凍からやり直してください。" + "\r\n";
+					message +=  "\r\n";
+					message +=  @"　　２，ハードの障害やシステムのトラブルで発生します。" + "\r\n";
+					message +=  @"　　　　この場合は当ソフトの対処では不可能になります。" + "\r\n";
+					message +=  "\r\n";
+					MessageBox.Show(message);
 				}
 				else
 				{
@@ -462,71 +461,71 @@ namespace Mahjong
 		private void LogInstalledProducts()
 		{
 			// ProgID で参照できるクラスの Type を取得
-			Type instH = Type.GetTypeFromProgID("WindowsInstaller.Installer");
+			Type installerType = Type.GetTypeFromProgID("WindowsInstaller.Installer");
 			// Installer オブジェクトを取得
-			object inst = Activator.CreateInstance(instH);
+			object installer = Activator.CreateInstance(installerType);
 			// インストールに関する情報
-			object ProductList = inst.GetType().InvokeMember(
+			object productList = installer.GetType().InvokeMember(
 				"Products",
 				System.Reflection.BindingFlags.GetProperty,
 				null,
-				inst,
+				installer,
 				null
 				);
 			// ProductList  に含まれる製品の数（Installerコンポーネント経由で取れる）
-			int num = (int)ProductList.GetType().InvokeMember(
+			int num = (int)productList.GetType().InvokeMember(
 				"Count",
 				System.Reflection.BindingFlags.GetProperty,
 				null,
-				ProductList,
+				productList,
 				null
 				);
 
 			for (int i = 0; i < num; i++)
 			{
 				// ProductCode
-				string pcd = (string)ProductList.GetType().InvokeMember(
+				string productCode = (string)productList.GetType().InvokeMember(
 					"Item",
 					System.Reflection.BindingFlags.GetProperty,
 					null,
-					ProductList,
+					productList,
 					new object[] { i }
 					);
 
 				// ProductCode から guid を生成
-				Guid guid = new Guid(pcd);
+				Guid guid = new Guid(productCode);
 
 				// ProductName
-				string pnm = (string)inst.GetType().InvokeMember(
+				string productName = (string)installer.GetType().InvokeMember(
 					"ProductInfo",
 					System.Reflection.BindingFlags.GetProperty,
 					null,
-					inst,
-					new object[] { pcd, "ProductName" }
+					installer,
+					new object[] { productCode, "ProductName" }
 					);
 
 				// DirectX or .NET Framework 関連だけを表示
-				bool f = false;
-				if (pnm.IndexOf("DirectX")>=0){ 
-					f = true;
+				bool related = false;
+				if (productName.IndexOf("DirectX")>=0){ 
+					related = true;
 				}
-				if (pnm.IndexOf(" Framework")>=0){ 
-					f = true;
+				if (productName.IndexOf(" Framework")>=0){ 
+					related = true;
 				}
 
 				// ProductVersion  
-				string ver = (string)inst.GetType().InvokeMember(
+				string ver = (string)installer.GetType().InvokeMember(
 					"ProductInfo",
 					System.Reflection.BindingFlags.GetProperty,
 					null,
-					inst,
-					new object[] { pcd, "VersionString" }
+					installer,
+					new object[] { productCode, "VersionString" }
 					);
 
 
-				if (f)
+				if (related)
 				{
-					Game.logger.LogStatus( pnm );
+					Game.logger.LogStatus( productName );
 					Game.logger.LogStatus( " -> " + guid );
 					Game.logger.LogStatus( " -> " + ver );
 				}
@@ -543,7 +542,7 @@ namespace Mahjong
 		{
 			if(e.Button == MouseButtons.Right ) { 
 				Game.mouse.Press(e.X, e.Y, e.Button);
-				Game.sceneManager.Poll();
+				Game.sceneManager.ToggleScenes();
 			}
 			else {
 				Game.mouse.Press(e.X, e.Y, e.Button);

@@ -9,21 +9,21 @@ namespace Mahjong
     public class Placement
     {
         //【初期化処理】
-        public Placement(Board owner, int x, int y)
+        public Placement(Board kind, int x, int y)
         {
-            this.owner = owner;
+            this.kind = kind;
             this.point.X = x;
             this.point.Y = y;
         }
 
         public Placement(Placement other)
         {
-            this.owner = other.Kind;
+            this.kind = other.Kind;
             this.point.X = other.X;
             this.point.Y = other.Y;
         }
 
-        public Board Kind { get { return this.owner; } }
+        public Board Kind { get { return this.kind; } }
 
         //プロパティ: 座標.X
         public int X { get { return this.point.X; } set { this.point.X = value; } }
@@ -36,6 +36,6 @@ namespace Mahjong
         //【クラス変数定義】
         private Point point;
 
-        private Board owner;
+        private Board kind;
     }
 }

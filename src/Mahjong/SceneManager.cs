@@ -132,7 +132,7 @@ namespace Mahjong
             }
         }
 
-        //全シーン共通：終了処理
+        //全シーン共通：読込処理
         public void LoadScenes()
         {
             Game.tableInputScene.OnLoad();
@@ -342,7 +342,7 @@ namespace Mahjong
 
         public bool Paused { get { return this.paused; } set { this.paused = value; } }
 
-        public void Poll()
+        public void ToggleScenes()
         {
             object lockObject;
             lockObject = this.syncRoot;

@@ -16,7 +16,7 @@ namespace Mahjong
 		/// <summary>
 		/// 風を設定する（手番の席は明るく、他は暗く表示）
 		/// </summary>
-		public void Load(MahjongCore.Wind2 wind, bool active)
+		public void SetWind(MahjongCore.Wind2 wind, bool active)
 		{
 			this.windTile.displayId = this.displayId;
 			this.windTile.SetTile(MahjongCore.TileData.HonorTiles[(int)wind], DrawMode.FaceUp);

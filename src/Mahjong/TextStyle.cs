@@ -6,13 +6,13 @@ namespace Mahjong
         Default,
         Tiny,
         Small,
-        Normal,     // (TextStyle)3 ボタン・ラベル
+        Normal,     // ボタン・ラベル
         Medium,
-        Large,      // (TextStyle)5 画面タイトル
+        Large,      // 画面タイトル
         Title,
         Button,
         Message,
-        Option,     // (TextStyle)9 セーブ枠の行
+        Option,     // セーブ枠の行
         Caption
     }
 }

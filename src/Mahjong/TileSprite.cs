@@ -237,7 +237,7 @@ namespace Mahjong
                         this.blinkCounter = 0;
                     }
                     this.blinkCounter = (this.blinkCounter + 1);
-                    Game.sceneManager.sprite.Draw(this.texture, this.bounds, new Vector3(0f, 0f, 0f), new Vector3(((float)(position.X)), ((float)(position.Y)), 0f), ((int)(blinkColor)));
+                    Game.sceneManager.sprite.Draw(this.texture, this.bounds, new Vector3(0f, 0f, 0f), new Vector3(position.X, position.Y, 0f), ((int)(blinkColor)));
                 }
                 else
                 {
@@ -245,7 +245,7 @@ namespace Mahjong
                                 != 0))
                     {
                         uint dimColor = 4291809231u;
-                        Game.sceneManager.sprite.Draw(this.texture, this.bounds, new Vector3(0f, 0f, 0f), new Vector3(((float)(position.X)), ((float)(position.Y)), 0f), ((int)(dimColor)));
+                        Game.sceneManager.sprite.Draw(this.texture, this.bounds, new Vector3(0f, 0f, 0f), new Vector3(position.X, position.Y, 0f), ((int)(dimColor)));
                     }
                     else
                     {
@@ -253,11 +253,11 @@ namespace Mahjong
                                     != 0))
                         {
                             uint fadeColor = 1879048191u;
-                            Game.sceneManager.sprite.Draw(this.texture, this.bounds, new Vector3(0f, 0f, 0f), new Vector3(((float)(position.X)), ((float)(position.Y)), 0f), ((int)(fadeColor)));
+                            Game.sceneManager.sprite.Draw(this.texture, this.bounds, new Vector3(0f, 0f, 0f), new Vector3(position.X, position.Y, 0f), ((int)(fadeColor)));
                         }
                         else
                         {
-                            Game.sceneManager.sprite.Draw(this.texture, this.bounds, new Vector3(0f, 0f, 0f), new Vector3(((float)(position.X)), ((float)(position.Y)), 0f), ((int)(this.tint)));
+                            Game.sceneManager.sprite.Draw(this.texture, this.bounds, new Vector3(0f, 0f, 0f), new Vector3(position.X, position.Y, 0f), ((int)(this.tint)));
                         }
                     }
                 }

@@ -192,7 +192,7 @@ namespace Mahjong {
 			return point;
 		}//end function LocateMarker
 		////////////////////////////////////////////////////////////
-		public Point LocateCursor(Die die){
+		public Point LocateDie(Die die){
 			Point point=new Point(0, 0);
 			if(die.displayId==10){
 				point=new Point(200,286);return point;
@@ -200,7 +200,7 @@ namespace Mahjong {
 				point=new Point(222, 286);return point;
 			}
 			return point;
-		}//end function LocateCursor
+		}//end function LocateDie
 		////////////////////////////////////////////////////////////
 		public Point LocateAnchor(AnimatedSprite sprite){
 			Point point=new Point(0, 0);
@@ -343,7 +343,7 @@ namespace Mahjong {
 				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}finally{}
-		}//end function Deactivate
+		}//end function DrawSprites
 		public virtual void DrawTexts(){
 			if(this.count <= 0){
 				return ;
@@ -361,7 +361,7 @@ namespace Mahjong {
 				ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
 				throw ex;
 			}finally{}
-		}//end function Activate
+		}//end function DrawTexts
 		public virtual void SetOrder(int position,int index){
 			try{
 				Monitor.Enter(this.syncRoot);try{
@@ -527,7 +527,7 @@ namespace Mahjong {
 					this.items[this.order[i]].Describe();
 				}
 			}
-		}//end function DrawAll
+		}//end function DescribeAll
 	}//end class ComponentList
 
 	public class ComponentGroup : ComponentList{
@@ -588,7 +588,7 @@ namespace Mahjong {
 					}else if(placement.Kind==Board.Command){
 						this.HandleCommand(placement);
 					}else if(placement.Kind==Board.Cancel){
-						Game.viewController.PushCommand(GameData.OpCode.Op48);
+						Game.viewController.PushCommand(GameData.OpCode.Cancel);
 					}
 				}
 				if(Game.mouse.moved){
@@ -606,7 +606,7 @@ namespace Mahjong {
 			}
 			this.pictures.DrawSprites();
 			this.tooltips.DrawSprites();
-		}//end function Hide
+		}//end function DrawSprites
 
 		public virtual void DrawTexts() {
 			if(!this.visible){
@@ -614,7 +614,7 @@ namespace Mahjong {
 			}
 			this.labels.DrawTexts();
 			this.tooltips.DrawTexts();
-		}//end function Refresh
+		}//end function DrawTexts
 
 		public virtual GameData.UpdateResult HandleKey(Placement placement){
 			return GameData.UpdateResult.Continue;
@@ -679,7 +679,7 @@ public class CompositeWidget : Widget{
 		this.bodyPart.Update(elapsed);
 		this.footerPart.Update(elapsed);
 		this.mainPart.Update(elapsed);
-	}//end function Draw
+	}//end function Update
 
 	public override void DrawSprites() {
 		if(!this.visible){
@@ -689,7 +689,7 @@ public class CompositeWidget : Widget{
 		this.bodyPart.DrawSprites();
 		this.footerPart.DrawSprites();
 		this.mainPart.DrawSprites();
-	}//end function Hide
+	}//end function DrawSprites
 
 	public override void DrawTexts() {
 		if(!this.visible){
@@ -699,7 +699,7 @@ public class CompositeWidget : Widget{
 		this.bodyPart.DrawTexts();
 		this.footerPart.DrawTexts();
 		this.mainPart.DrawTexts();
-	}//end function Refresh
+	}//end function DrawTexts
 
 	public override GameData.UpdateResult HandleKey(Placement placement){
 		return this.mainPart.HandleKey(placement);

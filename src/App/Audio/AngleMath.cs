@@ -18,54 +18,54 @@ namespace App.Audio
 		/// <summary>
 		/// ２点の差から角度をラジアンの値として返す
 		/// </summary>
-		/// <param name="dmXY"></param>
-		/// <param name="dmWk"></param>
+		/// <param name="point"></param>
+		/// <param name="origin"></param>
 		/// <returns></returns>
-		public static float SlopeAngle(Microsoft.DirectX.Vector3 dmXY, Microsoft.DirectX.Vector3 dmWk)
+		public static float SlopeAngle(Microsoft.DirectX.Vector3 point, Microsoft.DirectX.Vector3 origin)
 		{
-			float flRt;
-			Microsoft.DirectX.Vector3 dmCalc;
+			float angle;
+			Microsoft.DirectX.Vector3 difference;
 
-			dmCalc = Microsoft.DirectX.Vector3.Subtract(dmXY, dmWk);
+			difference = Microsoft.DirectX.Vector3.Subtract(point, origin);
 
 			// ラジアンを求める処理
-			if(dmCalc.X>0){
-				flRt = (float)(-Math.Atan( dmCalc.Z / dmCalc.X) + Math.PI/2);
-			}else if(dmCalc.X<0){
-				flRt = (float)(-Math.Atan( dmCalc.Z / dmCalc.X) - Math.PI/2);
+			if(difference.X>0){
+				angle = (float)(-Math.Atan( difference.Z / difference.X) + Math.PI/2);
+			}else if(difference.X<0){
+				angle = (float)(-Math.Atan( difference.Z / difference.X) - Math.PI/2);
 			}else {
-				flRt = (dmCalc.Z<0) ? (float)Math.PI : 0f;
+				angle = (difference.Z<0) ? (float)Math.PI : 0f;
 			}
-			return(flRt);
+			return(angle);
 		}
 
 		/// <summary>
 		/// ２点の差から角度を度の値として返す
 		/// </summary>
-		public static float DirectionAngle(Microsoft.DirectX.Vector3 dmXY, Microsoft.DirectX.Vector3 dmWk)
+		public static float DirectionAngle(Microsoft.DirectX.Vector3 point, Microsoft.DirectX.Vector3 origin)
 		{
-			return (float)(SlopeAngle(dmXY, dmWk) * 180 / Math.PI);
+			return (float)(SlopeAngle(point, origin) * 180 / Math.PI);
 		}
 
 		/// <summary>
 		/// ２点間の角度を９０度単位に丸めて返す
 		/// </summary>
-		/// <param name="dmXY"></param>
-		/// <param name="dmWk"></param>
+		/// <param name="point"></param>
+		/// <param name="origin"></param>
 		/// <returns></returns>
-		public static float SnapToQuarterTurn(Microsoft.DirectX.Vector3 dmXY, Microsoft.DirectX.Vector3 dmWk)
+		public static float SnapToQuarterTurn(Microsoft.DirectX.Vector3 point, Microsoft.DirectX.Vector3 origin)
 		{
-			float flWk;
-			flWk = AngleMath.DirectionAngle(dmXY, dmWk);
-			if (flWk<0){flWk=360+flWk;}
-			if (flWk>=360){flWk=flWk-360;}
+			float degrees;
+			degrees = AngleMath.DirectionAngle(point, origin);
+			if (degrees<0){degrees=360+degrees;}
+			if (degrees>=360){degrees=degrees-360;}
 
-				 if (flWk<45){	return(0f);
-			}else if(flWk<135){
+				 if (degrees<45){	return(0f);
+			}else if(degrees<135){
 				return(90f);
-			}else if(flWk<225){
+			}else if(degrees<225){
 				return(180f);
-			}else if(flWk<315){
+			}else if(degrees<315){
 				return(270f);
 			}else {
 				return(0);

@@ -14,10 +14,10 @@ namespace App.Audio
         //オーディオ
         Microsoft.DirectX.AudioVideoPlayback.Audio audio;
 
-        public AudioPlayer(Control ctx)
+        public AudioPlayer(Control owner)
         {
             device = new Microsoft.DirectX.DirectSound.Device();
-            device.SetCooperativeLevel(ctx, CooperativeLevel.Normal);
+            device.SetCooperativeLevel(owner, CooperativeLevel.Normal);
         }
         //音声の再生
         //引数:ファイル,繰り返すか

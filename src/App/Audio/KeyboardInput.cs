@@ -39,23 +39,23 @@ public class KeyboardInput{
 		if(null==keyboardState){
 			return false;
 		}
-		bool flag;
+		bool pressed;
 		if(keyboardState[key]){
 			if(phase==PhaseNone){
 				phase=PhaseStart;
 			} else{
 				phase=PhaseRepeat;
 			}
-			flag=true;
+			pressed=true;
 		}else{
 			if((phase==PhaseStart)||(phase==PhaseRepeat)){
 				phase=PhaseEnd;
 			}else{
 				phase=PhaseNone;
 			}
-			flag=false;
+			pressed=false;
 		}
-		return flag;
+		return pressed;
 	}
 }//end class KeyboardInput
 }//end namespace App.Audio

@@ -4,7 +4,7 @@ using Microsoft.DirectX.DirectSound;
 
 namespace App.Audio
 {
-    // 効果音（WAV）の再生。番号のファイルは Game.saveData の表による
+    // 効果音（WAV）の再生。番号のファイルは Game.waveTable の表による
     public class SoundPlayer
     {
         private Device device;
