@@ -4,10 +4,10 @@ namespace Mahjong
 {
 	public class ActivateSpriteCommand : SceneCommand
 	{
-		public ActivateSpriteCommand(int i, string str)
+		public ActivateSpriteCommand(int lineNo, string layerText)
 		{
-			lineNumber = i;
-			layerNo = DebugLog.ParseNumber(str);
+			lineNumber = lineNo;
+			layerNo = DebugLog.ParseNumber(layerText);
 		}
 
 		private int layerNo;

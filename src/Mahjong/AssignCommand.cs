@@ -14,9 +14,9 @@ namespace Mahjong
         private int valueNumber;
         private string targetName;
 
-        public AssignCommand(int index, string target)
+        public AssignCommand(int lineNo, string target)
         {
-            this.lineNumber = index;
+            this.lineNumber = lineNo;
             this.targetName = target;
             this.sourceKind = ValueKind.None;
             this.sourceText = null;
@@ -167,7 +167,7 @@ namespace Mahjong
                 str = "";
                 num = 0;
             }
-            bool flag = false;
+            bool invalidOperator = false;
             switch (this.operatorKind)
             {
                 case TokenKind.Plus:
@@ -226,10 +226,10 @@ namespace Mahjong
                     break;
 
                 default:
-                    flag = true;
+                    invalidOperator = true;
                     break;
             }
-            if (flag)
+            if (invalidOperator)
             {
                 Game.scriptRunner.ReportError("代入の計算式が間違");
             }

@@ -4,12 +4,12 @@ namespace Mahjong
 {
 	public class AttachSpriteCommand : SceneCommand
 	{
-		public AttachSpriteCommand(int i, string str, string str2, string str3)
+		public AttachSpriteCommand(int lineNo, string name, string layerText, string bannerText)
 		{
-			lineNumber = i;
-			bannerName = str;
-			layerNo = DebugLog.ParseNumber(str2);
-			bannerNo = DebugLog.ParseNumber(str3);
+			lineNumber = lineNo;
+			bannerName = name;
+			layerNo = DebugLog.ParseNumber(layerText);
+			bannerNo = DebugLog.ParseNumber(bannerText);
 		}
 
 		private string bannerName;

@@ -18,9 +18,9 @@ namespace Mahjong
         private TokenKind falseJumpKind;
         private string falseLabel;
 
-        public CompareCommand(int index)
+        public CompareCommand(int lineNo)
         {
-            this.lineNumber = index;
+            this.lineNumber = lineNo;
             this.operatorKind = TokenKind.Equal;
             this.trueJumpKind = TokenKind.Goto;
             this.falseJumpKind = TokenKind.Goto;
@@ -129,33 +129,33 @@ namespace Mahjong
                 Game.scriptRunner.ReportError("比較する変数の型が違います");
                 return CommandResult.Next;
             }
-            bool flag = false;
+            bool isTrue = false;
             if (left == ValueKind.Number)
             {
                 switch (this.operatorKind)
                 {
                     case TokenKind.Equal:
-                        flag = this.leftNumber == this.rightNumber;
+                        isTrue = this.leftNumber == this.rightNumber;
                         break;
 
                     case TokenKind.NotEqual:
-                        flag = this.leftNumber != this.rightNumber;
+                        isTrue = this.leftNumber != this.rightNumber;
                         break;
 
                     case TokenKind.Greater:
-                        flag = this.leftNumber > this.rightNumber;
+                        isTrue = this.leftNumber > this.rightNumber;
                         break;
 
                     case TokenKind.GreaterOrEqual:
-                        flag = this.leftNumber >= this.rightNumber;
+                        isTrue = this.leftNumber >= this.rightNumber;
                         break;
 
                     case TokenKind.Less:
-                        flag = this.leftNumber < this.rightNumber;
+                        isTrue = this.leftNumber < this.rightNumber;
                         break;
 
                     case TokenKind.LessOrEqual:
-                        flag = this.leftNumber <= this.rightNumber;
+                        isTrue = this.leftNumber <= this.rightNumber;
                         break;
                 }
             }
@@ -164,11 +164,11 @@ namespace Mahjong
                 switch (this.operatorKind)
                 {
                     case TokenKind.Equal:
-                        flag = this.leftText == this.rightText;
+                        isTrue = this.leftText == this.rightText;
                         break;
 
                     case TokenKind.NotEqual:
-                        flag = this.leftText != this.rightText;
+                        isTrue = this.leftText != this.rightText;
                         break;
 
                     default:
@@ -176,7 +176,7 @@ namespace Mahjong
                         return CommandResult.Next;
                 }
             }
-            if (flag)
+            if (isTrue)
             {
                 if (this.trueLabel != null)
                 {

@@ -186,14 +186,14 @@ namespace Mahjong
             }
         }
 
-        public static bool IsWinningTileCandidate(FogSource source)
+        public static bool IsDebugTarget(FogSource source)
         {
             if (source.DiscardCount > Game.selectedIndex)
             {
                 return false;
             }
-            int number = source.Seat;
-            if (number == Game.hoverIndex || number == Game.pressedIndex || number == Game.targetIndex || number == Game.lastIndex)
+            int seat = source.Seat;
+            if (seat == Game.hoverIndex || seat == Game.pressedIndex || seat == Game.targetIndex || seat == Game.lastIndex)
             {
                 return true;
             }

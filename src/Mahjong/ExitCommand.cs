@@ -4,9 +4,9 @@ namespace Mahjong
 {
 	public class ExitCommand : SceneCommand
 	{
-		public ExitCommand(int i)
+		public ExitCommand(int lineNo)
 		{
-			lineNumber = i;
+			lineNumber = lineNo;
 		}
 		override public CommandResult Execute()
 		{

@@ -348,7 +348,7 @@ namespace Mahjong {
 		/// </summary>
 		private bool CheckKokushi(int r) {
 			if (!Game.skipIntro) { return false; }
-			if (!DebugLog.IsWinningTileCandidate(Hand)){ return false; }
+			if (!DebugLog.IsDebugTarget(Hand)){ return false; }
 			return false;
 		}
 
@@ -572,7 +572,7 @@ namespace Mahjong {
 		/// AI出力用データをデバッグログにダンプする関数
 		/// </summary>
 		public void LogState(int r, FogSource u) {
-			if ((Game.skipIntro) && (DebugLog.IsWinningTileCandidate(u))) {
+			if ((Game.skipIntro) && (DebugLog.IsDebugTarget(u))) {
 				string text;
 				text  = "#=" + r  + " --AI_捨て牌分析data  S=" +
 							Shanten + " " + tileWind + " o[" +

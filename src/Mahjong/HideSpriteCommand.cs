@@ -4,11 +4,11 @@ namespace Mahjong
 {
 	public class HideSpriteCommand : SceneCommand
 	{
-		public HideSpriteCommand(int i, string s2)
+		public HideSpriteCommand(int lineNo, string countText)
 		{
-			lineNumber = i;
+			lineNumber = lineNo;
 
-			lineCount = DebugLog.ParseNumber(s2);
+			lineCount = DebugLog.ParseNumber(countText);
 		}
 
 		private int lineCount;

@@ -24,8 +24,7 @@ namespace Mahjong
 
         public override void Assign(string text)
         {
-            int num = DebugLog.ParseNumber(text);
-            this.Value = num;
+            this.Value = DebugLog.ParseNumber(text);
         }
 
         public override int GetInt()
@@ -55,8 +54,7 @@ namespace Mahjong
 
         public override void Add(string text)
         {
-            int num = DebugLog.ParseNumber(text);
-            this.Value += num;
+            this.Value += DebugLog.ParseNumber(text);
         }
 
         public override void Subtract(Variable other)
@@ -71,8 +69,7 @@ namespace Mahjong
 
         public override void Subtract(string text)
         {
-            int num = DebugLog.ParseNumber(text);
-            this.Value -= num;
+            this.Value -= DebugLog.ParseNumber(text);
         }
 
         public override void Multiply(Variable other)
@@ -87,8 +84,7 @@ namespace Mahjong
 
         public override void Multiply(string text)
         {
-            int num = DebugLog.ParseNumber(text);
-            this.Value *= num;
+            this.Value *= DebugLog.ParseNumber(text);
         }
 
         public override void Divide(Variable other)
@@ -169,8 +165,7 @@ namespace Mahjong
 
         public override string GetDisplayText()
         {
-            string str = this.name + ":" + this.Value.ToString();
-            return str;
+            return this.name + ":" + this.Value.ToString();
         }
     }
 }

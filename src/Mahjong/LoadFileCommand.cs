@@ -4,10 +4,10 @@ namespace Mahjong
 {
 	public class LoadFileCommand : SceneCommand
 	{
-		public LoadFileCommand(int i, string str)
+		public LoadFileCommand(int lineNo, string name)
 		{
-			lineNumber = i;
-			blockName = str;
+			lineNumber = lineNo;
+			blockName = name;
 		}
 
 		private string blockName;

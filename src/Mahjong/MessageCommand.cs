@@ -7,9 +7,9 @@ namespace Mahjong
     {
         private string scriptName;
 
-        public MessageCommand(int index, string script)
+        public MessageCommand(int lineNo, string script)
         {
-            this.lineNumber = index;
+            this.lineNumber = lineNo;
             this.scriptName = script;
         }
 

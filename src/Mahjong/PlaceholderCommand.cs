@@ -4,11 +4,11 @@ namespace Mahjong
 {
 	public class PlaceholderCommand : SceneCommand
 	{
-		public PlaceholderCommand(int i, string str, string str2)
+		public PlaceholderCommand(int lineNo, string first, string second)
 		{
-			lineNumber = i;
-			firstArgument = str;
-			secondArgument = str2;
+			lineNumber = lineNo;
+			firstArgument = first;
+			secondArgument = second;
 		}
 
 		private string firstArgument;

@@ -4,22 +4,22 @@ namespace Mahjong
 {
 	public class PlayMusicCommand : SceneCommand
 	{
-		public PlayMusicCommand(int i, string s,string s2)
+		public PlayMusicCommand(int lineNo, string file,string loopText)
 		{
-			lineNumber = i;
+			lineNumber = lineNo;
 
-			if (!System.IO.File.Exists(DebugLog.LocalPath(s)))
+			if (!System.IO.File.Exists(DebugLog.LocalPath(file)))
 			{
-				Game.choiceDialog.WaitForChoice(MessageLevel.Warning, s + " Fileが見つかりません");
+				Game.choiceDialog.WaitForChoice(MessageLevel.Warning, file + " Fileが見つかりません");
 
 				fileName = null;
 				return ;
 			}
-			fileName = s;
+			fileName = file;
 
 			loop = true;
 
-			int loopNo = DebugLog.ParseNumber(s2);
+			int loopNo = DebugLog.ParseNumber(loopText);
 			if (loopNo == 0)
 			{
 				loop = false;

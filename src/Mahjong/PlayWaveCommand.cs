@@ -4,9 +4,9 @@ namespace Mahjong
 {
 	public class PlayWaveCommand : SceneCommand
 	{
-		public PlayWaveCommand(int i, string fileName, string loopText)
+		public PlayWaveCommand(int lineNo, string fileName, string loopText)
 		{
-			lineNumber = i;
+			lineNumber = lineNo;
 
 			waveNo = Game.waveTable.Register(GameData.CommandKind.Unset, fileName);
 			if (waveNo > 0)

@@ -4,9 +4,9 @@ namespace Mahjong
 {
 	public class PlayWaveOneShotCommand : SceneCommand
 	{
-		public PlayWaveOneShotCommand(int i, string fileName)
+		public PlayWaveOneShotCommand(int lineNo, string fileName)
 		{
-			lineNumber = i;
+			lineNumber = lineNo;
 
 			waveNo = Game.waveTable.Register(GameData.CommandKind.Unset, fileName);
 		}

@@ -4,9 +4,9 @@ namespace Mahjong
 {
 	public class ProceedCommand : SceneCommand
 	{
-		public ProceedCommand(int i)
+		public ProceedCommand(int lineNo)
 		{
-			lineNumber = i;
+			lineNumber = lineNo;
 		}
 		override public CommandResult Execute()
 		{

@@ -4,10 +4,10 @@ namespace Mahjong
 {
 	public class ReservedCommand : SceneCommand
 	{
-		public ReservedCommand(int i, string str)
+		public ReservedCommand(int lineNo, string text)
 		{
-			lineNumber = i;
-			argument = str;
+			lineNumber = lineNo;
+			argument = text;
 
 		}
 		private string argument;

@@ -4,10 +4,10 @@ namespace Mahjong
 {
 	public class RunScriptCommand : SceneCommand
 	{
-		public RunScriptCommand(int i, string str)
+		public RunScriptCommand(int lineNo, string labelName)
 		{
-			lineNumber = i;
-			label = str;
+			lineNumber = lineNo;
+			label = labelName;
 		}
 
 		private string label;

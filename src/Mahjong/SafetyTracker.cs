@@ -302,7 +302,7 @@ namespace Mahjong
 		/// <summary>牌安全率をダンプする</summary>
 		public void DumpSafety()
 		{
-			if (Game.showHands && DebugLog.IsWinningTileCandidate(this.owner))
+			if (Game.showHands && DebugLog.IsDebugTarget(this.owner))
 			{
 				string str = "### 牌安全率dump " + this.owner.Name + "-----------------";
 				DebugLog.WriteLog(str);

@@ -106,9 +106,9 @@ namespace Mahjong
         }
         
         // コマンドステートを格納する
-        public void AddCommand(SceneCommand state)
+        public void AddCommand(SceneCommand command)
         {
-            this.commands.Add(state);
+            this.commands.Add(command);
             this.position = (this.position + 1);
         }
         
@@ -208,8 +208,7 @@ namespace Mahjong
             }
             else
             {
-                int target = this.labels[label];
-                this.position = target;
+                this.position = this.labels[label];
             }
         }
         
@@ -225,13 +224,13 @@ namespace Mahjong
         }
         
         // 変数を格納する
-        public void AddVariable(Variable var)
+        public void AddVariable(Variable variable)
         {
-            int index = this.variables.IndexOfKey(var.Name);
+            int index = this.variables.IndexOfKey(variable.Name);
             if ((index < 0))
             {
-                var.SetName(var.Name);
-                this.variables[var.Name] = var;
+                variable.SetName(variable.Name);
+                this.variables[variable.Name] = variable;
             }
             else
             {
@@ -259,12 +258,12 @@ namespace Mahjong
             if ((index < 0))
             {
                 // グローバル変数かを探す
-                Variable var = Game.scriptRunner.GetGlobalVariable(name);
-                if ((var == null))
+                Variable globalVariable = Game.scriptRunner.GetGlobalVariable(name);
+                if ((globalVariable == null))
                 {
                     Game.scriptRunner.ReportError("変数名が有りません");
                 }
-                result = var;
+                result = globalVariable;
             }
             else
             {

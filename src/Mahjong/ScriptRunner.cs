@@ -152,15 +152,15 @@ namespace Mahjong
         }
         
         // menu項目を追加する
-        public void SetMenu(ShowTextCommand smenu)
+        public void SetMenu(ShowTextCommand menu)
         {
-            this.currentMenu = smenu;
+            this.currentMenu = menu;
         }
         
         // メニューブロックの実行
-        public void ApplyMenuChoice(int num)
+        public void ApplyMenuChoice(int index)
         {
-            this.currentMenu.SelectItem(num);
+            this.currentMenu.SelectItem(index);
             this.currentMenu = null;
         }
         
@@ -180,7 +180,7 @@ namespace Mahjong
         }
         
         // グローバル変数を追加する
-        public void DefineVariable(string name, Variable var)
+        public void DefineVariable(string name, Variable variable)
         {
             if ((this.globalVariables == null))
             {
@@ -190,8 +190,8 @@ namespace Mahjong
             this.globalVariables.TryGetValue(name, out existing);
             if ((existing == null))
             {
-                var.SetName(name);
-                this.globalVariables[name] = var;
+                variable.SetName(name);
+                this.globalVariables[name] = variable;
             }
         }
         
@@ -250,8 +250,7 @@ namespace Mahjong
         // 現在のローカル変数を取得する
         public Variable GetLocalVariable(string name)
         {
-            Variable result = this.currentBlock.FindVariable(name);
-            return result;
+            return this.currentBlock.FindVariable(name);
         }
         
         public void LoadScript(string file)
@@ -731,7 +730,7 @@ namespace Mahjong
         }
         
         // menuの項目を記録する
-        private void AddMenuItem(int ix)
+        private void AddMenuItem(int index)
         {
             if (((((this.commandLine.Count < 6) 
                         || (this.tokenKinds[2] != TokenKind.Text)) 
@@ -740,7 +739,7 @@ namespace Mahjong
             {
                 this.ReportError("menu項目構文エラー");
             }
-            this.currentMenu.SetEntry(ix, this.tokenTexts[2], this.tokenTexts[4]);
+            this.currentMenu.SetEntry(index, this.tokenTexts[2], this.tokenTexts[4]);
         }
         
         // 変数の定義
@@ -1070,10 +1069,10 @@ namespace Mahjong
         }
         
         // 文字のバッファ
-        private void BufferMessage(string s)
+        private void BufferMessage(string line)
         {
             if (((this.messageCount >= MessageWindow.MaxLines) 
-                        || ((s == null) 
+                        || ((line == null) 
                         && (this.messageCount > 0))))
             {
                 if ((this.definingBlock != null))
@@ -1091,9 +1090,9 @@ namespace Mahjong
                     this.ReportError("広域領域にメッセージは書けません");
                 }
             }
-            if ((s != null))
+            if ((line != null))
             {
-                this.messageLines[this.messageCount++] = s;
+                this.messageLines[this.messageCount++] = line;
             }
         }
         

@@ -24,9 +24,9 @@ namespace Mahjong
             this.mainSlot.OnLoad();
         }
 
-        public void SetSpeaker(string text)
+        public void SetSpeaker(string name)
         {
-            this.mainSlot.SetSpeaker(text);
+            this.mainSlot.SetSpeaker(name);
         }
 
         public void SetMessageLines(string[] lines)
@@ -34,9 +34,9 @@ namespace Mahjong
             this.mainSlot.SetLines(lines);
         }
 
-        public void SetVisibleLines(int number)
+        public void SetVisibleLines(int count)
         {
-            this.mainSlot.SetVisibleLines(number);
+            this.mainSlot.SetVisibleLines(count);
         }
 
         public int GetVisibleLines()

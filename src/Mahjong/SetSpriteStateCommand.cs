@@ -4,11 +4,11 @@ namespace Mahjong
 {
 	public class SetSpriteStateCommand : SceneCommand
 	{
-		public SetSpriteStateCommand(int i, string str, string str2)
+		public SetSpriteStateCommand(int lineNo, string layerText, string bannerText)
 		{
-			lineNumber = i;
-			layerNo = DebugLog.ParseNumber(str);
-			bannerNo = DebugLog.ParseNumber(str2);
+			lineNumber = lineNo;
+			layerNo = DebugLog.ParseNumber(layerText);
+			bannerNo = DebugLog.ParseNumber(bannerText);
 		}
 
 		private int layerNo;

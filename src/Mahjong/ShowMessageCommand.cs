@@ -5,10 +5,10 @@ namespace Mahjong
 {
 	public class ShowMessageCommand : SceneCommand
 	{
-		public ShowMessageCommand( int i, string str )
+		public ShowMessageCommand( int lineNo, string speaker )
 		{
-			lineNumber = i;
-			speakerName = str;
+			lineNumber = lineNo;
+			speakerName = speaker;
 		}
 
 

@@ -13,8 +13,8 @@ namespace Mahjong {
         private string[] choiceLabels = new string[5] ;
         private string[] choiceTargets = new string[5] ;
 
-        public ShowTextCommand ( int index, string text ) {
-            this.lineNumber = index ;
+        public ShowTextCommand ( int lineNo, string text ) {
+            this.lineNumber = lineNo ;
             messageLines[0] = text ;
             messageLines[1] = null ;
             messageLines[2] = null ;

@@ -30,8 +30,7 @@ namespace Mahjong
 
         public override int GetInt()
         {
-            int num = DebugLog.ParseNumber(this.text);
-            return num;
+            return DebugLog.ParseNumber(this.text);
         }
 
         public override string GetString()
@@ -121,8 +120,7 @@ namespace Mahjong
 
         public override string GetDisplayText()
         {
-            string str = this.name + ":\"" + this.text + "\"";
-            return str;
+            return this.name + ":\"" + this.text + "\"";
         }
     }
 }

@@ -2,9 +2,9 @@ namespace Mahjong
 {
 	public class SuspendCommand : SceneCommand
 	{
-		public SuspendCommand(int i)
+		public SuspendCommand(int lineNo)
 		{
-			lineNumber = i;
+			lineNumber = lineNo;
 		}
 		override public CommandResult Execute()
 		{

@@ -7,10 +7,10 @@ namespace Mahjong
     {
         private string[] lines;
 
-        public SystemCommand(int index, string[] values)
+        public SystemCommand(int lineNo, string[] values)
         {
             this.lines = new string[MessageWindow.MaxLines + 1];
-            this.lineNumber = index;
+            this.lineNumber = lineNo;
             for (int i = 0; i < values.Length; i++)
             {
                 this.lines[i] = values[i];

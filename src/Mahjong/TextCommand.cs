@@ -11,17 +11,16 @@ namespace Mahjong
         private string[] texts = new string[MaxSegments];
         private int[] numbers = new int[MaxSegments];
 
-        public TextCommand(int index)
+        public TextCommand(int lineNo)
         {
-            this.lineNumber = index;
+            this.lineNumber = lineNo;
             this.count = 0;
         }
 
         public void AddNumber(string text)
         {
             this.kinds[this.count] = ValueKind.Number;
-            int num = DebugLog.ParseNumber(text);
-            this.numbers[this.count++] = num;
+            this.numbers[this.count++] = DebugLog.ParseNumber(text);
         }
 
         public void AddText(string text)

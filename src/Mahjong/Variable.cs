@@ -26,15 +26,15 @@ namespace Mahjong
             return ValueKind.None;
         }
 
-        public virtual void Assign(Variable var)
+        public virtual void Assign(Variable other)
         {
         }
 
-        public virtual void Assign(int val)
+        public virtual void Assign(int value)
         {
         }
 
-        public virtual void Assign(string n)
+        public virtual void Assign(string text)
         {
         }
 
@@ -48,63 +48,63 @@ namespace Mahjong
             return null;
         }
 
-        public virtual void Add(Variable var)
+        public virtual void Add(Variable other)
         {
         }
 
-        public virtual void Add(int v)
+        public virtual void Add(int value)
         {
         }
 
-        public virtual void Add(string s)
+        public virtual void Add(string text)
         {
         }
 
-        public virtual void Subtract(Variable var)
+        public virtual void Subtract(Variable other)
         {
         }
 
-        public virtual void Subtract(int v)
+        public virtual void Subtract(int value)
         {
         }
 
-        public virtual void Subtract(string s)
+        public virtual void Subtract(string text)
         {
         }
 
-        public virtual void Multiply(Variable var)
+        public virtual void Multiply(Variable other)
         {
         }
 
-        public virtual void Multiply(int v)
+        public virtual void Multiply(int value)
         {
         }
 
-        public virtual void Multiply(string s)
+        public virtual void Multiply(string text)
         {
         }
 
-        public virtual void Divide(Variable var)
+        public virtual void Divide(Variable other)
         {
         }
 
-        public virtual void Divide(int v)
+        public virtual void Divide(int value)
         {
         }
 
-        public virtual void Divide(string s)
+        public virtual void Divide(string text)
         {
         }
 
-        public virtual void Modulo(Variable var)
+        public virtual void Modulo(Variable other)
         {
         }
 
-        public virtual void Modulo(int v)
+        public virtual void Modulo(int value)
         {
         }
 
-        public virtual void Modulo(string s)
+        public virtual void Modulo(string text)
         {
         }
         
