@@ -44,42 +44,42 @@ namespace Mahjong {
 			int textTop = 6;
 			int textLeft = 0;
 			button = new Button(0);
-			button.Setup(GameData.OpCode.Ext0, Anchor.Bottom, Alignment.Push, 1, top);
+			button.Setup(GameData.OpCode.Menu, Anchor.Bottom, Alignment.Push, 1, top);
 			button.SetLabel(TextStyle.Button, "メニュ", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[0] = button;
 			button = new Button(1);
-			button.Setup(GameData.OpCode.Ext1, Anchor.Bottom, Alignment.Push, 68, top);
+			button.Setup(GameData.OpCode.Chi, Anchor.Bottom, Alignment.Push, 68, top);
 			button.SetLabel(TextStyle.Button, "\tチー", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[1] = button;
 			button = new Button(2);
-			button.Setup(GameData.OpCode.Ext2, Anchor.Bottom, Alignment.Push, 128, top);
+			button.Setup(GameData.OpCode.Pon, Anchor.Bottom, Alignment.Push, 128, top);
 			button.SetLabel(TextStyle.Button, "ポン", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[2] = button;
 			button = new Button(3);
-			button.Setup(GameData.OpCode.Ext3, Anchor.Bottom, Alignment.Push, 188, top);
+			button.Setup(GameData.OpCode.Kan, Anchor.Bottom, Alignment.Push, 188, top);
 			button.SetLabel(TextStyle.Button, "カン", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[3] = button;
 			button = new Button(4);
-			button.Setup(GameData.OpCode.Ext4, Anchor.Bottom, Alignment.Push, 248, top);
+			button.Setup(GameData.OpCode.Riichi, Anchor.Bottom, Alignment.Push, 248, top);
 			button.SetLabel(TextStyle.Button, "リーチ", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[4] = button;
 			button = new Button(5);
-			button.Setup(GameData.OpCode.Ext5, Anchor.Bottom, Alignment.Push, 308, top);
+			button.Setup(GameData.OpCode.Tsumo, Anchor.Bottom, Alignment.Push, 308, top);
 			button.SetLabel(TextStyle.Button, "ツモ", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[5] = button;
 			button = new Button(6);
-			button.Setup(GameData.OpCode.Ext6, Anchor.Bottom, Alignment.Push, 368, top);
+			button.Setup(GameData.OpCode.Ron, Anchor.Bottom, Alignment.Push, 368, top);
 			button.SetLabel(TextStyle.Button, "ロン", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[6] = button;
 			button = new Button(7);
-			button.Setup(GameData.OpCode.Ext7, Anchor.Bottom, Alignment.Push, 428, top);
+			button.Setup(GameData.OpCode.Next, Anchor.Bottom, Alignment.Push, 428, top);
 			button.SetLabel(TextStyle.Button, "次へ", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[7] = button;
@@ -89,7 +89,7 @@ namespace Mahjong {
 			tooltips.Add(button);
 			buttons[8] = button;
 			button = new Button(9);
-			button.Setup(GameData.OpCode.Ext9, Anchor.Default, Alignment.Push, 688, top - 8);
+			button.Setup(GameData.OpCode.Status, Anchor.Default, Alignment.Push, 688, top - 8);
 			button.SetLabel(TextStyle.Button, "能力発動", Color.White, textLeft, textTop);
 			tooltips.Add(button);
 			buttons[9] = button;
@@ -286,8 +286,7 @@ namespace Mahjong {
 			}
 		}
 		public ButtonState2 GetIgnoreCallsToggle() {
-			ButtonState2 state = buttons[8].GetToggle();
-			return state;
+			return buttons[8].GetToggle();
 		}
 		public void RefreshAbilityPanel(String title) {
 			ShowAbilityPanel(title);
@@ -295,19 +294,16 @@ namespace Mahjong {
 		public TileCodes.TeamId GetRankTeam(int rank) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.gameTable.GetPlayers()[index];
-			TileCodes.TeamId team = player.Team;
-			return team;
+			return player.Team;
 		}
 		public String GetRankLabel(int rank) {
-			String label;
 			int index = (int) ranking[rank];
 			FogSource player = Game.gameTable.GetPlayers()[index];
 			String name = player.Name;
 			if (Game.viewController.GetMode() == ExitCode.NicknameMode) {
 				name = player.SchoolDisplayName;
 			}
-			label = (rank + 1).ToString() + "位　" + name;
-			return label;
+			return (rank + 1).ToString() + "位　" + name;
 		}
 		public int GetSeatScore(int rank) {
 			int index = (int) ranking[rank];
@@ -315,28 +311,22 @@ namespace Mahjong {
 			return player.Scores[0];
 		}
 		public int GetSeatIndex(int rank) {
-			int index = (int) ranking[rank];
-			return index;
+			return (int) ranking[rank];
 		}
 		public String GetPointsLabel(int rank) {
-			String label;
 			int index = (int) ranking[rank];
 			FogSource player = Game.gameTable.GetPlayers()[index];
-			label = player.ExtraC.ToString() + "点";
-			return label;
+			return player.ExtraC.ToString() + "点";
 		}
 		public String GetScoreLabel(int rank) {
-			String label;
 			int index = (int) ranking[rank];
 			FogSource player = Game.gameTable.GetPlayers()[index];
-			label = player.Scores[0].ToString() + "点";
-			return label;
+			return player.Scores[0].ToString() + "点";
 		}
 		public int GetRankScore(int rank) {
 			int index = (int) ranking[rank];
 			FogSource player = Game.gameTable.GetPlayers()[index];
-			int score = player.Scores[0];
-			return score;
+			return player.Scores[0];
 		}
 		public void AddSeatScore(int rank, int amount) {
 			int index = (int) ranking[rank];
@@ -378,8 +368,7 @@ namespace Mahjong {
 			buttons[9].SetState(abilityState);
 		}
 		public override GameData.UpdateResult HandleKey(Placement placement) {
-			GameData.UpdateResult result = tooltips.HandleInput(placement);
-			return result;
+			return tooltips.HandleInput(placement);
 		}
 		public override void HandleCommand(Placement placement) {
 			tooltips.ProcessUpdate(placement);

@@ -17,7 +17,7 @@ namespace Mahjong
 		{
 			Game.scriptRunner.LineNumber = lineNumber;
 
-			Game.scriptRuntime.Slots[layerNo].DrawBanners();
+			Game.scriptRuntime.Slots[layerNo].ClearBanners();
 
 			return CommandResult.Continue;
 		}

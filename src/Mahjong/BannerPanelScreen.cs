@@ -63,7 +63,7 @@ namespace Mahjong
                 bannerSprites[index].Reset(index);
             }
         }
-        public void DrawBanners()
+        public void ClearBanners()
         {
             //50回
             for (int i = 0; i < 50; i++)
@@ -95,8 +95,7 @@ namespace Mahjong
 
         public Bounds GetBounds()
         {
-            Bounds bounds = Game.scriptRunner.imageRegistry.GetImage(imageKey);
-            return bounds;
+            return Game.scriptRunner.imageRegistry.GetImage(imageKey);
         }
     }
 }

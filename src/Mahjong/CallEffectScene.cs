@@ -92,7 +92,7 @@ namespace Mahjong
             if (this.currentCall != CallKind2.None)
             {
                 GameData.OpCode op = Game.viewController.PeekCommand();
-                if (op == GameData.OpCode.Ext7 || op == GameData.OpCode.Ext0 || op == GameData.OpCode.Op47 || op == GameData.OpCode.Op48)
+                if (op == GameData.OpCode.Next || op == GameData.OpCode.Menu || op == GameData.OpCode.Op47 || op == GameData.OpCode.Cancel)
                 {
                     this.elapsed = 1000.0;
                 }

@@ -65,85 +65,85 @@ namespace Mahjong
 			int iSpan=0;
 
 			if(badges[2]==null){
-				int iLop = 3;
+				int index = 3;
 
 				iLeft = 70;
 				iTop = 50;
-				currentCharacter = (TileCodes.CardData)1;
-				shownCharacter = (TileCodes.CardData)1;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)1, GameData.OpCode.None, iLeft, iTop);
-				iLop++;
+				currentCharacter = TileCodes.CardData.Card1;
+				shownCharacter = TileCodes.CardData.Card1;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card1, GameData.OpCode.None, iLeft, iTop);
+				index++;
 
 				// 横位置
 				iLeft=170;
 				iWidth=80;  // 幅
 				iSpan=95;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)1, (GameData.OpCode)0, iLeft,		iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)2, (GameData.OpCode)1, iLeft+iWidth*1,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)3, (GameData.OpCode)2, iLeft+iWidth*2, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)4, (GameData.OpCode)3, iLeft+iWidth*3, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)5, (GameData.OpCode)4, iLeft+iWidth*4,	iTop);iLop++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card1, GameData.OpCode.Op0, iLeft,		iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card2, GameData.OpCode.Op1, iLeft+iWidth*1,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card3, GameData.OpCode.Op2, iLeft+iWidth*2, iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card4, GameData.OpCode.Op3, iLeft+iWidth*3, iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card5, GameData.OpCode.Op4, iLeft+iWidth*4,	iTop);index++;
 
 				iTop=iTop+iSpan;
 
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)6, (GameData.OpCode)5,	iLeft,			iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)10, (GameData.OpCode)6,	iLeft+iWidth*1,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)8, (GameData.OpCode)7,	iLeft+iWidth*2,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)7, (GameData.OpCode)8,	iLeft+iWidth*3,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)9, GameData.OpCode.Op9,	iLeft+iWidth*4,	iTop);iLop++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card6, GameData.OpCode.Op5,	iLeft,			iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card10, GameData.OpCode.Op6,	iLeft+iWidth*1,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card8, GameData.OpCode.Op7,	iLeft+iWidth*2,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card7, GameData.OpCode.Op8,	iLeft+iWidth*3,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card9, GameData.OpCode.Op9,	iLeft+iWidth*4,	iTop);index++;
 
 				iTop=iTop+iSpan;
 
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)11, (GameData.OpCode)10,	iLeft,			iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)12, (GameData.OpCode)11,	iLeft+iWidth*1,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)14, (GameData.OpCode)12,	iLeft+iWidth*2,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)13, (GameData.OpCode)13,	iLeft+iWidth*3,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)15, (GameData.OpCode)14,	iLeft+iWidth*4,	iTop);iLop++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card11, GameData.OpCode.Op10,	iLeft,			iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card12, GameData.OpCode.Op11,	iLeft+iWidth*1,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card14, GameData.OpCode.Op12,	iLeft+iWidth*2,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card13, GameData.OpCode.Op13,	iLeft+iWidth*3,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card15, GameData.OpCode.Op14,	iLeft+iWidth*4,	iTop);index++;
 
 				iTop=iTop+iSpan;
 
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)16, (GameData.OpCode)15,	iLeft,			iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)17, (GameData.OpCode)16,	iLeft+iWidth*1,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)18, (GameData.OpCode)17,	iLeft+iWidth*2,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)19, (GameData.OpCode)18,	iLeft+iWidth*3,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)20, (GameData.OpCode)19,	iLeft+iWidth*4,	iTop);iLop++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card16, GameData.OpCode.Op15,	iLeft,			iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card17, GameData.OpCode.Op16,	iLeft+iWidth*1,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card18, GameData.OpCode.Op17,	iLeft+iWidth*2,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card19, GameData.OpCode.Op18,	iLeft+iWidth*3,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card20, GameData.OpCode.Op19,	iLeft+iWidth*4,	iTop);index++;
 
 				// ボーナスキャラの列挙
 				iTop=iTop+iSpan;
 
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)78, GameData.OpCode.None,	iLeft+iWidth*2, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)79, GameData.OpCode.None,	iLeft+iWidth*3, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)80, GameData.OpCode.None,	iLeft+iWidth*4, iTop);iLop++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card78, GameData.OpCode.None,	iLeft+iWidth*2, iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card79, GameData.OpCode.None,	iLeft+iWidth*3, iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card80, GameData.OpCode.None,	iLeft+iWidth*4, iTop);index++;
 
 				// チャレンジャー選択
 				iLeft = 580;
 				iTop = 50;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)70, (GameData.OpCode)23,	iLeft,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)72, (GameData.OpCode)25,	iLeft,	iTop+iSpan);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)74, (GameData.OpCode)27,	iLeft,	iTop+iSpan*2);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)76, (GameData.OpCode)29,	iLeft,	iTop+iSpan*3);iLop++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card70, GameData.OpCode.Op23,	iLeft,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card72, GameData.OpCode.Op25,	iLeft,	iTop+iSpan);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card74, GameData.OpCode.Op27,	iLeft,	iTop+iSpan*2);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card76, GameData.OpCode.Op29,	iLeft,	iTop+iSpan*3);index++;
 
 				iLeft = 660;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)71, (GameData.OpCode)24,	iLeft,	iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)73, (GameData.OpCode)26,	iLeft,	iTop+iSpan);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)75, (GameData.OpCode)28,	iLeft,	iTop+iSpan*2);iLop++;
-				badges[iLop] = new TitleBadge(iLop, (TileCodes.CardData)77, (GameData.OpCode)30,	iLeft,	iTop+iSpan*3);
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card71, GameData.OpCode.Op24,	iLeft,	iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card73, GameData.OpCode.Op26,	iLeft,	iTop+iSpan);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card75, GameData.OpCode.Op28,	iLeft,	iTop+iSpan*2);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Card77, GameData.OpCode.Op30,	iLeft,	iTop+iSpan*3);
 
 
 				iTop = 50 + iSpan*4;
 				iLeft = 180;
-				iLop++;
+				index++;
 				// ボーナスキャラの灰色表示
-				badges[iLop] = new TitleBadge(iLop, TileCodes.CardData.Empty, GameData.OpCode.None,	iLeft+iWidth*2, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, TileCodes.CardData.Empty, GameData.OpCode.None,	iLeft+iWidth*3, iTop);iLop++;
-				badges[iLop] = new TitleBadge(iLop, TileCodes.CardData.Empty, GameData.OpCode.None,	iLeft+iWidth*4, iTop);iLop++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Empty, GameData.OpCode.None,	iLeft+iWidth*2, iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Empty, GameData.OpCode.None,	iLeft+iWidth*3, iTop);index++;
+				badges[index] = new TitleBadge(index, TileCodes.CardData.Empty, GameData.OpCode.None,	iLeft+iWidth*4, iTop);index++;
 
 				// 背景画像
-				ParameterSet daWk;
-				daWk = new ParameterSet(@"#初期画像,0x0000FFFF,Image\背景林道.jpg,幅=791,縦=542,横=791,縦=542,X=0,Y=0,");
-				background = new CharacterSprite( 0, daWk );
-				daWk = new ParameterSet(@"#初期画像,0x0000FFFF,Image\文字表示BG.png,幅=710,縦=520,横=750,縦=520,X=40,Y=10,");
-				textBackground = new CharacterSprite( 1, daWk );
+				ParameterSet parameters;
+				parameters = new ParameterSet(@"#初期画像,0x0000FFFF,Image\背景林道.jpg,幅=791,縦=542,横=791,縦=542,X=0,Y=0,");
+				background = new CharacterSprite( 0, parameters );
+				parameters = new ParameterSet(@"#初期画像,0x0000FFFF,Image\文字表示BG.png,幅=710,縦=520,横=750,縦=520,X=40,Y=10,");
+				textBackground = new CharacterSprite( 1, parameters );
 				textBackground.SetTint(0xCFFFFFFF);
 
 				// 文字
@@ -188,10 +188,10 @@ namespace Mahjong
 
 			Game.saveData.UpdateProgress();
 			// 画像操作
-			for (int iLop=0; iLop<38; iLop++)
+			for (int index=0; index<38; index++)
 			{
-				if(badges[iLop]!=null){
-					if (iLop==24){
+				if(badges[index]!=null){
+					if (index==24){
 						if (Game.saveData.extraUnlocked1==0){
 							// 表示外す
 							tooltips.Remove( badges[24] );
@@ -201,29 +201,29 @@ namespace Mahjong
 							// 灰色外す
 							tooltips.Remove( badges[35] );
 							// テカテカで表示
-							badges[24].SetAction((GameData.OpCode)20);
+							badges[24].SetAction(GameData.OpCode.Op20);
 							tooltips.Add( badges[24] );
 						}
-					}else if (iLop==25){
+					}else if (index==25){
 						if (Game.saveData.extraUnlocked2==0){
 							tooltips.Remove( badges[25] );
 							tooltips.Add( badges[36] );
 						}else{
 							tooltips.Remove( badges[36] );
-							badges[25].SetAction((GameData.OpCode)21);
+							badges[25].SetAction(GameData.OpCode.Op21);
 							tooltips.Add( badges[25] );
 						}
-					}else if (iLop==26){
+					}else if (index==26){
 						if (Game.saveData.extraUnlocked3==0){
 							tooltips.Remove( badges[26] );
 							tooltips.Add( badges[37] );
 						}else{
 							tooltips.Remove( badges[37] );
-							badges[26].SetAction((GameData.OpCode)22);
+							badges[26].SetAction(GameData.OpCode.Op22);
 							tooltips.Add( badges[26] );
 						}
-					}else if (iLop<35 || iLop>37){
-						tooltips.Add( badges[iLop] );
+					}else if (index<35 || index>37){
+						tooltips.Add( badges[index] );
 					}
 				}
 			}
@@ -243,10 +243,10 @@ namespace Mahjong
 		/// <param name="code"></param>
 		public void SetCharacter(GameData.OpCode code)
 		{
-			for (int iLop=0;iLop<GameData.CharacterButtons.GetLength(0);iLop++)
+			for (int row=0;row<GameData.CharacterButtons.GetLength(0);row++)
 			{
-				if ((int)code == GameData.CharacterButtons[iLop,0]) {
-					currentCharacter = (TileCodes.CardData)GameData.CharacterButtons[iLop,1];
+				if ((int)code == GameData.CharacterButtons[row,0]) {
+					currentCharacter = (TileCodes.CardData)GameData.CharacterButtons[row,1];
 					return;
 				}
 			}
@@ -262,38 +262,38 @@ namespace Mahjong
 			{
 				int badgeIndex;
 				// 通常、ボーナスキャラ
-				for (int iLop=4;iLop<=34;iLop++){
-					int iOK;
+				for (int index=4;index<=34;index++){
+					int stars;
 					// キャラ更新
-					iOK = Game.saveData.GetStars( iLop - 4 );
-					badgeIndex = iLop;
+					stars = Game.saveData.GetStars( index - 4 );
+					badgeIndex = index;
 					// チャレンジャー
-					if (iLop==27)
+					if (index==27)
 					{
 						badgeIndex = 27;
-					}else if (iLop==28)
+					}else if (index==28)
 					{
 						badgeIndex = 31;
-					}else if (iLop==29)
+					}else if (index==29)
 					{
 						badgeIndex = 28;
-					}else if (iLop==30)
+					}else if (index==30)
 					{
 						badgeIndex = 32;
-					}else if (iLop==31)
+					}else if (index==31)
 					{
 						badgeIndex = 29;
-					}else if (iLop==32)
+					}else if (index==32)
 					{
 						badgeIndex = 33;
-					}else if (iLop==33)
+					}else if (index==33)
 					{
 						badgeIndex = 30;
-					}else if (iLop==34)
+					}else if (index==34)
 					{
 						badgeIndex = 34;
 					}
-					badges[badgeIndex].SetStars( iOK );
+					badges[badgeIndex].SetStars( stars );
 				}
 			}
 		}
@@ -301,10 +301,10 @@ namespace Mahjong
 		/// <summary>
 		/// 描画
 		/// </summary>
-		/// <param name="dF"></param>
-		public override void Update(double dF)
+		/// <param name="elapsed"></param>
+		public override void Update(double elapsed)
 		{
-			base.Update(dF);
+			base.Update(elapsed);
 
 			if (shownCharacter != currentCharacter ){
 				Character character;
@@ -326,31 +326,29 @@ namespace Mahjong
 		/// <summary>
 		/// キー入力チェック
 		/// </summary>
-		/// <param name="fM"></param>
+		/// <param name="placement"></param>
 		/// <returns></returns>
-		public override GameData.UpdateResult HandleKey(Placement fM)
+		public override GameData.UpdateResult HandleKey(Placement placement)
 		{
-			GameData.UpdateResult ctlRt;
-			ctlRt = this.tooltips.HandleInput( fM );
-			return (ctlRt);
+			return this.tooltips.HandleInput( placement );
 		}
 
 		/// <summary>
 		/// クリックチェック
 		/// </summary>
-		/// <param name="fM"></param>
-		public override void HandleCommand(Placement fM)
+		/// <param name="placement"></param>
+		public override void HandleCommand(Placement placement)
 		{
-			this.tooltips.ProcessUpdate(fM);
+			this.tooltips.ProcessUpdate(placement);
 		}
 
 		/// <summary>
 		/// 位置情報取得
 		/// </summary>
-		/// <param name="fM"></param>
-		public override void Select(Point fM)
+		/// <param name="point"></param>
+		public override void Select(Point point)
 		{
-			this.tooltips.HandleClick(fM);
+			this.tooltips.HandleClick(point);
 		}
 		/// <summary>
 		/// Indexer属性

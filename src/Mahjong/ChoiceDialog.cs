@@ -121,8 +121,7 @@ namespace Mahjong
 
 		public override GameData.UpdateResult HandleKey ( Placement input )
 		{
-			GameData.UpdateResult result = this.tooltips.HandleInput ( input ) ;
-			return result ;
+			return this.tooltips.HandleInput ( input ) ;
 		}
 		public override void HandleCommand ( Placement input )
 		{

@@ -255,7 +255,7 @@ namespace Mahjong
 		/// <summary>
 		/// はい・いいえコンフィグウィンドウ呼び出し。
 		/// </summary>
-		public GameData.OpCode ShowItemChoice (string message, int stage)
+		public GameData.OpCode ShowTeamResult (string message, int stage)
 		{
 			
 			GameData.OpCode result = GameData.OpCode.None;
@@ -411,7 +411,7 @@ namespace Mahjong
 		/// <summary>
 		/// ロード・セーブコンフィグ用外部IF。
 		/// </summary>
-		public GameData.OpCode ShowItemChoiceWide (string message, int round)
+		public GameData.OpCode ShowIndividualResult (string message, int round)
 		{
 			GameData.OpCode result = GameData.OpCode.None;
 			bool done = false;
@@ -570,7 +570,7 @@ namespace Mahjong
 		/// <summary>
 		/// システムコンフィグ用外部IF。
 		/// </summary>
-		public GameData.OpCode ShowStatusChoice (string message, int round)
+		public GameData.OpCode ShowFreeResult (string message, int round)
 		{
 			GameData.OpCode result = GameData.OpCode.None;
 			bool done = false;

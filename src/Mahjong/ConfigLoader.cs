@@ -141,10 +141,10 @@ namespace Mahjong
 			// 対象項目をみて対象だったら設定処理に入る
 			if(entry.GetString(ConfigField._01_固有ID)=="#麻雀log")
 			{
-				bool rc = ToBool( entry.GetInt(ConfigField._02_設定値1) );
+				bool enabled = ToBool( entry.GetInt(ConfigField._02_設定値1) );
 
-				Game.mahjongLog = rc;
-				Game.wallLog = rc;
+				Game.mahjongLog = enabled;
+				Game.wallLog = enabled;
 			}
 		}
 
@@ -170,9 +170,7 @@ namespace Mahjong
 		/// <returns>マップ　＝　設定</returns>
 		public ParameterSet FindEntry(string key)
 		{
-			ParameterSet entry = (ParameterSet)ConfigEntries[ "#" + key ];
-
-			return entry;
+			return (ParameterSet)ConfigEntries[ "#" + key ];
 		}
 	}
 }

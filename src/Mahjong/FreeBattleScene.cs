@@ -202,13 +202,13 @@ namespace Mahjong
                 x = 90;
                 y = 50;
                 stepY = 95;
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card1, GameData.OpCode.Op31, x, y);
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card1, GameData.OpCode.None, x, y);
                 index = (index + 1);
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card2, GameData.OpCode.Op31, x, (y + stepY));
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card2, GameData.OpCode.None, x, (y + stepY));
                 index = (index + 1);
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card17, GameData.OpCode.Op31, x, (y + (stepY * 2)));
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card17, GameData.OpCode.None, x, (y + (stepY * 2)));
                 index = (index + 1);
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card10, GameData.OpCode.Op31, x, (y + (stepY * 3)));
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card10, GameData.OpCode.None, x, (y + (stepY * 3)));
                 index = 11;
                 x = 180;
                 stepX = 80;
@@ -256,11 +256,11 @@ namespace Mahjong
                 this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card20, GameData.OpCode.Op19, (x + (stepX * 4)), y);
                 index = (index + 1);
                 y = (y + stepY);
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card78, GameData.OpCode.Op31, (x + (stepX * 2)), y);
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card78, GameData.OpCode.None, (x + (stepX * 2)), y);
                 index = (index + 1);
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card79, GameData.OpCode.Op31, (x + (stepX * 3)), y);
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card79, GameData.OpCode.None, (x + (stepX * 3)), y);
                 index = (index + 1);
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card80, GameData.OpCode.Op31, (x + (stepX * 4)), y);
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Card80, GameData.OpCode.None, (x + (stepX * 4)), y);
                 index = (index + 1);
                 x = 590;
                 y = 50;
@@ -283,11 +283,11 @@ namespace Mahjong
                 y = (50 + (stepY * 4));
                 x = 180;
                 index = (index + 1);
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Empty, GameData.OpCode.Op31, (x + (stepX * 2)), y);
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Empty, GameData.OpCode.None, (x + (stepX * 2)), y);
                 index = (index + 1);
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Empty, GameData.OpCode.Op31, (x + (stepX * 3)), y);
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Empty, GameData.OpCode.None, (x + (stepX * 3)), y);
                 index = (index + 1);
-                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Empty, GameData.OpCode.Op31, (x + (stepX * 4)), y);
+                this.badges[index] = new TitleBadge(index, TileCodes.CardData.Empty, GameData.OpCode.None, (x + (stepX * 4)), y);
                 index = (index + 1);
                 x = 30;
                 y = 50;
@@ -317,7 +317,7 @@ namespace Mahjong
                 x = 55;
                 y = 435;
                 stepY = 45;
-                this.decideButton.Setup(GameData.OpCode.Op35, Anchor.Standard, Alignment.Push, x, y);
+                this.decideButton.Setup(GameData.OpCode.Decide, Anchor.Standard, Alignment.Push, x, y);
                 this.backButton.Setup(GameData.OpCode.Op36, Anchor.Standard, Alignment.Push, x, (y + stepY));
                 this.scoreButton.Setup(GameData.OpCode.Op36, Anchor.Toggle, Alignment.Toggle, (x + 130), (y + stepY));
                 this.decideButton.SetLabel(TextStyle.Normal, "決定", System.Drawing.Color.White, captionX, captionY);
@@ -499,7 +499,7 @@ namespace Mahjong
                         }
                         else
                         {
-                            if ((code == GameData.OpCode.Op35))
+                            if ((code == GameData.OpCode.Decide))
                             {
                                 // 対戦者を決めます
                                 for (int slot = 0; (slot < SlotCount); slot = (slot + 1))
@@ -613,8 +613,7 @@ namespace Mahjong
         
         public override GameData.UpdateResult HandleKey(Placement placement)
         {
-            GameData.UpdateResult result = base.tooltips.HandleInput(placement);
-            return result;
+            return base.tooltips.HandleInput(placement);
         }
         
         public override void HandleCommand(Placement placement)

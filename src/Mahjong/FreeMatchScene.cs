@@ -57,7 +57,7 @@ namespace Mahjong
 				while(!Game.viewController.IsClosing())
 				{
 					// 初期化
-					Game.recordFile.SelectedIndex = gameCount;
+					Game.recordFile.Round = gameCount;
 					Game.viewController.round = gameCount;
 					roundIndex = gameCount - 1;
 					int seat;
@@ -151,7 +151,7 @@ namespace Mahjong
 					Game.actionScene.RefreshRankings();
 					Game.choiceMenuScreen.SetPrefix(titleText);
 					// ポップアップ画面
-					command = Game.choiceMenuScreen.ShowStatusChoice("", gameCount);
+					command = Game.choiceMenuScreen.ShowFreeResult("", gameCount);
 					if(GameData.OpCode.Quit == command)
 					{
 						Game.gameTable.IsTestPending = true;
@@ -175,25 +175,23 @@ namespace Mahjong
 			}
 			return(result);
 		}
-		public string GetPlayerName(int seat)
+		public string GetPlayerName(int rank)
 		{
-			string name = Game.actionScene.GetRankLabel(seat);
-			return(name);
+			return(Game.actionScene.GetRankLabel(rank));
 		}
-		public string GetPlayerScoreText(int seat)
+		public string GetPlayerScoreText(int rank)
 		{
-			string text = Game.actionScene.GetPointsLabel(seat);
-			return(text);
+			return(Game.actionScene.GetPointsLabel(rank));
 		}
 		// 勝敗点数
 		private void SettleScores()
 		{
 			int points;
-			for(int seat = 1; seat < PlayerCount; seat++)
+			for(int rank = 1; rank < PlayerCount; rank++)
 			{
-				points = Game.actionScene.GetRankScore(seat);
-				scores[seat] = ToScorePoints(points);
-				Game.actionScene.AddSeatPoints(seat, scores[seat]); 
+				points = Game.actionScene.GetRankScore(rank);
+				scores[rank] = ToScorePoints(points);
+				Game.actionScene.AddSeatPoints(rank, scores[rank]); 
 			}
 			scores[0] = -(scores[1] + scores[2] + scores[3]);
 			Game.actionScene.AddSeatPoints(0, scores[0]); 

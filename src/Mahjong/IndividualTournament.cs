@@ -103,18 +103,17 @@ namespace Mahjong
 		/// <summary>MAINのデータを自分にコピーする</summary>
 		private void CopyMainData()
 		{
-			SlotKind slot = Game.recordFile.CurrentStage;
-			Game.viewController.SetDifficulty(slot);
-			this.round = Game.recordFile.SelectedIndex;
-			Game.viewController.player = Game.recordFile.GetStatus(0);
+			Game.viewController.SetDifficulty(Game.recordFile.Difficulty);
+			this.round = Game.recordFile.Round;
+			Game.viewController.player = Game.recordFile.GetCharacterKind(0);
 			for (int i = 0; i < 4; i++)
 			{
-				this.seatKinds[i] = Game.recordFile.GetStatus(i);
-				this.seatCharacters[i] = Game.recordFile.GetStatusInfo(i);
+				this.seatKinds[i] = Game.recordFile.GetCharacterKind(i);
+				this.seatCharacters[i] = Game.recordFile.GetCharacter(i);
 			}
 			for (int j = 0; j < CharacterCount; j++)
 			{
-				int score = Game.recordFile.GetCount(j);
+				int score = Game.recordFile.GetScore(j);
 				Character character = Game.config.GetById((CardData)j);
 				character.ExtraA = score;
 				this.characters[j] = character;
@@ -150,7 +149,7 @@ namespace Mahjong
 				Game.gameTable.InitializePlayers();
 				this.InitTournament();
 				bool quit = false;
-				while (this.round <= 30)
+				while (this.round <= FinalLastRound)
 				{
 					if (Game.viewController.IsClosing())
 					{
@@ -168,7 +167,7 @@ namespace Mahjong
 					{
 						this.seatCharacters[i] = Game.config.GetById(this.seatKinds[i]);
 					}
-					Game.recordFile.SelectedIndex = this.round;
+					Game.recordFile.Round = this.round;
 					Game.viewController.round = this.round;
 					this.stage = 0;
 					this.stageRound = this.round - 1;
@@ -325,22 +324,22 @@ namespace Mahjong
 				}
 				if (!Game.viewController.IsClosing())
 				{
-					Game.recordFile.SelectedIndex = this.round;
-					Game.recordFile.CurrentStage = Game.viewController.GetDifficulty();
+					Game.recordFile.Round = this.round;
+					Game.recordFile.Difficulty = Game.viewController.GetDifficulty();
 					for (int i = 0; i < 4; i++)
 					{
-						Game.recordFile.SetStatus(i, this.seatCharacters[i].Kind);
+						Game.recordFile.SetCharacterKind(i, this.seatCharacters[i].Kind);
 					}
 					this.AdjustSamplePoints();
 					for (int j = 0; j < CharacterCount; j++)
 					{
 						Character character = Game.config.GetById((CardData)j);
 						int score = character.ExtraA;
-						Game.recordFile.SetCount(j, score);
+						Game.recordFile.SetScore(j, score);
 					}
 					Game.actionScene.RefreshRankings();
 					Game.choiceMenuScreen.SetPrefix(this.titleText);
-					result = Game.choiceMenuScreen.ShowItemChoiceWide("", this.round);
+					result = Game.choiceMenuScreen.ShowIndividualResult("", this.round);
 					if (result == OpCode.Cancel)
 					{
 						Game.gameTable.IsTestPending = true;
@@ -459,8 +458,8 @@ namespace Mahjong
 			}
 			for (int j = 1; j < 4; j++)
 			{
-				int seatScore = Game.actionScene.GetRankScore(j);
-				this.scoreDeltas[j] = this.CalcScoreDelta(seatScore);
+				int rankScore = Game.actionScene.GetRankScore(j);
+				this.scoreDeltas[j] = this.CalcScoreDelta(rankScore);
 				Game.actionScene.AddSeatBonus(j, this.scoreDeltas[j]);
 			}
 			this.scoreDeltas[0] = -(this.scoreDeltas[1] + this.scoreDeltas[2] + this.scoreDeltas[3]);

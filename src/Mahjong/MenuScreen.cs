@@ -64,8 +64,8 @@ namespace Mahjong
 
                 x = 197;
                 y = 64;
-                int f = 0;
-                int h = 9;
+                int labelX = 0;
+                int labelY = 9;
                 itemButtons = new Button[5];
                 //色んなイメージを貼る
                 itemButtons[0] = new Button(6);
@@ -80,11 +80,11 @@ namespace Mahjong
                 itemButtons[3].Setup(GameData.OpCode.MenuItem4, Anchor.Wide, Alignment.Push, x, y + 165);
                 itemButtons[4].Setup(GameData.OpCode.MenuItem5, Anchor.Wide, Alignment.Push, x, y + 220);
 
-                itemButtons[0].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
-                itemButtons[1].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
-                itemButtons[2].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
-                itemButtons[3].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
-                itemButtons[4].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, f, h);
+                itemButtons[0].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, labelX, labelY);
+                itemButtons[1].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, labelX, labelY);
+                itemButtons[2].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, labelX, labelY);
+                itemButtons[3].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, labelX, labelY);
+                itemButtons[4].SetLabel(TextStyle.Large, "", System.Drawing.Color.White, labelX, labelY);
 
                 loadingWindow = new MessageWindow(0);
             }
@@ -94,14 +94,14 @@ namespace Mahjong
         {
             tooltips.Add(menuButton);
             loadingWindow.Initialize();
-            string[] strs = new string[3];
-            strs[0] = null;
+            string[] lines = new string[3];
+            lines[0] = null;
             //ここが、文言
-            strs[1] = "ローディング中です";
-            strs[2] = null;
+            lines[1] = "ローディング中です";
+            lines[2] = null;
             //プログレスに、文言を入れる作業
-            loadingWindow.SetSpeaker(strs[1]);
-            loadingWindow.SetLines(strs);
+            loadingWindow.SetSpeaker(lines[1]);
+            loadingWindow.SetLines(lines);
             //次いで、描く
             tooltips.Add(loadingWindow);
         }

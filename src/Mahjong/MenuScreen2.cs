@@ -30,7 +30,7 @@ namespace Mahjong
 					}else if (command == GameData.OpCode.Decide){
 						// プレイヤーを決めます
 						Game.viewController.AddPlayer( Game.characterSelectScreen.SelectedCharacter );
-						Game.viewController.AddPlayer( (TileCodes.CardData)2 );
+						Game.viewController.AddPlayer( TileCodes.CardData.Card2 );
 						Game.viewController.loadedGame = false;
 						Game.viewController.RequestExit( ExitCode.Match );
 						isLoopEnd = true;

@@ -31,21 +31,21 @@ namespace Mahjong {
 		private RecordBuffer data;
 
 		private RecordBuffer fileData;
-		public GameData.SlotKind CurrentStage {
+		public GameData.SlotKind Difficulty {
 			get {
-				return (GameData.SlotKind)data.IntView[RecordFieldIndex.FieldStage26];
+				return (GameData.SlotKind)data.IntView[RecordFieldIndex.FieldDifficulty26];
 			}
 			set {
-				data.IntView[RecordFieldIndex.FieldStage26] = (int)value;
+				data.IntView[RecordFieldIndex.FieldDifficulty26] = (int)value;
 			}
 		}
 
-		public int SelectedIndex {
+		public int Round {
 			get {
-				return data.IntView[RecordFieldIndex.FieldIndex27];
+				return data.IntView[RecordFieldIndex.FieldRound27];
 			}
 			set {
-				data.IntView[RecordFieldIndex.FieldIndex27] = value;
+				data.IntView[RecordFieldIndex.FieldRound27] = value;
 			}
 		}
 
@@ -58,34 +58,31 @@ namespace Mahjong {
 			fileData.ByteView = new byte[RecordFieldIndex.FieldLast117 * 4];
 		}
 
-		public void SetStatus(int index, TileCodes.CardData status) {
-			data.IntView[RecordFieldIndex.FieldStatus28 + index] = (int)status;
+		public void SetCharacterKind(int index, TileCodes.CardData kind) {
+			data.IntView[RecordFieldIndex.FieldCharacter28 + index] = (int)kind;
 		}
 
-		public TileCodes.CardData GetStatus(int index) {
-			TileCodes.CardData status = (TileCodes.CardData)data.IntView[RecordFieldIndex.FieldStatus28 + index];
-			return status;
+		public TileCodes.CardData GetCharacterKind(int index) {
+			return (TileCodes.CardData)data.IntView[RecordFieldIndex.FieldCharacter28 + index];
 		}
 
-		public Character GetStatusInfo(int index) {
-			TileCodes.CardData status = (TileCodes.CardData)data.IntView[RecordFieldIndex.FieldStatus28 + index];
-			Character character = Game.config.GetById(status);
-			return character;
+		public Character GetCharacter(int index) {
+			TileCodes.CardData kind = (TileCodes.CardData)data.IntView[RecordFieldIndex.FieldCharacter28 + index];
+			return Game.config.GetById(kind);
 		}
 
-		public void SetCount(int index, int count) {
-			data.IntView[RecordFieldIndex.FieldCount32 + index] = count;
+		public void SetScore(int index, int score) {
+			data.IntView[RecordFieldIndex.FieldScore32 + index] = score;
 		}
 
-		public int GetCount(int index) {
-			int count = data.IntView[RecordFieldIndex.FieldCount32 + index];
-			return count;
+		public int GetScore(int index) {
+			return data.IntView[RecordFieldIndex.FieldScore32 + index];
 		}
 
 		// ====ファイルで使用=======
-		public GameData.SlotKind GetStage(int fileIndex) {
+		public GameData.SlotKind GetDifficulty(int fileIndex) {
 			this.ReadFile(fileIndex);
-			return (GameData.SlotKind)((int)fileData.UIntView[RecordFieldIndex.FieldStage26]);
+			return (GameData.SlotKind)((int)fileData.UIntView[RecordFieldIndex.FieldDifficulty26]);
 		}
 
 		public void ResetSlot(int fileIndex) {
@@ -163,13 +160,13 @@ namespace Mahjong {
 
 			public const int FieldStart2 = 2;
 
-			public const int FieldStage26 = 26;
+			public const int FieldDifficulty26 = 26;
 
-			public const int FieldIndex27 = 27;
+			public const int FieldRound27 = 27;
 
-			public const int FieldStatus28 = 28;
+			public const int FieldCharacter28 = 28;
 
-			public const int FieldCount32 = 32;
+			public const int FieldScore32 = 32;
 
 			public const int FieldEnd114 = 114;
 

@@ -32,19 +32,19 @@ namespace Mahjong {
 
 		private SaveBuffer fileData;
 
-		public GameData.SlotKind CurrentStage
+		public GameData.SlotKind Difficulty
 		{
 			get
 			{
-				return (GameData.SlotKind)data.IntView[SaveFieldIndex.FieldStage];
+				return (GameData.SlotKind)data.IntView[SaveFieldIndex.FieldDifficulty];
 			}
 			set
 			{
-				data.IntView[SaveFieldIndex.FieldStage] = (int)value;
+				data.IntView[SaveFieldIndex.FieldDifficulty] = (int)value;
 			}
 		}
 
-		public int SelectedIndex
+		public int Stage
 		{
 			get
 			{
@@ -89,38 +89,34 @@ namespace Mahjong {
 
 		public HighSchool GetSlotInfo(int stage, int slot) {
 			TileCodes.TeamId team = this.GetSlot(stage, slot);
-			HighSchool school = Game.schools.GetSchool(team);
-			return school;
+			return Game.schools.GetSchool(team);
 		}
 
-		public void SetStatus(int index, TileCodes.CardData status) {
-			data.IntView[SaveFieldIndex.Field33 + index] = (int)status;
+		public void SetCharacterKind(int index, TileCodes.CardData kind) {
+			data.IntView[SaveFieldIndex.Field33 + index] = (int)kind;
 		}
 
-		public TileCodes.CardData GetStatus(int index) {
-			TileCodes.CardData status = (TileCodes.CardData)data.IntView[SaveFieldIndex.Field33 + index];
-			return status;
+		public TileCodes.CardData GetCharacterKind(int index) {
+			return (TileCodes.CardData)data.IntView[SaveFieldIndex.Field33 + index];
 		}
 
-		public Character GetStatusInfo(int index) {
-			TileCodes.CardData status = (TileCodes.CardData)data.IntView[SaveFieldIndex.Field33 + index];
-			Character character = Game.config.GetById(status);
-			return character;
+		public Character GetCharacter(int index) {
+			TileCodes.CardData kind = (TileCodes.CardData)data.IntView[SaveFieldIndex.Field33 + index];
+			return Game.config.GetById(kind);
 		}
 
-		public void SetCount(int index, int count) {
-			data.IntView[SaveFieldIndex.Field50 + index] = count;
+		public void SetScore(int index, int score) {
+			data.IntView[SaveFieldIndex.Field50 + index] = score;
 		}
 
-		public int GetCount(int index) {
-			int count = data.IntView[SaveFieldIndex.Field50 + index];
-			return count;
+		public int GetScore(int index) {
+			return data.IntView[SaveFieldIndex.Field50 + index];
 		}
 
 		// ====ファイルで使用=======
-		public GameData.SlotKind GetStage(int fileIndex) {
+		public GameData.SlotKind GetDifficulty(int fileIndex) {
 			this.ReadFile(fileIndex);
-			return (GameData.SlotKind)((int)fileData.UIntView[SaveFieldIndex.FieldStage]);
+			return (GameData.SlotKind)((int)fileData.UIntView[SaveFieldIndex.FieldDifficulty]);
 		}
 
 		public string ReadName(int fileIndex) {
@@ -197,7 +193,7 @@ namespace Mahjong {
 
 			public const int Field31 = 31;
 
-			public const int FieldStage = 32;
+			public const int FieldDifficulty = 32;
 
 			public const int Field33 = 33;
 

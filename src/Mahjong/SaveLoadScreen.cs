@@ -52,29 +52,29 @@ namespace Mahjong
 			// 背景をロード
 			if (background==null)
 			{
-				int iX;
-				for (iX=0; iX<SaveLoadScreen.SlotCount; iX++){
-					slotFrames[iX] = new CharacterSprite(((int)SlotAction.Pressed)+iX);
-					slotHighlights[iX] = new CharacterSprite(((int)SlotAction.Pressed)+iX);
-					slotLabels[iX] = new MessageLabel(((int)Difficulty.Normal)+iX);
+				int i;
+				for (i=0; i<SaveLoadScreen.SlotCount; i++){
+					slotFrames[i] = new CharacterSprite(((int)SlotAction.Pressed)+i);
+					slotHighlights[i] = new CharacterSprite(((int)SlotAction.Pressed)+i);
+					slotLabels[i] = new MessageLabel(((int)Difficulty.Normal)+i);
 				}
-				ParameterSet daWk;
-				daWk = new ParameterSet(@"#初期画像,0x0000FFFF,Image\背景林道.jpg,幅=791,縦=542,横=791,縦=542,X=0,Y=0,");
-				background = new CharacterSprite( (int)SlotAction.Default, daWk );
-				daWk = new ParameterSet(@"#初期画像,0x0000FFFF,Image\文字表示BG.png,幅=650,縦=520,横=750,縦=520,X=70,Y=10,");
-				textBackground = new CharacterSprite( (int)SlotAction.Selected, daWk );
+				ParameterSet parameters;
+				parameters = new ParameterSet(@"#初期画像,0x0000FFFF,Image\背景林道.jpg,幅=791,縦=542,横=791,縦=542,X=0,Y=0,");
+				background = new CharacterSprite( (int)SlotAction.Default, parameters );
+				parameters = new ParameterSet(@"#初期画像,0x0000FFFF,Image\文字表示BG.png,幅=650,縦=520,横=750,縦=520,X=70,Y=10,");
+				textBackground = new CharacterSprite( (int)SlotAction.Selected, parameters );
 				textBackground.SetTint(0xCFFFFFFF);
 
 				int iLeft=145;
 				int iTop=45;
-				daWk = new ParameterSet(@"#初期画像,0x0000FFFF,Image\ロードセーブ枠.png,幅=500,縦=30,横=500,縦=30,X=100,Y=35,");
-				for (int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
-					slotFrames[iLop] = new CharacterSprite(((int)SlotAction.Pressed)+iLop, daWk);
-					slotFrames[iLop].SetSourceRect(0, 0, 500, 30);
-					slotFrames[iLop].SetOffset(iLeft, iTop+iLop*29);
-					slotHighlights[iLop] = new CharacterSprite(((int)SlotAction.Pressed)+iLop, daWk);
-					slotHighlights[iLop].SetSourceRect(0, 30, 500, 30);
-					slotHighlights[iLop].SetOffset(iLeft, iTop+iLop*29);
+				parameters = new ParameterSet(@"#初期画像,0x0000FFFF,Image\ロードセーブ枠.png,幅=500,縦=30,横=500,縦=30,X=100,Y=35,");
+				for (int slot=0; slot<SaveLoadScreen.SlotCount; slot++){
+					slotFrames[slot] = new CharacterSprite(((int)SlotAction.Pressed)+slot, parameters);
+					slotFrames[slot].SetSourceRect(0, 0, 500, 30);
+					slotFrames[slot].SetOffset(iLeft, iTop+slot*29);
+					slotHighlights[slot] = new CharacterSprite(((int)SlotAction.Pressed)+slot, parameters);
+					slotHighlights[slot].SetSourceRect(0, 30, 500, 30);
+					slotHighlights[slot].SetOffset(iLeft, iTop+slot*29);
 				}
 
 				// メンバー文字
@@ -188,7 +188,7 @@ namespace Mahjong
 			try{
 				// local variable
 				GameData.OpCode command;
-				GameData.SlotKind slotStage;
+				GameData.SlotKind savedDifficulty;
 				bool isLoopEnd,confirmed;
 
 				// init
@@ -221,8 +221,8 @@ namespace Mahjong
 						if (command == GameData.OpCode.Load){
 							// キャラ強さを切り替えるか
 							confirmed=true;
-							slotStage = Game.recordFile.GetStage( selectedSlot + 1);
-							if (slotStage != Game.viewController.GetDifficulty()){
+							savedDifficulty = Game.recordFile.GetDifficulty( selectedSlot + 1);
+							if (savedDifficulty != Game.viewController.GetDifficulty()){
 								command = Game.choiceDialog.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
 								if (command != GameData.OpCode.Yes){
 									// 切り替え確認が「YES」でなければ択選択しなおし
@@ -333,7 +333,7 @@ namespace Mahjong
 			try{
 				// local variable
 				GameData.OpCode command;
-				GameData.SlotKind slotStage;
+				GameData.SlotKind savedDifficulty;
 				bool isLoopEnd;
 				bool confirmed;
 
@@ -369,8 +369,8 @@ namespace Mahjong
 						if (command == GameData.OpCode.Load){
 							// キャラ強さを切り替えるか
 							confirmed=true;
-							slotStage = Game.saveFile.GetStage( selectedSlot + 1);
-							if (slotStage != Game.viewController.GetDifficulty()){
+							savedDifficulty = Game.saveFile.GetDifficulty( selectedSlot + 1);
+							if (savedDifficulty != Game.viewController.GetDifficulty()){
 								command = Game.choiceDialog.WaitForChoice(MessageLevel.Warning, @"選択強さが変化します" );
 								if (command != GameData.OpCode.Yes){
 									// 切り替え確認が「YES」でなければ択選択しなおし
@@ -435,29 +435,29 @@ namespace Mahjong
 		/// <summary>
 		/// ロード・セーブチェンジャー
 		/// </summary>
-		/// <param name="aiKind"></param>
-		private void ShowSlots(int aiKind)
+		/// <param name="kind"></param>
+		private void ShowSlots(int kind)
 		{
-			string sWk;
-			for (int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
-				if (aiKind==0){
-					sWk = Game.recordFile.ReadName(iLop+1);
+			string name;
+			for (int slot=0; slot<SaveLoadScreen.SlotCount; slot++){
+				if (kind==0){
+					name = Game.recordFile.ReadName(slot+1);
 				}else{ 
-					sWk = Game.saveFile.ReadName(iLop+1);
+					name = Game.saveFile.ReadName(slot+1);
 				}
-				if (sWk!=null){
+				if (name!=null){
 					// 日付が存在する
-					slotLabels[iLop].SetText( TextStyle.Option, (iLop+1).ToString("00")+" : "+sWk );
-					slotUsed[iLop]=true;
+					slotLabels[slot].SetText( TextStyle.Option, (slot+1).ToString("00")+" : "+name );
+					slotUsed[slot]=true;
 				}else{
 					// 日付がない
-					slotLabels[iLop].SetText( TextStyle.Option, (iLop+1).ToString("00")+" : " );
-					slotUsed[iLop]=false;
+					slotLabels[slot].SetText( TextStyle.Option, (slot+1).ToString("00")+" : " );
+					slotUsed[slot]=false;
 				}
-				slotLabels[iLop].SetTextFormat( Microsoft.DirectX.Direct3D.DrawTextFormat.Left );
-				slotLabels[iLop].SetBounds(155, 45+3+iLop*29+4, 540, 28);
-				labels.Add(slotLabels[iLop]);
-				pictures.Add( slotFrames[iLop]);
+				slotLabels[slot].SetTextFormat( Microsoft.DirectX.Direct3D.DrawTextFormat.Left );
+				slotLabels[slot].SetBounds(155, 45+3+slot*29+4, 540, 28);
+				labels.Add(slotLabels[slot]);
+				pictures.Add( slotFrames[slot]);
 			}
 			pictures.Add(slotHighlights[selectedSlot]);
 		}
@@ -489,9 +489,9 @@ namespace Mahjong
 		/// <summary>
 		/// プレート
 		/// </summary>
-		private void ShowFrame(string asMsg)
+		private void ShowFrame(string title)
 		{
-			titleLabel.SetText( TextStyle.Large, asMsg );
+			titleLabel.SetText( TextStyle.Large, title );
 			titleLabel.SetTextFormat( Microsoft.DirectX.Direct3D.DrawTextFormat.Center );
 			labels.Add( titleLabel );
 
@@ -508,26 +508,26 @@ namespace Mahjong
 		/// <summary>
 		/// 描画
 		/// </summary>
-		/// <param name="dF"></param>
-		public override void Update(double dF)
+		/// <param name="elapsed"></param>
+		public override void Update(double elapsed)
 		{
-			base.Update(dF);
+			base.Update(elapsed);
 			if (Game.mouse.isActive){
 				Point pt;
 				pt = Game.mouse.GetPosition();
 				if(pt.X>=155 && pt.X<=155+500 && pt.Y>=45 && pt.Y<=45+29*SlotCount){
 					int row;
 					row = (pt.Y-45) / 29;
-					for(int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
-						if (iLop==row){
-							slotLabels[iLop].SetColor(Color.Yellow);
+					for(int slot=0; slot<SaveLoadScreen.SlotCount; slot++){
+						if (slot==row){
+							slotLabels[slot].SetColor(Color.Yellow);
 						}else {
-							slotLabels[iLop].SetColor(Color.Wheat);
+							slotLabels[slot].SetColor(Color.Wheat);
 						}
 					}
 				}else{
-					for(int iLop=0; iLop<SaveLoadScreen.SlotCount; iLop++){
-						slotLabels[iLop].SetColor(Color.Wheat);
+					for(int slot=0; slot<SaveLoadScreen.SlotCount; slot++){
+						slotLabels[slot].SetColor(Color.Wheat);
 					}
 				}
 			}
@@ -568,19 +568,19 @@ namespace Mahjong
 		/// <summary>
 		/// マウスポインター入力チェック
 		/// </summary>
-		/// <param name="fM"></param>
+		/// <param name="placement"></param>
 		/// <returns></returns>
-		public override GameData.UpdateResult HandleKey(Placement fM)
+		public override GameData.UpdateResult HandleKey(Placement placement)
 		{
-			GameData.UpdateResult ctlRt;
-			ctlRt = this.tooltips.HandleInput( fM );
+			GameData.UpdateResult result;
+			result = this.tooltips.HandleInput( placement );
 
-			if(fM.X >= 155 && fM.X <= 155+500 && fM.Y >= 45 && fM.Y <= 45+29*SlotCount){
+			if(placement.X >= 155 && placement.X <= 155+500 && placement.Y >= 45 && placement.Y <= 45+29*SlotCount){
 				int row;
-				row = (fM.Y-45) / 29;
-				for(int iLop=0; iLop<SlotCount; iLop++){
-					if (iLop==row){
-						pictures.Add(slotHighlights[iLop]);
+				row = (placement.Y-45) / 29;
+				for(int slot=0; slot<SlotCount; slot++){
+					if (slot==row){
+						pictures.Add(slotHighlights[slot]);
 						selectedSlot = row;
 						if (slotUsed[selectedSlot]){
 							loadButton.SetState(ButtonState.Normal);
@@ -588,11 +588,11 @@ namespace Mahjong
 							loadButton.SetState(ButtonState.Disabled);
 						}
 					}else {
-						pictures.Add(slotFrames[iLop]);
+						pictures.Add(slotFrames[slot]);
 					}
 				}
 			}
-			return( ctlRt );
+			return( result );
 		}
 
 		// *******************************************************
@@ -603,10 +603,10 @@ namespace Mahjong
 		/// <summary>
 		/// クリックチェック
 		/// </summary>
-		/// <param name="fM"></param>
-		public override void HandleCommand(Placement fM)
+		/// <param name="placement"></param>
+		public override void HandleCommand(Placement placement)
 		{
-			this.tooltips.ProcessUpdate(fM);
+			this.tooltips.ProcessUpdate(placement);
 		}
 
 		// *******************************************************
@@ -617,10 +617,10 @@ namespace Mahjong
 		/// <summary>
 		/// 位置情報取得
 		/// </summary>
-		/// <param name="fM"></param>
-		public override void Select(Point fM)
+		/// <param name="point"></param>
+		public override void Select(Point point)
 		{
-			this.tooltips.HandleClick(fM);
+			this.tooltips.HandleClick(point);
 		}
 
 		private enum SlotAction : int
@@ -657,31 +657,31 @@ namespace Mahjong
 			}
 		}
 
-		public static void WaitFrames(uint auMils)
+		public static void WaitFrames(uint milliseconds)
 		{
-			uint uNowFrame; // この処理での反復回数
+			uint repeatCount; // この処理での反復回数
 
-			uNowFrame = auMils / Game.defaultSpeed;
+			repeatCount = milliseconds / Game.defaultSpeed;
 
-			int iWait=10; // 処理を切り分ける時間
+			int sleepTime=10; // 処理を切り分ける時間
 
-			if (uNowFrame<1){
-				uNowFrame=1;	// 一度だけ反復させる
+			if (repeatCount<1){
+				repeatCount=1;	// 一度だけ反復させる
 				if (Game.defaultSpeed>10){
-					iWait=1;
+					sleepTime=1;
 				}else {
-					iWait=(int)auMils;
+					sleepTime=(int)milliseconds;
 				}
 			}
 
-			for( int iLoop=0; iLoop<uNowFrame; iLoop++ ){
-				GameData.OpCode abWk;
-				abWk = Game.viewController.PeekCommand();
-				if (abWk == GameData.OpCode.Menu){
+			for( int i=0; i<repeatCount; i++ ){
+				GameData.OpCode command;
+				command = Game.viewController.PeekCommand();
+				if (command == GameData.OpCode.Menu){
 					// WINDOWS CLOSE
 					return;
 				}
-				if (abWk == GameData.OpCode.Cancel || abWk == GameData.OpCode.Next){
+				if (command == GameData.OpCode.Cancel || command == GameData.OpCode.Next){
 					Game.viewController.ReadCommand();
 					return;
 				}
@@ -691,7 +691,7 @@ namespace Mahjong
 				}
 
 				// 処理を中断する
-				System.Threading.Thread.Sleep(iWait);
+				System.Threading.Thread.Sleep(sleepTime);
 			}
 
 		}
@@ -700,36 +700,36 @@ namespace Mahjong
 		/// <summary>
 		/// 描画待機
 		/// </summary>
-		public static bool WaitWithInput(uint auMils)
+		public static bool WaitWithInput(uint milliseconds)
 		{
-			uint auNomals;
-			int iWaitSpan;
-			auNomals = auMils / 10;
-			iWaitSpan = (int) (auMils % 10);
-			if (iWaitSpan<=0){iWaitSpan=10;}
+			uint steps;
+			int lastSleep;
+			steps = milliseconds / 10;
+			lastSleep = (int) (milliseconds % 10);
+			if (lastSleep<=0){lastSleep=10;}
 			
-			if(auNomals<=1){
+			if(steps<=1){
 				// 描画時間（およそ）
-				GameData.OpCode abWk;
-				abWk = Game.viewController.PeekCommand();
-				if (abWk == GameData.OpCode.Menu){
+				GameData.OpCode command;
+				command = Game.viewController.PeekCommand();
+				if (command == GameData.OpCode.Menu){
 					// WINDOWS CLOSE
 					return true;
 				}
-				System.Threading.Thread.Sleep(Convert.ToInt32(auMils));
+				System.Threading.Thread.Sleep(Convert.ToInt32(milliseconds));
 
 				return false;
 			}
 
-			for( int iLop=0; iLop<auNomals; iLop++ ){
-				GameData.OpCode abWk;
-				abWk = Game.viewController.PeekCommand();
-				if (abWk == GameData.OpCode.Menu){
+			for( int step=0; step<steps; step++ ){
+				GameData.OpCode command;
+				command = Game.viewController.PeekCommand();
+				if (command == GameData.OpCode.Menu){
 					// WINDOWS CLOSE
 					return true;
 				}
-				if (iLop+1==auNomals){
-					System.Threading.Thread.Sleep(iWaitSpan);
+				if (step+1==steps){
+					System.Threading.Thread.Sleep(lastSleep);
 				}else{
 					System.Threading.Thread.Sleep(10);
 				}

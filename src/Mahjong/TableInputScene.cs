@@ -616,8 +616,8 @@ namespace Mahjong
                         {
                             Game.tileTable.SeatTileModes[1] = DrawMode.FaceUp;
                         }
-                        int[] ma = new int[15];
-                        Game.tileTable.ShowRightScores(ma, 0);
+                        int[] tiles = new int[15];
+                        Game.tileTable.ShowRightScores(tiles, 0);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[2, 2] && placement.X >= this.hitAreas[2, 0] && placement.Y <= this.hitAreas[2, 3] && placement.Y >= this.hitAreas[2, 1])
@@ -631,8 +631,8 @@ namespace Mahjong
                         {
                             Game.tileTable.SeatTileModes[2] = DrawMode.FaceUp;
                         }
-                        int[] mb = new int[15];
-                        Game.tileTable.ShowBottomScores(mb, 0);
+                        int[] tiles = new int[15];
+                        Game.tileTable.ShowBottomScores(tiles, 0);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[3, 2] && placement.X >= this.hitAreas[3, 0] && placement.Y <= this.hitAreas[3, 3] && placement.Y >= this.hitAreas[3, 1])
@@ -646,8 +646,8 @@ namespace Mahjong
                         {
                             Game.tileTable.SeatTileModes[3] = DrawMode.FaceUp;
                         }
-                        int[] mc = new int[15];
-                        Game.tileTable.ShowLeftScores(mc, 0);
+                        int[] tiles = new int[15];
+                        Game.tileTable.ShowLeftScores(tiles, 0);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[4, 2] && placement.X >= this.hitAreas[4, 0] && placement.Y <= this.hitAreas[4, 3] && placement.Y >= this.hitAreas[4, 1])
@@ -661,8 +661,8 @@ namespace Mahjong
                         {
                             Game.tileTable.MainTileMode = DrawMode.FaceUp;
                         }
-                        int[] md = new int[18];
-                        Game.tileTable.ArrangeHandRow(0, md);
+                        int[] tiles = new int[18];
+                        Game.tileTable.ArrangeHandRow(0, tiles);
                         Game.mouse.ClearClick();
                     }
                     else if (placement.X <= this.hitAreas[5, 2] && placement.X >= this.hitAreas[5, 0] && placement.Y <= this.hitAreas[5, 3] && placement.Y >= this.hitAreas[5, 1])
@@ -676,8 +676,8 @@ namespace Mahjong
                         {
                             Game.tileTable.SideTileMode = DrawMode.FaceUp;
                         }
-                        int[] me = new int[18];
-                        Game.tileTable.ArrangeDiscardRow(false, me);
+                        int[] tiles = new int[18];
+                        Game.tileTable.ArrangeDiscardRow(false, tiles);
                         Game.mouse.ClearClick();
                     }
                     else

@@ -39,12 +39,12 @@ namespace Mahjong
 						break;
 					}
 					int member = (this.stage - 1) % MemberCount;
-					Game.saveFile.SelectedIndex = this.stage;
+					Game.saveFile.Stage = this.stage;
 					Game.viewController.teamStage = this.stage;
 					for (int slot = 0; slot < TeamCount; slot++)
 					{
 						this.schools[slot] = Game.saveFile.GetSlotInfo(this.stage, slot);
-						this.startPoints[slot] = Game.saveFile.GetCount(slot);
+						this.startPoints[slot] = Game.saveFile.GetScore(slot);
 					}
 					Game.gameTable.ApplyPlayerAction(this.schools[0], Game.config.GetById(this.order[member]), Game.pool1, 0);
 					Game.gameTable.ApplyPlayerAction(this.schools[1], this.schools[1].GetMember(member), Game.pool2, 1);
@@ -82,7 +82,7 @@ namespace Mahjong
 						// 持ち点を戻してやり直し
 						for (int slot = 0; slot < TeamCount; slot++)
 						{
-							Game.saveFile.SetCount(slot, this.startPoints[slot]);
+							Game.saveFile.SetScore(slot, this.startPoints[slot]);
 						}
 					}
 					else if (member == MemberCount - 1 && !this.EndMatch())
@@ -115,9 +115,9 @@ namespace Mahjong
 			for (int i = 0; i < MemberCount; i++)
 			{
 				this.order[i] = Game.viewController.members[i];
-				Game.saveFile.SetStatus(i, this.order[i]);
+				Game.saveFile.SetCharacterKind(i, this.order[i]);
 			}
-			Game.saveFile.CurrentStage = Game.viewController.GetDifficulty();
+			Game.saveFile.Difficulty = Game.viewController.GetDifficulty();
 			// 各試合の対戦校を決める
 			for (int match = 0; match < 3; match++)
 			{
@@ -141,7 +141,7 @@ namespace Mahjong
 			}
 			for (int slot = 0; slot < TeamCount; slot++)
 			{
-				Game.saveFile.SetCount(slot, StartPoints);
+				Game.saveFile.SetScore(slot, StartPoints);
 			}
 			this.stage = 1;
 		}
@@ -149,12 +149,12 @@ namespace Mahjong
 		/// <summary>セーブデータ（Game.saveFile）から続ける</summary>
 		private void LoadTeam()
 		{
-			this.stage = Game.saveFile.SelectedIndex;
-			Game.viewController.SetDifficulty(Game.saveFile.CurrentStage);
+			this.stage = Game.saveFile.Stage;
+			Game.viewController.SetDifficulty(Game.saveFile.Difficulty);
 			this.team = Game.saveFile.GetSlot(this.stage, 0);
 			for (int i = 0; i < MemberCount; i++)
 			{
-				this.order[i] = Game.saveFile.GetStatus(i);
+				this.order[i] = Game.saveFile.GetCharacterKind(i);
 			}
 			Game.viewController.SetTeam(this.team, this.order);
 			if ((this.stage - 1) % MemberCount == 0)
@@ -162,7 +162,7 @@ namespace Mahjong
 				// 試合の始めは持ち点を戻す
 				for (int slot = 0; slot < TeamCount; slot++)
 				{
-					Game.saveFile.SetCount(slot, StartPoints);
+					Game.saveFile.SetScore(slot, StartPoints);
 				}
 			}
 		}
@@ -198,14 +198,14 @@ namespace Mahjong
 						{
 							if (this.schools[slot].School == school)
 							{
-								Game.saveFile.SetCount(slot, Game.actionScene.GetRankScore(rank));
+								Game.saveFile.SetScore(slot, Game.actionScene.GetRankScore(rank));
 							}
 						}
 					}
-					Game.saveFile.SelectedIndex = this.stage + 1;
+					Game.saveFile.Stage = this.stage + 1;
 					Game.actionScene.RefreshRankings();
 					Game.choiceMenuScreen.SetPrefix(this.titleText);
-					result = Game.choiceMenuScreen.ShowItemChoice("", this.stage);
+					result = Game.choiceMenuScreen.ShowTeamResult("", this.stage);
 				}
 				Game.gameTable.AccumulateRiichiAndCount();
 			}
@@ -224,7 +224,7 @@ namespace Mahjong
 			int top = 0;
 			for (int slot = 1; slot < TeamCount; slot++)
 			{
-				if (Game.saveFile.GetCount(slot) > Game.saveFile.GetCount(top))
+				if (Game.saveFile.GetScore(slot) > Game.saveFile.GetScore(top))
 				{
 					top = slot;
 				}
@@ -243,7 +243,7 @@ namespace Mahjong
 			}
 			for (int slot = 0; slot < TeamCount; slot++)
 			{
-				Game.saveFile.SetCount(slot, StartPoints);
+				Game.saveFile.SetScore(slot, StartPoints);
 			}
 			return true;
 		}

@@ -392,14 +392,14 @@ namespace Mahjong
                 return;
             }
             HighSchool school = Game.schools.GetSchool(team);
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < memberCount; i++)
             {
                 memberOrder[i] = school.GetMemberType(i);
             }
         }
-        public override void Update(double date)
+        public override void Update(double elapsed)
         {
-            base.Update(date);
+            base.Update(elapsed);
             int x = 70;
             int y = 175;
             int step = 80;
@@ -435,8 +435,7 @@ namespace Mahjong
         }
         public override GameData.UpdateResult HandleKey(Placement placement)
         {
-            GameData.UpdateResult ret = tooltips.HandleInput(placement);
-            return ret;
+            return tooltips.HandleInput(placement);
         }
         public override void HandleCommand(Placement placement)
         {

@@ -90,12 +90,12 @@ namespace AIMJF.Tests
                 {
                     Character seat = Game.config.GetById(card);
                     total += seat.ExtraA;
-                    Assert.Equal(seat.ExtraA, Game.recordFile.GetCount((int)card));
+                    Assert.Equal(seat.ExtraA, Game.recordFile.GetScore((int)card));
                     Assert.InRange(seat.ExtraB, 1, 82);
                 }
                 Assert.Equal(0, total);
-                Assert.Equal(19, Game.recordFile.SelectedIndex);
-                Assert.Equal(CardData.Card2, Game.recordFile.GetStatus(0));
+                Assert.Equal(19, Game.recordFile.Round);
+                Assert.Equal(CardData.Card2, Game.recordFile.GetCharacterKind(0));
             }
             finally
             {
@@ -108,18 +108,18 @@ namespace AIMJF.Tests
         public void TeamBattleRecordsItsFirstGame()
         {
             StartGame(false);
-            Game.saveFile.SelectedIndex = 0;
+            Game.saveFile.Stage = 0;
             StartMode(GameData.OpCode.TeamBattle, ExitCode.TeamSelect);
             try
             {
-                TestGame.WaitFor(() => Game.saveFile.SelectedIndex == 2);
+                TestGame.WaitFor(() => Game.saveFile.Stage == 2);
                 Thread.Sleep(500);
                 int total = 0;
                 bool changed = false;
                 for (int slot = 0; slot < 4; slot++)
                 {
-                    total += Game.saveFile.GetCount(slot);
-                    changed |= Game.saveFile.GetCount(slot) != 100000;
+                    total += Game.saveFile.GetScore(slot);
+                    changed |= Game.saveFile.GetScore(slot) != 100000;
                 }
                 Assert.Equal(400000, total);
                 Assert.True(changed);
@@ -156,38 +156,38 @@ namespace AIMJF.Tests
         public void SaveSlotReadsBackTheSameRun()
         {
             RecordFile record = new RecordFile();
-            record.CurrentStage = GameData.SlotKind.Slot15;
-            record.SelectedIndex = 19;
-            record.SetStatus(3, CardData.Card17);
-            record.SetCount(81, -1000);
+            record.Difficulty = GameData.SlotKind.Slot15;
+            record.Round = 19;
+            record.SetCharacterKind(3, CardData.Card17);
+            record.SetScore(81, -1000);
             record.SaveSlot(14);
             RecordFile individual = new RecordFile();
             Assert.Equal(0, individual.LoadSlot(14));
-            Assert.Equal(GameData.SlotKind.Slot15, individual.CurrentStage);
-            Assert.Equal(19, individual.SelectedIndex);
-            Assert.Equal(CardData.Card17, individual.GetStatus(3));
-            Assert.Equal(-1000, individual.GetCount(81));
-            Assert.Equal(GameData.SlotKind.Slot15, individual.GetStage(14));
+            Assert.Equal(GameData.SlotKind.Slot15, individual.Difficulty);
+            Assert.Equal(19, individual.Round);
+            Assert.Equal(CardData.Card17, individual.GetCharacterKind(3));
+            Assert.Equal(-1000, individual.GetScore(81));
+            Assert.Equal(GameData.SlotKind.Slot15, individual.GetDifficulty(14));
             Assert.NotNull(individual.ReadName(14));
 
             SaveFile save = new SaveFile();
-            save.SelectedIndex = 12;
+            save.Stage = 12;
             save.SetSlot(11, 3, TeamId.Team4);
-            save.SetStatus(4, CardData.Card3);
-            save.SetCount(2, 87000);
+            save.SetCharacterKind(4, CardData.Card3);
+            save.SetScore(2, 87000);
             save.SaveSlot(15);
             SaveFile team = new SaveFile();
             Assert.Equal(0, team.LoadSlot(15));
-            Assert.Equal(12, team.SelectedIndex);
+            Assert.Equal(12, team.Stage);
             Assert.Equal(TeamId.Team4, team.GetSlot(12, 3));
-            Assert.Equal(CardData.Card3, team.GetStatus(4));
-            Assert.Equal(87000, team.GetCount(2));
+            Assert.Equal(CardData.Card3, team.GetCharacterKind(4));
+            Assert.Equal(87000, team.GetScore(2));
 
             // 空の枠は読めない
             File.Delete(DebugLog.LocalPath("data\\kdata13.svd"));
             Assert.Null(individual.ReadName(13));
             Assert.Equal(-1, individual.LoadSlot(13));
-            Assert.Equal(19, individual.SelectedIndex);
+            Assert.Equal(19, individual.Round);
             File.Delete(DebugLog.LocalPath("data\\kdata14.svd"));
             File.Delete(DebugLog.LocalPath("data\\ddata15.svd"));
         }
