@@ -30,56 +30,56 @@ namespace Mahjong
             statETable = new int[3, 2];
             critTable = new int[3, 2];
             dodgeTable = new int[3, 2];
-            for (int lp = 0; lp < 3; lp++)
+            for (int difficulty = 0; difficulty < 3; difficulty++)
             {
 
-                for (int lp1 = 0; lp1 < 2; lp1++)
+                for (int row = 0; row < 2; row++)
                 {
                     //一位獲得数のウインドウ色
                     if (Game.viewController.GetDifficultyIndex() == 0)
                     {
-                        flagTable[lp, lp1] = 0x7c0000;
+                        flagTable[difficulty, row] = 0x7c0000;
                     }
                     else
                     {
-                        flagTable[lp, lp1] = 0;
+                        flagTable[difficulty, row] = 0;
                     }
                     //揺れと最初の期待値増減,現在の増減の順番で記録する
-                    offsetXTable[lp, lp1] = 0;     //いつから閃き始めるか
-                    offsetYTable[lp, lp1] = 0;     //期待値増減
+                    offsetXTable[difficulty, row] = 0;     //いつから閃き始めるか
+                    offsetYTable[difficulty, row] = 0;     //期待値増減
 
-                    if (lp == 0)//自分標準
+                    if (difficulty == 0)//自分標準
                     {
-                        statATable[lp, lp1] = -100;     //点棒量による期待値増減
-                        statBTable[lp, lp1] = -20;     //局数による期待値変動
-                        statCTable[lp, lp1] = -20;     //残り時間による期待値変動
-                        statDTable[lp, lp1] = -10;     //自分からみた順位による期待値増減
-                        statETable[lp, lp1] = -10;     //一致の終盤場読み期待値増減
-                        critTable[lp, lp1] = -3;     //一致の序盤場読み期待値増減
-                        dodgeTable[lp, lp1] = -3;     //ゲーム開始時配牌１の期待値増減
+                        statATable[difficulty, row] = -100;     //点棒量による期待値増減
+                        statBTable[difficulty, row] = -20;     //局数による期待値変動
+                        statCTable[difficulty, row] = -20;     //残り時間による期待値変動
+                        statDTable[difficulty, row] = -10;     //自分からみた順位による期待値増減
+                        statETable[difficulty, row] = -10;     //一致の終盤場読み期待値増減
+                        critTable[difficulty, row] = -3;     //一致の序盤場読み期待値増減
+                        dodgeTable[difficulty, row] = -3;     //ゲーム開始時配牌１の期待値増減
 
                     }
-                    else if (lp == 1) //暫定
+                    else if (difficulty == 1) //暫定
                     {
-                        statATable[lp, lp1] = 0;     //点棒量による期待値増減
-                        statBTable[lp, lp1] = 0;     //局数による期待値変動
-                        statCTable[lp, lp1] = 0;     //残り時間による期待値変動
-                        statDTable[lp, lp1] = 0;     //自分からみた順位による期待値増減
-                        statETable[lp, lp1] = 0;     //一致の終盤場読み期待値増減
-                        critTable[lp, lp1] = 1;     //一致の序盤場読み期待値増減
-                        dodgeTable[lp, lp1] = 1;     //ゲーム開始時配牌１の期待値増減
+                        statATable[difficulty, row] = 0;     //点棒量による期待値増減
+                        statBTable[difficulty, row] = 0;     //局数による期待値変動
+                        statCTable[difficulty, row] = 0;     //残り時間による期待値変動
+                        statDTable[difficulty, row] = 0;     //自分からみた順位による期待値増減
+                        statETable[difficulty, row] = 0;     //一致の終盤場読み期待値増減
+                        critTable[difficulty, row] = 1;     //一致の序盤場読み期待値増減
+                        dodgeTable[difficulty, row] = 1;     //ゲーム開始時配牌１の期待値増減
 
                     }
 
                     else // 対面
                     {
-                        statATable[lp, lp1] = 10;     //点棒量による期待値増減
-                        statBTable[lp, lp1] = 20;     //局数による期待値変動
-                        statCTable[lp, lp1] = 20;     //残り時間による期待値変動
-                        statDTable[lp, lp1] = 10;     //自分からみた順位による期待値増減
-                        statETable[lp, lp1] = 10;     //一致の終盤場読み期待値増減
-                        critTable[lp, lp1] = 3;     //一致の序盤場読み期待値増減
-                        dodgeTable[lp, lp1] = 3;     //ゲーム開始時配牌１の期待値増減
+                        statATable[difficulty, row] = 10;     //点棒量による期待値増減
+                        statBTable[difficulty, row] = 20;     //局数による期待値変動
+                        statCTable[difficulty, row] = 20;     //残り時間による期待値変動
+                        statDTable[difficulty, row] = 10;     //自分からみた順位による期待値増減
+                        statETable[difficulty, row] = 10;     //一致の終盤場読み期待値増減
+                        critTable[difficulty, row] = 3;     //一致の序盤場読み期待値増減
+                        dodgeTable[difficulty, row] = 3;     //ゲーム開始時配牌１の期待値増減
 
                     }
 
@@ -137,166 +137,166 @@ namespace Mahjong
         /// <summary>
         /// 期待値変化の値をセットする。
         /// </summary>
-        /// <param name="unTime">実行月や巡目によるの期待値増減</param>
-        /// <param name="unRound">局数に対する運変化</param>
-        /// <param name="unTen">点棒状況による運変化</param>
-        /// <param name="unJyunban">巡目による運変化</param>
-        /// <param name="unRank">順位による運変化</param>
-        public void LogBonusChange(int unTime, int unRound, int unTen, int unJyunban, int unRank)
+        /// <param name="timeBonus">実行月や巡目によるの期待値増減</param>
+        /// <param name="roundBonus">局数に対する運変化</param>
+        /// <param name="pointsBonus">点棒状況による運変化</param>
+        /// <param name="turnBonus">巡目による運変化</param>
+        /// <param name="rankBonus">順位による運変化</param>
+        public void LogBonusChange(int timeBonus, int roundBonus, int pointsBonus, int turnBonus, int rankBonus)
         {
-            bonusA = unTime;
-            bonusB = unRound;
-            bonusC = unTen;
-            bonusD = unJyunban;
-            bonusE = unRank;
-            String wg;
-            wg = "#運変化 " + name + " " + bonusA + " " + bonusB + " " + bonusC + " "
+            bonusA = timeBonus;
+            bonusB = roundBonus;
+            bonusC = pointsBonus;
+            bonusD = turnBonus;
+            bonusE = rankBonus;
+            String message;
+            message = "#運変化 " + name + " " + bonusA + " " + bonusB + " " + bonusC + " "
              + bonusD + " " + bonusE;
-            DebugLog.AppendLogFile(wg);
+            DebugLog.AppendLogFile(message);
         }
 
         /// <summary>
         /// 運変化の加算
         /// </summary>
-        /// <param name="unRound">局数運変化</param>
-        public void AddBonus(int unRound)
+        /// <param name="roundBonus">局数運変化</param>
+        public void AddBonus(int roundBonus)
         {
-            String wg;
-            wg = "#運変化追加 " + name + "   " + (bonusB + unRound) + " = " + bonusB + " + " + unRound;
-            bonusB += unRound;
+            String message;
+            message = "#運変化追加 " + name + "   " + (bonusB + roundBonus) + " = " + bonusB + " + " + roundBonus;
+            bonusB += roundBonus;
 
-            DebugLog.AppendLogFile(wg);
+            DebugLog.AppendLogFile(message);
         }
 
         //指定NoのAIキャラを有効化
-        public void Load(TileCodes.CardData cgNo, string strRes)
+        public void Load(TileCodes.CardData id, string resourceKey)
         {
             try
             {
-                ParameterSet params_;
+                ParameterSet entry;
 
                 if (unknownTexture == null)
                 {
-                    params_ = Game.resources.FindEntry("不明人");
+                    entry = Game.resources.FindEntry("不明人");
                     //画像名
-                    unknownTexture = TextureCache.LoadTexture(params_.GetString((ConfigField)1), 0x0f0f0f);
+                    unknownTexture = TextureCache.LoadTexture(entry.GetString((ConfigField)1), 0x0f0f0f);
                     //肩書の場所
-                    unknownRect.X = params_.GetInt((ConfigField)2);
-                    unknownRect.Y = params_.GetInt((ConfigField)3);
-                    unknownRect.Width = params_.GetInt((ConfigField)4);
-                    unknownRect.Height = params_.GetInt((ConfigField)5);
+                    unknownRect.X = entry.GetInt((ConfigField)2);
+                    unknownRect.Y = entry.GetInt((ConfigField)3);
+                    unknownRect.Width = entry.GetInt((ConfigField)4);
+                    unknownRect.Height = entry.GetInt((ConfigField)5);
                     unknownRectCopy = unknownRect;
                 }
-                kind = cgNo;
-                params_ = Game.resources.FindEntry(strRes + "01");
-                if (params_ != null)
+                kind = id;
+                entry = Game.resources.FindEntry(resourceKey + "01");
+                if (entry != null)
                 {
                     //画像名
-                    name = params_.GetString((ConfigField)1);
+                    name = entry.GetString((ConfigField)1);
                     //照合AI名
-                    mainTexture = TextureCache.LoadTexture(params_.GetString((ConfigField)2), 0x0f0f0f);
+                    mainTexture = TextureCache.LoadTexture(entry.GetString((ConfigField)2), 0x0f0f0f);
                     //肩書の場所
-                    mainRect.X = params_.GetInt((ConfigField)3);
-                    mainRect.Y = params_.GetInt((ConfigField)4);
-                    mainRect.Width = params_.GetInt((ConfigField)5);
-                    mainRect.Height = params_.GetInt((ConfigField)6);
+                    mainRect.X = entry.GetInt((ConfigField)3);
+                    mainRect.Y = entry.GetInt((ConfigField)4);
+                    mainRect.Width = entry.GetInt((ConfigField)5);
+                    mainRect.Height = entry.GetInt((ConfigField)6);
                     //肩書の場所
                     mainRectCopy = mainRect;
                     /*****生年月日*****/
-                    maxHandSize = params_.GetIntOrNegative((ConfigField)7);
-                    if (maxHandSize < 0)
+                    baseLuck = entry.GetIntOrNegative((ConfigField)7);
+                    if (baseLuck < 0)
                     {
-                        maxHandSize = Game.random.Next(44, 100);
+                        baseLuck = Game.random.Next(44, 100);
                     }
 
                 }
 
-                params_ = Game.resources.FindEntry(strRes + "02");
-                if (params_ != null)
+                entry = Game.resources.FindEntry(resourceKey + "02");
+                if (entry != null)
                 {
                
                     //一位色
-                    subTexture = TextureCache.LoadTexture(params_.GetString((ConfigField)2), 0x00ff00);
+                    subTexture = TextureCache.LoadTexture(entry.GetString((ConfigField)2), 0x00ff00);
                     //肩書の場所
-                    subRect.X = params_.GetInt((ConfigField)3);
-                    subRect.Y = params_.GetInt((ConfigField)4);
-                    subRect.Width = params_.GetInt((ConfigField)5);
-                    subRect.Height = params_.GetInt((ConfigField)6);
+                    subRect.X = entry.GetInt((ConfigField)3);
+                    subRect.Y = entry.GetInt((ConfigField)4);
+                    subRect.Width = entry.GetInt((ConfigField)5);
+                    subRect.Height = entry.GetInt((ConfigField)6);
 
                     subRectCopy = subRect;
 
                 }
 
                 //その下の一位獲得数ウインドウ
-                params_ = Game.resources.FindEntry(strRes + "03");
-                if (params_ != null)
+                entry = Game.resources.FindEntry(resourceKey + "03");
+                if (entry != null)
                 {
                 
                     //一位色のウインドウ
                     if (kind == TileCodes.CardData.Card11 || kind == TileCodes.CardData.Card12)
                     {
-                        uint nm1 = 0xff00ff00;
-                        effectTexture = TextureCache.LoadTexture(params_.GetString((ConfigField)2), (int)nm1);
+                        uint colorKey = 0xff00ff00;
+                        effectTexture = TextureCache.LoadTexture(entry.GetString((ConfigField)2), (int)colorKey);
                     }
                     else
                     {
-                        effectTexture = TextureCache.LoadTexture(params_.GetString((ConfigField)2), 0x00ff00);
+                        effectTexture = TextureCache.LoadTexture(entry.GetString((ConfigField)2), 0x00ff00);
                     }
 
                     effectRect.X = 0;
                     effectRect.Y = 0;
-                    effectRect.Width = params_.GetInt((ConfigField)5);
-                    effectRect.Height = params_.GetInt((ConfigField)6);
+                    effectRect.Width = entry.GetInt((ConfigField)5);
+                    effectRect.Height = entry.GetInt((ConfigField)6);
 
                     effectRectCopy = effectRect;
-                    effectOrigin.X = params_.GetInt((ConfigField)3);
-                    effectOrigin.Y = params_.GetInt((ConfigField)4);
+                    effectOrigin.X = entry.GetInt((ConfigField)3);
+                    effectOrigin.Y = entry.GetInt((ConfigField)4);
                 }
 
                 //期待値ゲージ
-                params_ = Game.resources.FindEntry(strRes + "04");
-                if (params_ != null)
+                entry = Game.resources.FindEntry(resourceKey + "04");
+                if (entry != null)
                 {
             
-                    faceOffset.X = params_.GetInt((ConfigField)2);
-                    faceOffset.Y = params_.GetInt((ConfigField)3);
+                    faceOffset.X = entry.GetInt((ConfigField)2);
+                    faceOffset.Y = entry.GetInt((ConfigField)3);
                 }
-                for (int lp = 0; lp < 2; lp++)
+                for (int row = 0; row < 2; row++)
                 {
-                    params_ = Game.resources.FindEntry(strRes + "2" + lp);
-                    if (params_ != null)
+                    entry = Game.resources.FindEntry(resourceKey + "2" + row);
+                    if (entry != null)
                     {
-                        for (int ck = 0; ck < 3; ck++)
+                        for (int difficulty = 0; difficulty < 3; difficulty++)
                         {
                             //色
-                            uint mu = params_.GetUInt((ConfigField)1);
-                            flagTable[ck, lp] |= mu;
+                            uint color = entry.GetUInt((ConfigField)1);
+                            flagTable[difficulty, row] |= color;
 
                             //揺れと最初の期待値増減,現在の増減の順番で記録する
-                            offsetXTable[ck, lp] = params_.GetInt((ConfigField)2);
-                            offsetYTable[ck, lp] = params_.GetInt((ConfigField)3);
-                            int me = params_.GetInt((ConfigField)4);
-                            if (me > 100)
-                            { me = 100; }
-                            statATable[ck, lp] += me;
-                            me = params_.GetInt((ConfigField)5);
-                            if (me > 100)
-                            { me = 100; }
-                            statBTable[ck, lp] += me;
-                            me = params_.GetInt((ConfigField)6);
-                            if (me > 50)
-                            { me = 50; }
-                            statCTable[ck, lp] += me;
-                            me = params_.GetInt((ConfigField)7);
-                            if (me > 100)
-                            { me = 100; }
-                            statDTable[ck, lp] += me;
-                            me = params_.GetInt((ConfigField)8);
-                            if (me > 100)
-                            { me = 100; }
-                            statETable[ck, lp] += me;
-                            critTable[ck, lp] += params_.GetInt((ConfigField)9);
-                            dodgeTable[ck, lp] += params_.GetInt((ConfigField)10);
+                            offsetXTable[difficulty, row] = entry.GetInt((ConfigField)2);
+                            offsetYTable[difficulty, row] = entry.GetInt((ConfigField)3);
+                            int value = entry.GetInt((ConfigField)4);
+                            if (value > 100)
+                            { value = 100; }
+                            statATable[difficulty, row] += value;
+                            value = entry.GetInt((ConfigField)5);
+                            if (value > 100)
+                            { value = 100; }
+                            statBTable[difficulty, row] += value;
+                            value = entry.GetInt((ConfigField)6);
+                            if (value > 50)
+                            { value = 50; }
+                            statCTable[difficulty, row] += value;
+                            value = entry.GetInt((ConfigField)7);
+                            if (value > 100)
+                            { value = 100; }
+                            statDTable[difficulty, row] += value;
+                            value = entry.GetInt((ConfigField)8);
+                            if (value > 100)
+                            { value = 100; }
+                            statETable[difficulty, row] += value;
+                            critTable[difficulty, row] += entry.GetInt((ConfigField)9);
+                            dodgeTable[difficulty, row] += entry.GetInt((ConfigField)10);
                         }
 
                     }
@@ -345,33 +345,30 @@ namespace Mahjong
             }
         }
 
-        public string BuildStatusText(int a)
+        public string BuildStatusText(int seat)
         {
-            string g;
-
-            g = a + " " + statA.ToString("000")
+            return seat + " " + statA.ToString("000")
                 + " " + statB.ToString("000")
                 + " " + statC.ToString("000")
                 + " " + statD.ToString("000")
                 + " " + statE.ToString("000")
-                + " " + name + "=" + maxHandSize;
-            return g;
+                + " " + name + "=" + baseLuck;
         }
   
-        public void SelectRow(int nType2, int unMatch, int unMove, int unLeft, int unLast, int unStart)
+        public void SelectRow(int seat, int unMatch, int unMove, int unLeft, int unLast, int unStart)
         {
-            int ku = Game.viewController.GetDifficultyIndex();
-            critValue = critTable[ku, rowIndex];
-            dodgeValue = dodgeTable[ku, rowIndex];
-            if (nType2 == 0)
+            int difficulty = Game.viewController.GetDifficultyIndex();
+            critValue = critTable[difficulty, rowIndex];
+            dodgeValue = dodgeTable[difficulty, rowIndex];
+            if (seat == 0)
             {
-                ku = 1;
+                difficulty = 1;
                 critValue = 0;
                 dodgeValue = 0;
             }
-            currentFlags = flagTable[ku, rowIndex];
-            currentOffsetX = offsetXTable[ku, rowIndex];
-            currentOffsetY = offsetYTable[ku, rowIndex];
+            currentFlags = flagTable[difficulty, rowIndex];
+            currentOffsetX = offsetXTable[difficulty, rowIndex];
+            currentOffsetY = offsetYTable[difficulty, rowIndex];
             statA = unMatch;
             statB = unMove;
             statC = unLeft;
@@ -379,70 +376,70 @@ namespace Mahjong
             statE = unStart;
         }
 
-        public void SelectClampedRow(int nType2, int unMatch, int unMove, int unLeft, int unLast, int unStart)
+        public void SelectClampedRow(int seat, int unMatch, int unMove, int unLeft, int unLast, int unStart)
         {
-            int ku = Game.viewController.GetDifficultyIndex();
-            critValue = critTable[ku, rowIndex];
-            dodgeValue = dodgeTable[ku, rowIndex];
-            if (nType2 == 0)
+            int difficulty = Game.viewController.GetDifficultyIndex();
+            critValue = critTable[difficulty, rowIndex];
+            dodgeValue = dodgeTable[difficulty, rowIndex];
+            if (seat == 0)
             {
-                ku = 1;
+                difficulty = 1;
                 critValue = 0;
                 dodgeValue = 0;
             }
-            currentFlags = flagTable[ku, rowIndex];
-            currentOffsetX = offsetXTable[ku, rowIndex];
-            currentOffsetY = offsetYTable[ku, rowIndex];
-            int ft = statATable[ku, rowIndex] + unMatch;
-            if (ft < -400)
+            currentFlags = flagTable[difficulty, rowIndex];
+            currentOffsetX = offsetXTable[difficulty, rowIndex];
+            currentOffsetY = offsetYTable[difficulty, rowIndex];
+            int value = statATable[difficulty, rowIndex] + unMatch;
+            if (value < -400)
             {
-                ft = -400;
+                value = -400;
             }
-            else if (ft > 400)
+            else if (value > 400)
             {
-                ft = 400;
+                value = 400;
             }
-            statA = ft;
-            ft = statBTable[ku, rowIndex] + unMove;
-            if (ft < -400)
+            statA = value;
+            value = statBTable[difficulty, rowIndex] + unMove;
+            if (value < -400)
             {
-                ft = -400;
+                value = -400;
             }
-            else if (ft > 400)
+            else if (value > 400)
             {
-                ft = 400;
+                value = 400;
             }
-            statB = ft;
-            ft = statCTable[ku, rowIndex] + unLeft;
-            if (ft < -400)
+            statB = value;
+            value = statCTable[difficulty, rowIndex] + unLeft;
+            if (value < -400)
             {
-                ft = -400;
+                value = -400;
             }
-            else if (ft > 400)
+            else if (value > 400)
             {
-                ft = 400;
+                value = 400;
             }
-            statC = ft;
-            ft = statDTable[ku, rowIndex] + unLast;
-            if (ft < -400)
+            statC = value;
+            value = statDTable[difficulty, rowIndex] + unLast;
+            if (value < -400)
             {
-                ft = -400;
+                value = -400;
             }
-            else if (ft > 400)
+            else if (value > 400)
             {
-                ft = 400;
+                value = 400;
             }
-            statD = ft;
-            ft = statETable[ku, rowIndex] + unStart;
-            if (ft < -400)
+            statD = value;
+            value = statETable[difficulty, rowIndex] + unStart;
+            if (value < -400)
             {
-                ft = -400;
+                value = -400;
             }
-            else if (ft > 400)
+            else if (value > 400)
             {
-                ft = 400;
+                value = 400;
             }
-            statE = ft;
+            statE = value;
 
         }
 
@@ -472,11 +469,11 @@ namespace Mahjong
         }
 
         /// <summary>
-        /// 生年月日
+        /// 生年月日（運の高さとして席の並び替えに使う）
         /// </summary>
-        public int MaxHandSize
+        public int BaseLuck
         {
-            get { return maxHandSize; }
+            get { return baseLuck; }
         }
 
 
@@ -510,16 +507,16 @@ namespace Mahjong
         public int StatA
         {
             get {
-                int ft = statA + bonusA;
-                if (ft > 400)
+                int value = statA + bonusA;
+                if (value > 400)
                 {
-                    ft = 400;
+                    value = 400;
                 }
                 if(Game.showDora == true)
                 {
-                    DebugLog.AppendLogFile("#m_配牌運 " + name + " = " + ft);
+                    DebugLog.AppendLogFile("#m_配牌運 " + name + " = " + value);
                 }
-                return ft;
+                return value;
             }
         }
 
@@ -529,15 +526,15 @@ namespace Mahjong
         public int StatB
         {
             get {
-                int ft = statB + bonusB + stopValue;
-                if (ft > 200)
+                int value = statB + bonusB + stopValue;
+                if (value > 200)
                 {
-                    ft = 200;
-                }else if (ft < -200)
+                    value = 200;
+                }else if (value < -200)
                 {
-                    ft = -200;
+                    value = -200;
                 }
-                return ft; }
+                return value; }
         }
 
         /// <summary>
@@ -749,7 +746,7 @@ namespace Mahjong
         int[,] dodgeTable;
 
         //生年月日
-        int maxHandSize;
+        int baseLuck;
         uint currentFlags;
         int currentOffsetX;
         int currentOffsetY;

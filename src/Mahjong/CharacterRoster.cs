@@ -26,9 +26,9 @@ namespace Mahjong
                     return;
                 }
 
-                string strRes = "C" + lp.ToString("00");
+                string resourceKey = "C" + lp.ToString("00");
                 characters[lp] = new Character();
-                characters[lp].Load((TileCodes.CardData)lp, strRes);
+                characters[lp].Load((TileCodes.CardData)lp, resourceKey);
             }
 
         }
@@ -36,33 +36,31 @@ namespace Mahjong
         /// <summary>
         /// 該当キャラを取得する
         /// </summary>
-        /// <param name="strPlayer"></param>
+        /// <param name="name"></param>
         /// <returns></returns>
-        public Character FindByName(string strPlayer)
+        public Character FindByName(string name)
         {
             for (int lp = 0; lp < CharacterCount; lp++)
             {
                 if( (characters[lp] != null) &&
-                    (characters[lp].Name == strPlayer))
+                    (characters[lp].Name == name))
                 {
                     return characters[lp];
                 }
             }
 
-            ErrorLog.Write(strPlayer + "：キャラ名がありませんでした");
+            ErrorLog.Write(name + "：キャラ名がありませんでした");
             return null;
         }
 
         /// <summary>
         /// 該当キャラを取得する
         /// </summary>
-        /// <param name="cgNo"></param>
+        /// <param name="id"></param>
         /// <returns></returns>
-        public Character GetById(TileCodes.CardData cgNo)
+        public Character GetById(TileCodes.CardData id)
         {
-            int no = (int)cgNo;
-
-            return characters[no];
+            return characters[(int)id];
 
         }
 
@@ -113,7 +111,7 @@ namespace Mahjong
 
         }
 
-        public void PrepareTurn(TileCodes.CardData canoNo)
+        public void PrepareTurn(TileCodes.CardData excluded)
         {
             ResetOrder(0);
 
@@ -126,18 +124,18 @@ namespace Mahjong
                 }
             }
 
-            orders[(int)canoNo] = 10000;
+            orders[(int)excluded] = 10000;
         }
 
-        public void SetOrder(int nCG, int nLifeTime)
+        public void SetOrder(int index, int value)
         {
-            orders[nCG] = nLifeTime;
+            orders[index] = value;
         }
 
 
-        public int GetOrder(int nCG)
+        public int GetOrder(int index)
         {
-            return orders[nCG];
+            return orders[index];
         }
 
 
@@ -160,15 +158,15 @@ namespace Mahjong
             }
 
 
-            int bun = pickCounter - 12;
-            if (bun < 0)
-            { bun = 0; }
+            int threshold = pickCounter - 12;
+            if (threshold < 0)
+            { threshold = 0; }
 
             int rnd = Game.random.Next(1, max);
 
             for (int lp = 0; lp < max; lp++)
             {
-                if (orders[rnd] <= bun)
+                if (orders[rnd] <= threshold)
                 {
                     pickCounter++;
                     orders[rnd] = pickCounter;

@@ -59,24 +59,20 @@ namespace Mahjong {
 		//////////////////////////////////////////////////////
 		////////////////////////////////////////////////////////////////
 		public Status GetStatus(HandEvaluator evaluator){
-			Status cbroot=Status.None;
 			int score=evaluator.Hand.SkillPower;
 			if(score==0){
 				return Status.NoScore;
 			}
-			return cbroot;
+			return Status.None;
 		}//end function GetStatus
 		public Status GetDefaultStatus(HandEvaluator evaluator){
-			Status cbroot=Status.None;
-			return cbroot;
+			return Status.None;
 		}//end function GetDefaultStatus
 		public Status GetFrameStatus(FogSource source,int frame){
-			Status cbroot=Status.None;
-			return cbroot;
+			return Status.None;
 		}
 		public Status GetFrameDefault(FogSource source,int frame){
-			Status cbroot=Status.None;
-			return cbroot;
+			return Status.None;
 		}
 		////////////////////////////////////////////////////////////////
 	}//end class FogTable

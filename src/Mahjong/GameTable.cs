@@ -104,40 +104,40 @@ namespace Mahjong
 		/// <summary>
 		/// プレイヤーに値を設定
 		/// </summary>
-		/// <param name="playerNo"></param>
-		/// <param name="aiNo"></param>
-		public void SetPlayerSeatValue(int playerNo, int aiNo)
+		/// <param name="seat"></param>
+		/// <param name="score"></param>
+		public void SetPlayerSeatValue(int seat, int score)
 		{
-			players[playerNo].SetScores(aiNo);
+			players[seat].SetScores(score);
 		}
 
 		/// <summary>
 		/// 終了条件の変更
 		/// </summary>
-		/// <param name="kazuetaAgari"></param>
-		public void SetEndRule(EndRule kazuetaAgari)
+		/// <param name="rule"></param>
+		public void SetEndRule(EndRule rule)
 		{
-			endRule = kazuetaAgari;
+			endRule = rule;
 		}
 
 		/// <summary>
 		/// 局ループ実行
 		/// </summary>
-		/// <param name="kazuetaAgari"></param>
-		public void RunRound(EndRule kazuetaAgari)
+		/// <param name="rule"></param>
+		public void RunRound(EndRule rule)
 		{
 			try
 			{
-				endRule = kazuetaAgari;
+				endRule = rule;
 
 				// 局開始
 				Game.gameTable.StartRound();
 
 				roundOver = false;
-				MahjongCore.CallState retWz = MahjongCore.CallState.Pass;
+				MahjongCore.CallState turnResult = MahjongCore.CallState.Pass;
 				while (Game.tileWall.GetRemainingCount() > 0)
 				{
-					retWz = ProcessTurn();
+					turnResult = ProcessTurn();
 					if (this.roundPhase != RoundPhase.playing ||
 						Game.viewController.IsClosing()) break;
 					if (Game.tileWall.GetRemainingCount() <= 0)
@@ -152,7 +152,7 @@ namespace Mahjong
 				CurrentPlayer.TakenTile &= (int)t;
 
 				// アガリ処理
-				SettleRound(retWz);
+				SettleRound(turnResult);
 
 				// 得点
 				for (int i = 0; i < 4; i++)
@@ -181,15 +181,15 @@ namespace Mahjong
 		/// <summary>
 		/// 局終了時の精算
 		/// </summary>
-		private void SettleRound(MahjongCore.CallState br)
+		private void SettleRound(MahjongCore.CallState turnResult)
 		{
 
 			// 和了情報作成
-			int[] myScore = { 0, 0, 0, 0 };
-			string[] aData = new string[20];
-			aData[0] = "";
-			aData[1] = "";
-			bool ichihatsuFrg = false;
+			int[] scores = { 0, 0, 0, 0 };
+			string[] lines = new string[20];
+			lines[0] = "";
+			lines[1] = "";
+			bool dealerWon = false;
 			switch (roundPhase)
 			{
 				// ツモ和了
@@ -213,35 +213,35 @@ namespace Mahjong
 						}
 					}
 					OpenWinnerHand();
-					ScoreResult aRes = Game.handEvaluator.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
+					ScoreResult result = Game.handEvaluator.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
 
-					int gGet = 0;
+					int totalPaid = 0;
 					for (int i = 1; i < 4; i++)
 					{
-						int hantei = GetSeatAt(CurrentPlayer.Seat, i);
+						int payer = GetSeatAt(CurrentPlayer.Seat, i);
 						if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
 						{
-							myScore[hantei] = -(ScoreCalculator.PayEach(aRes.Points) + Honba * 100);
-							ichihatsuFrg = true;
+							scores[payer] = -(ScoreCalculator.PayEach(result.Points) + Honba * 100);
+							dealerWon = true;
 						}
 						else
 						{
-							if (hantei == DealerSeat)
+							if (payer == DealerSeat)
 							{
-								myScore[hantei] = -(ScoreCalculator.PayDealer(aRes.Points) + Honba * 100);
+								scores[payer] = -(ScoreCalculator.PayDealer(result.Points) + Honba * 100);
 							}
 							else
 							{
-								myScore[hantei] = -(ScoreCalculator.PayChild(aRes.Points) + Honba * 100);
+								scores[payer] = -(ScoreCalculator.PayChild(result.Points) + Honba * 100);
 							}
 						}
-						gGet += -myScore[hantei];
+						totalPaid += -scores[payer];
 					}
-					myScore[CurrentPlayer.Seat] = gGet + (RiichiSticks * 1000) + (PendingDeposits * 1000);
-					aData[0] = CurrentPlayer.Name;
-					Game.callEffectScene.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
+					scores[CurrentPlayer.Seat] = totalPaid + (RiichiSticks * 1000) + (PendingDeposits * 1000);
+					lines[0] = CurrentPlayer.Name;
+					Game.callEffectScene.ShowWinPanel(roundPhase, dealerWon, result, lines, scores);
 					WaitScoreDisplay(); // 得点移動開始
-					ApplyScores(myScore);
+					ApplyScores(scores);
 					if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
 					{
 						Honba += 1;
@@ -276,15 +276,15 @@ namespace Mahjong
 
 					if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
 					{
-						ichihatsuFrg = true;
+						dealerWon = true;
 					}
-					aRes = Game.handEvaluator.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
-					myScore[CurrentPlayer.Order] = -(aRes.Points + (Honba * 300));
-					myScore[CurrentPlayer.Seat] = aRes.Points + (Honba * 300) + (RiichiSticks * 1000) + (PendingDeposits * 1000);
-					aData[0] = CurrentPlayer.Name;
-					Game.callEffectScene.ShowWinPanel(roundPhase, ichihatsuFrg, aRes, aData, myScore);
+					result = Game.handEvaluator.Evaluate(this, CurrentPlayer, CurrentPlayer.TakenTile);
+					scores[CurrentPlayer.Order] = -(result.Points + (Honba * 300));
+					scores[CurrentPlayer.Seat] = result.Points + (Honba * 300) + (RiichiSticks * 1000) + (PendingDeposits * 1000);
+					lines[0] = CurrentPlayer.Name;
+					Game.callEffectScene.ShowWinPanel(roundPhase, dealerWon, result, lines, scores);
 					WaitScoreDisplay();
-					ApplyScores(myScore);
+					ApplyScores(scores);
 					if (CurrentPlayer.SeatWind == MahjongCore.Wind2.East)
 					{
 						Honba += 1;
@@ -301,11 +301,11 @@ namespace Mahjong
 					if (players[DealerSeat].Shanten == 0)
 					{
 						Honba += 1;
-						aData[3] = "親は継続します";
+						lines[3] = "親は継続します";
 					}
 					else
 					{
-						aData[3] = "親は流れます";
+						lines[3] = "親は流れます";
 						AdvanceDealer();
 					}
 					int tenpaiCnt = 0;
@@ -322,11 +322,11 @@ namespace Mahjong
 						{
 							if (players[i].Shanten == 0)
 							{
-								myScore[i] = 3000;
+								scores[i] = 3000;
 							}
 							else
 							{
-								myScore[i] = -1000;
+								scores[i] = -1000;
 							}
 						}
 					}
@@ -336,11 +336,11 @@ namespace Mahjong
 						{
 							if (players[i].Shanten == 0)
 							{
-								myScore[i] = 1500;
+								scores[i] = 1500;
 							}
 							else
 							{
-								myScore[i] = -1500;
+								scores[i] = -1500;
 							}
 						}
 					}
@@ -350,49 +350,49 @@ namespace Mahjong
 						{
 							if (players[i].Shanten == 0)
 							{
-								myScore[i] = 1000;
+								scores[i] = 1000;
 							}
 							else
 							{
-								myScore[i] = -3000;
+								scores[i] = -3000;
 							}
 						}
 					}
-					Game.callEffectScene.ShowCallPanel(roundPhase, aData, myScore);
+					Game.callEffectScene.ShowCallPanel(roundPhase, lines, scores);
 					WaitScoreDisplay();
-					ApplyScores(myScore);
+					ApplyScores(scores);
 					break;
 				// 途中流局
 				case RoundPhase.ryukyokuUchikiri:
-					aData[5] = "親は流れます";
-					if (br == MahjongCore.CallState.NineTerminals)
+					lines[5] = "親は流れます";
+					if (turnResult == MahjongCore.CallState.NineTerminals)
 					{
-						aData[3] = "九種九牌流れ";
+						lines[3] = "九種九牌流れ";
 					}
-					else if (br == MahjongCore.CallState.TripleRon)
+					else if (turnResult == MahjongCore.CallState.TripleRon)
 					{
-						aData[3] = "三家和流れ";
+						lines[3] = "三家和流れ";
 					}
-					else if (br == MahjongCore.CallState.FourKans)
+					else if (turnResult == MahjongCore.CallState.FourKans)
 					{
-						aData[3] = "四開槓流れ";
+						lines[3] = "四開槓流れ";
 					}
-					else if (br == MahjongCore.CallState.FourRiichi)
+					else if (turnResult == MahjongCore.CallState.FourRiichi)
 					{
-						aData[3] = "四人リーチ流れ";
+						lines[3] = "四人リーチ流れ";
 					}
-					else if (br == MahjongCore.CallState.FourWinds)
+					else if (turnResult == MahjongCore.CallState.FourWinds)
 					{
-						aData[3] = "四風連打流れ";
+						lines[3] = "四風連打流れ";
 					}
-					Game.callEffectScene.ShowCallPanel(roundPhase, aData, myScore);
+					Game.callEffectScene.ShowCallPanel(roundPhase, lines, scores);
 					WaitScoreDisplay();
 					AdvanceDealer();
 					break;
 				// リスタート
 				case RoundPhase.ryukyokuChombo:
-					aData[3] = "親は継続します";
-					Game.callEffectScene.ShowCallPanel(roundPhase, aData, myScore);
+					lines[3] = "親は継続します";
+					Game.callEffectScene.ShowCallPanel(roundPhase, lines, scores);
 					WaitScoreDisplay();
 					break;
 			}
@@ -437,15 +437,15 @@ namespace Mahjong
 		/// </summary>
 		private bool CheckGameEnd()
 		{
-			bool fg = false;
+			bool gameOver = false;
 			for (int i = 0; i < 4; i++)
 			{
 				if (players[i].Scores[0] < 0)
 				{
-					int uwasaTensu = this.RiichiSticks;
-					if (uwasaTensu > 0)
+					int riichiSticks = this.RiichiSticks;
+					if (riichiSticks > 0)
 					{
-						Game.actionScene.AddSeatScore(0, uwasaTensu * 1000);
+						Game.actionScene.AddSeatScore(0, riichiSticks * 1000);
 					}
 					this.roundOver = true;
 					return true;
@@ -456,68 +456,68 @@ namespace Mahjong
 				case EndRule.HalfGame:
 					if (CheckEndAfterSouth())
 					{
-						fg = true;
+						gameOver = true;
 					}
 					break;
 				case EndRule.EastRound:
 					if (CheckEndAfterEast())
 					{
-						fg = true;
+						gameOver = true;
 					}
 					break;
 				case EndRule.FullGame:
 					if (this.KyokuNumber >= 8)
 					{
-						int uwasaTensu = this.RiichiSticks;
-						if (uwasaTensu > 0)
+						int riichiSticks = this.RiichiSticks;
+						if (riichiSticks > 0)
 						{
-							Game.actionScene.AddSeatScore(0, uwasaTensu * 1000);
+							Game.actionScene.AddSeatScore(0, riichiSticks * 1000);
 						}
 						this.RiichiSticks = 0;
-						fg = true;
+						gameOver = true;
 					}
 					break;
 				case EndRule.EastOnly:
 					if (CheckEndAfterEast())
 					{
-						fg = true;
+						gameOver = true;
 					}
 					break;
 				case EndRule.SouthRound:
 					if (CheckEndAfterSouth())
 					{
-						fg = true;
+						gameOver = true;
 					}
 					break;
 				case EndRule.Hanchan:
 					if (CheckEndAfterSouth())
 					{
-						fg = true;
+						gameOver = true;
 					}
 					break;
 			}
 
 			if (Game.drawing)
 			{
-				fg = true;
+				gameOver = true;
 			}
 
-			if (fg)
+			if (gameOver)
 			{
-				int uwasaTensu = this.RiichiSticks;
-				if (uwasaTensu > 0)
+				int riichiSticks = this.RiichiSticks;
+				if (riichiSticks > 0)
 				{
-					Game.actionScene.AddSeatScore(0, uwasaTensu * 1000);
+					Game.actionScene.AddSeatScore(0, riichiSticks * 1000);
 				}
 			}
-			return fg;
+			return gameOver;
 		}
 
 		/// <summary>
 		/// 得点反映
 		/// </summary>
-		/// <param name="tensu"></param>
-		private void ApplyScores(int[] tensu)
+		/// <param name="scores"></param>
+		private void ApplyScores(int[] scores)
 		{
 			for (int i = 0; i < 4; i++)
 			{
@@ -528,7 +528,7 @@ namespace Mahjong
 			}
 			for (int i = 0; i < 4; i++)
 			{
-				players[i].Scores[0] += tensu[i];
+				players[i].Scores[0] += scores[i];
 			}
 			RefreshScoreBoard();
 		}
@@ -900,49 +900,49 @@ namespace Mahjong
 		/// </summary>
 		public void SetFirstSeatFromDealer()
 		{
-			int kirakoID = 0;
-			for (; kirakoID < 4; kirakoID++)
+			int seat = 0;
+			for (; seat < 4; seat++)
 			{
-				if (players[kirakoID].SeatWind == MahjongCore.Wind2.East)
+				if (players[seat].SeatWind == MahjongCore.Wind2.East)
 				{
 					break;
 				}
 			}
-			SetFirstSeat(kirakoID);
+			SetFirstSeat(seat);
 		}
 
 		/// <summary>
 		/// 起家を設定
 		/// </summary>
-		/// <param name="kirako"></param>
-		public void SetFirstSeat(int kirako)
+		/// <param name="seat"></param>
+		public void SetFirstSeat(int seat)
 		{
-			FirstSeat = kirako;
+			FirstSeat = seat;
 			ActiveSeat = FirstSeat;
 		}
 
 		/// <summary>
 		/// 親の情報から各プレイヤーの風を設定
 		/// </summary>
-		/// <param name="oya"></param>
-		public void SetDealer(int oya)
+		/// <param name="seat"></param>
+		public void SetDealer(int seat)
 		{
-			DealerSeat = oya;
+			DealerSeat = seat;
 			ActiveSeat = DealerSeat;
 			for (int i = 0; i < 4; i++)
 			{
-				players[i].SeatWind = windTable[oya, i];
+				players[i].SeatWind = windTable[seat, i];
 			}
 		}
 
 		/// <summary>
 		/// プレイヤーの風を設定
 		/// </summary>
-		/// <param name="pl"></param>
-		/// <param name="cs"></param>
-		public void SetPlayerWind(int pl, MahjongCore.Wind2 cs)
+		/// <param name="seat"></param>
+		/// <param name="wind"></param>
+		public void SetPlayerWind(int seat, MahjongCore.Wind2 wind)
 		{
-			players[pl].SeatWind = cs;
+			players[seat].SeatWind = wind;
 		}
 
 		/// <summary>
@@ -959,10 +959,10 @@ namespace Mahjong
 			}
 			for (i = 1; i < 4; i++)
 			{
-				MahjongCore.Wind2 k1 = outputPlayer[0].SeatWind;
-				MahjongCore.Wind2 k2 = outputPlayer[i].SeatWind;
-				MahjongCore.Wind2 k3 = windTable[(int)k1, (int)k2];
-				players[(int)k3] = outputPlayer[i];
+				MahjongCore.Wind2 baseWind = outputPlayer[0].SeatWind;
+				MahjongCore.Wind2 wind = outputPlayer[i].SeatWind;
+				MahjongCore.Wind2 newSeat = windTable[(int)baseWind, (int)wind];
+				players[(int)newSeat] = outputPlayer[i];
 			}
 
 			// 席番を設定する
@@ -1007,7 +1007,7 @@ namespace Mahjong
 				seatState.SelectTile(ActiveSeat);
 
 				// プレイヤーの番
-				int tumoMaisu = Game.tileWall.DrawTile(player);
+				int drawnTile = Game.tileWall.DrawTile(player);
 				if (Game.viewController.IsClosing())
 				{
 					return MahjongCore.CallState.Abort;
@@ -1022,13 +1022,13 @@ namespace Mahjong
 				}
 
 				// 嶺上牌から取ってくる
-				if (tumoMaisu < 0)
+				if (drawnTile < 0)
 				{
 					player.IsHaitei = true;
-					tumoMaisu = -tumoMaisu;
+					drawnTile = -drawnTile;
 				}
 
-				result = player.Draw(tumoMaisu);
+				result = player.Draw(drawnTile);
 				if (player.IsHaitei)
 				{
 					for (int i = 0; i < 4; i++)
@@ -1038,7 +1038,7 @@ namespace Mahjong
 				}
 
 				// ツモで引いた牌の番号
-				int tumoNo = player.actionTile;
+				int discardTile = player.actionTile;
 				if (Game.discarding == false)
 				{
 					uint waitTime = 550;
@@ -1053,14 +1053,14 @@ namespace Mahjong
 					}
 				}
 
-				MahjongCore.CallState aa = result;
-				switch (aa)
+				MahjongCore.CallState drawResult = result;
+				switch (drawResult)
 				{
 					case MahjongCore.CallState.Riichi:
 						// リーチ
-						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
-						player.AddTile(tumoMaisu);
-						player.RemoveTile(tumoNo);
+						player.Hand.LogHand(false, player, drawnTile, discardTile);
+						player.AddTile(drawnTile);
+						player.RemoveTile(discardTile);
 
 						if (player.HasBigWinds)
 						{
@@ -1077,31 +1077,31 @@ namespace Mahjong
 						}
 
 						player.IsIppatsu = true;
-						player.Discard(tumoNo + 128);
+						player.Discard(discardTile + 128);
 						Game.callEffectScene.ShowCallEffect(player.Seat, CallKind2.Riichi);
 
-						response = HandleDiscard(tumoNo + 128);
+						response = HandleDiscard(discardTile + 128);
 						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
 						}
 						break;
 					case MahjongCore.CallState.Discard:
-						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
-						player.AddTile(tumoMaisu);
-						player.RemoveTile(tumoNo);
+						player.Hand.LogHand(false, player, drawnTile, discardTile);
+						player.AddTile(drawnTile);
+						player.RemoveTile(discardTile);
 
-						response = HandleDiscard(tumoNo);
+						response = HandleDiscard(discardTile);
 						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
 						}
 						break;
 					case MahjongCore.CallState.Abort:
-						player.actionTile = tumoMaisu;
-						tumoNo = tumoMaisu;
-						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
-						response = HandleDiscard(tumoNo);
+						player.actionTile = drawnTile;
+						discardTile = drawnTile;
+						player.Hand.LogHand(false, player, drawnTile, discardTile);
+						response = HandleDiscard(discardTile);
 						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
@@ -1110,7 +1110,7 @@ namespace Mahjong
 
 					case MahjongCore.CallState.AddedKan:
 						// 槓
-						player.AddTile(tumoMaisu);
+						player.AddTile(drawnTile);
 						ClearFirstTurnFlags();
 
 						Game.tileWall.RegisterDoraIndicator();
@@ -1133,9 +1133,9 @@ namespace Mahjong
 						{
 							return result;
 						}
-						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
-						tumoNo = player.actionTile;
-						response = HandleDiscard(tumoNo);
+						player.Hand.LogHand(false, player, drawnTile, discardTile);
+						discardTile = player.actionTile;
+						response = HandleDiscard(discardTile);
 						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
@@ -1144,7 +1144,7 @@ namespace Mahjong
 
 					case MahjongCore.CallState.ClosedKan:
 						// 暗槓
-						player.AddTile(tumoMaisu);
+						player.AddTile(drawnTile);
 						ClearFirstTurnFlags();
 
 						Game.tileWall.RegisterDoraIndicator();
@@ -1158,15 +1158,15 @@ namespace Mahjong
 						{
 							return result;
 						}
-						tumoNo = player.actionTile;
+						discardTile = player.actionTile;
 						if (result == MahjongCore.CallState.Riichi)
 						{
 							player.IsIppatsu = true;
-							tumoNo += 128;
+							discardTile += 128;
 							PendingDeposits += 1;
 						}
-						player.Hand.LogHand(false, player, tumoMaisu, tumoNo);
-						response = HandleDiscard(tumoNo);
+						player.Hand.LogHand(false, player, drawnTile, discardTile);
+						response = HandleDiscard(discardTile);
 						if (roundPhase != RoundPhase.playing)
 						{
 							return result;
@@ -1181,7 +1181,7 @@ namespace Mahjong
 							Game.gameTable.ResetAfterAbort();
 							FrameWait.WaitWithInput(500);
 						}
-						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, drawnTile, 0);
 						player.IsTsumo = true;
 						if (Game.tileWall.DrawnCount == 1)
 						{
@@ -1207,19 +1207,19 @@ namespace Mahjong
 
 					case MahjongCore.CallState.NineTerminals:
 						// 九種九牌流れ
-						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, drawnTile, 0);
 						roundPhase = RoundPhase.ryukyokuUchikiri;
 						return result;
 
 					case MahjongCore.CallState.FourKans:
 						// 四開槓流れ
-						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, drawnTile, 0);
 						roundPhase = RoundPhase.ryukyokuUchikiri;
 						return result;
 
 					case MahjongCore.CallState.TripleRon:
 						// 三家和流れ
-						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, drawnTile, 0);
 
 						RevealTenpaiHands();
 						roundPhase = RoundPhase.ryukyokuUchikiri;
@@ -1227,7 +1227,7 @@ namespace Mahjong
 
 					case MahjongCore.CallState.FourRiichi:
 						// 四人リーチ流れ
-						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, drawnTile, 0);
 
 						RevealTenpaiHands();
 						roundPhase = RoundPhase.ryukyokuUchikiri;
@@ -1235,15 +1235,15 @@ namespace Mahjong
 
 					case MahjongCore.CallState.FourWinds:
 						// 四風連打流れ
-						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, drawnTile, 0);
 
 						roundPhase = RoundPhase.ryukyokuUchikiri;
 						return result;
 
 					default:
-						player.Hand.LogHand(false, player, tumoMaisu, 0);
+						player.Hand.LogHand(false, player, drawnTile, 0);
 						// 打牌
-						response = HandleDiscard(tumoMaisu);
+						response = HandleDiscard(drawnTile);
 						break;
 				}
 
@@ -1272,7 +1272,7 @@ namespace Mahjong
 					}
 
 					// リーチ棒
-					if (aa == MahjongCore.CallState.Riichi && player.Scores[0] >= 1000)
+					if (drawResult == MahjongCore.CallState.Riichi && player.Scores[0] >= 1000)
 					{
 						PendingDeposits += 1;
 						if (player.IsFirstTurn)
@@ -1329,9 +1329,9 @@ namespace Mahjong
 		/// <summary>
 		/// 嶺上牌を引いた後の応答チェック
 		/// </summary>
-		/// <param name="nr"></param>
+		/// <param name="player"></param>
 		/// <returns></returns>
-		private MahjongCore.CallState DrawReplacementTile(FogSource nr)
+		private MahjongCore.CallState DrawReplacementTile(FogSource player)
 		{
 			try
 			{
@@ -1342,39 +1342,39 @@ namespace Mahjong
 					return MahjongCore.CallState.FourKans;
 				}
 
-				int neq = Game.tileWall.DrawFromTail(nr);
+				int drawnTile = Game.tileWall.DrawFromTail(player);
 
-				MahjongCore.CallState c2 = CurrentPlayer.DrawReplacement(neq);
+				MahjongCore.CallState result = CurrentPlayer.DrawReplacement(drawnTile);
 				if (Game.viewController.IsClosing())
 				{
 					return MahjongCore.CallState.Abort;
 				}
 
-				int dt = nr.actionTile;
-				switch (c2)
+				int discardTile = player.actionTile;
+				switch (result)
 				{
 					case MahjongCore.CallState.Riichi:
 						// リーチ
-						nr.AddTile(neq);
-						nr.RemoveTile(dt);
+						player.AddTile(drawnTile);
+						player.RemoveTile(discardTile);
 
-						nr.Discard(dt + 128);
-						Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Riichi);
-						return c2;
+						player.Discard(discardTile + 128);
+						Game.callEffectScene.ShowCallEffect(player.Seat, CallKind2.Riichi);
+						return result;
 					case MahjongCore.CallState.Discard:
-						nr.AddTile(neq);
-						nr.RemoveTile(dt);
-						return c2;
+						player.AddTile(drawnTile);
+						player.RemoveTile(discardTile);
+						return result;
 					case MahjongCore.CallState.AddedKan:
 						// 槓
-						nr.AddTile(neq);
+						player.AddTile(drawnTile);
 						ClearFirstTurnFlags();
 
 						Game.tileWall.RegisterDoraIndicator();
-						Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Kan);
+						Game.callEffectScene.ShowCallEffect(player.Seat, CallKind2.Kan);
 
-						ApplyKan(c2, nr.Melds[3], nr, nr);
-						c2 = ResolveCallWindow(nr.Melds[3]);
+						ApplyKan(result, player.Melds[3], player, player);
+						result = ResolveCallWindow(player.Melds[3]);
 
 						if (Game.viewController.IsClosing())
 						{
@@ -1383,31 +1383,31 @@ namespace Mahjong
 
 						if (roundPhase != RoundPhase.playing)
 						{
-							return c2;
+							return result;
 						}
 
-						CurrentPlayer = nr;
-						c2 = DrawReplacementTile(nr);
+						CurrentPlayer = player;
+						result = DrawReplacementTile(player);
 						if (roundPhase != RoundPhase.playing)
 						{
-							return c2; // 誰かが和了したら断念
+							return result; // 誰かが和了したら断念
 						}
 						break;
 					case MahjongCore.CallState.ClosedKan:
 						// 暗槓
-						nr.AddTile(neq);
+						player.AddTile(drawnTile);
 						ClearFirstTurnFlags();
 
 						Game.tileWall.RegisterDoraIndicator();
-						Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Kan);
+						Game.callEffectScene.ShowCallEffect(player.Seat, CallKind2.Kan);
 
-						ApplyKan(c2, nr.Melds[0], nr, nr);
-						NotifyAnkan(nr.Melds[0]);
-						CurrentPlayer = nr;
-						c2 = DrawReplacementTile(nr);
+						ApplyKan(result, player.Melds[0], player, player);
+						NotifyAnkan(player.Melds[0]);
+						CurrentPlayer = player;
+						result = DrawReplacementTile(player);
 						if (roundPhase != RoundPhase.playing)
 						{
-							return c2;
+							return result;
 						}
 						break;
 
@@ -1416,16 +1416,16 @@ namespace Mahjong
 						OpenWinnerHand();
 						Game.callEffectScene.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Tsumo);
 
-						nr.IsTsumo = true;
+						player.IsTsumo = true;
 						roundPhase = RoundPhase.kyoku;
-						return c2;
+						return result;
 					case MahjongCore.CallState.FourKans:
 						// 四開槓流れ
-						return c2;
+						return result;
 					default:
 						return MahjongCore.CallState.Abort;
 				}
-				return c2;
+				return result;
 
 			}
 			catch (Exception ex)
@@ -1438,104 +1438,104 @@ namespace Mahjong
 		/// <summary>
 		/// プレイヤーに鳴いた牌を通知
 		/// </summary>
-		/// <param name="maisu"></param>
-		/// <param name="dt"></param>
-		public void NotifyDiscardOutcome(int maisu, int dt)
+		/// <param name="called"></param>
+		/// <param name="first"></param>
+		public void NotifyChi(int called, int first)
 		{
 			for (int e = 1; e < 4; e++)
 			{
 				int c = GetSeatAt(CurrentPlayer.Seat, e);
-				players[c].MarkChow(maisu, dt);
+				players[c].MarkChow(called, first);
 			}
 
-			if (maisu != dt)
+			if (called != first)
 			{
-				seatState.RecordTile(dt);
+				seatState.RecordTile(first);
 			}
-			if (maisu != dt + 1)
+			if (called != first + 1)
 			{
-				seatState.RecordTile(dt + 1);
+				seatState.RecordTile(first + 1);
 			}
-			if (maisu != dt + 2)
+			if (called != first + 2)
 			{
-				seatState.RecordTile(dt + 2);
+				seatState.RecordTile(first + 2);
 			}
 		}
 
 		/// <summary>
 		/// プレイヤーにポンを通知
 		/// </summary>
-		/// <param name="dt"></param>
-		public void NotifyPon(int dt)
+		/// <param name="tile"></param>
+		public void NotifyPon(int tile)
 		{
 			for (int e = 1; e < 4; e++)
 			{
 				int c = GetSeatAt(CurrentPlayer.Seat, e);
-				players[c].MarkPair(dt);
+				players[c].MarkPair(tile);
 			}
-			seatState.RecordTile(dt);
-			seatState.RecordTile(dt);
+			seatState.RecordTile(tile);
+			seatState.RecordTile(tile);
 		}
 
 		/// <summary>
 		/// プレイヤーに大明槓を通知
 		/// </summary>
-		/// <param name="dt"></param>
-		public void NotifyDaiminkan(int dt)
+		/// <param name="tile"></param>
+		public void NotifyDaiminkan(int tile)
 		{
 			for (int e = 1; e < 4; e++)
 			{
 				int c = GetSeatAt(CurrentPlayer.Seat, e);
-				players[c].MarkPon(dt);
+				players[c].MarkPon(tile);
 			}
-			seatState.RecordTile(dt);
-			seatState.RecordTile(dt);
-			seatState.RecordTile(dt);
+			seatState.RecordTile(tile);
+			seatState.RecordTile(tile);
+			seatState.RecordTile(tile);
 		}
 
 		/// <summary>
 		/// プレイヤーに暗槓を通知
 		/// </summary>
-		/// <param name="dt"></param>
-		private void NotifyAnkan(int dt)
+		/// <param name="tile"></param>
+		private void NotifyAnkan(int tile)
 		{
 			for (int e = 1; e < 4; e++)
 			{
 				int c = GetSeatAt(CurrentPlayer.Seat, e);
-				players[c].DeclareKan(dt);
+				players[c].DeclareKan(tile);
 			}
-			seatState.RecordTile(dt);
-			seatState.RecordTile(dt);
-			seatState.RecordTile(dt);
+			seatState.RecordTile(tile);
+			seatState.RecordTile(tile);
+			seatState.RecordTile(tile);
 		}
 
 		/// <summary>
 		/// 他家の打牌に関する反応をチェック
 		/// </summary>
-		/// <param name="dt"></param>
-		public MahjongCore.CallState ResolveCallWindow(int dt)
+		/// <param name="kanTile"></param>
+		public MahjongCore.CallState ResolveCallWindow(int kanTile)
 		{
 			MahjongCore.CallState retValue = MahjongCore.CallState.Pass;
 			FogSource kanPlayer = CurrentPlayer;
 			for (int e = 1; e < 4; e++)
 			{
 				int c = GetSeatAt(CurrentPlayer.Seat, e);
-				MahjongCore.CallState hant = players[c].CheckRobbingKan(dt);
-				if (retValue == MahjongCore.CallState.Pass && hant == MahjongCore.CallState.Ron)
+				MahjongCore.CallState response = players[c].CheckRobbingKan(kanTile);
+				if (retValue == MahjongCore.CallState.Pass && response == MahjongCore.CallState.Ron)
 				{
 					CurrentPlayer = players[c];
 					retValue = MahjongCore.CallState.Ron;
 				}
 			}
 			// 捨て牌に記録
-			seatState.RecordTile(dt);
+			seatState.RecordTile(kanTile);
 
 			if (retValue == MahjongCore.CallState.Ron)
 			{
 				// 槍槓
 				CurrentPlayer.IsChankan = true;
 				CurrentPlayer.Order = kanPlayer.Seat;
-				CurrentPlayer.TakenTile = dt % 64;
+				CurrentPlayer.TakenTile = kanTile % 64;
 				OpenWinnerHand();
 				Game.callEffectScene.ShowCallEffect(CurrentPlayer.Seat, CallKind2.Ron);
 				roundPhase = RoundPhase.end;
@@ -1547,17 +1547,17 @@ namespace Mahjong
 		/// <summary>
 		/// 打牌処理（他家のロン・鳴きを判定し、手番を次に回す）
 		/// </summary>
-		/// <param name="dt">捨て牌（リーチ宣言牌は +128）</param>
+		/// <param name="discard">捨て牌（リーチ宣言牌は +128）</param>
 		/// <returns>他家の応答</returns>
-		private MahjongCore.CallState HandleDiscard(int dt)
+		private MahjongCore.CallState HandleDiscard(int discard)
 		{
 			FogSource player = CurrentPlayer;
-			int tile = dt % 64;
+			int tile = discard % 64;
 
 			// 捨て牌に記録（リーチ宣言牌は記録済み）
 			if (player.TakenTile != 0)
 			{
-				player.Discard(dt);
+				player.Discard(discard);
 			}
 			seatState.RecordTile(tile);
 
@@ -1569,18 +1569,18 @@ namespace Mahjong
 			player.CheckFuriten();
 
 			// 他家の応答
-			MahjongCore.CallState[] hant = new MahjongCore.CallState[4];
+			MahjongCore.CallState[] responses = new MahjongCore.CallState[4];
 			FogSource winner = null;
 			int ronCount = 0;
 			for (int e = 1; e < 4; e++)
 			{
 				int c = GetSeatAt(player.Seat, e);
-				hant[c] = players[c].CheckWin(player, tile);
+				responses[c] = players[c].CheckWin(player, tile);
 				if (Game.viewController.IsClosing())
 				{
 					return MahjongCore.CallState.Abort;
 				}
-				if (hant[c] == MahjongCore.CallState.Ron)
+				if (responses[c] == MahjongCore.CallState.Ron)
 				{
 					ronCount += 1;
 					if (winner == null)
@@ -1623,23 +1623,23 @@ namespace Mahjong
 			}
 
 			// 鳴き（ポン・大明槓を優先、チーは下家のみ。海底牌は鳴けない）
-			FogSource nr = null;
+			FogSource caller = null;
 			MahjongCore.CallState call = MahjongCore.CallState.Pass;
 			for (int e = 1; e < 4 && Game.tileWall.GetRemainingCount() > 0; e++)
 			{
 				int c = GetSeatAt(player.Seat, e);
-				if (hant[c] == MahjongCore.CallState.Pon || hant[c] == MahjongCore.CallState.OpenKan ||
-					(e == 1 && hant[c] == MahjongCore.CallState.Chi))
+				if (responses[c] == MahjongCore.CallState.Pon || responses[c] == MahjongCore.CallState.OpenKan ||
+					(e == 1 && responses[c] == MahjongCore.CallState.Chi))
 				{
-					if (nr == null || call == MahjongCore.CallState.Chi)
+					if (caller == null || call == MahjongCore.CallState.Chi)
 					{
-						nr = players[c];
-						call = hant[c];
+						caller = players[c];
+						call = responses[c];
 					}
 				}
 			}
 
-			if (nr == null)
+			if (caller == null)
 			{
 				// 次の手番
 				ActiveSeat = GetSeatAt(player.Seat, 1);
@@ -1648,32 +1648,32 @@ namespace Mahjong
 
 			player.MarkDiscard(call);
 			ClearFirstTurnFlags();
-			CurrentPlayer = nr;
-			ActiveSeat = nr.Seat;
+			CurrentPlayer = caller;
+			ActiveSeat = caller.Seat;
 			int kind = TileTables.TileUtil.Normalize(tile);
 
 			if (call == MahjongCore.CallState.OpenKan)
 			{
 				// 大明槓
 				Game.tileWall.RegisterDoraIndicator();
-				Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Kan);
-				ApplyKan(call, tile, nr, player);
+				Game.callEffectScene.ShowCallEffect(caller.Seat, CallKind2.Kan);
+				ApplyKan(call, tile, caller, player);
 				NotifyDaiminkan(kind);
-				MahjongCore.CallState c2 = DrawReplacementTile(nr);
-				if (roundPhase != RoundPhase.playing || c2 == MahjongCore.CallState.Abort)
+				MahjongCore.CallState result = DrawReplacementTile(caller);
+				if (roundPhase != RoundPhase.playing || result == MahjongCore.CallState.Abort)
 				{
-					return c2;
+					return result;
 				}
-				return HandleDiscard(nr.actionTile);
+				return HandleDiscard(caller.actionTile);
 			}
 
-			HandAnalyzer hand = nr.Hand;
+			HandAnalyzer hand = caller.Hand;
 			int n = hand.MeldCount;
 			if (call == MahjongCore.CallState.Pon)
 			{
 				// ポン（鳴いた牌は出した人の方向に横にする：0 下家、1 対面、2 上家）
 				hand.MeldKinds[n] = MahjongCore.MeldKind.Pon;
-				hand.MeldSources[n] = GetSeatAt(player.Seat, (4 - nr.Seat) % 4) - 1;
+				hand.MeldSources[n] = GetSeatAt(player.Seat, (4 - caller.Seat) % 4) - 1;
 				for (int i = 0; i < 3; i++)
 				{
 					int m = tile;
@@ -1684,7 +1684,7 @@ namespace Mahjong
 					}
 					hand.MeldTiles[n, i] = m;
 				}
-				Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Pon);
+				Game.callEffectScene.ShowCallEffect(caller.Seat, CallKind2.Pon);
 				NotifyPon(kind);
 			}
 			else
@@ -1693,7 +1693,7 @@ namespace Mahjong
 				hand.MeldKinds[n] = MahjongCore.MeldKind.Chi;
 				for (int i = 0; i < 3; i++)
 				{
-					int m = nr.Melds[i] % 64;
+					int m = caller.Melds[i] % 64;
 					if (TileTables.TileUtil.Normalize(m) == kind)
 					{
 						m = tile;
@@ -1705,45 +1705,45 @@ namespace Mahjong
 					}
 					hand.MeldTiles[n, i] = m;
 				}
-				Game.callEffectScene.ShowCallEffect(nr.Seat, CallKind2.Chi);
-				NotifyDiscardOutcome(kind, TileTables.TileUtil.Normalize(hand.MeldTiles[n, 0]));
+				Game.callEffectScene.ShowCallEffect(caller.Seat, CallKind2.Chi);
+				NotifyChi(kind, TileTables.TileUtil.Normalize(hand.MeldTiles[n, 0]));
 			}
 			hand.MeldCount += 1;
 			hand.Analyze(0);
-			nr.RefreshHand();
+			caller.RefreshHand();
 
 			// 鳴いた人の打牌
-			int sute = nr.ChooseDiscard();
+			int discardTile = caller.ChooseDiscard();
 			if (Game.viewController.IsClosing())
 			{
 				return MahjongCore.CallState.Abort;
 			}
-			nr.RemoveTile(sute);
-			nr.Discard(sute);
-			return HandleDiscard(sute);
+			caller.RemoveTile(discardTile);
+			caller.Discard(discardTile);
+			return HandleDiscard(discardTile);
 		}
 
 		/// <summary>
 		/// 槓の面子を手牌に登録する
 		/// </summary>
 		/// <param name="kind">暗槓・加槓・大明槓</param>
-		/// <param name="dt">槓の牌</param>
-		/// <param name="nr">槓をしたプレイヤー</param>
+		/// <param name="tile">槓の牌</param>
+		/// <param name="player">槓をしたプレイヤー</param>
 		/// <param name="from">牌を出したプレイヤー（大明槓）</param>
-		private void ApplyKan(MahjongCore.CallState kind, int dt, FogSource nr, FogSource from)
+		private void ApplyKan(MahjongCore.CallState kind, int tile, FogSource player, FogSource from)
 		{
-			HandAnalyzer hand = nr.Hand;
-			int hai = TileTables.TileUtil.Normalize(dt);
+			HandAnalyzer hand = player.Hand;
+			int tileKind = TileTables.TileUtil.Normalize(tile);
 			int n = hand.MeldCount;
 			if (kind == MahjongCore.CallState.AddedKan)
 			{
 				// ポンの面子に１枚加える
 				for (n = 0; n < hand.MeldCount; n++)
 				{
-					if (hand.MeldKinds[n] == MahjongCore.MeldKind.Pon && TileTables.TileUtil.Normalize(hand.MeldTiles[n, 0]) == hai)
+					if (hand.MeldKinds[n] == MahjongCore.MeldKind.Pon && TileTables.TileUtil.Normalize(hand.MeldTiles[n, 0]) == tileKind)
 					{
 						hand.MeldKinds[n] = MahjongCore.MeldKind.AddedKan;
-						hand.MeldTiles[n, 3] = hand.GetMeldTile(1, hai);
+						hand.MeldTiles[n, 3] = hand.GetMeldTile(1, tileKind);
 						hand.Remove(hand.MeldTiles[n, 3]);
 						break;
 					}
@@ -1758,15 +1758,15 @@ namespace Mahjong
 				if (kind == MahjongCore.CallState.OpenKan)
 				{
 					hand.MeldKinds[n] = MahjongCore.MeldKind.OpenKan;
-					hand.MeldSources[n] = GetSeatAt(from.Seat, (4 - nr.Seat) % 4) - 1;
+					hand.MeldSources[n] = GetSeatAt(from.Seat, (4 - player.Seat) % 4) - 1;
 					called = 3 - hand.MeldSources[n];
 				}
 				for (int i = 0; i < 4; i++)
 				{
-					int m = dt % 64;
+					int m = tile % 64;
 					if (i != called)
 					{
-						m = hand.GetMeldTile(1, hai);
+						m = hand.GetMeldTile(1, tileKind);
 						hand.Remove(m);
 					}
 					hand.MeldTiles[n, i] = m;
@@ -1774,73 +1774,69 @@ namespace Mahjong
 				hand.MeldCount += 1;
 			}
 			hand.Analyze(0);
-			nr.RefreshHand();
+			player.RefreshHand();
 		}
 
 		/// <summary>
 		/// 起家からの席番号の取得
 		/// </summary>
-		/// <param name="hai"></param>
+		/// <param name="offset"></param>
 		/// <returns></returns>
-		public int GetSeatFromFirst(int hai)
+		public int GetSeatFromFirst(int offset)
 		{
-			return seatTable[this.FirstSeat, hai];
+			return seatTable[this.FirstSeat, offset];
 		}
 
 		/// <summary>
 		/// 親からの席番号の取得
 		/// </summary>
-		/// <param name="hai"></param>
+		/// <param name="offset"></param>
 		/// <returns></returns>
-		public int GetSeatFromDealer(int hai)
+		public int GetSeatFromDealer(int offset)
 		{
-			int oya = seatTable[this.DealerSeat, hai];
-
-			return oya;
+			return seatTable[this.DealerSeat, offset];
 		}
 
 		/// <summary>
 		/// 席番号の取得
 		/// </summary>
-		/// <param name="ser"></param>
-		/// <param name="hai"></param>
+		/// <param name="seat"></param>
+		/// <param name="offset"></param>
 		/// <returns></returns>
-		public int GetSeatAt(int ser, int hai)
+		public int GetSeatAt(int seat, int offset)
 		{
-			return seatTable[ser, hai];
+			return seatTable[seat, offset];
 		}
 
 		/// <summary>
 		/// 起家からの席番号の取得
 		/// </summary>
-		/// <param name="hai"></param>
+		/// <param name="offset"></param>
 		/// <returns></returns>
-		public int GetFirstSeatIndex(int hai)
+		public int GetFirstSeatIndex(int offset)
 		{
-			return seatTable[this.FirstSeat, hai];
+			return seatTable[this.FirstSeat, offset];
 		}
 
 		/// <summary>
 		/// 親からの席位置の取得
 		/// </summary>
-		/// <param name="hai"></param>
+		/// <param name="offset"></param>
 		/// <returns></returns>
-		public int GetDealerSeatOffset(int hai)
+		public int GetDealerSeatOffset(int offset)
 		{
-			int oya = seatOffsetTable[this.DealerSeat, hai];
-
-			return oya;
+			return seatOffsetTable[this.DealerSeat, offset];
 		}
 
 		/// <summary>
 		/// 席位置の取得
 		/// </summary>
-		/// <param name="ser"></param>
-		/// <param name="hai"></param>
+		/// <param name="seat"></param>
+		/// <param name="offset"></param>
 		/// <returns></returns>
-		public int GetSeatOffset(int ser, int hai)
+		public int GetSeatOffset(int seat, int offset)
 		{
-			return seatOffsetTable[ser, hai];
+			return seatOffsetTable[seat, offset];
 		}
 
 		/// <summary>
@@ -1977,9 +1973,9 @@ namespace Mahjong
 			return seatState;
 		}
 
-		public void NotifyRoundState(int ddSai)
+		public void NotifyRoundState(int tile)
 		{
-			seatState.RecordTile(ddSai);
+			seatState.RecordTile(tile);
 		}
 
 		public int GetWindScore()
@@ -1987,9 +1983,9 @@ namespace Mahjong
 			return MahjongCore.TileData.HonorTiles[(int)WindOfRound];
 		}
 
-		public int GetRoundValue(int ddHaiCnt)
+		public int GetRoundValue(int tile)
 		{
-			return seatState.GetTileCount(ddHaiCnt);
+			return seatState.GetTileCount(tile);
 		}
 
 		public int RuleSetting
@@ -2311,10 +2307,10 @@ namespace Mahjong
 			if (Game.mahjongLog == true)
 			{
 				GameData.SlotKind mode = Game.viewController.GetSlot();
-				GameData.SlotKind dc = Game.viewController.GetDifficulty();
+				GameData.SlotKind difficulty = Game.viewController.GetDifficulty();
 
 				// 出力用文字列作成
-				string vOut = "###局開始 " + mode + " " + dc + " 試合数=" + this.matchCount + " 局数=" + this.roundCount + " " + DebugLog.Timestamp();
+				string vOut = "###局開始 " + mode + " " + difficulty + " 試合数=" + this.matchCount + " 局数=" + this.roundCount + " " + DebugLog.Timestamp();
 				DebugLog.AppendLogFile(vOut);
 
 				if (mode == GameData.SlotKind.Slot3)
@@ -2351,14 +2347,13 @@ namespace Mahjong
 		/// <summary>
 		/// 文字情報
 		/// </summary>
-		/// <param name="cg"></param>
+		/// <param name="kind"></param>
 		/// <returns></returns>
-		private string DescribeCharacter(TileCodes.CardData cg)
+		private string DescribeCharacter(TileCodes.CardData kind)
 		{
-			Character ai = Game.config.GetById(cg);
-			int id = (int)cg;
-			string ret = id + " " + ai.Name + " ";
-			return ret;
+			Character character = Game.config.GetById(kind);
+			int id = (int)kind;
+			return id + " " + character.Name + " ";
 		}
 
 		/// <summary>
@@ -2409,44 +2404,43 @@ namespace Mahjong
 			{
 				Game.tileWall.Reset();
 
-				string fileNa = "test_data.txt";
-				if (File.Exists(fileNa) == false)
+				string fileName = "test_data.txt";
+				if (File.Exists(fileName) == false)
 				{
 					Game.isDebug = false;
 					return;
 				}
 
 				DebugLog.AppendLogFile("#--- デバッグデータ読込 ----------------");
-				sr = new StreamReader(fileNa, Encoding.GetEncoding("Shift_JIS"));
-				string a = "";
-				int mae;
-				int ato;
-				int kazu;
-				int e;
+				sr = new StreamReader(fileName, Encoding.GetEncoding("Shift_JIS"));
+				string line = "";
+				int seat;
+				int statA;
+				int number;
+				int statB;
 				int l;
-				int wasure;
-				bool bMake = false;
-				int bMakeCnt = 0;
-				int bYamaNo = 52;
-				int[] hairet = new int[20];
+				int statD;
+				bool wallLoaded = false;
+				int handIndex = 0;
+				int wallIndex = 52;
+				int[] parsedTiles = new int[20];
 
-				while ((a = sr.ReadLine()) != null)
+				while ((line = sr.ReadLine()) != null)
 				{
-					string dt = a;
-					string[] sprdt = dt.Split(' ');
-					if (sprdt[0] == "non")
+					string[] fields = line.Split(' ');
+					if (fields[0] == "non")
 					{
 						sr.Close();
 						return;
 					}
-					if (sprdt[0] == "###局開始")
+					if (fields[0] == "###局開始")
 					{
 						// 試合情報格納
-						if (sprdt[1] == "E_団体戦")
+						if (fields[1] == "E_団体戦")
 						{
 							Game.viewController.SetSlot(GameData.SlotKind.Slot3);
 						}
-						else if (sprdt[1] == "E_個人戦")
+						else if (fields[1] == "E_個人戦")
 						{
 							Game.viewController.SetSlot(GameData.SlotKind.Slot4);
 						}
@@ -2455,11 +2449,11 @@ namespace Mahjong
 							Game.viewController.SetSlot(GameData.SlotKind.Slot5);
 						}
 
-						if (sprdt[2] == "E_弱い")
+						if (fields[2] == "E_弱い")
 						{
 							Game.viewController.SetDifficulty(GameData.SlotKind.Slot13);
 						}
-						else if (sprdt[2] == "E_強い")
+						else if (fields[2] == "E_強い")
 						{
 							Game.viewController.SetDifficulty(GameData.SlotKind.Slot15);
 						}
@@ -2471,16 +2465,16 @@ namespace Mahjong
 
 
 					}
-					if (sprdt[0] == "#基本")
+					if (fields[0] == "#基本")
 					{
-						string hhh;
+						string characterName;
 						// 席決め状態反映
 						for (int i = 0; i < 4; i++)
 						{
-							hhh = sprdt[i + 2];
+							characterName = fields[i + 2];
 							for (int j = 0; j < 4; j++)
 							{
-								players[i].CurrentCharacter = Game.config.FindByName(hhh);
+								players[i].CurrentCharacter = Game.config.FindByName(characterName);
 								players[i].CurrentCharacter.ResetHits();
 								players[i].Seat = i;
 								players[i].image = new ImageWidget(i, players[i].CurrentCharacter);
@@ -2488,151 +2482,151 @@ namespace Mahjong
 						}
 
 						// 起家を反映する
-						FirstSeat = int.Parse(sprdt[8]);
+						FirstSeat = int.Parse(fields[8]);
 						SetFirstSeat(FirstSeat);
 
 						// 親を反映する
-						DealerSeat = int.Parse(sprdt[10]);
+						DealerSeat = int.Parse(fields[10]);
 						SetDealer(DealerSeat);
 
 						// さいころ
-						dice1 = int.Parse(sprdt[12]);
-						dice2 = int.Parse(sprdt[14]);
+						dice1 = int.Parse(fields[12]);
+						dice2 = int.Parse(fields[14]);
 					}
-					else if (sprdt[0] == "#基本2")
+					else if (fields[0] == "#基本2")
 					{
 						// 局番と得点情報
-						kazu = int.Parse(sprdt[2]);
-						KyokuNumber = kazu;
+						number = int.Parse(fields[2]);
+						KyokuNumber = number;
 						for (l = 0; l < 4; l++)
 						{
-							kazu = int.Parse(sprdt[l + 3]);
-							players[l].Scores[0] = kazu;
+							number = int.Parse(fields[l + 3]);
+							players[l].Scores[0] = number;
 						}
 					}
-					else if (sprdt[0] == "#基本3")
+					else if (fields[0] == "#基本3")
 					{
-						mae = int.Parse(sprdt[2]);
-						ato = int.Parse(sprdt[3]);
-						e = int.Parse(sprdt[4]);
-						l = int.Parse(sprdt[5]);
-						wasure = int.Parse(sprdt[6]);
-						int k = int.Parse(sprdt[7]);
-						players[0].CurrentCharacter.SelectRow(mae, ato, e, l, wasure, k);
+						seat = int.Parse(fields[2]);
+						statA = int.Parse(fields[3]);
+						statB = int.Parse(fields[4]);
+						l = int.Parse(fields[5]);
+						statD = int.Parse(fields[6]);
+						int statE = int.Parse(fields[7]);
+						players[0].CurrentCharacter.SelectRow(seat, statA, statB, l, statD, statE);
 					}
-					else if (sprdt[0] == "#基本4")
+					else if (fields[0] == "#基本4")
 					{
-						mae = int.Parse(sprdt[2]);
-						ato = int.Parse(sprdt[3]);
-						e = int.Parse(sprdt[4]);
-						l = int.Parse(sprdt[5]);
-						wasure = int.Parse(sprdt[6]);
-						int k = int.Parse(sprdt[7]);
-						players[1].CurrentCharacter.SelectRow(mae, ato, e, l, wasure, k);
+						seat = int.Parse(fields[2]);
+						statA = int.Parse(fields[3]);
+						statB = int.Parse(fields[4]);
+						l = int.Parse(fields[5]);
+						statD = int.Parse(fields[6]);
+						int statE = int.Parse(fields[7]);
+						players[1].CurrentCharacter.SelectRow(seat, statA, statB, l, statD, statE);
 					}
-					else if (sprdt[0] == "#基本5")
+					else if (fields[0] == "#基本5")
 					{
-						mae = int.Parse(sprdt[2]);
-						ato = int.Parse(sprdt[3]);
-						e = int.Parse(sprdt[4]);
-						l = int.Parse(sprdt[5]);
-						wasure = int.Parse(sprdt[6]);
-						int k = int.Parse(sprdt[7]);
-						players[2].CurrentCharacter.SelectRow(mae, ato, e, l, wasure, k);
+						seat = int.Parse(fields[2]);
+						statA = int.Parse(fields[3]);
+						statB = int.Parse(fields[4]);
+						l = int.Parse(fields[5]);
+						statD = int.Parse(fields[6]);
+						int statE = int.Parse(fields[7]);
+						players[2].CurrentCharacter.SelectRow(seat, statA, statB, l, statD, statE);
 					}
-					else if (sprdt[0] == "#基本6")
+					else if (fields[0] == "#基本6")
 					{
-						mae = int.Parse(sprdt[2]);
-						ato = int.Parse(sprdt[3]);
-						e = int.Parse(sprdt[4]);
-						l = int.Parse(sprdt[5]);
-						wasure = int.Parse(sprdt[6]);
-						int k = int.Parse(sprdt[7]);
-						players[3].CurrentCharacter.SelectRow(mae, ato, e, l, wasure, k);
+						seat = int.Parse(fields[2]);
+						statA = int.Parse(fields[3]);
+						statB = int.Parse(fields[4]);
+						l = int.Parse(fields[5]);
+						statD = int.Parse(fields[6]);
+						int statE = int.Parse(fields[7]);
+						players[3].CurrentCharacter.SelectRow(seat, statA, statB, l, statD, statE);
 					}
-					else if (sprdt[0] == "#山1")
+					else if (fields[0] == "#山1")
 					{
-						if (sprdt[2][0] != '-')
+						if (fields[2][0] != '-')
 						{
-							bMake = true;
-							BuildWall(sprdt[2], 0);
-							BuildWall(sprdt[4], 10);
+							wallLoaded = true;
+							BuildWall(fields[2], 0);
+							BuildWall(fields[4], 10);
 						}
 					}
-					else if (sprdt[0] == "#山2")
+					else if (fields[0] == "#山2")
 					{
-						if (bMake == true)
+						if (wallLoaded == true)
 						{
-							BuildWall(sprdt[2], 20);
-							BuildWall(sprdt[4], 30);
+							BuildWall(fields[2], 20);
+							BuildWall(fields[4], 30);
 						}
 					}
-					else if (sprdt[0] == "#山3")
+					else if (fields[0] == "#山3")
 					{
-						if (bMake == true)
+						if (wallLoaded == true)
 						{
-							BuildWall(sprdt[2], 40);
-							BuildWall(sprdt[4], 50);
+							BuildWall(fields[2], 40);
+							BuildWall(fields[4], 50);
 						}
 					}
-					else if (sprdt[0] == "#山4")
+					else if (fields[0] == "#山4")
 					{
-						if (bMake == true)
+						if (wallLoaded == true)
 						{
-							BuildWall(sprdt[2], 60);
-							BuildWall(sprdt[4], 70);
+							BuildWall(fields[2], 60);
+							BuildWall(fields[4], 70);
 						}
 					}
-					else if (sprdt[0] == "#山5")
+					else if (fields[0] == "#山5")
 					{
-						if (bMake == true)
+						if (wallLoaded == true)
 						{
-							BuildWall(sprdt[2], 80);
-							BuildWall(sprdt[4], 90);
+							BuildWall(fields[2], 80);
+							BuildWall(fields[4], 90);
 						}
 					}
-					else if (sprdt[0] == "#山6")
+					else if (fields[0] == "#山6")
 					{
-						if (bMake == true)
+						if (wallLoaded == true)
 						{
-							BuildWall(sprdt[2], 100);
-							BuildWall(sprdt[4], 110);
+							BuildWall(fields[2], 100);
+							BuildWall(fields[4], 110);
 						}
 					}
-					else if (sprdt[0] == "#山7")
+					else if (fields[0] == "#山7")
 					{
-						if (bMake == true)
+						if (wallLoaded == true)
 						{
-							BuildWall(sprdt[2], 120);
+							BuildWall(fields[2], 120);
 						}
 					}
-					else if (sprdt[0] == "#山9")
+					else if (fields[0] == "#山9")
 					{
-						ParseTiles(sprdt[2], hairet);
-						if (bMake == false)
+						ParseTiles(fields[2], parsedTiles);
+						if (wallLoaded == false)
 						{
-							Game.tileWall.ReplaceHand(122, hairet);
+							Game.tileWall.ReplaceHand(122, parsedTiles);
 						}
 						else
 						{
-							Game.tileWall.SetTilesDirect(122, hairet);
+							Game.tileWall.SetTilesDirect(122, parsedTiles);
 						}
 					}
-					else if (sprdt[0] == "#手牌")
+					else if (fields[0] == "#手牌")
 					{
 						// 山を設定しながらプレイヤの手牌に反映する
-						if (bMakeCnt < 4)
+						if (handIndex < 4)
 						{
-							ParseTiles(sprdt[4], hairet);
-							Game.tileWall.SetDeclaredTiles(bMakeCnt, hairet);
+							ParseTiles(fields[4], parsedTiles);
+							Game.tileWall.SetDeclaredTiles(handIndex, parsedTiles);
 						}
 						else
 						{
-							ParseTiles(sprdt[5], hairet);
-							Game.tileWall.SwapTileIn(bYamaNo, hairet[0]);
-							bYamaNo += 1;
+							ParseTiles(fields[5], parsedTiles);
+							Game.tileWall.SwapTileIn(wallIndex, parsedTiles[0]);
+							wallIndex += 1;
 						}
-						bMakeCnt++;
+						handIndex++;
 					}
 				}
 
@@ -2655,113 +2649,113 @@ namespace Mahjong
 		/// 山作る
 		/// </summary>
 		/// <returns></returns>
-		private int BuildWall(string a, int mv)
+		private int BuildWall(string text, int position)
 		{
-			int[] dt = new int[20];
-			dt[0] = 0;
+			int[] tiles = new int[20];
+			tiles[0] = 0;
 
-			int m = ParseTiles(a, dt);
-			if (m > 0)
+			int count = ParseTiles(text, tiles);
+			if (count > 0)
 			{
-				Game.tileWall.CopyTiles(mv, dt, m);
+				Game.tileWall.CopyTiles(position, tiles, count);
 			}
-			return dt[0];
+			return tiles[0];
 		}
 
 		/// <summary>
 		/// 牌の作成
 		/// </summary>
 		/// <returns></returns>
-		private int ParseTiles(string a, int[] dt)
+		private int ParseTiles(string text, int[] tiles)
 		{
-			int e = 0;
-			for (int l = 0; l < a.Length; l++)
+			int count = 0;
+			for (int l = 0; l < text.Length; l++)
 			{
-				if (a[l] == '東')
+				if (text[l] == '東')
 				{
-					dt[e++] = 31;
+					tiles[count++] = 31;
 				}
-				else if (a[l] == '南')
+				else if (text[l] == '南')
 				{
-					dt[e++] = 33;
+					tiles[count++] = 33;
 				}
-				else if (a[l] == '西')
+				else if (text[l] == '西')
 				{
-					dt[e++] = 35;
+					tiles[count++] = 35;
 				}
-				else if (a[l] == '北')
+				else if (text[l] == '北')
 				{
-					dt[e++] = 37;
+					tiles[count++] = 37;
 				}
-				else if (a[l] == '白')
+				else if (text[l] == '白')
 				{
-					dt[e++] = 41;
+					tiles[count++] = 41;
 				}
-				else if (a[l] == '発')
+				else if (text[l] == '発')
 				{
-					dt[e++] = 43;
+					tiles[count++] = 43;
 				}
-				else if (a[l] == '中')
+				else if (text[l] == '中')
 				{
-					dt[e++] = 45;
+					tiles[count++] = 45;
 				}
-				else if (a[l] == '春')
+				else if (text[l] == '春')
 				{
-					dt[e++] = 53;
+					tiles[count++] = 53;
 				}
-				else if (a[l] == '夏')
+				else if (text[l] == '夏')
 				{
-					dt[e++] = 54;
+					tiles[count++] = 54;
 				}
-				else if (a[l] == '秋')
+				else if (text[l] == '秋')
 				{
-					dt[e++] = 55;
+					tiles[count++] = 55;
 				}
-				else if (a[l] == '冬')
+				else if (text[l] == '冬')
 				{
-					dt[e++] = 56;
+					tiles[count++] = 56;
 				}
-				else if (a[l] == 'i' || a[l] == 'o' || a[l] == '=')
+				else if (text[l] == 'i' || text[l] == 'o' || text[l] == '=')
 				{
 				}
-				else if (a[l] == '-')
+				else if (text[l] == '-')
 				{
-					dt[e++] = 0;
+					tiles[count++] = 0;
 					l++;
 				}
-				else if (a[l] >= '1' && a[l] <= '9')
+				else if (text[l] >= '1' && text[l] <= '9')
 				{
-					string bufc = a[l] + "";
+					string bufc = text[l] + "";
 					int bufi = int.Parse(bufc) - 1;
 					l++;
-					if (a[l] == 'm')
+					if (text[l] == 'm')
 					{
-						dt[e++] = bufi + 1;
+						tiles[count++] = bufi + 1;
 					}
-					else if (a[l] == 'M')
+					else if (text[l] == 'M')
 					{
-						dt[e++] = 50;
+						tiles[count++] = 50;
 					}
-					else if (a[l] == 'p')
+					else if (text[l] == 'p')
 					{
-						dt[e++] = bufi + 11;
+						tiles[count++] = bufi + 11;
 					}
-					else if (a[l] == 'P')
+					else if (text[l] == 'P')
 					{
-						dt[e++] = 51;
+						tiles[count++] = 51;
 					}
-					else if (a[l] == 's')
+					else if (text[l] == 's')
 					{
-						dt[e++] = bufi + 21;
+						tiles[count++] = bufi + 21;
 					}
-					else if (a[l] == 'S')
+					else if (text[l] == 'S')
 					{
-						dt[e++] = 52;
+						tiles[count++] = 52;
 					}
 				}
 			}
-			dt[e] = 0;
-			return e;
+			tiles[count] = 0;
+			return count;
 		}
 	}
 }

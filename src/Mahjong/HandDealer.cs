@@ -26,19 +26,19 @@ namespace Mahjong
 				for(int i = 0; i < 4; i++)
 				{
 					// 強制配牌
-					int[] no = this.meldTiles[i];
+					int[] hand = this.declaredHands[i];
 					if(this.declaredFlags[i] == false)
 					{
-						no = new int[14];
+						hand = new int[14];
 						for(int j = 0; j < 13; j++)
 						{
-							no[j] = this.tiles[this.startIndex];
+							hand[j] = this.tiles[this.startIndex];
 							this.tiles[this.startIndex] = 0;
 							this.startIndex++;
-							this.DecrementTileCount(no[j]);
+							this.DecrementTileCount(hand[j]);
 						}
 					}
-					players[i].Deal(no);
+					players[i].Deal(hand);
 				}
 
 				this.RecountTiles();

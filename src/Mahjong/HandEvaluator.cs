@@ -77,22 +77,22 @@ namespace Mahjong {
 		/// </summary>
 		public virtual string FormatTileInfo(int i) {
 			i %= 64;
-			DiscardCandidate ai_out = candidates [i];
+			DiscardCandidate candidate = candidates [i];
 
 			string text = "";
 			if (Game.abilities.NextDrawPredicted) {
-					text += "向聴数:" +(ai_out.Shanten +1) +"\u3000";
+					text += "向聴数:" +(candidate.Shanten +1) +"\u3000";
 			}
 			if (Game.abilities.NextNextDrawPredicted) {
-					text += "牌効率:" + ai_out.TileEfficiency +"\u3000";
+					text += "牌効率:" + candidate.TileEfficiency +"\u3000";
 			}
 			if (Game.abilities.ReadsOpponentShanten) {
 				if ( flag != default(TileTables.TileFlag) ) {
-						text += "予測ツモ:" + ai_out.UraTsumoValue;
-						text += " ロン:" + ai_out.UraRonValue;
+						text += "予測ツモ:" + candidate.UraTsumoValue;
+						text += " ロン:" + candidate.UraRonValue;
 				} else {
-						text += "予測ツモ:" + ai_out.TsumoValue;
-						text += " ロン:" + ai_out.RonValue;
+						text += "予測ツモ:" + candidate.TsumoValue;
+						text += " ロン:" + candidate.RonValue;
 				}
 			}
 			if ( text == "" ) { text = null; }
@@ -124,13 +124,13 @@ namespace Mahjong {
 			int ans = id;
 
 			int tt = 0;
-			if (c != 0) { tt = GetMinShanten(id); }
+			if (c != 0) { tt = GetMinSafety(id); }
 
 			for (int i = 0; i < 14 ; i++) {
 				int c1 = Hand.Tiles[i] % 64;
 				if (c1 == 0) { break; }
 
-				int t1 = GetMinShanten(c1);
+				int t1 = GetMinSafety(c1);
 
 				if(( tt <= t1 )) {
 					tt = t1;
@@ -143,17 +143,17 @@ namespace Mahjong {
 		/// <summary>
 		/// その牌の危険・安全度を数値で返します
 		/// </summary>
-		public int GetMinShanten(int c1) {
-			int ans = 8200;
-			FogSource[] pl = Game.gameTable.GetPlayers();
+		public int GetMinSafety(int tile) {
+			int minSafety = 8200;
+			FogSource[] players = Game.gameTable.GetPlayers();
 			for (int i = 1; i < 4; i ++) { 
-				int no = Game.gameTable.GetSeatAt (Hand.Seat, i);
-				int id = pl[no].GetSafety(c1);
-				if ((0 <= id) && (ans > id)) {
-					ans = id;
+				int seat = Game.gameTable.GetSeatAt (Hand.Seat, i);
+				int safety = players[seat].GetSafety(tile);
+				if ((0 <= safety) && (minSafety > safety)) {
+					minSafety = safety;
 				}
 			}
-			return ans; 
+			return minSafety; 
 		}
 
 
@@ -189,59 +189,59 @@ namespace Mahjong {
 				for (int i = 0; i < 53; i++) { candidates[i].Reset(); }
 				for (int i = 0; i < n; i++) {
 					int c = work[i];
-					DiscardCandidate ai_out = candidates[c];
-					if (ai_out.Shanten != 14) { continue; }					//同じ牌は一度だけ
+					DiscardCandidate candidate = candidates[c];
+					if (candidate.Shanten != 14) { continue; }					//同じ牌は一度だけ
 					if ((pass == 0) && (exclude != 0) && (TileTables.TileUtil.Normalize(c) == exclude)) { continue; }
 
-					ai_out.SeatWind = c;
-					ai_out.SetHand(Hand, work);
+					candidate.SeatWind = c;
+					candidate.SetHand(Hand, work);
 
 					//打牌後の向聴数
 					analyzer.CopyFrom(Hand.Hand);
 					analyzer.Add(tile);
 					analyzer.Remove(c);
 					analyzer.Update(0);
-					ai_out.ShantenBase = analyzer.Shanten;
-					ai_out.Shanten = analyzer.Shanten - 1;
-					ai_out.tileWind = analyzer.Wind;
+					candidate.ShantenBase = analyzer.Shanten;
+					candidate.Shanten = analyzer.Shanten - 1;
+					candidate.tileWind = analyzer.Wind;
 
 					//残す価値
 					targetTile = TileTables.TileUtil.Normalize(c);
-					ai_out.BaseScore = CalcEvaluation();
+					candidate.BaseScore = CalcEvaluation();
 
 					//有効牌
 					lastDiscard = c;
 					CountEffectiveTiles();
 					if (Hand.MeldCount > 0) { AddCallBonus(); }
-					if (CheckKokushi(ai_out.Shanten)) { AddFreshTileBonus(); }
+					if (CheckKokushi(candidate.Shanten)) { AddFreshTileBonus(); }
 					int eff = 0;
 					for (int k = 0; k < TileTables.TileSets.AllTiles.Length; k++) {
 						int t = TileTables.TileSets.AllTiles[k];
 						if (effectiveTiles[t] > 0) { eff += effectiveTiles[t] * Hand.GetRemainingCount(t); }
 					}
-					ai_out.TileEfficiency = eff;
+					candidate.TileEfficiency = eff;
 
-					ai_out.redDoraCount = 0;
+					candidate.redDoraCount = 0;
 					for (int k = 0; k < n; k++) {
-						if ((work[k] >= 50) && (work[k] <= 52)) { ai_out.redDoraCount++; }
+						if ((work[k] >= 50) && (work[k] <= 52)) { candidate.redDoraCount++; }
 					}
-					if ((c >= 50) && (c <= 52)) { ai_out.redDoraCount--; }
+					if ((c >= 50) && (c <= 52)) { candidate.redDoraCount--; }
 
-					ai_out.Evaluation = eff * 10 - ai_out.BaseScore;
-					ai_out.EvaluationDetail = defenseWeights[targetTile];
-					ai_out.SafetyScore = GetMinShanten(c);
-					ai_out.RonValue = eff;
-					ai_out.TsumoValue = ai_out.Evaluation;
-					ai_out.UraRonValue = eff;
-					ai_out.UraTsumoValue = ai_out.Evaluation + ai_out.SafetyScore / 100;
+					candidate.Evaluation = eff * 10 - candidate.BaseScore;
+					candidate.EvaluationDetail = defenseWeights[targetTile];
+					candidate.SafetyScore = GetMinSafety(c);
+					candidate.RonValue = eff;
+					candidate.TsumoValue = candidate.Evaluation;
+					candidate.UraRonValue = eff;
+					candidate.UraTsumoValue = candidate.Evaluation + candidate.SafetyScore / 100;
 
 					//評価順に並べる
 					int j = candidateCount++;
-					while ((j > 0) && (CompareCandidates(rankedCandidates[j - 1], ai_out) > 0)) {
+					while ((j > 0) && (CompareCandidates(rankedCandidates[j - 1], candidate) > 0)) {
 						rankedCandidates[j] = rankedCandidates[j - 1];
 						j--;
 					}
-					rankedCandidates[j] = ai_out;
+					rankedCandidates[j] = candidate;
 				}
 			}
 		}
@@ -357,24 +357,24 @@ namespace Mahjong {
 		/// </summary>
 		private int CalcEvaluation() {
 			int ans = 0;
-			int mai = tileCounts[targetTile];
+			int count = tileCounts[targetTile];
 			if (targetTile >= 31) {						//ROCK or 玉
-				ans = attackWeights[targetTile] * mai;
+				ans = attackWeights[targetTile] * count;
 			} else {
-				ans = attackWeights[targetTile] * mai;
-				int mai_2;
+				ans = attackWeights[targetTile] * count;
+				int neighborCount;
 				int mod = targetTile % 10;
 				if (mod == 1) { //先頭
-					mai_2 = Hand.GetRemainingCount(targetTile + 1);
-					ans += attackWeights[targetTile + 1] * mai_2/4;
+					neighborCount = Hand.GetRemainingCount(targetTile + 1);
+					ans += attackWeights[targetTile + 1] * neighborCount/4;
 				} else if (mod == 9) {//ラスト
-					mai_2 = Hand.GetRemainingCount(targetTile - 1);
-					ans += attackWeights[targetTile - 1] * mai_2/4;
+					neighborCount = Hand.GetRemainingCount(targetTile - 1);
+					ans += attackWeights[targetTile - 1] * neighborCount/4;
 				} else {	//その他
-					mai_2 = Hand.GetRemainingCount(targetTile + 1);
-					ans += attackWeights[targetTile + 1] * mai_2/4;
-					mai_2 = Hand.GetRemainingCount(targetTile - 1);
-					ans += attackWeights[targetTile - 1] * mai_2/4;
+					neighborCount = Hand.GetRemainingCount(targetTile + 1);
+					ans += attackWeights[targetTile + 1] * neighborCount/4;
+					neighborCount = Hand.GetRemainingCount(targetTile - 1);
+					ans += attackWeights[targetTile - 1] * neighborCount/4;
 				}
 			}
 			return ans;
@@ -506,33 +506,33 @@ namespace Mahjong {
 		/// <summary>
 		/// 設定をコピーします
 		/// </summary>
-		public void CopyTo(DiscardCandidate cloneData) {
-			cloneData.hand = hand;
-			cloneData.SeatWind = SeatWind;
+		public void CopyTo(DiscardCandidate target) {
+			target.hand = hand;
+			target.SeatWind = SeatWind;
 
 			for (int i = 0; i < 14; i++) {
-				cloneData.handSnapshot[i] = handSnapshot[i];
+				target.handSnapshot[i] = handSnapshot[i];
 			}
-			cloneData.isRiichi = isRiichi;
-			cloneData.tileWind = tileWind;
-			cloneData.redDoraCount = redDoraCount;
-			cloneData.uraDoraCount = uraDoraCount;
+			target.isRiichi = isRiichi;
+			target.tileWind = tileWind;
+			target.redDoraCount = redDoraCount;
+			target.uraDoraCount = uraDoraCount;
 
-			cloneData.Shanten = Shanten;
-			cloneData.ShantenBase = ShantenBase;
-			cloneData.TileEfficiency = TileEfficiency;
-			cloneData.BaseScore = BaseScore;
-			cloneData.Evaluation = Evaluation;
-			cloneData.EvaluationDetail = EvaluationDetail;
+			target.Shanten = Shanten;
+			target.ShantenBase = ShantenBase;
+			target.TileEfficiency = TileEfficiency;
+			target.BaseScore = BaseScore;
+			target.Evaluation = Evaluation;
+			target.EvaluationDetail = EvaluationDetail;
 
-			cloneData.RonValue = RonValue;
-			cloneData.TsumoValue = TsumoValue;
-			cloneData.UraRonValue = UraRonValue;
-			cloneData.UraTsumoValue = UraTsumoValue;	
-			cloneData.AuxiliaryScore = AuxiliaryScore;	
-			cloneData.AuxiliaryCount = AuxiliaryCount;	
-			cloneData.SafetyScore =  SafetyScore;	
-			cloneData.DangerScore = DangerScore ;	
+			target.RonValue = RonValue;
+			target.TsumoValue = TsumoValue;
+			target.UraRonValue = UraRonValue;
+			target.UraTsumoValue = UraTsumoValue;	
+			target.AuxiliaryScore = AuxiliaryScore;	
+			target.AuxiliaryCount = AuxiliaryCount;	
+			target.SafetyScore =  SafetyScore;	
+			target.DangerScore = DangerScore ;	
 }
 
 		/// <summary>

@@ -54,12 +54,12 @@ namespace Mahjong
 
 			int i;
 
-			int q;
+			int rangeD;
 
-			int tsumo;
-			int sute;
-			int jun;
-			int ryuryoku;
+			int rangeA;
+			int rangeB;
+			int rangeC;
+			int rangeE;
 
 			// 初期対象設定
 			for(i=0;i<4;i++)
@@ -71,82 +71,82 @@ namespace Mahjong
 			}
 
 			// 運の高い順に並び替え
-			if( characters[1].MaxHandSize > characters[2].MaxHandSize )
+			if( characters[1].BaseLuck > characters[2].BaseLuck )
 			{
 				SwapSeats(1,2);
 			}
 
-			if( characters[2].MaxHandSize > characters[3].MaxHandSize )
+			if( characters[2].BaseLuck > characters[3].BaseLuck )
 			{
 				SwapSeats(2,3);
 			}
 
-			if( characters[1].MaxHandSize > characters[2].MaxHandSize )
+			if( characters[1].BaseLuck > characters[2].BaseLuck )
 			{
 				SwapSeats(1,2);
 			}
 
-			tsumo = 40;
-			sute = 20;
-			jun = 10;
-			ryuryoku = 10;
+			rangeA = 40;
+			rangeB = 20;
+			rangeC = 10;
+			rangeE = 10;
 
-			q = 10;
+			rangeD = 10;
 			// Gルール
 			if( Game.viewController.GetDifficulty() == GameData.SlotKind.CRの_5巡目場ツモ禁止 )
 			{
-				characters[0].SelectClampedRow(0,		0 - (Game.random.Next(0, tsumo) - tsumo/2),
-									-10 - (Game.random.Next(0, sute) - sute/2),
-									0 - (Game.random.Next(0, jun) - jun/2),
-									0 - (Game.random.Next(0, q) - q/2),
-									0 - (Game.random.Next(0, ryuryoku) - ryuryoku/2)
+				characters[0].SelectClampedRow(0,		0 - (Game.random.Next(0, rangeA) - rangeA/2),
+									-10 - (Game.random.Next(0, rangeB) - rangeB/2),
+									0 - (Game.random.Next(0, rangeC) - rangeC/2),
+									0 - (Game.random.Next(0, rangeD) - rangeD/2),
+									0 - (Game.random.Next(0, rangeE) - rangeE/2)
 						);
 			}
 			// Fルール
 			else if( Game.viewController.GetDifficulty() == GameData.SlotKind.Slot15 )
 			{
 				characters[0].SelectClampedRow(0,
-						(60 - Game.random.Next(0, tsumo)) + tsumo/2,
-						(20 - Game.random.Next(0, sute)) + sute/2,
-						(20 - Game.random.Next(0, jun)) + jun/2,
-						(10 - Game.random.Next(0, q)) + q/2,
-						(10 - Game.random.Next(0, ryuryoku)) + ryuryoku/2
+						(60 - Game.random.Next(0, rangeA)) + rangeA/2,
+						(20 - Game.random.Next(0, rangeB)) + rangeB/2,
+						(20 - Game.random.Next(0, rangeC)) + rangeC/2,
+						(10 - Game.random.Next(0, rangeD)) + rangeD/2,
+						(10 - Game.random.Next(0, rangeE)) + rangeE/2
 						);
 			}
 			// iルール
 			else
 			{
 				characters[0].SelectClampedRow(0,
-						(20 - Game.random.Next(0, tsumo)) + tsumo/2,
-						(10 - Game.random.Next(0, sute)) + sute/2,
-						0 - (Game.random.Next(0, jun) - jun/2),
-						0 - (Game.random.Next(0, q) - q/2),
-						0 - (Game.random.Next(0, ryuryoku) - ryuryoku/2)
+						(20 - Game.random.Next(0, rangeA)) + rangeA/2,
+						(10 - Game.random.Next(0, rangeB)) + rangeB/2,
+						0 - (Game.random.Next(0, rangeC) - rangeC/2),
+						0 - (Game.random.Next(0, rangeD) - rangeD/2),
+						0 - (Game.random.Next(0, rangeE) - rangeE/2)
 						);
 			}
 
 			// 特別牌運　行き過ぎがあるか
 			characters[0].SelectClampedRow(0,0,0,0,0,0);
 			characters[1].SelectClampedRow(1,
-						(60 - Game.random.Next(0, tsumo)),
-						(20 - Game.random.Next(0, sute)),
-						(20 - Game.random.Next(0, jun)),
-						(10 - Game.random.Next(0, q)),
-						(10 - Game.random.Next(0, ryuryoku))
+						(60 - Game.random.Next(0, rangeA)),
+						(20 - Game.random.Next(0, rangeB)),
+						(20 - Game.random.Next(0, rangeC)),
+						(10 - Game.random.Next(0, rangeD)),
+						(10 - Game.random.Next(0, rangeE))
 						);
 			characters[2].SelectClampedRow(2,
-						(20 - Game.random.Next(0, tsumo)),
-						(10 - Game.random.Next(0, sute)),
-						0 - (Game.random.Next(0, jun)),
-						0 - (Game.random.Next(0, q)),
-						0 - (Game.random.Next(0, ryuryoku))
+						(20 - Game.random.Next(0, rangeA)),
+						(10 - Game.random.Next(0, rangeB)),
+						0 - (Game.random.Next(0, rangeC)),
+						0 - (Game.random.Next(0, rangeD)),
+						0 - (Game.random.Next(0, rangeE))
 						);
 			characters[3].SelectClampedRow(3,
-						0 - (Game.random.Next(0, tsumo)),
-						(-10 - Game.random.Next(0, sute)),
-						0 - (Game.random.Next(0, jun)),
-						0 - (Game.random.Next(0, q)),
-						0 - (Game.random.Next(0, ryuryoku))
+						0 - (Game.random.Next(0, rangeA)),
+						(-10 - Game.random.Next(0, rangeB)),
+						0 - (Game.random.Next(0, rangeC)),
+						0 - (Game.random.Next(0, rangeD)),
+						0 - (Game.random.Next(0, rangeE))
 						);
 		}
 
@@ -388,104 +388,104 @@ namespace Mahjong
 		private int FindShantenUpTile(FogSource player)
 		{
 			// 必要牌保存用
-			int retc = 0;
-			int freeHai = 0;
+			int count = 0;
+			int tile = 0;
 			int i,j;
-			bool jihai;
+			bool isHonor;
 
 			// 面子は要らない牌
 			for(i=0;i<TileTables.TileSets.AllTiles.Length;i++)
 			{
-				freeHai = TileTables.TileSets.AllTiles[i];
+				tile = TileTables.TileSets.AllTiles[i];
 
 				// 字牌に対しての処理
-				jihai = (freeHai>=31);
+				isHonor = (tile>=31);
 
-				if( jihai==true )
+				if( isHonor==true )
 				{
 					// 字牌で１～２枚持ち（山に残り有り）
-					if( (player.TileKinds[freeHai] >= 1) && (player.TileKinds[freeHai] <= 2) && (this.tileCounts[freeHai] > 0) )
+					if( (player.TileKinds[tile] >= 1) && (player.TileKinds[tile] <= 2) && (this.tileCounts[tile] > 0) )
 					{
-						this.CandidateTiles[retc++] = freeHai;
+						this.CandidateTiles[count++] = tile;
 					}
 				}
 				// 字牌以外に対しての処理
 				else
 				{
 					// １～２枚持ち（山に残り有り）
-					if( (player.TileKinds[freeHai] >= 1) && (player.TileKinds[freeHai] <= 2) && (this.tileCounts[freeHai] > 0) )
+					if( (player.TileKinds[tile] >= 1) && (player.TileKinds[tile] <= 2) && (this.tileCounts[tile] > 0) )
 					{
-						this.CandidateTiles[retc++] = freeHai;
+						this.CandidateTiles[count++] = tile;
 					}
 
 					// 連が右端の場合は左の牌しか検査出来ない
-					if( ( (freeHai%10)==1 ) && (player.TileKinds[freeHai] == 1) && (player.TileKinds[freeHai+1]==0) )
+					if( ( (tile%10)==1 ) && (player.TileKinds[tile] == 1) && (player.TileKinds[tile+1]==0) )
 					{
-						if( (this.tileCounts[freeHai+1] > 0) )
+						if( (this.tileCounts[tile+1] > 0) )
 						{
-							this.CandidateTiles[retc++] = freeHai + 1;
+							this.CandidateTiles[count++] = tile + 1;
 						}
 					}
 					// 連が左端の場合は右の牌しか検査出来ない
-					else if( ( (freeHai%10)==9 ) && (player.TileKinds[freeHai] == 1) && (player.TileKinds[freeHai-1]==0) )
+					else if( ( (tile%10)==9 ) && (player.TileKinds[tile] == 1) && (player.TileKinds[tile-1]==0) )
 					{
-						if( (this.tileCounts[freeHai-1] > 0) )
+						if( (this.tileCounts[tile-1] > 0) )
 						{
-							this.CandidateTiles[retc++] = freeHai - 1;
+							this.CandidateTiles[count++] = tile - 1;
 						}
 					}
 					// その他は右と左を検査する
 					else
 					{
-						if( (player.TileKinds[freeHai] == 1) && (player.TileKinds[freeHai+1]==0) && (this.tileCounts[freeHai+1] > 0) )
+						if( (player.TileKinds[tile] == 1) && (player.TileKinds[tile+1]==0) && (this.tileCounts[tile+1] > 0) )
 						{
-							this.CandidateTiles[retc++] = freeHai + 1;
+							this.CandidateTiles[count++] = tile + 1;
 						}
-						if( (player.TileKinds[freeHai] == 1) && (player.TileKinds[freeHai-1]==0) && (this.tileCounts[freeHai-1] > 0) )
+						if( (player.TileKinds[tile] == 1) && (player.TileKinds[tile-1]==0) && (this.tileCounts[tile-1] > 0) )
 						{
-							this.CandidateTiles[retc++] = freeHai - 1;
+							this.CandidateTiles[count++] = tile - 1;
 						}
 					}
 				}
 			}
 
 			// 対象牌に０が入って終了させる
-			this.CandidateTiles[retc]=0;
+			this.CandidateTiles[count]=0;
 
 			// 処理結果にセット
 			int ret=0;
 
-			int fnr=player.Shanten;
+			int startShanten=player.Shanten;
 
 			// 保存した対象牌数から対象牌の決現
-			if( retc > 0 )
+			if( count > 0 )
 			{
-				if( retc == 1 )
+				if( count == 1 )
 				{
 					// １つしか無かったらシャンテン数が縮んでいたら対象牌役
 					int r = this.CandidateTiles[0];
 
 					player.Hand.Update(r);
-					if( fnr > player.Shanten )
+					if( startShanten > player.Shanten )
 					{
 						ret = r;
 					}
 				}
-				else if( retc > 1 )
+				else if( count > 1 )
 				{
 					// 複数あったら乱数処理
 					int n,r;
 
 					// 対象牌数回検査
-					for(n=0 ; n < retc*2 ; n++)
+					for(n=0 ; n < count*2 ; n++)
 					{
 						// 該当牌をランダム抽出
-						j = Game.random.Next(0,retc);
+						j = Game.random.Next(0,count);
 						r = this.CandidateTiles[j];
 
 						// シャンテン数が縮んでいたら対象牌役
 						player.Hand.Update(r);
-						if( fnr > player.Shanten )
+						if( startShanten > player.Shanten )
 						{
 							ret = r;
 							break;
@@ -518,10 +518,10 @@ namespace Mahjong
 				if( this.declaredFlags[0] == true)
 				{
 					this.RegisterDoraIndicator();
-					Game.gameTable.Players[0].Deal(this.meldTiles[0]);
-					Game.gameTable.Players[1].Deal(this.meldTiles[1]);
-					Game.gameTable.Players[2].Deal(this.meldTiles[2]);
-					Game.gameTable.Players[3].Deal(this.meldTiles[3]);
+					Game.gameTable.Players[0].Deal(this.declaredHands[0]);
+					Game.gameTable.Players[1].Deal(this.declaredHands[1]);
+					Game.gameTable.Players[2].Deal(this.declaredHands[2]);
+					Game.gameTable.Players[3].Deal(this.declaredHands[3]);
 
 					this.LogWall(1);
 
@@ -541,24 +541,24 @@ namespace Mahjong
 				}
 
 				// 配分生成エリア確保
-				int[][] na = new int[4][];
+				int[][] hands = new int[4][];
 				for(int i=0 ; i < 4 ; i++)
 				{
-					na[i] = new int[14];
+					hands[i] = new int[14];
 					for(int k=0 ; k < 14 ; k++)
 					{
-						na[i][k] = 0;
+						hands[i][k] = 0;
 					}
 				}
 
 				// 配牌作成処理
 				for(int i=0;i<4;i++)
 				{
-					this.PrepareHand(players[i],na[i]);
+					this.PrepareHand(players[i],hands[i]);
 				}
 
 				// 配牌実行
-				this.DealHands(na);
+				this.DealHands(hands);
 
 				this.RegisterDoraIndicator();
 
@@ -579,22 +579,22 @@ namespace Mahjong
 				{
 					FogSource player = this.players[i];
 
-					int[] no = na[i];
+					int[] hand = hands[i];
 
 					// 足らない牌を山から持って来る
 					for(j=0 ;j<13 ;j++)
 					{
-						if( no[j] == 0 )
+						if( hand[j] == 0 )
 						{
-							no[j] = this.tiles[this.startIndex];
+							hand[j] = this.tiles[this.startIndex];
 							this.tiles[this.startIndex] = 0;
 							this.startIndex++;
-							this.DecrementTileCount(no[j]);
+							this.DecrementTileCount(hand[j]);
 						}
 					}
 
 					// 最後に０セット
-					no[j] = 0;
+					hand[j] = 0;
 
 					// 残りの牌から、ドラ／赤ドラ／字牌優先で、手牌セット
 					int p;
@@ -607,14 +607,14 @@ namespace Mahjong
 					for(j=0 ; j<count ; j++)
 					{
 						// ドラが無かったら無理してドラ引かない
-						temp = this.TakeDoraTile(no[p]);
+						temp = this.TakeDoraTile(hand[p]);
 						if( temp <= 0 )
 						{
 							break;
 						}
 
 						// 保存枠に格納
-						no[p] = temp;
+						hand[p] = temp;
 						p--;
 					}
 
@@ -623,14 +623,14 @@ namespace Mahjong
 					for(j=0 ; j<count ; j++)
 					{
 						// 赤ドラが無かったら無理して赤ドラ引かない
-						temp = this.TakeRedDoraTile(no[p]);
+						temp = this.TakeRedDoraTile(hand[p]);
 						if( temp <= 0 )
 						{
 							break;
 						}
 
 						// 保存枠に格納
-						no[p] = temp;
+						hand[p] = temp;
 						p--;
 					}
 
@@ -639,19 +639,19 @@ namespace Mahjong
 					for(j=0 ; j<count ; j++)
 					{
 						// 字牌が無かったら無理して引かない
-						temp = this.TakeSpecialTile(no[p]);
+						temp = this.TakeSpecialTile(hand[p]);
 						if( temp <= 0 )
 						{
 							break;
 						}
 
 						// 保存枠に格納
-						no[p] = temp;
+						hand[p] = temp;
 						p--;
 					}
 
 					// 手牌セット
-					player.Hand.SetTiles(no);
+					player.Hand.SetTiles(hand);
 					player.RecountRemaining();
 
 					if( (Game.showTutorial==true) )
@@ -676,69 +676,69 @@ namespace Mahjong
 					}
 
 					// ゲスト運対応
-					int pcその3_運 = this.characters[i].StatA;
+					int handLuck = this.characters[i].StatA;
 					string s;
-					int no1;
-					int no2;
-					int nn;
-					if( pcその3_運 > 0 )
+					int passes;
+					int chance;
+					int roll;
+					if( handLuck > 0 )
 					{
 						// 向聴数処理回数
-						no1 = pcその3_運 / 100;
-						no2 = pcその3_運 % 100;
+						passes = handLuck / 100;
+						chance = handLuck % 100;
 
 						// 該当処理
-						nn = Game.random.Next(0, 100);
-						if( no2 > nn )
+						roll = Game.random.Next(0, 100);
+						if( chance > roll )
 						{
-							no1++;
+							passes++;
 						}
 
 						// 向聴１のゲスト配牌運
-						if(no1 > 0)
+						if(passes > 0)
 						{
 							if( (Game.showScore==true) )
 							{
-								s = "#配牌運 " + pcその3_運 + " no1=" + no1 + " no2=" + no2 + " 乱数=" + nn;
+								s = "#配牌運 " + handLuck + " no1=" + passes + " no2=" + chance + " 乱数=" + roll;
 								DebugLog.AppendLogFile(s);
 
 								player.Hand.LogHand(true,player,0,0);
-								this.ImproveHand(player,no,no1);
+								this.ImproveHand(player,hand,passes);
 							}
 							else
 							{
-								this.ImproveHand(player,no,no1);
+								this.ImproveHand(player,hand,passes);
 							}
 						}
 					}
-					else if( pcその3_運 < 0 )
+					else if( handLuck < 0 )
 					{
 						// 向聴数処理回数
-						pcその3_運 = -pcその3_運;
-						no1 = pcその3_運 / 100;
-						no2 = pcその3_運 % 100;
+						handLuck = -handLuck;
+						passes = handLuck / 100;
+						chance = handLuck % 100;
 
 						// 該当処理
-						nn = Game.random.Next(0, 100);
-						if( no2 > nn )
+						roll = Game.random.Next(0, 100);
+						if( chance > roll )
 						{
-							no1++;
+							passes++;
 						}
 
 						// 向聴１のゲスト配牌運
-						if(no1 > 0)
+						if(passes > 0)
 						{
 							if( (Game.showScore==true) )
 							{
-								s = "#配牌運 " + pcその3_運 + " no1=" + no1 + " no2=" + no2 + " 乱数=" + nn;
+								s = "#配牌運 " + handLuck + " no1=" + passes + " no2=" + chance + " 乱数=" + roll;
 								DebugLog.AppendLogFile(s);
 
 								player.Hand.LogHand(true,player,0,0);
-								this.WorsenHand(player,no,no1);
+								this.WorsenHand(player,hand,passes);
 							}
 							else
 							{
-								this.WorsenHand(player,no,no1);
+								this.WorsenHand(player,hand,passes);
 							}
 						}
 					}
@@ -777,10 +777,10 @@ namespace Mahjong
 		/// <param name="hands">配牌情報</param>
 		private void DealHands(int[][] hands)
 		{
-			for(int no=0;no<4;no++)
+			for(int seat=0;seat<4;seat++)
 			{
-				Game.gameTable.Players[no].Hand.SetTiles(hands[no]);
-				Game.gameTable.Players[no].RecountRemaining();
+				Game.gameTable.Players[seat].Hand.SetTiles(hands[seat]);
+				Game.gameTable.Players[seat].RecountRemaining();
 			}
 		}
 		/// <summary>
@@ -903,8 +903,8 @@ namespace Mahjong
 		/// </summary>
 		/// <param name="player">制御NPC</param>
 		/// <param name="hand">配牌情報</param>
-		/// <param name="r">down数</param>
-		private void ImproveHand(FogSource player,int[] hand,int r)
+		/// <param name="steps">down数</param>
+		private void ImproveHand(FogSource player,int[] hand,int steps)
 		{
 			try
 			{
@@ -922,17 +922,17 @@ namespace Mahjong
 					return;
 				}
 
-				int fnr = player.Shanten;
-				if( fnr <= 1 )
+				int targetShanten = player.Shanten;
+				if( targetShanten <= 1 )
 				{
 					return;
 				}
 
 				// ゲスト対象
-				fnr = fnr - r;
-				if( fnr <= 1 )
+				targetShanten = targetShanten - steps;
+				if( targetShanten <= 1 )
 				{
-					fnr = 1;
+					targetShanten = 1;
 				}
 
 				// 制御スルー
@@ -1008,7 +1008,7 @@ namespace Mahjong
 				for(t=0 ; t<10 ; t++)
 				{
 					// 目標の向聴数に達したら終了
-					if(fnr >= player.Shanten)
+					if(targetShanten >= player.Shanten)
 					{
 						break;
 					}
@@ -1126,8 +1126,8 @@ namespace Mahjong
 		/// </summary>
 		/// <param name="player">制御NPC</param>
 		/// <param name="hand">配牌情報</param>
-		/// <param name="r">up数</param>
-		private void WorsenHand(FogSource player,int[] hand,int r)
+		/// <param name="steps">up数</param>
+		private void WorsenHand(FogSource player,int[] hand,int steps)
 		{
 			try
 			{
@@ -1152,7 +1152,7 @@ namespace Mahjong
 				}
 
 				// ゲスト対象
-				int max = start + r;
+				int max = start + steps;
 				if( max >= 6 )
 				{
 					max = 6;
@@ -1173,10 +1173,10 @@ namespace Mahjong
 					return;
 				}
 
-				int hno1,hno2;
-				int no,no2;
+				int candidateIndex,safeIndex;
+				int handTile,wallTile;
 				int swapped;
-				int fnr=player.Shanten;
+				int currentShanten=player.Shanten;
 				int t;
 				int j;
 				string s;
@@ -1195,40 +1195,40 @@ namespace Mahjong
 					}
 
 					// 対象牌検索
-					hno1 = Game.random.Next(0,CandidateCount);
-					hno2 = Game.random.Next(0,SafeCount);
+					candidateIndex = Game.random.Next(0,CandidateCount);
+					safeIndex = Game.random.Next(0,SafeCount);
 
-					no = this.CandidateTiles[hno1];
-					no2 = this.SafeTiles[hno2];
+					handTile = this.CandidateTiles[candidateIndex];
+					wallTile = this.SafeTiles[safeIndex];
 
 					// 山牌にある場合だけ処理する
-					if( GetTileCount(no2) > 0)
+					if( GetTileCount(wallTile) > 0)
 					{
-						player.Hand.Remove(no);
-						player.Hand.Add(no2);
+						player.Hand.Remove(handTile);
+						player.Hand.Add(wallTile);
 						player.Hand.Analyze(0);
 
 						// 向聴数が上がった場合は山牌と入替
-						if( fnr < player.Shanten )
+						if( currentShanten < player.Shanten )
 						{
-							fnr = player.Shanten;
+							currentShanten = player.Shanten;
 
 							// 取った牌と山牌交換
-							swapped = ExchangeHandTile(no2,no);
+							swapped = ExchangeHandTile(wallTile,handTile);
 
 							if( swapped != 0 )
 							{
 								// 交換処理を行う
-								if( no2 != swapped )
+								if( wallTile != swapped )
 								{
-									player.Hand.Remove(no2);
+									player.Hand.Remove(wallTile);
 									player.Hand.Add(swapped);
 								}
 							}
 							else
 							{
-								player.Hand.Remove(no2);
-								player.Hand.Add(no);
+								player.Hand.Remove(wallTile);
+								player.Hand.Add(handTile);
 							}
 
 							// 向聴数再キープ
@@ -1237,14 +1237,14 @@ namespace Mahjong
 						}
 						else // 上がらなかったら元に戻す
 						{
-							player.Hand.Remove(no2);
-							player.Hand.Add(no);
+							player.Hand.Remove(wallTile);
+							player.Hand.Add(handTile);
 						}
 					}
 
 					if( Game.canChi )
 					{
-						s="向聴数 = " + max + " - " + player.Shanten + " hno1 = " + no + " hno2 = " + no2;
+						s="向聴数 = " + max + " - " + player.Shanten + " hno1 = " + handTile + " hno2 = " + wallTile;
 						DebugLog.AppendLogFile(s);
 					}
 				}
@@ -1275,44 +1275,44 @@ namespace Mahjong
 						}
 
 						// 対象牌検索
-						hno1 = Game.random.Next(0,CandidateCount);
-						hno2 = Game.random.Next(0,SafeCount);
+						candidateIndex = Game.random.Next(0,CandidateCount);
+						safeIndex = Game.random.Next(0,SafeCount);
 
 						// 取る対象牌
-						int mhno1 = CandidateTiles[ hno1 ];
+						int candidateTile = CandidateTiles[ candidateIndex ];
 
 						// 捨てる対象牌
-						int mhno2 = SafeTiles[ hno2 ];
+						int safeTile = SafeTiles[ safeIndex ];
 
-						player.Hand.Remove(mhno1);
-						player.Hand.Add(mhno2);
+						player.Hand.Remove(candidateTile);
+						player.Hand.Add(safeTile);
 
 						// 山シャンテン数リセット
 						player.Hand.Analyze(0);
 
-						int nor = ExchangeHandTile(mhno2,mhno1);
+						int exchanged = ExchangeHandTile(safeTile,candidateTile);
 
-						if(nor != 0)
+						if(exchanged != 0)
 						{
 							// 交換処理
-							if(mhno2 != nor)
+							if(safeTile != exchanged)
 							{
-								player.Hand.Remove(mhno2);
-								player.Hand.Add(nor);
+								player.Hand.Remove(safeTile);
+								player.Hand.Add(exchanged);
 							}
 						}
 						else
 						{
 							// 元に戻す
-							player.Hand.Remove(mhno2);
-							player.Hand.Add(mhno1);
+							player.Hand.Remove(safeTile);
+							player.Hand.Add(candidateTile);
 
 							continue;
 						}
 
 						if( Game.canChi )
 						{
-							s = "向聴数 = " + max + " - " + player.Shanten + " mhno1 = " + mhno1 + " mhno2 = " + mhno2;
+							s = "向聴数 = " + max + " - " + player.Shanten + " mhno1 = " + candidateTile + " mhno2 = " + safeTile;
 							DebugLog.AppendLogFile(s);
 						}
 
@@ -1327,60 +1327,60 @@ namespace Mahjong
 							{
 								if( Game.canChi )
 								{
-									s="ok向聴数 = " + max + " - " + player.Shanten + " mhno1 = " + mhno1 + " mhno2 = " + mhno2;
+									s="ok向聴数 = " + max + " - " + player.Shanten + " mhno1 = " + candidateTile + " mhno2 = " + safeTile;
 									DebugLog.AppendLogFile(s);
 								}
 								break;
 							}
 
-							hno1 = Game.random.Next(0,CandidateCount);
-							hno2 = Game.random.Next(0,SafeCount);
-							no = CandidateTiles[hno1];
-							no2 = SafeTiles[hno2];
+							candidateIndex = Game.random.Next(0,CandidateCount);
+							safeIndex = Game.random.Next(0,SafeCount);
+							handTile = CandidateTiles[candidateIndex];
+							wallTile = SafeTiles[safeIndex];
 
-							if( GetTileCount(no2) > 0)
+							if( GetTileCount(wallTile) > 0)
 							{
-								player.Hand.Remove(no);
-								player.Hand.Add(no2);
+								player.Hand.Remove(handTile);
+								player.Hand.Add(wallTile);
 
 								// 山牌聴数リセット
 								player.Hand.Analyze(0);
 
 								// 向聴数が上がった場合
-								if(fnr < player.Shanten)
+								if(currentShanten < player.Shanten)
 								{
-									swapped = ExchangeHandTile(no2,no);
+									swapped = ExchangeHandTile(wallTile,handTile);
 
 									if(swapped != 0)
 									{
 										// 交換処理
-										if(no2 != swapped)
+										if(wallTile != swapped)
 										{
-											player.Hand.Remove(no2);
+											player.Hand.Remove(wallTile);
 											player.Hand.Add(swapped);
 										}
 
-										fnr = player.Shanten;
+										currentShanten = player.Shanten;
 										BuildCandidates(player);
 										RecountTiles();
 									}
 									else
 									{
 										// 元に戻す
-										player.Hand.Remove(no2);
-										player.Hand.Add(no);
+										player.Hand.Remove(wallTile);
+										player.Hand.Add(handTile);
 									}
 								}
 								else // 上がらない場合は元に戻す
 								{
-									player.Hand.Remove(no2);
-									player.Hand.Add(no);
+									player.Hand.Remove(wallTile);
+									player.Hand.Add(handTile);
 								}
 							}
 
 							if( Game.canChi )
 							{
-								s = "#ツモ運- hno1=" + no + " hno2=" + no2 + " 向聴数 = " + max + " - " + player.Shanten;
+								s = "#ツモ運- hno1=" + handTile + " hno2=" + wallTile + " 向聴数 = " + max + " - " + player.Shanten;
 								DebugLog.AppendLogFile(s);
 							}
 						}
@@ -1410,65 +1410,65 @@ namespace Mahjong
 				// 生成向聴数取得用
 				CandidateCount=0;
 
-				int no;
+				int tile;
 				int i;
 
 				for(i=0 ; i < 14 ; i++)
 				{
-					no = player.Tiles[i];
+					tile = player.Tiles[i];
 
 					// 手牌の無い所は終了
-					if( no  <= 0 )
+					if( tile  <= 0 )
 					{
 						break;
 					}
 
-					this.CandidateTiles[this.CandidateCount++] = no;
+					this.CandidateTiles[this.CandidateCount++] = tile;
 				}
 
 				this.CandidateTiles[CandidateCount] = 0 ;
 
 				// 表示用対象牌取得
-				int fg;
-				int pui;
+				int digit;
+				int index;
 				SafeCount=0;
-				for(pui=0 ; pui < TileTables.TileSets.AllTiles.Length ; pui++)
+				for(index=0 ; index < TileTables.TileSets.AllTiles.Length ; index++)
 				{
-					no = TileTables.TileSets.AllTiles[pui];
+					tile = TileTables.TileSets.AllTiles[index];
 
 					// ３枚使ってるときは対象
-					if(player.TileKinds[no] == 3)
+					if(player.TileKinds[tile] == 3)
 					{
-						AddSafeTile(no);
+						AddSafeTile(tile);
 					}
 
 					// 数牌だったら
-					if( no < 31)
+					if( tile < 31)
 					{
-						fg = no % 10;
+						digit = tile % 10;
 
 						// 数牌の１かつ２が無し
-						if((fg == 1) && (player.TileKinds[no] == 0 ) && (player.TileKinds[no+1] == 0) )
+						if((digit == 1) && (player.TileKinds[tile] == 0 ) && (player.TileKinds[tile+1] == 0) )
 						{
-							AddSafeTile(no);
+							AddSafeTile(tile);
 						}
 						// 数牌の９かつ８が無し
-						else if( ( fg == 9) && (player.TileKinds[no] == 0 ) && (player.TileKinds[no-1] == 0) )
+						else if( ( digit == 9) && (player.TileKinds[tile] == 0 ) && (player.TileKinds[tile-1] == 0) )
 						{
-							AddSafeTile(no);
+							AddSafeTile(tile);
 						}
 
 						// 数牌かつ右　中　左が無し
-						else if( (player.TileKinds[no-1]==0) && (player.TileKinds[no]==0) && (player.TileKinds[no+1]==0) )
+						else if( (player.TileKinds[tile-1]==0) && (player.TileKinds[tile]==0) && (player.TileKinds[tile+1]==0) )
 						{
-							AddSafeTile(no);
+							AddSafeTile(tile);
 						}
 					}
 					else	// 字牌だったら
 					{
-						if(player.TileKinds[no] == 0)
+						if(player.TileKinds[tile] == 0)
 						{
-							AddSafeTile(no);
+							AddSafeTile(tile);
 						}
 					}
 				}
@@ -1506,39 +1506,39 @@ namespace Mahjong
 		/// <summary>
 		/// 配牌作成
 		/// </summary>
-		/// <param name="pc">対象NPC</param>
-		/// <param name="no">戻す牌</param>
-		private void PrepareHand(FogSource pc,int[] no)
+		/// <param name="player">対象NPC</param>
+		/// <param name="hand">戻す牌</param>
+		private void PrepareHand(FogSource player,int[] hand)
 		{
 			int i;
 			for(i=0 ; i<14 ; i++)
 			{
-				no[i] = 0;
+				hand[i] = 0;
 			}
 
-			if(pc.FlushBonus == true)
+			if(player.FlushBonus == true)
 			{
-				int max=35;
-				this.PutTiles(no,max);
-				if(pc.ShowDanger==true)
+				int westTile=35;
+				this.PutTiles(hand,westTile);
+				if(player.ShowDanger==true)
 				{
 					int r = Game.random.Next(0,100);
 					if( r <= 10 )
 					{
-						this.AddQuadTile(no);
+						this.AddQuadTile(hand);
 					}
 				}
 			}
 			else
 			{
 				// 表示用４枚目以上の牌を探す
-				if(pc.ShowDanger==true)
+				if(player.ShowDanger==true)
 				{
 					// 表示確率は約1/3
 					int r = Game.random.Next(0,100);
 					if( r <= 33 )
 					{
-						this.AddQuadTile(no);
+						this.AddQuadTile(hand);
 					}
 				}
 			}
@@ -1547,29 +1547,29 @@ namespace Mahjong
 		/// <summary>
 		/// ４枚使表示牌検索配牌セット
 		/// </summary>
-		/// <param name="no">戻す牌</param>
-		private void AddQuadTile(int[] no)
+		/// <param name="hand">戻す牌</param>
+		private void AddQuadTile(int[] hand)
 		{
 			int tile;
 
 			do
 			{
 				// 対象牌の中から一つ拾ってくる
-				int t = Game.random.Next(0,doraCandidates.Length);
-				tile = doraCandidates[t];
+				int pick = Game.random.Next(0,doraCandidates.Length);
+				tile = doraCandidates[pick];
 			}
 			while( this.GetTileCount(tile) < 4 );
 
 			// 手牌に格納
-			this.PutTiles(no,tile);
+			this.PutTiles(hand,tile);
 		}
 
 		/// <summary>
 		/// 手牌に格納
 		/// </summary>
-		/// <param name="no">戻す牌</param>
+		/// <param name="hand">戻す牌</param>
 		/// <param name="tile">格納牌</param>
-		private void PutTiles( int[] no,int tile )
+		private void PutTiles( int[] hand,int tile )
 		{
 			int s;
 			int k=0;
@@ -1577,7 +1577,7 @@ namespace Mahjong
 			// 空いている場所に手牌を格納
 			for(k=0 ; k<14 ; k++)
 			{
-				if(no[k]==0)
+				if(hand[k]==0)
 				{
 					break;
 				}
@@ -1591,7 +1591,7 @@ namespace Mahjong
 					s = this.tiles[i];
 					if(s == tile)
 					{
-						no[k++] = tile;
+						hand[k++] = tile;
 
 						// 山の残り枚数を減らす
 						this.DecrementTileCount( tile );
@@ -1613,7 +1613,7 @@ namespace Mahjong
 		{
 			try
 			{
-				int[] non = new int[60];
+				int[] wallCounts = new int[60];
 
 				int i;
 				int n;
@@ -1622,10 +1622,10 @@ namespace Mahjong
 					// 山牌調査
 					n = TileTables.TileUtil.Normalize(this.tiles[i]);
 
-					non[n]++;
+					wallCounts[n]++;
 				}
 
-				string s="";
+				string message="";
 
 				// 対象牌に対して
 				int t;
@@ -1633,16 +1633,16 @@ namespace Mahjong
 				{
 					t = TileTables.TileSets.AllTiles[i];
 
-					if( this.tileCounts[t] != non[t])
+					if( this.tileCounts[t] != wallCounts[t])
 					{
-						s = s + " NG牌=" + t + " 山牌数=" + this.tileCounts[t] + " 山=" + non[t];
+						message = message + " NG牌=" + t + " 山牌数=" + this.tileCounts[t] + " 山=" + wallCounts[t];
 					}
 				}
 
 				// ログに出力する
-				if(s != "")
+				if(message != "")
 				{
-					DebugLog.AppendLogFile(s);
+					DebugLog.AppendLogFile(message);
 				}
 			}
 			catch(Exception ex)

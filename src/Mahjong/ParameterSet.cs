@@ -86,90 +86,90 @@ namespace Mahjong
         /// <summary>
         /// 文字列型のデータ取得
         /// </summary>
-        /// <param name="_f">パラメータ番号</param>
+        /// <param name="field">パラメータ番号</param>
         /// <returns>当該パラメータ</returns>
-        public string GetString(ConfigField _f)
+        public string GetString(ConfigField field)
         {
-            if (_f < 0 || _f >= parameterCount)
+            if (field < 0 || field >= parameterCount)
             {
                 return null;
             }
-            if (strings[(int)_f] == "")
+            if (strings[(int)field] == "")
             {
                 return null;
             }
-            return strings[(int)_f];
+            return strings[(int)field];
         }
 
         /// <summary>
         /// 符号を持たない整数型のデータ取得
         /// </summary>
-        /// <param name="_f">パラメータ番号</param>
+        /// <param name="field">パラメータ番号</param>
         /// <returns>当該パラメータ</returns>
-        public uint GetUInt(ConfigField _f)
+        public uint GetUInt(ConfigField field)
         {
-            if (_f < 0 || _f >= parameterCount)
+            if (field < 0 || field >= parameterCount)
             {
-                object[] _e = new object[4];
-                _e[0] = "getNoUIntに指定のパラメータ番号が異常です。no=";
-                _e[1] = _f;
-                _e[2] = " prmNo=";
-                _e[3] = parameterCount;
-                ErrorLog.Write(String.Concat(_e));
+                object[] parts = new object[4];
+                parts[0] = "getNoUIntに指定のパラメータ番号が異常です。no=";
+                parts[1] = field;
+                parts[2] = " prmNo=";
+                parts[3] = parameterCount;
+                ErrorLog.Write(String.Concat(parts));
             }
-            return uints[(int)_f];
+            return uints[(int)field];
         }
 
         /// <summary>
         /// 符号付きの整数型のデータ取得
         /// </summary>
-        /// <param name="_f">パラメータ番号</param>
+        /// <param name="field">パラメータ番号</param>
         /// <returns>当該パラメータ</returns>
-        public int GetInt(ConfigField _f)
+        public int GetInt(ConfigField field)
         {
-            if (_f < 0 || _f >= parameterCount)
+            if (field < 0 || field >= parameterCount)
             {
-                object[] _e = new object[4];
-                _e[0] = "getNoIntに指定のパラメータ番号が異常です。no=";
-                _e[1] = _f;
-                _e[2] = " prmNo=";
-                _e[3] = parameterCount;
-                ErrorLog.Write(String.Concat(_e));
+                object[] parts = new object[4];
+                parts[0] = "getNoIntに指定のパラメータ番号が異常です。no=";
+                parts[1] = field;
+                parts[2] = " prmNo=";
+                parts[3] = parameterCount;
+                ErrorLog.Write(String.Concat(parts));
             }
-            return ints[(int)_f];
+            return ints[(int)field];
         }
 
         /// <summary>
         /// 符号付きの整数型のデータ取得
         /// </summary>
-        /// <param name="_f">パラメータ番号</param>
+        /// <param name="field">パラメータ番号</param>
         /// <returns>当該パラメータ</returns>
-        public int GetIntOrNegative(ConfigField _f)
+        public int GetIntOrNegative(ConfigField field)
         {
-            if (_f < 0 || _f >= parameterCount)
+            if (field < 0 || field >= parameterCount)
             {
                 return -1;
             }
-            return (int)uints[(int)_f];
+            return (int)uints[(int)field];
         }
 
         /// <summary>
         /// 実数型のデータ取得
         /// </summary>
-        /// <param name="_f">パラメータ番号</param>
+        /// <param name="field">パラメータ番号</param>
         /// <returns>当該パラメータ</returns>
-        public float GetFloat(ConfigField _f)
+        public float GetFloat(ConfigField field)
         {
-            if (_f < 0 || _f >= parameterCount)
+            if (field < 0 || field >= parameterCount)
             {
-                object[] _e = new object[4];
-                _e[0] = "getNoFloatに指定のパラメータ番号が異常です。no=";
-                _e[1] = _f;
-                _e[2] = " prmNo=";
-                _e[3] = parameterCount;
-                ErrorLog.Write(String.Concat(_e));
+                object[] parts = new object[4];
+                parts[0] = "getNoFloatに指定のパラメータ番号が異常です。no=";
+                parts[1] = field;
+                parts[2] = " prmNo=";
+                parts[3] = parameterCount;
+                ErrorLog.Write(String.Concat(parts));
             }
-            return floats[(int)_f];
+            return floats[(int)field];
         }
 
         /// <summary>
@@ -178,45 +178,45 @@ namespace Mahjong
         /// <returns></returns>
         public string JoinStrings()
         {
-            string sm;
+            string text;
             int i;
-            sm = "";
+            text = "";
             for (i = 0; i < (int)parameterCount - 1; i++)
             {
-                sm = sm + strings[i] + ",";
+                text = text + strings[i] + ",";
             }
-            sm += (strings[i]);
-            return sm;
+            text += (strings[i]);
+            return text;
 
         }
 
         /// <summary>
         /// 文字列要素に値をセットする。
         /// </summary>
-        /// <param name="_i"></param>
+        /// <param name="field"></param>
         /// <param name="str"></param>
-        public void SetString(ConfigField _i, string str)
+        public void SetString(ConfigField field, string str)
         {
-            this.strings[(int)_i] = str;
+            this.strings[(int)field] = str;
         }
 
         /// <summary>
         /// 整数要素に値をセットする
         /// </summary>
-        /// <param name="_i"></param>
-        /// <param name="nu"></param>
-        public void SetUInt(ConfigField _i,uint nu)
+        /// <param name="field"></param>
+        /// <param name="value"></param>
+        public void SetUInt(ConfigField field,uint value)
         {
-            this.floats[(int)_i] = (float)nu;
-            this.uints[(int)_i] = nu;
-            this.ints[(int)_i] = (int)nu;
+            this.floats[(int)field] = (float)value;
+            this.uints[(int)field] = value;
+            this.ints[(int)field] = (int)value;
         }
 
-        public void SetFloat(ConfigField _i, float f)
+        public void SetFloat(ConfigField field, float value)
         {
-            this.floats[(int)_i] = f;
-            this.uints[(int)_i] = (uint)f;
-            this.ints[(int)_i] = (int)f;
+            this.floats[(int)field] = value;
+            this.uints[(int)field] = (uint)value;
+            this.ints[(int)field] = (int)value;
         }
 
 

@@ -43,21 +43,21 @@ namespace Mahjong
 		}
 
 		/// <summary>牌安全率を得る</summary>
-		/// <param name="pai">牌番号</param>
+		/// <param name="tile">牌番号</param>
 		/// <returns>牌安全率</returns>
-		public int GetSafety(int pai)
+		public int GetSafety(int tile)
 		{
-			pai = TileTables.TileUtil.Normalize(pai);
-			int result = this.safety[pai];
+			tile = TileTables.TileUtil.Normalize(tile);
+			int result = this.safety[tile];
 			return result;
 		}
 
 		/// <summary>牌安全率を最強にする</summary>
-		/// <param name="pai">牌番号。ダミーでも可</param>
-		public void MarkSafe(int pai)
+		/// <param name="tile">牌番号。ダミーでも可</param>
+		public void MarkSafe(int tile)
 		{
-			pai = TileTables.TileUtil.Normalize(pai);
-			this.SetSafety(pai, 8100);
+			tile = TileTables.TileUtil.Normalize(tile);
+			this.SetSafety(tile, 8100);
 		}
 
 		/// <summary>他家の当たり牌を記録する</summary>
@@ -82,13 +82,13 @@ namespace Mahjong
 		}
 
 		/// <summary>他家の当たり牌を読む</summary>
-		/// <param name="pai">牌番号</param>
+		/// <param name="tile">牌番号</param>
 		/// <returns>当たり牌なら真</returns>
-		public bool IsHeldByOpponent(int pai)
+		public bool IsHeldByOpponent(int tile)
 		{
-			pai = TileTables.TileUtil.Normalize(pai);
+			tile = TileTables.TileUtil.Normalize(tile);
 			bool result;
-			if (this.opponentWaits[pai] != 0)
+			if (this.opponentWaits[tile] != 0)
 			{
 				result = true;
 				return result;
@@ -98,18 +98,18 @@ namespace Mahjong
 		}
 
 		/// <summary>切った牌をセットする</summary>
-		/// <param name="pai">牌番号</param>
-		public void AddForcedSafe(int pai)
+		/// <param name="tile">牌番号</param>
+		public void AddForcedSafe(int tile)
 		{
-			pai = TileTables.TileUtil.Normalize(pai);
+			tile = TileTables.TileUtil.Normalize(tile);
 			int[] array = this.discards;
 			int index = this.discardCount;
 			this.discardCount = index + 1;
-			array[index] = pai;
+			array[index] = tile;
 			for (int i = 0; i < this.discardCount; i++)
 			{
-				pai = this.discards[i];
-				this.safety[pai] = 8100;
+				tile = this.discards[i];
+				this.safety[tile] = 8100;
 			}
 		}
 
@@ -198,83 +198,83 @@ namespace Mahjong
 		}
 
 		/// <summary>指定色で安全率を計算する</summary>
-		/// <param name="basepai">1萬や、1索の添え字</param>
-		private void CalcSuitSafety(int basepai)
+		/// <param name="suitBase">1萬や、1索の添え字</param>
+		private void CalcSuitSafety(int suitBase)
 		{
-			int n1 = Game.gameTable.GetRoundValue(basepai + 1);
-			int n2 = Game.gameTable.GetRoundValue(basepai + 2);
-			int n3 = Game.gameTable.GetRoundValue(basepai + 3);
-			int n4 = Game.gameTable.GetRoundValue(basepai + 4);
-			int n5 = Game.gameTable.GetRoundValue(basepai + 5);
-			int n6 = Game.gameTable.GetRoundValue(basepai + 6);
-			int n7 = Game.gameTable.GetRoundValue(basepai + 7);
-			int n8 = Game.gameTable.GetRoundValue(basepai + 8);
-			int n9 = Game.gameTable.GetRoundValue(basepai + 9);
-			this.SetSafety(basepai + 1, 3300 + n1 + n2 + n3);
-			this.SetSafety(basepai + 2, 2200 + n1 + n2 + n3 * 2 + n4);
-			this.SetSafety(basepai + 3, 2100 + n1 + n2 * 2 + n3 + n4 * 2 + n5);
-			this.SetSafety(basepai + 4, 1200 + n2 + n3 * 2 + n4 + n5 * 2 + n6);
-			this.SetSafety(basepai + 5, 1200 + n3 + n4 * 2 + n5 + n6 * 2 + n7);
-			this.SetSafety(basepai + 6, 1200 + n4 + n5 * 2 + n6 + n7 * 2 + n8);
-			this.SetSafety(basepai + 7, 2100 + n5 + n6 * 2 + n7 + n8 * 2 + n9);
-			this.SetSafety(basepai + 8, 2200 + n6 + n7 * 2 + n8 + n9);
-			this.SetSafety(basepai + 9, 3300 + n7 + n8 + n9);
-			if (this.owner.GetDiscardCount(basepai + 1) != 0)
+			int n1 = Game.gameTable.GetRoundValue(suitBase + 1);
+			int n2 = Game.gameTable.GetRoundValue(suitBase + 2);
+			int n3 = Game.gameTable.GetRoundValue(suitBase + 3);
+			int n4 = Game.gameTable.GetRoundValue(suitBase + 4);
+			int n5 = Game.gameTable.GetRoundValue(suitBase + 5);
+			int n6 = Game.gameTable.GetRoundValue(suitBase + 6);
+			int n7 = Game.gameTable.GetRoundValue(suitBase + 7);
+			int n8 = Game.gameTable.GetRoundValue(suitBase + 8);
+			int n9 = Game.gameTable.GetRoundValue(suitBase + 9);
+			this.SetSafety(suitBase + 1, 3300 + n1 + n2 + n3);
+			this.SetSafety(suitBase + 2, 2200 + n1 + n2 + n3 * 2 + n4);
+			this.SetSafety(suitBase + 3, 2100 + n1 + n2 * 2 + n3 + n4 * 2 + n5);
+			this.SetSafety(suitBase + 4, 1200 + n2 + n3 * 2 + n4 + n5 * 2 + n6);
+			this.SetSafety(suitBase + 5, 1200 + n3 + n4 * 2 + n5 + n6 * 2 + n7);
+			this.SetSafety(suitBase + 6, 1200 + n4 + n5 * 2 + n6 + n7 * 2 + n8);
+			this.SetSafety(suitBase + 7, 2100 + n5 + n6 * 2 + n7 + n8 * 2 + n9);
+			this.SetSafety(suitBase + 8, 2200 + n6 + n7 * 2 + n8 + n9);
+			this.SetSafety(suitBase + 9, 3300 + n7 + n8 + n9);
+			if (this.owner.GetDiscardCount(suitBase + 1) != 0)
 			{
-				this.SetSafety(basepai + 4, 3200 + n3 + n4 + n5 * 2 + n6);
+				this.SetSafety(suitBase + 4, 3200 + n3 + n4 + n5 * 2 + n6);
 			}
-			if (this.owner.GetDiscardCount(basepai + 7) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 7) != 0)
 			{
-				this.SetSafety(basepai + 4, 3200 + n2 + n3 * 2 + n4 + n5);
+				this.SetSafety(suitBase + 4, 3200 + n2 + n3 * 2 + n4 + n5);
 			}
-			if (this.owner.GetDiscardCount(basepai + 2) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 2) != 0)
 			{
-				this.SetSafety(basepai + 5, 3200 + n4 + n5 + n6 * 2 + n7);
+				this.SetSafety(suitBase + 5, 3200 + n4 + n5 + n6 * 2 + n7);
 			}
-			if (this.owner.GetDiscardCount(basepai + 8) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 8) != 0)
 			{
-				this.SetSafety(basepai + 5, 3200 + n3 + n4 * 2 + n5 + n6);
+				this.SetSafety(suitBase + 5, 3200 + n3 + n4 * 2 + n5 + n6);
 			}
-			if (this.owner.GetDiscardCount(basepai + 3) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 3) != 0)
 			{
-				this.SetSafety(basepai + 6, 3200 + n5 + n6 + n7 * 2 + n8);
+				this.SetSafety(suitBase + 6, 3200 + n5 + n6 + n7 * 2 + n8);
 			}
-			if (this.owner.GetDiscardCount(basepai + 9) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 9) != 0)
 			{
-				this.SetSafety(basepai + 6, 3200 + n4 + n5 * 2 + n6 + n7);
+				this.SetSafety(suitBase + 6, 3200 + n4 + n5 * 2 + n6 + n7);
 			}
-			if (this.owner.GetDiscardCount(basepai + 4) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 4) != 0)
 			{
-				this.SetSafety(basepai + 1, 7100 + n1);
+				this.SetSafety(suitBase + 1, 7100 + n1);
 			}
-			if (this.owner.GetDiscardCount(basepai + 6) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 6) != 0)
 			{
-				this.SetSafety(basepai + 9, 7100 + n9);
+				this.SetSafety(suitBase + 9, 7100 + n9);
 			}
-			if (this.owner.GetDiscardCount(basepai + 1) != 0 && this.owner.GetDiscardCount(basepai + 7) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 1) != 0 && this.owner.GetDiscardCount(suitBase + 7) != 0)
 			{
-				this.SetSafety(basepai + 4, 6100 + n4);
+				this.SetSafety(suitBase + 4, 6100 + n4);
 			}
-			if (this.owner.GetDiscardCount(basepai + 2) != 0 && this.owner.GetDiscardCount(basepai + 8) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 2) != 0 && this.owner.GetDiscardCount(suitBase + 8) != 0)
 			{
-				this.SetSafety(basepai + 5, 6100 + n5);
+				this.SetSafety(suitBase + 5, 6100 + n5);
 			}
-			if (this.owner.GetDiscardCount(basepai + 3) != 0 && this.owner.GetDiscardCount(basepai + 9) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 3) != 0 && this.owner.GetDiscardCount(suitBase + 9) != 0)
 			{
-				this.SetSafety(basepai + 6, 6100 + n6);
+				this.SetSafety(suitBase + 6, 6100 + n6);
 			}
-			if (this.owner.GetDiscardCount(basepai + 5) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 5) != 0)
 			{
-				this.SetSafety(basepai + 2, 5200 + n1 + n2 + n3);
-				this.SetSafety(basepai + 8, 5200 + n7 + n8 + n9);
+				this.SetSafety(suitBase + 2, 5200 + n1 + n2 + n3);
+				this.SetSafety(suitBase + 8, 5200 + n7 + n8 + n9);
 			}
-			if (this.owner.GetDiscardCount(basepai + 6) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 6) != 0)
 			{
-				this.SetSafety(basepai + 3, 5300 + n1 + n2 + n3);
+				this.SetSafety(suitBase + 3, 5300 + n1 + n2 + n3);
 			}
-			if (this.owner.GetDiscardCount(basepai + 4) != 0)
+			if (this.owner.GetDiscardCount(suitBase + 4) != 0)
 			{
-				this.SetSafety(basepai + 7, 5300 + n7 + n8 + n9);
+				this.SetSafety(suitBase + 7, 5300 + n7 + n8 + n9);
 			}
 		}
 

@@ -45,12 +45,12 @@ namespace Mahjong
         /*
          * 局の情報初期化
          * */
-        public void Attach(GameTable dr)
+        public void Attach(GameTable table)
         {
             try
             {
                 this.state.Reset();
-                this.table = dr;
+                this.table = table;
                 this.handTiles = this.table.GetPlayers();
                 this.PendingDeposits = 0;
                 for (int i = 0; i < this.seenTiles.Length; i++)
@@ -64,28 +64,28 @@ namespace Mahjong
                 throw exception;
             }
         }
-        public void RecordTile(int pai)
+        public void RecordTile(int tile)
         {
             if (!Game.viewController.IsReplay())
             {
-                int pai2 = pai % 64;
-                pai2 = TileTables.TileSets.BaseTile[pai2];
-                if (this.seenTiles[pai2] < 5)
+                int kind = tile % 64;
+                kind = TileTables.TileSets.BaseTile[kind];
+                if (this.seenTiles[kind] < 5)
                 {
-                    this.seenTiles[pai2]++;
+                    this.seenTiles[kind]++;
                 }
             }
         }
-        public int GetTileCount(int pai)
+        public int GetTileCount(int tile)
         {
-            pai = TileTables.TileUtil.Normalize(pai);
-            return this.seenTiles[pai];
+            tile = TileTables.TileUtil.Normalize(tile);
+            return this.seenTiles[tile];
         }
-        public void SelectTile(int no)
+        public void SelectTile(int seat)
         {
-            this.tileIndex = no;
-            this.currentTile = this.handTiles[no];
-            this.currentWait = this.handTiles[no].GetPool();
+            this.tileIndex = seat;
+            this.currentTile = this.handTiles[seat];
+            this.currentWait = this.handTiles[seat].GetPool();
         }
         public void SubmitHandState()
         {
@@ -289,25 +289,25 @@ namespace Mahjong
         public FoldDecider()
         {
         }
-        public void Attach(global::Game ci)
+        public void Attach(global::Game game)
         {
-            this.game = ci;
+            this.game = game;
             this.folded = false;
         }
-        public void Start(FogSource tu, DealStage gi, int toukei)
+        public void Start(FogSource player, DealStage stage, int threshold)
         {
             this.folded = false;
             this.ClearCalled();
-            this.hand = tu;
-            this.stage = gi;
+            this.hand = player;
+            this.stage = stage;
             this.role = SeatRole.NonDealer;
             if (this.hand.SeatWind == MahjongCore.Wind2.East)
             {
                 this.role = SeatRole.Dealer;
             }
-            this.points = tu.Scores[0];
-            this.threshold = toukei;
-            this.rank = tu.DealIndex;
+            this.points = player.Scores[0];
+            this.threshold = threshold;
+            this.rank = player.DealIndex;
             this.seatScore = Game.rankTable.gaps[this.rank];
             this.seatLimit = Game.rankTable.gapRowA[this.rank];
         }
@@ -341,7 +341,7 @@ namespace Mahjong
             }
             return limit;
         }
-        public bool ShouldFold(int RIP)
+        public bool ShouldFold(int expectedValue)
         {
             if (this.folded)
             {
@@ -386,7 +386,7 @@ namespace Mahjong
                 else
                 {
                     int num2 = FoldDecider.foldLimits[(int)this.stage, this.rank, (int)this.role];
-                    if (RIP <= num2)
+                    if (expectedValue <= num2)
                     {
                         if (Game.isTsumo)
                         {
@@ -396,14 +396,14 @@ namespace Mahjong
 							text3,
 							this.rank,
 							" 点=",
-							RIP,
+							expectedValue,
 							" オリ点=",
 							num2,
 							"################"}));
                         }
                         flag = true;
                     }
-                    if (this.rank == 0 && RIP >= 3900 && Game.rankTable.gaps[1] <= 2000)
+                    if (this.rank == 0 && expectedValue >= 3900 && Game.rankTable.gaps[1] <= 2000)
                     {
                         flag = false;
                     }
@@ -600,12 +600,12 @@ namespace Mahjong
         {
             this.format = format;
         }
-        public void SetBounds(int xx, int yy, int ww, int hh)
+        public void SetBounds(int x, int y, int width, int height)
         {
-            this.displayArea.X = (this.location.X = xx);
-            this.displayArea.Y = (this.location.Y = yy);
-            this.displayArea.Width = ww;
-            this.displayArea.Height = hh;
+            this.displayArea.X = (this.location.X = x);
+            this.displayArea.Y = (this.location.Y = y);
+            this.displayArea.Width = width;
+            this.displayArea.Height = height;
         }
         public override void DrawText()
         {
@@ -735,12 +735,12 @@ namespace Mahjong
                 throw exception;
             }
         }
-        public void SetPlayer(string koamidashi, int misei, int zyunni, int score)
+        public void SetPlayer(string title, int subValue, int rank, int score)
         {
-            if (koamidashi != null)
+            if (title != null)
             {
-                this.title = koamidashi;
-                this.FormatValues(misei, zyunni, score);
+                this.title = title;
+                this.FormatValues(subValue, rank, score);
             }
             else
             {
@@ -764,23 +764,23 @@ namespace Mahjong
             this.scoreRect.Width = this.displayArea.Width - 20;
             this.scoreRect.Height = 30;
         }
-        private void FormatValues(int misei, int zyunni, int score)
+        private void FormatValues(int subValue, int rank, int score)
         {
-            if (misei < -10000)
+            if (subValue < -10000)
             {
                 this.subScore = null;
             }
             else
             {
-                this.subScore = misei.ToString();
+                this.subScore = subValue.ToString();
             }
-            if (zyunni <= 0)
+            if (rank <= 0)
             {
                 this.rankText = null;
             }
             else
             {
-                this.rankText = "順位 : " + zyunni.ToString();
+                this.rankText = "順位 : " + rank.ToString();
             }
             if (score < -10000)
             {
@@ -862,26 +862,26 @@ namespace Mahjong
         private Microsoft.DirectX.Direct3D.Font starFont;
         private int stars;
         private Character pendingCharacter;
-        public TitleBadge(int drawOrder, TileCodes.CardData draw, GameData.OpCode pay, int x, int y)
+        public TitleBadge(int drawOrder, TileCodes.CardData kind, GameData.OpCode action, int x, int y)
         {
-            Character oo = Game.config.GetById(draw);
-            this.action = pay;
-            this.Setup(drawOrder, oo, x, y);
+            Character character = Game.config.GetById(kind);
+            this.action = action;
+            this.Setup(drawOrder, character, x, y);
         }
-        public void Setup(int drawOrder, Character play, int x, int y)
+        public void Setup(int drawOrder, Character character, int x, int y)
         {
             try
             {
                 this.StopMove();
                 this.displayId = drawOrder;
-                this.character = play;
+                this.character = character;
                 this.nameFont = Game.fontTable.GetFont(TextStyle.Medium);
                 this.starFont = Game.fontTable.GetFont(TextStyle.Tiny);
-                this.caption = play.Name;
+                this.caption = character.Name;
                 this.secondaryText = null;
-                this.texture = play.MainTexture;
-                this.bounds = play.MainRect;
-                this.displayArea = play.MainRectCopy;
+                this.texture = character.MainTexture;
+                this.bounds = character.MainRect;
+                this.displayArea = character.MainRectCopy;
                 this.location.X = x;
                 this.location.Y = y;
                 if (Game.viewController.UseFixedLayout())
@@ -897,17 +897,17 @@ namespace Mahjong
                 throw exception;
             }
         }
-        public void SetPendingInfo(Character sprite)
+        public void SetPendingInfo(Character character)
         {
-            this.pendingCharacter = sprite;
+            this.pendingCharacter = character;
         }
-        public void SetAction(GameData.OpCode sys)
+        public void SetAction(GameData.OpCode action)
         {
-            this.action = sys;
+            this.action = action;
         }
-        public void SetStars(int sankin)
+        public void SetStars(int stars)
         {
-            this.stars = sankin;
+            this.stars = stars;
         }
         public void SetSecondaryText(string msg)
         {
@@ -917,9 +917,9 @@ namespace Mahjong
         {
             base.Suspend();
         }
-        public override void Update(double multi)
+        public override void Update(double elapsed)
         {
-            base.Update(multi);
+            base.Update(elapsed);
             if (this.pendingCharacter != null)
             {
                 this.character = this.pendingCharacter;

@@ -60,27 +60,27 @@ namespace Mahjong
             try
             {
                 //** 2分探索
-                int rtn;
+                int found;
                 int top, bottom, mid;
                 top = 376727;
                 bottom = 0;
-                rtn = -2;
+                found = -2;
                 if ((key >= table.Entries[bottom * 2]) && (key <= table.Entries[top * 2]))
                 {
-                    while (rtn == -2)
+                    while (found == -2)
                     {
                         mid = (top + bottom) / 2;
                         if (table.Entries[mid * 2] == key)
                         {
-                            rtn = mid;
+                            found = mid;
                         }
                         else if ((top - bottom == 1) && (table.Entries[top * 2] == key))
                         {
-                            rtn = top;
+                            found = top;
                         }
                         else if (top - bottom == 1)
                         {
-                            rtn = -1;
+                            found = -1;
                         }
                         else if (key < table.Entries[mid * 2])
                         {
@@ -92,7 +92,7 @@ namespace Mahjong
                         };
                     }
 
-                    return (System.Int32)table.Entries[rtn * 2 + 1];
+                    return table.Entries[found * 2 + 1];
                 }
                 else
                 {
@@ -183,69 +183,69 @@ namespace Mahjong
         /// </summary>
         private int CalculateFromBlocks(int melds, int partials)
         {
-            int st = 4;
-            st = st - melds;
+            int neededMelds = 4;
+            neededMelds = neededMelds - melds;
             
             if (this.pairIndex != 0)
             {
                 // 対子ありの場合
-                if (st == 0)
+                if (neededMelds == 0)
                 {
                     return -1;
                 }
-                else if ((st == 1) && (partials == 0))
+                else if ((neededMelds == 1) && (partials == 0))
                 {
                     return 1;
                 }
-                else if ((st == 1) && (partials == 1))
+                else if ((neededMelds == 1) && (partials == 1))
                 {
                     return 0;
                 }
-                else if ((st == 2) && (partials == 0))
+                else if ((neededMelds == 2) && (partials == 0))
                 {
                     return 3;
                 }
-                else if ((st == 2) && (partials == 1))
+                else if ((neededMelds == 2) && (partials == 1))
                 {
                     return 2;
                 }
-                else if ((st == 2) && (partials >= 2))
+                else if ((neededMelds == 2) && (partials >= 2))
                 {
                     return 1;
                 }
-                else if ((st == 3) && (partials == 0))
+                else if ((neededMelds == 3) && (partials == 0))
                 {
                     return 5;
                 }
-                else if ((st == 3) && (partials == 1))
+                else if ((neededMelds == 3) && (partials == 1))
                 {
                     return 4;
                 }
-                else if ((st == 3) && (partials == 2))
+                else if ((neededMelds == 3) && (partials == 2))
                 {
                     return 3;
                 }
-                else if ((st == 3) && (partials >= 3))
+                else if ((neededMelds == 3) && (partials >= 3))
                 {
                     return 2;
                 }
-                else if ((st == 4) && (partials == 0))
+                else if ((neededMelds == 4) && (partials == 0))
                 {
                     return 7;
                 }
-                else if ((st == 4) && (partials == 1))
+                else if ((neededMelds == 4) && (partials == 1))
                 {
                     return 6;
                 }
-                else if ((st == 4) && (partials == 2))
+                else if ((neededMelds == 4) && (partials == 2))
                 {
                     return 5;
                 }
-                else if ((st == 4) && (partials == 3))
+                else if ((neededMelds == 4) && (partials == 3))
                 {
                     return 4;
                 }
-                else if ((st == 4) && (partials >= 4))
+                else if ((neededMelds == 4) && (partials >= 4))
                 {
                     return 3;
                 }
@@ -253,68 +253,68 @@ namespace Mahjong
             else
             {
                 // 対子なしの場合
-                if (st == 0)
+                if (neededMelds == 0)
                 {
                     return 0;
                 }
-                else if ((st == 1) && (partials == 0))
+                else if ((neededMelds == 1) && (partials == 0))
                 {
                     return 2;
                 }
-                else if ((st == 1) && (partials >= 1))
+                else if ((neededMelds == 1) && (partials >= 1))
                 {
                     return 1;
                 }
-                else if ((st == 2) && (partials == 0))
+                else if ((neededMelds == 2) && (partials == 0))
                 {
                     return 4;
                 }
-                else if ((st == 2) && (partials == 1))
+                else if ((neededMelds == 2) && (partials == 1))
                 {
                     return 3;
                 }
-                else if ((st == 2) && (partials >= 2))
+                else if ((neededMelds == 2) && (partials >= 2))
                 {
                     return 2;
                 }
-                else if ((st == 3) && (partials == 0))
+                else if ((neededMelds == 3) && (partials == 0))
                 {
                     return 6;
                 }
-                else if ((st == 3) && (partials == 1))
+                else if ((neededMelds == 3) && (partials == 1))
                 {
                     return 5;
                 }
-                else if ((st == 3) && (partials == 2))
+                else if ((neededMelds == 3) && (partials == 2))
                 {
                     return 4;
                 }
-                else if ((st == 3) && (partials >= 3))
+                else if ((neededMelds == 3) && (partials >= 3))
                 {
                     return 3;
                 }
-                else if ((st == 4) && (partials == 0))
+                else if ((neededMelds == 4) && (partials == 0))
                 {
                     return 8;
                 }
-                else if ((st == 4) && (partials == 1))
+                else if ((neededMelds == 4) && (partials == 1))
                 {
                     return 7;
                 }
-                else if ((st == 4) && (partials == 2))
+                else if ((neededMelds == 4) && (partials == 2))
                 {
                     return 6;
                 }
-                else if ((st == 4) && (partials == 3))
+                else if ((neededMelds == 4) && (partials == 3))
                 {
                     return 5;
                 }
-                else if ((st == 4) && (partials >= 4))
+                else if ((neededMelds == 4) && (partials >= 4))
                 {
                     return 4;
                 }
             }
-            return st;
+            return neededMelds;
         }
 
         /// <summary>
@@ -542,116 +542,116 @@ namespace Mahjong
         /// <summary>
         /// 向聴数のテスト
         /// </summary>
-        public bool RunTestFile(String f)
+        public bool RunTestFile(String fileName)
         {
             bool error = false;
-            int[] ta = new int[14];
-            int exp_a = 14;
-            int exp_b = 14;
-            int exp_c = 6;
-            StreamReader rd = null;
+            int[] hand = new int[14];
+            int expectedNormal = 14;
+            int expectedOrphans = 14;
+            int expectedPairs = 6;
+            StreamReader reader = null;
 
             try
             {
-                rd = new StreamReader(f, System.Text.Encoding.GetEncoding("Shift_JIS"));
+                reader = new StreamReader(fileName, System.Text.Encoding.GetEncoding("Shift_JIS"));
 
-                String strLine = "";
+                String line = "";
                 int pos = 0;
 
                 // ファイルがなくなるまで、一行ずつ読み込む
-                while ((strLine = rd.ReadLine()) != null)
+                while ((line = reader.ReadLine()) != null)
                 {
-                    int len = strLine.Length;
-                    String wk_str = "";
-                    exp_a = 14;
-                    exp_b = 14;
-                    exp_c = 6;
+                    int len = line.Length;
+                    String token = "";
+                    expectedNormal = 14;
+                    expectedOrphans = 14;
+                    expectedPairs = 6;
                     pos = 0;
 
                     for (int i = 0; i < len; i++)
                     {
-                        if ((strLine[i] >= '0') && (strLine[i] <= '9'))
+                        if ((line[i] >= '0') && (line[i] <= '9'))
                         {
-                            wk_str = wk_str + strLine[i];
+                            token = token + line[i];
                         }
-                        else if (strLine[i] == '-')
+                        else if (line[i] == '-')
                         {
-                            wk_str = wk_str + strLine[i];
+                            token = token + line[i];
                         }
-                        else if (strLine[i] == ' ')
+                        else if (line[i] == ' ')
                         {
                             if (pos < 14)
                             {
-                                ta[pos++] = TileTables.TileSets.AllTiles[Int32.Parse(wk_str)];
+                                hand[pos++] = TileTables.TileSets.AllTiles[Int32.Parse(token)];
                             }
                             else if (pos == 14)
                             {
-                                exp_a = Int32.Parse(wk_str);
+                                expectedNormal = Int32.Parse(token);
                                 pos++;
                             }
                             else if (pos == 15)
                             {
-                                exp_b = Int32.Parse(wk_str);
+                                expectedOrphans = Int32.Parse(token);
                                 pos++;
                             }
                             else
                             {
-                                Game.logger.LogStatus("### " + f + " ファイルが書式が異常です = " + strLine);
+                                Game.logger.LogStatus("### " + fileName + " ファイルが書式が異常です = " + line);
                                 error = true;
                             }
-                            wk_str = "";
+                            token = "";
                         }
                         else
                         {
-                            Game.logger.LogStatus("### " + f + " ファイルが書式が異常です = " + strLine);
+                            Game.logger.LogStatus("### " + fileName + " ファイルが書式が異常です = " + line);
                             error = true;
                         }
                     }
                     if (pos == 16)
                     {
-                        exp_c = Int32.Parse(wk_str);
+                        expectedPairs = Int32.Parse(token);
                     }
 
-                    this.SetHand(ta);
+                    this.SetHand(hand);
 
                     // 一般手(4面子1雀頭)
                     int ret = this.CalculateShanten(this.TileCounts, 0);
-                    if (ret != exp_a)
+                    if (ret != expectedNormal)
                     {
-                        TileFormatter.LogHand(ta, 0, 0);
+                        TileFormatter.LogHand(hand, 0, 0);
                         TileFormatter.LogDiscard(TileCounts, 0, 0);
-                        Game.logger.LogStatus("### 一般手の向聴数がエラー 正解 = " + exp_a + " err = " + ret);
+                        Game.logger.LogStatus("### 一般手の向聴数がエラー 正解 = " + expectedNormal + " err = " + ret);
                         error = true;
                     }
 
                     // 国士無双
                     ret = this.CalculateThirteenOrphans();
-                    if (ret != exp_b)
+                    if (ret != expectedOrphans)
                     {
-                        TileFormatter.LogHand(ta, 0, 0);
+                        TileFormatter.LogHand(hand, 0, 0);
                         TileFormatter.LogDiscard(TileCounts, 0, 0);
-                        Game.logger.LogStatus("### 国士の向聴数がエラー 正解 = " + exp_b + " err = " + ret);
+                        Game.logger.LogStatus("### 国士の向聴数がエラー 正解 = " + expectedOrphans + " err = " + ret);
                         error = true;
                     }
 
                     // 七対子
                     ret = this.CalculateSevenPairs();
-                    if (ret != exp_c)
+                    if (ret != expectedPairs)
                     {
-                        TileFormatter.LogHand(ta, 0, 0);
+                        TileFormatter.LogHand(hand, 0, 0);
                         TileFormatter.LogDiscard(TileCounts, 0, 0);
-                        Game.logger.LogStatus("### チイトイの向聴数がエラー 正解 = " + exp_c + " err = " + ret);
+                        Game.logger.LogStatus("### チイトイの向聴数がエラー 正解 = " + expectedPairs + " err = " + ret);
                         error = true;
                     }
                 }
-                rd.Close();
+                reader.Close();
             }
             catch (Exception e)
             {
                 Game.mainForm.ErrorMessage = "向聴数テストデータ読込でエラー発生";
-                if (rd != null)
+                if (reader != null)
                 {
-                    rd.Close();
+                    reader.Close();
                 }
                 ErrorLog.Write(this.ToString(), MethodBase.GetCurrentMethod().Name);
                 throw e;

@@ -15,17 +15,17 @@ namespace Mahjong
 			int n = 0;
 			for(int i = 0; i < TileTables.TileSets.AllTiles.Length; i++)
 			{
-				int bbu = TileTables.TileSets.AllTiles[i];
+				int tile = TileTables.TileSets.AllTiles[i];
 				for(int j = 0; j < 4; j++)
 				{
-					if(j == 0 && bbu < 30 && bbu % 10 == 5)
+					if(j == 0 && tile < 30 && tile % 10 == 5)
 					{
 						// 赤５
-						tiles[n++] = 50 + bbu / 10;
+						tiles[n++] = 50 + tile / 10;
 					}
 					else
 					{
-						tiles[n++] = bbu;
+						tiles[n++] = tile;
 					}
 				}
 			}

@@ -164,7 +164,7 @@ namespace Mahjong
 		{
 			if (this.table.PendingDeposits > 0)
 			{
-				return "牌安全値 = " + this.advisor.GetMinShanten(tile);
+				return "牌安全値 = " + this.advisor.GetMinSafety(tile);
 			}
 			return null;
 		}

@@ -64,7 +64,7 @@ namespace Mahjong
 		/// <summary>席ごとの宣言フラグ</summary>
 		protected bool[] declaredFlags = new bool[4];
 		/// <summary>宣言牌</summary>
-		protected int[][] meldTiles = new int[4][];
+		protected int[][] declaredHands = new int[4][];
 		/// <summary>サイコロの合計</summary>
 		protected int diceTotal = 0;
 		#region プロパティ
@@ -159,7 +159,7 @@ namespace Mahjong
 			mode = TileWall.WallMode.Standard;
 			for(int i = 0; i < 4; i++)
 			{
-				meldTiles[i] = new int[15];
+				declaredHands[i] = new int[15];
 			}
 		}
 		/// <summary>
@@ -195,7 +195,7 @@ namespace Mahjong
 				declaredFlags[i] = false;
 				for(int j = 0; j < 15; j++)
 				{
-					meldTiles[i][j] = 0;
+					declaredHands[i][j] = 0;
 				}
 			}
 			startIndex = 0;
@@ -211,14 +211,14 @@ namespace Mahjong
 		/// <summary>
 		/// 宣言牌を設定する
 		/// </summary>
-		public void SetDeclaredTiles(int uk, int[] ei)
+		public void SetDeclaredTiles(int seat, int[] hand)
 		{
-			declaredFlags[uk] = true;
+			declaredFlags[seat] = true;
 			for(int i = 0; i < 14; i++)
 			{
-				int p = ei[i];
+				int p = hand[i];
 				if(p == 0) return;
-				meldTiles[uk][i] = p;
+				declaredHands[seat][i] = p;
 				RemoveFromWall(p);
 			}
 		}
@@ -328,12 +328,12 @@ namespace Mahjong
 			int n;
 			for(n = start; n < end; n++)
 			{
-				int oh;
-				for(oh = 0; oh < markCount; oh++)
+				int markIndex;
+				for(markIndex = 0; markIndex < markCount; markIndex++)
 				{
-					if(n == markPositions[oh]) break;
+					if(n == markPositions[markIndex]) break;
 				}
-				if(oh >= markCount)
+				if(markIndex >= markCount)
 				{
 					int m = TileTables.TileUtil.Normalize(tiles[n]);
 					if(((m & 0x30000) == 0) && (m == tile))
@@ -558,35 +558,35 @@ namespace Mahjong
 		private int PickKanCandidate(FogSource player)
 		{
 			int tile = 0;
-			int wn = 0;
+			int candidateCount = 0;
 			for(int n = startIndex; n <= endIndex; n++)
 			{
 				tile = tiles[n];
 				if((tile & 0x30000) == 0)
 				{
-					int oh;
-					for(oh = 0; oh < markCount; oh++)
+					int markIndex;
+					for(markIndex = 0; markIndex < markCount; markIndex++)
 					{
-						if(tile == markValues[oh]) break;
+						if(tile == markValues[markIndex]) break;
 					}
-					if(oh < markCount) continue;
+					if(markIndex < markCount) continue;
 					tile = TileTables.TileUtil.Normalize(tile);
 					if(player.Hand.TileCounts[tile] != 0)
 					{
-						candidateBuffer[wn++] = tile;
+						candidateBuffer[candidateCount++] = tile;
 					}
 				}
 			}
 
-			if(wn <= 0) return -1;
-			if(wn == 1)
+			if(candidateCount <= 0) return -1;
+			if(candidateCount == 1)
 			{
 				tile = candidateBuffer[0];
 			}
 			else
 			{
-				int rq = Game.random.Next(0, wn);
-				tile = candidateBuffer[rq];
+				int pick = Game.random.Next(0, candidateCount);
+				tile = candidateBuffer[pick];
 			}
 			return tile;
 		}
@@ -698,20 +698,20 @@ namespace Mahjong
 		/// <summary>
 		/// 牌の残り枚数を減らす
 		/// </summary>
-		public void DecrementTileCount(int lk)
+		public void DecrementTileCount(int tileCode)
 		{
 			if(Game.viewController.IsReplay() == false)
 			{
-				int tile = TileTables.TileUtil.Normalize(lk);
+				int tile = TileTables.TileUtil.Normalize(tileCode);
 				if(tileCounts[tile] > 0) tileCounts[tile]--;
 			}
 		}
 		/// <summary>
 		/// サイコロで山を割る（割れ目の位置をサイコロの合計で決める）
 		/// </summary>
-		public virtual void OnTileEvent(int lk, int ei)
+		public virtual void OnTileEvent(int die1, int die2)
 		{
-			diceTotal = lk + ei;
+			diceTotal = die1 + die2;
 		}
 		/// <summary>
 		/// ドラを表示する。
@@ -727,9 +727,9 @@ namespace Mahjong
 				Game.gameTable.Players[2].MarkSeen(tile);
 				Game.gameTable.Players[3].MarkSeen(tile);
 				Game.gameTable.NotifyRoundState(tile);
-				int lk = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2]);
+				int uraIndicator = TileTables.TileUtil.Normalize(tiles[doraBase - doraCount * 2]);
 				doraTiles[doraCount] = TileTables.TileSets.DoraOf[tile];
-				uraDoraTiles[doraCount] = TileTables.TileSets.DoraOf[lk];
+				uraDoraTiles[doraCount] = TileTables.TileSets.DoraOf[uraIndicator];
 				doraCount++;
 			}
 			catch(Exception e)
@@ -741,17 +741,17 @@ namespace Mahjong
 		/// <summary>
 		/// 山牌終了位置より後ろの牌を返す(範囲外は0)
 		/// </summary>
-		public int PeekAfterWall(int lk)
+		public int PeekAfterWall(int offset)
 		{
 			int tile;
-			int ei = endIndex + 3 + lk + kanDrawOffset;
-			if(ei >= totalTiles)
+			int index = endIndex + 3 + offset + kanDrawOffset;
+			if(index >= totalTiles)
 			{
 				tile = 0;
 			}
 			else
 			{
-				tile = tiles[ei];
+				tile = tiles[index];
 			}
 			return tile;
 		}
@@ -759,9 +759,9 @@ namespace Mahjong
 		/// <summary>
 		/// 牌の残りを返す
 		/// </summary>
-		public int GetTileCount(int lk)
+		public int GetTileCount(int tile)
 		{
-			return tileCounts[lk];
+			return tileCounts[tile];
 		}
 		/// <summary>
 		/// 山牌の残り枚数
@@ -846,36 +846,36 @@ namespace Mahjong
 		/// <summary>
 		/// 山牌をログに出す
 		/// </summary>
-		/// <param name="lk">1 = 山牌 それ以外 = 嶺上牌とドラ</param>
-		public void LogWall(int lk)
+		/// <param name="part">1 = 山牌 それ以外 = 嶺上牌とドラ</param>
+		public void LogWall(int part)
 		{
 			try
 			{
 				if((Game.mahjongLog) && (Game.wallLog))
 				{
-					if(lk == 1)
+					if(part == 1)
 					{
 						string message = "#山1 = ";
-						int wn = 0;
-						int wa = 1;
+						int lineCount = 0;
+						int lineNumber = 1;
 						for(int i = 0; i <= endIndex; i++)
 						{
 							int tile = TileTables.TileUtil.Normalize(tiles[i]);
 							message += TileTables.TileSets.Names[tile];
-							wn++;
-							if(wn >= 20)
+							lineCount++;
+							if(lineCount >= 20)
 							{
 								DebugLog.AppendLogFile(message);
-								wa++;
-								message = "#山" + wa + " = ";
-								wn = 0;
+								lineNumber++;
+								message = "#山" + lineNumber + " = ";
+								lineCount = 0;
 							}
-							else if(wn == 10)
+							else if(lineCount == 10)
 							{
 								message += "  ";
 							}
 						}
-						if(wn > 0) DebugLog.AppendLogFile(message);
+						if(lineCount > 0) DebugLog.AppendLogFile(message);
 					}
 					else
 					{
@@ -917,7 +917,7 @@ namespace Mahjong
 		/// <summary>
 		/// 山牌確認
 		/// </summary>
-		public void VerifyWall(int lk)
+		public void VerifyWall(int drawnTile)
 		{
 			try
 			{
@@ -930,10 +930,10 @@ namespace Mahjong
 				redPinzuCount = 0;
 				redSouzuCount = 0;
 
-				if(lk != 0)
+				if(drawnTile != 0)
 				{
-					if(lk < 0) lk = -lk;
-					CountTile(lk);
+					if(drawnTile < 0) drawnTile = -drawnTile;
+					CountTile(drawnTile);
 				}
 
 				for(int i = startIndex; i <= rinshanIndex; i++)
@@ -942,13 +942,13 @@ namespace Mahjong
 					CountTile(tile);
 				}
 
-				for(int cf = 0; cf < 4; cf++)
+				for(int seat = 0; seat < 4; seat++)
 				{
-					FogSource fvc = Game.gameTable.Players[cf];
-					HandAnalyzer ffc = fvc.Hand;
-					for(int i = 0; i < fvc.DiscardCount; i++)
+					FogSource player = Game.gameTable.Players[seat];
+					HandAnalyzer hand = player.Hand;
+					for(int i = 0; i < player.DiscardCount; i++)
 					{
-						int tile = fvc.Discards[i];
+						int tile = player.Discards[i];
 						if(tile == 0) break;
 						if((tile & 0x100) == 0)
 						{
@@ -958,35 +958,35 @@ namespace Mahjong
 
 					for(int i = 0; i < 14; i++)
 					{
-						int tile = ffc.Tiles[i];
+						int tile = hand.Tiles[i];
 						if(tile == 0) break;
 						CountTile(tile);
 					}
 
-					for(int i = 0; i < ffc.MeldCount; i++)
+					for(int i = 0; i < hand.MeldCount; i++)
 					{
-						MahjongCore.MeldKind be = ffc.MeldKinds[i];
-						if(be == MahjongCore.MeldKind.Pon)
+						MahjongCore.MeldKind meldKind = hand.MeldKinds[i];
+						if(meldKind == MahjongCore.MeldKind.Pon)
 						{
 							for(n = 0; n < 3; n++)
 							{
-								int tile = ffc.MeldTiles[i, n];
+								int tile = hand.MeldTiles[i, n];
 								CountTile(tile);
 							}
 						}
-						else if(be == MahjongCore.MeldKind.Chi)
+						else if(meldKind == MahjongCore.MeldKind.Chi)
 						{
 							for(n = 0; n < 3; n++)
 							{
-								int tile = ffc.MeldTiles[i, n];
+								int tile = hand.MeldTiles[i, n];
 								CountTile(tile);
 							}
 						}
-						else if(be == MahjongCore.MeldKind.OpenKan || be == MahjongCore.MeldKind.AddedKan || be == MahjongCore.MeldKind.ClosedKan)
+						else if(meldKind == MahjongCore.MeldKind.OpenKan || meldKind == MahjongCore.MeldKind.AddedKan || meldKind == MahjongCore.MeldKind.ClosedKan)
 						{
 							for(n = 0; n < 4; n++)
 							{
-								int tile = ffc.MeldTiles[i, n];
+								int tile = hand.MeldTiles[i, n];
 								CountTile(tile);
 							}
 						}
@@ -1034,10 +1034,10 @@ namespace Mahjong
 					bool savedWallLog = Game.wallLog;
 					Game.mahjongLog = true;
 					Game.wallLog = true;
-					Game.gameTable.Players[0].Hand.DumpHand(Game.gameTable.Players[0].Name, lk, 0);
-					Game.gameTable.Players[1].Hand.DumpHand(Game.gameTable.Players[1].Name, lk, 0);
-					Game.gameTable.Players[2].Hand.DumpHand(Game.gameTable.Players[2].Name, lk, 0);
-					Game.gameTable.Players[3].Hand.DumpHand(Game.gameTable.Players[3].Name, lk, 0);
+					Game.gameTable.Players[0].Hand.DumpHand(Game.gameTable.Players[0].Name, drawnTile, 0);
+					Game.gameTable.Players[1].Hand.DumpHand(Game.gameTable.Players[1].Name, drawnTile, 0);
+					Game.gameTable.Players[2].Hand.DumpHand(Game.gameTable.Players[2].Name, drawnTile, 0);
+					Game.gameTable.Players[3].Hand.DumpHand(Game.gameTable.Players[3].Name, drawnTile, 0);
 					LogWall(1);
 					LogWall(0);
 					Game.mahjongLog = savedLog;
@@ -1053,28 +1053,28 @@ namespace Mahjong
 		/// <summary>
 		/// 確認用に牌枚数を数える
 		/// </summary>
-		private void CountTile(int lk)
+		private void CountTile(int tile)
 		{
-			verifyCounts[TileTables.TileUtil.Normalize(lk)]++;
-			CountRedTile(lk);
+			verifyCounts[TileTables.TileUtil.Normalize(tile)]++;
+			CountRedTile(tile);
 		}
 		/// <summary>
 		/// 赤牌枚数を数える
 		/// </summary>
-		private void CountRedTile(int lk)
+		private void CountRedTile(int tile)
 		{
-			lk = lk % 64;
-			if(lk >= 50)
+			tile = tile % 64;
+			if(tile >= 50)
 			{
-				if(lk == 50)
+				if(tile == 50)
 				{
 					redManzuCount++;
 				}
-				else if(lk == 51)
+				else if(tile == 51)
 				{
 					redPinzuCount++;
 				}
-				else if(lk == 52)
+				else if(tile == 52)
 				{
 					redSouzuCount++;
 				}
@@ -1146,64 +1146,64 @@ namespace Mahjong
 		/// <summary>
 		/// <para>コンストラクタ</para>
 		/// </summary>
-		/// <param name="hi">表示番号</param>
-		/// <param name="wx">キャラクター種別</param>
-		public StarEffect(int hi, TileCodes.CardData wx)
+		/// <param name="displayIndex">表示番号</param>
+		/// <param name="kind">キャラクター種別</param>
+		public StarEffect(int displayIndex, TileCodes.CardData kind)
 		{
-			Character vv = Game.config.GetById(wx);
-			Setup(hi, vv);
+			Character sourceCharacter = Game.config.GetById(kind);
+			Setup(displayIndex, sourceCharacter);
 		}
 		/// <summary>
 		/// <para>コンストラクタ</para>
 		/// </summary>
-		/// <param name="hi">表示番号</param>
-		/// <param name="vv">キャラクター</param>
-		public StarEffect(int hi, Character vv)
+		/// <param name="displayIndex">表示番号</param>
+		/// <param name="sourceCharacter">キャラクター</param>
+		public StarEffect(int displayIndex, Character sourceCharacter)
 		{
-			Setup(hi, vv);
+			Setup(displayIndex, sourceCharacter);
 		}
 		/// <summary>
 		/// <para>初期設定</para>
 		/// </summary>
-		/// <param name="hi">表示番号</param>
-		/// <param name="vv">キャラクター</param>
-		public void Setup(int hi, Character vv)
+		/// <param name="displayIndex">表示番号</param>
+		/// <param name="sourceCharacter">キャラクター</param>
+		public void Setup(int displayIndex, Character sourceCharacter)
 		{
 			try
 			{
 				StopMove();//基底メソッドを呼ぶ
-				displayId = hi;
-				character = vv;
-				texture = vv.MainTexture;
-				bounds = vv.MainRect;
-				displayArea = vv.MainRectCopy;
+				displayId = displayIndex;
+				character = sourceCharacter;
+				texture = sourceCharacter.MainTexture;
+				bounds = sourceCharacter.MainRect;
+				displayArea = sourceCharacter.MainRectCopy;
 
 				location.X = 0;
 				location.Y = 0;
 				if(Game.viewController.UseFixedLayout() == true)
 				{
-					location = Game.layout.LocateCell(hi, Column.Fifth);
-					displayId = 279 + hi;
+					location = Game.layout.LocateCell(displayIndex, Column.Fifth);
+					displayId = 279 + displayIndex;
 				}
 
-				string rx = "#画像,0x0000FFFF,Image\\星-50.png,幅=27,縦=50,横=27,縦=50,X=0,Y=0";
-				ParameterSet dz = new ParameterSet(rx);
-				smallStar = new CharacterSprite(0, dz);
-				smallStar.location.X = location.X + vv.FaceOffset.X - smallStar.displayArea.Width / 2;
-				smallStar.location.Y = location.Y + vv.FaceOffset.Y - smallStar.displayArea.Height / 2;
+				string definition = "#画像,0x0000FFFF,Image\\星-50.png,幅=27,縦=50,横=27,縦=50,X=0,Y=0";
+				ParameterSet parameters = new ParameterSet(definition);
+				smallStar = new CharacterSprite(0, parameters);
+				smallStar.location.X = location.X + sourceCharacter.FaceOffset.X - smallStar.displayArea.Width / 2;
+				smallStar.location.Y = location.Y + sourceCharacter.FaceOffset.Y - smallStar.displayArea.Height / 2;
 
-				rx = "#画像,0x0000FFFF,Image\\星-100.png,幅=53,縦=100,横=53,縦=100,X=0,Y=0";
-				dz = new ParameterSet(rx);
-				largeStar = new CharacterSprite(0, dz);
-				largeStar.location.X = location.X + vv.FaceOffset.X - largeStar.displayArea.Width / 2;
-				largeStar.location.Y = location.Y + vv.FaceOffset.Y - largeStar.displayArea.Height / 2;
+				definition = "#画像,0x0000FFFF,Image\\星-100.png,幅=53,縦=100,横=53,縦=100,X=0,Y=0";
+				parameters = new ParameterSet(definition);
+				largeStar = new CharacterSprite(0, parameters);
+				largeStar.location.X = location.X + sourceCharacter.FaceOffset.X - largeStar.displayArea.Width / 2;
+				largeStar.location.Y = location.Y + sourceCharacter.FaceOffset.Y - largeStar.displayArea.Height / 2;
 
-				rx = "#画像,0x0000FFFF,Image\\目から電撃002.png,幅=1000,縦=1000,横=1000,縦=1000,X=0,Y=0";
-				dz = new ParameterSet(rx);
-				lightning = new CharacterSprite(0, dz);
+				definition = "#画像,0x0000FFFF,Image\\目から電撃002.png,幅=1000,縦=1000,横=1000,縦=1000,X=0,Y=0";
+				parameters = new ParameterSet(definition);
+				lightning = new CharacterSprite(0, parameters);
 				lightning.SetTint(0x80FFFFFF);
-				lightning.location.X = location.X + vv.FaceOffset.X - lightning.displayArea.Width / 2;
-				lightning.location.Y = location.Y + vv.FaceOffset.Y - lightning.displayArea.Width / 2 - 10;
+				lightning.location.X = location.X + sourceCharacter.FaceOffset.X - lightning.displayArea.Width / 2;
+				lightning.location.Y = location.Y + sourceCharacter.FaceOffset.Y - lightning.displayArea.Width / 2 - 10;
 
 				blinkTimer = 0;
 			}
@@ -1216,13 +1216,13 @@ namespace Mahjong
 		/// <summary>
 		/// 表示する画像や画像ファイルを変更する
 		/// </summary>
-		/// <param name="vv">画像や画像ファイル</param>
-		public void SetSprite(Character vv)
+		/// <param name="sourceCharacter">画像や画像ファイル</param>
+		public void SetSprite(Character sourceCharacter)
 		{
-			character = vv;
-			texture = vv.MainTexture;
-			bounds = vv.MainRect;
-			displayArea = vv.MainRectCopy;
+			character = sourceCharacter;
+			texture = sourceCharacter.MainTexture;
+			bounds = sourceCharacter.MainRect;
+			displayArea = sourceCharacter.MainRectCopy;
 		}
 		/// <summary>
 		/// 基底メソッドを呼ぶなど
@@ -1234,43 +1234,43 @@ namespace Mahjong
 		/// <summary>
 		/// 表示の処理を行う
 		/// </summary>
-		/// <param name="bg">経過時間</param>
-		public override void Update(double bg)
+		/// <param name="elapsed">経過時間</param>
+		public override void Update(double elapsed)
 		{
-			base.Update(bg);//基底メソッドを呼ぶ
-			const uint mv = 0x0FFFFFFF;
-			uint mw = (uint)(blinkTimer % 30);
-			uint mx = mv;
-			if(mw < 15)
+			base.Update(elapsed);//基底メソッドを呼ぶ
+			const uint baseTint = 0x0FFFFFFF;
+			uint phase = (uint)(blinkTimer % 30);
+			uint starTint = baseTint;
+			if(phase < 15)
 			{
-				mx += (uint)((mw + 1) << 28);
+				starTint += (phase + 1) << 28;
 			}
 			else
 			{
-				mx += (uint)((15 - (mw - 15)) << 28);
+				starTint += (15 - (phase - 15)) << 28;
 			}
 
 			tint = uint.MaxValue;
 			if(stage == CallKind.Reach)
 			{
 				activeStage = CallKind.Reach;
-				smallStar.SetTint(mx);
+				smallStar.SetTint(starTint);
 			}
 			else if(stage == CallKind.Settle)
 			{
 				activeStage = CallKind.Settle;
-				largeStar.SetTint(mx);
+				largeStar.SetTint(starTint);
 			}
 			else if(stage == CallKind.Flash)
 			{
 				activeStage = CallKind.Flash;
-				mx = uint.MaxValue;
+				starTint = uint.MaxValue;
 				if(effectTimer > this.nextFlash)
 				{
-					mx = 0xFFFFFF;
+					starTint = 0xFFFFFF;
 					this.nextFlash += Game.random.Next(3, 10);
 				}
-				lightning.SetTint(mx);
+				lightning.SetTint(starTint);
 				if(effectTimer > 60)
 				{
 					stage = CallKind.Settle;

@@ -30,7 +30,7 @@ namespace Mahjong
 				{
 					int			safety;
 
-					safety = advisor.GetMinShanten( tile );
+					safety = advisor.GetMinSafety( tile );
 					text = ( "牌安全値 = " + safety );
 				}
 
